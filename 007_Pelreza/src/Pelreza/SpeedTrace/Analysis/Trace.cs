@@ -1,0 +1,206 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using Pelreza.SpeedTrace.Analysis.ProfileInfo.Data;
+using Pelreza.SpeedTrace.Analysis.TraceInfo.HierarchicalInfo;
+using Shared;
+using Thread = Pelreza.SpeedTrace.Analysis.ProfileInfo.Data.Thread;
+
+namespace Pelreza.SpeedTrace.Analysis
+{
+	/// <summary>
+	/// Read-only view over one loaded trace. Thread and function lookups are built once at
+	/// construction and used to turn recorded calls into event nodes.
+	/// </summary>
+	public class Trace
+	{
+		private AnalysisData _analyzedData;
+		internal TraceConverter TheTraceProcessor;
+		internal string TraceFileName;
+
+		//for query
+		private Dictionary<long, Thread> _threadID2Thread = new Dictionary<long, Thread>();
+		private Dictionary<long, EventName> _functionID2FunctionName = new Dictionary<long, EventName>();
+
+		internal Trace(AnalysisData data)
+		{
+			_analyzedData = data;
+
+			Init(data, _threadID2Thread, _functionID2FunctionName);
+		}
+
+		/// <summary>
+		/// Threads come first from the clock's thread names, then from the process table, so every
+		/// thread that appears in the table gets an entry even without a name; named threads are
+		/// never overwritten by the second pass.
+		/// </summary>
+		internal static void Init(AnalysisData data, Dictionary<long, Thread> _threadID2Thread, Dictionary<long, EventName> _functionID2FunctionName)
+		{
+			//init threads
+			foreach (uint threadID in Clocks.Current.ThreadNames.Keys)
+			{
+				var threadName = Clocks.Current.ThreadNames[threadID];
+				var thread = new Thread();
+				_threadID2Thread[threadID] = thread;
+				thread.ID = threadID;
+				thread.Name = threadName;
+			}
+
+			long threadId;
+			Thread thread2;
+
+#pragma warning disable 168
+			foreach (DataRow row in data.TraceProcess.Rows)
+			{
+				var columnName = ResourceStrings.ReadString(1125);
+				var threadValue = row[columnName];
+				var threadIdNow = Convert.ToInt64(threadValue);
+				threadId = threadIdNow;
+				// An ID from the table that is already known keeps its name; only unseen IDs get a
+				// new thread with an empty name.
+				if (!_threadID2Thread.ContainsKey(threadId))
+				{
+					thread2 = new Thread();
+					_threadID2Thread[threadId] = thread2;
+					thread2.ID = threadId;
+					thread2.Name = "";
+				}
+			}
+#pragma warning restore 168
+
+			//init functions
+			foreach (uint functionID in Clocks.Current.Methods.Keys)
+			{
+				var func = Clocks.Current.Methods.GetMethodInfo(functionID);
+				_functionID2FunctionName[functionID] = new EventName()
+				{
+					ClassName = func.ClassName,
+					Namespace = func.Namespace,
+					Signature = func.Signature,
+					MethodName = func.FunctionName,
+					Text = func.Text,
+					Module = func.Module
+				};
+			}
+		}
+
+		public List<TraceEventNode> GetTraceEvents()
+		{
+			var result = new List<TraceEventNode>();
+			var enumerator = _analyzedData.TraceEvents.GetEnumerator();
+			while (enumerator.MoveNext())
+			{
+				var tn = enumerator.Current as CallHistoryEntry;
+				// Skips the gate node of the owning entry, so only real recorded calls are
+				// returned.
+				if (tn != tn.TheBoss.GateNode)
+				{
+					var eventNode = convertTraceNode2TraceNodeX(tn);
+					result.Add(eventNode);
+				}
+			}
+
+			return result;
+		}
+
+		public List<TraceEventNode> GetTraceEvents(DateTime start, DateTime end)
+		{
+			var result = new List<TraceEventNode>();
+			var enumerator = _analyzedData.TraceEvents.GetEnumerator();
+			while (enumerator.MoveNext())
+			{
+				var tn = enumerator.Current as CallHistoryEntry;
+				// Keeps any call that overlaps [start, end] at all, including calls that only
+				// partly fall inside; both bounds are inclusive.
+				if (tn.AbsoluteEndTime < start)
+					continue;
+				if (tn.AbsoluteStartTime > end)
+					continue;
+				var eventNode = convertTraceNode2TraceNodeX(tn);
+				result.Add(eventNode);
+			}
+
+			return result;
+		}
+
+		public List<TraceEventNode> GetTraceEvents(long startID, long endID)
+		{
+			var result = new List<TraceEventNode>();
+			var enumerator = _analyzedData.TraceEvents.GetEnumerator();
+			while (enumerator.MoveNext())
+			{
+				var tn = enumerator.Current as CallHistoryEntry;
+				// Same overlap rule as the time filter, applied to positions: a call spanning
+				// 10..20 is kept for startID 15, endID 30.
+				if (tn.EndID < startID)
+					continue;
+				if (tn.StartID > endID)
+					continue;
+				var eventNode = convertTraceNode2TraceNodeX(tn);
+				result.Add(eventNode);
+			}
+
+			return result;
+		}
+
+		private TraceEventNode convertTraceNode2TraceNodeX(CallHistoryEntry tn)
+		{
+			TraceEventNode rn;
+			// A data node is used only when arguments or a return value were recorded; otherwise
+			// the plain node keeps the result lighter.
+			if (tn.Arguments != null || tn.ReturnValue != null)
+			{
+				var node = new TraceEventDataNode
+				{
+					Arguments = tn.Arguments,
+					ReturnValue = tn.ReturnValue
+				};
+				rn = node;
+			}
+			else
+			{
+				rn = new TraceEventNode();
+			}
+
+			// An unknown thread ID yields an empty thread instead of failing, so a node always has
+			// a thread.
+			if (_threadID2Thread.ContainsKey(tn.EventNode.ThreadID))
+				rn.Thread = _threadID2Thread[tn.EventNode.ThreadID];
+			else
+				rn.Thread = new Thread();
+
+			var totalTime = tn.EventNode.EndTicks - tn.EventNode.StartTicks;
+			// Tick difference is turned into time using the converter's clock speed; e.g. 3000
+			// ticks at 3000 per unit gives 1 unit.
+			rn.TotalTime = new Time((CPUFrequency)TraceConverter.ClockSpeed, totalTime);
+
+			if (_functionID2FunctionName.ContainsKey(tn.EventNode.FunctionID))
+				rn.Name = _functionID2FunctionName[tn.EventNode.FunctionID];
+			else
+			{
+				rn.Name = new EventName();
+				rn.Name.Text = ResourceStrings.ReadString(991);
+			}
+
+			rn.AbsoluteStartTime = tn.AbsoluteStartTime;
+			rn.AbsoluteEndTime = tn.AbsoluteEndTime;
+			rn.StartPosition = tn.StartID;
+			rn.EndPosition = tn.EndID;
+			// Event nodes from a trace are not tied to any profile.
+			rn.TheProfile = null;
+			rn.Stack = tn.Stack;
+
+			return rn;
+		}
+
+		public Profile GetProfile()
+		{
+			return new Profile(_analyzedData)
+			{
+				TheTraceProcessor = TheTraceProcessor,
+				TraceFileName = TraceFileName
+			};
+		}
+	}
+}

@@ -1,0 +1,554 @@
+namespace Analysis
+{
+  using System;
+  using System.Collections.Generic;
+  using System.Diagnostics;
+  using System.IO;
+  using System.Linq;
+  using System.Runtime.CompilerServices;
+  using System.Text.RegularExpressions;
+  using System.Threading;
+  using System.Windows.Forms;
+  using Infralution.Controls.VirtualTree;
+  using MakarovDev.ExpandCollapsePanel;
+  using Pelreza.Common;
+  using Pelreza.RuntimeAnalyzer;
+  using Pelreza.RuntimeAnalyzer.Controls;
+  using Pelreza.SpeedTrace.TraceAnalyzer;
+
+  using Label = System.Windows.Forms.Label;
+
+  internal sealed partial class AllocationStacksView : TreeResultControl,
+    ITimelineView,
+    IDisposable
+  {
+    private void SortTypeStatistics(List<TypeStatistics> e)
+    {
+      // All comparers share this one instance, so the direction set below applies to whichever
+      // column is chosen.
+      var  m = new SiteStatComparer();
+
+      // SortDirection value 0 sorts ascending (direction 1); any other value flips every
+      // comparison by multiplying with -1.
+      m.direction = (int)ProcessTree.SortColumn.SortDirection == 0 ? 1 : -1;
+
+      // A name that matches no case leaves the list in its current order and activates no column.
+      switch (ProcessTree.SortColumn.Name)
+      {
+        case "columnManagedObjectsNumberOfBadDictionaryDistribution":
+          e.Sort(m.CompareWarnings);
+          return;
+        case "columnManagedObjectsNumberOfEventHandlerDirectRooted":
+          e.Sort(m.CompareEventHandlerRoots);
+          return;
+        case "columnManagedObjectsType":
+          e.Sort(m.CompareTypeNames);
+          return;
+        // Size, count and retained sorts also switch on a matching secondary column; the other
+        // cases leave column activation untouched.
+        case "columnManagedObjectsSize":
+          e.Sort(m.CompareTotalSize);
+          gcRootsColumn.Active = true;
+          return;
+        case "columnManagedObjectsDeltaSize":
+          e.Sort(m.CompareLiveSize);
+          gcRootsColumn.Active = true;
+          return;
+        case "columnManagedObjectsRetainSize":
+          e.Sort(m.CompareRetainedSize);
+          stackColumn.Active = true;
+          return;
+        case "columnManagedObjectsDeltaRetainSize":
+          e.Sort(m.CompareAllocatedSize);
+          stackColumn.Active = true;
+          return;
+        case "columnManagedObjectsMinSize":
+          e.Sort(m.CompareMinSize);
+          return;
+        case "columnManagedObjectsMaxSize":
+          e.Sort(m.CompareMaxSize);
+          return;
+        case "columnManagedObjectsLOHSize":
+          e.Sort(m.CompareLohSize);
+          return;
+        case "columnManagedObjectsDeltaLOHSize":
+          e.Sort(m.CompareGcSize);
+          return;
+        case "columnManagedObjectsCount":
+          e.Sort(m.CompareCount);
+          gcRootsSizeColumn.Active = true;
+          return;
+        case "columnManagedObjectsDeltaCount":
+          e.Sort(m.CompareLiveCount);
+          gcRootsSizeColumn.Active = true;
+          return;
+        case "columnManagedObjectsRetainCount":
+          e.Sort(m.CompareRetainedCount);
+          stackSizeColumn.Active = true;
+          return;
+        case "columnManagedObjectsDeltaRetainCount":
+          e.Sort(m.CompareRetainedCountCopy);
+          stackSizeColumn.Active = true;
+          return;
+        case "columnManagedObjectsDisposeCounts":
+          e.Sort(m.CompareDisposeCounts);
+          return;
+        case "columnManagedObjectsDisposeLeaks":
+          e.Sort(m.CompareDisposesLeaks);
+          return;
+        case "columnManagedObjectsGen2Size":
+          e.Sort(m.CompareGen2Size);
+          stackSizeColumn.Active = true;
+          return;
+        case "columnManagedObjectsGen1Size":
+          e.Sort(m.CompareGen1Size);
+          return;
+        case "columnManagedObjectsGen0Size":
+          e.Sort(m.CompareGen0Size);
+          return;
+        case "columnManagedObjectsLOHCount":
+          e.Sort(m.CompareLohCount);
+          return;
+        case "columnManagedObjectsDeltaLOHCount":
+          e.Sort(m.CompareGcCount);
+          return;
+        case "columnManagedObjectsGen2Count":
+          e.Sort(m.CompareGen2Count);
+          stackSizeColumn.Active = true;
+          return;
+        case "columnManagedObjectsGen1Count":
+          e.Sort(m.CompareGen1Count);
+          return;
+        case "columnManagedObjectsGen0Count":
+          e.Sort(m.CompareGen0Count);
+          return;
+      }
+    }
+
+    /// <summary>
+    /// Order matters: this view's types are rebuilt first, then the baseline view reloads and
+    /// rebuilds its own, and only then are the two merged, so both lists reflect current data
+    /// before rows are refreshed.
+    /// </summary>
+    internal void SetCompareView(AllocationStacksView e)
+    {
+      this.parentView = e;
+      this.filteredTypes = null;
+      this.baselineInfo = null;
+      this.BuildFilteredTypes();
+      this.parentView.ReloadProcessTree();
+      this.parentView.BuildFilteredTypes();
+      this.MergeBaselineTypes(this.parentView.filteredTypes);
+      this.RefreshColumns(true);
+      this.ProcessTree.UpdateRows(true, true);
+      // The stack selection is dropped because the merged rows no longer match the nodes it
+      // pointed to.
+      this.currentRootNode = null;
+      this.lastStackNodes = null;
+      this.BindCounterpartRows();
+      this.stacksTree.UpdateRows(true, true);
+    }
+
+    /// <summary>
+    /// Types present in both lists get the baseline attached to the existing row; baseline-only
+    /// types become new empty rows carrying just the baseline, so a type that vanished still shows
+    /// up with its old numbers.
+    /// </summary>
+    private void MergeBaselineTypes(List<TypeStatistics> e)
+    {
+      Dictionary<string, TypeStatistics> dictionary =
+        new Dictionary<string, TypeStatistics>();
+      foreach (TypeStatistics stats in this.filteredTypes)
+      {
+        // A later entry with the same type name overwrites an earlier one, so only the last
+        // duplicate receives the baseline.
+        dictionary[stats.TypeName] = stats;
+      }
+
+      List<TypeStatistics> list = new List<TypeStatistics>();
+      foreach (TypeStatistics baselineStats in e)
+      {
+        TypeStatistics existing;
+        if (dictionary.TryGetValue(baselineStats.TypeName, out existing))
+        {
+          existing.Baseline = baselineStats;
+          // Matched rows are updated in place and not appended again, so the list gains only
+          // baseline-only types.
+          continue;
+        }
+
+        TypeStatistics added =
+          new TypeStatistics();
+        added.Baseline = baselineStats;
+        list.Add(added);
+      }
+
+      // New rows are appended after the scan so filteredTypes is not modified while it backs the
+      // dictionary built above.
+      this.filteredTypes.AddRange(list);
+    }
+
+    internal void ApplyOptions(Options e)
+    {
+      this.UpdateLayoutForOptions(e);
+      ToolStripContentPanel contentPanel = this.contributorsContainer.ContentPanel;
+      this.captureInstancesButton.Checked = e.CaptureManagedObjectInstances;
+      // The two early returns skip the panel swap when the content panel already holds the tree
+      // for the requested mode, avoiding a redundant reload of the selection.
+      if (e.CaptureManagedObjectInstances && contentPanel.Controls.Contains(this.ThreadTree))
+      {
+        return;
+      }
+
+      if (!e.CaptureManagedObjectInstances && contentPanel.Controls.Contains(this.ModuleTree))
+      {
+        return;
+      }
+
+      // Layout is suspended while views are reordered so the panel repaints once after Resume
+      // instead of per change.
+      ControlUtilities.Suspend(contentPanel);
+      if (e.CaptureManagedObjectInstances)
+      {
+        this.instancesView.BringToFront();
+        this.rootPathsView.SendToBack();
+        this.contributorsGrid.UseInstances = true;
+        // Clearing the selected type and firing the search handler forces the contributors view to
+        // reload for the new mode.
+        this.selectedTypeName = null;
+        this.OnSearchTimerElapsed(null, null);
+      }
+      else
+      {
+        this.instancesView.SendToBack();
+        this.rootPathsView.BringToFront();
+        this.ModuleTree.Dock = DockStyle.Fill;
+        this.contributorsGrid.UseInstances = false;
+        this.selectedTypeName = null;
+        this.OnSearchTimerElapsed(null, null);
+      }
+
+      ControlUtilities.Resume(contentPanel);
+      this.contributorsTabPage.Refresh();
+    }
+
+    /// <summary>
+    /// Any exception during the reload is swallowed so EndInit still runs and the tree does not
+    /// stay in init mode.
+    /// </summary>
+    private void ReloadProcessTree()
+    {
+      this.ProcessTree.BeginInit();
+      try
+      {
+        this.LoadAllocationData(this.allocationData);
+        this.ApplyColumnSorting(null, null);
+        this.ProcessTree.FocusRow = this.ProcessTree.SelectedRow;
+      }
+      catch
+      {
+      }
+
+      this.ProcessTree.EndInit();
+    }
+
+    private void UpdateLayoutForOptions(Options e)
+    {
+      // Packs the two capture flags into a bit value (roots 2, stacks 4); e.g. both on gives 6,
+      // and an unchanged value skips the relayout.
+      int num = (e.CaptureGcRoots ? 2 : 0) + (e.CaptureManagedAllocationStacks ? 4 : 0);
+      if (num == this.layoutFlags)
+      {
+        return;
+      }
+
+      this.layoutFlags = num;
+      ToolStripContentPanel contentPanel = this.mainContainer.ContentPanel;
+      ControlUtilities.Suspend(contentPanel);
+      // The collapsed height is taken once, from the first layout, as half the panel height; later
+      // resizes do not change it.
+      if (this.collapsedHeight == 0)
+      {
+        this.collapsedHeight = contentPanel.Height / 2;
+      }
+
+      if (e.CaptureGcRoots)
+      {
+        this.collapsiblePanel.IsExpanded = true;
+      }
+      else
+      {
+        this.collapsiblePanel.IsExpanded = false;
+      }
+
+      ControlUtilities.Resume(contentPanel);
+    }
+
+    private void ResetSummaryTree(HeapSnapshot e)
+    {
+      this.SummaryTree.SelectedItem = null;
+      this.SummaryTree.DataSource = new List<AllocationSite>();
+    }
+
+    private void LoadAllocationData(HeapSnapshot e)
+    {
+      this.baselineInfo = null;
+      this.filteredTypes = null;
+      this.allocationData = e;
+      this.ProcessTree.SelectedItem = null;
+      this.ProcessTree.DataSource = e.classStats;
+    }
+
+    private void ClearTrees()
+    {
+      this.currentRootNode = null;
+      this.stacksTree.SelectedItem = null;
+      this.stacksTree.DataSource = null;
+      this.ProcessTree.SelectedItem = null;
+      this.ProcessTree.DataSource = null;
+      this.ThreadTree.SelectedItem = null;
+      this.ThreadTree.DataSource = null;
+      this.ModuleTree.SelectedItem = null;
+      this.ModuleTree.DataSource = null;
+      this.SummaryTree.SelectedItem = null;
+      this.SummaryTree.DataSource = null;
+      this.ProcessTree.UpdateRows();
+      this.ThreadTree.UpdateRows();
+      this.ModuleTree.UpdateRows();
+      this.SummaryTree.UpdateRows();
+      this.stacksTree.UpdateRows();
+      // The second details tab exists only sometimes; its hosted controls are cleared before the
+      // tab is removed.
+      if (this.detailsTabs.Controls.Contains(this.detailsTab2))
+      {
+        this.detailsHost.Controls.Clear();
+        this.detailsTabs.Controls.Remove(this.detailsTab2);
+      }
+    }
+
+    private void ResetState()
+    {
+      // The cache may not exist yet, so it is cleared only when present.
+      Dictionary<long, long> dictionary = this.loadedCache;
+      if (dictionary != null)
+      {
+        dictionary.Clear();
+      }
+
+      this.ReleaseCacheFile();
+      if (this.filterDialog != null)
+      {
+        this.filterDialog.StartTime = 0L;
+        this.filterDialog.EndTime = 0L;
+      }
+
+      this.currentRootNode = null;
+      this.lastStackNodes = null;
+      this.displayedItems = null;
+      this.allocationData = new HeapSnapshot();
+      this.analysisSession = null;
+      this.cachedRoots = null;
+      this.selectedTypeName = null;
+      this.filteredTypes = null;
+      this.baselineInfo = null;
+      this.nodesByName.Clear();
+      this.analysisSession = null;
+    }
+
+    /// <summary>
+    /// Deletion is attempted only after the reader is closed, since an open handle would hold the
+    /// file; failures to delete are ignored.
+    /// </summary>
+    internal void ReleaseCacheFile()
+    {
+      if (this.cacheReader != null)
+      {
+        this.cacheReader.Close();
+        this.cacheReader = null;
+        try
+        {
+          File.Delete(this.cacheFilePath);
+        }
+        catch
+        {
+        }
+      }
+
+      // Display depth is reset even when no cache was open; CaptureRoots relies on it being 0 to
+      // proceed.
+      this.displayDepth = 0;
+    }
+
+    private void OnCaptureInstancesCheckedChanged(object e, EventArgs m)
+    {
+      if (this.captureInstancesButton.Checked)
+      {
+        this.contributorsTabPage.Text = "Contributors (Instances)";
+      }
+      else
+      {
+        this.contributorsTabPage.Text = "Contributors (Group By Shortest Root Path)";
+        this.ClearDetailsPanel();
+      }
+
+      // The option is written back to the host before ApplyOptions so both the stored setting and
+      // the panels follow the button.
+      this.host.Options.CaptureManagedObjectInstances = this.captureInstancesButton.Checked;
+      this.ApplyOptions(this.host.Options);
+    }
+
+    internal void ClearSelection()
+    {
+      this.ProcessTree.SelectedItem = null;
+      this.selectedTypeName = null;
+      this.OnSearchTimerElapsed(null, null);
+    }
+
+    /// <summary>
+    /// Blocks the caller until the background capture completes, the connector shuts down or the
+    /// host is disposed; returns whether roots were captured.
+    /// </summary>
+    internal bool CaptureRoots(string e)
+    {
+      CaptureClosure closure = new CaptureClosure();
+      closure.Owner = this;
+      closure.OutputPath = e;
+      closure.CaptureProcess = this.host.Process;
+      closure.BasePath =
+        Path.ChangeExtension(closure.OutputPath, ".drtmo");
+      closure.ObjectRootsPath =
+        Path.ChangeExtension(closure.OutputPath, ".drtmor");
+      closure.ManagedObjectsPath =
+        Path.ChangeExtension(closure.OutputPath, ".drtmo2");
+      closure.ManagedObjectsIndexPath =
+        Path.ChangeExtension(closure.OutputPath, ".drtmts");
+      this.ReleaseCacheFile();
+      closure.RootsCaptured = false;
+      closure.Options = this.host.Options;
+      // A positive display depth aborts the capture after the cache was released.
+      if (this.displayDepth > 0)
+      {
+        return false;
+      }
+
+      closure.Completed = false;
+      closure.ProgressInfo = null;
+      // Without CaptureMemory no work item is queued; the loop below then runs until shutdown or
+      // host disposal, since nothing else sets Completed here.
+      if (closure.Options.CaptureMemory)
+      {
+        ThreadPool.QueueUserWorkItem(closure.RunCapture);
+      }
+
+      bool invalidateRequired = this.InvokeRequired;
+      while (!closure.Completed &&
+             !RtaConnector.IsShuttingDown && !this.host.WasDisposed)
+      {
+        Thread.Sleep(UiHelper.UISleepCheckRate);
+        // Messages are pumped only when already on the UI thread, keeping the form responsive
+        // during the wait; off-thread callers just sleep.
+        if (!invalidateRequired)
+        {
+          Application.DoEvents();
+        }
+      }
+
+      return closure.RootsCaptured;
+    }
+
+    private bool RunHeapDetailsCommand(Process e, int m, string p, string s)
+    {
+      // The path is converted to its short form so spaces do not split it into separate command
+      // arguments.
+      return host.SendCommand(string.Format(
+        "clrheapdetails {0} {1} {2} {3}",
+        new object[] { e.Id, CommonTools.GetShortPathName(s), m, p }), e);
+    }
+
+    private void StartManagedObjectsWorker(string e, int[] m)
+    {
+      ManagedObjectsWorker worker = new ManagedObjectsWorker();
+      worker.BasePath = e;
+      worker.Owner = this;
+      worker.ActiveWorkers = m;
+      // An empty base path leaves the worker unqueued, so no processing starts.
+      if (string.IsNullOrEmpty(worker.BasePath))
+      {
+        return;
+      }
+
+      worker.ProgressInfo = null;
+      ThreadPool.QueueUserWorkItem(worker.ProcessManagedObjects);
+    }
+
+    private IStackInfo GetSelectedStack()
+    {
+      IStackInfo result = null;
+      // A stack is returned only when the stacks tree has focus and its selection is a
+      // CallTreeNode3; otherwise null.
+      if (this.stacksTree.Focused)
+      {
+        CallTreeNode3 c = this.stacksTree.SelectedItem as CallTreeNode3;
+        if (c == null)
+        {
+          return null;
+        }
+
+        result = c.BuildStack(this.host.FunctionInfoMap);
+      }
+
+      return result;
+    }
+
+    private void OnRefreshClick(object e, EventArgs m)
+    {
+      this.RefreshTypesTree(e, m);
+    }
+
+    private void OnSettingsClick(object e, EventArgs m)
+    {
+      this.host.ShowSettings();
+    }
+
+    private void OnClearFilterClick(object e, EventArgs m)
+    {
+      this.OnFilterTextCleared(e, m);
+    }
+
+    private void OnCollapsiblePanelExpandCollapse(object
+        e, ExpandCollapseEventArgs m)
+    {
+      if (!m.IsExpanded)
+      {
+        int height = this.mainSplitContainer.Height;
+        // A zero height (e.g. while minimized) would divide by zero, so the ratio is left
+        // unchanged.
+        if (height == 0)
+        {
+          return;
+        }
+
+        // The lower panel's share is kept so expanding restores it; e.g. Panel2 of 220 in 400
+        // gives 0.55.
+        this.splitRatio =
+          (double)this.mainSplitContainer.Panel2.Height / (double)height;
+        this.mainSplitContainer.FixedPanel = FixedPanel.Panel2;
+        this.mainSplitContainer.SplitterDistance = height -
+          this.mainSplitContainer.Panel2MinSize;
+        this.mainSplitContainer.IsSplitterFixed = true;
+        return;
+      }
+
+      this.mainSplitContainer.IsSplitterFixed = false;
+      this.mainSplitContainer.FixedPanel = FixedPanel.None;
+      // With no stored ratio, 0.55 is used, so the splitter lands at 45% of the height.
+      if (this.splitRatio == 0.0)
+      {
+        this.splitRatio = 0.55;
+      }
+
+      this.mainSplitContainer.SplitterDistance =
+        (int)((double)this.mainSplitContainer.Height * (1.0 - this.splitRatio));
+    }
+  }
+}

@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using System.Linq;
+using Pelreza.RuntimeAnalyzer;
+
+namespace Analysis;
+
+internal sealed class FunctionIdMapper
+{
+	private IAnalysisContext targetContext;
+
+	private IAnalysisContext sourceContext;
+
+	private CallTreeNode3 targetRoot;
+
+	private CallTreeNode3 sourceRoot;
+
+	private Dictionary<long, long> idMap;
+
+	public FunctionIdMapper(IAnalysisContext e, IAnalysisContext m, CallTreeNode3 p, CallTreeNode3 s)
+	{
+		targetContext = e;
+		sourceContext = m;
+		targetRoot = p;
+		sourceRoot = s;
+		idMap = BuildIdMap();
+	}
+
+	public long MapId(long e)
+	{
+		// Zero always maps to itself, and ids absent from the map pass through unchanged.
+		if (e == 0L)
+		{
+			return 0L;
+		}
+		if (!idMap.TryGetValue(e, out var value))
+		{
+			value = e;
+		}
+		return value;
+	}
+
+	private Dictionary<long, long> BuildIdMap()
+	{
+		Dictionary<long, long> dictionary = new Dictionary<long, long>();
+		HashSet<long> e = new HashSet<long>();
+		CollectParentIds(targetRoot, ref e);
+		HashSet<long> m = new HashSet<long>();
+		CollectParentIds(sourceRoot, ref m);
+		Dictionary<string, long> dictionary2 = new Dictionary<string, long>();
+		foreach (long item in e.ToList())
+		{
+			if (targetContext.FunctionInfoMap.TryGetValue(item, out var value))
+			{
+				string fullQualifiedMethodName = value.FullQualifiedMethodName;
+				// When several target ids share one method name, the first one enumerated wins.
+				if (!dictionary2.TryGetValue(fullQualifiedMethodName, out var _))
+				{
+					dictionary2[fullQualifiedMethodName] = item;
+				}
+			}
+		}
+		foreach (long item2 in m.ToList())
+		{
+			if (!sourceContext.FunctionInfoMap.TryGetValue(item2, out var value2))
+			{
+				continue;
+			}
+			if (!dictionary2.TryGetValue(value2.FullQualifiedMethodName, out var value3))
+			{
+				// Unmatched ids get bit 31 and every higher bit set (the constant sign-extends),
+				// so the result is negative and cannot collide with an ordinary positive id; e.g.
+				// 5 becomes -2147483643.
+				long num = item2 | -2147483648L;
+				dictionary[item2] = num;
+				// Registers the source function info under the new id so later lookups in the
+				// target context resolve it.
+				targetContext.FunctionInfoMap[num] = value2;
+			}
+			else
+			{
+				dictionary[item2] = value3;
+			}
+		}
+		return dictionary;
+	}
+
+	/// <summary>
+	/// Recurses through every ParentTriggers subtree, gathering each key once.
+	/// </summary>
+	private void CollectParentIds(CallTreeNode3 e, ref HashSet<long> m)
+	{
+		if (e == null)
+		{
+			return;
+		}
+		foreach (KeyValuePair<long, CallTreeNode3> item in e.ParentTriggers)
+		{
+			if (!m.Contains(item.Key))
+			{
+				m.Add(item.Key);
+			}
+			CollectParentIds(item.Value, ref m);
+		}
+	}
+}

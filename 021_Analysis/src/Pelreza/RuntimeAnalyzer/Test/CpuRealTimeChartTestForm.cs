@@ -1,0 +1,32 @@
+using System.Windows.Forms;
+
+namespace Pelreza.RuntimeAnalyzer.Test
+{
+    public partial class CpuRealTimeChartTestForm : Form
+    {
+        private global::Analysis.RealTimeChartControl realTimeChartControl1;
+
+        public CpuRealTimeChartTestForm()
+        {
+            InitializeComponent(); new System.Threading.Thread(BurnCpu).Start();
+            new System.Threading.Thread(MonitorThisProcess).Start();
+        }
+
+        void BurnCpu(object x)
+        {
+            // An empty spin keeps one core fully busy, giving the CPU chart visible load.
+            while (true)
+            {
+            }
+        }
+
+        void MonitorThisProcess(object x)
+        {
+            // The delay lets the form appear and the chart start before a process is assigned.
+            System.Threading.Thread.Sleep(2000);
+            var proc = System.Diagnostics.Process.GetCurrentProcess();
+
+            this.cpuTimelineControl1.Process = proc;
+        }
+    }
+}

@@ -1,0 +1,3 @@
+using System.Reflection;
+
+[assembly: AssemblyFileVersion("4.8.8.0")]

@@ -1,0 +1,11 @@
+using System;
+
+namespace PelrezaInc.Attributes
+{
+    internal class AssemblyInfoAttribute : Attribute
+    {
+        public AssemblyInfoAttribute(string str)
+        {
+        }
+    }
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Diagnostics;
+using Pelreza.Common.DataProvider;
+
+using Pelreza.SpeedTrace.Agent.Tracing.DataProvider;
+using System.IO;
+
+namespace ProfileFilterDocuments
+{
+    internal class ProviderConfig
+    {
+        static int mPort;
+        public static int Port { get { return mPort; } set { mPort = value; } }
+
+        public static int ProcessId;
+
+        public string FileExtension;
+        public string ProviderData;
+
+        IDataProvider mProvider;
+
+        public ProviderConfig()
+        {
+        }
+
+        public static void ParseArguments(string[] args)
+        {
+            foreach (string s in args)
+            {
+                string[] list = s.Split('=');
+                if (list.Length >= 2)
+                {
+                    string param = list[0];
+                    string val = list[1];
+
+                    if (param.ToLower() == "pid")
+                        ProcessId = int.Parse(val);
+                    else if (param.ToLower() == "port")
+                        Port = int.Parse(val);
+                }
+            }
+        }
+
+        public IDataProvider CreateProvider()
+        {
+            Trace.WriteLine(StringResolver.GetString(188));
+
+            DataProviderManager loader = new DataProviderManager(null);
+            IDataProvider provider = loader.FindDataProviderByExtension(FileExtension);
+
+            Trace.WriteLine(StringResolver.GetString(227) + FileExtension);
+
+            if (provider != null)
+            {
+                MemoryStream config_ms = new System.IO.MemoryStream(Convert.FromBase64String(ProviderData));
+
+                Trace.WriteLine(StringResolver.GetString(256));
+                provider.Initialize(ProcessId, config_ms);
+                Trace.WriteLine(StringResolver.GetString(299));
+                provider.StartTracing();
+
+                this.mProvider = provider;
+            }
+            else
+                Trace.WriteLine(StringResolver.GetString(344));
+
+            return mProvider;
+        }
+    }
+}

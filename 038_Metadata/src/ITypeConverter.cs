@@ -1,0 +1,6 @@
+namespace Metadata {
+    public interface ITypeConverter {
+        
+        PointerInfo ConvertToPointer(INamedItem source);
+    }
+}

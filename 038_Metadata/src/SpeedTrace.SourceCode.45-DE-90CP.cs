@@ -1,0 +1,7 @@
+namespace Metadata
+{
+    public interface IBuilderTarget
+    {
+        void Accept(ILGeneratorContext context);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Metadata
+{
+    public interface IScopeOwner : ListingItem
+    {
+        IVariable Scope
+        {
+            get;
+        }
+    }
+}

@@ -1,0 +1,287 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
+using Pelreza.SpeedTrace.TraceProcessing;
+using Pelreza.SpeedTrace.MDUtilities;
+
+using Nexus.Windows.Forms;
+using WeifenLuo.WinFormsUI.Docking;
+using Infralution.Controls;
+using Infralution.Controls.VirtualTree;
+using Pelreza.SpeedTrace.Analysis;
+using TraceViewer;
+
+namespace Pelreza.SpeedTrace.TraceAnalyzer {
+    public partial class CallerCalleeView : DockContent, ITraceView, IContextMenuHandler {
+        private TraceData traceSession;
+        private System.Data.DataTable callerTable;
+        private CallTreeModel2 callTreeModel2;
+        private FunctionCollection editorSource;
+        private NodeList<CallNode2> nodeStore;
+        private string searchText;
+        private SelectionDialog searchState;
+        private AnalysisSession columnLayout;
+        private object activeSource;
+        private bool hasSelection;
+        private List<CallNode2> nodeList;
+        /// <summary>
+        /// The type is uint, so it can't hold a negative value; subtracting below zero wraps around
+        /// to a very large number in an unchecked context instead of throwing.
+        /// </summary>
+        private uint currentNodeId;
+        private CallNode selectedNode;
+        private Color[] pieColors;
+        private int selectedIndex;
+        /// <summary>
+        /// Events stay null until a handler subscribes, so any code raising them has to check for
+        /// null first.
+        /// </summary>
+        public event LoadProgressHandler ProgressChanged;
+        public event WasCanceledHandler CancelRequested;
+        private EventHandler selectionChangedHandler;
+        private bool isUpdating;
+        private System.ComponentModel.IContainer components;
+        private TraceTree activeTree;
+        private TraceTree bookmarkEnd;
+        private RegisteredColumnTree calleeTree;
+        private TraceTree callerTree;
+        private Column nameColumn;
+        private Column durationColumn2;
+        private Column callCountColumn2;
+        private Column classColumn;
+        private Column calleeNameColumn;
+        private Column callCountColumn;
+        private Column calleeColumn;
+        private Column percentColumn2;
+        private Column childTimeColumn2;
+        private Column callTimeColumn;
+        private Column addressColumn;
+        private Column minTimeColumn;
+        private Column averageTotalTimeColumn;
+        private Column minTimeColumn2;
+        private Column maxTimeColumn;
+        private Column averageCallTimeColumn;
+        private Column countColumn;
+        private Column classNameColumn;
+        private Column callerNameColumn;
+        private Column callsColumn2;
+        private Column flagsColumn;
+        private Column totalTimeColumn;
+        private Column parentColumn;
+        private Column childColumn;
+        private Column averageColumn;
+        private Column inclusiveColumn;
+        private Column handleColumn;
+        private Column averagePerCallColumn;
+        private Column idColumn;
+        private Column medianColumn;
+        private Column percentPerCallColumn;
+        private Column memoryColumn;
+        private Column allocationColumn;
+        private Column nameColumn3;
+        private Column callsColumn;
+        private Column selfTimeColumn;
+        private Column lineColumn;
+        private Column fileColumn;
+        private Column averageTimeColumn;
+        private Column moduleColumn;
+        private Column assemblyColumn;
+        private Column averageSelfColumn;
+        private Column childTimeColumn;
+        private Column baselineColumn;
+        private Column targetColumn;
+        private Column countColumn2;
+        private Column groupColumn;
+        private UniversalEditBox filterEditBox;
+        private PieChart callerPieChart;
+        private PieChart calleePieChart;
+        /// <summary>
+        /// Readonly, so it can be assigned only in a field initializer or a constructor; to swap
+        /// the image at run time, use a different field.
+        /// </summary>
+        private readonly Image emptyImage;
+        private WebBrowser calleeDetailsView;
+        private WebBrowser calleeDetailBrowser;
+        private WebBrowser callerTreeBrowser;
+        private WebBrowser calleeTreeBrowser;
+        private Column colorColumn2;
+        private Column categoryColumn;
+        private Column colorColumn;
+        private Column percentColumn;
+        private ToolStrip mainToolStrip;
+        private ToolStripButton backButton;
+        private ToolStripDropDownButton filterMenuButton;
+        private ToolStripButton excludeButton;
+        private CellEditor nameCellEditor;
+        private CellEditor valueCellEditor;
+        private UniversalEditBox searchEditBox;
+        private UniversalEditBox pathEditBox;
+        private MenuStrip mainMenu;
+        private ToolStripMenuItem fileMenuItem;
+        private ToolStripMenuItem viewMenuItem;
+        private ToolStripMenuItem toolsMenuItem;
+        private ToolStripMenuItem helpMenuItem;
+        private ToolStripMenuItem exportMenuItem;
+        private ToolStripSeparator fileSeparator1;
+        private ToolStripMenuItem saveMenuItem;
+        private ToolStripSeparator fileSeparator2;
+        private ContextMenuStrip treeContextMenu;
+        private ToolStripMenuItem expandMenuItem;
+        private ContextMenuStrip columnContextMenu;
+        private ToolStripMenuItem showColumnMenuItem;
+        private ToolStripMenuItem hideColumnMenuItem;
+        private ToolStripSeparator columnSeparator1;
+        private ToolStripMenuItem resetColumnsMenuItem;
+        private ToolStripSeparator columnSeparator2;
+        private ToolStripMenuItem sortAscMenuItem;
+        private ToolStripSeparator columnSeparator3;
+        private ToolStripMenuItem sortDescMenuItem;
+        private ContextMenuStrip chartContextMenu;
+        private ToolStripMenuItem zoomInMenuItem;
+        private ToolStripMenuItem zoomOutMenuItem;
+        private SplitContainer splitContainer;
+        private FilterState filterState;
+        private ToolStripMenuItem copyMenuItem;
+        private ToolStripMenuItem pasteMenuItem;
+        private ToolStripMenuItem printMenuItem;
+        private ToolStripSeparator printSeparator;
+        private ToolStripMenuItem pageSetupMenuItem;
+        private ToolStripMenuItem printPreviewMenuItem;
+        private ToolStripMenuItem closeMenuItem;
+        private ToolStripMenuItem reloadMenuItem;
+        private Column CallsPercentColumn;
+        private Column OwnPercentSubColumn;
+        private Column MethodPercentTotalColumn;
+        private Column CallsSubtotalColumn;
+        private Column MethodTimeSubColumn;
+        private Column OwnTimeSubColumn;
+        private Column MethodTimeColumn;
+        private Column OwnTimeColumn;
+        private Column CallsColumn;
+        private Column MethodPercentColumn;
+        private Column OwnPercentColumn;
+        private Column CallsPercentSubColumn;
+        private Column MethodPercentSubColumn;
+        private Column OwnPercentTotalColumn;
+        private Column CallsPercentTotalColumn;
+        private Column OwnTimeTotalColumn;
+        private Column MethodTimeTotalColumn;
+        private Column CallsTotalColumn;
+        private ToolStripButton calleesButton;
+        private ToolStripSeparator toolbarSeparator1;
+        private ToolStripMenuItem copyAllMenuItem;
+        private ToolStripButton saveButton;
+        private ToolStripButton openButton;
+        private ToolStripButton printButton;
+        private ToolStripButton helpButton;
+        private ToolStripButton callerModeButton;
+        private ToolStripSeparator toolbarSeparator2;
+        private ToolStripMenuItem recentFilesMenuItem;
+        private ToolStripMenuItem filtersMenuItem;
+        private ToolStripButton callersButton;
+        private ToolStripSeparator toolbarSeparator3;
+        private Column startColumn;
+        private Column endColumn;
+        private Column processIdColumn;
+        private Column endColumn2;
+        private Column frameCountColumn;
+        private Column frameTimeColumn;
+        private Column frameRateColumn;
+        private Column durationColumn;
+        private Column gpuTimeColumn;
+        private Column cpuColumn;
+        private Column cpuTimeColumn;
+        private Column cpuLoadColumn;
+        private ToolStripSeparator toolbarSeparator4;
+        private ToolStripButton nextButton;
+        private ToolStripButton filterButton;
+        private ToolStripButton refreshAllButton;
+        private ToolStripSeparator toolbarSeparator5;
+        private ToolStripMenuItem sortMenuItem;
+        private ToolStripMenuItem groupMenuItem;
+        private ToolStripMenuItem bookmarkMenuItem;
+        private ToolStripMenuItem unbookmarkMenuItem;
+        private ToolStripMenuItem jumpMenuItem;
+        private ToolStripSeparator toolbarSeparator6;
+        private ToolStripMenuItem searchMenuItem;
+        private ToolStripMenuItem findNextMenuItem;
+        private ContextMenuStrip nodeContextMenu;
+        private ToolStripMenuItem copyNodeMenuItem;
+        private ToolStripSeparator nodeSeparator1;
+        private ToolStripMenuItem expandNodeMenuItem;
+        private ToolStripMenuItem collapseNodeMenuItem;
+        private ToolStripMenuItem showSourceMenuItem;
+        private ToolStripMenuItem openSourceMenuItem;
+        private ToolStripSeparator nodeSeparator2;
+        private ToolStripMenuItem pinNodeMenuItem;
+        private ToolStripMenuItem unpinNodeMenuItem;
+        private ToolStripMenuItem hideNodeMenuItem;
+        private ToolStripMenuItem showHiddenMenuItem;
+        private ToolStripMenuItem focusMenuItem;
+        private ToolStripMenuItem selectMenuItem;
+        private ToolStripSeparator nodeSeparator3;
+        private ToolStripMenuItem detailsMenuItem;
+        private ToolStripMenuItem statisticsMenuItem;
+        private ToolStripSeparator nodeSeparator4;
+        private ToolStripMenuItem exportNodeMenuItem;
+        private ToolStripMenuItem importNodeMenuItem;
+        private ToolStripMenuItem renameMenuItem;
+        private ToolStripMenuItem deleteMenuItem;
+        private ToolStripMenuItem duplicateMenuItem;
+        private ToolStripMenuItem moveMenuItem;
+        private ToolStripSeparator nodeSeparator5;
+        private ToolStripMenuItem propertiesMenuItem;
+        private ToolStripMenuItem commentMenuItem;
+        private ToolStripSeparator nodeSeparator6;
+        private ToolStripMenuItem tagMenuItem;
+        private ToolStripSeparator nodeSeparator7;
+        private ToolStripSeparator nodeSeparator8;
+        private ToolStripMenuItem colorMenuItem;
+        private ToolStripMenuItem iconMenuItem;
+        private ToolStripMenuItem fontMenuItem;
+        private ToolStripMenuItem lineMenuItem;
+        private ToolStripMenuItem gridMenuItem;
+        private ToolStripMenuItem rulerMenuItem;
+        private ToolStripMenuItem legendMenuItem;
+        private ToolStripMenuItem tooltipMenuItem;
+        private ToolStripMenuItem labelMenuItem;
+        private ToolStripMenuItem markerMenuItem;
+        private ToolStripMenuItem axisMenuItem;
+        private ToolStripMenuItem ticksMenuItem;
+        private ToolStripMenuItem scaleMenuItem;
+        private ToolStripMenuItem unitsMenuItem;
+        private ToolStripMenuItem formatMenuItem;
+        private ToolStripMenuItem precisionMenuItem;
+        private ToolStripSeparator chartSeparator1;
+        private ToolStripMenuItem chartExportMenuItem;
+        private ToolStripMenuItem chartPrintMenuItem;
+        private ToolStripSeparator chartSeparator2;
+        private ToolStripMenuItem chartCopyMenuItem;
+        private ToolStripMenuItem chartPasteMenuItem;
+        private ToolStripMenuItem chartResetMenuItem;
+        private ToolStripSeparator chartSeparator3;
+        private ToolStripSeparator chartSeparator4;
+        private ToolStripMenuItem chartRefreshMenuItem;
+        private ToolStripButton calleesButton2;
+        private Column nameColumn2;
+        private Column kindColumn;
+        private Column sampleColumn;
+        /// <summary>
+        /// Readonly as well, with the same rule: it is set once at construction and can't be
+        /// reassigned later.
+        /// </summary>
+        private readonly Image emptyStateImage;
+        private FileTreeController calleeTreeBuilder;
+        private FileTreeController calleeIcon;
+        /// <summary>
+        /// A float holds a value such as 1.25 only approximately, so compare it against a tolerance
+        /// rather than with ==.
+        /// </summary>
+        private float lastZoomFactor;
+        private Font displayFont;
+    }
+}

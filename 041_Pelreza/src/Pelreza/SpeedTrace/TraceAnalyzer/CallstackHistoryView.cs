@@ -1,0 +1,158 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+
+using System.Windows.Forms;
+using TraceViewer;
+
+namespace Pelreza.SpeedTrace.TraceAnalyzer
+{
+	public class CallstackHistoryView : CallHistoryView
+	{
+		private List<CallNode2> nodes;
+		private NodeMap<CallNode2, ArrayList> tree;
+		private List<string> mappedFileFilter;
+		private System.ComponentModel.IContainer components;
+
+		public CallstackHistoryView()
+		{
+			Text = TitleText;
+			TabText = Text;
+		}
+
+		protected override string TitleText => TraceViewer.StringTable.ReadString(94898);
+		protected override string ViewName => TraceViewer.StringTable.ReadString(94935);
+
+		public void SetCallstacks(List<CallNode2> selectedNodes)
+		{
+			nodes = selectedNodes;
+			CallNode2 node = null;
+			if ( selectedNodes.Count == 1 )
+			{
+				node = selectedNodes[0];
+				string name = node.Name;
+				Text = string.Concat(TraceViewer.StringTable.ReadString(95548), name, TraceViewer.StringTable.ReadString(23992));
+				TabText = Text;
+				_name = name;
+			}
+			else
+			{
+				Text = TraceViewer.StringTable.ReadString(95589);
+				TabText = Text;
+				_name = TraceViewer.StringTable.ReadString(95660);
+			}
+			// A single node with a non-zero context is looked up only in its own context; every
+			// other case gathers history across all contexts with data.
+			if ( node != null && node.NodeId.Context != 0u )
+			{
+				ArrayList arrayList = new ArrayList();
+				foreach ( CallNode2 item in selectedNodes )
+				{
+					ArrayList range = tree[item];
+					arrayList.AddRange(range);
+				}
+				ShowHistory(arrayList);
+				return;
+			}
+			ArrayList arrayList2 = new ArrayList();
+			try
+			{
+				foreach ( DataRow row in Data.ContextsWithData.Rows )
+				{
+					uint num = (uint)row[TraceViewer.StringTable.ReadString(15796)];
+					foreach ( CallNode2 item2 in selectedNodes )
+					{
+						uint context = item2.NodeId.Context;
+						// The lookup key includes the context, so each node is temporarily
+						// retargeted to this context and restored on the next line; a node left
+						// with the wrong context would break later lookups.
+						item2.NodeId.Context = num;
+						ArrayList arrayList3 = tree[item2];
+						if ( arrayList3 != null )
+						{
+							arrayList2.AddRange(arrayList3);
+						}
+						item2.NodeId.Context = context;
+					}
+				}
+			}
+			catch {}
+			ShowHistory(arrayList2);
+		}
+
+		internal void ShowFilteredFileHistory(List<string> aVFFolderList, List<CallNode2> selectedNodes)
+		{
+			List<FunctionDescriptor> list = new List<FunctionDescriptor>();
+			foreach ( CallNode2 selectedNode in selectedNodes )
+			{
+				FunctionDescriptor id = selectedNode.Id;
+				list.Add(id);
+			}
+			ShowMappedFileHistory(list, aVFFolderList);
+			// The folder list is kept so that the filter button reapplies this folder filter
+			// instead of opening a new main window.
+			mappedFileFilter = aVFFolderList;
+		}
+
+		protected override void toolStripButtonApplyFilter_Click(object sender, EventArgs e)
+		{
+			// With no folder filter yet, the button opens the selected nodes in a new main window,
+			// and it does nothing before SetCallstacks has been called.
+			if ( mappedFileFilter == null )
+			{
+				if ( nodes == null )
+				{
+					return;
+				}
+				Program.Host.AddMainWindow(nodes);
+			}
+			else
+			{
+				ShowMappedFileHistory(MethodIds, mappedFileFilter);
+			}
+		}
+
+		public override void SetOutputData(TraceData data, bool doEverything)
+		{
+			Data = data;
+			// SetCallstacks looks up history through this tree, so it must run after this method.
+			tree = data.TreeManager;
+			Tree.DataSource = tree;
+		}
+
+		private void InitializeComponent()
+		{
+			components = new System.ComponentModel.Container();
+			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(CallstackHistoryView));
+			Tree = new ErrorCellFactory();
+			((System.ComponentModel.ISupportInitialize)Tree).BeginInit();
+			SuspendLayout();
+			Tree.AllowDrop = true;
+			Tree.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			Tree.DataSource = componentResourceManager.GetObject(TraceViewer.StringTable.ReadString(95689));
+			Tree.FocusOddCell = true;
+			Tree.ExpandOnDoubleClick = false;
+			Tree.Location = new Point(3, 58);
+			Tree.Name = TraceViewer.StringTable.ReadString(34596);
+			Tree.RowEvenStyle.BackColor = Color.White;
+			Tree.RowEvenStyle.Font = new Font(TraceViewer.StringTable.ReadString(148), 8.25f);
+			Tree.RowOddStyle.BackColor = Color.FromArgb(240, 240, 240);
+			Tree.RowOddStyle.Font = new Font(TraceViewer.StringTable.ReadString(148), 8.25f);
+			Tree.RowSelectedUnfocusedStyle.BackColor = Color.DimGray;
+			Tree.RowSelectedUnfocusedStyle.ForeColor = SystemColors.ControlLightLight;
+			Tree.RowStyle.BackColor = Color.White;
+			Tree.ShowRootRow = false;
+			Tree.Size = new Size(1095, 276);
+			Tree.TabIndex = 1;
+			ClientSize = new Size(1105, 309);
+			Name = TraceViewer.StringTable.ReadString(95724);
+			TabText = TraceViewer.StringTable.ReadString(94898);
+			Text = TraceViewer.StringTable.ReadString(94898);
+			((System.ComponentModel.ISupportInitialize)Tree).EndInit();
+			ResumeLayout(false);
+		}
+	}
+}

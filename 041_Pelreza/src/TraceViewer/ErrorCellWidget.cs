@@ -1,0 +1,71 @@
+using Infralution.Controls;
+using Infralution.Controls.VirtualTree;
+using System.Drawing;
+
+namespace TraceViewer
+{
+    public class ErrorCellWidget : CellWidget
+    {
+        public ErrorCellWidget(RowWidget rowWidget, Column column)
+            : base(rowWidget, column)
+        {
+            // Every such cell sets the tree-wide error icon, so the arrow replaces it for all
+            // cells.
+            Tree.ErrorIcon = Icons.uparrow;
+            CallNode2 callNode = Row.Item as CallNode2;
+            if (callNode?.Node != null)
+            {
+                if (callNode.Node.IsGroupNode)
+                {
+                    CellData.Error = null;
+                    return;
+                }
+            }
+
+            // Top-level rows (children of the root) get no marker; only nested rows do.
+            if (Tree != null && Row != null && Row.ParentRow != Tree.RootRow)
+            {
+                CellData.Error = StringTable.ReadString(4285);
+            }
+            else
+            {
+                CellData.Error = null;
+            }
+
+
+
+        }
+
+        protected override void PaintForeground(Graphics graphics, Infralution.Controls.Style style, bool printing)
+        {
+            CallNode2 callNode = Row.Item as CallNode2;
+            if (callNode?.Node != null)
+            {
+                // Rows directly under a group row are skipped as well as the group row itself.
+                bool c = callNode.Parent?.Node != null && callNode.Parent.Node.IsGroupNode;
+                if ((callNode.Node.IsGroupNode) |c)
+                {
+                    CellData.Error = null;
+                    base.PaintForeground(graphics, style, printing);
+                    return;
+                }
+            }
+            
+            if(Row.ParentRow != Tree.RootRow)
+            {
+                // The tooltip shows the cell value; a null value would throw here.
+                CellData.Error =  CellData.Value.ToString();
+            }
+            else
+            {
+                CellData.Error = null;
+            }
+
+
+            
+            // Error is reset before every paint, so the marker follows the current value.
+            base.PaintForeground(graphics, style, printing);
+        }
+
+    }
+}

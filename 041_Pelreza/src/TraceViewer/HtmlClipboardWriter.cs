@@ -1,0 +1,118 @@
+using System.Drawing;
+using System.Windows.Forms;
+using System.Text;
+using System;
+
+namespace TraceViewer
+{
+    public class HtmlClipboardWriter
+    {
+        /// <summary>
+        /// The header offsets are all written as zero, and each line break inside this verbatim
+        /// string becomes part of the clipboard text.
+        /// </summary>
+        private const string s_clip32HeaderFormat = @"
+Version:1.0
+StartHTML:0
+EndHTML:0
+StartFragment:0
+EndFragment:0
+StartSelection:0
+EndSelection:0
+SourceURL:File://{0}
+<!DOCTYPE HTML PUBLIC '-//W3C//DTD HTML 4.0 Transitional//EN'>
+<html>
+	<head>
+		<title></title>
+	</head>
+	<body>
+	    <table>{1}</table>
+	</body>
+</html>";
+
+        private string m_attachmentFilename;
+
+        private StringBuilder m_builder = new StringBuilder();
+
+        /// <summary>
+        /// The attachment filename is placed into the SourceURL line of the header.
+        /// </summary>
+        public HtmlClipboardWriter(string attachmentFilename)
+        {
+            m_attachmentFilename = attachmentFilename;
+        }
+
+        /// <summary>
+        /// Starts a new row
+        /// </summary>
+        public void AppendHeaderRow()
+        {
+            // The header row takes its attributes from a resource string, so any markup there goes
+            // straight into the output.
+            m_builder.Append(Environment.NewLine + "<tr valign=\"Top\" " + ControlLibraryResources.html_style_header + ">" + Environment.NewLine);
+        }
+
+        /// <summary>
+        /// Adds text to the previously started row
+        /// </summary>
+        /// <param name="text"></param>
+        public void AppendCell(string text)
+        {
+           // Text is inserted without HTML escaping, so markup characters in it are emitted as
+           // they are.
+           m_builder.Append(string.Format(Environment.NewLine + "<td>{0}</td>" + Environment.NewLine, text));
+        }
+
+        /// <summary>
+        /// Adds a text with background color to the previously started row
+        /// </summary>
+        /// <param name="text"></param>
+        /// <param name="color"></param>
+        public void AppendColoredCell(string text, Color color)
+        {
+            string colorCode = ColorTranslator.ToHtml(color);
+            StringBuilder dummy = m_builder.Append(string.Format(Environment.NewLine + "<td valign=\"top\" bgcolor=\"{0}\">{1}</td>" + Environment.NewLine, colorCode, text));
+        }
+
+        /// <summary>
+        /// Adds a Coloured text to the previously started row. The String.Format requires a font color 
+        /// followed by the background color.
+        /// </summary>
+        /// <param name="text"></param>
+        /// <param name="fontColor"></param>
+        /// <param name="backgroundColor"></param>
+        public void AppendGradientCell(string text, Color fontColor, Color backgroundColor)
+        {
+            string FontColorCode       = ColorTranslator.ToHtml(fontColor);
+            string BackgroundColorCode = ColorTranslator.ToHtml(backgroundColor);
+
+            // Here the font element wraps the cell and is placed inside the row rather than inside
+            // the cell.
+            m_builder.Append(string.Format(Environment.NewLine + "<font color=\"{0}\"><td bgcolor=\"{1}\">{2}</td></font>" + Environment.NewLine, FontColorCode, BackgroundColorCode, text));
+        }
+       
+        /// <summary>
+        /// Closes the current row
+        /// </summary>
+        public void AppendFooterRow()
+        {
+            m_builder.Append(Environment.NewLine + "</tr>" + Environment.NewLine);
+        }
+
+        /// <summary>
+        /// Copies the content in accordance to the Clip32 format into the clipboard
+        /// </summary>
+        public void CopyToClipboard()
+        {
+            // Clipboard access needs an STA thread, as required by Windows Forms.
+            System.Windows.Forms.Clipboard.SetData(System.Windows.Forms.DataFormats.Html, GetClip32Text());
+        }
+
+        private string GetClip32Text()
+        {
+            // The builder is formatted through its ToString result, so the rows end up inside the
+            // table element.
+            return string.Format(s_clip32HeaderFormat, m_attachmentFilename, m_builder);
+        }
+    }
+}

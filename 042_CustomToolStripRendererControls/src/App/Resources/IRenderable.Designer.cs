@@ -1,0 +1,5 @@
+namespace App.Resources {
+    internal interface IRenderable {
+        bool IsRendered { get; set; }
+    }
+}

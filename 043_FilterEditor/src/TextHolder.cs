@@ -1,0 +1,11 @@
+namespace FilterEditor {
+    /// <summary>
+    /// Mutable holder; Text starts null until assigned.
+    /// </summary>
+    public class TextHolder {
+        public string Text;
+        
+        public TextHolder() {
+        }
+    }
+}

@@ -1,0 +1,127 @@
+using Pelreza.SpeedTrace.TraceProcessing.Profiling;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
+{
+	/// <summary>
+	/// Walks the visible call tree depth-first, depth order, sorting each child list with the
+	/// comparer. The enumerator stack holds the siblings still to visit at each level.
+	/// </summary>
+	public class CallTreeNodeNavigator
+	{
+		private CallTreeNode ic;
+
+		private readonly CallTreeNodeComparer comp;
+		private readonly CallTreeNodeComparer reverseComp;
+
+		private Stack<System.Collections.IEnumerator> enumerators = new Stack<System.Collections.IEnumerator>();
+		private readonly Stack<System.Collections.IEnumerator> reverseEnumerators = new Stack<System.Collections.IEnumerator>();
+		public CallTreeNodeNavigator(CallTreeNode t, CallTreeNodeComparer comparer)
+		{
+			this.ic = t;
+			this.comp = comparer;
+
+			this.comp = comparer;
+			// The reverse comparer copies the sort column, but its direction is taken from its own
+			// default, not from comp.
+			this.reverseComp = new CallTreeNodeComparer();
+			this.reverseComp.SortColumn = comp.SortColumn;
+			this.reverseComp.SortDirection = -1 * reverseComp.SortDirection;
+		}
+		public CallTreeNode CurrentObject { get => ic; set => ic = value; }
+
+		public CallTreeNode MoveNext()
+		{
+			if (ic == null)
+				return null;
+			List<CallTreeNode> test = ic.VisibleChildren;
+			if (comp.SortColumn != null)
+				test.Sort(comp);
+			if (test.Count > 0)
+			{
+				IEnumerator tmp = test.GetEnumerator(); 
+				enumerators.Push(tmp);
+				// The enumerator is advanced past test[0] so that the next MoveNext on it returns
+				// the second child.
+				tmp.MoveNext();
+				ic = test[0];
+				return ic;
+			}
+			else if (enumerators.Count >= 1)
+			{
+				IEnumerator te = enumerators.Peek();
+				if (te.MoveNext())
+				{
+					ic = te.Current as CallTreeNode;
+					return ic;
+				}
+				else
+				{
+					te = null;
+					while (true)
+					{
+						if (enumerators.Count == 0)
+							return SecondRound();
+						te = enumerators.Pop();
+						bool hasNext = te.MoveNext();
+						if (!hasNext)
+							continue;
+						else
+						{
+							enumerators.Push(te);
+							ic = te.Current as CallTreeNode;
+							return ic;
+						}
+					}
+				}
+			}
+			else
+				return SecondRound();
+		}
+		/// <summary>
+		/// Reached when the enumerator stack is empty, for example after CurrentObject was set
+		/// directly. It climbs toward the root and finds the next sibling by binary search, which
+		/// needs the list sorted with the same comparer.
+		/// </summary>
+		private CallTreeNode SecondRound()
+		{
+			if (ic.Parent == null)
+				return null;
+			List<CallTreeNode> items = ic.Parent.VisibleChildren;
+			if (comp.SortColumn != null)
+				items.Sort(comp);
+			int idx = -1;
+			do
+			{
+				idx = items.BinarySearch(ic, comp);
+				if (items.Count > idx + 1)
+				{
+					var remaining = items.GetRange(idx + 1, items.Count - (idx + 1));
+					IEnumerator rem = remaining.GetEnumerator();
+					enumerators.Push(rem);
+					ic = items[idx + 1];
+					rem.MoveNext();
+					break;
+				}
+				else
+				{
+					// reset the search to prevent usign a leftover value later
+					idx = -1;
+					ic = ic.Parent;
+					// The walk stops below the root: the root's own siblings are never visited.
+					if (ic == null || ic.Parent == null)
+					{
+						ic = null;
+						return null;
+					}
+					items = ic.Parent.VisibleChildren;
+					if (comp.SortColumn != null)
+						items.Sort(comp);
+				}
+			} while (idx == -1);
+
+			return ic;
+		}
+	}
+}
