@@ -61,7 +61,6 @@ namespace ChartDirector
         public TextBox setTitle(string text, string font = "", double fontSize = 8, int fontColor = Chart.TextColor)
         {
             title = new TextBox(text, string.IsNullOrEmpty(font) ? "Arial Bold" : font, fontSize, fontColor);
-            if (!isX) title.setFontAngle(isSecondary ? 270 : 90);
             return title;
         }
 
@@ -337,10 +336,10 @@ namespace ChartDirector
         }
 
         /// <summary>An axis label format: text with {value...} fields; a format with no field is
-        /// shown as it is.</summary>
+        /// shown as it is, an empty one is the default format.</summary>
         private string LabelText(double v, string format)
         {
-            if (format == null) return "";
+            if (string.IsNullOrEmpty(format)) format = isDate ? DefaultDateFormat(tickStep) : DefaultNumberFormat(tickStep);
             return format.Contains("{") ? chart.formatValue(v, format) : format;
         }
 

@@ -469,14 +469,19 @@ namespace ChartDirector
         {
             double xlo = double.MaxValue, xhi = double.MinValue, ylo = double.MaxValue, yhi = double.MinValue,
                 y2lo = double.MaxValue, y2hi = double.MinValue;
-            bool bars = false;
+            double barPad = 0;
             foreach (var l in layers)
             {
                 l.Range(true, ref xlo, ref xhi);
                 if (l.useYAxis2) l.Range(false, ref y2lo, ref y2hi); else l.Range(false, ref ylo, ref yhi);
-                bars |= l is BarLayer && l.xData == null;
+                if (!(l is BarLayer)) continue;
+                // Bars get half of the smallest x step beside the first and last ones.
+                double step = double.MaxValue;
+                for (int i = 1; i < l.PointCount; i++)
+                    if (l.X(i) != l.X(i - 1)) step = Math.Min(step, Math.Abs(l.X(i) - l.X(i - 1)));
+                barPad = Math.Max(barPad, step == double.MaxValue ? 0.5 : step / 2);
             }
-            if (bars && xlo <= xhi) { xlo -= 0.5; xhi += 0.5; }
+            if (xlo <= xhi) { xlo -= barPad; xhi += barPad; }
             x1.Layout(xlo, xhi, xlo <= xhi, null);
             y1.Layout(ylo, yhi, ylo <= yhi, null);
             x2.Layout(0, 0, false, x2.scaleSet ? null : x1);
@@ -582,6 +587,9 @@ namespace ChartDirector
         {
             PlotArea p = plotArea;
             bool horizontal = Horizontal(a);
+            // A secondary axis that nothing uses shows as a plain line.
+            bool used = !a.isSecondary || a.scaleSet || a.title != null || a.addedLabels.Count > 0 || a.fixedLabels != null
+                || !a.isX && layers.Any(l => l.useYAxis2);
             // Bottom and left axes for the primary ones, top and right for the secondary ones.
             bool far = a.isSecondary;
             int edge = horizontal ? (far ? p.y : p.y + p.height) : (far ? p.x + p.width : p.x);
@@ -592,7 +600,7 @@ namespace ChartDirector
                     if (horizontal) g.DrawLine(pen, p.x, edge, p.x + p.width, edge);
                     else g.DrawLine(pen, edge, p.y, edge, p.y + p.height);
                     using (var tick = new Pen(Chart.ToColor(a.tickColor == -1 ? a.axisColor : a.tickColor)))
-                        foreach (double t in a.ticks)
+                        foreach (double t in used ? a.ticks : new double[0])
                         {
                             float c = (float)a.ToPixel(t);
                             if (horizontal) g.DrawLine(tick, c, edge, c, edge + 3 * dir);
@@ -600,6 +608,7 @@ namespace ChartDirector
                         }
                 }
             int extent = 0;
+            if (!used) return;
             if (a.labelColor != Chart.Transparent)
             {
                 var label = a.labelStyle;
@@ -620,6 +629,7 @@ namespace ChartDirector
             if (a.title != null && a.titleColor != Chart.Transparent)
             {
                 int at = edge + (4 + extent + 2) * dir;
+                a.title.setFontAngle(horizontal ? 0 : far ? 270 : 90);
                 if (horizontal) a.title.DrawAt(g, p.x + p.width / 2, at, far ? Chart.BottomCenter : Chart.TopCenter);
                 else a.title.DrawAt(g, at, p.y + p.height / 2, far ? Chart.Left : Chart.Right);
             }
