@@ -280,7 +280,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2 {
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.DesignerCategoryAttribute("code")]
     [global::System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
-    sealed class ProjectTargetComputerTargetProcessStartCommand {
+    public sealed class ProjectTargetComputerTargetProcessStartCommand {
         
         private string locationField;
         
@@ -375,7 +375,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2 {
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.DesignerCategoryAttribute("code")]
     [global::System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
-    sealed class ProjectTargetComputerTargetProcessTraceBuffer {
+    public sealed class ProjectTargetComputerTargetProcessTraceBuffer {
         
         /// <summary>
         /// Limit and Kind have no Specified flag, so they are always written, even when they hold
@@ -505,7 +505,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2 {
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.DesignerCategoryAttribute("code")]
     [global::System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
-    sealed class ProjectTargetComputerTargetProcessThreadTracing {
+    public sealed class ProjectTargetComputerTargetProcessThreadTracing {
         
         private ProjectTargetComputerTargetProcessThreadTracingKind kindField;
         
@@ -531,7 +531,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2 {
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.DesignerCategoryAttribute("code")]
     [global::System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
-    sealed class ProjectTargetComputerTargetProcessFilter {
+    public sealed class ProjectTargetComputerTargetProcessFilter {
         
         private ProjectTargetComputerTargetProcessFilterInclusionList inclusionListField;
         
@@ -568,7 +568,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2 {
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.DesignerCategoryAttribute("code")]
     [global::System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
-    sealed class ProjectTargetComputerTargetProcessFilterInclusionList {
+    public sealed class ProjectTargetComputerTargetProcessFilterInclusionList {
         
         private ListEntry[] listEntryField;
         
@@ -609,7 +609,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2 {
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.DesignerCategoryAttribute("code")]
     [global::System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
-    sealed class ProjectTargetComputerTargetProcessFilterExclusionList {
+    public sealed class ProjectTargetComputerTargetProcessFilterExclusionList {
         
         private ListEntry[] listEntryField;
         
@@ -648,7 +648,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2 {
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.DesignerCategoryAttribute("code")]
     [global::System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
-    sealed class ProjectTargetComputerTargetProcessTrigger {
+    public sealed class ProjectTargetComputerTargetProcessTrigger {
         
         private ProjectTargetComputerTargetProcessTriggerStart startField;
         
@@ -684,7 +684,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2 {
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.DesignerCategoryAttribute("code")]
     [global::System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
-    sealed class ProjectTargetComputerTargetProcessTriggerStart {
+    public sealed class ProjectTargetComputerTargetProcessTriggerStart {
         
         private ProjectTargetComputerTargetProcessTriggerStartArming armingField;
         
@@ -721,7 +721,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2 {
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.DesignerCategoryAttribute("code")]
     [global::System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
-    sealed class ProjectTargetComputerTargetProcessTriggerStartArming {
+    public sealed class ProjectTargetComputerTargetProcessTriggerStartArming {
         
         private ProjectTargetComputerTargetProcessTriggerStartArmingMethodBased methodBasedField;
         
@@ -757,7 +757,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2 {
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.DesignerCategoryAttribute("code")]
     [global::System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
-    sealed class ProjectTargetComputerTargetProcessTriggerStartArmingMethodBased {
+    public sealed class ProjectTargetComputerTargetProcessTriggerStartArmingMethodBased {
         
         private ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEvent callstackStartEventField;
         
@@ -795,7 +795,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2 {
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.DesignerCategoryAttribute("code")]
     [global::System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
-    sealed class ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEvent {
+    public sealed class ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEvent {
         
         private Callstack callstackField;
         
@@ -843,7 +843,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2 {
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.DesignerCategoryAttribute("code")]
     [global::System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
-    sealed class ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelay {
+    public sealed class ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelay {
         
         private double valueField;
         
@@ -882,7 +882,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2 {
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     [global::System.ComponentModel.DesignerCategoryAttribute("code")]
     [global::System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
-    sealed class ProjectTargetComputerTargetProcessTriggerStartWakeupTime {
+    public sealed class ProjectTargetComputerTargetProcessTriggerStartWakeupTime {
         
         private double valueField;
         

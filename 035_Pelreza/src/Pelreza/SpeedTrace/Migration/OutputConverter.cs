@@ -426,6 +426,7 @@ namespace Pelreza.SpeedTrace.Migration
             // converters use.
             output.Project = ProjectConverter.ToCurrentVersion(oldOutput.Project);
             output.GenerationProjectGUID = oldOutput.Project.GUID;
+            output.MergedOutputs = oldOutput.MergedOutputs;
 
             return output;
         }

@@ -59,6 +59,9 @@ namespace Pelreza.SpeedTrace.Migration
 
     public string SchemaVersion;
     public string ProductVersion;
+    public static string SchemaVersionOutput_V1_1 = "1.1";
+    public static string SchemaVersionOutput_V1_2 = "1.2";
+    public static string SchemaVersionOutput_V1_3 = "1.3";
     public static string LatestVersionOfPreprocessingFilter = "1.1";
     public static string LatestVersionOfProject = "1.3";
     public static string LatestVersionOfOutput = "1.3";

@@ -3,8 +3,8 @@ using System.IO;
 using System.Xml.Serialization.Configuration;
 using System.Xml.Serialization;
 
-using Pelreza.SpeedTrace.Migration.ProfileFilter_1_1;
-using Pelreza.SpeedTrace.Migration.ProfileFilter_1_2;
+using SpeedTraceProfileFilterV1_1 = Pelreza.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilter;
+using SpeedTraceProfileFilterV1_2 = Pelreza.SpeedTrace.Migration.ProfileFilterV1_2.ProfileFilter;
 using Pelreza.SpeedTrace.Migration.ProfileFilterV1_3;
 
 namespace Pelreza.SpeedTrace.Migration

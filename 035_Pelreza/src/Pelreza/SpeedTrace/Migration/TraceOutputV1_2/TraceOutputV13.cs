@@ -11,7 +11,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2 {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="", IsNullable=false)]
-    internal class Project {
+    public class Project {
         
         private ProjectTargetComputer[] targetComputerField;
         
@@ -87,7 +87,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2 {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
-    internal class ProjectTargetComputer {
+    public class ProjectTargetComputer {
         
         private ProjectTargetComputerTargetProcess[] targetProcessField;
         

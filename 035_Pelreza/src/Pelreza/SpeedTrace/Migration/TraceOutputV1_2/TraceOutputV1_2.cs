@@ -7,7 +7,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2
     [GeneratedCodeAttribute("xsd", "2.0.50727.42")]
     [SerializableAttribute]
     [XmlTypeAttribute(AnonymousType=true)]
-    internal enum ProjectTargetComputerTargetProcessThreadTracingKind {
+    public enum ProjectTargetComputerTargetProcessThreadTracingKind {
         
         Single,
         
@@ -17,7 +17,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2
     [GeneratedCodeAttribute("xsd", "2.0.50727.42")]
     [SerializableAttribute]
     [XmlTypeAttribute(AnonymousType=true)]
-    internal enum ProjectTargetComputerTargetProcessTraceBufferKind {
+    public enum ProjectTargetComputerTargetProcessTraceBufferKind {
         
         Limited,
         
@@ -27,7 +27,7 @@ namespace Pelreza.SpeedTrace.Migration.TraceOutputV1_2
     [GeneratedCodeAttribute("xsd", "2.0.50727.42")]
     [SerializableAttribute]
     [XmlTypeAttribute(AnonymousType=true)]
-    internal enum ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit {
+    public enum ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit {
         
         MicroSeconds,
         

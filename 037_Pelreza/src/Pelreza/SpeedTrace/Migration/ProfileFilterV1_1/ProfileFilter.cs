@@ -1,3 +1,4 @@
+using Pelreza.SpeedTrace.Migration.ProfileFilterV1_2;
 namespace Pelreza.SpeedTrace.Migration.ProfileFilterV1_1
 {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.26")]
@@ -5,7 +6,7 @@ namespace Pelreza.SpeedTrace.Migration.ProfileFilterV1_1
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="", IsNullable=false)]
-    internal class ProfileFilter
+    public class ProfileFilter
     {
         private ProfileFilterProfileFilterEntry[] profileFilterEntryField;
         private string productVersionField;

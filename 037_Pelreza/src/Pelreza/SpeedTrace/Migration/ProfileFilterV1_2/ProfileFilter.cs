@@ -9,7 +9,7 @@ namespace Pelreza.SpeedTrace.Migration.ProfileFilterV1_2
     /// given.
     /// </summary>
     [XmlRootAttribute(Namespace="", IsNullable=false)]
-    internal class ProfileFilter {
+    public class ProfileFilter {
         /// <summary>
         /// Entries appear as repeated ProfileFilterEntry elements with no wrapper; if none are
         /// present the array stays null rather than empty.
@@ -22,7 +22,7 @@ namespace Pelreza.SpeedTrace.Migration.ProfileFilterV1_2
         public string SchemaVersion;
     }
 
-    internal class ProfileFilterProfileFilterEntry {
+    public class ProfileFilterProfileFilterEntry {
         public string ModulePath;
         public string FunctionPattern;
         public ProfileFilterProfileFilterEntryRangeNumberOfCalls RangeNumberOfCalls;
@@ -46,21 +46,21 @@ namespace Pelreza.SpeedTrace.Migration.ProfileFilterV1_2
     /// <summary>
     /// Call counts are signed 64-bit, unlike the double ranges used for times.
     /// </summary>
-    internal class ProfileFilterProfileFilterEntryRangeNumberOfCalls {
+    public class ProfileFilterProfileFilterEntryRangeNumberOfCalls {
         [XmlAttributeAttribute()] 
         public Int64 Minimum;
         [XmlAttributeAttribute()] 
         public Int64 Maximum;
     }
 
-    internal class ProfileFilterProfileFilterEntryRangeSUMOwnTime {
+    public class ProfileFilterProfileFilterEntryRangeSUMOwnTime {
         [XmlAttributeAttribute()] 
         public double Minimum;
         [XmlAttributeAttribute()] 
         public double Maximum;
     }
 
-    internal class ProfileFilterProfileFilterEntryRangeSUMTotalTime {
+    public class ProfileFilterProfileFilterEntryRangeSUMTotalTime {
 
         [XmlAttributeAttribute()] 
         public double Minimum;
