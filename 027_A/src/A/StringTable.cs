@@ -7,7 +7,7 @@ namespace A {
                 byte[] nameBytes = System.Convert.FromBase64String(resourceName);
                 resourceName = System.Text.Encoding.UTF8.GetString(nameBytes, 0, nameBytes.Length);
                 System.IO.Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
-                Data = c99286ece578c36fb9f45befcd8622bd3.c946709db78bf435d3398b4927e1ae947(97L, stream);
+                Data = ResourceProtection.ResourceDecoder.DecodeSafe(97L, stream);
             }
         }
         public StringTable() {

@@ -14,6 +14,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
             Error,
             Info,
             Debug
+            , Normal
         };
         public enum EnumTermination
         {
@@ -24,6 +25,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
         {
             Manual,
             ProcessStart,
+            Immediate, onCommand, Inactive,
         };
 
         public enum EnumMemoryUnits
@@ -57,6 +59,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
             sec,
             min
             , mysec
+            , Milliseconds, Seconds, Minutes, Hours
         };
 
         public enum EnumTraceType
@@ -64,6 +67,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
             Trace,
             TraceBack,
             Profile
+            , Limited, Unlimited
         };
        
         public enum EnumStopMode

@@ -20,14 +20,13 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
 	
 	using Persistence;
 	
-	using ConfigProcess = Pelreza.SpeedTrace.Configuration;
 	
 	/// <summary>
 	///     This class represents a serializable version of the entire experimental settings of a profiling session.
 	///     A collection of member functions below allow the core profiling settings to be set up and retrieved.
 	/// </summary>
 	[Serializable()]
-	public class ConfigurationXPT
+	public partial class ConfigurationXPT
 	{
 		
 		/// <summary>
