@@ -44,6 +44,7 @@ namespace Pelreza.Common
     public interface ILicenseManager : IDisposable
     {
         event AppExitDelegate ApplicationExit;
+        event ApplicationExitHandler Application_Exit;
         event WaitCallback ShowCustomerCallback;
 
         string EditionTitle { get; }
@@ -54,7 +55,19 @@ namespace Pelreza.Common
 
         bool HasProfessionalRights();
 
+        bool HasProfessionalRights(bool silent);
+
         bool HasStandardRights();
+
+        bool HasStandardRights(bool silent);
+
+        bool CheckRegistry(bool silent);
+
+        void EnsureEvaluatioIsNotExpired();
+
+        bool IsRegistered { get; }
+
+        bool IsAdvancedInstallerTrial { get; set; }
 
         void CheckinLicense();
 
