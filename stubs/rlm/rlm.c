@@ -39,8 +39,6 @@ char *rlm_errstring(void *handle, void *license, char *buffer)
     return text;
 }
 
-char *rlm_hostid(void *handle, int type, char *buffer) { return NULL; }
-
 /* The attributes of a licence: a refused one has none. */
 #define NO_TEXT(name) char *name(void *license) { return NULL; }
 #define NO_NUMBER(name) int name(void *license) { return 0; }

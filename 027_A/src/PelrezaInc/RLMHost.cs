@@ -15,7 +15,7 @@ namespace PelrezaInc
     /// Exposes RLM calls to local processes. Handles and licences cross the process boundary as
     /// longs, and only values issued by this instance are accepted back.
     /// </summary>
-    class RLMHost : MarshalByRefObject, IRLM, IMessageFilter
+    partial class RLMHost : MarshalByRefObject, IRLM, IMessageFilter
     {
         //Delegate for event handler
         public delegate void ConsoleEventHandler(ConsoleEvent consoleEvent);
