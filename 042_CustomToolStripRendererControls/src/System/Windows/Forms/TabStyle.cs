@@ -44,7 +44,13 @@ namespace System.Windows.Forms
         /// <summary>
         /// Visual Studio 2010 tabs
         /// </summary>
-        VS2010
+        VS2010,
+
+        VS2005,
+
+        BorderX,
+
+        Dotnet
     }
 
 
