@@ -39,6 +39,7 @@ namespace CustomToolStripRendererControls
         /// and any string parsing of State.
         /// </summary>
         hot,
+        highlight = hot,
         pressed,
         disabled,
         normal,

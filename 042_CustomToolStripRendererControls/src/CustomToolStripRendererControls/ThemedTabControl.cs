@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using TraceAnalyzer.Utilities;
 using App.Resources;
 
 namespace CustomToolStripRendererControls
@@ -82,18 +81,18 @@ namespace CustomToolStripRendererControls
                                 // the same as every other tab.
                                 if (HotTrack)
                                 {
-                                    renderer.StealDrawTabControlTab(this, g, tabrect, TraceAnalyzer.Utilities.State.hot, tabpage);
+                                    renderer.StealDrawTabControlTab(this, g, tabrect, State.hot, tabpage);
                                 }
 
                                 else
                                 {
-                                    renderer.StealDrawTabControlTab(this, g, tabrect, TraceAnalyzer.Utilities.State.normal, tabpage);
+                                    renderer.StealDrawTabControlTab(this, g, tabrect, State.normal, tabpage);
                                 }
                             }
 
                             else
                             {
-                                renderer.StealDrawTabControlTab(this, g, tabrect, TraceAnalyzer.Utilities.State.normal, tabpage);
+                                renderer.StealDrawTabControlTab(this, g, tabrect, State.normal, tabpage);
                             }
                         }
 
