@@ -7,6 +7,7 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Lifetime;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
+using System.Runtime.Remoting.Channels.Tcp;
 using System.Runtime.Serialization.Formatters;
 using System.Security.Principal;
 
@@ -16,7 +17,7 @@ using Pelreza.SpeedTrace.Agent.Tracing.DataProvider;
 
 namespace ProfileFilterDocuments
 {
-    internal class DataProviderRemotingServer : MarshalByRefObject, IDataProviderService
+    internal partial class DataProviderRemotingServer : MarshalByRefObject, IDataProviderService
     {
         const string CHANNEL_NAME = "STP_DataProviderRemotingServer";
 
@@ -139,6 +140,11 @@ namespace ProfileFilterDocuments
             mServiceTerminate = true;
         }
 
+        public void Dispose()
+        {
+            Detach();
+        }
+
         #endregion IDataProviderService Members
 
         #region remoting methods
@@ -159,12 +165,14 @@ namespace ProfileFilterDocuments
         }
 
         /// <summary>
-        /// Create an IPC communication channel.
+        /// Create the TCP channel on the given port, on this machine only, where the agent's
+        /// CollectorSession connects.
         /// </summary>
         private void CreateIpcServerChannel(int pId)
         {
             System.Collections.Hashtable properties = new System.Collections.Hashtable();
-            properties["portName"] = string.Format(StringResolver.GetString(143), pId);
+            properties["port"] = pId;
+            properties["bindTo"] = "127.0.0.1";
             using (WindowsIdentity currentUser = WindowsIdentity.GetCurrent())
             {
                 properties["authorizedGroup"] = currentUser.Name;
@@ -173,7 +181,7 @@ namespace ProfileFilterDocuments
             BinaryServerFormatterSinkProvider serverProvider = new BinaryServerFormatterSinkProvider();
             serverProvider.TypeFilterLevel = TypeFilterLevel.Low;
 
-            IpcChannel ipcChannel = new IpcChannel(properties, new BinaryClientFormatterSinkProvider(), serverProvider);
+            TcpChannel ipcChannel = new TcpChannel(properties, new BinaryClientFormatterSinkProvider(), serverProvider);
             ChannelServices.RegisterChannel(ipcChannel, false);
         }
 

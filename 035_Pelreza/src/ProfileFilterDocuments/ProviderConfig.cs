@@ -25,13 +25,13 @@ namespace ProfileFilterDocuments
 
         public static void ParseArguments(string[] args)
         {
-            foreach (string s in args)
+            // The agent passes "-pid <id> -port <port> -objectsIdle <n>".
+            for (int i = 0; i + 1 < args.Length; i++)
             {
-                string[] list = s.Split('=');
-                if (list.Length >= 2)
+                if (args[i].StartsWith("-"))
                 {
-                    string param = list[0];
-                    string val = list[1];
+                    string param = args[i].Substring(1);
+                    string val = args[i + 1];
 
                     if (param.ToLower() == "pid")
                         ProcessId = int.Parse(val);

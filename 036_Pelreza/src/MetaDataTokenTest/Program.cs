@@ -120,9 +120,8 @@ namespace MetaDataTokenTest
 
             // get a token via c#2.0 reflection
             string assemblyPath = typeof( Program ).Assembly.GetModules()[0].FullyQualifiedName.ToString();
-            // ListFactory declares only CreateList, so this lookup finds nothing and reading
-            // MetadataToken on the null result throws.
-            int token = typeof( ListFactory ).GetMethod( "TestMethods" ).MetadataToken;
+            // ListFactory.CreateList takes the parameters of the signature above.
+            int token = typeof( ListFactory ).GetMethod( "CreateList" ).MetadataToken;
 
             // get the appropriate string representation of the method signature (before c#3.5)
             TypeResolver resolver = new TypeResolver();

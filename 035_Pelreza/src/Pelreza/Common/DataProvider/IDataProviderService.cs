@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 namespace Pelreza.Common.DataProvider
 {
     [ComVisible(true)]
-    public interface IDataProviderService
+    public interface IDataProviderService : System.IDisposable
     {
         bool Test();
 

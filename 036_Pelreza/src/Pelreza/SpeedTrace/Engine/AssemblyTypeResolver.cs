@@ -19,6 +19,10 @@ namespace Pelreza.SpeedTrace.Engine
 
         TypeNodeComparer _typeNodeComparer = new TypeNodeComparer();
 
+        public AssemblyTypeResolver(string modulePath) : this(modulePath, string.Empty)
+        {
+        }
+
         public AssemblyTypeResolver(string modulePath, string assemblyName)
         {
             try

@@ -69,7 +69,7 @@ namespace Pelreza.SpeedTrace.Engine
         private bool _isSpeedTraceInternalTraceMethod;
         private int _internalPrimaryKeyCount;
 
-        private static TraceOutputV1_3.ListEntry[] _functionFilter;
+        private static Migration.TraceOutputV1_3.ListEntry[] _functionFilter;
 
         private bool _isMatchingFocusFilter;
 
@@ -469,14 +469,14 @@ namespace Pelreza.SpeedTrace.Engine
             set { MetadataToken = 1; }
         }
 
-        public static TraceOutputV1_3.ListEntry[] FunctionFilter
+        public static Migration.TraceOutputV1_3.ListEntry[] FunctionFilter
         {
             get { return _functionFilter; }
             set
             {
                 // A null filter list is replaced with an empty array so Parse can iterate it
                 // without a null check.
-                _functionFilter = value ?? new TraceOutputV1_3.ListEntry[0];
+                _functionFilter = value ?? new Migration.TraceOutputV1_3.ListEntry[0];
                 // Every filter pattern is normalised to end in exactly one '*', with trailing '*'
                 // and '!' removed first, so filters match as prefixes. For example "Foo.Bar!*"
                 // becomes "Foo.Bar*".
