@@ -90,7 +90,7 @@ namespace Pelreza.SpeedTrace.Engine
 
         public ITypeNode Parent { get; set; }
         public List<ITypeNode> Children { get; } = new List<ITypeNode>();
-        public string DisplayText => _info.FunctionName + _info.ParameterAsShortString;
+        public string DisplayText => _info.FunctionName + _info.ParameterAsLongString;
         public string TriggerText => _info.AsTriggerText;
         public string ShortTriggerText => _info.AsShortTriggerText;
         public string FilterDisplayText => _info.AsShortDisplayText;

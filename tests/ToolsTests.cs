@@ -1,0 +1,127 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using Microsoft.CSharp;
+using Pelreza.Common.DataProvider;
+using Profiling;
+using Xunit;
+
+namespace SpeedTrace.Tests
+{
+    public class OverheadCalibratorTests
+    {
+        [Fact]
+        public void WithoutArgumentsItPromptsThenShowsItsHelp()
+        {
+            // Its prompt and help are texts of its hidden table (blank here): two lines, both empty.
+            var info = new ProcessStartInfo("mono", "OverheadCalibrator.exe")
+            {
+                WorkingDirectory = Programs.OutDir,
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+            };
+            using (var process = Process.Start(info))
+            {
+                process.StandardInput.WriteLine();
+                process.StandardInput.Close();
+                Assert.Equal(Environment.NewLine + Environment.NewLine, process.StandardOutput.ReadToEnd());
+                Assert.True(process.WaitForExit(10000));
+                Assert.Equal(0, process.ExitCode);
+            }
+        }
+
+        [Fact]
+        public void SamplerMeasuresEachStageWithinTheGivenTime()
+        {
+            var reports = new List<ProfilerMeasurement>();
+            var clock = Stopwatch.StartNew();
+            ProfilerMeasurement m = ProfilerSampler.MeasureProfilerOverhead(300, reports.Add, true, true);
+            Assert.InRange(clock.ElapsedMilliseconds, 300, 5000);
+            Assert.Equal(4, reports.Count);
+            Assert.All(reports, r => Assert.Same(m, r));
+            // Reading the CPU time is a system call: it costs the counter ticks, where the hooks may not.
+            Assert.True(m.CPUTime > 0);
+            Assert.True(m.CPUTime > m.CPUCallOverheadEnter);
+        }
+    }
+
+    public class DataProviderHostTests
+    {
+        // A provider add-in as a customer would write one: it logs its calls to the file its
+        // configuration names.
+        const string ProviderSource = @"
+using System.IO;
+public class LoggingProvider : Pelreza.SpeedTrace.Agent.Tracing.DataProvider.IDataProvider
+{
+    string log;
+    public string FileExtension { get { return ""umk""; } }
+    public void Initialize(int processId, Stream configuration)
+    {
+        log = new StreamReader(configuration).ReadToEnd();
+        File.AppendAllText(log, ""Initialize "" + processId + ""\n"");
+    }
+    public void StartTracing() { File.AppendAllText(log, ""StartTracing\n""); }
+    public void StopTracing() { File.AppendAllText(log, ""StopTracing\n""); }
+    public void Shutdown() { File.AppendAllText(log, ""Shutdown\n""); }
+    public void Dispose() { }
+}";
+
+        [Fact]
+        public void StartedAsTheAgentStartsItItRunsProvidersOverTcp()
+        {
+            string providers = Directory.CreateDirectory(Path.Combine(Programs.OutDir, "Providers")).FullName;
+            string providerDll = Path.Combine(providers, "LoggingProvider.dll");
+            var options = new CompilerParameters(new[] { Path.Combine(Programs.OutDir, "SpeedTrace.Library.dll") }, providerDll);
+            CompilerResults built = new CSharpCodeProvider().CompileAssemblyFromSource(options, ProviderSource);
+            Assert.False(built.Errors.HasErrors);
+            string log = Path.GetTempFileName();
+
+            // The agent passes the traced process id as both id and port.
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int pid = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var host = Process.Start(new ProcessStartInfo("mono", "SpeedTraceDataProvider.exe " + string.Format("-pid {0} -port {0} -objectsIdle {0}", pid))
+            {
+                WorkingDirectory = Programs.OutDir,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            });
+            try
+            {
+                // The object's URI is hidden text (blank here), so it is served at the channel's root.
+                var service = (IDataProviderService)Activator.GetObject(typeof(IDataProviderService), "tcp://127.0.0.1:" + pid + "/");
+                bool answered = false;
+                for (int i = 0; i < 50 && !answered; i++)
+                {
+                    try { answered = service.Test(); }
+                    catch (System.Runtime.Remoting.RemotingException) { System.Threading.Thread.Sleep(200); }
+                    catch (SocketException) { System.Threading.Thread.Sleep(200); }
+                }
+                Assert.True(answered);
+
+                Assert.False(service.Run("none", ""));
+                Assert.True(service.Run("UMK", Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(log))));
+                service.StartRecording();
+                service.StopRecording();
+                service.Dispose();
+
+                Assert.True(host.WaitForExit(10000));
+                Assert.Equal("Initialize " + pid + "\nStartTracing\nStartTracing\nStopTracing\nShutdown\n", File.ReadAllText(log));
+            }
+            finally
+            {
+                if (!host.HasExited) host.Kill();
+                File.Delete(log);
+                Directory.Delete(providers, true);
+            }
+        }
+    }
+}
