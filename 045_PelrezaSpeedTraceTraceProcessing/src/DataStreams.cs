@@ -136,7 +136,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         /// <returns>The number of 32-bit values the entry consumes.</returns>
         public unsafe override int Length()
         {
-            UInt32 lu32_Value = (UInt32)*(this.Buffer + 0);
+            UInt32 lu32_Value = (UInt32)(*(this.Buffer + 0));
             // The entry length in words is the header word shifted right by 8 plus the header
             // itself; a header of 0x00000205 gives 1 + 2 = 3.
             return 1 + (int)(lu32_Value >> 8); /*8 = TraceDsEntryLengthSize*/
@@ -174,7 +174,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                 {                    
                     // Older formats lay each word out most significant byte first; from HalfMulti
                     // on, the bytes are written least significant first.
-                    if (FormatOfTrace < VirtualTraceEntryList.TraceFormat.HalfMulti)
+                    if (FormatOfTrace < VirtualTraceEntryList.TraceFormat.CommonFormat2)
                     {
                         // Write the first byte and shift the buffer 8 times to the right to write the next part with the mask               
                         buffer[i] = (byte)((Buffer[i / 4] >> 24) & 0xff);
@@ -207,7 +207,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                 // From HalfMulti on, the kind byte sits at byte 4 and the value starts at byte 6.
                 // Older formats put the kind in the last byte of the entry and read the value
                 // backwards from two bytes before it.
-                if (FormatOfTrace >= VirtualTraceEntryList.TraceFormat.HalfMulti)
+                if (FormatOfTrace >= VirtualTraceEntryList.TraceFormat.CommonFormat2)
                 {
                     lb_kind = buffer[4];
                     offset = 6;
@@ -229,7 +229,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                 int lu32_ValueSize = Length();
                 if (lu32_ValueSize > this.BufferLength32)
                     lu32_ValueSize = this.BufferLength32;
-                if (FormatOfTrace >= VirtualTraceEntryList.TraceFormat.HalfMulti)
+                if (FormatOfTrace >= VirtualTraceEntryList.TraceFormat.CommonFormat2)
                 {
                     for (int j = offset; j < lu32_ValueSize * 4; j++)
                     {

@@ -6,8 +6,6 @@ using System.Resources;
 using System.Drawing.Imaging;
 using Pelreza.Common;
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.Shared.Deobfuscation;
-using Pelreza.SpeedTrace.MDUtilities;
 using System.Diagnostics.CodeAnalysis;
 using System.Security.Permissions;
 

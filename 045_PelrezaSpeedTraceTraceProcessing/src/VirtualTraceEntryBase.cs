@@ -292,6 +292,9 @@ namespace Pelreza.SpeedTrace.TraceProcessing
       get { return("Type error"); }
     }
 
+    // stands for a return value that could not be decoded
+    public static readonly object UndecodableValue = "Undecodable value";
+
     public int    m_TraceBufferLength     = 0; // length in 32 Bit items
     // reference to the trace buffer. This is the data that makes up the entry
     public unsafe uint* m_TraceBuffer         = null;

@@ -5,7 +5,6 @@ using System.Xml.Schema;
 using System.Drawing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTrace.TraceProcessing.Tracing;
-using Pelreza.SpeedTrace.Utilities.XML;
 using Pelreza.SpeedTrace.Common;
 
 

@@ -4,7 +4,6 @@ using System.Collections;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
 using Pelreza.SpeedTrace.TraceProcessing.Tracing;
-using Pelreza.SpeedTrace.Utilities.Callstack;
 using Pelreza.SpeedTrace.Common;
 
 
@@ -79,7 +78,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Common
 
 		public void SetFocus(string focus)
 		{
-			MethodTable.SetFocus(focus);
+			MethodTable.ApplyFormatForFocusFilter(focus);
 		}
 
 		private ProfilerOverhead ourProfilerOverheadTimes = null;

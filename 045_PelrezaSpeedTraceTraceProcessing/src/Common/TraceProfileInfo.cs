@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using System.IO;
 using Pelreza.SpeedTrace.TraceProcessing.Tracing;
-using Pelreza.SpeedTrace.Manager;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
-using Pelreza.SpeedTrace.Utilities.Callstack;
 
 
 namespace Pelreza.SpeedTrace.TraceProcessing.Common

@@ -4,7 +4,6 @@ using System.Linq;
 using System.IO;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using System.Threading;
-using Pelreza.SpeedTrace.TraceProcessing.MCCT;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.Engine;
 

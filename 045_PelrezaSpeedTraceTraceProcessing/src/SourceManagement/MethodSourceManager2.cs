@@ -1,6 +1,4 @@
 using Pelreza.Common;
-using Pelreza.SpeedTrace.TraceAgent.Methods.SourceManagement;
-using Pelreza.SpeedTrace.TraceProcessing.Methods.SourceManagement;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using Microsoft.Samples.Debugging.CorSymbolStore;
 using Pelreza.Common;
-using Pelreza.SpeedTrace.TraceAgent.Methods.SourceManagement;
 
 namespace Pelreza.SpeedTrace.TraceProcessing.SourceManagement
 {

@@ -7,7 +7,6 @@ using System.Threading;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 using Pelreza.SpeedTrace.Engine;
-using Pelreza.SpeedTrace.TraceCollection;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.Common;
 

@@ -5,8 +5,6 @@ using System.Text;
 using System.Xml.Serialization;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTrace.Common;
-using Pelreza.SpeedTrace.Manager;
-using Pelreza.SpeedTrace.Utilities.XML;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
 
 

@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 
 namespace Pelreza.Common
 {
-    public static class Utility
+    public static partial class Utility
     {
         /// <summary>
         /// Whether the text matches the wildcard pattern as a whole: '*' stands for any run of
