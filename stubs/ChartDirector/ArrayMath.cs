@@ -13,8 +13,6 @@ namespace ChartDirector
         public ArrayMath(double[] a) { values = a == null ? new double[0] : (double[])a.Clone(); }
         public ArrayMath(DateTime[] a) : this(Chart.CTime(a)) { }
 
-        public double[] result() { return values; }
-
         /// <summary>Turns the array into a classifier: 1 at every majorSkip-th element from
         /// initialSkip on, 0 elsewhere.</summary>
         public ArrayMath selectRegularSpacing(int majorSkip, int minorSkip = 0, int initialSkip = 0)

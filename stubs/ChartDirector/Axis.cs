@@ -118,12 +118,6 @@ namespace ChartDirector
             fixedLabels = null;
         }
 
-        public TextBox setLabels(string[] labels)
-        {
-            fixedLabels = labels;
-            return labelStyle;
-        }
-
         public TextBox setLabels2(double[] labels, string formatString = null)
         {
             fixedLabels = labels.Select(v => chart.formatValue(v, formatString ?? "{value}")).ToArray();
@@ -188,7 +182,7 @@ namespace ChartDirector
             return tickLabels.TryGetValue(pos, out s) ? s : null;
         }
 
-        public string getFormattedLabel(double v, string formatString = null)
+        internal string getFormattedLabel(double v, string formatString = null)
         {
             return chart.formatValue(v, formatString ?? (isDate ? DefaultDateFormat(tickStep) : "{value}"));
         }
@@ -355,14 +349,9 @@ namespace ChartDirector
             switch (kind)
             {
                 case Chart.AllFilter: return true;
-                case Chart.NoneFilter: return false;
-                case Chart.RegularFilter: return true;
                 case Chart.YearFilter: return first || d.Year != prev.Year;
                 case Chart.MonthFilter: return first || d.Month != prev.Month || d.Year != prev.Year;
                 case Chart.DayFilter: return first || d.Date != prev.Date;
-                case Chart.HourFilter: return first || d.Hour != prev.Hour || d.Date != prev.Date;
-                case Chart.MinuteFilter: return first || d.Minute != prev.Minute || d.Hour != prev.Hour || d.Date != prev.Date;
-                case Chart.SecondFilter: return first || d.Second != prev.Second || d.Minute != prev.Minute || d.Date != prev.Date;
                 default: return false;
             }
         }

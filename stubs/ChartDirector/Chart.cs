@@ -27,19 +27,13 @@ namespace ChartDirector
             AggregateMax = 5, AggregatePercentile = 6, AggregateFirst = 7, AggregateLast = 8, AggregateCount = 9;
 
         // Tick filters: the kind in the top bits, the label step in the low 16 bits.
-        internal const int SecondFilter = 1, MinuteFilter = 2, HourFilter = 3, DayFilter = 4, MonthFilter = 5,
-            YearFilter = 6, AllFilter = 7, NoneFilter = 8, RegularFilter = 9;
+        internal const int DayFilter = 1, MonthFilter = 2, YearFilter = 3, AllFilter = 4;
 
         private static int Filter(int kind, int step) { return (kind << 24) | (Math.Max(1, step) & 0xFFFF); }
-        public static int StartOfSecondFilter(int labelStep = 1, double initialMargin = 0.05) { return Filter(SecondFilter, labelStep); }
-        public static int StartOfMinuteFilter(int labelStep = 1, double initialMargin = 0.05) { return Filter(MinuteFilter, labelStep); }
-        public static int StartOfHourFilter(int labelStep = 1, double initialMargin = 0.05) { return Filter(HourFilter, labelStep); }
         public static int StartOfDayFilter(int labelStep = 1, double initialMargin = 0.05) { return Filter(DayFilter, labelStep); }
         public static int StartOfMonthFilter(int labelStep = 1, double initialMargin = 0.05) { return Filter(MonthFilter, labelStep); }
         public static int StartOfYearFilter(int labelStep = 1, double initialMargin = 0.05) { return Filter(YearFilter, labelStep); }
-        public static int RegularSpacingFilter(int labelStep = 1, double initialMargin = 0) { return Filter(RegularFilter, labelStep); }
         public static int AllPassFilter() { return Filter(AllFilter, 1); }
-        public static int NonePassFilter() { return Filter(NoneFilter, 1); }
 
         /// <summary>Stand-in: records nothing and checks nothing.</summary>
         public static string setLicenseCode(string licCode) { return ""; }
@@ -50,8 +44,6 @@ namespace ChartDirector
         public static double CTime(DateTime dt) { return dt == DateTime.MinValue ? NoValue : dt.Ticks / 1e7; }
         public static double[] CTime(DateTime[] dt) { return dt == null ? null : Array.ConvertAll(dt, CTime); }
         public static DateTime NTime(double t) { return new DateTime((long)Math.Round(t * 1000) * 10000); }
-        public static DateTime[] NTime(double[] t) { return t == null ? null : Array.ConvertAll(t, NTime); }
-        public static double chartTime(int y, int m, int d, int h = 0, int n = 0, int s = 0) { return CTime(new DateTime(y, m, d, h, n, s)); }
 
         public static int CColor(Color c) { return c.ToArgb() ^ Transparent; }
 

@@ -30,11 +30,7 @@ namespace ChartDirector
             symbolFill = fillColor;
             symbolEdge = edgeColor;
         }
-        public void setDataName(string name) { this.name = name; }
-        public void setDataColor(int color, int edgeColor = -1, int shadowColor = -1, int shadowEdgeColor = -1) { this.color = color; }
-        public string getDataName() { return name; }
-        public int getDataColor() { return color; }
-        public double getValue(int i) { return i >= 0 && i < data.Length ? data[i] : Chart.NoValue; }
+        internal double getValue(int i) { return i >= 0 && i < data.Length ? data[i] : Chart.NoValue; }
     }
 
     public class Layer
@@ -45,7 +41,6 @@ namespace ChartDirector
         internal int combine;
         internal int lineWidth = 1;
         internal int borderColor = -1;
-        internal bool useYAxis2;
 
         internal Layer(XYChart chart, int combine)
         {
@@ -60,19 +55,10 @@ namespace ChartDirector
             return d;
         }
 
-        public DataSet getDataSet(int i) { return i >= 0 && i < dataSets.Count ? dataSets[i] : null; }
-        public int getDataSetCount() { return dataSets.Count; }
         public void setXData(double[] xData) { this.xData = xData; }
         public void setXData(DateTime[] xData) { this.xData = Chart.CTime(xData); }
-        public void setXData(double minValue, double maxValue)
-        {
-            int n = Math.Max(2, dataSets.Count == 0 ? 2 : dataSets.Max(d => d.data.Length));
-            xData = Enumerable.Range(0, n).Select(i => minValue + (maxValue - minValue) * i / (n - 1)).ToArray();
-        }
         public void setLineWidth(int w) { lineWidth = w; }
         public void setBorderColor(int color, int raisedEffect = 0) { borderColor = color; }
-        public void setUseYAxis2(bool b = true) { useYAxis2 = b; }
-        public void setDataLabelFormat(string formatString) { }
 
         internal int PointCount { get { return dataSets.Count == 0 ? 0 : dataSets.Max(d => d.data.Length); } }
 
@@ -137,7 +123,7 @@ namespace ChartDirector
                 {
                     double t = Top(d.index, i);
                     if (t == Chart.NoValue) continue;
-                    PointF p = chart.Map(X(i), t, useYAxis2);
+                    PointF p = chart.Map(X(i), t);
                     float r = d.symbolSize / 2f;
                     using (var b = new SolidBrush(d.symbolFill == -1 ? ColorOf(d) : Chart.ToColor(d.symbolFill)))
                     {
@@ -180,7 +166,7 @@ namespace ChartDirector
                 using (var pen = new Pen(ColorOf(d), Math.Max(1, lineWidth)))
                     foreach (var run in Runs(ds))
                     {
-                        var pts = run.Select(i => chart.Map(X(i), Top(ds, i), useYAxis2)).ToArray();
+                        var pts = run.Select(i => chart.Map(X(i), Top(ds, i))).ToArray();
                         if (pts.Length > 1) g.DrawLines(pen, pts);
                         for (int k = 0; k < run.Count; k++)
                             chart.AddHotSpot(Rectangle.Round(new RectangleF(pts[k].X - 3, pts[k].Y - 3, 7, 7)), this, d, run[k]);
@@ -201,8 +187,8 @@ namespace ChartDirector
                 DataSet d = dataSets[ds];
                 foreach (var run in Runs(ds))
                 {
-                    var top = run.Select(i => chart.Map(X(i), Top(ds, i), useYAxis2)).ToList();
-                    var bottom = run.Select(i => chart.Map(X(i), Bottom(ds, i), useYAxis2)).Reverse();
+                    var top = run.Select(i => chart.Map(X(i), Top(ds, i))).ToList();
+                    var bottom = run.Select(i => chart.Map(X(i), Bottom(ds, i))).Reverse();
                     using (var b = new SolidBrush(ColorOf(d)))
                         if (top.Count > 1) g.FillPolygon(b, top.Concat(bottom).ToArray());
                     using (var pen = new Pen(borderColor == -1 ? ColorOf(d) : Chart.ToColor(borderColor), Math.Max(1, lineWidth)))
@@ -254,7 +240,7 @@ namespace ChartDirector
                         double top = Top(ds, i);
                         if (top == Chart.NoValue) continue;
                         double center = chart.AxisPixel(X(i)) - full / 2 + (side ? each * ds + each / 2 : full / 2);
-                        PointF a = chart.Map(X(i), Bottom(ds, i), useYAxis2), c = chart.Map(X(i), top, useYAxis2);
+                        PointF a = chart.Map(X(i), Bottom(ds, i)), c = chart.Map(X(i), top);
                         RectangleF r = chart.swapped
                             ? RectangleF.FromLTRB(Math.Min(a.X, c.X), (float)(center - each / 2), Math.Max(a.X, c.X), (float)(center + each / 2))
                             : RectangleF.FromLTRB((float)(center - each / 2), Math.Min(a.Y, c.Y), (float)(center + each / 2), Math.Max(a.Y, c.Y));

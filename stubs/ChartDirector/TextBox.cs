@@ -18,8 +18,8 @@ namespace ChartDirector
         internal double fontAngle;
         internal int alignment = Chart.TopLeft;
         internal int bgColor = Chart.Transparent, edgeColor = Chart.Transparent;
-        internal int x, y, width = -1, height = -1;
-        internal int marginLeft = 2, marginRight = 2, marginTop = 1, marginBottom = 1;
+        internal int x, y;
+        internal const int marginLeft = 2, marginRight = 2, marginTop = 1, marginBottom = 1;
 
         internal TextBox(string text, string font, double fontSize, int fontColor)
         {
@@ -29,10 +29,8 @@ namespace ChartDirector
             this.fontColor = fontColor;
         }
 
-        public void setText(string text) { this.text = text; }
-        public void setFontStyle(string font, int fontIndex = 0) { this.font = font ?? ""; }
-        public void setFontSize(double fontHeight, double fontWidth = 0) { if (fontHeight > 0) fontSize = fontHeight; }
-        public void setFontColor(int fontColor) { this.fontColor = fontColor; }
+        internal void setFontStyle(string font) { this.font = font ?? ""; }
+        internal void setFontSize(double fontHeight) { if (fontHeight > 0) fontSize = fontHeight; }
         public void setFontAngle(double angle, bool vertical = false) { fontAngle = angle; }
         public void setAlignment(int a) { alignment = a; }
         public void setBackground(int color, int edgeColor = -1, int raisedEffect = 0)
@@ -40,19 +38,6 @@ namespace ChartDirector
             bgColor = color;
             this.edgeColor = edgeColor;
         }
-        public void setMargin(int m) { setMargin(m, m, m, m); }
-        public void setMargin(int left, int right, int top, int bottom)
-        {
-            marginLeft = left; marginRight = right; marginTop = top; marginBottom = bottom;
-        }
-        public void setPos(int x, int y) { this.x = x; this.y = y; }
-        public void setSize(int w, int h) { width = w; height = h; }
-        public void setWidth(int w) { width = w; }
-        public void setHeight(int h) { height = h; }
-        public int getLeftX() { return x; }
-        public int getTopY() { return y; }
-        public int getWidth() { return width >= 0 ? width : Measure().Width; }
-        public int getHeight() { return height >= 0 ? height : Measure().Height; }
 
         internal static string Plain(string text)
         {
@@ -92,7 +77,7 @@ namespace ChartDirector
         {
             string s = Plain(text);
             if (s.Length == 0 && bgColor == Chart.Transparent) return;
-            Size size = new Size(getWidth(), getHeight());
+            Size size = Measure();
             int col = (align - 1) % 3, row = (align - 1) / 3; // 0 left/bottom .. 2 right/top
             int left = px - (col == 0 ? 0 : col == 1 ? size.Width / 2 : size.Width);
             int top = py - (row == 2 ? 0 : row == 1 ? size.Height / 2 : size.Height);
@@ -122,7 +107,6 @@ namespace ChartDirector
         internal double value;
         internal int lineColor;
         internal int lineWidth = 1;
-        internal bool drawOnTop = true;
 
         internal Mark(double value, int lineColor, string text, string font, double fontSize)
             : base(text, font, fontSize, Chart.TextColor)
@@ -133,19 +117,11 @@ namespace ChartDirector
         }
 
         public void setLineWidth(int w) { lineWidth = w; }
-        public void setMarkColor(int lineColor, int textColor = -1, int tickColor = -1)
-        {
-            this.lineColor = lineColor;
-            if (textColor != -1) fontColor = textColor;
-        }
-        public void setDrawOnTop(bool b) { drawOnTop = b; }
-        public void setValue(double v) { value = v; }
     }
 
     public class LegendBox : TextBox
     {
         internal bool vertical, lineKeys;
-        internal readonly List<KeyValuePair<string, int>> extraKeys = new List<KeyValuePair<string, int>>();
         internal BaseChart chart;
 
         internal LegendBox(BaseChart chart, int x, int y, bool vertical, string font, double fontSize)
@@ -160,15 +136,9 @@ namespace ChartDirector
         /// <summary>Keys drawn as short lines instead of boxes.</summary>
         public void setLineStyleKey(bool b = true) { lineKeys = b; }
 
-        public void addKey(string text, int color, int lineWidth = 0, Mark drawarea = null)
-        {
-            extraKeys.Add(new KeyValuePair<string, int>(text, color));
-        }
-
         internal override void Draw(Graphics g)
         {
             var keys = new List<KeyValuePair<string, int>>(chart.LegendKeys());
-            keys.AddRange(extraKeys);
             if (keys.Count == 0) return;
             using (var f = MakeFont(font, fontSize))
             using (var tb = new SolidBrush(Chart.ToColor(fontColor)))

@@ -15,7 +15,7 @@ namespace ChartDirector
 {
     public enum WinChartMouseUsage { Default, ScrollOnDrag, ZoomIn, ZoomOut }
 
-    public enum WinChartDirection { Horizontal, Vertical, HorizontalVertical }
+    public enum WinChartDirection { Horizontal, HorizontalVertical }
 
     public class WinViewPortEventArgs : EventArgs
     {
@@ -40,7 +40,6 @@ namespace ChartDirector
         }
 
         public Hashtable AttrValues { get; }
-        public Hashtable GetAttrValues() { return AttrValues; }
     }
 
     public delegate void WinHotSpotEventHandler(object sender, WinHotSpotEventArgs e);
@@ -56,15 +55,13 @@ namespace ChartDirector
         private Point dragNow;
         private double dragLeft, dragTop;
         private object toolTipSpot;
+        private const double ZoomInRatio = 2, ZoomOutRatio = 0.5, ZoomInHeightLimit = 0.01;
 
         public WinChartViewer()
         {
             ViewPortWidth = 1;
             ViewPortHeight = 1;
-            ZoomInRatio = 2;
-            ZoomOutRatio = 0.5;
             ZoomInWidthLimit = 0.01;
-            ZoomInHeightLimit = 0.01;
             MouseWheelZoomRatio = 1;
             HotSpotCursor = Cursors.Hand;
         }
@@ -79,9 +76,6 @@ namespace ChartDirector
         public double ViewPortWidth { get; set; }
         public double ViewPortHeight { get; set; }
         public double ZoomInWidthLimit { get; set; }
-        public double ZoomInHeightLimit { get; set; }
-        public double ZoomInRatio { get; set; }
-        public double ZoomOutRatio { get; set; }
         public double MouseWheelZoomRatio { get; set; }
         public WinChartMouseUsage MouseUsage { get; set; }
         public WinChartDirection ZoomDirection { get; set; }
@@ -190,25 +184,12 @@ namespace ChartDirector
             return r[0] + ratio * (r[1] - r[0]);
         }
 
-        public double getViewPortAtValue(string id, double value, bool isLogScale = false)
-        {
-            double[] r;
-            if (!fullRanges.TryGetValue(id, out r) || r[1] == r[0]) return value;
-            return (value - r[0]) / (r[1] - r[0]);
-        }
-
         /// <summary>Scales a date axis to the visible part of the full range of id (set from the
         /// axis' own scale the first time).</summary>
         public void syncDateAxisWithViewPort(string id, Axis axis)
         {
             double[] range = SyncRange(id, axis);
             axis.setDateScale(range[0], range[1]);
-        }
-
-        public void syncLinearAxisWithViewPort(string id, Axis axis)
-        {
-            double[] range = SyncRange(id, axis);
-            axis.setLinearScale(range[0], range[1]);
         }
 
         private double[] SyncRange(string id, Axis axis)

@@ -41,7 +41,6 @@ namespace ChartDirector
 
         public int getWidth() { return width; }
         public int getHeight() { return height; }
-        public void setSize(int width, int height) { this.width = Math.Max(1, width); this.height = Math.Max(1, height); }
 
         public void setBackground(int color, int edgeColor = Chart.Transparent, int raisedEffect = 0)
         {
@@ -68,22 +67,11 @@ namespace ChartDirector
             return t;
         }
 
-        public TextBox addText(int x, int y, string text, string font = "", double fontSize = 8, int fontColor = Chart.TextColor,
-            int alignment = Chart.TopLeft, double angle = 0, bool vertical = false)
-        {
-            var t = new TextBox(text, font, fontSize, fontColor) { x = x, y = y, alignment = alignment };
-            t.setFontAngle(angle, vertical);
-            texts.Add(t);
-            return t;
-        }
-
         public LegendBox addLegend(int x, int y, bool vertical = true, string font = "", double fontSize = 8)
         {
             legend = new LegendBox(this, x, y, vertical, font, fontSize);
             return legend;
         }
-
-        public LegendBox getLegend() { return legend; }
 
         internal virtual IEnumerable<KeyValuePair<string, int>> LegendKeys() { yield break; }
 
@@ -170,8 +158,6 @@ namespace ChartDirector
             else dynamicLayer.clear();
             return dynamicLayer;
         }
-
-        public void removeDynamicLayer() { dynamicLayer = null; }
 
         internal void AddHotSpot(Rectangle r, Layer layer, DataSet d, int i)
         {
@@ -304,14 +290,14 @@ namespace ChartDirector
             this.height = Math.Max(0, height);
         }
 
-        public void setBackground(int color, int altBgColor = -1, int edgeColor = -1)
+        internal void setBackground(int color, int altBgColor, int edgeColor)
         {
             bgColor = color;
             this.altBgColor = altBgColor;
             this.edgeColor = edgeColor;
         }
 
-        public void setGridColor(int hGridColor, int vGridColor = Chart.Transparent, int minorHGridColor = -1, int minorVGridColor = -1)
+        internal void setGridColor(int hGridColor, int vGridColor)
         {
             this.hGridColor = hGridColor;
             this.vGridColor = vGridColor;
@@ -321,8 +307,6 @@ namespace ChartDirector
         public int getTopY() { return y; }
         public int getRightX() { return x + width; }
         public int getBottomY() { return y + height; }
-        public int getWidth() { return width; }
-        public int getHeight() { return height; }
     }
 
     /// <summary>A transparent drawing surface the size of the chart, drawn over it (the dynamic layer).</summary>
@@ -331,9 +315,6 @@ namespace ChartDirector
         internal readonly Bitmap bitmap;
 
         internal DrawArea(int width, int height) { bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb); }
-
-        public int getWidth() { return bitmap.Width; }
-        public int getHeight() { return bitmap.Height; }
 
         internal void clear()
         {
@@ -352,15 +333,6 @@ namespace ChartDirector
             }
         }
 
-        public void line(double x1, double y1, double x2, double y2, int color, int lineWidth = 1)
-        {
-            using (var g = Graphics.FromImage(bitmap))
-            using (var p = new Pen(Chart.ToColor(color), Math.Max(1, lineWidth)))
-                g.DrawLine(p, (float)x1, (float)y1, (float)x2, (float)y2);
-        }
-
-        public void hline(int x1, int x2, int y, int c) { line(x1, y, x2, y, c); }
-        public void vline(int y1, int y2, int x, int c) { line(x, y1, x, y2, c); }
     }
 
     public class XYChart : BaseChart
@@ -413,21 +385,9 @@ namespace ChartDirector
         }
 
         public AreaLayer addAreaLayer2(int dataCombineMethod = Chart.Stack, int depth = 0) { return Add(new AreaLayer(this, dataCombineMethod)); }
-        public AreaLayer addAreaLayer(double[] data, int color = -1, string name = null, int depth = 0)
-        {
-            var l = addAreaLayer2();
-            l.addDataSet(data, color, name);
-            return l;
-        }
         public AreaLayer addAreaLayer(int dataCombineMethod = Chart.Stack) { return addAreaLayer2(dataCombineMethod); }
 
         public BarLayer addBarLayer2(int dataCombineMethod = Chart.Side, int depth = 0) { return Add(new BarLayer(this, dataCombineMethod)); }
-        public BarLayer addBarLayer(double[] data, int color = -1, string name = null, int depth = 0)
-        {
-            var l = addBarLayer2();
-            l.addDataSet(data, color, name);
-            return l;
-        }
 
         /// <summary>One bar per value, each in its own colour.</summary>
         public BarLayer addBarLayer3(double[] data, int[] colors = null, string[] names = null, int depth = 0)
@@ -442,8 +402,6 @@ namespace ChartDirector
             }
             return l;
         }
-
-        public Layer getLayer(int i) { return i >= 0 && i < layers.Count ? layers[i] : null; }
 
         internal int ResolveColor(DataSet d)
         {
@@ -467,13 +425,12 @@ namespace ChartDirector
 
         public override void layout()
         {
-            double xlo = double.MaxValue, xhi = double.MinValue, ylo = double.MaxValue, yhi = double.MinValue,
-                y2lo = double.MaxValue, y2hi = double.MinValue;
+            double xlo = double.MaxValue, xhi = double.MinValue, ylo = double.MaxValue, yhi = double.MinValue;
             double barPad = 0;
             foreach (var l in layers)
             {
                 l.Range(true, ref xlo, ref xhi);
-                if (l.useYAxis2) l.Range(false, ref y2lo, ref y2hi); else l.Range(false, ref ylo, ref yhi);
+                l.Range(false, ref ylo, ref yhi);
                 if (!(l is BarLayer)) continue;
                 // Bars get half of the smallest x step beside the first and last ones.
                 double step = double.MaxValue;
@@ -485,17 +442,16 @@ namespace ChartDirector
             x1.Layout(xlo, xhi, xlo <= xhi, null);
             y1.Layout(ylo, yhi, ylo <= yhi, null);
             x2.Layout(0, 0, false, x2.scaleSet ? null : x1);
-            y2.Layout(y2lo, y2hi, y2lo <= y2hi, y2.scaleSet || y2lo <= y2hi ? null : y1);
+            y2.Layout(0, 0, false, y2.scaleSet ? null : y1);
         }
 
         public int getXCoor(double v) { return (int)Math.Round(x1.ToPixel(v)); }
-        public int getYCoor(double v, Axis yAxis = null) { return (int)Math.Round((yAxis ?? y1).ToPixel(v)); }
 
         internal double AxisPixel(double x) { return x1.ToPixel(x); }
 
-        internal PointF Map(double x, double y, bool useY2)
+        internal PointF Map(double x, double y)
         {
-            float a = (float)x1.ToPixel(x), b = (float)(useY2 ? y2 : y1).ToPixel(y);
+            float a = (float)x1.ToPixel(x), b = (float)y1.ToPixel(y);
             return swapped ? new PointF(b, a) : new PointF(a, b);
         }
 
@@ -588,8 +544,7 @@ namespace ChartDirector
             PlotArea p = plotArea;
             bool horizontal = Horizontal(a);
             // A secondary axis that nothing uses shows as a plain line.
-            bool used = !a.isSecondary || a.scaleSet || a.title != null || a.addedLabels.Count > 0 || a.fixedLabels != null
-                || !a.isX && layers.Any(l => l.useYAxis2);
+            bool used = !a.isSecondary || a.scaleSet || a.title != null || a.addedLabels.Count > 0 || a.fixedLabels != null;
             // Bottom and left axes for the primary ones, top and right for the secondary ones.
             bool far = a.isSecondary;
             int edge = horizontal ? (far ? p.y : p.y + p.height) : (far ? p.x + p.width : p.x);
