@@ -268,13 +268,15 @@ namespace ChartDirector
             if (step == 0) step = Math.Ceiling(raw / Year) * Year;
             tickStep = step;
             var t = new List<double>();
-            if (step >= Month && majorInc <= 0)
+            // Month and year steps follow the calendar (where the values are dates at all).
+            if (step >= Month && majorInc <= 0 && min >= 0 && max < Chart.CTime(DateTime.MaxValue.AddYears(-1)))
             {
                 int months = (int)Math.Round(step / Month);
                 DateTime d = Chart.NTime(min);
                 d = new DateTime(d.Year, 1, 1);
-                while (Chart.CTime(d) < min - 1e-6) d = d.AddMonths(months);
-                for (; Chart.CTime(d) <= max + 1e-6 && t.Count < 1000; d = d.AddMonths(months)) t.Add(Chart.CTime(d));
+                // (Ticks rather than CTime, which maps 1 Jan 0001 to NoValue.)
+                while (d.Ticks / 1e7 < min - 1e-6) d = d.AddMonths(months);
+                for (; d.Ticks / 1e7 <= max + 1e-6 && t.Count < 1000; d = d.AddMonths(months)) t.Add(d.Ticks / 1e7);
             }
             else
             {
