@@ -1,8 +1,7 @@
 using System;
 using System.Diagnostics;
 using Pelreza.Common;
-using Pelreza.EvaluationRegistration;
-using Pelreza.SpeedTrace.Migration.Configuration;
+using Pelreza.SpeedTrace.EvaluationRegistration;
 
 namespace App.Resources
 {

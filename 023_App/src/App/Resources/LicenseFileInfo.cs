@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Diagnostics;
 using Pelreza.Common;
-using Pelreza.Reprise;
+using Reprise;
 
 namespace App.Resources
 {

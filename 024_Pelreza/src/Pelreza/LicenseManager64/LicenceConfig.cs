@@ -9,7 +9,10 @@ namespace Pelreza.LicenseManager64
     using System.Windows.Forms;
 
     using Pelreza.Common;
+    using Pelreza.LicenseManager;
     using Pelreza.LicenseManager64;
+    using RlmLicenceInfo = App.Resources.LicenceInfo;
+    using RlmLicenseFileInfo = App.Resources.LicenseFileInfo;
     using Pelreza.SpeedTrace.EvaluationRegistration;
     using Pelreza.SpeedTrace.Migration;
 

@@ -31,7 +31,7 @@ internal sealed class StringPool
 			Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
 			// This is only reached if the stream was found. Otherwise GetManifestResourceStream
 			// returns null, and how that null is handled depends on PayloadDecoder.
-			PoolBytes = PayloadDecoder.Decode(97L, stream);
+			PoolBytes = Profiling.ResourceDecoder.DecodeWithFallback(97L, stream);
 		}
 	}
 

@@ -7,6 +7,7 @@ using System;
 using System.Threading;
 using System.Windows.Forms;
 using Pelreza.Common;
+using Reprise;
 
 namespace Pelreza.LicenseManager64
 {
@@ -15,8 +16,12 @@ namespace Pelreza.LicenseManager64
         /// <summary>Set by the licensing dialog: use the licence manager even in a trial installation.</summary>
         public static bool ForceLM { get; set; }
 
-        /// <summary>True in an installation that runs as a trial.</summary>
-        public static bool UseAdvancedInstallerTrial { get; set; }
+        /// <summary>True in an installation that runs as a trial; the RLM layer then also verifies the trial libraries.</summary>
+        public static bool UseAdvancedInstallerTrial
+        {
+            get { return Rlm.UseAdvancedInstallerTrial; }
+            set { Rlm.UseAdvancedInstallerTrial = value; }
+        }
 
         public event AppExitDelegate ApplicationExit;
         public event ApplicationExitHandler Application_Exit;
@@ -26,6 +31,8 @@ namespace Pelreza.LicenseManager64
         private readonly bool silent;
         private readonly object sync = new object();
         private bool checkedOut;
+        private IntPtr handle = IntPtr.Zero;
+        private IntPtr license = IntPtr.Zero;
         private bool registered;
         private int expDays;
         private string errorMessage = "";
@@ -37,6 +44,7 @@ namespace Pelreza.LicenseManager64
             this.owner = owner;
             this.silent = silent;
             LicenseFile = licenseFile;
+            LicenseFileInfo = new App.Resources.LicenseFileInfo();
             Produkt = product;
             Version = version;
             IsAdvancedInstallerTrial = UseAdvancedInstallerTrial && !ForceLM;
@@ -102,15 +110,28 @@ namespace Pelreza.LicenseManager64
             return CheckRegistry(silent);
         }
 
-        /// <summary>Checks the licence out (once) and tells whether it was granted.</summary>
+        /// <summary>
+        /// Checks the licence out (once) and tells whether it was granted. Unless silent, a refusal is
+        /// shown: in the licensing dialog where there is a window, else as a message.
+        /// </summary>
         public bool CheckRegistry(bool silent)
         {
-            if (!IsRegistered && !silent)
+            if (IsRegistered || silent)
+                return registered;
+            if (owner == null)
+            {
                 UiMessage("No licence for {0} {1}: {2}", new[] { Produkt, Version, errorMessage });
+                return false;
+            }
+            using (LicenceConfig config = new LicenceConfig(this, LicenceConfig.ButtonState.NoLicense) { ShowErrorMessage = true })
+            {
+                if (config.ShowDialog(owner) == DialogResult.OK)
+                    ModifyLicenseConnection();
+            }
             return registered;
         }
 
-        /// <summary>Signals the application to exit, with no way to cancel, once no licence days are left.</summary>
+        /// <summary>Signals the application to exit, with no way to cancel, when no licence was granted or it has expired.</summary>
         public void EnsureEvaluatioIsNotExpired()
         {
             if (!IsRegistered || expDays < 0)
@@ -124,13 +145,18 @@ namespace Pelreza.LicenseManager64
         {
             lock (sync)
             {
+                if (license != IntPtr.Zero)
+                    Rlm.rlm_checkin(license);
+                if (handle != IntPtr.Zero)
+                    Rlm.rlm_close(handle);
+                license = handle = IntPtr.Zero;
                 checkedOut = false;
                 registered = false;
                 expDays = 0;
             }
         }
 
-        /// <summary>Drops the current checkout, so that the next question checks out anew from LicenseFile.</summary>
+        /// <summary>Checks the licence in and out anew, from LicenseFile as the licensing dialog left it.</summary>
         public void ModifyLicenseConnection()
         {
             CheckinLicense();
@@ -163,9 +189,16 @@ namespace Pelreza.LicenseManager64
                 if (checkedOut)
                     return;
                 checkedOut = true;
-                registered = false;
-                expDays = 0;
-                errorMessage = "No licence server";
+                handle = Rlm.rlm_init(LicenseFile ?? "", Application.ExecutablePath, "");
+                int stat = Rlm.rlm_stat(handle);
+                if (stat == 0)
+                {
+                    license = Rlm.rlm_checkout(handle, Produkt, Version, 1);
+                    stat = Rlm.rlm_license_stat(license);
+                }
+                registered = stat == 0;
+                expDays = registered ? Rlm.rlm_license_exp_days(license) : 0;
+                errorMessage = registered ? "" : Rlm.MarshalToString(Rlm.rlm_errstring(handle, license, new byte[Rlm.KeyBufferSize]));
             }
         }
     }
