@@ -28,6 +28,14 @@ namespace SpeedTrace.Tests
                 Assert.Equal(DockState.DockBottom, tool.DockState);
                 Assert.True(tool.Pane.Height > 0 && document.Pane.Width > 0);
                 Assert.Equal(2, panel.Contents.Count);
+
+                // Nothing of the panel's own covers the tool window: the topmost control at its
+                // middle is the content's.
+                Point middle = tool.PointToScreen(new Point(tool.Width / 2, tool.Height / 2));
+                Control hit = panel, next;
+                while ((next = hit.GetChildAtPoint(hit.PointToClient(middle))) != null)
+                    hit = next;
+                Assert.True(hit == tool || tool.Contains(hit), hit.GetType().Name + " covers the tool window");
             }
         }
     }

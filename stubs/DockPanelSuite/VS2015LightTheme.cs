@@ -193,6 +193,16 @@ namespace WeifenLuo.WinFormsUI.Docking
 
             protected override int MeasureHeight() { return Font.Height + 8; }
 
+            protected override void OnLayout(LayoutEventArgs levent)
+            {
+                base.OnLayout(levent);
+                // The strip spans the whole panel and is cut down to its tabs by a window region,
+                // which Mono's X11 driver does not honour: kept behind the dock windows, which the
+                // panel lays out clear of the tabs, it hides nothing.
+                if (Parent != null && Parent.Controls.GetChildIndex(this) != Parent.Controls.Count - 1)
+                    SendToBack();
+            }
+
             private IEnumerable<KeyValuePair<Tab, Rectangle>> Layout()
             {
                 foreach (DockState state in new[] { DockState.DockTopAutoHide, DockState.DockBottomAutoHide, DockState.DockLeftAutoHide, DockState.DockRightAutoHide })
@@ -235,8 +245,21 @@ namespace WeifenLuo.WinFormsUI.Docking
                 foreach (var each in Layout())
                 {
                     e.Graphics.DrawRectangle(SystemPens.ControlDark, each.Value.X, each.Value.Y, each.Value.Width - 1, each.Value.Height - 1);
-                    TextRenderer.DrawText(e.Graphics, each.Key.Content.DockHandler.TabText, Font, each.Value, colors.Text,
-                        TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
+                    // Tabs on the left and right edges are taller than wide and read top to bottom.
+                    using (var format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
+                    using (var brush = new SolidBrush(colors.Text))
+                    {
+                        Rectangle box = each.Value;
+                        var state = e.Graphics.Save();
+                        if (box.Height > box.Width)
+                        {
+                            e.Graphics.TranslateTransform(box.Right, box.Top);
+                            e.Graphics.RotateTransform(90);
+                            box = new Rectangle(0, 0, box.Height, box.Width);
+                        }
+                        e.Graphics.DrawString(each.Key.Content.DockHandler.TabText, Font, brush, box, format);
+                        e.Graphics.Restore(state);
+                    }
                 }
             }
         }
