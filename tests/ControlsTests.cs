@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using CustomToolStripRendererControls;
 using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
@@ -36,6 +37,44 @@ namespace SpeedTrace.Tests
                 while ((next = hit.GetChildAtPoint(hit.PointToClient(middle))) != null)
                     hit = next;
                 Assert.True(hit == tool || tool.Contains(hit), hit.GetType().Name + " covers the tool window");
+            }
+        }
+
+        [Fact]
+        public void ThemeComponentSwitchesTheRendererAndFallsBackWithoutAPicture()
+        {
+            ToolStripRenderer before = ToolStripManager.Renderer;
+            try
+            {
+                var theme = new CustomRenderer { Menu_Transparency = 200 };
+                theme.CustomRender = Renderer.ColorIce;
+                Assert.IsType<ColorIce>(ToolStripManager.Renderer);
+                Assert.Equal(200, ((BaseRenderer)ToolStripManager.Renderer).Menu_Transparency);
+
+                // The picture theme needs an image: without one the component falls back to ColorDarkness.
+                theme.CustomRender = Renderer.CustomPicture;
+                Assert.Equal(Renderer.ColorDarkness, theme.CustomRender);
+                Assert.Equal("DefaultRenderer", ToolStripManager.Renderer.GetType().Name);
+
+                theme.CustomImage = new Bitmap(16, 16);
+                theme.CustomRender = Renderer.CustomPicture;
+                Assert.IsType<CustomPicture>(ToolStripManager.Renderer);
+
+                // A strip with a themed combo box paints with it.
+                using (var form = new Form())
+                {
+                    var strip = new ToolStrip();
+                    strip.Items.Add(new ToolStripButton("Apply"));
+                    strip.Items.Add(new ToolStripEnhancedComboBox());
+                    form.Controls.Add(strip);
+                    form.Show();
+                    Application.DoEvents();
+                    strip.Refresh();
+                }
+            }
+            finally
+            {
+                ToolStripManager.Renderer = before;
             }
         }
     }
