@@ -4,6 +4,10 @@ using Pelreza.SpeedTrace.Analysis.ProfileInfo.HierarchicalInfo;
 using Pelreza.SpeedTrace.Analysis.ProfileInfo.FlatInfo;
 using Pelreza.SpeedTrace.Analysis.ProfileInfo.Data;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
+using Pelreza.SpeedTrace.Analysis.BasicTraceProcessing;
+using Pelreza.SpeedTrace.TraceAnalyzer;
+using Pelreza.SpeedTrace.TraceProcessing;
+using Pelreza.SpeedTrace.TraceProcessing.Common;
 using System.IO;
 
 namespace Pelreza.SpeedTrace.Analysis
@@ -13,9 +17,9 @@ namespace Pelreza.SpeedTrace.Analysis
     /// </summary>
     public class Profile
     {
-        private Shared.AnalysisData _analyzedData;
+        private AnalyzedData _analyzedData;
 
-        internal Shared.TraceConverter TheTraceProcessor;
+        internal TraceProcessorX TheTraceProcessor;
         internal string TraceFileName;
 
         private Dictionary<long, ProfileInfo.Data.Thread> _threadID2Thread = new Dictionary<long, ProfileInfo.Data.Thread>();
@@ -23,7 +27,7 @@ namespace Pelreza.SpeedTrace.Analysis
 
         private CallTreeProfileNode _convertedCallTree;
 
-        internal Profile(Shared.AnalysisData data)
+        internal Profile(AnalyzedData data)
         {
             _analyzedData = data;
             // Fills the thread and function lookup tables before any conversion, since
@@ -31,7 +35,7 @@ namespace Pelreza.SpeedTrace.Analysis
             Pelreza.SpeedTrace.Analysis.Trace.Init(data, _threadID2Thread, _functionID2FunctionName);
         }
 
-        internal Shared.AnalysisData AnalyzedData
+        internal AnalyzedData AnalyzedData
         {
             get { return _analyzedData; }
             set { _analyzedData = value; }
@@ -48,13 +52,13 @@ namespace Pelreza.SpeedTrace.Analysis
             return _threadID2Thread[threadID];
         }
 
-        public Shared.TraceSummary GetGeneralInfo()
+        public GeneralInfo GetGeneralInfo()
         {
-            Shared.TraceSummary gpi = new Shared.TraceSummary();
+            GeneralInfo gpi = new GeneralInfo();
 
             // Reads the process-wide current trace, not anything tied to this Profile, so it must
             // be set before this call.
-            TraceOutput traceOutput = Shared.TraceState.CurrentTrace;
+            TraceOutput traceOutput = MainClass.TraceOutput;
             // Merged traces carry one summary per part; use GetGeneralInfoCollection for those.
             if (traceOutput.MergedOutputs != null)
                 throw new NotSupportedException("Method is not supported for merged traces");
@@ -62,60 +66,60 @@ namespace Pelreza.SpeedTrace.Analysis
             // Only the first target computer and first target process are read.
             ProjectTargetComputer target = traceOutput.Project.TargetComputer[0];
             
-            gpi.Thread = new Shared.TraceSummary.ThreadDescriptor
+            gpi.TheMachineData = new GeneralInfo.MachineData
             {
-                Name = target.Name,
-                Id = Shared.Clocks.Current.Frequency
+                MachineName = target.Name,
+                CPUFrequency = TraceProfilersInfo.InfoMain.ourClockSpeedLong
             };
 			
-			gpi.Period = new Shared.TraceSummary.TimeRange
+			gpi.TheTraceInfo = new GeneralInfo.TraceInfo
 			{
-                StartTime = Shared.Clocks.Current.StartTime,
-                EndTime = Shared.Clocks.Current.EndTime
+                StartTime = TraceProfilersInfo.InfoMain.AbsoluteStartTime,
+                EndTime = TraceProfilersInfo.InfoMain.AbsoluteEndTime
             };
 			
-			gpi.Module = new Shared.TraceSummary.ModuleDescriptor{
-                Path = target.TargetProcess[0].StartArguments,
-                FileName = target.TargetProcess[0].Name,
-                Size = long.Parse(Shared.TraceState.CurrentTrace.TraceItems.PID),
+			gpi.TheProcessData = new GeneralInfo.ProcessData{
+                StartArguments = target.TargetProcess[0].StartArguments,
+                ProcessName = target.TargetProcess[0].Name,
+                PID = long.Parse(MainClass.TraceOutput.TraceItems.PID),
 			};
 
             return gpi;
         }
 
-        public List<Shared.TraceSummary> GetGeneralInfoCollection()
+        public List<GeneralInfo> GetGeneralInfoCollection()
         {
-            TraceOutput traceOutput = Shared.TraceState.CurrentTrace;
+            TraceOutput traceOutput = MainClass.TraceOutput;
             if (traceOutput.MergedOutputs == null)
                 throw new NotSupportedException("Method is supported only for merged traces");
 
-            List<Shared.TraceSummary> toReturn = new List<Shared.TraceSummary>();
+            List<GeneralInfo> toReturn = new List<GeneralInfo>();
 
-            // Every entry takes its timing from Clocks.Current, so all entries share the same
+            // Every entry takes its timing from the main trace's profile info, so all entries share the same
             // frequency and time range.
             foreach (var trace in traceOutput.MergedOutputs)
             {
-                Shared.TraceSummary gpi = new Shared.TraceSummary();
+                GeneralInfo gpi = new GeneralInfo();
 
                 ProjectTargetComputer target = trace.Project.TargetComputer[0];
 
-                gpi.Thread = new Shared.TraceSummary.ThreadDescriptor
+                gpi.TheMachineData = new GeneralInfo.MachineData
                 {
-                    Name = target.Name,
-                    Id = Shared.Clocks.Current.Frequency
+                    MachineName = target.Name,
+                    CPUFrequency = TraceProfilersInfo.InfoMain.ourClockSpeedLong
                 };
 
-                gpi.Period = new Shared.TraceSummary.TimeRange
+                gpi.TheTraceInfo = new GeneralInfo.TraceInfo
                 {
-                    StartTime = Shared.Clocks.Current.StartTime,
-                    EndTime = Shared.Clocks.Current.EndTime
+                    StartTime = TraceProfilersInfo.InfoMain.AbsoluteStartTime,
+                    EndTime = TraceProfilersInfo.InfoMain.AbsoluteEndTime
                 };
 
-                gpi.Module = new Shared.TraceSummary.ModuleDescriptor
+                gpi.TheProcessData = new GeneralInfo.ProcessData
                 {
-                    Path = target.TargetProcess[0].StartArguments,
-                    FileName = target.TargetProcess[0].Name,
-                    Size = long.Parse(trace.TraceItems.PID),
+                    StartArguments = target.TargetProcess[0].StartArguments,
+                    ProcessName = target.TargetProcess[0].Name,
+                    PID = long.Parse(trace.TraceItems.PID),
                 };
 
                 toReturn.Add(gpi);
@@ -133,7 +137,7 @@ namespace Pelreza.SpeedTrace.Analysis
 			bool isDifferential = false;
 			// A non-null export template switches to differential output with three extra delta
 			// columns.
-			isDifferential = Shared.TraceState.ExportTemplate != null;
+			isDifferential = MainClass.CompareToReference != null;
 			
 			StreamWriter sw = new StreamWriter(filePath);
 			
@@ -142,14 +146,14 @@ namespace Pelreza.SpeedTrace.Analysis
             else
 			    sw.WriteLine("Thread,Function,Calls,TotalTime(ms),OwnTime(ms),MinTotalTime(ms),MaxTotalTime(ms),MinOwnTime(ms),MaxOwnTime(ms),SuspensionTime(ms),RecursiveCalls,DeltaCalls,DeltaOwnTime(ms),DeltaTotalTime(ms)");
 
-            List<Shared.CallNodeRecord> sortedCallTreeNodes = new List<Shared.CallNodeRecord>(_analyzedData.FunctionTable.Children);
+            List<CallTreeNode> sortedCallTreeNodes = new List<CallTreeNode>(_analyzedData.Functions.Children);
             // Rows are ordered by name with culture-sensitive string.Compare, so the output order
             // is the same on every run.
             sortedCallTreeNodes.Sort((x,y) => { return string.Compare(x.Name, y.Name); });
 
             for (int i=0; i<sortedCallTreeNodes.Count; i++)
             {
-                Shared.CallNodeRecord ctn = sortedCallTreeNodes[i];
+                CallTreeNode ctn = sortedCallTreeNodes[i];
                 var pf = convertCallTreeNodeToFunction(ctn);
 
                 // The thread ID is read before the null-safe name lookup, so a function with no
@@ -178,71 +182,71 @@ namespace Pelreza.SpeedTrace.Analysis
             sw.Close();
         }
         
-        internal FunctionProfile convertCallTreeNodeToFunction(Shared.CallNodeRecord ctn)
+        internal FunctionProfile convertCallTreeNodeToFunction(CallTreeNode ctn)
         {
-            CPUFrequency cpuFreq = new CPUFrequency(ctn.Clock.Frequency);
+            CPUFrequency cpuFreq = new CPUFrequency(ctn.TraceProfilerInfo.ourClockSpeedLong);
 
             FunctionProfile fp = null;
 
             // A CPU-time profile is built only when CPU time was recorded. Otherwise the plain
             // profile carries no CPU fields.
-            if (ctn.TotalCpuTime > 0)
+            if (ctn.TotalCPUTime > 0)
             {
                 fp = new FunctionCPUProfile();
-                (fp as FunctionCPUProfile).CPUTotalTime = new Time(cpuFreq, ctn.TotalCpuTime);
-				(fp as FunctionCPUProfile).CPUOwnTime   = new Time(cpuFreq, ctn.OwnCpuTime);
+                (fp as FunctionCPUProfile).CPUTotalTime = new Time(cpuFreq, ctn.TotalCPUTime);
+				(fp as FunctionCPUProfile).CPUOwnTime   = new Time(cpuFreq, ctn.OwnCPUTime);
             }
             else
                 fp = new FunctionProfile();
 
             fp.TheProfile = this;
-            fp.NumberOfCalls = ctn.Statistics.Calls;
+            fp.NumberOfCalls = ctn.RawData.Calls;
             // Aggregates are built from raw ticks plus the call count, and converted with this
             // node's own clock frequency.
-            fp.OwnTime = new AggregatedValue(cpuFreq, ctn.Statistics.OwnTimeSum, ctn.Statistics.OwnTimeMin, ctn.Statistics.OwnTimeMax, fp.NumberOfCalls);
-            fp.TotalTime = new AggregatedValue(cpuFreq, ctn.Statistics.TotalTimeSum, ctn.Statistics.TotalTimeMin, ctn.Statistics.TotalTimeMax, fp.NumberOfCalls);
-            fp.SuspensionTime = new Time(cpuFreq, ctn.Statistics.SuspensionTime);
-            if (_functionID2FunctionName.ContainsKey(ctn.Statistics.MethodId))
-                fp.Name = _functionID2FunctionName[ctn.Statistics.MethodId];
+            fp.OwnTime = new AggregatedValue(cpuFreq, ctn.RawData.OwnTime_MinValue, ctn.RawData.OwnTime_MaxValue, ctn.RawData.OwnTime_Value, fp.NumberOfCalls);
+            fp.TotalTime = new AggregatedValue(cpuFreq, ctn.RawData.MethodTime_MinValue, ctn.RawData.MethodTime_MaxValue, ctn.RawData.MethodTime_Value, fp.NumberOfCalls);
+            fp.SuspensionTime = new Time(cpuFreq, ctn.RawData.SuspensionTime);
+            if (_functionID2FunctionName.ContainsKey(ctn.RawData.MethodId))
+                fp.Name = _functionID2FunctionName[ctn.RawData.MethodId];
             // Thread ID 0 means no thread, and fp.Thread stays null.
-            if (ctn.Statistics.ThreadId != 0)
+            if (ctn.RawData.ThreadID != 0)
             {
-                if (_threadID2Thread.ContainsKey(ctn.Statistics.ThreadId))
-                    fp.Thread = _threadID2Thread[ctn.Statistics.ThreadId];
+                if (_threadID2Thread.ContainsKey(ctn.RawData.ThreadID))
+                    fp.Thread = _threadID2Thread[ctn.RawData.ThreadID];
                 else
                 {
                     ProfileInfo.Data.Thread thrd = new ProfileInfo.Data.Thread();
                     // An unknown thread is added to the shared table with an empty name, so later
                     // nodes reuse the same Thread object.
-                    _threadID2Thread[ctn.Statistics.ThreadId] = thrd;
-                    thrd.ID = (long) ctn.Statistics.ThreadId;
+                    _threadID2Thread[ctn.RawData.ThreadID] = thrd;
+                    thrd.ID = (long) ctn.RawData.ThreadID;
                     thrd.Name = "";
                     fp.Thread = thrd;
                 }
             }
-            fp._methodID = ctn.Statistics.MethodId;
+            fp._methodID = ctn.RawData.MethodId;
 			
-			if (ctn.Statistics.Baseline != null)
+			if (ctn.RawData.RawDataReference != null)
 			{
 			    // Deltas are current minus baseline. For example, 120 calls against a baseline of
 			    // 100 gives 20.
-			    fp.DeltaCalls = fp.NumberOfCalls - ctn.Statistics.Baseline.Calls;
+			    fp.DeltaCalls = fp.NumberOfCalls - ctn.RawData.RawDataReference.Calls;
 
                 // Baseline ticks are converted with the baseline clock's frequency, so both sides
                 // are in milliseconds before subtracting. For example, 3,000,000 ticks at
                 // 3,000,000 Hz is 1000 ms.
-                long baseFreq = Shared.Clocks.Baseline.Frequency;
+                long baseFreq = TraceProfilersInfo.InfoReference.ourClockSpeedLong;
                 /* Get deltas normalized to single cpu frequency. */
-			    fp.DeltaOwnTime   = fp.OwnTime.Sum.ToMilliseconds() - (new Time(baseFreq, ctn.Statistics.Baseline.OwnTime)).ToMilliseconds();
-			    fp.DeltaTotalTime = fp.TotalTime.Sum.ToMilliseconds() - (new Time(baseFreq, ctn.Statistics.Baseline.MethodTime)).ToMilliseconds();
+			    fp.DeltaOwnTime   = fp.OwnTime.Sum.ToMilliseconds() - (new Time(baseFreq, ctn.RawData.RawDataReference.OwnTime)).ToMilliseconds();
+			    fp.DeltaTotalTime = fp.TotalTime.Sum.ToMilliseconds() - (new Time(baseFreq, ctn.RawData.RawDataReference.MethodTime)).ToMilliseconds();
 
 				// CPU deltas are computed only when either side recorded CPU time; otherwise they
 				// keep their defaults.
-				if (ctn.TotalCpuTime > 0 || ctn.Statistics.Baseline.TotalCPUTime > 0)
-					fp.DeltaCPUTotalTime = fp.CPUTotalTime.ToMilliseconds() - (new Time(baseFreq, ctn.Statistics.Baseline.TotalCPUTime)).ToMilliseconds();
+				if (ctn.TotalCPUTime > 0 || ctn.RawData.RawDataReference.CPUTotalTime > 0)
+					fp.DeltaCPUTotalTime = fp.CPUTotalTime.ToMilliseconds() - (new Time(baseFreq, ctn.RawData.RawDataReference.CPUTotalTime)).ToMilliseconds();
 				
-				if (ctn.Statistics.OwnCpuTime > 0 || ctn.Statistics.Baseline.OwnCPUTime > 0)
-					fp.DeltaCPUOwnTime = fp.CPUOwnTime.ToMilliseconds() - (new Time(baseFreq, ctn.Statistics.Baseline.OwnCPUTime)).ToMilliseconds();
+				if (ctn.OwnCPUTime > 0 || ctn.RawData.RawDataReference.CPUTime > 0)
+					fp.DeltaCPUOwnTime = fp.CPUOwnTime.ToMilliseconds() - (new Time(baseFreq, ctn.RawData.RawDataReference.CPUTime)).ToMilliseconds();
 			}
 
             return fp;
@@ -266,7 +270,7 @@ namespace Pelreza.SpeedTrace.Analysis
         public List<FunctionProfile> GetFunctions(double minTime)
         {
             List<FunctionProfile> functions = new List<FunctionProfile>();
-            foreach (Shared.CallNodeRecord ctn in _analyzedData.FunctionTable.Children)
+            foreach (CallTreeNode ctn in _analyzedData.Functions.Children)
             {
                 FunctionProfile fp = convertCallTreeNodeToFunction(ctn);
                 // The test is strictly greater than, and compares the raw own-time sum value
@@ -286,11 +290,11 @@ namespace Pelreza.SpeedTrace.Analysis
         public List<FunctionProfile> GetFunctions(string functionPattern)
         {
             List<FunctionProfile> functions = new List<FunctionProfile>();
-            foreach (Shared.CallNodeRecord ctn in _analyzedData.FunctionTable.Children)
+            foreach (CallTreeNode ctn in _analyzedData.Functions.Children)
             {
                 // The pattern is matched against the node name, and only matching nodes are
                 // converted.
-                if (Shared.PatternMatcher.Matches(functionPattern, ctn.Name))
+                if (Pelreza.Common.Utility.IsMatch(functionPattern, ctn.Name))
                 {
                     FunctionProfile fp = convertCallTreeNodeToFunction(ctn);
                     functions.Add(fp);
@@ -310,21 +314,21 @@ namespace Pelreza.SpeedTrace.Analysis
             if (_convertedCallTree != null)
                 return _convertedCallTree;
 
-            FunctionProfile root = convertCallTreeNodeToFunction(_analyzedData.CallTreeRoot);
+            FunctionProfile root = convertCallTreeNodeToFunction(_analyzedData.CallTree);
             CallTreeProfileNode rootNode = new CallTreeProfileNode(null, root);
             // Conversion is recursive, so a very deep call tree can overflow the stack.
-            recConvert(_analyzedData.CallTreeRoot, ref rootNode);
+            recConvert(_analyzedData.CallTree, ref rootNode);
             _convertedCallTree = rootNode;
             return rootNode;
         }
         
-        private void recConvert(Shared.CallNodeRecord parent, ref CallTreeProfileNode resultParent)
+        private void recConvert(CallTreeNode parent, ref CallTreeProfileNode resultParent)
         {
             // Nodes whose ChildList is null keep Children null rather than an empty list.
             if (parent.ChildList == null)
                 return;
             resultParent.Children = new List<CallTreeProfileNode>();
-            foreach (Shared.CallNodeRecord child in parent.Children)
+            foreach (CallTreeNode child in parent.Children)
             {
                 FunctionProfile fp = convertCallTreeNodeToFunction(child);
                 CallTreeProfileNode newNode = new CallTreeProfileNode(resultParent, fp);

@@ -3,7 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using Pelreza.SpeedTrace.Analysis.ProfileInfo.Data;
+using Pelreza.SpeedTrace.Analysis.BasicTraceProcessing;
 using Pelreza.SpeedTrace.Analysis.TraceInfo.HierarchicalInfo;
+using Pelreza.SpeedTrace.TraceProcessing;
+using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Shared;
 using Thread = Pelreza.SpeedTrace.Analysis.ProfileInfo.Data.Thread;
 
@@ -15,15 +18,15 @@ namespace Pelreza.SpeedTrace.Analysis
 	/// </summary>
 	public class Trace
 	{
-		private AnalysisData _analyzedData;
-		internal TraceConverter TheTraceProcessor;
+		private AnalyzedData _analyzedData;
+		internal TraceProcessorX TheTraceProcessor;
 		internal string TraceFileName;
 
 		//for query
 		private Dictionary<long, Thread> _threadID2Thread = new Dictionary<long, Thread>();
 		private Dictionary<long, EventName> _functionID2FunctionName = new Dictionary<long, EventName>();
 
-		internal Trace(AnalysisData data)
+		internal Trace(AnalyzedData data)
 		{
 			_analyzedData = data;
 
@@ -35,12 +38,12 @@ namespace Pelreza.SpeedTrace.Analysis
 		/// thread that appears in the table gets an entry even without a name; named threads are
 		/// never overwritten by the second pass.
 		/// </summary>
-		internal static void Init(AnalysisData data, Dictionary<long, Thread> _threadID2Thread, Dictionary<long, EventName> _functionID2FunctionName)
+		internal static void Init(AnalyzedData data, Dictionary<long, Thread> _threadID2Thread, Dictionary<long, EventName> _functionID2FunctionName)
 		{
 			//init threads
-			foreach (uint threadID in Clocks.Current.ThreadNames.Keys)
+			foreach (uint threadID in TraceProfilersInfo.InfoMain.Thread2Name.Keys)
 			{
-				var threadName = Clocks.Current.ThreadNames[threadID];
+				var threadName = TraceProfilersInfo.InfoMain.Thread2Name[threadID];
 				var thread = new Thread();
 				_threadID2Thread[threadID] = thread;
 				thread.ID = threadID;
@@ -51,7 +54,7 @@ namespace Pelreza.SpeedTrace.Analysis
 			Thread thread2;
 
 #pragma warning disable 168
-			foreach (DataRow row in data.TraceProcess.Rows)
+			foreach (DataRow row in data.Threads.Rows)
 			{
 				var columnName = ResourceStrings.ReadString(1125);
 				var threadValue = row[columnName];
@@ -70,16 +73,16 @@ namespace Pelreza.SpeedTrace.Analysis
 #pragma warning restore 168
 
 			//init functions
-			foreach (uint functionID in Clocks.Current.Methods.Keys)
+			foreach (uint functionID in TraceProfilersInfo.InfoMain.MethodTable.Keys)
 			{
-				var func = Clocks.Current.Methods.GetMethodInfo(functionID);
+				var func = TraceProfilersInfo.InfoMain.MethodTable.GetInfo(functionID);
 				_functionID2FunctionName[functionID] = new EventName()
 				{
 					ClassName = func.ClassName,
 					Namespace = func.Namespace,
-					Signature = func.Signature,
+					Signature = func.ParameterAsLongString,
 					MethodName = func.FunctionName,
-					Text = func.Text,
+					Text = func.AsDisplayText,
 					Module = func.Module
 				};
 			}
@@ -88,13 +91,13 @@ namespace Pelreza.SpeedTrace.Analysis
 		public List<TraceEventNode> GetTraceEvents()
 		{
 			var result = new List<TraceEventNode>();
-			var enumerator = _analyzedData.TraceEvents.GetEnumerator();
+			var enumerator = _analyzedData.Trace.GetEnumerator();
 			while (enumerator.MoveNext())
 			{
-				var tn = enumerator.Current as CallHistoryEntry;
+				var tn = enumerator.Current as TraceNode;
 				// Skips the gate node of the owning entry, so only real recorded calls are
 				// returned.
-				if (tn != tn.TheBoss.GateNode)
+				if (tn != tn.TraceProfilerInfo.TraceRoot)
 				{
 					var eventNode = convertTraceNode2TraceNodeX(tn);
 					result.Add(eventNode);
@@ -107,10 +110,10 @@ namespace Pelreza.SpeedTrace.Analysis
 		public List<TraceEventNode> GetTraceEvents(DateTime start, DateTime end)
 		{
 			var result = new List<TraceEventNode>();
-			var enumerator = _analyzedData.TraceEvents.GetEnumerator();
+			var enumerator = _analyzedData.Trace.GetEnumerator();
 			while (enumerator.MoveNext())
 			{
-				var tn = enumerator.Current as CallHistoryEntry;
+				var tn = enumerator.Current as TraceNode;
 				// Keeps any call that overlaps [start, end] at all, including calls that only
 				// partly fall inside; both bounds are inclusive.
 				if (tn.AbsoluteEndTime < start)
@@ -127,15 +130,15 @@ namespace Pelreza.SpeedTrace.Analysis
 		public List<TraceEventNode> GetTraceEvents(long startID, long endID)
 		{
 			var result = new List<TraceEventNode>();
-			var enumerator = _analyzedData.TraceEvents.GetEnumerator();
+			var enumerator = _analyzedData.Trace.GetEnumerator();
 			while (enumerator.MoveNext())
 			{
-				var tn = enumerator.Current as CallHistoryEntry;
+				var tn = enumerator.Current as TraceNode;
 				// Same overlap rule as the time filter, applied to positions: a call spanning
 				// 10..20 is kept for startID 15, endID 30.
-				if (tn.EndID < startID)
+				if (tn.IDEnd < startID)
 					continue;
-				if (tn.StartID > endID)
+				if (tn.IDStart > endID)
 					continue;
 				var eventNode = convertTraceNode2TraceNodeX(tn);
 				result.Add(eventNode);
@@ -144,17 +147,17 @@ namespace Pelreza.SpeedTrace.Analysis
 			return result;
 		}
 
-		private TraceEventNode convertTraceNode2TraceNodeX(CallHistoryEntry tn)
+		private TraceEventNode convertTraceNode2TraceNodeX(TraceNode tn)
 		{
 			TraceEventNode rn;
 			// A data node is used only when arguments or a return value were recorded; otherwise
 			// the plain node keeps the result lighter.
-			if (tn.Arguments != null || tn.ReturnValue != null)
+			if (tn.FunctionArguments != null || tn.FunctionResult != null)
 			{
 				var node = new TraceEventDataNode
 				{
-					Arguments = tn.Arguments,
-					ReturnValue = tn.ReturnValue
+					Arguments = tn.FunctionArguments,
+					ReturnValue = tn.FunctionResult
 				};
 				rn = node;
 			}
@@ -165,18 +168,18 @@ namespace Pelreza.SpeedTrace.Analysis
 
 			// An unknown thread ID yields an empty thread instead of failing, so a node always has
 			// a thread.
-			if (_threadID2Thread.ContainsKey(tn.EventNode.ThreadID))
-				rn.Thread = _threadID2Thread[tn.EventNode.ThreadID];
+			if (_threadID2Thread.ContainsKey(tn.RawData.ThreadID))
+				rn.Thread = _threadID2Thread[tn.RawData.ThreadID];
 			else
 				rn.Thread = new Thread();
 
-			var totalTime = tn.EventNode.EndTicks - tn.EventNode.StartTicks;
+			var totalTime = tn.RawData.RelativeEndTimeStamp - tn.RawData.RelativeStartTimeStamp;
 			// Tick difference is turned into time using the converter's clock speed; e.g. 3000
 			// ticks at 3000 per unit gives 1 unit.
-			rn.TotalTime = new Time((CPUFrequency)TraceConverter.ClockSpeed, totalTime);
+			rn.TotalTime = new Time((CPUFrequency)TraceProcessorX.ClockSpeed, totalTime);
 
-			if (_functionID2FunctionName.ContainsKey(tn.EventNode.FunctionID))
-				rn.Name = _functionID2FunctionName[tn.EventNode.FunctionID];
+			if (_functionID2FunctionName.ContainsKey(tn.RawData.MethodID))
+				rn.Name = _functionID2FunctionName[tn.RawData.MethodID];
 			else
 			{
 				rn.Name = new EventName();
@@ -185,8 +188,8 @@ namespace Pelreza.SpeedTrace.Analysis
 
 			rn.AbsoluteStartTime = tn.AbsoluteStartTime;
 			rn.AbsoluteEndTime = tn.AbsoluteEndTime;
-			rn.StartPosition = tn.StartID;
-			rn.EndPosition = tn.EndID;
+			rn.StartPosition = tn.IDStart;
+			rn.EndPosition = tn.IDEnd;
 			// Event nodes from a trace are not tied to any profile.
 			rn.TheProfile = null;
 			rn.Stack = tn.Stack;

@@ -4,7 +4,10 @@ using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using Pelreza.SpeedTrace.Analysis.BasicTraceProcessing;
 using Pelreza.SpeedTrace.Analysis.ProfileInfo.Data;
+using Pelreza.SpeedTrace.TraceAnalyzer;
+using Pelreza.SpeedTrace.TraceProcessing;
 using Shared;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
@@ -23,8 +26,8 @@ namespace Pelreza.SpeedTrace.Analysis
 		{
 			// These flags are process-wide static state read by the loader, so they must be set
 			// before every load; concurrent opens can interfere.
-			TraceState.InternalTraceEnabled = true;
-			TraceState.ExtendedExportEnabled = false;
+			MainClass.GetTrace = true;
+			MainClass.GetCache = false;
 			return OpenTraceCore(traceFileName);
 		}
 
@@ -34,16 +37,16 @@ namespace Pelreza.SpeedTrace.Analysis
 			// not limited to this range.
 			try
 			{
-				TraceState.InternalTraceEnabled = true;
-				TraceState.ExtendedExportEnabled = false;
-				TraceState.FirstTimestamp = start;
-				TraceState.LastTimestamp = end;
+				MainClass.GetTrace = true;
+				MainClass.GetCache = false;
+				MainClass.From = start;
+				MainClass.Till = end;
 				return OpenTraceCore(traceFileName);
 			}
 			finally
 			{
-				TraceState.FirstTimestamp = -1;
-				TraceState.LastTimestamp = -1;
+				MainClass.From = -1;
+				MainClass.Till = -1;
 			}
 		}
 
@@ -73,11 +76,11 @@ namespace Pelreza.SpeedTrace.Analysis
 		{
 			// Merging disables internal tracing and enables extended export before any file is
 			// loaded, because each load reads these flags.
-			TraceState.InternalTraceEnabled = false;
-			TraceState.ExtendedExportEnabled = true;
+			MainClass.GetTrace = false;
+			MainClass.GetCache = true;
 
 			Profile mainP = null;
-			AnalysisData mainData = null;
+			AnalyzedData mainData = null;
 			List<TraceOutput> loadedOutputs = new List<TraceOutput>();
 			foreach (string traceFileName in traceFileNames)
 			{
@@ -103,14 +106,14 @@ namespace Pelreza.SpeedTrace.Analysis
 				else
 				{
 					mainData = mainP.AnalyzedData;
-					AnalysisData curData = curP.AnalyzedData;
+					AnalyzedData curData = curP.AnalyzedData;
 
 					// The sorted list only deduplicates the thread IDs of the current file's
 					// top-level method nodes.
 					SortedList<uint, uint> slThisThreadIDs = new SortedList<uint, uint>();
-					foreach (CallNodeRecord t in ((CallNodeRecord)curData.SrcMethodNodes).Children)
+					foreach (CallTreeNode t in ((CallTreeNode)curData.Functions).Children)
 					{
-						var tid = t.EventNode.ThreadID;
+						var tid = t.RawData.ThreadID;
 						slThisThreadIDs[tid] = tid;
 					}
 
@@ -118,33 +121,32 @@ namespace Pelreza.SpeedTrace.Analysis
 					{
 						// A thread keeps the source file where it was first seen; later files with
 						// the same ID do not replace it.
-						if (!mainData.ThreadSources.ContainsKey(key))
+						if (!mainData.ThreadId2TraceFileFullPath.ContainsKey(key))
 						{
-							mainData.ThreadSources[key] = tFileName;
+							mainData.ThreadId2TraceFileFullPath[key] = tFileName;
 						}
 					}
 
-					mainData.allItems.Add(curData.allItems);
+					mainData.CallTree.Merge(curData.CallTree);
 				}
 			}
 
 			// Rebuilding happens once after all files are added; the tree, GC tree and method
 			// nodes all depend on the merged item set.
 			mainData = mainP.AnalyzedData;
-			mainData.allItems.CollectCallNodes(false);
-			mainData.allItems.TheBoss.EndMethodName = mainData.allItems.StartMethodName;
-			mainData.GCItems = mainData.allItems.GetGCItems();
+			mainData.CallTree.UpdateBranchInfo(false);
+			mainData.CallTree.TraceProfilerInfo.TotalItems = mainData.CallTree.NodeEntriesInBranch;
+			mainData.CallTreeAllThreads = mainData.CallTree.CalculateMergedThreadData();
 
 			// The same counter runs through both trees, so GC nodes are numbered after the normal
 			// nodes and the numbers do not collide.
 			int rn = 0;
-			mainData.ABTree = mainData.allItems.GetTraceNodes(ref rn, false);
-			mainData.ABTreeGC = mainData.GCItems.GetTraceNodes(ref rn, true);
+			mainData.CallerCallee = mainData.CallTree.CalculateCallerCalleeList(ref rn, false);
+			mainData.CallerCalleeAllThreads = mainData.CallTreeAllThreads.CalculateCallerCalleeList(ref rn, true);
 
-			mainData.SrcMethodNodes = mainData.ABTree.GetMethodNodes();
-			mainData.SrcMethodNodesGC = mainData.ABTreeGC.GetMethodNodes();
+			mainData.Functions = mainData.CallerCallee.GetFunctionList();
+			mainData.FunctionsAllThreads = mainData.CallerCalleeAllThreads.GetFunctionList();
 
-			DataColumn col = ProfileTableBuilder.SetCallSubCallColumn(mainData);
 			if (mergeResultFileName != null)
 			{
 				#region EXT_ZIP
@@ -178,8 +180,8 @@ namespace Pelreza.SpeedTrace.Analysis
 		/// <returns></returns>
 		public static Profile OpenProfile(string traceFileName)
 		{
-			TraceState.InternalTraceEnabled = false;
-			TraceState.ExtendedExportEnabled = true;
+			MainClass.GetTrace = false;
+			MainClass.GetCache = true;
 			return OpenTraceCore(traceFileName).GetProfile();
 		}
 
@@ -219,10 +221,10 @@ namespace Pelreza.SpeedTrace.Analysis
 		/// <returns></returns>
 		public static Profile CompareProfiles(string traceFileName, string referenceFileName)
 		{
-			TraceState.InternalTraceEnabled = false;
-			TraceState.ExtendedExportEnabled = true;
+			MainClass.GetTrace = false;
+			MainClass.GetCache = true;
 			// ExportTemplate stays set after this call and is seen by later loads.
-			TraceState.ExportTemplate = referenceFileName;
+			MainClass.CompareToReference = referenceFileName;
 			return OpenTraceCore(traceFileName).GetProfile();
 		}
 
@@ -235,10 +237,10 @@ namespace Pelreza.SpeedTrace.Analysis
 		/// <returns></returns>
 		public static Profile OpenProfile(string traceFileName, long start, long end)
 		{
-			TraceState.InternalTraceEnabled = false;
-			TraceState.ExtendedExportEnabled = false;
-			TraceState.FirstTimestamp = start;
-			TraceState.LastTimestamp = end;
+			MainClass.GetTrace = false;
+			MainClass.GetCache = false;
+			MainClass.From = start;
+			MainClass.Till = end;
 
 			var data = OpenTraceCore(traceFileName);
 			var profile = data.GetProfile();
@@ -250,7 +252,7 @@ namespace Pelreza.SpeedTrace.Analysis
 		private static Trace OpenTraceCore(string traceFileName)
 		{
 			WaitForOutputComplete(traceFileName);
-			var traceProcessor = new TraceConverter();
+			var traceProcessor = new TraceProcessorX();
 
 			//Accessing outputs while logging may cause "The process cannot access the file" Exception.
 			//Waiting till the stream buffer is flushed out.							
@@ -262,7 +264,7 @@ namespace Pelreza.SpeedTrace.Analysis
 			{
 				try
 				{
-					var t = new Trace(traceProcessor.LoadTrace(traceFileName));
+					var t = new Trace(traceProcessor.LoadOutputData(traceFileName));
 					t.TheTraceProcessor = traceProcessor;
 					t.TraceFileName = traceFileName;
 					// The converter is disposed only after a load succeeds; the trace keeps a
@@ -307,12 +309,12 @@ namespace Pelreza.SpeedTrace.Analysis
 		/// <param name="data"></param>
 		/// <param name="traceOutputs">Original outputs need to be merged, in which there are source paths</param>		
 		/// <param name="targetMergeProfileName">Savinging merged profile name</param>
-		private static void SaveMergedProfile(AnalysisData data,
+		private static void SaveMergedProfile(AnalyzedData data,
 			List<TraceOutput> traceOutputs,
 			string targetMergeProfileName)
 		{
 			//clone output
-			var resultOutput = CloneOutput(TraceState.CurrentTrace);
+			var resultOutput = CloneOutput(MainClass.TraceOutput);
 
 			//link sources
 			resultOutput.MergedOutputs = traceOutputs.ToArray();
@@ -354,7 +356,7 @@ namespace Pelreza.SpeedTrace.Analysis
 		}
 
 
-		private static void SaveProfile(string profileCacheFullPath, AnalysisData data, TraceOutput output)
+		private static void SaveProfile(string profileCacheFullPath, AnalyzedData data, TraceOutput output)
 		{
 			var basePath = Path.GetDirectoryName(profileCacheFullPath) ?? string.Empty;
 			var baseName = Path.GetFileName(profileCacheFullPath);
@@ -368,9 +370,9 @@ namespace Pelreza.SpeedTrace.Analysis
 
 			if (data == null)
 				return;
-			var list = TraceConverter.BuildTraceContext(rootPath, output);
+			var list = TraceProcessorX.GetTpi(rootPath, output);
 			output.TraceItems.TraceStartTimeSpecified = true;
-			output.TraceItems.TraceStartTime = list.TimeStart;
+			output.TraceItems.TraceStartTime = list.AbsoluteStartTime;
 
 			// Existing threads are keyed by ID so creation times can be added to them and missing
 			// threads added without duplicates.
@@ -424,12 +426,12 @@ namespace Pelreza.SpeedTrace.Analysis
 				}
 			}
 
-			data.allItems.WriteXMLOutput(profileCacheFullPath, recordCPUTime);
+			data.CallTree.SaveTree(profileCacheFullPath, recordCPUTime);
 		}
 
-		private static void UpdateOutputInfo(string fileName, AnalysisData data, TraceOutput output)
+		private static void UpdateOutputInfo(string fileName, AnalyzedData data, TraceOutput output)
 		{
-			data.allItems.TheBoss.Methods.WriteOut(fileName, output);
+			data.CallTree.TraceProfilerInfo.MethodTable.UpdateOutputInfo(fileName, output);
 		}
 	}
 }

@@ -191,7 +191,8 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                         CloseCall(node, (TraceNode)thread.TraceCallStack.Pop(), item);
                     }
 
-                    SyncPointWriter?.Write(lastItem, item, threads);
+                    if (lastItem != null)
+                        SyncPointWriter?.Write(lastItem, item, threads);
                     lastItem = item;
                 }
 
@@ -214,8 +215,11 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             {
                 if (progress != null)
                     traceData.LoadProgress -= progress;
+                // The side-file writers serve one analysis; a reference trace read next writes none.
                 CallHistoryWriter?.Close(position);
                 SyncPointWriter?.Close();
+                CallHistoryWriter = null;
+                SyncPointWriter = null;
             }
 
             if (first)

@@ -15,7 +15,6 @@ using Pelreza.SpeedTrace.Engine;
 using System.Diagnostics;
 using System.Threading;
 using Pelreza.Common;
-using Pelreza.SpeedTrace.Migration.Configuration;
 using Pelreza.SpeedTrace.Analysis.Jobs;
 
 namespace Pelreza.SpeedTrace.Analysis.BasicTraceProcessing
@@ -754,7 +753,7 @@ ref long expectedNumberOfSuspendEntries, ref long realEntries)
         {
             {
                 VirtualTraceEntryList.TraceFormat tf = MainClass.TraceOutput.Project.TargetComputer[0].TargetProcess[0].TraceBuffer.AutoSaveToDisk ?
-                    VirtualTraceEntryList.TraceFormat.WithAutoSave : VirtualTraceEntryList.TraceFormat.WithoutAutoSave;
+                    VirtualTraceEntryList.TraceFormat.AutoSave : VirtualTraceEntryList.TraceFormat.OldReverted;
 
                 string[] version = MainClass.TraceOutput.ProductVersion.Split('.');
                 // Encodes the product version as major*10000 + minor*100 + patch, so "3.4.5" gives
@@ -763,11 +762,11 @@ ref long expectedNumberOfSuspendEntries, ref long realEntries)
                 // parts.
                 loadedVersion = Convert.ToInt32(version[0]) * 100 * 100 + Convert.ToInt32(version[1]) * 100 + Convert.ToInt32(version[2]);
                 // The checks run in ascending order so the newest matching format wins: 30109 to
-                // 30405 gives WithTimeStamp, and 30406 and above gives WithTimeStamp64.
+                // 30405 gives CommonFormat2, and 30406 and above gives CommonFormat3.
                 if (loadedVersion > 30108)
-                    tf = VirtualTraceEntryList.TraceFormat.WithTimeStamp;
+                    tf = VirtualTraceEntryList.TraceFormat.CommonFormat2;
                 if (loadedVersion > 30405)
-                    tf = VirtualTraceEntryList.TraceFormat.WithTimeStamp64;
+                    tf = VirtualTraceEntryList.TraceFormat.CommonFormat3;
 
                 return tf;
             }

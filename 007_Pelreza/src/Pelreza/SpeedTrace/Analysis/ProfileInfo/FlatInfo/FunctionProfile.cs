@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Shared;
+using Pelreza.SpeedTrace.Analysis.BasicTraceProcessing;
+using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.Analysis.ProfileInfo.Data;
 using Pelreza.SpeedTrace.Analysis.ProfileInfo.HierarchicalInfo;
-using Pelreza.SpeedTrace.Analysis.TraceInfo.FlatInfo;
 using Pelreza.SpeedTrace.Analysis.TraceInfo.HierarchicalInfo;
 
 namespace Pelreza.SpeedTrace.Analysis.ProfileInfo.FlatInfo
@@ -40,34 +40,34 @@ namespace Pelreza.SpeedTrace.Analysis.ProfileInfo.FlatInfo
 
             // Only calls selected by the millisecond threshold are returned, in the order the
             // index yields them.
-            var dataEventNodes = TheProfile.TheTraceProcessor.CallHistoryBlockManager.GetTraceEventNodesFromIndex(_methodID, thresholdMilliseconds);
+            var dataEventNodes = TheProfile.TheTraceProcessor.CallHistoryBlockManager.GetHistory(_methodID, thresholdMilliseconds);
 
-            foreach (CallHistoryEntry dataEventNode in dataEventNodes)
+            foreach (TraceNode dataEventNode in dataEventNodes)
             {
                 TraceEventNode node;
                 // Calls that captured arguments or a return value get the data-carrying node type,
                 // and all others get the plain node type.
-                if (dataEventNode.Arguments != null || dataEventNode.ReturnValue != null)
+                if (dataEventNode.FunctionArguments != null || dataEventNode.FunctionResult != null)
                 {
                     node = new TraceEventDataNode
                     {
-                        Arguments = dataEventNode.Arguments,
-                        ReturnValue = dataEventNode.ReturnValue
+                        Arguments = dataEventNode.FunctionArguments,
+                        ReturnValue = dataEventNode.FunctionResult
                     };
                 }
                 else
                     node = new TraceEventNode();
                 node.TheProfile = TheProfile;
-                node.AbsoluteStartTime = dataEventNode.StartTime;
-                node.AbsoluteEndTime = dataEventNode.EndTime;
-                node.StartPosition = dataEventNode.StartPosition;
-                node.EndPosition = dataEventNode.EndPosition;
-                node.Name = TheProfile.GetFunctionName(dataEventNode.Function.MethodID);
-                node.Thread = TheProfile.GetThread(dataEventNode.Function.MethodThread);
-                // Total time is TSC minus SelfTSC, in ticks. For example, 5000 minus 1200 gives
-                // 3800 ticks.
-                long duration = dataEventNode.Function.TSC - dataEventNode.Function.SelfTSC;
-                node.TotalTime = new Time(TraceConverter.ClockSpeed, duration);
+                node.AbsoluteStartTime = dataEventNode.AbsoluteStartTime;
+                node.AbsoluteEndTime = dataEventNode.AbsoluteEndTime;
+                node.StartPosition = dataEventNode.IDStart;
+                node.EndPosition = dataEventNode.IDEnd;
+                node.Name = TheProfile.GetFunctionName(dataEventNode.RawData.MethodID);
+                node.Thread = TheProfile.GetThread(dataEventNode.RawData.ThreadID);
+                // Total time is the call's duration less its suspension, in ticks.
+                bool incomplete = false;
+                long duration = dataEventNode.GetTotal(ref incomplete);
+                node.TotalTime = new Time(TraceProcessorX.ClockSpeed, duration);
                 history.Add(node);
             }
             return history;
@@ -101,9 +101,9 @@ namespace Pelreza.SpeedTrace.Analysis.ProfileInfo.FlatInfo
         public CallerCalleeProfile GetCallerCallee()
         {
             // The lookup key is the thread id and method id pair, so results are per thread.
-            var search = new CallerCalleeKey((uint)Thread.ID, _methodID);
+            var search = new ThreadMethod((uint)Thread.ID, _methodID);
             int index = 0;
-            return new CallerCalleeProfile(this.TheProfile.AnalyzedData.CallPathFactory.CalculateNodesOfMethod(ref index, false, true, _methodID)[search], TheProfile);
+            return new CallerCalleeProfile(this.TheProfile.AnalyzedData.CallerCallee[search], TheProfile);
         }
 
         /// <summary>

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Shared;
+using Pelreza.SpeedTrace.Analysis.BasicTraceProcessing;
+using Pelreza.SpeedTrace.TraceProcessing;
+using Pelreza.SpeedTrace.TraceProcessing.Common;
 using System.Text;
 using Pelreza.SpeedTrace.Analysis.ProfileInfo.Data;
 using Pelreza.SpeedTrace.Analysis.ProfileInfo.FlatInfo;
@@ -17,14 +20,14 @@ namespace Pelreza.SpeedTrace.Analysis.ProfileInfo.HierarchicalInfo
         private List<CallTreeProfileNode> _childContributors = new List<CallTreeProfileNode>();
         internal Profile TheProfile;
 
-        internal CallerCalleeProfile(CallGraphData cce, Profile theProfile)
+        internal CallerCalleeProfile(CallerCalleeEntry cce, Profile theProfile)
         {
             TheProfile = theProfile;
-            CallNodeRecord ownNode = cce.OwnNode;
+            CallTreeNode ownNode = cce.Node;
             // Callers are optional; with none the parent list stays empty rather than null.
-            if (cce.ParentContributors != null)
+            if (cce.Parents != null)
             {
-                foreach (MethodProfileRecord mp in cce.ParentContributors.Values)
+                foreach (MethodProfile mp in cce.Parents.Values)
                 {
                     FunctionProfile pd = convertMethodProfile(theProfile, mp);
                     var ncp = new CallTreeProfileNode(null, pd);
@@ -36,7 +39,7 @@ namespace Pelreza.SpeedTrace.Analysis.ProfileInfo.HierarchicalInfo
             // no ChildList yields no child contributors.
             if (ownNode.ChildList != null)
             {
-                foreach (CallNodeRecord cp in ownNode.Children)
+                foreach (CallTreeNode cp in ownNode.Children)
                 {
                     FunctionProfile pd = theProfile.convertCallTreeNodeToFunction(cp);
                     var ncp = new CallTreeProfileNode(null, pd);
@@ -62,14 +65,14 @@ namespace Pelreza.SpeedTrace.Analysis.ProfileInfo.HierarchicalInfo
         /// Builds a flat profile from one aggregated method record, with all tick counts converted
         /// using the trace clock speed.
         /// </summary>
-        private static FunctionProfile convertMethodProfile(Profile theProfile, MethodProfileRecord mp)
+        private static FunctionProfile convertMethodProfile(Profile theProfile, MethodProfile mp)
         {
             FunctionProfile pd;
             // The CPU-capable subclass is used only when some CPU time was recorded. Otherwise the
             // base class reports zero CPU times and ignores assignments.
             if (mp.CPUTotalTime != 0 || mp.CPUTime != 0)
             {
-                var CPUFrequency = TraceConverter.ClockSpeed;
+                var CPUFrequency = TraceProcessorX.ClockSpeed;
                 pd = new FunctionCPUProfile
                 {
                     CPUOwnTime = new Time(CPUFrequency, mp.CPUTime),
@@ -78,27 +81,27 @@ namespace Pelreza.SpeedTrace.Analysis.ProfileInfo.HierarchicalInfo
             }
             else
                 pd = new FunctionProfile();
-            pd._methodID = mp.MethodID;
+            pd._methodID = mp.MethodId;
             pd.NumberOfCalls = mp.Calls;
             // Min, max and sum are raw ticks. The call count is kept so that Avg can divide by it.
-            pd.OwnTime = new AggregatedValue(TraceConverter.ClockSpeed, mp.OwnTimeMin, mp.OwnTimeMax, mp.OwnTime, mp.Calls);
-            pd.TotalTime = new AggregatedValue(TraceConverter.ClockSpeed, mp.TotalTimeMin, mp.TotalTimeMax, mp.MethodTime, mp.Calls);
-            pd.SuspensionTime = new Time(TraceConverter.ClockSpeed, mp.SuspensionTime);
-            pd.Name = theProfile.GetFunctionName(mp.MethodID);
-            pd.Thread = theProfile.GetThread(mp.MethodThread);
+            pd.OwnTime = new AggregatedValue(TraceProcessorX.ClockSpeed, mp.OwnTime_MinValue, mp.OwnTime_MaxValue, mp.OwnTime_Value, mp.Calls);
+            pd.TotalTime = new AggregatedValue(TraceProcessorX.ClockSpeed, mp.MethodTime_MinValue, mp.MethodTime_MaxValue, mp.MethodTime_Value, mp.Calls);
+            pd.SuspensionTime = new Time(TraceProcessorX.ClockSpeed, mp.SuspensionTime);
+            pd.Name = theProfile.GetFunctionName(mp.MethodId);
+            pd.Thread = theProfile.GetThread(mp.ThreadID);
             pd.NumberOfRecursiveCalls = mp.RecursiveCalls;
 	        // Deltas exist only when a baseline record is attached. Without one they keep their
 	        // default of zero.
-	        if (mp.DeltaValue != null)
+	        if (mp.RawDataReference != null)
 	        {
-		        pd.DeltaCalls = mp.Calls - mp.DeltaValue.Calls;
-		        var frequency = Clocks.Default.DevCPUFrequencySetting;
+		        pd.DeltaCalls = mp.Calls - mp.RawDataReference.Calls;
+		        var frequency = TraceProfilersInfo.InfoReference.ourClockSpeedLong;
                 // Both sides are in milliseconds, so the difference is a millisecond delta. For
                 // example, 12.5 ms now against 10 ms in the baseline gives 2.5.
                 pd.DeltaOwnTime = pd.OwnTime.Sum.ToMilliseconds()
-                    - new Time(frequency, mp.DeltaValue.OwnTime).ToMilliseconds();
+                    - new Time(frequency, mp.RawDataReference.OwnTime).ToMilliseconds();
                 pd.DeltaTotalTime = pd.TotalTime.Sum.ToMilliseconds()
-                    - new Time(frequency, mp.DeltaValue.MethodTime).ToMilliseconds();
+                    - new Time(frequency, mp.RawDataReference.MethodTime).ToMilliseconds();
             }
 
 	        return pd;

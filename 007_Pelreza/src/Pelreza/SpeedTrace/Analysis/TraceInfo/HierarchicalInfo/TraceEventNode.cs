@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Pelreza.SpeedTrace.Analysis.ProfileInfo.Data;
-using Pelreza.SpeedTrace.Analysis.ProfileInfo.Events;
 
 namespace Pelreza.SpeedTrace.Analysis.TraceInfo.HierarchicalInfo
 {
