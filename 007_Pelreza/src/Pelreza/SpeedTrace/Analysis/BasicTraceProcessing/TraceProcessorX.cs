@@ -33,7 +33,7 @@ namespace Pelreza.SpeedTrace.Analysis.BasicTraceProcessing
         readonly ILicenseManager _lm;
         public TraceProcessorX()
         {
-            _lm = new LicenseManager(
+            _lm = new LicenseManager64.LicenseManager(
                 null,
                 SpeedTraceConfiguration.LicenseFile,
                 "",
