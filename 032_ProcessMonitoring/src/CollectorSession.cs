@@ -56,7 +56,7 @@ namespace ProcessMonitoring
 		private double cpuUsageEnd;
 		private long sessionTicks;
 		private Pelreza.SpeedTrace.TraceAgent.Collector collector;
-		private TraceSessionModel.SessionStateInfo sessionState;
+		private ChannelDefinitions.MessageChannel sessionState;
 		private readonly long sequenceId;
 		private DateTime lastAccess;
 		private Pelreza.SpeedTrace.TraceAgent.Configuration.ConfigurationXPT configuration;

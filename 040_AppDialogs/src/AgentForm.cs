@@ -8,6 +8,7 @@ using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 using Pelreza.SpeedTrace.TraceAgent;
 using Pelreza.SpeedTrace.TraceAgent.RemoteObject;
+using TraceSession = ProcessMonitoring.CollectorSession;
 
 namespace App.Dialogs
 {

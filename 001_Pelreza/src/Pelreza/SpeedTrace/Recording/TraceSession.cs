@@ -18,6 +18,7 @@ using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 using System.Xml.Serialization;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.Migration.TraceAgentSecurityV1_0;
+using Pelreza.Common;
 
 namespace Pelreza.SpeedTrace.Recording
 {
@@ -97,7 +98,7 @@ namespace Pelreza.SpeedTrace.Recording
             // runs.
             if (!isSpeedTraceWeb)
             {
-                Lm = new LicenseManager(null, getLicenseFile(), "", "", "SpeedTrace", Migration.VersionInfo.VersionWithoutBuild, true);
+                Lm = new LicenseManager64.LicenseManager(null, getLicenseFile(), "", "", "SpeedTrace", Migration.VersionInfo.VersionWithoutBuild, true);
                 // The exit handler kills the whole process, not just this session.
                 Lm.Application_Exit += new ApplicationExitHandler(_lm_Application_Exit);
 
@@ -709,7 +710,7 @@ namespace Pelreza.SpeedTrace.Recording
                         currentSession.TraceFileName = state.TraceFile;
                     // An INIT update never overwrites a state that was already reached.
                     if (state.RemoteServerState != Msg.EnumState.INIT)
-                        currentSession.TraceState = state.RemoteServerState;
+                        currentSession.TraceState = (SingleTraceSession.TraceStates)state.RemoteServerState;
                     _process2Info[state.ProcessID] = state;
                 }
 
@@ -838,7 +839,7 @@ namespace Pelreza.SpeedTrace.Recording
             traceSession.ProcessID = state.ProcessID;
             traceSession.TraceFileName = state.TraceFile;
             traceSession.ProcessName = state.ProcessName;
-            traceSession.TraceState = state.RemoteServerState;
+            traceSession.TraceState = (SingleTraceSession.TraceStates)state.RemoteServerState;
             traceSession.TraceSession = this;
             return traceSession;
         }

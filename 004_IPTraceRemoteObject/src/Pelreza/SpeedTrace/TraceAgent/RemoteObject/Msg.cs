@@ -314,7 +314,22 @@ namespace Pelreza.SpeedTrace.TraceAgent.RemoteObject
 			TraceFileSaved = 8,
 			Info = 10,
 			Instrumentation = 11,
-
+			// The same values under the names the recording API and the agent use.
+			INIT = NotStarted,
+			SERVER_STATE_ATTACHED = Attached,
+			SERVER_STATE_WAITING = Waiting,
+			SERVER_STATE_RECORDING = Recording,
+			SERVER_STATE_STOPPED = Stopped,
+			SERVER_STATE_STOPPING = Stopping,
+			SERVER_STATE_DETACHED = Detached,
+			SERVER_STATE_ERROR_LICENSE = Error,
+			STATE_TRACE_SAVE_START = SaveToDiskState,
+			STATE_TRACE_SAVED = TraceFileSaved,
+			STATE_UNKNOWN = 9,
+			SERVER_STATE_INFORM = Info,
+			SERVER_STATE_INFORM_INSTRUMENTATION = Instrumentation,
+			TransitionFetching = FetchingHeap,
+			SERVER_STATE_STOPPING_WITH_SAVE = 14,
 		}
 
 		/// <summary>

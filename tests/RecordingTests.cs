@@ -1,0 +1,276 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Xml.Serialization;
+using IPTraceRemoteObject;
+using Pelreza.SpeedTrace.Migration;
+using Pelreza.SpeedTrace.Migration.TraceAgentSecurityV1_0;
+using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
+using Pelreza.SpeedTrace.Recording;
+using Pelreza.SpeedTrace.TraceAgent;
+using Pelreza.SpeedTrace.TraceAgent.RemoteObject;
+using Xunit;
+
+namespace SpeedTrace.Tests
+{
+    /// <summary>
+    /// The recording jobs. TraceSession's licence check refuses on this machine, so the jobs
+    /// behind it are driven as TraceSession drives them: its messages, through AgentCommunicator,
+    /// to the agent program of out/.
+    /// </summary>
+    public class RecordingTests : IClassFixture<RecordingTests.Agent>
+    {
+        private readonly Agent agent;
+
+        public RecordingTests(Agent agent)
+        {
+            this.agent = agent;
+        }
+
+        /// <summary>
+        /// The agent program, started in a folder of its own whose configuration gives it a free
+        /// port and whose IIS configuration has one site and two pools.
+        /// </summary>
+        public sealed class Agent : IDisposable
+        {
+            public readonly string Folder = Path.Combine(Path.GetTempPath(), "agent-" + Guid.NewGuid().ToString("N"));
+            public readonly int Port;
+            private readonly Process process;
+
+            public Agent()
+            {
+                Directory.CreateDirectory(Path.Combine(Folder, "system32", "inetsrv", "config"));
+                File.WriteAllText(Path.Combine(Folder, "system32", "inetsrv", "config", "applicationHost.config"),
+                    "<configuration><system.applicationHost><applicationPools><add name='DefaultAppPool' managedRuntimeVersion='v4.0' />" +
+                    "<add name='Shop' autoStart='false'><processModel identityType='SpecificUser' userName='shop' /></add></applicationPools>" +
+                    "<sites><site name='Default Web Site' id='1'><application path='/' applicationPool='Shop'><virtualDirectory path='/' physicalPath='/srv/www' />" +
+                    "</application><bindings><binding protocol='http' bindingInformation='*:8080:' /></bindings></site></sites></system.applicationHost></configuration>");
+                Port = WriteConfiguration(Folder);
+                process = Start(Folder, "mono", "\"" + Path.Combine(Programs.OutDir, "TraceAgent.exe") + "\"", info => info.EnvironmentVariables["windir"] = Folder);
+                using (var com = WaitForAgent(Port))
+                {
+                }
+            }
+
+            public AgentCommunicator Connect(string sessionId = "0")
+            {
+                var com = new AgentCommunicator("localhost", Port, false) { SessionId = sessionId };
+                Assert.True(com.SendRegistrationMessage());
+                return com;
+            }
+
+            public void Dispose()
+            {
+                if (!process.HasExited)
+                    process.Kill();
+                Directory.Delete(Folder, true);
+            }
+        }
+
+        internal static int FreePort()
+        {
+            using (var probe = new UdpClient(0))
+                return ((IPEndPoint)probe.Client.LocalEndPoint).Port;
+        }
+
+        internal static int WriteConfiguration(string folder)
+        {
+            int port = FreePort();
+            using (var file = File.Create(Path.Combine(folder, "SpeedTraceConfiguration.xml")))
+                new XmlSerializer(typeof(TraceAgentConfiguration)).Serialize(file, new TraceAgentConfiguration { Port = port, SchemaVersion = TraceAgentConfigurationConverter.LatestVersion });
+            return port;
+        }
+
+        internal static Process Start(string folder, string file, string arguments, Action<ProcessStartInfo> setUp = null)
+        {
+            var info = new ProcessStartInfo(file, arguments) { UseShellExecute = false, WorkingDirectory = folder, RedirectStandardOutput = true, RedirectStandardError = true };
+            setUp?.Invoke(info);
+            return Process.Start(info);
+        }
+
+        internal static AgentCommunicator WaitForAgent(int port)
+        {
+            var com = new AgentCommunicator("localhost", port, false);
+            object response;
+            for (int i = 0; i < 100 && !com.SendMessageWaitResponse(null, com.CreateMsgTypeMessage(Msg.s_YouThere), out response, 200); i++)
+            {
+            }
+            return com;
+        }
+
+        private static object Send(AgentCommunicator com, object message)
+        {
+            object response;
+            Assert.True(com.SendMessageWaitResponse(null, message, out response, 5000), "the agent did not answer " + message);
+            return response;
+        }
+
+        /// <summary>
+        /// What TraceSession sends for TraceController's example project and an attach to target.
+        /// </summary>
+        private static string ProjectXml(string target)
+        {
+            var serializer = new XmlSerializer(typeof(Project));
+            Project project;
+            using (var file = File.OpenRead(Path.Combine(Programs.OutDir, "Attach.xpt")))
+                project = (Project)serializer.Deserialize(file);
+            project.TargetComputer[0].TargetProcess[0].Name = target;
+            project.TargetComputer[0].TargetProcess[0].Advanced.TestAutomation = new ProjectTargetComputerTargetProcessAdvancedTestAutomation();
+            var text = new StringWriter();
+            serializer.Serialize(text, project);
+            return text.ToString();
+        }
+
+        private static UDP_RSState WaitFor(BlockingCollection<UDP_RSState> states, Msg.EnumState state)
+        {
+            UDP_RSState received;
+            while (states.TryTake(out received, 15000))
+            {
+                if (received.RemoteServerState == state)
+                    return received;
+            }
+            throw new TimeoutException("no " + state);
+        }
+
+        [Fact]
+        public void SessionAttachesRecordsStopsSavesItsTraceAndDetaches()
+        {
+            var states = new BlockingCollection<UDP_RSState>();
+            using (var com = agent.Connect())
+            {
+                com.AddMessageListener(typeof(UDP_RSState), (c, info) =>
+                {
+                    states.Add((UDP_RSState)info._objectReceived);
+                    info._beginInvoke_delegate(new UDP_Ack());
+                });
+                int pid = Process.GetCurrentProcess().Id;
+                string reply = (string)Send(com, new StringClass { content = ProjectXml("tests_" + pid) });
+                Assert.StartsWith(Msg.s_ConfigOK + "$", reply);
+                com.SessionId = reply.Split('$')[1];
+                Assert.Equal((uint)pid, WaitFor(states, Msg.EnumState.SERVER_STATE_ATTACHED).ProcessID);
+
+                Assert.IsType<UDP_Ack>(Send(com, com.CreateMsgTypeMessage(Msg.s_Start, 0)));
+                WaitFor(states, Msg.EnumState.SERVER_STATE_RECORDING);
+                Thread.Sleep(300);
+                Assert.IsType<UDP_Ack>(Send(com, com.CreateMsgTypeMessage(Msg.s_Stop, 0)));
+                WaitFor(states, Msg.EnumState.SERVER_STATE_STOPPED);
+                string traceFile = WaitFor(states, Msg.EnumState.STATE_TRACE_SAVED).TraceFile;
+                Assert.Contains(pid.ToString(), File.ReadLines(traceFile).First());
+                Assert.True(File.ReadLines(traceFile).Count() > 4, "no samples in " + traceFile);
+
+                Assert.IsType<UDP_Ack>(Send(com, com.CreateMsgTypeMessage(Msg.s_ClearConfig, 0)));
+                WaitFor(states, Msg.EnumState.SERVER_STATE_DETACHED);
+            }
+        }
+
+        [Fact]
+        public void ProjectThatCantBeReadIsRefusedAndAMissingAgentDoesNotAnswer()
+        {
+            using (var com = agent.Connect())
+                Assert.StartsWith(Msg.s_ConfigNotOK + "$0$", (string)Send(com, new StringClass { content = "<Project><TargetComputer>" }));
+            using (var nobody = new AgentCommunicator("localhost", FreePort(), false))
+            {
+                object response;
+                Assert.False(nobody.SendMessageWaitResponse(null, nobody.CreateMsgTypeMessage("ListAppPools"), out response, 300));
+            }
+        }
+
+        [Fact]
+        public void ProcessListNamesTheClrProcessesOfThisMachine()
+        {
+            using (var com = agent.Connect())
+            {
+                string[] rows = ((string)Send(com, com.CreateMsgTypeMessage("GetClr4Processes"))).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                Assert.Equal(ClrProcessInfo.GetHeaderInfo(), rows[0]);
+                Assert.Contains(rows.Skip(1).Select(row => new ClrProcessInfo(row)), p => p.ProcessId == Process.GetCurrentProcess().Id && p.Machine == Environment.MachineName);
+            }
+        }
+
+        [Fact]
+        public void WebSitesAndAppPoolsComeFromTheIisConfiguration()
+        {
+            using (var com = agent.Connect())
+            {
+                string[] sites = ((string)Send(com, com.CreateMsgTypeMessage("ListWebSites"))).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                var site = new WebSiteEntity(sites[1]);
+                Assert.Equal(new[] { "Shop", "/srv/www", "Default Web Site", "Started", "1", "http", "8080" }, new[] { site.AppPool, site.Path, site.SiteName, site.SiteState, site.SiteId, site.Protocol, site.Port });
+                string[] pools = ((string)Send(com, com.CreateMsgTypeMessage("ListAppPools"))).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                Assert.Equal(new[] { "DefaultAppPool\tTrue\tv4.0\tApplicationPoolIdentity\t", "Shop\tFalse\t\tSpecificUser\tshop" }, pools.Skip(1).Select(p => new AppPoolEntity(p).ToString()));
+            }
+        }
+
+        [Fact]
+        public void RecycleFindsThePoolByName()
+        {
+            Environment.SetEnvironmentVariable("windir", agent.Folder);
+            ConfigLoader.RecycleApplicationPool("Shop");
+            Assert.Throws<ArgumentException>(() => ConfigLoader.RecycleApplicationPool("NoSuchPool"));
+        }
+
+        [Fact]
+        public void ControllerScriptCommandsMeetTheLicenceAndRefuse()
+        {
+            string[] commands =
+            {
+                "start session /test.xpt /attach 1", "get session status /session 1", "list sessions /", "list processes /",
+                "list websites /", "list apppools /", "recording /session 1 /start", "recording /session 1 /stop",
+                "recording /session 1 /detach", "recycle /apppool Shop", "sleep /timeout 10", "shutdown agent /", "# the end"
+            };
+            string script = Path.Combine(agent.Folder, "commands.txt");
+            File.WriteAllLines(script, commands);
+            string output = Programs.Run("TraceController.exe", "\"" + script + "\"").Output;
+            Assert.Equal(commands.Length, CountOf(output, "ERROR:"));
+            Assert.Equal(commands.Length + 2, CountOf(output, "System.NotSupportedException: Invalid license!"));
+        }
+
+        [Fact]
+        public void ControllerPromptCommandsMeetTheLicenceAndQuitToo()
+        {
+            using (Process controller = Start(Programs.OutDir, "mono", "TraceController.exe", info => info.RedirectStandardInput = true))
+            {
+                var output = new System.Text.StringBuilder();
+                controller.OutputDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
+                controller.BeginOutputReadLine();
+                controller.StandardInput.WriteLine("list processes /");
+                controller.StandardInput.WriteLine("q");
+                for (int i = 0; i < 100 && CountOf(output.ToString(), "Invalid license!") < 2; i++)
+                    Thread.Sleep(100);
+                Assert.Equal(2, CountOf(output.ToString(), "Invalid license!"));
+                Assert.False(controller.HasExited);
+                controller.Kill();
+            }
+        }
+
+        [Fact]
+        public void LaunchAgentStartsTheAgentAndShutdownEndsIt()
+        {
+            string folder = Path.Combine(agent.Folder, "launch");
+            Directory.CreateDirectory(folder);
+            int port = WriteConfiguration(folder);
+            File.WriteAllText(Path.Combine(folder, "launch.txt"), "launch agent /\n");
+            // not through Programs.Run, which reads to the end of an output the agent keeps open
+            using (Process controller = Start(folder, "mono", "\"" + Path.Combine(Programs.OutDir, "TraceController.exe") + "\" launch.txt"))
+                controller.WaitForExit(30000);
+            using (AgentCommunicator com = WaitForAgent(port))
+            {
+                Assert.IsType<UDP_Ack>(Send(com, com.CreateMsgTypeMessage(Msg.s_SelfTermination)));
+                Thread.Sleep(500);
+                object response;
+                Assert.False(com.SendMessageWaitResponse(null, com.CreateMsgTypeMessage(Msg.s_YouThere), out response, 500));
+            }
+        }
+
+        private static int CountOf(string text, string part)
+        {
+            int count = 0;
+            for (int at = text.IndexOf(part); at >= 0; at = text.IndexOf(part, at + 1))
+                count++;
+            return count;
+        }
+    }
+}
