@@ -72,7 +72,9 @@ namespace Infralution.Controls.VirtualTree
             PropertyDescriptor property = ValueProperty();
             if (property == null)
                 return;
-            if (value != null && !property.PropertyType.IsInstanceOfType(value))
+            if (value != null && property.PropertyType == typeof(string))
+                value = TypeDescriptor.GetConverter(value).ConvertToString(value);
+            else if (value != null && !property.PropertyType.IsInstanceOfType(value))
             {
                 TypeConverter converter = property.Converter;
                 value = converter != null && converter.CanConvertFrom(value.GetType()) ? converter.ConvertFrom(value) : null;

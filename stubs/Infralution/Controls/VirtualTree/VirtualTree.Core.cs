@@ -777,7 +777,8 @@ namespace Infralution.Controls.VirtualTree
                 cachedTopRow = GetRow(Math.Max(FirstRowIndex, LastRowIndex - verticalLargeChange + 1));
             ForgetWidgets();
             UpdateWidgets();
-            UpdateVerticalScrollBar();
+            if (rootRow != null)
+                UpdateVerticalScrollBar();
             LayoutWidgets();
         }
 
