@@ -45,6 +45,7 @@ namespace Infralution.Controls.VirtualTree
 
         public ColumnCustomizeControl()
         {
+            Dock = DockStyle.Fill;
             list = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true, BorderStyle = BorderStyle.None };
             list.ItemCheck += OnItemCheck;
             Controls.Add(list);
