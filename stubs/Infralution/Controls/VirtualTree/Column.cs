@@ -32,12 +32,6 @@ namespace Infralution.Controls.VirtualTree
             MinWidth = 10;
         }
 
-        public Column(string name) : this()
-        {
-            Name = name;
-            Caption = name;
-        }
-
         public VirtualTree Tree { get; internal set; }
         public string Name { get; set; }
         public string Caption { get; set; }
@@ -62,7 +56,6 @@ namespace Infralution.Controls.VirtualTree
         public bool PrefixColumn { get; set; }
         public bool ContextSensitive { get; set; }
         public bool InContext { get; set; }
-        public object Tag { get; set; }
 
         public Icon Icon
         {
@@ -142,7 +135,6 @@ namespace Infralution.Controls.VirtualTree
         {
             Tree = tree;
             HeaderStyle.Parent = tree?.HeaderStyle;
-            CellStyle.Parent = null;
         }
 
         public override string ToString()

@@ -16,7 +16,7 @@ namespace Infralution.Controls.VirtualTree
 
     public enum CellEditorDisplayMode { OnEdit, Always, AlwaysActive, EditControlWhenFocused, Never }
 
-    public enum LineStyle { Default, None, Solid, Dotted }
+    public enum LineStyle { Default, None, Solid }
 
     public enum ImageDrawMode { Normal, Stretch, Tile }
 

@@ -532,6 +532,9 @@ namespace Infralution.Controls.VirtualTree
             }
         }
 
+        /// <summary>Which tree the mouse wheel scrolls; kept for the callers (the wheel reaches the focused control).</summary>
+        public MouseWheelPolicy MouseWheelPolicy { get; set; }
+
         public virtual bool AllowMultiSelect
         {
             get { return allowMultiSelect && selectionMode != SelectionMode.Single && selectionMode != SelectionMode.None; }
