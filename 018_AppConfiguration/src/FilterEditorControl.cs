@@ -4,8 +4,8 @@ namespace App.Configuration
     using Pelreza.SpeedTrace.Migration;
     using Pelreza.SpeedTrace.Migration.ProfileFilterV1_3;
     using Pelreza.SpeedTrace.Migration.TraceFilterV1_3;
-    using Pelreza.SpeedTrace.TraceProcessing.FilterEntry;
-    using Pelreza.SpeedTrace.TraceProcessing.ProfileFilterEntry;
+    using static Pelreza.SpeedTrace.TraceProcessing.FilterEntry;
+    using static Pelreza.SpeedTrace.TraceProcessing.ProfileFilterEntry;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -942,7 +942,7 @@ namespace App.Configuration
         {
             try
             {
-                this.sorter.Direction = (this.filterTree.SortColumn.SortDirection == Infralution.Controls.VirtualTree.SortDirection.Ascending) ? 1 : -1;
+                this.sorter.Direction = (this.filterTree.SortColumn.SortDirection == System.ComponentModel.ListSortDirection.Ascending) ? 1 : -1;
                 this.sorter.ColumnName = this.filterTree.SortColumn.ToString();
                 List<FilterEntry2> sorted = new List<FilterEntry2>();
                 sorted.AddRange(this.Entries);

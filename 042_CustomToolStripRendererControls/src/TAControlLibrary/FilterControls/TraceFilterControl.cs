@@ -24,6 +24,7 @@ using Pelreza.SpeedTrace.Migration;
 using Pelreza.Common;
 using App.Resources;
 using System.Linq;
+using TraceFilter = Pelreza.SpeedTrace.Migration.TraceFilterV1_3.TraceFilter;
 
 
 namespace TAControlLibrary.FilterControls

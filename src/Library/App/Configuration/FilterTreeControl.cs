@@ -10,7 +10,7 @@ namespace App.Configuration
     {
         public bool TreeEnabled
         {
-            get { return base.Enabled; }
+            get { return ((System.Windows.Forms.Control)this).Enabled; }
             set { Enabled = value; }
         }
     }

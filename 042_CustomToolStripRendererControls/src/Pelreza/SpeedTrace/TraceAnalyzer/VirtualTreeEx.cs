@@ -12,8 +12,6 @@ using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
 using Pelreza.Common.Controls;
 using Pelreza.Common;
-using Pelreza.SpeedTrace.TraceProcessingSynchronization;
-using Pelreza.SpeedTracePro.TraceAnalyzer.Common.TreeControls;
 using Pelreza.SpeedTrace.Common;
 using App.Resources;
 
