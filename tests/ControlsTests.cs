@@ -1,6 +1,9 @@
 using System.Drawing;
 using System.Windows.Forms;
+using System;
+using App.Configuration;
 using CustomToolStripRendererControls;
+using Pelreza.SpeedTracePro.TraceAnalyzer.Common.Browser;
 using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
@@ -76,6 +79,49 @@ namespace SpeedTrace.Tests
             {
                 ToolStripManager.Renderer = before;
             }
+        }
+
+        [Fact]
+        public void RangeBrowsersTurnBoundsAtTheLimitsOffAndReadThemAsMinusOne()
+        {
+            // The percentage browser takes fractions and answers percentages.
+            using (var percent = new MinMaxBrowserForPercentage())
+            {
+                percent.Minimum = 0.25;
+                percent.Maximum = 0.8;
+                Assert.Equal(25.0, Convert.ToDouble(percent.Minimum));
+                Assert.Equal(80.0, Convert.ToDouble(percent.Maximum));
+                percent.Minimum = 0.0;
+                percent.Maximum = 1.5;
+                Assert.Equal(-1.0, Convert.ToDouble(percent.Minimum));
+                Assert.Equal(-1.0, Convert.ToDouble(percent.Maximum));
+            }
+            using (var calls = new MinMaxBrowserForInteger { AbsoluteMinimum = 0L, AbsoluteMaximum = 1000L })
+            {
+                calls.Minimum = 5L;
+                calls.Maximum = 999L;
+                Assert.Equal(5L, Convert.ToInt64(calls.Minimum));
+                Assert.Equal(999L, Convert.ToInt64(calls.Maximum));
+                calls.Maximum = 5000L;
+                Assert.Equal(-1L, Convert.ToInt64(calls.Maximum));
+            }
+        }
+
+        [Fact]
+        public void PatternPickerAsksItsOwnerAndKeepsTheValueUnlessAccepted()
+        {
+            var picker = new LayerPickerEditor();
+            Assert.Null(picker.EditValue(null, null, "Old.*"));
+
+            bool accept = false;
+            ResolveMethodHandler owner = (string pattern, ref bool resolved) => { resolved = accept; return "New.*"; };
+            picker.ValueRequested += owner;
+            Assert.Equal("Old.*", picker.EditValue(null, null, "Old.*"));
+            accept = true;
+            Assert.Equal("New.*", picker.EditValue(null, null, "Old.*"));
+
+            picker.ValueRequested -= owner;
+            Assert.Null(picker.EditValue(null, null, "Old.*"));
         }
     }
 }
