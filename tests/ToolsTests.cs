@@ -9,6 +9,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using Microsoft.CSharp;
 using Pelreza.Common.DataProvider;
+using Pelreza.SpeedTrace.Engine;
 using Profiling;
 using Xunit;
 
@@ -49,6 +50,46 @@ namespace SpeedTrace.Tests
             // Reading the CPU time is a system call: it costs the counter ticks, where the hooks may not.
             Assert.True(m.CPUTime > 0);
             Assert.True(m.CPUTime > m.CPUCallOverheadEnter);
+        }
+    }
+
+    public class MetaDataTokenTestTests
+    {
+        static readonly string Exe = Path.Combine(Programs.OutDir, "MetaDataTokenTest.exe");
+
+        [Fact]
+        public void ItResolvesTheTokenOfItsListFactoryMethod()
+        {
+            int token = Assembly.LoadFrom(Exe).GetType("MetaDataTokenTest.Program+ListFactory").GetMethod("CreateList").MetadataToken;
+
+            var (code, output) = Programs.Run("MetaDataTokenTest.exe", "");
+
+            Assert.Equal(0, code);
+            string[] lines = output.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal("Method Token:" + token + " \t AssemblyPath: " + Exe, lines[0]);
+            Assert.Contains("/MetaDataTokenTest/Program.ListFactory/CreateList/System.Int32 arg1~ ", lines[1]);
+            Assert.Contains("/" + token + "/", lines[1]);
+        }
+
+        [Fact]
+        public void TypeTreeGroupsFiltersAndSortsTheMembers()
+        {
+            var resolver = new AssemblyTypeResolver(Exe);
+
+            ITypeNode module = resolver.GetInfoTree("CreateList");
+            Assert.Equal(Exe, module.DisplayText);
+            ITypeNode ns = Assert.Single(module.Children);
+            Assert.Equal("MetaDataTokenTest", ns.DisplayText);
+            ITypeNode cls = Assert.Single(ns.Children);
+            Assert.False(cls.IsPublic);
+            ITypeNode method = Assert.Single(cls.Children);
+            Assert.StartsWith("CreateList(", method.DisplayText);
+            Assert.Same(cls, method.Parent);
+
+            ITypeNode program = resolver.GetInfoTree(null).SearchChild("MetaDataTokenTest").SearchChild("Program");
+            var names = program.Children.Select(c => c.DisplayText.Substring(0, c.DisplayText.IndexOf('('))).ToList();
+            Assert.Equal(new[] { ".ctor", ".ctor", "GetMethodSignature", "Main", "SampleMethod", "TestMethods" }, names);
+            Assert.Equal(new[] { true, false, false, true, false, false }, program.Children.Select(c => c.IsPublic));
         }
     }
 

@@ -29,22 +29,4 @@ namespace Pelreza.SpeedTrace.Engine
         /// <summary>The child whose DisplayText is the given text, or null.</summary>
         ITypeNode SearchChild(string toSearch);
     }
-
-    /// <summary>Orders sibling nodes by their display text.</summary>
-    public class TypeNodeComparer : IComparer<ITypeNode>
-    {
-        public int Compare(ITypeNode x, ITypeNode y)
-        {
-            return string.Compare(x.DisplayText, y.DisplayText, System.StringComparison.OrdinalIgnoreCase);
-        }
-    }
-
-    public interface IAssemblyTypeResolver
-    {
-        List<MemberFunctionInfo> GetInfoList();
-
-        ITypeNode GetInfoTree(string filter);
-
-        Dictionary<string, string> GetReferences();
-    }
 }

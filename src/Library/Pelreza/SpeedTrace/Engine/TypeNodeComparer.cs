@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Pelreza.SpeedTrace.Engine
+{
+    /// <summary>Orders sibling nodes by their display text.</summary>
+    public class TypeNodeComparer : IComparer<ITypeNode>
+    {
+        public int Compare(ITypeNode x, ITypeNode y)
+        {
+            return string.Compare(x.DisplayText, y.DisplayText, System.StringComparison.OrdinalIgnoreCase);
+        }
+    }
+}
