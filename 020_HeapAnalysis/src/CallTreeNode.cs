@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Threading;
 using Microsoft.Diagnostics.Runtime;
+using CallFrame = App.Diagnostics.MethodFrame;
 
 namespace HeapAnalysis
 {
