@@ -532,6 +532,9 @@ namespace Infralution.Controls.VirtualTree
             }
         }
 
+        /// <summary>Which tree the mouse wheel scrolls; kept for the callers (the wheel reaches the focused control).</summary>
+        public MouseWheelPolicy MouseWheelPolicy { get; set; }
+
         public virtual bool AllowMultiSelect
         {
             get { return allowMultiSelect && selectionMode != SelectionMode.Single && selectionMode != SelectionMode.None; }
@@ -777,7 +780,8 @@ namespace Infralution.Controls.VirtualTree
                 cachedTopRow = GetRow(Math.Max(FirstRowIndex, LastRowIndex - verticalLargeChange + 1));
             ForgetWidgets();
             UpdateWidgets();
-            UpdateVerticalScrollBar();
+            if (rootRow != null)
+                UpdateVerticalScrollBar();
             LayoutWidgets();
         }
 
