@@ -229,7 +229,7 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
-        public void ControllerPromptCommandsMeetTheLicenceAndQuitToo()
+        public void ControllerPromptCommandsAndQuitMeetTheLicence()
         {
             using (Process controller = Start(Programs.OutDir, "mono", "TraceController.exe", info => info.RedirectStandardInput = true))
             {

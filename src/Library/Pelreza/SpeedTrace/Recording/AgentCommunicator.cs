@@ -168,7 +168,18 @@ namespace Pelreza.SpeedTrace.Recording
                 EndPoint sender = from;
                 var info = new ReceivedInfo { _objectReceived = body, RemoteEndPoint = sender };
                 info._beginInvoke_delegate = reply => Send(sender, id, true, reply);
-                ThreadPool.QueueUserWorkItem(state => callback(this, info));
+                ThreadPool.QueueUserWorkItem(state =>
+                {
+                    try
+                    {
+                        callback(this, info);
+                    }
+                    catch (Exception e)
+                    {
+                        // a request its listener could not handle goes unanswered
+                        System.Diagnostics.Trace.WriteLine(e);
+                    }
+                });
             }
         }
 
