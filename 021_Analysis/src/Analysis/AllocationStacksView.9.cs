@@ -154,30 +154,12 @@ namespace Analysis
 			ProcessTree = null;
 		}
 
-		private CustomToolStripRendererControls.ThemedTabControl detailsTabs;
-		private System.Windows.Forms.TabPage detailsTab;
 		private System.ComponentModel.IContainer components;
-		private CallTreeNode3 currentRootNode;
-		private CallTreeNode3 lastStackNodes;
-		private System.Collections.Generic.IList<ObjectDetailsNode> displayedItems;
 		private AllocationStacksView parentView;
-		private AllocationTimeFilterForm filterDialog;
 
 		private System.Collections.Generic.List<TypeStatistics> filteredTypes;
-		private VirtualTreeEx stacksTree;
-		private VirtualTreeEx SummaryTree;
-		private VirtualTreeEx ModuleTree;
-		private VirtualTreeEx ThreadTree;
-		private VirtualTreeEx ProcessTree;
 		private System.Windows.Forms.ToolStripContainer mainContainer;
 		private System.Windows.Forms.ToolStripButton expandAllButton;
-		private System.Windows.Forms.ToolStripButton collapseAllButton;
-		private System.Windows.Forms.ToolStripButton captureInstancesButton;
-		private System.Windows.Forms.ToolStripTextBox searchTextBox;
-		private System.Windows.Forms.ToolStripTextBox highlightTextBox;
-		private System.Windows.Forms.ToolStripContainer secondaryToolStripContainer;
-		private System.Windows.Forms.ToolStripButton includeFilterButton;
-		private System.Windows.Forms.ToolStripTextBox filterTextBox;
 		private System.Windows.Forms.ToolStripContainer treeContainer;
 	}
 }

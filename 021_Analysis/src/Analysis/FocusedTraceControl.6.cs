@@ -131,11 +131,6 @@ namespace Analysis
         return group.Key;
       }
 
-      internal List<PerformanceData> GroupToList(IGrouping<long, PerformanceData> group)
-      {
-        return group.ToList();
-      }
-
       internal ProfileFilterProfileFilterEntry CreateModuleFilterEntry(string module)
       {
         // The trailing "!" makes the pattern match the module-qualified function names that start
