@@ -122,6 +122,14 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         }
 
         public event RowEventHandler RowExpand;
+        /// <summary>Raised after a cell's data is read, so a handler can set the cell's tooltip.</summary>
+        public event GetCellDataHandler GetToolTipCellData;
+
+        /// <summary>Scrolls the row of an item into view.</summary>
+        public void EnsureItemVisible(object item)
+        {
+            this.FindRow(item)?.EnsureVisible();
+        }
 
         public string HighlightText
         {
@@ -957,6 +965,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 }
                 //
                 base.OnGetCellData(row, column, cellData);
+                GetToolTipCellData?.Invoke(this, new GetCellDataEventArgs(row, column, cellData));
                 //
                 bool isError = false;
                 bool isFatal = false;
