@@ -11,7 +11,6 @@ using System.Xml.Serialization;
 using Pelreza.Common;
 
 using MakarovDev.ExpandCollapsePanel;
-using MakarovDev.ExpandCollapsePanel.ExpandCollapseButton;
 
 using Infralution.Controls.VirtualTree;
 

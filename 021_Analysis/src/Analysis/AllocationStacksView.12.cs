@@ -496,7 +496,7 @@ namespace Analysis
         private sealed class AnalysisHost
         {
             public AllocationStacksView Owner;
-            public List<AttachHelper.ISimpleNode> Nodes;
+            public List<Pelreza.RuntimeAnalyzer.AttachHelper.ISimpleNode> Nodes;
             public ParallelOptions ConcurrencyOptions;
             public string FilterPattern;
             public RtaProgressInfo ProgressInfo;

@@ -11,7 +11,6 @@ using Pelreza.SpeedTrace.TraceAnalyzer;
 using System.IO;
 using Pelreza.RuntimeAnalyzer.Controls;
 using CustomToolStripRendererControls;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
 using Pelreza.RuntimeAnalyzer;
 namespace Analysis
 {

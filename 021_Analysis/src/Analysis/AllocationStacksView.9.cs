@@ -5,10 +5,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using CustomToolStripRendererControls;
-using Infralution.Localization.Wpf;
-using Pelreza.SpeedTrace.Communicator;
 using Pelreza.SpeedTrace.TraceAnalyzer;
-using Pelreza.SpeedTrace.TraceProcessing.TraceDataStructures;
 
 namespace Analysis
 {

@@ -25,7 +25,7 @@ namespace Analysis
 		private System.Timers.Timer refreshTimer;
 		private CancellationTokenSource cancellationSource;
 		private ReferenceDetailsControl referenceDetails;
-		private List<AttachHelper.ISimpleNode> allNodes;
+		private List<Pelreza.RuntimeAnalyzer.AttachHelper.ISimpleNode> allNodes;
 		private int rowIndex;
 		private int rowCount;
 		private FileStream cacheStream;

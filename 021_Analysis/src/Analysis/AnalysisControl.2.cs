@@ -17,16 +17,11 @@ namespace Analysis
     using System.Collections;
     using Pelreza.RuntimeAnalyzer.Controls;
     using System.Linq;
-    using Pelreza.SpeedTrace.Utilities;
     using System.Threading;
     using Pelreza.LicenseManager;
-    using Pelreza.SpeedTrace.TraceAnalyzerLibrary.Forms;
     using Pelreza.SpeedTrace.TraceAnalyzer;
-    using Pelreza.Common.Licensing;
     using Pelreza.Common;
     using Pelreza.RuntimeAnalyzer.Forms;
-    using Pelreza.RuntimeAnalyzer.ProfilingControl;
-    using Pelreza.Extern;
     using System.IO.Compression;
     using System.Management;
     using Pelreza.SpeedTrace.Migration;

@@ -14,7 +14,6 @@ namespace Analysis {
     using Pelreza.RuntimeAnalyzer;
     using Pelreza.RuntimeAnalyzer.Controls;
     using Pelreza.RuntimeAnalyzer.Forms;
-    using Pelreza.RuntimeAnalyzer.Utilities;
 
     internal sealed partial class AnalysisControl : UserControl, IAnalysisContext, IProgressContext, INotifyPropertyChanged, IAnalyzerCommands, IRtaConnectorClient, IRtaConnectorClientBase, IRefreshable {
 

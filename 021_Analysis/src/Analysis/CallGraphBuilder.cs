@@ -4,12 +4,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Pelreza.Common;
 using Pelreza.SpeedTrace.Communication.Remoting;
-using Pelreza.SpeedTrace.Communicator;
-using Pelreza.SpeedTrace.MDUtilities;
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.SpeedTrace.TraceViewer;
-using Pelreza.SpeedTrace.TraceViewer.Controls;
-using Pelreza.SpeedTrace.TraceViewer.DevExpressControls;
 using WeifenLuo.WinFormsUI.Docking;
 using Pelreza.SpeedTrace;
 

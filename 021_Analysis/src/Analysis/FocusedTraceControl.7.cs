@@ -2,17 +2,12 @@ using System;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.Management;
-using Pelreza.SpeedTrace.TraceViewer;
 using WeifenLuo.WinFormsUI.Docking;
-using Pelreza.DebugAssist;
 using Pelreza.Common;
 using System.Timers;
 using Pelreza.SpeedTrace;
 using Pelreza.SpeedTrace.Communication.Remoting;
-using Pelreza.SpeedTrace.TraceViewer.Controls;
-using Pelreza.SpeedTrace.TraceViewer.DevExpressControls;
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.SpeedTrace.Communicator;
 
 namespace Analysis
 {

@@ -55,7 +55,7 @@ namespace Analysis
             throw new NotSupportedException();
         }
 
-        public void Accept(NodeChange e)
+        public void Accept(CallTreeReference e)
         {
             throw new NotSupportedException();
         }

@@ -72,7 +72,7 @@ namespace Analysis
             throw new System.NotSupportedException();
         }
 
-        public void Accept(NodeChange e)
+        public void Accept(CallTreeReference e)
         {
             throw new System.NotSupportedException();
         }

@@ -10,11 +10,7 @@ using Infralution.Controls.VirtualTree;
 using Pelreza;
 using Pelreza.RuntimeAnalyzer;
 using Pelreza.RuntimeAnalyzer.AttachHelper;
-using Pelreza.SpeedTrace.Common;
-using Pelreza.SpeedTrace.Common.Utilities;
-using Pelreza.SpeedTrace.MDUtilities;
 using Pelreza.SpeedTrace.TraceAnalyzer;
-using Pelreza.SpeedTrace.TraceAnalyzer.Read;
 
 namespace Analysis
 {

@@ -2,15 +2,11 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Pelreza.RuntimeAnalyzer;
-using Pelreza.SpeedTrace.MDUtilities;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Microsoft.Diagnostics.Tracing.Parsers.Clr;
 using Microsoft.Diagnostics.Tracing;
-using Pelreza.Shared.Common;
-using Pelreza.SpeedTrace.TraceProcessing.TraceEntries;
 using System.Windows.Forms;
 using Pelreza.Shared.Deobfuscation;
-using Pelreza.Common.Utility;
 
 namespace Analysis
 {

@@ -14,7 +14,6 @@ using Pelreza.RuntimeAnalyzer.Controls;
 using Pelreza.Common;
 using System.Management;
 using Pelreza.SpeedTrace.TraceAnalyzer;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
 using System.Drawing;
 using System.ComponentModel.Design;
 

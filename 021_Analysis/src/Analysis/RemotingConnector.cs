@@ -1,10 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
-using Pelreza.SpeedTrace.TraceViewer;
-using Pelreza.SpeedTrace.TraceViewer.Controls;
-using Pelreza.SpeedTrace.TraceViewer.DevExpressControls;
-using Pelreza.SpeedTrace.TraceViewer.Controls.Properties;
 using Pelreza.SpeedTrace.Migration;
 using System.Threading;
 

@@ -2,7 +2,6 @@ using Infralution.Controls.VirtualTree;
 using Pelreza.RuntimeAnalyzer;
 using System.Threading;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
-using Pelreza.Shared.Utilities.Interface;
 
 namespace Analysis
 {

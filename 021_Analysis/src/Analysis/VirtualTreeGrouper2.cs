@@ -5,7 +5,6 @@ using Pelreza.RuntimeAnalyzer;
 using Pelreza.SpeedTrace.Engine;
 using System.Threading;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
-using Pelreza.Shared.Utilities.Interface;
 
 namespace Analysis
 {

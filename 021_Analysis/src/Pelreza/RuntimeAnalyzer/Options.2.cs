@@ -11,7 +11,6 @@ using Pelreza.Common;
 using Pelreza.RuntimeAnalyzer.Forms;
 
 using R = Analysis.ImageResources;
-using Pelreza.SpeedTrace.Utilities;
 
 namespace Pelreza.RuntimeAnalyzer
 {

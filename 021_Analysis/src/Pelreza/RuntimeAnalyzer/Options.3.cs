@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Analysis;
-using Pelreza.RuntimeAnalyzer.Analyzer;
-using Pelreza.RuntimeAnalyzer.Communicator;
-using Pelreza.RuntimeAnalyzer.Controls.Configuration;
 using Pelreza.RuntimeAnalyzer.Controls.InstrumentationFilter;
-using Pelreza.RuntimeAnalyzer.DotNet;
 using Pelreza.RuntimeAnalyzer.Forms;
 using Pelreza.RuntimeAnalyzer.Properties;
 

@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using Pelreza.Common.Utility;
 using Analysis;
 
 #endregion

@@ -8,9 +8,7 @@ using System.IO;
 using System.Security.AccessControl;
 using System.Threading;
 
-using Pelreza.Shared.Helper;
 
-using Pelreza.RuntimeAnalyzer.TVExtensions;
 
 using Analysis;
 

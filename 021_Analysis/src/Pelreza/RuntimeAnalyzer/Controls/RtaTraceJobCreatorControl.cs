@@ -7,8 +7,6 @@ using Pelreza.Common;
 
 using Pelreza.SpeedTrace;
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.SpeedTrace.Communicator.Base;
-using Pelreza.SpeedTrace.TraceAnalyzer.Choices;
 
 using Analysis;
 

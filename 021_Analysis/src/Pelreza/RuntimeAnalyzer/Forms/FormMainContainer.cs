@@ -21,7 +21,6 @@ using WeifenLuo.WinFormsUI.Docking;
 using Pelreza.RuntimeAnalyzer;
 using ContactEmail = Pelreza.Common.ContactEmail;
 using Pelreza.SpeedTrace.Migration;
-using Pelreza.SpeedTrace.Migration.Configuration;
 using Pelreza.SpeedTrace.TraceAnalyzer;
 
 using Analysis;
