@@ -257,7 +257,7 @@ namespace Analysis
         {
             if (_timeline != null)
             {
-                _timeline.TimeRangeSelected -= OnTimeRangeSelected;
+                _timeline.TimeRangeChanged -= OnTimeRangeSelected;
                 _timeline = null;
             }
 
@@ -474,7 +474,7 @@ namespace Analysis
                 {
                     // A null ZipFileName becomes an empty string, so the timeline never sees null.
                     _timeline.SessionFileName = CoreControl?.ZipFileName ?? string.Empty;
-                    _timeline.TimeRangeSelected += OnTimeRangeSelected;
+                    _timeline.TimeRangeChanged += OnTimeRangeSelected;
                 }
             }
         }
@@ -526,7 +526,7 @@ namespace Analysis
 
                 if (_timeline != null)
                 {
-                    _timeline.TimeRangeSelected -= OnTimeRangeSelected;
+                    _timeline.TimeRangeChanged -= OnTimeRangeSelected;
                 }
 
                 timeLineExpandCollapsePanel1.ExpandCollapse -= timeLineExpandCollapsePanel1_ExpandCollapse;
