@@ -1,3 +1,5 @@
+using Pelreza.SpeedTrace.TraceProcessing.Common;
+
 namespace Pelreza.SpeedTrace.TraceProcessing
 {
     /// <summary>
@@ -6,5 +8,27 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     /// </summary>
     public class FunctionList : CallTreeNode
     {
+        /// <summary>
+        /// Adds to result the functions whose name matches the wildcard pattern (at most
+        /// maxResults of them; -1 for all) and tells whether any did.
+        /// </summary>
+        public bool SearchFunction(string pattern, bool caseSensitive, int maxResults, ref Enumerator<CallTreeNode> result)
+        {
+            if (!caseSensitive)
+                pattern = pattern.ToLowerInvariant();
+            bool found = false;
+            foreach (CallTreeNode function in Children)
+            {
+                if (maxResults >= 0 && result.Count >= maxResults)
+                    break;
+                string name = caseSensitive ? function.Name : function.Name?.ToLowerInvariant();
+                if (Pelreza.Common.Utility.IsMatch(pattern, name))
+                {
+                    result.Add(function);
+                    found = true;
+                }
+            }
+            return found;
+        }
     }
 }

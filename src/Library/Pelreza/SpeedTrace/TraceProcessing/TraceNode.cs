@@ -26,6 +26,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         public object FunctionResult;
         public TraceNode Parent;
         public TraceProfileInfo TraceProfilerInfo;
+        /// <summary>
+        /// The number of nodes below this one.
+        /// </summary>
+        public uint CallsInBranch;
 
         private ArrayList _children;
 
@@ -43,6 +47,8 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         {
             child.Parent = this;
             VisibleChildren.Add(child);
+            for (TraceNode node = this; node != null; node = node.Parent)
+                node.CallsInBranch += 1 + child.CallsInBranch;
         }
 
         public string Name
