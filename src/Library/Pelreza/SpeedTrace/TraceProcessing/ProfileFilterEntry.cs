@@ -1,8 +1,9 @@
 namespace Pelreza.SpeedTrace.TraceProcessing
 {
     /// <summary>
-    /// An entry of a profile filter: the functions it matches (FunctionPattern), whether they are
-    /// included or excluded, and the CPU time ranges a call tree node must fall into.
+    /// An entry of a profile filter: the functions it matches (FunctionPattern, ModulePath, Thread),
+    /// whether they are included, excluded or eliminated, how they are shown, and the ranges of
+    /// calls, times and shares of time a call tree node must fall into.
     /// </summary>
     public class ProfileFilterEntry : IFilterEntry
     {
@@ -87,7 +88,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
 
         private void CopyRanges()
         {
-            NumberOfCalls = (RangeNumberOfCalls)NumberOfCalls.Clone();
+            NumberOfCalls = NumberOfCalls.Clone();
             TotalTime = TotalTime.Clone();
             OwnTime = (RangeOwnTime)OwnTime.Clone();
             OwnWaitingTime = OwnWaitingTime.Clone();
