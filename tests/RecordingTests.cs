@@ -219,7 +219,8 @@ namespace SpeedTrace.Tests
             {
                 "start session /test.xpt /attach 1", "get session status /session 1", "list sessions /", "list processes /",
                 "list websites /", "list apppools /", "recording /session 1 /start", "recording /session 1 /stop",
-                "recording /session 1 /detach", "recycle /apppool Shop", "sleep /timeout 10", "shutdown agent /", "# the end"
+                "recording /session 1 /detach", "recycle /apppool Shop", "sleep /timeout 10", "shutdown agent /",
+                "report /run.speedtrace /output run.csv", "report /run.speedtrace /compareto ref.speedtrace", "# the end"
             };
             string script = Path.Combine(agent.Folder, "commands.txt");
             File.WriteAllLines(script, commands);
