@@ -7,9 +7,15 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using JetBrains.ActionManagement;
+using JetBrains.Application.DataContext;
+using JetBrains.ProjectModel;
+using JetBrains.ProjectModel.DataContext;
 using Microsoft.CSharp;
 using Pelreza.Common.DataProvider;
 using Pelreza.SpeedTrace.Engine;
+using Pelreza.SpeedTrace.Recording;
+using Pelreza.SpeedTrace.TestAutomation.Resharper.UnitTesting;
 using Profiling;
 using Xunit;
 
@@ -162,6 +168,56 @@ public class LoggingProvider : Pelreza.SpeedTrace.Agent.Tracing.DataProvider.IDa
                 if (!host.HasExited) host.Kill();
                 File.Delete(log);
                 Directory.Delete(providers, true);
+            }
+        }
+    }
+
+    public class ResharperPluginTests
+    {
+        // The host's part: ReSharper calls an action's Update and Execute with its data context.
+        class Solution : ISolution
+        {
+        }
+
+        class DataContext : IDataContext
+        {
+            readonly ISolution solution;
+            public DataContext(ISolution solution) { this.solution = solution; }
+            public T GetData<T>(DataConstant<T> constant) where T : class
+            {
+                return (object)constant == DataConstants.SOLUTION ? (T)solution : null;
+            }
+        }
+
+        [Fact]
+        public void HostRunsTheActionsWhileASolutionIsOpen()
+        {
+            var start = new A_TestAction();
+            var detach = new B_TestAction();
+            var none = new DataContext(null);
+            var open = new DataContext(new Solution());
+            Assert.False(start.Update(none, new ActionPresentation(), () => true));
+            Assert.True(start.Update(open, new ActionPresentation(), () => true));
+            Assert.True(detach.Update(open, new ActionPresentation(), () => true));
+
+            start.Execute(none, () => { });
+            detach.Execute(open, () => { });
+            Assert.Null(A_TestAction.TheTraceSession);
+
+            // With the project file beside the plug-in, Execute starts a recording session: the
+            // recording API's licence check refuses it on this machine.
+            string project = Path.Combine(Path.GetDirectoryName(typeof(A_TestAction).Assembly.Location), "Resharper.TaskRunner.xpt");
+            File.WriteAllText(project, "<Project />");
+            try
+            {
+                var refused = Assert.Throws<TypeInitializationException>(() => start.Execute(open, () => { }));
+                Assert.Equal(typeof(TraceSession).FullName, refused.TypeName);
+                Assert.IsType<NotSupportedException>(refused.InnerException);
+                Assert.Null(A_TestAction.TheTraceSession);
+            }
+            finally
+            {
+                File.Delete(project);
             }
         }
     }
