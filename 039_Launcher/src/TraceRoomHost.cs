@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using System.IO;
 
 using Pelreza.SpeedTrace.Communication.Remoting;
-using Pelreza.SpeedTrace.Communicator;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Lifetime;

@@ -15,26 +15,13 @@ using Microsoft.Win32;
 
 using WeifenLuo.WinFormsUI.Docking;
 
-using Pelreza.SpeedTrace.Common.XPathNavigable;
 using Pelreza.SpeedTrace.Common;
-using Pelreza.SpeedTrace.Common.FileSystem;
-using Pelreza.SpeedTrace.Common.Strings;
-using Pelreza.SpeedTrace.Common.SystemAPI;
-using Pelreza.SpeedTrace.Common.Performance;
-using Pelreza.SpeedTrace.Common.Judge;
-using Pelreza.SpeedTrace.LicenseManager;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.Migration.Configuration;
-using Pelreza.SpeedTrace.Migration.DiskspaceChecker;
-using Pelreza.SpeedTrace.Migration.License;
-using Pelreza.SpeedTrace.Migration.MDUtilities;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
-using Pelreza.SpeedTrace.Migration.TraceOutputV2;
 using Pelreza.SpeedTrace.TraceAgent;
 using Pelreza.SpeedTrace.TraceAgent.Configuration;
 using XPT = Pelreza.SpeedTrace.TraceAgent.Configuration.ConfigurationXPT;
-using Pelreza.SpeedTrace.TraceAgentGUI;
-using Pelreza.SpeedTrace.UserInterface.PatternLask;
 using Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector;
 namespace App
 {

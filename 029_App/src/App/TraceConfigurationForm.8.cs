@@ -4,7 +4,6 @@ using System.Collections;
 using System.IO;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using TreeListView;
 using System.Globalization;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 using Pelreza.SpeedTrace.TraceAgent.Configuration;

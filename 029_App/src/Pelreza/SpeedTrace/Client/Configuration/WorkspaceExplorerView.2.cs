@@ -2,7 +2,6 @@ using Infralution.Controls.VirtualTree;
 using Pelreza.Controls.TreeListEditor;
 using Pelreza.Extern.Controls;
 using Pelreza.SpeedTrace.Communication.Remoting;
-using Pelreza.SpeedTrace.Communication.Remoting.Packets;
 using Pelreza.SpeedTrace.Configuration;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.Migration.Configuration;

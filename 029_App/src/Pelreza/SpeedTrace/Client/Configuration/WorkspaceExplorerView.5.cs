@@ -16,18 +16,12 @@ using WeifenLuo.WinFormsUI.Docking;
 using App;
 using Pelreza.Extern.Controls;
 using Pelreza.Controls.TreeListEditor;
-using Pelreza.Diagnostics;
 using Pelreza.SpeedTrace.Communication;
 using Pelreza.SpeedTrace.Communication.Remoting;
 using Pelreza.SpeedTrace.Configuration;
-using Pelreza.SpeedTrace.License;
 using Pelreza.SpeedTrace.Migration.ProfileFilterV1_3;
-using Pelreza.SpeedTrace.RecordingServices;
 using Pelreza.SpeedTrace.RemoteObject;
-using Pelreza.SpeedTrace.ServiceImplementation;
-using Pelreza.SpeedTrace.Utilities;
 using Pelreza.SpeedTrace.Client.Configuration.Views;
-using Pelreza.SpeedTrace.WinFormsUI.Docking;
 
 namespace Pelreza.SpeedTrace.Client.Configuration
 {

@@ -10,16 +10,12 @@ using WeifenLuo.WinFormsUI.Docking;
 using Newtonsoft.Json;
 
 using App;
-using Pelreza.SpeedTrace.Client.TraceAnalyzer;
 using Pelreza.SpeedTrace.Communication.Remoting;
 using Pelreza.SpeedTrace.Configuration;
 using Pelreza.SpeedTrace.Migration;
-using Pelreza.SpeedTrace.Client.Debug;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
-using Pelreza.SpeedTrace.Client.InstrumentationControl;
 using Pelreza.SpeedTrace.Migration.ProfileFilterV1_3;
 using Pelreza.SpeedTrace.TraceAnalyzer;
-using Pelreza.SpeedTrace.Client.Recording;
 using Pelreza.SpeedTrace.Migration.Configuration;
 using SpeedTraceConfiguration = Pelreza.SpeedTrace.Migration.SpeedTraceConfiguration;
 

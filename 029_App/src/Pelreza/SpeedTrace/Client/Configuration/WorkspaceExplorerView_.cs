@@ -9,23 +9,18 @@ using System.Windows.Forms;
 using App;
 using Infralution.Controls.VirtualTree;
 using Newtonsoft.Json;
-using Pelreza.Common.Lib;
 using Pelreza.Controls.TreeListEditor;
 using Pelreza.Extern.Controls;
 using Pelreza.SpeedTrace;
 using Pelreza.SpeedTrace.Client;
 using Pelreza.SpeedTrace.Client.Configuration;
-using Pelreza.SpeedTrace.Client.Configuration.Serialization;
 using Pelreza.SpeedTrace.Client.Configuration.Views;
 using Pelreza.SpeedTrace.Communication;
 using Pelreza.SpeedTrace.Communication.Remoting;
 using Pelreza.SpeedTrace.Configuration;
 using Pelreza.SpeedTrace.MDUtilities;
-using Pelreza.SpeedTrace.MDUtilities.Serialization;
 using Pelreza.SpeedTrace.Recording;
-using Pelreza.SpeedTrace.Recording.Installation;
 using Pelreza.SpeedTrace.RemoteObject;
-using Pelreza.SpeedTrace.Tasks;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace Pelreza.SpeedTrace.Client.Configuration

@@ -7,17 +7,12 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using App.Options;
+using App;
 using Infralution.Controls.VirtualTree;
 using Pelreza.SpeedTrace.Client.Configuration.Views;
-using Pelreza.SpeedTrace.Client.Configuration.WorkspaceViews;
-using Pelreza.SpeedTrace.Common;
 using Pelreza.SpeedTrace.Communication.Remoting;
 using Pelreza.SpeedTrace.Configuration;
-using Pelreza.SpeedTrace.Framework;
 using WeifenLuo.WinFormsUI.Docking;
-using Pelreza.SpeedTrace.Communicator;
-using Pelreza.SpeedTrace.ConfigurationPro;
 using Pelreza.SpeedTrace.Recording;
 
 namespace Pelreza.SpeedTrace.Client.Configuration
@@ -25,12 +20,12 @@ namespace Pelreza.SpeedTrace.Client.Configuration
     public partial class WorkspaceExplorerView : DockContent, ISTPRoom
     {
         /// <summary>
-        /// Null when the tree's data source is not a WorkspaceNode, so callers must check before
+        /// Null when the tree's data source is not a WorkspaceItem, so callers must check before
         /// using it.
         /// </summary>
-        WorkspaceNode TreeRoot
+        WorkspaceItem TreeRoot
         {
-            get { return myTree.DataSource as WorkspaceNode; }
+            get { return myTree.DataSource as WorkspaceItem; }
         }
 
         #region Helper void Methods
@@ -48,18 +43,18 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             if (myTree.SelectedRow == null)
                 myTree.SelectedRow = RealTreeRootRow();
 
-            WorkspaceNode selectedItem = myTree.SelectedItem as WorkspaceNode;
+            WorkspaceItem selectedItem = myTree.SelectedItem as WorkspaceItem;
             if (selectedItem == null)
                 return;
             // Walks up from the selection to a node that can hold projects. A project goes to its
             // parent, a child of a project to the project's parent, and an output to three levels
-            // up. The second test runs before the OutputNode test, so an output sitting directly
+            // up. The second test runs before the ArchiveNode test, so an output sitting directly
             // under a project takes the two-level branch.
             if (selectedItem is ProjectNode)
                 selectedItem = selectedItem.Parent;
             else if (selectedItem.Parent is ProjectNode)
                 selectedItem = selectedItem.Parent.Parent;
-            else if (selectedItem is OutputNode)
+            else if (selectedItem is ArchiveNode)
                 selectedItem = selectedItem.Parent.Parent.Parent;
 
             // Setting Parent is what attaches the node to the tree, so there is no separate add to
@@ -82,7 +77,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         /// Collects projects depth-first from parent downward into result. It still descends into
         /// the children of a project that was itself skipped.
         /// </summary>
-        private void RecGetAllProjects(WorkspaceNode parent, ref List<ProjectNode> result)
+        private void RecGetAllProjects(WorkspaceItem parent, ref List<ProjectNode> result)
         {
             if ((parent is ProjectNode))
             {
@@ -98,7 +93,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
                 else if (toolStripButtonShowExcludedFiles.Checked)
                     result.Add(p);
             }
-            foreach (WorkspaceNode item in parent.Children)
+            foreach (WorkspaceItem item in parent.Children)
             {
                 RecGetAllProjects(item, ref result);
             }
@@ -114,7 +109,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             {
                 try
                 {
-                    IProjectDockContent showProjectView = ShowPpvHelper(projectNode);
+                    IProjectDocument showProjectView = ShowPpvHelper(projectNode);
                 }
                 catch (Exception ex)
                 {
@@ -122,6 +117,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
                 }
             }
         }
+#if COPY_IN_029
 
         /// <summary>
         /// A null process means nothing was launched, so the wait cursor is never shown.
@@ -137,7 +133,9 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             // The ready status is restored only when that process exits.
             ThreadPool.QueueUserWorkItem(delegate { process.WaitForExit(); ControlHelper.ShowReadyStatus(this); });
         }
+#endif
         #endregion
+#if COPY_IN_029
 
         #region Menu events
 
@@ -171,12 +169,12 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         /// </summary>
         private void workspaceFolderToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            WorkspaceNode selectedItem = myTree.SelectedItem as WorkspaceNode;
+            WorkspaceItem selectedItem = myTree.SelectedItem as WorkspaceItem;
             if (selectedItem == null)
             {
                 selectedItem = RealTreeRootItem();
             }
-            WorkspaceNode parent = selectedItem;
+            WorkspaceItem parent = selectedItem;
             FolderNode newItem = new FolderNode
             {
                 FolderGuid = Guid.NewGuid(),
@@ -202,7 +200,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         private List<ProjectNode> GetAllSelectedProjects()
         {
             List<ProjectNode> result = new List<ProjectNode>();
-            foreach (WorkspaceNode row in myTree.SelectedItems)
+            foreach (WorkspaceItem row in myTree.SelectedItems)
             {
                 RecGetAllProjects(row, ref result);
             }
@@ -213,7 +211,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         {
             foreach (object ps in myTree.SelectedItems)
             {
-                WorkspaceNode p = ps as WorkspaceNode;
+                WorkspaceItem p = ps as WorkspaceItem;
                 if (p != null)
                     p.IsExcluded = true;
             }
@@ -224,7 +222,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         {
             foreach (object ps in myTree.SelectedItems)
             {
-                WorkspaceNode p = ps as WorkspaceNode;
+                WorkspaceItem p = ps as WorkspaceItem;
                 if (p != null)
                     p.IsExcluded = false;
             }
@@ -241,7 +239,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 
             if (myTree.SelectedItems.Count==1)
             {
-                WorkspaceNode project = myTree.SelectedItem as WorkspaceNode;
+                WorkspaceItem project = myTree.SelectedItem as WorkspaceItem;
                 if (project!=null)
                     toRemove = "'" + project.Name + "'";
             }
@@ -252,7 +250,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 
             foreach (object ps in myTree.SelectedItems)
             {
-                WorkspaceNode project = ps as WorkspaceNode;
+                WorkspaceItem project = ps as WorkspaceItem;
                 if (project!=null)
                 {
                     // Clears the baseline trace before its node leaves the tree, so later
@@ -313,7 +311,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         {
             foreach (object o in myTree.SelectedItems)
             {
-                var p = o as WorkspaceNode;
+                var p = o as WorkspaceItem;
                 var tmp = p == null ? null : p.FullPath;
                 if (!string.IsNullOrEmpty(tmp))
                 {
@@ -344,7 +342,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         {
             foreach (object ps in myTree.SelectedItems)
             {
-                WorkspaceNode p = ps as WorkspaceNode;
+                WorkspaceItem p = ps as WorkspaceItem;
                 if (p != null)
                     p.IsExcluded = true;
             }
@@ -360,7 +358,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         {
             foreach (object ps in myTree.SelectedItems)
             {
-                WorkspaceNode p = ps as WorkspaceNode;
+                WorkspaceItem p = ps as WorkspaceItem;
                 if (p != null)
                     p.IsExcluded = false;
             }
@@ -384,7 +382,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         {
             foreach (object ps in myTree.SelectedItems)
             {
-                OutputNode u = ps as OutputNode;
+                ArchiveNode u = ps as ArchiveNode;
                 if (u != null)
                     u.IsArchived = true;
             }
@@ -393,30 +391,30 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 
         private void exportOutputMenuItem_Click(object sender, EventArgs e)
         {
-            TraceLauncher.EditTraceArguments(myTree.SelectedItem as OutputNode);
+            TraceLauncher.EditTraceArguments(myTree.SelectedItem as ArchiveNode);
         }
 
         private void showTraceProfileToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Process p = TraceLauncher.OpenInAnalyzer(myTree.SelectedItem as OutputNode);
+            Process p = TraceLauncher.OpenInAnalyzer(myTree.SelectedItem as ArchiveNode);
             ShowWaitStatus(p);
         }
 
         private void showProfileOnlyToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Process p = TraceLauncher.OpenInViewer(myTree.SelectedItem as OutputNode);
+            Process p = TraceLauncher.OpenInViewer(myTree.SelectedItem as ArchiveNode);
             ShowWaitStatus(p);
         }
 
         private void showFilteredTraceAndProfileToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Process p = TraceLauncher.OpenInAnalyzerWithWait(myTree.SelectedItem as OutputNode);
+            Process p = TraceLauncher.OpenInAnalyzerWithWait(myTree.SelectedItem as ArchiveNode);
             ShowWaitStatus(p);
         }
 
         private void showFilteredProfileOnlyToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Process p = TraceLauncher.OpenInViewerWithWait(myTree.SelectedItem as OutputNode);
+            Process p = TraceLauncher.OpenInViewerWithWait(myTree.SelectedItem as ArchiveNode);
             ShowWaitStatus(p);
         }
 
@@ -435,7 +433,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             };
             if (ofd.ShowDialog() != DialogResult.OK)
                 return;
-            Process p = TraceLauncher.OpenInViewerWithArgs(myTree.SelectedItem as OutputNode, ofd.FileName);
+            Process p = TraceLauncher.OpenInViewerWithArgs(myTree.SelectedItem as ArchiveNode, ofd.FileName);
         }
 
         /// <summary>
@@ -444,21 +442,21 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         /// </summary>
         private void compare_setAsBaseLineToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            OutputNode outputDir = myTree.SelectedItem as OutputNode;
+            ArchiveNode outputDir = myTree.SelectedItem as ArchiveNode;
             if (outputDir != null)
                 TraceLauncher.SetCurrentTrace(outputDir);
         }
 
         private void compareWithBaseLineToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            OutputNode outputDir = myTree.SelectedItem as OutputNode;
+            ArchiveNode outputDir = myTree.SelectedItem as ArchiveNode;
             if (outputDir != null)
                 TraceLauncher.CompareWithCurrentTrace(outputDir);
         }
 
         private void showFileInWindowsExplorerToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            WorkspaceNode wsNode = myTree.SelectedItem as WorkspaceNode;
+            WorkspaceItem wsNode = myTree.SelectedItem as WorkspaceItem;
             if (wsNode != null)
             {
                 // The path is quoted so paths containing spaces reach explorer as one argument.
@@ -485,18 +483,18 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 
         private void showProjectOfTraceToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ShowProjectOfTrace(myTree.SelectedItem as OutputNode);
+            ShowProjectOfTrace(myTree.SelectedItem as ArchiveNode);
         }
 
         /// <summary>
         /// Opens or focuses the project view for a trace and titles it with the project label plus
         /// the trace name. Disabled traces and a null argument are ignored.
         /// </summary>
-        void ShowProjectOfTrace(OutputNode archiveNode)        
+        void ShowProjectOfTrace(ArchiveNode archiveNode)        
         {
             if (archiveNode == null || archiveNode.IsDisabled)
                 return;
-            IProjectDockContent projectView = null;
+            IProjectDocument projectView = null;
             try
             {
                 // An exception here is logged and leaves projectView null, which makes the method
@@ -531,6 +529,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             }
         }
         #endregion
+#endif
 
         #region Menu/New
         /// <summary>
@@ -638,7 +637,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 
         private void toolStripButtonShowTraceProfile_Click(object sender, EventArgs e)
         {
-            Process p = TraceLauncher.ShowOptionsAndLaunch(myTree.SelectedItem as OutputNode);
+            Process p = TraceLauncher.ShowOptionsAndLaunch(myTree.SelectedItem as ArchiveNode);
         }
 
         private void toolStripButtonSaveProject_Click(object sender, EventArgs e)

@@ -7,12 +7,9 @@ using Pelreza.SpeedTrace.Client.Configuration.Views;
 using System.IO;
 using System.ServiceProcess;
 using Pelreza.SpeedTrace.Communication.Remoting;
-using Pelreza.SpeedTrace.Client.Configuration.Helper;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 using System.Threading;
-using Pelreza.Controls.TreeListEditor.Editors;
-using App.Options;
-using OperatingSystem = App.Options.OperatingSystem;
+using App;
 namespace Pelreza.SpeedTrace.Client.Configuration
 {
 	/// <summary>
@@ -53,7 +50,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 
         private void toolStripButtonSaveAll_Click(object sender, EventArgs e)
 		{
-            WorkspaceNode treeRoot =TreeRoot;
+            WorkspaceItem treeRoot =TreeRoot;
             if (treeRoot == null) return;
 			List<ProjectNode> allProjects = new List<ProjectNode>();
             RecGetAllProjects(treeRoot, ref allProjects);
@@ -70,13 +67,13 @@ namespace Pelreza.SpeedTrace.Client.Configuration
                 }
                 catch (Exception ee)
                 {
-                    MainForm.MessageView.AddEvent(StringTable.GetString(4173),EventType.E_UnknownError, project, null, ee.Message);
+                    MainForm.MessageView.AddEvent(StringResources.DecodeString(4173),EventType.E_UnknownError, project, null, ee.Message);
                 }
 			}
 
-			List<OutputNode> allOutputs = new List<OutputNode>();
+			List<ArchiveNode> allOutputs = new List<ArchiveNode>();
 			RecGetAllCreatedOutputs(this.TreeRoot, ref allOutputs);
-			foreach (OutputNode output in allOutputs)
+			foreach (ArchiveNode output in allOutputs)
 			{
 				ProjectNode prj = null;
 				try
@@ -92,7 +89,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 				}
 				catch (Exception se)
 				{
-					MainForm.MessageView.AddEvent(StringTable.GetString(4173), EventType.E_UnknownError, prj, null, se.Message);
+					MainForm.MessageView.AddEvent(StringResources.DecodeString(4173), EventType.E_UnknownError, prj, null, se.Message);
 				}
 			}
             // The workspace file is written after the projects and outputs, and the tree rows are
@@ -104,17 +101,17 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         {
             try
             {
-                WorkspaceNode spdRoot = this.TreeRoot;
+                WorkspaceItem spdRoot = this.TreeRoot;
                 _workspaceFolderMgr.Save(spdRoot, _workspacePath);
                 // The modified state is reset only after Save returns; if saving throws, the tree
                 // keeps showing unsaved changes.
                 ResetModifiedState(spdRoot);
-                string message = StringTable.GetString(52112) + _workspacePath;
-                MainForm.MessageView.AddEvent(StringTable.GetString(4199), EventType.E_Update, null, null, message);
+                string message = StringResources.DecodeString(52112) + _workspacePath;
+                MainForm.MessageView.AddEvent(StringResources.DecodeString(4199), EventType.E_Update, null, null, message);
             }
             catch (Exception e)
             {
-                MainForm.MessageView.AddEvent(StringTable.GetString(4173), EventType.E_UnknownError, null, null, e.Message);
+                MainForm.MessageView.AddEvent(StringResources.DecodeString(4173), EventType.E_UnknownError, null, null, e.Message);
             }
         }
 		private void contactSupportToolStripMenuItem_Click(object sender, EventArgs e)
@@ -137,10 +134,10 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         {
             OpenFileDialog fileDialog = new OpenFileDialog
             {
-                Title = StringTable.GetString(52151),
+                Title = StringResources.DecodeString(52151),
                 InitialDirectory = Migration.SpeedTraceConfiguration.ProjectDir,
                 RestoreDirectory = true,
-                Filter = StringTable.GetString(52180),
+                Filter = StringResources.DecodeString(52180),
                 FileName = "",
                 CheckFileExists = true,
                 CheckPathExists = true
@@ -156,11 +153,11 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         {
             OpenFileDialog fileDialog = new OpenFileDialog
             {
-                Title = StringTable.GetString(52305),
+                Title = StringResources.DecodeString(52305),
                 InitialDirectory = _myProjectDir,
                 RestoreDirectory = true,
                 Multiselect = true,
-                Filter = StringTable.GetString(52330),
+                Filter = StringResources.DecodeString(52330),
                 FileName = "",
                 CheckFileExists = true,
                 CheckPathExists = true
@@ -195,13 +192,13 @@ namespace Pelreza.SpeedTrace.Client.Configuration
                 // The workspace path is derived from the project path by replacing one
                 // string-table fragment with another. The second argument to LoadWorkspace is true
                 // when that workspace file does not exist yet.
-                string wsPath = projPath.Replace(StringTable.GetString(39064), StringTable.GetString(41200));
+                string wsPath = projPath.Replace(StringResources.DecodeString(39064), StringResources.DecodeString(41200));
                 string m = this.LoadWorkspace(wsPath, !File.Exists(wsPath), true, true);
             }
             // This runs even when o is not a string, in which case AddProject receives a null
             // path.
             ProjectNode proj = AddProject(projPath, null);
-            IProjectDockContent t = ShowPpvHelper(proj);
+            IProjectDocument t = ShowPpvHelper(proj);
             MainForm.TraceSessionView.AddTraceSession(proj);
         }
 
@@ -297,17 +294,21 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         /// Called from outside the UI thread. Invoke blocks until TraceAspSynchronized has finished
         /// on the control's thread. The debugging flag is set before the marshal.
         /// </summary>
-        public void TraceASPNET(string startPage, int portNumber, string physicalPath, string virtualPath)
+        public void TraceASPNET(string startPage, int portNumber, string physicalPath, string virtualPath, string profilerType)
         {
             MainForm.Instance.isDebugging = true;
-            object o = this.Invoke(new TraceAspDelegate(TraceAspSynchronized), new object[] { startPage, portNumber, physicalPath, virtualPath });
+            object o = this.Invoke(new TraceAspDelegate(TraceAspSynchronized), new object[] { startPage, portNumber, physicalPath, virtualPath, profilerType });
         }
-        public void TraceExe(string startProgram, string startUrl, string startPage, string workingDirectory, string commandLineArguments, string fullProjectPath, string outputFileName, string outputPath)
+        public void TraceExe(string startProgram, string startUrl, string startPage, string workingDirectory, string commandLineArguments, string fullProjectPath, string outputFileName, string outputPath, string profilerType)
+        {
+            TraceExe2(startProgram, startUrl, startPage, workingDirectory, commandLineArguments, fullProjectPath, outputFileName, outputPath, profilerType, null);
+        }
+        public void TraceExe2(string startProgram, string startUrl, string startPage, string workingDirectory, string commandLineArguments, string fullProjectPath, string outputFileName, string outputPath, string profilerType, string activeDebugProfile)
         {
             MainForm.Instance.isDebugging = true;
-            object o = this.Invoke(new TraceExeDelegate(TraceExeSynchronized), new object[] { startProgram, startUrl, startPage, workingDirectory, commandLineArguments, fullProjectPath, outputFileName, outputPath });
+            object o = this.Invoke(new TraceExeDelegate(TraceExeSynchronized), new object[] { startProgram, startUrl, startPage, workingDirectory, commandLineArguments, fullProjectPath, outputFileName, outputPath, profilerType, activeDebugProfile });
         }
-        private void TraceExeSynchronized(string startProgram, string startUrl, string startPage, string workingDirectory, string commandLineArguments, string fullProjectPath, string outputFileName, string outputPath)
+        private void TraceExeSynchronized(string startProgram, string startUrl, string startPage, string workingDirectory, string commandLineArguments, string fullProjectPath, string outputFileName, string outputPath, string profilerType, string activeDebugProfile)
         {
             this.ShowInFront();
             string processName = startProgram;
@@ -325,24 +326,35 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             // directory itself.
             processName = Path.GetFileName(processName ?? outputFileName);
             string projectName = Path.Combine(Migration.SpeedTraceConfiguration.ProjectDir, processName);
-            IProjectDockContent p = UpdateOrCreateGenericProject(projectName);
-            Project project = p.SelectedNode.TraceProject;
+            IProjectDocument p = UpdateOrCreateGenericProject(projectName, profilerType);
+            Project project = p.ProjectNode.TraceProject;
             // This assumes the project already has at least one target computer with one target
             // process; index 0 is overwritten with the traced program's settings.
             project.TargetComputer[0].TargetProcess[0].Name = processName;
             project.TargetComputer[0].TargetProcess[0].Enabled = true;
             project.TargetComputer[0].TargetProcess[0].StartCommand.Arguments = commandLineArguments;
             project.TargetComputer[0].TargetProcess[0].StartCommand.WorkingDirectory = workingDirectory;
+            // The IDE's active debug profile, when it names one of the project's launch settings,
+            // gives the arguments and the working directory that it sets.
+            LaunchProfile profile = null;
+            LaunchSettingsFile launchSettings = activeDebugProfile == null ? null : GetLaunchSettings(fullProjectPath);
+            if (launchSettings?.Profiles != null && launchSettings.Profiles.TryGetValue(activeDebugProfile, out profile))
+            {
+                if (profile.CommandLineArgs != null)
+                    project.TargetComputer[0].TargetProcess[0].StartCommand.Arguments = profile.CommandLineArgs;
+                if (profile.WorkingDirectory != null)
+                    project.TargetComputer[0].TargetProcess[0].StartCommand.WorkingDirectory = profile.WorkingDirectory;
+            }
             string gtm = Path.Combine(fullProjectPath, outputPath);
             project.TargetComputer[0].TargetProcess[0].StartCommand.Location = startProgram;
-            p.TargetProject = project;
-            // The project is closed and saved before surveillance starts. A trace session is added
-            // only when the project has no analysis to view yet.
-            p.Close2(true);
-            p.SelectedNode.StartSurveillance();
-            if (!p.SelectedNode.CanViewAnalysis)
-                MainForm.TraceSessionView.AddTraceSession(p.SelectedNode);
+            p.CurrentProject = project;
+            // The project is saved before its session is added, as for a web site.
+            p.SaveProject(true);
+            p.ProjectNode.ResetModified();
+            if (!p.ProjectNode.IsDisposed)
+                MainForm.TraceSessionView.AddTraceSession(p.ProjectNode);
         }
+#if COPY_IN_029
         /// <summary>	
         /// To the front	
         /// </summary>
@@ -357,12 +369,14 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             }
             catch { }
         }
+#endif
         #endregion
+#if COPY_IN_029
 
-        private IProjectDockContent UpdateOrCreateGenericProject(string exeName)
+        private IProjectDocument UpdateOrCreateGenericProject(string exeName)
         {
             {
-                string fileName = Path.GetFileName(exeName) + StringTable.GetString(52389);
+                string fileName = Path.GetFileName(exeName) + StringResources.DecodeString(52389);
                 string exeProject_path = Path.Combine(Migration.SpeedTraceConfiguration.ProjectDir, fileName);
                 // Projects are matched by their file path in the project directory. Passing a new
                 // Guid means the lookup can only match on the path.
@@ -383,7 +397,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             // exeName is computed but not used; the project name is derived again inside
             // UpdateOrCreateAspProject.
             string exeName = ControlHelper.UrlDecode(Path.GetFileName(physicalPath));
-            IProjectDockContent p = UpdateOrCreateAspProject(physicalPath, startPage, portNumber, physicalPath, virtualPath);
+            IProjectDocument p = UpdateOrCreateAspProject(physicalPath, startPage, portNumber, physicalPath, virtualPath);
             Project project = p.SelectedNode.TraceProject;
             project.TargetComputer[0].TargetProcess[0].StartCommand.Arguments = physicalPath;
             p.TargetProject = project;
@@ -392,9 +406,9 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             if (!p.SelectedNode.CanViewAnalysis)
                 MainForm.TraceSessionView.AddTraceSession(p.SelectedNode);
         }
-        private IProjectDockContent UpdateOrCreateAspProject(string exeName, string startPage, int portNumber, string physicalPath, string virtualPath)
+        private IProjectDocument UpdateOrCreateAspProject(string exeName, string startPage, int portNumber, string physicalPath, string virtualPath)
         {
-            string fileName = Path.GetFileName(exeName) + StringTable.GetString(52389);
+            string fileName = Path.GetFileName(exeName) + StringResources.DecodeString(52389);
             // Unlike the generic project, the name is URL-decoded, so an encoded physical path and
             // its decoded form map to the same project file.
             fileName = ControlHelper.DecodeUrlForProjectName(fileName);
@@ -469,5 +483,6 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 			}
 			base.Dispose( disposing );
 		}
+#endif
     }
 }

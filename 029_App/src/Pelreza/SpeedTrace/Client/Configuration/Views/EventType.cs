@@ -1,5 +1,4 @@
 using System;
-using Pelreza.SpeedTrace.Client.Configuration.Util;
 using System.Drawing.Design;
 
 namespace Pelreza.SpeedTrace.Client.Configuration.Views

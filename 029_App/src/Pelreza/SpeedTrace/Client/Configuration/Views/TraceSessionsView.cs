@@ -1,7 +1,5 @@
 using App;
 using Infralution.Controls.VirtualTree;
-using Pelreza.SpeedTrace.Agent.IDataProvider;
-using Pelreza.SpeedTrace.Communicator;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 using Pelreza.SpeedTrace.Recording;
 using System;

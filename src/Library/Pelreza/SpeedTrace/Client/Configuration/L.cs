@@ -1,0 +1,24 @@
+namespace Pelreza.SpeedTrace.Client.Configuration
+{
+    /// <summary>
+    /// The workspace explorer's named texts (their resource file is not in the first commit).
+    /// </summary>
+    internal static class L
+    {
+        internal static class cs
+        {
+            internal const string Workspace_Explorer_DeleteFolder_Message = "Delete {0} items";
+            internal const string Workspace_Explorer_DeleteFolder_NameQuote = "'";
+            internal const string Workspace_Explorer_DeleteFolder_ConfirmationQuestionSuffix = "?";
+            internal const string Workspace_Explorer_DeleteFolder_ConfirmationTitle = "Delete";
+            internal const string Workspace_Explorer_NewProjectName = "New Project";
+            internal const string Workspace_AddProject_FileFilter = "Project files (*.xml)|*.xml|All files (*.*)|*.*";
+            internal const string Workspace_AddArchive_SnapshotFileFilter = "Traces (*.xpt)|*.xpt";
+            internal const string Workspace_AddArchive_RtaFileFilter = "|Runtime snapshots (*.rtaso)|*.rtaso";
+            internal const string Workspace_ArchiveTree_RtaRuntimeFileExtension = ".rtaso";
+            internal const string General_AddingProjectFolder = "Adding project";
+            internal const string appl_Commands_GenericNames_Extension_RTA = ".rtaso";
+            internal const string appl_Commands_GenericNames_Extension_Sampling = ".sampling";
+        }
+    }
+}
