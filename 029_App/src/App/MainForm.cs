@@ -16,6 +16,7 @@ using Pelreza.SpeedTrace.Communication.Remoting;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.Migration.TraceAgentSecurityV1_0;
 using Pelreza.SpeedTrace.Recording;
+using SpeedTraceConfiguration = Pelreza.SpeedTrace.Migration.SpeedTraceConfiguration;
 using Pelreza.SystemBase;
 using WeifenLuo.WinFormsUI.Docking;
 using Process = System.Diagnostics.Process;

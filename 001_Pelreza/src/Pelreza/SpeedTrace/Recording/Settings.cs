@@ -56,7 +56,20 @@ namespace Pelreza.SpeedTrace.Recording
         /// <summary>
         /// Write heap.
         /// </summary>
-        FetchingHeap = 13
+        FetchingHeap = 13,
+        // The studio's names for the states (029 TraceSessionsView); the last four are its own.
+        TS_STARTING = Waiting,
+        TS_ATTACHED = Attached,
+        TS_RECORDING = Recording,
+        TS_STOPPED = Stopped,
+        TS_DETACHED = Detached,
+        TS_INVALID = Error,
+        TS_INSTRUMENTING_DLL = Instrumentation,
+        TS_STOPPING = Stopping,
+        TS_ATTACHING = 14,
+        TS_PAUSED = 15,
+        TS_DONE = 16,
+        Canceled = 17
     }
 
     /// <summary>

@@ -11,6 +11,7 @@ using Pelreza.SpeedTrace.Recording;
 using Pelreza.SpeedTrace.Client.Configuration.Views;
 using Pelreza.SpeedTrace.Migration;
 using App;
+using SpeedTraceConfiguration = Pelreza.SpeedTrace.Migration.SpeedTraceConfiguration;
 
 namespace Pelreza.SpeedTrace.Client.Configuration
 {

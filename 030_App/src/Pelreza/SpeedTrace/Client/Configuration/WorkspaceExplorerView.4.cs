@@ -479,12 +479,15 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         }
         #endregion
 
+#endif
         #region Menu -> Trace
 
+#if COPY_IN_029
         private void showProjectOfTraceToolStripMenuItem_Click(object sender, EventArgs e)
         {
             ShowProjectOfTrace(myTree.SelectedItem as ArchiveNode);
         }
+#endif
 
         /// <summary>
         /// Opens or focuses the project view for a trace and titles it with the project label plus
@@ -529,7 +532,6 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             }
         }
         #endregion
-#endif
 
         #region Menu/New
         /// <summary>

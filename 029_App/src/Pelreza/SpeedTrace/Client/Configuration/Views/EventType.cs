@@ -108,4 +108,12 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
         /// </summary>
         E_Trace_Info
     }
+    public enum ActionType
+    {
+        A_Activate_Project,
+        A_Start_Recording_Trace,
+        A_Stop_Recording_Trace,
+        A_Detach_from_Process,
+        A_Deactivate_Project,
+    }
 }

@@ -2,6 +2,7 @@ using App;
 using Infralution.Controls.VirtualTree;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 using Pelreza.SpeedTrace.Recording;
+using TraceOutput = Pelreza.SpeedTrace.Recording.TraceOutput;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
