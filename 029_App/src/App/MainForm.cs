@@ -28,7 +28,7 @@ namespace App
 	/// <summary>
 	/// Main window of the trace studio
 	/// </summary>
-	public class MainForm : Form, ISTPRoom2
+	public partial class MainForm : Form, ISTPRoom2
 	{
 		// ---
 		#region Initialization

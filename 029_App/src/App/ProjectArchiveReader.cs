@@ -3,10 +3,13 @@ namespace App
 	using System;
 	using System.Collections.Generic;
 	using Ionic.Zip;
+	using ZipSetting = Ionic.Zip.EncryptionAlgorithm;
+	using CompressionMode = Ionic.Zlib.CompressionLevel;
 	using System.IO;
 	using System.Text;
 	using Pelreza.SpeedTrace.Migration;
 	using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
+	using TraceOutputV1_3 = Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 
 	/// <summary>
 	/// Reads and writes entries of one AES-256 encrypted zip archive and turns its recorded

@@ -12,7 +12,7 @@ namespace App
     /// Builds project nodes from bundled template files; every factory method returns null instead
     /// of throwing when creation fails.
     /// </summary>
-    public class ProjectFactory
+    public partial class ProjectFactory
     {
         public const string ServiceScriptPath = @"etc\WindowsService.bat";
         public const string IisScriptPath = @"etc\ASP.NET_IIS.bat";

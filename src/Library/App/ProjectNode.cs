@@ -118,6 +118,15 @@ namespace App
 
         public bool IsOpen { get; set; }
 
+        /// <summary>Set once the project was removed from the workspace.</summary>
+        public bool IsDisposed { get; private set; }
+
+        public override void Remove()
+        {
+            base.Remove();
+            IsDisposed = true;
+        }
+
         public bool IsReadOnly { get; set; }
 
         public Icon Icon { get; set; }

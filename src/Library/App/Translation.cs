@@ -6,5 +6,6 @@ namespace App
         internal const string MenuCommand_ActivateProject = "Activate {0} project(s)";
         internal const string MenuCommand_DeactivateProject = "Deactivate {0} project(s)";
         internal const string Studio_WorkspaceRoot = "Workspace '{0}' ({1} projects)";
+        internal const string TreeFilterLabelProject = "Project: ";
     }
 }

@@ -41,7 +41,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 
 			// With more than one kind of node selected, only the common menu applies, so the
 			// type-specific checks below are skipped.
-			ArrayList ars = GetTypes(myTree.SelectedRows.GetRows());
+			var ars = GetTypes(myTree.SelectedRows.GetRows());
 			if (ars.Count > 1)
 			{
 				e.ContextMenuStrip = this.contextMenuStripCommon;

@@ -155,7 +155,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
                 {
                     ppv.ActivateThreadSafe();
 
-                    var filter = ppv.TraceProject.TargetComputer[0].TargetProcess[0].TraceProperties;
+                    var filter = ppv.TraceProject.TargetComputer[0].TargetProcess[0].Filter;
                     FilterHelper.UpdateFilter(filter, traceProjectFilterFilePath);
 
                     // Clears StartTrace after the filter has been changed.
@@ -188,10 +188,10 @@ namespace Pelreza.SpeedTrace.Client.Configuration
                 {
                     ppv.ActivateThreadSafe();
 
-                    SetFilterData(ppv.TraceProject.TargetComputer[0].TargetProcess[0].TraceProperties, null);
+                    SetFilterData(ppv.TraceProject.TargetComputer[0].TargetProcess[0].Filter, null);
                     SetRtaInstrumentationFilterData(ppv.TraceProject.TargetComputer[0].TargetProcess[0].Performance, null);
                     FilterHelper.UpdateFilter2(
-                        ppv.TraceProject.TargetComputer[0].TargetProcess[0].TraceProperties,
+                        ppv.TraceProject.TargetComputer[0].TargetProcess[0].Filter,
                         ppv.TraceProject.TargetComputer[0].TargetProcess[0].Performance,
                         snapshotFilePath,
                         filterFilePath);

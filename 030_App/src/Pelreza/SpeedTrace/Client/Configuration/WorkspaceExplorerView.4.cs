@@ -502,7 +502,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             {
                 // An exception here is logged and leaves projectView null, which makes the method
                 // return below.
-                projectView = ViewManager.ShowView(archiveNode, DockPanel);
+                projectView = TraceDocuments.ShowDocument(archiveNode, DockPanel);
                 projectView.IsDirty = true;
             }
             catch (Exception ex)
@@ -520,11 +520,11 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             {
                 dc.DockPanel = DockPanel;
                 dc.Show(DockPanel);
-                dc.TabText = dc.Text = StringHelper.TreeFilterLabelProject + generatedTraceName;
+                dc.TabText = dc.Text = Translation.TreeFilterLabelProject + generatedTraceName;
             }
             else
             {
-                dc.TabText = dc.Text = StringHelper.TreeFilterLabelProject + generatedTraceName;
+                dc.TabText = dc.Text = Translation.TreeFilterLabelProject + generatedTraceName;
                 dc.Activate();
                 // Focus is handed back to this explorer pane after the project view is brought
                 // forward.
@@ -540,12 +540,12 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         /// </summary>
         private void addNewProjectToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ProjectSelectionForm wizard = new ProjectSelectionForm();
+            NewProjectForm wizard = new NewProjectForm();
             if (wizard.ShowDialog() == DialogResult.OK)
             {
                 string projectPath = wizard.Fullpath;
-                ArchiveDescriptor projectType = wizard.SelectedProjectType;
-                ProjectNode p = ProjectFactory.CreateProjectFromTemplate(projectPath, projectType);
+                ProjectTemplate projectType = wizard.SelectedProjectType;
+                ProjectNode p = ProjectFactory.CreateFromTemplate(projectPath, projectType);
                 AddAndSelectProject(p);
                 // The icon is set after the project has been attached and opened.
                 p.Icon = wizard.SelectedIcon;
@@ -554,31 +554,31 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 
         private void genericProjectToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ProjectNode p = ProjectFactory.CreateProject();
+            ProjectNode p = ProjectFactory.CreateDefault();
             AddAndSelectProject(p);
         }
 
         private void windowsServiceProjectToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ProjectNode p = ProjectFactory.CreateSampleProject();
+            ProjectNode p = ProjectFactory.CreateIisProject();
             AddAndSelectProject(p);
         }
 
         private void newASPNETProjectToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ProjectNode p = ProjectFactory.OpenProject();
+            ProjectNode p = ProjectFactory.CreateForCurrentVersion();
             AddAndSelectProject(p);
         }
 
         private void newASPNETCasiniWebServerProjectToolStripMenuItem1_Click(object sender, EventArgs e)
         {
-            ProjectNode p = ProjectFactory.CreateServiceProject(null);
+            ProjectNode p = ProjectFactory.CreateFromPath(null);
             AddAndSelectProject(p);
         }
 
         private void silverlightProjectToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ProjectNode p = ProjectFactory.CreateEmptyProject();
+            ProjectNode p = ProjectFactory.CreateServiceProject();
             AddAndSelectProject(p);
         }
 
@@ -639,7 +639,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 
         private void toolStripButtonShowTraceProfile_Click(object sender, EventArgs e)
         {
-            Process p = TraceLauncher.ShowOptionsAndLaunch(myTree.SelectedItem as ArchiveNode);
+            Process p = TraceLauncher.ShowLaunchDialog(myTree.SelectedItem as ArchiveNode);
         }
 
         private void toolStripButtonSaveProject_Click(object sender, EventArgs e)

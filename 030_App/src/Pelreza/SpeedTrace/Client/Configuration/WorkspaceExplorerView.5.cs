@@ -116,19 +116,19 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         }
 		private void contactSupportToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			MainForm.Instance.ContactSupport();
+			MainForm.Instance.RequestLicense();
 		}
 		private void reportABugToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			MainForm.Instance.RequestHelp();
+			MainForm.Instance.RequestQuote();
 		}
 		private void requestWebinarToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			MainForm.Instance.RequestWebinar();
+			MainForm.Instance.ScheduleMeeting();
 		}
 		private void userGuideToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			MainForm.Instance.ShowHelpOrUserGuide(sender, e);
+			MainForm.Instance.ShowHelpTopic(sender, e);
 		}
         internal void OpenWorkspace()
         {
@@ -184,7 +184,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         /// </summary>
         void LoadDefaultWorkspace(object o)
         {
-            if (!MainForm.Instance.Lm.CheckLicense()) return;
+            if (!MainForm.Instance.LicenseGuard.CheckLicense()) return;
             if (MainForm.Instance.Disposing) return;
             string projPath = o as string;
             if (projPath != null)

@@ -20,5 +20,14 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             internal const string appl_Commands_GenericNames_Extension_RTA = ".rtaso";
             internal const string appl_Commands_GenericNames_Extension_Sampling = ".sampling";
         }
+
+        /// <summary>The user's folder settings that name a new project's template (empty: the default template).</summary>
+        internal static class UserSettings
+        {
+            internal const string Directories_BinariesDir = "";
+            internal const string Directories_WorkingPathsConfig = "";
+            internal const string Directories_SymbolPathsConfig = "";
+            internal const string Directories_IgnoreCallGraphFunctionsConfig = "";
+        }
     }
 }

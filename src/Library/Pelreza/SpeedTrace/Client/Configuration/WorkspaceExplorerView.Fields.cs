@@ -1,13 +1,85 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using App;
 using Pelreza.SpeedTrace.Client.Configuration.Views;
+using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 
 namespace Pelreza.SpeedTrace.Client.Configuration
 {
     /// <summary>
-    /// The view's state and the controls that InitializeComponent (WorkspaceExplorerView.Designer.cs)
-    /// creates; neither copy of the view declares them.
+    /// The view's constructor, state, icons and the members its other parts call, and the
+    /// controls that InitializeComponent (WorkspaceExplorerView.Designer.cs) creates: neither copy
+    /// of the view holds them.
     /// </summary>
     public partial class WorkspaceExplorerView
     {
+        /// <summary>Exported projects lie beside the exported workspace file.</summary>
+        private const string PolishProjectRelativePath = "";
+
+        private readonly Icon Folder = ImageResources.folder;
+        private readonly Icon FolderTemp = ImageResources.folder_temp;
+        private readonly Icon FolderPerm = ImageResources.folder_perm;
+        private readonly Icon Excludefolder = ImageResources.excludefolder;
+        private readonly Icon Solution = ImageResources.solution;
+        private readonly Icon Output = ImageResources.Output;
+        private readonly Icon OutputWarning = ImageResources.output_warning;
+        private readonly Icon OutputDisabled = ImageResources.Output_disabled;
+        private readonly Icon Project = ImageResources.project;
+        private readonly Icon ProjectActive = ImageResources.project_active;
+        private readonly Icon ProjectWarning = ImageResources.project_warning;
+        private readonly Icon ProjectExclude = ImageResources.project_exclude;
+        private readonly Icon SamplingProjectIcon = ToIcon(ImageResources.Sampling_Icon_16);
+        private readonly Icon InstrumentationProjectIcon = ToIcon(ImageResources.Tracing_Icon_16);
+
+        /// <summary>
+        /// Builds the view; it takes the trace sessions view's events (new traces, session
+        /// states), so the main window makes that view first.
+        /// </summary>
+        public WorkspaceExplorerView()
+        {
+            InitializeComponent();
+            myTree.DoubleClick += myTree_DoubleClick;
+            MainForm.TraceSessionView.TraceSessionEvent += TraceSessionView_TraceSessionEvent;
+            MainForm.TraceSessionView.TraceOutputReceivedEvent += TraceSessionView_TraceOutputReceivedEvent;
+        }
+
+        /// <summary>The main window's menu of recent workspaces, which the view fills.</summary>
+        public ToolStripItemCollection RecentDropDownItems { get; set; }
+
+        /// <summary>A document reported a change of its settings: the project is marked and its row redrawn.</summary>
+        internal void OnProjectModified(ProjectNode projectNode, Project project, bool wasModified)
+        {
+            if (projectNode == null)
+                return;
+            projectNode.ProjectModified = wasModified;
+            if (PathHelper.IsControlCreated(myTree))
+                myTree.BeginInvoke(new MethodInvoker(myTree.UpdateRowData));
+            else
+                myTree.UpdateRowData();
+        }
+
+        /// <summary>The document of the project with this GUID, opened when needed; null for no such project.</summary>
+        private IProjectDocument GetPPVForProject(Guid projectGuid)
+        {
+            ProjectNode project = TreeRoot == null ? null : TreeRoot.FindNode(null, projectGuid) as ProjectNode;
+            return project == null ? null : ShowPpvHelper(project);
+        }
+
+        /// <summary>A double click opens a project's document, or a trace in the analyzer.</summary>
+        private void myTree_DoubleClick(object sender, EventArgs e)
+        {
+            if (myTree.SelectedItem is ProjectNode)
+                ShowSelectedProject((ProjectNode)myTree.SelectedItem);
+            else if (myTree.SelectedItem is ArchiveNode)
+                showTraceProfileToolStripMenuItem_Click(sender, e);
+        }
+
+        private static Icon ToIcon(Bitmap bitmap)
+        {
+            return bitmap == null ? null : Icon.FromHandle(bitmap.GetHicon());
+        }
+
         private string _workspacePath;
         private WorkspaceFolderMgr _workspaceFolderMgr;
         private string _myProjectDir;
