@@ -181,9 +181,10 @@ namespace Infralution.Controls.VirtualTree
             get { return columns.Find(c => c.Name == name); }
         }
 
-        public void Add(Column column)
+        public int Add(Column column)
         {
             Insert(columns.Count, column);
+            return columns.IndexOf(column);
         }
 
         public void AddRange(Column[] items)

@@ -103,6 +103,12 @@ namespace Infralution.Controls.VirtualTree
             }
         }
 
+        /// <summary>True while a cell of the row is being edited.</summary>
+        public bool Editing
+        {
+            get { return Tree != null && Tree.EditedRow == this; }
+        }
+
         public bool Expanded
         {
             get { return expanded; }
@@ -359,7 +365,7 @@ namespace Infralution.Controls.VirtualTree
     }
 
     /// <summary>The tree's selected rows, in the order they were selected.</summary>
-    public class RowSelectionList : IEnumerable
+    public class RowSelectionList : ICollection
     {
         private readonly VirtualTree tree;
         private readonly List<Row> rows = new List<Row>();
@@ -377,6 +383,26 @@ namespace Infralution.Controls.VirtualTree
         public Row this[int index]
         {
             get { return rows[index]; }
+        }
+
+        public Row[] GetRows()
+        {
+            return rows.ToArray();
+        }
+
+        void ICollection.CopyTo(Array array, int index)
+        {
+            ((ICollection)rows).CopyTo(array, index);
+        }
+
+        bool ICollection.IsSynchronized
+        {
+            get { return false; }
+        }
+
+        object ICollection.SyncRoot
+        {
+            get { return rows; }
         }
 
         public bool Contains(Row row)

@@ -81,6 +81,9 @@ namespace Infralution.Controls.VirtualTree
         private ContextMenuStrip headerContextMenu { get { return headerContextMenuField; } }
         private CellEditorList cellEditors { get { return mEditors; } }
 
+        /// <summary>The row whose cell is being edited; null when none is.</summary>
+        internal Row EditedRow { get { return mEditWidget == null ? null : mEditWidget.Row; } }
+
         public VirtualTree()
         {
             mColumns = new ColumnList(this);
