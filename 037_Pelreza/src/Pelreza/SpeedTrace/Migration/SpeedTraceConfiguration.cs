@@ -166,6 +166,12 @@ namespace Pelreza.SpeedTrace.Migration
             return hasImprovisePath | hasNoBusiness;
         }
 
+        /// <summary>The file name (lower case) of the default workspace that WorkspaceFiles falls back to.</summary>
+        public static string DefaultWorkspaceName
+        {
+            get { return "imworkspace.workspace"; }
+        }
+
         /// <summary>
         /// Returns the first existing fileName found in this order: the entry assembly's folder,
         /// its parent when that folder ends in \bin, the current directory, then AppDir. Returns
