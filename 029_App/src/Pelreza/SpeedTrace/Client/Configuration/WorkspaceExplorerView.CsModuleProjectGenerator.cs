@@ -10,16 +10,12 @@ using WeifenLuo.WinFormsUI.Docking;
 using Newtonsoft.Json;
 
 using App;
-using Pelreza.SpeedTrace.Client.TraceAnalyzer;
 using Pelreza.SpeedTrace.Communication.Remoting;
 using Pelreza.SpeedTrace.Configuration;
 using Pelreza.SpeedTrace.Migration;
-using Pelreza.SpeedTrace.Client.Debug;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
-using Pelreza.SpeedTrace.Client.InstrumentationControl;
 using Pelreza.SpeedTrace.Migration.ProfileFilterV1_3;
 using Pelreza.SpeedTrace.TraceAnalyzer;
-using Pelreza.SpeedTrace.Client.Recording;
 using Pelreza.SpeedTrace.Migration.Configuration;
 using SpeedTraceConfiguration = Pelreza.SpeedTrace.Migration.SpeedTraceConfiguration;
 
@@ -159,7 +155,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
                 {
                     ppv.ActivateThreadSafe();
 
-                    var filter = ppv.TraceProject.TargetComputer[0].TargetProcess[0].TraceProperties;
+                    var filter = ppv.TraceProject.TargetComputer[0].TargetProcess[0].Filter;
                     FilterHelper.UpdateFilter(filter, traceProjectFilterFilePath);
 
                     // Clears StartTrace after the filter has been changed.
@@ -192,10 +188,10 @@ namespace Pelreza.SpeedTrace.Client.Configuration
                 {
                     ppv.ActivateThreadSafe();
 
-                    SetFilterData(ppv.TraceProject.TargetComputer[0].TargetProcess[0].TraceProperties, null);
+                    SetFilterData(ppv.TraceProject.TargetComputer[0].TargetProcess[0].Filter, null);
                     SetRtaInstrumentationFilterData(ppv.TraceProject.TargetComputer[0].TargetProcess[0].Performance, null);
                     FilterHelper.UpdateFilter2(
-                        ppv.TraceProject.TargetComputer[0].TargetProcess[0].TraceProperties,
+                        ppv.TraceProject.TargetComputer[0].TargetProcess[0].Filter,
                         ppv.TraceProject.TargetComputer[0].TargetProcess[0].Performance,
                         snapshotFilePath,
                         filterFilePath);

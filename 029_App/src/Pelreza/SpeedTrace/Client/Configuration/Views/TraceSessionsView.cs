@@ -1,9 +1,8 @@
 using App;
 using Infralution.Controls.VirtualTree;
-using Pelreza.SpeedTrace.Agent.IDataProvider;
-using Pelreza.SpeedTrace.Communicator;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 using Pelreza.SpeedTrace.Recording;
+using TraceOutput = Pelreza.SpeedTrace.Recording.TraceOutput;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
