@@ -1,17 +1,2 @@
-using Pelreza.Common.Utilities.Logging;
-using Pelreza.SpeedTrace.Collector;
-using Pelreza.SpeedTrace.Communicator;
-using Pelreza.SpeedTrace.Infrastructure.Diagnostics;
-using Pelreza.SpeedTrace.InstrumentationFilter;
-using Pelreza.SpeedTrace.MDUtilities;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
-using Pelreza.SpeedTrace.TraceAnalyzer.Core;
-using Pelreza.SpeedTrace.TraceAnalyzer.DataLayer;
-using Pelreza.SpeedTrace.TraceAnalyzer.DataLayer.DB.SQLAnywhere;
-using Pelreza.SpeedTrace.TraceAnalyzer.DataLayer.DB.SQLAnywhere.Utility;
-using Pelreza.SpeedTrace.TraceAnalyzer.DataLayer.Performance;
-using Pelreza.SpeedTrace.TraceAnalyzer.HelperClasses;
-using Pelreza.SpeedTrace.TraceAnalyzer.TAInteraction;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
-using Pelreza.SpeedTrace.UserMarks;

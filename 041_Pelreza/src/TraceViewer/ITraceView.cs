@@ -1,16 +1,16 @@
 using System;
 using Infralution.Controls.VirtualTree;
 
-namespace TraceViewer
+namespace Pelreza.SpeedTrace.TraceAnalyzer
 {
    /// <summary>
    /// Contract for views that take analysed trace data, report load progress and cancellation, and
    /// keep their own settings.
    /// </summary>
-   public interface ITraceView
+   public interface IAnalysisView
    {
       void CleanUp(bool all = true);
-      void SetOutputData(TraceData data, bool doEverything);
+      void SetOutputData(Pelreza.SpeedTrace.TraceProcessing.AnalyzedData data, bool doEverything);
       void LoadUiUpdate(object sender, EventArgs e);
       void ProcessUnitChange(double multiplicator, string unitName);
       /// <summary>
@@ -19,8 +19,8 @@ namespace TraceViewer
       bool LoadUiSettings(string appDir);
       void SaveUiSettings(string appDir);
 
-      event LoadProgressHandler LoadProgress;
-      event WasCanceledHandler WasCanceled;
+      event Pelreza.SpeedTrace.TraceProcessing.ProgressDelegate LoadProgress;
+      event Pelreza.SpeedTrace.TraceProcessing.WasCanceledDelegate WasCanceled;
       void ChangeColumnPolicy(ColumnAutoSizePolicy policy);
    }
 }

@@ -23,7 +23,7 @@ namespace TraceViewer
 				resourceName = System.Text.Encoding.UTF8.GetString( resourceNameBytes, 0, resourceNameBytes.Length );
 				// Loads the pool from a resource embedded in this assembly.
 				Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream( resourceName );
-				Pool = PayloadCodec.DecodeWithFallback( 97L, stream );
+				Pool = Profiling.ResourceDecoder.DecodeWithFallback( 97L, stream );
 			}
 
 		}

@@ -6,13 +6,14 @@ using System.Text;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using Pelreza.SpeedTrace.TraceProcessing;
+using TraceViewer;
 
-namespace TraceViewer
+namespace Localization
 {
     /// <summary>
     /// Trace record: contains a traced operation
     /// </summary>
-    class TraceRecord
+    class NetworkEvent
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private long threadId;
@@ -30,7 +31,9 @@ namespace TraceViewer
         private string remoteAddress;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private string localAddress;
-        public int dataLength;
+        public int DataLength;
+        /// <summary>The flags word of an SSL buffer record (SslTraceRecord).</summary>
+        public uint Flags { get; set; }
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private byte[] data;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -42,7 +45,7 @@ namespace TraceViewer
         private long relativeTime;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private long requestId;
-        public TraceRecord()
+        public NetworkEvent()
         {
         }
         public long ThreadId
@@ -104,11 +107,11 @@ namespace TraceViewer
         /// <summary>
         /// Returns a string describing the operation, prefixed when the data carries the suffix
         /// </summary>
-        public string OperationName
+        public string Summary
         {
             get
             {
-                var ret = GetOperationName();
+                var ret = FormatDescription();
                 if (!HasDataSuffix())
                     return ret;
                 // The prefix is added only when HasDataSuffix holds, so names of other records are
@@ -133,7 +136,15 @@ namespace TraceViewer
                 return false;
             return true;
         }
-        public virtual bool IsCountable
+        /// <summary>
+        /// The operations that carry no buffer, the two that IsSupported leaves out.
+        /// </summary>
+        public enum EventType
+        {
+            Connect = 1,
+            Disconnect = 6,
+        }
+        public virtual bool IsSupported
         {
             // Operations 1 and 6 are excluded from counts; subclasses may override this.
             get { return Operation != 1 && Operation != 6; }
@@ -143,13 +154,13 @@ namespace TraceViewer
         /// </summary>
         /// <param name="reader"></param>
         /// <returns></returns>
-        public static TraceRecord ReadFrom(System.IO.BinaryReader reader)
+        public static NetworkEvent Read(System.IO.BinaryReader reader)
         {
             if (!reader.BaseStream.CanRead)
                 return null;
             try
             {
-                var result = new TraceRecord();
+                var result = new NetworkEvent();
                 // The first 32-bit field is either the low half of the time or, when 20 or less, a
                 // record version number; a real timestamp is assumed never to be that small.
                 var vt1 = (long)reader.ReadInt32();                   // time - low 32 bits
@@ -168,7 +179,7 @@ namespace TraceViewer
                 result.Operation = reader.ReadInt32();
                 // Reading an unknown operation code is treated as the end of the stream; the catch
                 // below turns it into a null return.
-                if (result.OperationName == StringTable.ReadString(6079))
+                if (result.Summary == StringTable.ReadString(6079))
                     throw new EndOfStreamException();
                 result.Length = reader.ReadInt32();
                 result.Duration = reader.ReadInt64();
@@ -177,7 +188,7 @@ namespace TraceViewer
                 // trailing bytes stay zero for the sockaddr conversion.
                 reader.Read(result.localAddressBytes, 0, 28);
                 var count = reader.Read(result.remoteAddressBytes, 0, 28);
-                result.dataLength = reader.ReadInt32();
+                result.DataLength = reader.ReadInt32();
                 result.ErrorCode = reader.ReadInt32();
                 // Version 2 and later add a thread id, version 3 and later also add a request id;
                 // version 1 records carry neither.
@@ -187,13 +198,13 @@ namespace TraceViewer
                 if (vt > 2)
                     result.RequestId = reader.ReadInt64();
                 // A zero or negative length means no payload; Data and DataString then stay null.
-                if (result.dataLength > 0)// length is already read in
+                if (result.DataLength > 0)// length is already read in
                 {
-                    int stringlength = Math.Min(result.dataLength, Int32.MaxValue);
+                    int stringlength = Math.Min(result.DataLength, Int32.MaxValue);
                     // The buffer is sized from the stored length, so a short read leaves its tail
                     // as zeros rather than failing.
-                    var buf = new byte[result.dataLength];
-                    var lenread = reader.Read(buf, 0, result.dataLength);
+                    var buf = new byte[result.DataLength];
+                    var lenread = reader.Read(buf, 0, result.DataLength);
                     result.Data = buf;
                     // Payload bytes are decoded as ASCII, so any byte above 127 becomes a
                     // replacement character in the string.
@@ -221,7 +232,7 @@ namespace TraceViewer
             try
             {
                 var ptr = handle.AddrOfPinnedObject();
-                var ep = SocketAddressConverter.ToEndPoint(ptr);
+                var ep = Pelreza.Common.ConversionHelper.ConvertSockAddrPtrToIPAddress(ptr);
                 var str = ep.ToString();
                 return str;
             }
@@ -237,10 +248,10 @@ namespace TraceViewer
         /// <summary>
         /// Return a string describing the operation.
         /// </summary>
-        protected virtual string GetOperationName()
+        protected virtual string FormatDescription()
         {
             // Only codes 97 to 108 have names; every other code maps to the same fallback string
-            // that ReadFrom treats as end of stream.
+            // that Read treats as end of stream.
             switch (Operation)
             {
                 case 97:

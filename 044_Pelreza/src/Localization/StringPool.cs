@@ -19,7 +19,7 @@ namespace Localization
                 byte[] nameBytes = Convert.FromBase64String(resourceName);
                 resourceName = Encoding.UTF8.GetString(nameBytes, 0, nameBytes.Length);
                 Stream manifestResourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
-                StringData = ResourceDecoder.Decode(97L, manifestResourceStream);
+                StringData = Profiling.ResourceDecoder.DecodeWithFallback(97L, manifestResourceStream);
             }
         }
 

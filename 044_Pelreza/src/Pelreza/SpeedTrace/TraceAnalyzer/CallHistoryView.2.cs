@@ -9,25 +9,13 @@ using Infralution.Controls;
 using Infralution.Controls.VirtualTree;
 using Pelreza.Common;
 using Pelreza.SpeedTrace.Analysis;
-using Pelreza.SpeedTrace.Analysis.Expression;
-using Pelreza.SpeedTrace.Analysis.Filter;
-using Pelreza.SpeedTrace.Analysis.Filter.Export;
-using Pelreza.SpeedTrace.Analysis.Tags;
 using Pelreza.SpeedTrace.Analysis.TraceInfo.HierarchicalInfo;
 using Pelreza.SpeedTrace.Engine;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTrace.TraceProcessing.Tracing;
-using Pelreza.SpeedTrace.TraceProcessing.Tracing.Sampling;
-using Pelreza.SpeedTrace.TraceProcessing.Tracing.Swarm;
-using Pelreza.SpeedTrace.TraceProcessing.Tracing.Timeline;
-using Pelreza.SpeedTrace.TraceProcessing.Tracing.Timeline.Containers;
-using Pelreza.SpeedTrace.TraceProcessing.Utilities.Timing;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Forms;
-using Stratos.Arrays;
-using Stratos.Bits;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer

@@ -2,9 +2,7 @@ using ChartDirector;
 using Pelreza.Common;
 using Pelreza.SpeedTrace.Analysis;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
-using Pelreza.SpeedTrace.MDUtilities;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
-using Pelreza.SpeedTrace.UserMarks;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -14,7 +12,6 @@ using System.Threading;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.SpeedTrace.Communicator;
 
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer

@@ -1,9 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Infralution.Controls.VirtualTree;
-using Pelreza.Extern.Controls;
 using Pelreza.SpeedTrace.TraceAnalyzer;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Properties;
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

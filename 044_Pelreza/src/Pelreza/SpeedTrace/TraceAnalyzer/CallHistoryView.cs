@@ -14,17 +14,11 @@ using Pelreza.SpeedTrace.Engine;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Tracing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
-using Pelreza.SpeedTrace.TraceProcessing.Mapping;
 using Pelreza.Controls.TreeListEditor;
 using Pelreza.SpeedTrace.Migration;
-using Pelreza.SpeedTrace.Extern.Controls;
 using Infralution.Controls.VirtualTree;
-using Pelreza.SpeedTrace.Reliability;
 using System.Linq;
-using Pelreza.SpeedTrace.Utility;
 using Pelreza.SpeedTrace.Analysis;
-using Pelreza.SpeedTrace.Logging;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

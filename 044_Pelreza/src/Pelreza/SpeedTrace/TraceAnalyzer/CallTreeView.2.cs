@@ -8,18 +8,10 @@ using Infralution.Common;
 using Infralution.Controls.VirtualTree;
 using Localization;
 using Pelreza.SpeedTrace.Analysis;
-using Pelreza.SpeedTrace.Analysis.Views;
-using Pelreza.SpeedTrace.AppServices.ProgressDialog;
-using Pelreza.SpeedTrace.Infrastructure.Utilities;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary.FilterControls;
-using Pelreza.SpeedTrace.TraceAnalyzer.DataLayer.Exceptions;
-using Pelreza.SpeedTrace.TraceAnalyzer.Helper;
-using Pelreza.SpeedTrace.TraceAnalyzer.TAInteraction.TraceAnalyzerCallback;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
-using Pelreza.SpeedTrace.UserMarks;
-using Pelreza.SpeedTrace.MDUtilities;
 using WeifenLuo.WinFormsUI.Docking;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

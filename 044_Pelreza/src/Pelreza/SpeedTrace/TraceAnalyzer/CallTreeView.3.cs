@@ -7,24 +7,10 @@ using System.Text;
 using Infralution.Controls.VirtualTree;
 using WeifenLuo.WinFormsUI.Docking;
 using Localization;
-using Pelreza.Business.Connection;
 using Pelreza.Common;
 using Pelreza.Controls.TreeListEditor;
-using Pelreza.Extern.Controls;
 using Pelreza.SpeedTrace.Analysis;
-using Pelreza.SpeedTrace.Analysis64;
-using Pelreza.SpeedTrace.BindingObjects;
-using Pelreza.SpeedTrace.Communicator;
-using Pelreza.SpeedTrace.GUI;
-using Pelreza.SpeedTrace.MDUtilities;
-using Pelreza.SpeedTrace.Migration.Configuration;
-using Pelreza.SpeedTrace.SDLib64;
-using Pelreza.SpeedTrace.SharedControls;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
-using Pelreza.SpeedTrace.TraceAnalyzer.Helpers;
-using Pelreza.SpeedTrace.TraceAnalyzer.Properties;
-using Pelreza.SpeedTrace.TraceAnalyzer.Search;
-using Pelreza.SpeedTrace.TraceAnalyzer.UserInterface;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

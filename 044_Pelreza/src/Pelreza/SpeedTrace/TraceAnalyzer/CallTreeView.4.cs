@@ -8,6 +8,7 @@ using Infralution.Controls.VirtualTree;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

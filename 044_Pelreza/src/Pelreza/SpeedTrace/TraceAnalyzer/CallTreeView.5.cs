@@ -6,14 +6,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Pelreza.SpeedTrace.MDUtilities;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.Engine;
 using Pelreza.SpeedTrace.Analysis;
 using Pelreza.SpeedTrace.Migration.AnnotationV1_0;
-using Pelreza.SpeedTrace.Migration.ProfilingDataV100;
 
-using Pelreza.SpeedTrace.Communicator.Model;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.FilterEntry;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
@@ -22,10 +19,10 @@ using WeifenLuo.WinFormsUI.Docking;
 using Infralution.Controls.VirtualTree;
 using Localization;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
-using Pelreza.SpeedTrace.TraceAnalyzer.Properties;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Forms;
 using Pelreza.SpeedTracePro.TraceAnalyzer.ViewTrace;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common.Browser;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

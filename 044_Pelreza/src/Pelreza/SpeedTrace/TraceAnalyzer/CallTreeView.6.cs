@@ -5,14 +5,12 @@ using System.Data;
 using Infralution.Controls.VirtualTree;
 using Localization;
 using Pelreza.SpeedTrace.Migration;
-using Pelreza.SpeedTrace.Migration.Configuration;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary.Search;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
 using Pelreza.SpeedTrace.Engine;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Forms;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

@@ -1,56 +1,22 @@
+using Pelreza.RuntimeAnalyzer.Search;
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {
     #region Using Directives
 
-    using Common.Constants;
-    using Common64;
     using CustomToolStripRendererControls;
     using Infralution.Controls.VirtualTree;
-    using Infralution.Controls.VirtualTree.Behavior;
     using Localization;
     using Migration;
     using Pelreza.Controls;
-    using Pelreza.Extern.Controls;
-    using Pelreza.SpeedTrace.LicenseManager;
-    using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
-    using Pelreza.SpeedTrace.TraceAnalyzer.Profiling.CoreObjects;
-    using Pelreza.SpeedTrace.TraceAnalyzer.Profiling.CoreObjects.CallStack;
-    using Pelreza.SpeedTrace.TraceAnalyzer.Profiling.CoreObjects.CallTreeDto;
-    using Pelreza.SpeedTrace.TraceAnalyzer.Profiling.CoreObjects.Jumps;
-    using Pelreza.SpeedTrace.TraceAnalyzer.Profiling.CoreObjects.MarkAndMeasure;
-    using Pelreza.SpeedTrace.TraceAnalyzer.Profiling.CoreObjects.SearchAndChoice;
-    using Pelreza.SpeedTrace.TraceAnalyzer.Profiling.CoreObjects.Settings;
-    using Pelreza.SpeedTrace.TraceAnalyzer.Profiling.CoreObjects.SourceCode;
-    using Pelreza.SpeedTrace.TraceAnalyzer.Profiling.Dialogs;
-    using Pelreza.SpeedTrace.TraceAnalyzer.Profiling.Dlg;
-    using Pelreza.SpeedTrace.TraceAnalyzer.Profiling.InfoPopUp;
-    using Pelreza.SpeedTrace.TraceAnalyzer.Settings;
     using Pelreza.SpeedTrace.TraceProcessing;
     using Pelreza.SpeedTrace.TraceProcessing.Common;
-    using Pelreza.SpeedTrace.TraceProcessing.Common.DataFiles;
-    using Pelreza.SpeedTrace.TraceProcessing.Common.DataFiles.Filter;
-    using Pelreza.SpeedTrace.TraceProcessing.Common.Enums;
-    using Pelreza.SpeedTrace.TraceProcessing.Common.Marks;
     using Pelreza.SpeedTrace.TraceProcessing.Profiling;
-    using Pelreza.SpeedTrace.TraceProcessing.Profiling.CallTreeDto;
-    using Pelreza.SpeedTrace.TraceProcessing.Profiling.DataBase;
-    using Pelreza.SpeedTrace.TraceProcessing.Profiling.DataBase.SqlCe4Helper;
-    using Pelreza.SpeedTrace.TraceProcessing.Profiling.Utils;
-    using Pelreza.SpeedTrace.UserMarks;
-    using Pelreza.SpeedTrace.Utilities;
     using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
     using Pelreza.SpeedTracePro.TraceAnalyzer.Common.Browser;
-    using Pelreza.SpeedTracePro.TraceAnalyzer.Common.Browser.Range;
-    using Pelreza.SpeedTracePro.TraceAnalyzer.Common.ClsHelper;
-    using Pelreza.SpeedTracePro.TraceAnalyzer.Common.DesignElements;
-    using Pelreza.SpeedTracePro.TraceAnalyzer.Common.Interfaces;
-    using Pelreza.SpeedTracePro.TraceAnalyzer.Utils.Extentions;
-    using PelrezaExternControls;
     using System;
     using System.Collections;
     using System.Collections.Generic;
     using System.ComponentModel;
-    using System.Data.SqlServerCe;
     using System.Drawing;
     using System.Drawing.Drawing2D;
     using System.Windows.Forms;

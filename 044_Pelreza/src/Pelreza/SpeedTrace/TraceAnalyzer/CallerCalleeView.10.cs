@@ -6,9 +6,6 @@ using System.Drawing;
 using Infralution.Controls;
 using Infralution.Controls.VirtualTree;
 using Nexus.Windows.Forms;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
-using Pelreza.SpeedTrace.TraceAnalyzer.WinUI;
-using Pelreza.SpeedTrace.TraceAnalyzerUI;
 using System.Windows.Forms;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
@@ -16,10 +13,9 @@ using WeifenLuo.WinFormsUI.Docking;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.Common;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Properties;
-using Pelreza.SpeedTrace.TraceAnalyzer.Migration;
 using System.Xml.Schema;
-using Pelreza.SpeedTrace.TraceAnalyzer.Controls;
 using Pelreza.SpeedTrace.TraceAnalyzer;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

@@ -17,6 +17,7 @@ using System.Collections;
 using System.Threading;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
 using Localization;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

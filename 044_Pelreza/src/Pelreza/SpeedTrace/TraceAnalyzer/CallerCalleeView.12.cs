@@ -3,24 +3,13 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Infralution.Controls.VirtualTree;
-using Pelreza.Controls.TreeListEditor.Dictionary;
-using Pelreza.Extern.Controls.Strings;
 using Pelreza.SpeedTrace.Migration;
-using Pelreza.SpeedTrace.Migration.Configuration;
-using Pelreza.SpeedTrace.TraceAnalyzer.Analysis_x64.Performance_View;
-using Pelreza.SpeedTrace.TraceAnalyzer.Analysis_x64.Search_and_Filter;
-using Pelreza.SpeedTrace.TraceAnalyzer.Analysis_x64.Utilities;
-using Pelreza.SpeedTrace.TraceAnalyzer.Analysis_x64.Utilities_View;
-using Pelreza.SpeedTrace.TraceAnalyzer.Analysis_x64.Utilities_Views.Grouping;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary.Interface_Modules;
-using Pelreza.SpeedTrace.TraceAnalyzer.Grouping_and_Sorting;
-using Pelreza.SpeedTrace.TraceAnalyzer.Properties;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
-using Pelreza.SpeedTrace.UserMarks;
 using Pelreza.SpeedTracePro.TraceAnalyzer;
 using WeifenLuo.WinFormsUI.Docking;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

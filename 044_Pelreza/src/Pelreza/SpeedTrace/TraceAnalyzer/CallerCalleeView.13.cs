@@ -12,6 +12,7 @@ using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTracePro.TraceAnalyzer;
 using WeifenLuo.WinFormsUI.Docking;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

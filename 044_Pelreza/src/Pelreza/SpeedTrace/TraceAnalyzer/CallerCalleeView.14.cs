@@ -4,14 +4,11 @@ using System.Windows.Forms;
 
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using WeifenLuo.WinFormsUI.Docking;
-using Pelreza.SpeedTrace.Communicator;
 using Infralution.Controls.VirtualTree;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
-using Pelreza.SpeedTrace.TraceProcessing.SpeedTraceProject;
-using Pelreza.SpeedTrace.UserMarks;
-using Pelreza.Extern.Controls;
 using Pelreza.Common;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

@@ -15,6 +15,7 @@ using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
 using WeifenLuo.WinFormsUI.Docking;
 using SelectionMode = Infralution.Controls.VirtualTree.SelectionMode;
 using static Pelreza.SpeedTracePro.TraceAnalyzer.Common.DlgApplyFilter;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

@@ -16,9 +16,8 @@ using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.Engine;
 
 using Pelreza.SpeedTrace.TraceProcessing.Common;
-using Pelreza.SpeedTrace.TraceProcessing.TraceTypes;
-using Pelreza.SpeedTrace.MDUtilities;
 using System.Drawing.Imaging;
+using Pelreza.RuntimeAnalyzer.Search;
 
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer

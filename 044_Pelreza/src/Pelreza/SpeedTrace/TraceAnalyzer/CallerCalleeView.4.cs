@@ -2,13 +2,8 @@ using Infralution.Controls.VirtualTree;
 using Localization;
 using Pelreza.Common;
 using Pelreza.SpeedTrace.Engine;
-using Pelreza.SpeedTrace.TraceAnalyzer.Base;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary.AQToolStrip;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
-using Pelreza.SpeedTrace.TraceProcessing.Profilers;
-using Pelreza.SpeedTraceCore;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -17,6 +12,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using WeifenLuo.WinFormsUI.Docking;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

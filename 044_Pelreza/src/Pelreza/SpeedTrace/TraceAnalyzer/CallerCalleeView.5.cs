@@ -10,12 +10,8 @@ using Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Forms;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using System.Linq;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
-using Pelreza.SpeedTrace.UI.Controls;
-using MainClass;
-using Pelreza.SpeedTrace.Interop;
 using TAControlLibrary.FilterControls;
-using Pelreza.SpeedTrace.ControlsModel;
-using Pelreza.SpeedTrace.Utilities;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

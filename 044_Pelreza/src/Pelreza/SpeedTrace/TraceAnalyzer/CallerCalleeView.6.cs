@@ -12,6 +12,7 @@ using TAControlLibrary.FilterControls;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Forms;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

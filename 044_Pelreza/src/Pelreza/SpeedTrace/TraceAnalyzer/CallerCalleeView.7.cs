@@ -4,6 +4,7 @@ using Infralution.Controls.VirtualTree;
 using Localization;
 using Pelreza.SpeedTrace.TraceProcessing;
 using WeifenLuo.WinFormsUI.Docking;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

@@ -1,13 +1,7 @@
-using Pelreza.SpeedTracePro.Statistics;
-using Pelreza.SpeedTracePro.TraceAnalyzer.Utility;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Properties;
-using Pelreza.SpeedTracePro.TraceAnalyzer.Views;
-using Pelreza.SpeedTracePro.TraceAnalyzer.Charts;
 using Infralution.Controls.VirtualTree;
 using WeifenLuo.WinFormsUI.Docking;
 using Infralution.Controls;
-using Pelreza.SpeedTracePro.MetaData;
-using Pelreza.SpeedTracePro.UserMarks;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -15,16 +9,9 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using TAControlLibrary;
-using Pelreza.SpeedTracePro.TraceAnalyzer.Controls;
-using Pelreza.TraceAnalyzer.Properties;
-using Pelreza.SpeedTracePro.Common.Enumerations;
 using TAControlLibrary.FilterControls;
 using Pelreza.Common;
-using Pelreza.SpeedTracePro.Common;
-using Pelreza.SpeedTracePro.TraceAnalyzer.Features;
-using Pelreza.Common.Interfaces;
-using Pelreza.Controls.FilterControl;
-using Pelreza.SpeedTracePro.TraceProcessing.Trace.Builder;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

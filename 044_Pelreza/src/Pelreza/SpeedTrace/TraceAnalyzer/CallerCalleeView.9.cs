@@ -11,6 +11,7 @@ using Infralution.Controls.VirtualTree;
 using WeifenLuo.WinFormsUI.Docking;
 using Nexus.Windows.Forms;
 using Pelreza.SpeedTrace.TraceProcessing;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

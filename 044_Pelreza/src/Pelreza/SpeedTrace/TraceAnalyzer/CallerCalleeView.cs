@@ -8,6 +8,7 @@ using Infralution.Controls.VirtualTree;
 using Pelreza.Controls.TreeListEditor;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

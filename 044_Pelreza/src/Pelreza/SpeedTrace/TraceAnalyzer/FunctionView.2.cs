@@ -7,17 +7,13 @@ using System.ComponentModel;
 using System.Drawing;
 using Infralution.Controls.VirtualTree;
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.SpeedTrace.MDUtilities;
-using Pelreza.SpeedTrace.UserMarks;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTrace.Migration;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
-using Pelreza.SpeedTrace.Migration.Configuration;
 using Pelreza.SpeedTracePro.TraceAnalyzer;
-using Pelreza.Extern.Controls;
 using System.Diagnostics;
 using Pelreza.Common;
 using WeifenLuo.WinFormsUI.Docking;
+using Pelreza.RuntimeAnalyzer.Search;
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {
     public partial class FunctionView : DockContent, IAnalysisView, ISearchCaller

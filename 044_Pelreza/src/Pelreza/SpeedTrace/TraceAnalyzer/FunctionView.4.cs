@@ -4,9 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using Pelreza.UtilityLibrary;
-using Pelreza.UtilityLibrary.Logging;
-using Syncfusion.Windows.Forms.Tools;
 using Pelreza.SpeedTrace.Analysis;
 using System.Collections.Generic;
 using TAControlLibrary;
@@ -14,12 +11,8 @@ using Pelreza.SpeedTrace.TraceProcessing;
 using TAControlLibrary.FilterControls;
 using WeifenLuo.WinFormsUI.Docking;
 using Infralution.Controls.VirtualTree;
-using Pelreza.SpeedTrace.TraceAnalyzer.NamedFilters;
-using Pelreza.SpeedTrace.MDUtilities;
-using Pelreza.SpeedTrace.TraceAnalyzer.Properties;
-using Pelreza.SpeedTrace.Analysis64;
-using Pelreza.SharedLibrary;
 using Localization;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

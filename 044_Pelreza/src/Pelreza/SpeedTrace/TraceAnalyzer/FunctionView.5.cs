@@ -15,6 +15,7 @@ using Pelreza.SpeedTracePro.TraceAnalyzer.Common.Browser;
 using Localization;
 
 using Migration = Pelreza.SpeedTrace.Migration;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

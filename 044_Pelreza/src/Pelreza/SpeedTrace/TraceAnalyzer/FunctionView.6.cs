@@ -10,10 +10,8 @@ using Infralution.Controls.VirtualTree;
 using Pelreza.SpeedTrace.Engine;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
-using Pelreza.SpeedTrace.TraceAnalyzer.Controller;
-using Pelreza.SpeedTrace.TraceAnalyzer.MeasurePointUtilities;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
 using Localization;
+using Pelreza.RuntimeAnalyzer.Search;
 #endregion
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer

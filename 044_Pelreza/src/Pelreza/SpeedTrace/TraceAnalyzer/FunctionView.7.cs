@@ -7,12 +7,12 @@ using Infralution.Controls.VirtualTree;
 using WeifenLuo.WinFormsUI.Docking;
 
 using Pelreza.Common;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
 using Pelreza.SpeedTrace.TraceProcessing.Common.TraceProfilersInfo;
 using Pelreza.SpeedTracePro.TraceAnalyzer;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

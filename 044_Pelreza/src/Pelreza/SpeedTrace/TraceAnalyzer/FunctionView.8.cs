@@ -19,6 +19,7 @@ using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
 using Pelreza.Common;
 using System.Linq;
 using Localization;
+using Pelreza.RuntimeAnalyzer.Search;
 
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer

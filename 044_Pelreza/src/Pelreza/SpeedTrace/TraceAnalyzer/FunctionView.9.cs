@@ -4,6 +4,7 @@ using Infralution.Controls.VirtualTree;
 using Pelreza.SpeedTrace.TraceProcessing;
 using WeifenLuo.WinFormsUI.Docking;
 using Application = System.Windows.Forms.Application;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

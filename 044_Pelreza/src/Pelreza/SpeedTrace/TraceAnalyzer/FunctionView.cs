@@ -12,51 +12,32 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 
-using AnalysisEngine64;
 
 using CustomToolStripRendererControls;
 
-using Infragistics.Win;
-using Infragistics.Win.UltraWinTabbedMdi;
-using Infragistics.Win.UltraWinTree;
 
 using Infralution.Controls.VirtualTree;
-using Infralution.Common.Settings;
 
 using Microsoft.Win32;
 
 using Pelreza.Common;
-using Pelreza.Extern.Controls;
-using Pelreza.Licensing;
-using Pelreza.Logging;
-using Pelreza.Serialization;
-using Pelreza.SpeedTrace.About;
-using Pelreza.SpeedTrace.Analysis64;
-using Pelreza.SpeedTrace.Communicator;
-using Pelreza.SpeedTrace.MDUtilities;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
-using Pelreza.SpeedTrace.TraceProcessing.Parser.OpenTelemetry;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
-using Pelreza.SpeedTrace.UserMarks;
-using Pelreza.SpeedTrace.WpfClient;
 
 using WeifenLuo.WinFormsUI.Docking;
 
 using Tree = Pelreza.Controls.TreeListEditor.Tree;
 using Node = Pelreza.Controls.TreeListEditor.Node;
 
-using Infralution.Localization.Wpf;
 using Infralution.Localization;
-using Pelreza.SpeedTrace.Migration.Configuration;
 
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common.Browser;
-using Pelreza.SpeedTracePro.TraceAnalyzer.Common.Configuration;
-using Pelreza.SpeedTrace.Analysis64.FormProgressBar;
 using TAControlLibrary.FilterControls;
 
 using DataType = Pelreza.SpeedTrace.TraceProcessing.DataType;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

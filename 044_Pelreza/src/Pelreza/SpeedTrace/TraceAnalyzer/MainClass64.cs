@@ -17,7 +17,6 @@ using Pelreza.SpeedTrace.TraceAnalyzer;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTrace.TraceProcessing.SourceManagement;
-using Pelreza.SpeedTrace.Communicator.Communications;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

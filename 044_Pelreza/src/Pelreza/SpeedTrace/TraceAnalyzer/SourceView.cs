@@ -15,6 +15,7 @@ using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTrace.TraceProcessing.SourceManagement;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
 using WeifenLuo.WinFormsUI.Docking;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

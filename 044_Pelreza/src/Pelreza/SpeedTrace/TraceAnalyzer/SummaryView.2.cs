@@ -13,6 +13,7 @@ using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTrace.Engine;
 using Infralution.Controls.VirtualTree;
 using System.ComponentModel;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

@@ -1,3 +1,4 @@
+using Pelreza.RuntimeAnalyzer.Search;
 namespace Pelreza.SpeedTrace.TraceAnalyzer {
     using System;
     using System.Collections;
@@ -7,12 +8,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer {
     using System.Windows.Forms;
     using Infralution.Controls.VirtualTree;
     using Localization;
-    using Pelreza.SpeedTrace.MDUtilities;
     using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
-    using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
     using Pelreza.SpeedTrace.TraceProcessing;
     using Pelreza.SpeedTrace.TraceProcessing.Common;
-    using Pelreza.SpeedTrace.UserMarks;
     using WeifenLuo.WinFormsUI.Docking;
     using Column = Infralution.Controls.VirtualTree.Column;
 

@@ -15,6 +15,7 @@ using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

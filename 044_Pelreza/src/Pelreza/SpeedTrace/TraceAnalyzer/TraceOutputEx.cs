@@ -2,7 +2,6 @@ using System.IO;
 
 using Pelreza.LicenseManager64;
 
-using Pelreza.SpeedTrace.Communicator;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer

@@ -8,17 +8,14 @@ using System.Windows.Forms;
 using CustomToolStripRendererControls;
 using Infralution.Controls.VirtualTree;
 using Pelreza.Common;
-using Pelreza.SpeedTrace.TraceAnalyzer.Properties;
-using Pelreza.SpeedTrace.TraceAnalyzer.Utils;
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.SpeedTrace.TraceProcessing.ActiveView;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
-using Pelreza.SpeedTrace.TraceProcessing.Util;
 using WeifenLuo.WinFormsUI.Docking;
 using ComboBox = System.Windows.Forms.ComboBox;
 using CompareInfo = System.Globalization.CompareInfo;
 using Control = System.Windows.Forms.Control;
 using Exception = System.Exception;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer {
 	public partial class TraceView : DockContent, IAnalysisView, ISearchCaller

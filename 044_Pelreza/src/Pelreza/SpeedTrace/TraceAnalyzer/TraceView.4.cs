@@ -1,3 +1,4 @@
+using Pelreza.RuntimeAnalyzer.Search;
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {
 	using System;

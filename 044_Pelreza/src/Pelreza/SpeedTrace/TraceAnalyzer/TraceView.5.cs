@@ -8,16 +8,12 @@ using Infralution.Controls;
 using Infralution.Controls.VirtualTree;
 
 using Pelreza.SpeedTrace.Common;
-using Pelreza.SpeedTrace.MDUtilities;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTrace.TraceAnalyzer;
-using Pelreza.SpeedTrace.TraceProcessing.TraceSerialization;
-using Pelreza.SpeedTrace.UserMarks;
 
 using WeifenLuo.WinFormsUI.Docking;
-using Pelreza.SpeedTrace.TraceProcessing.Filter;
-using Pelreza.SpeedTrace.TraceProcessing.Configuration;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

@@ -8,8 +8,8 @@ using Stack = System.Collections.Stack;
 using Infralution.Controls.VirtualTree;
 
 using Pelreza.SpeedTrace.TraceProcessing;
+using Pelreza.RuntimeAnalyzer.Search;
 
-using Pelreza.Extern.Controls;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

@@ -3,17 +3,14 @@ using System.Collections;
 using System.Runtime;
 using System.Text;
 using System.Windows.Forms;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
 using WeifenLuo.WinFormsUI.Docking;
-using Pelreza.Extern.Controls;
 using Pelreza.Common;
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.SpeedTrace.MDUtilities;
-using Pelreza.SpeedTrace.TraceProcessing.Configuration;
 using Infralution.Controls.VirtualTree;
 using Pelreza.SpeedTrace.TraceProcessing.Tracing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Localization;
+using Pelreza.RuntimeAnalyzer.Search;
 
 
 

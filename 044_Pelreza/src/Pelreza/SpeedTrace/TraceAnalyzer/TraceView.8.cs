@@ -7,25 +7,12 @@ using Infralution.Controls.VirtualTree;
 using Pelreza.Common;
 using Pelreza.Controls.TreeListEditor;
 using Pelreza.LicenseManager;
-using Pelreza.Migration.Configuration;
 using Pelreza.SpeedTrace.Analysis;
-using Pelreza.SpeedTrace.Analysis64;
-using Pelreza.SpeedTrace.MDUtilities;
-using Pelreza.SpeedTrace.TraceAnalyzer.Commands;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
-using Pelreza.SpeedTrace.TraceAnalyzer.Resources;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
-using Pelreza.SpeedTrace.TraceProcessing.Common.TraceProcessing.EventArguments;
-using Pelreza.SpeedTrace.TraceProcessing.TraceConstants;
-using Pelreza.SpeedTrace.TraceProcessing.Util;
-using Pelreza.SpeedTrace.UserMarks;
-using Pelreza.SpeedTrace.UserMarks.Data;
-using Pelreza.SpeedTracePro.Communicator;
 using Pelreza.SpeedTracePro.TraceAnalyzer;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Properties;
-using Pelreza.SpeedTracePro.TraceAnalyzer.Views;
-using VirtualColumnExtension.Header;
+using Pelreza.RuntimeAnalyzer.Search;
 
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
 using TAControlLibrary = Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
 using Pelreza.SpeedTrace.TraceProcessing.Tracing;
 using System.Data;
@@ -14,6 +13,7 @@ using System.Collections;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using System.Collections.Generic;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

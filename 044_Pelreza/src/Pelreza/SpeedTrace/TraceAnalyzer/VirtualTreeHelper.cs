@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.SpeedTrace.Analysis64;
 using Infralution.Controls.VirtualTree;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer

@@ -5,8 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.TraceAnalyzer;
-using Pelreza.Extern.Controls;
-using Pelreza.SpeedTrace.Analysis64;
 using Infralution.Controls.VirtualTree;
 using Localization;
 

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 using System.Diagnostics;
-using Pelreza.Extern.Controls;
 using Pelreza.Common;
 using Localization;
 

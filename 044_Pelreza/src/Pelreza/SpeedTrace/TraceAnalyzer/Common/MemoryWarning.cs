@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.IO;
 
-using Pelreza.Extern.Controls;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
 using Pelreza.SpeedTrace.Migration.PreprocessingFilterV1_1;
 using Pelreza.SpeedTrace.Migration;

@@ -10,7 +10,6 @@ using System.Xml.Serialization;
 
 using Pelreza.Common;
 using Pelreza.SpeedTrace.TraceAnalyzer;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Properties;
 using Infralution.Controls;
 using Infralution.Controls.VirtualTree;

@@ -11,8 +11,6 @@ using System.Windows.Forms;
 using System.Xml;
 using Infralution.Controls;
 using Infralution.Controls.VirtualTree;
-using Pelreza.SpeedTrace.About;
-using Pelreza.SpeedTrace.ControlLibrary;
 using Pelreza.SpeedTrace.TraceAnalyzer;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;

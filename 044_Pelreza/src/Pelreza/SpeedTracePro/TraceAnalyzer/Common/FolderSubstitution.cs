@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Infralution.Controls.VirtualTree;
 using Infralution.Controls;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceAnalyzer;
 using System.IO;

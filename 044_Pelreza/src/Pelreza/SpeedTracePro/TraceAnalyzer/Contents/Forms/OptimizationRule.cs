@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Pelreza.SpeedTracePro.TraceAnalyzer.Frame.Forms.Filters;
 
 namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Forms
 {

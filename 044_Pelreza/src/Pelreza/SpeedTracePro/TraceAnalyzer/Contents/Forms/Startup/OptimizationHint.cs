@@ -3,7 +3,6 @@ using System.Text;
 using System.Threading;
 using System.Diagnostics;
 using System.Windows.Forms;
-using Pelreza.SpeedTrace.Communication.Remoting;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.TraceAnalyzer;
 using WeifenLuo.WinFormsUI.Docking;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.SpeedTrace.Analysis64;
 
 using System.Windows.Forms;
 using System.Collections;

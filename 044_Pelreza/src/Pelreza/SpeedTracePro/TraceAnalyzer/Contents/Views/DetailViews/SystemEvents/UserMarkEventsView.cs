@@ -13,7 +13,6 @@ using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using WeifenLuo.WinFormsUI.Docking;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
-using Pelreza.SpeedTrace.Tracing;
 using Localization;
 
 namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemEvents
