@@ -2,17 +2,19 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
-namespace TraceViewer {
+using TraceViewer;
+
+namespace Pelreza.SpeedTrace.TraceAnalyzer {
     /// <summary>
-    /// Holds the single main window built by Create and the pages name read from the string table
+    /// Holds the single main window built by Create and the EditString text read from the string table
     /// when the class is first used.
     /// </summary>
-    public static class Settings {
+    public static class FormMainInstance {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private static MainForm formMain;
-        public static string pages
+        private static FormMain formMain;
+        public static string EditString
             = StringTable.ReadString(76491);
-        public static MainForm FormMain {
+        public static FormMain FormMain {
             get{
                 return formMain;
             }
@@ -23,8 +25,8 @@ namespace TraceViewer {
         /// <summary>
         /// Each call builds a new window and replaces the stored one.
         /// </summary>
-        public static MainForm Create() {
-            FormMain = new MainForm();
+        public static FormMain Create() {
+            FormMain = new FormMain();
             return FormMain;
         }
     }

@@ -14,6 +14,8 @@ namespace Localization
 		private long regPathLength;
 		private long regDataLength;
 		public uint Flags;
+		/// <summary>The process that made the call; the record does not hold it, so it stays empty.</summary>
+		public string ProcessName = "";
 		private string regPath;
 		private string regData;
 		private long relativeTime;

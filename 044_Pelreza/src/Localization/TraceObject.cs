@@ -36,6 +36,14 @@ namespace Localization
 			}
 		}
 		public bool IsStartTimer { get { return BaseType == (int)TraceObjectType.StartTimer; } }
+		public int MarkType { get { return Type; } }
+		/// <summary>The series a value record belongs to (its key's name); empty for the other records.</summary>
+		public string Category { get { return BaseType == (int)TraceObjectType.KeyValue ? KeyValueString : ""; } }
+		public string Name { get { return BaseType == (int)TraceObjectType.KeyValue ? KeyValueString : (string.IsNullOrEmpty(ShortComment) ? Comment : ShortComment); } }
+		/// <summary>The source of the mark; user marks of this file format name none.</summary>
+		public string ProviderName { get; set; }
+		public int ColorIndex { get; set; }
+		public bool IsHidden { get; set; }
 
 		public int ThreadId { get; set; }
 		public int Group { get; set; }

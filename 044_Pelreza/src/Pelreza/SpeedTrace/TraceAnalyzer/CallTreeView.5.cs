@@ -12,7 +12,7 @@ using Pelreza.SpeedTrace.Analysis;
 using Pelreza.SpeedTrace.Migration.AnnotationV1_0;
 
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.SpeedTrace.TraceProcessing.FilterEntry;
+using static Pelreza.SpeedTrace.TraceProcessing.FilterEntry;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
 
 using WeifenLuo.WinFormsUI.Docking;

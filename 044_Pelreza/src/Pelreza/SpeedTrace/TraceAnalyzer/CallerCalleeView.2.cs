@@ -288,9 +288,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			// be shorter than the configured list, or empty.
 			try
 			{
-				foreach (PieChartColor item in ToolsOptions.RegExColorSelections)
+				foreach (PieChartColor item in ToolsOptions.PieChartColors)
 				{
-					colorset.Add(item.iColor);
+					colorset.Add(item.Color);
 				}
 			}
 			catch 

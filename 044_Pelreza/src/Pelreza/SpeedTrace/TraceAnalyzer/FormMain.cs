@@ -13,7 +13,7 @@ using Pelreza.Common.FormState;
 using Pelreza.LicenseManager64;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.SpeedTrace.TraceProcessing.Common.TraceProfilersInfo;
+using static Pelreza.SpeedTrace.TraceProcessing.Common.TraceProfilersInfo;
 using Pelreza.SpeedTracePro.TraceAnalyzer;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views;

@@ -10,7 +10,7 @@ using Pelreza.Common;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
-using Pelreza.SpeedTrace.TraceProcessing.Common.TraceProfilersInfo;
+using static Pelreza.SpeedTrace.TraceProcessing.Common.TraceProfilersInfo;
 using Pelreza.SpeedTracePro.TraceAnalyzer;
 using Pelreza.RuntimeAnalyzer.Search;
 

@@ -6,7 +6,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     /// An asynchronous task of the trace: the call that started it (TraceNode) and the thread it was
     /// started on. Stored in the trace's ".AsyncTasks" side file.
     /// </summary>
-    public class AsyncTaskEntry
+    public partial class AsyncTaskEntry
     {
         public uint ThreadStart;
         public TraceNode TraceNode;

@@ -13,7 +13,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     /// calls of their thread. While the trace is read, OpenCall and CloseCall measure each call;
     /// CallTreeCPUNode adds the CPU times.
     /// </summary>
-    public class CallTreeNode : IEquatable<CallTreeNode>
+    public partial class CallTreeNode : IEquatable<CallTreeNode>
     {
         /// <summary>
         /// First bytes of a saved call tree (the profile cache).
@@ -352,7 +352,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         /// Counts the nodes and the calls of every branch, the node included; with onlyVisible only the
         /// visible children count.
         /// </summary>
-        public void UpdateBranchInfo(bool onlyVisible)
+        public BranchInfo UpdateBranchInfo(bool onlyVisible)
         {
             uint entries = 1;
             uint calls = RawData.Calls;
@@ -364,6 +364,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             }
             NodeEntriesInBranch = entries;
             SUMCallsInBranch = calls;
+            return new BranchInfo { Entries = entries, Calls = calls };
         }
 
         /// <summary>
@@ -406,12 +407,13 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         /// <summary>
         /// Adds the calls of another call tree (another trace of the same program) to this one.
         /// </summary>
-        public void Merge(CallTreeNode other)
+        public bool Merge(CallTreeNode other)
         {
             RawData.Add(other.RawData, true);
             foreach (CallTreeNode child in other.Children)
                 MergeBranch(child, uint.MaxValue);
             SetRecursiveRootsAndBranchInfo();
+            return true;
         }
 
         /// <summary>

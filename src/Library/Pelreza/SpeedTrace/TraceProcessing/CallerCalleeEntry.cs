@@ -4,7 +4,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     /// One method of a CallerCalleeList: Node holds the method's totals and, as children, its callees
     /// summed per method; Parents holds its callers summed per method.
     /// </summary>
-    public class CallerCalleeEntry
+    public partial class CallerCalleeEntry
     {
         public readonly ThreadMethod Key;
         public readonly CallTreeNode Node;
@@ -33,6 +33,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         /// </summary>
         internal void Add(CallTreeNode source, uint threadId, ref int id)
         {
+            AddLevels(source, threadId);
             bool addTimes = !source.IsRecursive;
             Node.RawData.Add(source.RawData, addTimes);
             if (source.IsRecursive)

@@ -6,7 +6,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     /// <summary>
     /// The call tree summed per method: one entry per thread and method (thread 0: all threads).
     /// </summary>
-    public class CallerCalleeList : HashtableEx<ThreadMethod, CallerCalleeEntry>
+    public partial class CallerCalleeList : HashtableEx<ThreadMethod, CallerCalleeEntry>
     {
         /// <summary>
         /// The flat function list: the entries' nodes, in the order the methods were first reached.

@@ -6,5 +6,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     /// </summary>
     public class FunctionList : CallTreeNode
     {
+        /// <summary>Collects the functions of the list whose name holds the text; see SearchCallstack.</summary>
+        public bool SearchFunction(string text, bool caseSensitive, int maxCount, ref Common.Enumerator<CallTreeNode> results)
+        {
+            return SearchCallstack(text, caseSensitive, maxCount, ref results);
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     /// The measured values of a call tree node (its RawData): calls, total ("method") and own time with
     /// their minimum and maximum per call, suspension and CPU time, all in trace ticks.
     /// </summary>
-    public class MethodProfile
+    public partial class MethodProfile
     {
         public uint MethodId;
         public uint ThreadID;

@@ -15,6 +15,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing
 
         public int Priority;
         public string FunctionPattern = "";
+        public string ModulePath = "";
+        public int Thread = -1;
+        public string ColorDisplay = "";
+        public string BackgroundColorDisplay = "";
         public bool Included;
         public bool Excluded;
         public FunctionType IsPublicFunction = FunctionType.NoMatter;

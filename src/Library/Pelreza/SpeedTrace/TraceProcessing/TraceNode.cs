@@ -10,7 +10,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     /// One call in the chronological trace: where it starts and ends in the raw trace (IDStart, IDEnd),
     /// its times, arguments and result, and the calls it made (Children).
     /// </summary>
-    public class TraceNode
+    public partial class TraceNode
     {
         public static event WasCanceledDelegate WasCanceled;
 

@@ -14,7 +14,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     /// when asked for, the chronological trace of every call. It also feeds the side-file writers
     /// (call history, sync points) and the CPU, clock and async event managers.
     /// </summary>
-    public class TraceProcessor
+    public partial class TraceProcessor
     {
         public enum AggregationType
         {

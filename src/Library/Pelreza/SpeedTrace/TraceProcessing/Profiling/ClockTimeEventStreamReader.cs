@@ -16,5 +16,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
             Reader = new BinaryReader(new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
             FormatType = formatType;
         }
+
+        public void Close()
+        {
+            Reader.Close();
+        }
     }
 }

@@ -16,7 +16,7 @@ using Infralution.Controls.VirtualTree;
 using Pelreza.Common;
 using Pelreza.SpeedTrace.TraceAnalyzer;
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.SpeedTrace.TraceProcessing.Common.TraceProfilersInfo;
+using static Pelreza.SpeedTrace.TraceProcessing.Common.TraceProfilersInfo;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Properties;
 using TAControlLibrary.TimeLineControls.CPU;
 using WeifenLuo.WinFormsUI.Docking;

@@ -127,7 +127,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
 	            // passed on as null.
 	            string pattern = StringPool.GetString(19326) + filterText.ToLower() + StringPool.GetString(19326);
 
-                result = Pelreza.Common.Utility.IsMatch(pattern, x.Name?.ToLower()) ||
+                result = Pelreza.Common.Utility.IsMatch(pattern, x.Summary?.ToLower()) ||
                          Pelreza.Common.Utility.IsMatch(pattern, x.RemoteAddress?.ToLower()) ||
                          Pelreza.Common.Utility.IsMatch(pattern, x.LocalAddress?.ToLower()) ||
                          Pelreza.Common.Utility.IsMatch(pattern, x.DataString?.ToLower());
@@ -177,7 +177,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
                         e.CellData.Value = evt.RequestId.ToString("X");
                         break;
                     case "SocketId":
-						e.CellData.Value = evt.Name;
+						e.CellData.Value = evt.Summary;
 						break;
 
 					case "BufferLength":
@@ -295,7 +295,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
 						{
 							// String.Compare orders null before any string, so events without a
 							// value collect at one end.
-							return String.Compare(x.Name, y.Name) * dir;
+							return String.Compare(x.Summary, y.Summary) * dir;
 						});
 						break;
                  	case "RemoteAddress":

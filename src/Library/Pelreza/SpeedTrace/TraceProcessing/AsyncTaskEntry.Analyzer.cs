@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+
+namespace Pelreza.SpeedTrace.TraceProcessing
+{
+    /// <summary>
+    /// What the async tasks view shows of a task: its method, the threads and the call stacks
+    /// where it started and ended, and its state, read from the task's trace node.
+    /// </summary>
+    public partial class AsyncTaskEntry
+    {
+        /// <summary>The task's number: the trace entry where it started.</summary>
+        public int TaskId
+        {
+            get { return TraceNode == null ? 0 : (int)TraceNode.IDStart; }
+        }
+
+        public uint ThreadEnd
+        {
+            get { return TraceNode == null ? 0 : TraceNode.RawData.ThreadID; }
+        }
+
+        public string FunctionName
+        {
+            get { return TraceNode?.Name ?? ""; }
+        }
+
+        /// <summary>The method that runs the task (the first known method on its stack).</summary>
+        public string GoodFunctionName
+        {
+            get
+            {
+                for (TraceNode n = TraceNode; n != null; n = n.Parent)
+                    if (n.FunctionInfo != null)
+                        return n.Name;
+                return FunctionName;
+            }
+        }
+
+        /// <summary>0 error, 1 lingering (never ended), 3 finished.</summary>
+        public int Status
+        {
+            get { return TraceNode == null ? 0 : TraceNode.HasEndTime ? 3 : 1; }
+        }
+
+        public CallTreeNode StartCallTreeNode
+        {
+            get { return TraceNode?.CallTreeNodeLink; }
+        }
+
+        public CallTreeNode EndCallTreeNode
+        {
+            get { return TraceNode?.CallTreeNodeLink; }
+        }
+
+        public CallTreeNode GoodFunctionCallTreeNode
+        {
+            get { return TraceNode?.CallTreeNodeLink; }
+        }
+
+        /// <summary>The calls on the stack where the task started, innermost first.</summary>
+        public List<TraceNode> StackStart
+        {
+            get
+            {
+                List<TraceNode> stack = new List<TraceNode>();
+                for (TraceNode n = TraceNode; n != null && n.RawData.MethodID != 0; n = n.Parent)
+                    stack.Add(n);
+                return stack;
+            }
+        }
+
+        public List<TraceNode> StackEnd
+        {
+            get { return StackStart; }
+        }
+
+        public string StackStartText
+        {
+            get { return TraceNode?.Stack ?? ""; }
+        }
+
+        public string StackEndText
+        {
+            get { return StackStartText; }
+        }
+    }
+}
