@@ -134,6 +134,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             get { return m_useHierachicSelection; }
             set { m_useHierachicSelection = value; }
         }
+
+        /// <summary>Whether a search for a row also looks into the branches that are not expanded.</summary>
+        public bool DeepSearchForFindRow { get; set; } = true;
         
         public void SuspendSelectionUpdates()
         {
