@@ -1,19 +1,20 @@
 using System.Collections;
 using Infralution.Controls.VirtualTree;
+using TraceViewer;
 
-namespace TraceViewer
+namespace Pelreza.SpeedTrace.TraceAnalyzer
 {
 	/// <summary>
 	/// A tree that shows error cells for selected columns
 	/// </summary>
-	public class ErrorCellFactory : TraceTree
+	public class HistoryVirtualTree : VirtualTreeEx
 	{        
         private readonly Hashtable columnsToMakeEditable = new Hashtable();
 
 	    /// <summary>
-	    /// Create a new <see cref="ErrorCellFactory"/>
+	    /// Create a new <see cref="HistoryVirtualTree"/>
 	    /// </summary>
-	    public ErrorCellFactory()
+	    public HistoryVirtualTree()
 		{
             // Only columns whose name matches this entry get error-icon cells.
             columnsToMakeEditable[StringTable.ReadString(17866)] = true;
@@ -25,7 +26,7 @@ namespace TraceViewer
         protected override CellWidget CreateCellWidget(RowWidget rowWidget, Column column)
         {
             // Listed columns get an arrow-marked cell; all others keep the default widget.
-            return IsEditableColumn(column) ? new ErrorCellWidget(rowWidget, column) : base.CreateCellWidget(rowWidget, column);
+            return IsEditableColumn(column) ? new UpArrowCellWidget(rowWidget, column) : base.CreateCellWidget(rowWidget, column);
         }
         
         private bool IsEditableColumn(Column column)

@@ -1,21 +1,22 @@
 using Infralution.Controls;
 using Infralution.Controls.VirtualTree;
 using System.Drawing;
+using Pelreza.SpeedTrace.TraceProcessing;
+using Pelreza.SpeedTracePro.TraceAnalyzer.Properties;
+using TraceViewer;
 
-namespace TraceViewer
+namespace Pelreza.SpeedTrace.TraceAnalyzer
 {
-    public class ErrorCellWidget : CellWidget
+    public class UpArrowCellWidget : CellWidget
     {
-        public ErrorCellWidget(RowWidget rowWidget, Column column)
+        public UpArrowCellWidget(RowWidget rowWidget, Column column)
             : base(rowWidget, column)
         {
             // Every such cell sets the tree-wide error icon, so the arrow replaces it for all
             // cells.
-            Tree.ErrorIcon = Icons.uparrow;
-            CallNode2 callNode = Row.Item as CallNode2;
-            if (callNode?.Node != null)
+            Tree.ErrorIcon = Resources.uparrow;
+            if (Row.Item is SummaryCallTreeNode)
             {
-                if (callNode.Node.IsGroupNode)
                 {
                     CellData.Error = null;
                     return;
@@ -38,12 +39,12 @@ namespace TraceViewer
 
         protected override void PaintForeground(Graphics graphics, Infralution.Controls.Style style, bool printing)
         {
-            CallNode2 callNode = Row.Item as CallNode2;
-            if (callNode?.Node != null)
+            CallTreeNode callNode = Row.Item as CallTreeNode;
+            if (callNode != null)
             {
                 // Rows directly under a group row are skipped as well as the group row itself.
-                bool c = callNode.Parent?.Node != null && callNode.Parent.Node.IsGroupNode;
-                if ((callNode.Node.IsGroupNode) |c)
+                bool c = callNode.Parent is SummaryCallTreeNode;
+                if ((callNode is SummaryCallTreeNode) |c)
                 {
                     CellData.Error = null;
                     base.PaintForeground(graphics, style, printing);

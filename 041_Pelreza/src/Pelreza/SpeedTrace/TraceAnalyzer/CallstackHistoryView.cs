@@ -6,14 +6,17 @@ using System.Data;
 using System.Drawing;
 
 using System.Windows.Forms;
+using Pelreza.SpeedTrace.Engine;
+using Pelreza.SpeedTrace.TraceProcessing;
+using Pelreza.SpeedTrace.TraceProcessing.Common;
 using TraceViewer;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {
 	public class CallstackHistoryView : CallHistoryView
 	{
-		private List<CallNode2> nodes;
-		private NodeMap<CallNode2, ArrayList> tree;
+		private List<CallTreeNode> nodes;
+		private HashtableEx<CallTreeNode, ArrayList> tree;
 		private List<string> mappedFileFilter;
 		private System.ComponentModel.IContainer components;
 
@@ -26,10 +29,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		protected override string TitleText => TraceViewer.StringTable.ReadString(94898);
 		protected override string ViewName => TraceViewer.StringTable.ReadString(94935);
 
-		public void SetCallstacks(List<CallNode2> selectedNodes)
+		public void SetCallstacks(List<CallTreeNode> selectedNodes)
 		{
 			nodes = selectedNodes;
-			CallNode2 node = null;
+			CallTreeNode node = null;
 			if ( selectedNodes.Count == 1 )
 			{
 				node = selectedNodes[0];
@@ -46,10 +49,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			}
 			// A single node with a non-zero context is looked up only in its own context; every
 			// other case gathers history across all contexts with data.
-			if ( node != null && node.NodeId.Context != 0u )
+			if ( node != null && node.RawData.ThreadID != 0u )
 			{
 				ArrayList arrayList = new ArrayList();
-				foreach ( CallNode2 item in selectedNodes )
+				foreach ( CallTreeNode item in selectedNodes )
 				{
 					ArrayList range = tree[item];
 					arrayList.AddRange(range);
@@ -60,22 +63,22 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			ArrayList arrayList2 = new ArrayList();
 			try
 			{
-				foreach ( DataRow row in Data.ContextsWithData.Rows )
+				foreach ( DataRow row in Data.Threads.Rows )
 				{
 					uint num = (uint)row[TraceViewer.StringTable.ReadString(15796)];
-					foreach ( CallNode2 item2 in selectedNodes )
+					foreach ( CallTreeNode item2 in selectedNodes )
 					{
-						uint context = item2.NodeId.Context;
+						uint context = item2.RawData.ThreadID;
 						// The lookup key includes the context, so each node is temporarily
 						// retargeted to this context and restored on the next line; a node left
 						// with the wrong context would break later lookups.
-						item2.NodeId.Context = num;
+						item2.RawData.ThreadID = num;
 						ArrayList arrayList3 = tree[item2];
 						if ( arrayList3 != null )
 						{
 							arrayList2.AddRange(arrayList3);
 						}
-						item2.NodeId.Context = context;
+						item2.RawData.ThreadID = context;
 					}
 				}
 			}
@@ -83,17 +86,17 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			ShowHistory(arrayList2);
 		}
 
-		internal void ShowFilteredFileHistory(List<string> aVFFolderList, List<CallNode2> selectedNodes)
+		internal void ShowFilteredFileHistory(List<string> aVFFolderList, List<CallTreeNode> selectedNodes)
 		{
-			List<FunctionDescriptor> list = new List<FunctionDescriptor>();
-			foreach ( CallNode2 selectedNode in selectedNodes )
+			List<MemberFunctionInfo> list = new List<MemberFunctionInfo>();
+			foreach ( CallTreeNode selectedNode in selectedNodes )
 			{
-				FunctionDescriptor id = selectedNode.Id;
+				MemberFunctionInfo id = selectedNode.FunctionInfo;
 				list.Add(id);
 			}
 			ShowMappedFileHistory(list, aVFFolderList);
 			// The folder list is kept so that the filter button reapplies this folder filter
-			// instead of opening a new main window.
+			// instead of showing the nodes in the callers/callees view.
 			mappedFileFilter = aVFFolderList;
 		}
 
@@ -107,7 +110,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				{
 					return;
 				}
-				Program.Host.AddMainWindow(nodes);
+				MainClass.FormMain.ShowCalleeCallerView(nodes);
 			}
 			else
 			{
@@ -115,11 +118,11 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			}
 		}
 
-		public override void SetOutputData(TraceData data, bool doEverything)
+		public override void SetOutputData(AnalyzedData data, bool doEverything)
 		{
 			Data = data;
 			// SetCallstacks looks up history through this tree, so it must run after this method.
-			tree = data.TreeManager;
+			tree = data.CallstackHistory;
 			Tree.DataSource = tree;
 		}
 
@@ -127,7 +130,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		{
 			components = new System.ComponentModel.Container();
 			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(CallstackHistoryView));
-			Tree = new ErrorCellFactory();
+			Tree = new HistoryVirtualTree();
 			((System.ComponentModel.ISupportInitialize)Tree).BeginInit();
 			SuspendLayout();
 			Tree.AllowDrop = true;

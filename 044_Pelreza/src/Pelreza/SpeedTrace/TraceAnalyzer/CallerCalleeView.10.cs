@@ -328,18 +328,18 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 }
                 else if (e.Column == eliminationTimeColumn)
                 {
-                    string s = FormMain.GetTimeSpanValueByTicks(mp.EliminationTime, ResolutionFactor, percentThreshold);
+                    string s = FormMain.GetTimeSpanValueByTicks(mp.EliminationTime, ClockSpeed, percentThreshold);
                     e.CellData.Value = s;
                 }
                 else if (e.Column == returnTypeColumn)
                 {
-                    string s = FormMain.GetTimeSpanValueByTicks(mp.SuspensionTime, ResolutionFactor, percentThreshold);
+                    string s = FormMain.GetTimeSpanValueByTicks(mp.SuspensionTime, ClockSpeed, percentThreshold);
                     e.CellData.Value = s;
                 }
                 else if (e.Column == addressColumn && node == null)
                 {
                     bool somehowMeasured = false;
-                    string s = FormMain.GetTimeSpanValueByTicks(node1.GetTotalNetto(ref somehowMeasured), ResolutionFactor, percentThreshold);
+                    string s = FormMain.GetTimeSpanValueByTicks(node1.GetTotalNetto(ref somehowMeasured), ClockSpeed, percentThreshold);
                     e.CellData.Value = s;
                 }
                 // Weakly visible rows are greyed and return here. The timing columns below stay
@@ -359,33 +359,33 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 {
                     if (e.Column == depthColumn && node == null)
                     {
-                        string s = FormMain.GetTimeSpanValueByTicks(mp.MethodTime_Value, ResolutionFactor, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks(mp.MethodTime_Value, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
 
                     }
                     else if (e.Column == ownTimeColumn)
                     {
-                        string s = FormMain.GetTimeSpanValueByTicks(mp.OwnTime_Value, ResolutionFactor, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks(mp.OwnTime_Value, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
                     }
                     else if (e.Column == ownCpuTimeColumn)
                     {
-                        string s = FormMain.GetTimeSpanValueByTicks(node1.OwnCPUTime, ResolutionFactor, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks(node1.OwnCPUTime, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
                     }
                     else if (e.Column == frameColumn)
                     {
-                        string s = FormMain.GetTimeSpanValueByTicks(node1.TotalCPUTime, ResolutionFactor, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks(node1.TotalCPUTime, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
                     }
                     else if (e.Column == cpuTimeColumn2)
                     {
-                        string s = FormMain.GetTimeSpanValueByTicks(node1.OwnWaitingTime, ResolutionFactor, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks(node1.OwnWaitingTime, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
                     }
                     else if (e.Column == cpuTimeColumn)
                     {
-                        string s = FormMain.GetTimeSpanValueByTicks(node1.TotalWaitingTime, ResolutionFactor, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks(node1.TotalWaitingTime, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
                     }
                     else if (e.Column == averageOwnTimeColumn)
@@ -395,7 +395,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                         double currentTime = 0;
                         if (mp.Calls != 0)
                             currentTime = ((double)mp.OwnTime_Value / (double)mp.Calls);
-                        string s = FormMain.GetTimeSpanValueByTicks((long)currentTime, ResolutionFactor, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks((long)currentTime, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
 
                     }
@@ -404,27 +404,27 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                         double currentTime = 0;
                         if (mp.Calls != 0)
                             currentTime = ((double)mp.MethodTime_Value / (double)mp.Calls);
-                        string s = FormMain.GetTimeSpanValueByTicks((long)currentTime, ResolutionFactor, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks((long)currentTime, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
                     }
                     else if (e.Column == methodTimeMinColumn)
                     {
-                        string s = FormMain.GetTimeSpanValueByTicks(mp.MethodTime_MinValue, ResolutionFactor, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks(mp.MethodTime_MinValue, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
                     }
                     else if (e.Column == callerCountColumn)
                     {
-                        string s = FormMain.GetTimeSpanValueByTicks(mp.MethodTime_MaxValue, ResolutionFactor, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks(mp.MethodTime_MaxValue, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
                     }
                     else if (e.Column == callSiteColumn)
                     {
-                        string s = FormMain.GetTimeSpanValueByTicks(mp.OwnTime_MinValue, ResolutionFactor, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks(mp.OwnTime_MinValue, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
                     }
                     else if (e.Column == exceptionColumn)
                     {
-                        string s = FormMain.GetTimeSpanValueByTicks(mp.OwnTime_MaxValue, ResolutionFactor, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks(mp.OwnTime_MaxValue, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
                     }
                     else if (e.Column == hitCountColumn)

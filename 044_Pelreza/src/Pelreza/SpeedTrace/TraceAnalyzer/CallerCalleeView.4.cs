@@ -419,25 +419,25 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
     private void OnFilterSettingsClick(object a, EventArgs b)
     {
-      if (DialogResult.Cancel == c72e18c7eab794cc9884bcf6c8ce331fd.ShowDialog())
+      if (DialogResult.Cancel == applyFilterDialog.ShowDialog())
       {
         return;
       }
       // True when raised as an event with a sender, false when called directly with a null sender.
       bool flag = a != null;
-      bool doIncludeSummaries = c72e18c7eab794cc9884bcf6c8ce331fd.checkBoxSummary.Checked;
-      bool doIncludeCallerCallee = c72e18c7eab794cc9884bcf6c8ce331fd.checkBoxCallerCallee.Checked;
-      bool doIncludeOrigin = c72e18c7eab794cc9884bcf6c8ce331fd.checkBoxOrigin.Checked;
-      bool doIncludeCallStack = c72e18c7eab794cc9884bcf6c8ce331fd.checkBoxCallstacks.Checked;
-      bool doIncludeHotspots = c72e18c7eab794cc9884bcf6c8ce331fd.checkBoxTrace.Checked;
-      bool doIncludeCPUUsage = c72e18c7eab794cc9884bcf6c8ce331fd.checkBoxCPUUsage.Checked;
+      bool doIncludeSummaries = applyFilterDialog.checkBoxSummary.Checked;
+      bool doIncludeCallerCallee = applyFilterDialog.checkBoxCallerCallee.Checked;
+      bool doIncludeOrigin = applyFilterDialog.checkBoxOrigin.Checked;
+      bool doIncludeCallStack = applyFilterDialog.checkBoxCallstacks.Checked;
+      bool doIncludeHotspots = applyFilterDialog.checkBoxTrace.Checked;
+      bool doIncludeCPUUsage = applyFilterDialog.checkBoxCPUUsage.Checked;
       MainClass.FormMain.UpdateFilter(flag, true, doIncludeSummaries, doIncludeCallerCallee, doIncludeOrigin, doIncludeCallStack, doIncludeHotspots, doIncludeCPUUsage);
     }
 
     private void OnFilterEliminateClick(object a, EventArgs b)
     {
-      c72e18c7eab794cc9884bcf6c8ce331fd.c44305798c8a391a54b7a479328d075e2(callstackFilter.HaveElminateItemsChanged);
-      if (DialogResult.Cancel == c72e18c7eab794cc9884bcf6c8ce331fd.ShowDialog())
+      applyFilterDialog.c44305798c8a391a54b7a479328d075e2(callstackFilter.HaveElminateItemsChanged);
+      if (DialogResult.Cancel == applyFilterDialog.ShowDialog())
       {
         return;
       }
@@ -448,12 +448,12 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         UpdateTabText();
         return;
       }
-      bool doIncludeSummaries = c72e18c7eab794cc9884bcf6c8ce331fd.checkBoxSummary.Checked;
-      bool doIncludeCallerCallee = c72e18c7eab794cc9884bcf6c8ce331fd.checkBoxCallerCallee.Checked;
-      bool doIncludeOrigin = c72e18c7eab794cc9884bcf6c8ce331fd.checkBoxOrigin.Checked;
-      bool doIncludeCallStack = c72e18c7eab794cc9884bcf6c8ce331fd.checkBoxCallstacks.Checked;
-      bool doIncludeHotspots = c72e18c7eab794cc9884bcf6c8ce331fd.checkBoxTrace.Checked;
-      bool doIncludeCPUUsage = c72e18c7eab794cc9884bcf6c8ce331fd.checkBoxCPUUsage.Checked;
+      bool doIncludeSummaries = applyFilterDialog.checkBoxSummary.Checked;
+      bool doIncludeCallerCallee = applyFilterDialog.checkBoxCallerCallee.Checked;
+      bool doIncludeOrigin = applyFilterDialog.checkBoxOrigin.Checked;
+      bool doIncludeCallStack = applyFilterDialog.checkBoxCallstacks.Checked;
+      bool doIncludeHotspots = applyFilterDialog.checkBoxTrace.Checked;
+      bool doIncludeCPUUsage = applyFilterDialog.checkBoxCPUUsage.Checked;
       FormMain.Instance.SetFilter(callstackFilter.ItemList, doIncludeSummaries, doIncludeCallerCallee, doIncludeOrigin, doIncludeCallStack, doIncludeHotspots, doIncludeCPUUsage);
     }
 

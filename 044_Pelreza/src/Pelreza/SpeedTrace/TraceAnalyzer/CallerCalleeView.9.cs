@@ -504,24 +504,24 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                     }
                     else if (e.Column == this.endColumn && scte == null)
                     {
-                        string lsp = FormMain.GetTimeSpanValueByTicks(uprofp.MethodTime_Value, this.RoundingDigitsToShow, this.percentThreshold);
+                        string lsp = FormMain.GetTimeSpanValueByTicks(uprofp.MethodTime_Value, ClockSpeed, this.percentThreshold);
                         e.CellData.Value = lsp;
                     }
                     else if (e.Column == this.threadColumn)
                     {
-                        string sDeSusTime = FormMain.GetTimeSpanValueByTicks(uprofp.EliminationTime, this.RoundingDigitsToShow, this.percentThreshold);
+                        string sDeSusTime = FormMain.GetTimeSpanValueByTicks(uprofp.EliminationTime, ClockSpeed, this.percentThreshold);
                         e.CellData.Value = sDeSusTime;
                     }
                     else if (e.Column == this.callCountColumn2 && scte == null)
                     {
                         // Net time is total minus elimination minus suspension. For example, 1000
                         // - 200 - 100 = 700 ticks.
-                        string nettoo = FormMain.GetTimeSpanValueByTicks(uprofp.MethodTime_Value - uprofp.EliminationTime - uprofp.SuspensionTime, this.RoundingDigitsToShow, this.percentThreshold);
+                        string nettoo = FormMain.GetTimeSpanValueByTicks(uprofp.MethodTime_Value - uprofp.EliminationTime - uprofp.SuspensionTime, ClockSpeed, this.percentThreshold);
                         e.CellData.Value = nettoo;
                     }
                     else if (e.Column == this.moduleColumn)
                     {
-                        string pureotime = FormMain.GetTimeSpanValueByTicks(uprofp.OwnTime_Value, this.RoundingDigitsToShow, this.percentThreshold);
+                        string pureotime = FormMain.GetTimeSpanValueByTicks(uprofp.OwnTime_Value, ClockSpeed, this.percentThreshold);
                         e.CellData.Value = pureotime;
                     }
                     else if (e.Column == this.callerNameColumn2)
@@ -533,7 +533,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                         {
                             pureoavg = (((double)uprofp.OwnTime_Value) / uprofp.Calls);
                         }
-                        string pureoavgout = FormMain.GetTimeSpanValueByTicks((long)pureoavg, this.RoundingDigitsToShow, this.percentThreshold);
+                        string pureoavgout = FormMain.GetTimeSpanValueByTicks((long)pureoavg, ClockSpeed, this.percentThreshold);
                         e.CellData.Value = pureoavgout;
                     }
                     else if (e.Column == this.averageColumn)
@@ -543,47 +543,47 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                         {
                             pureavg = (((double)uprofp.MethodTime_Value) / uprofp.Calls);
                         }
-                        string pureavgout = FormMain.GetTimeSpanValueByTicks((long)pureavg, this.RoundingDigitsToShow, this.percentThreshold);
+                        string pureavgout = FormMain.GetTimeSpanValueByTicks((long)pureavg, ClockSpeed, this.percentThreshold);
                         e.CellData.Value = pureavgout;
                     }
                     else if (e.Column == this.averageTimeColumn2)
                     {
-                        string puremin = FormMain.GetTimeSpanValueByTicks(uprofp.MethodTime_MinValue, this.RoundingDigitsToShow, this.percentThreshold);
+                        string puremin = FormMain.GetTimeSpanValueByTicks(uprofp.MethodTime_MinValue, ClockSpeed, this.percentThreshold);
                         e.CellData.Value = puremin;
                     }
                     else if (e.Column == this.averageTimeColumn)
                     {
-                        string puremax = FormMain.GetTimeSpanValueByTicks(uprofp.MethodTime_MaxValue, this.RoundingDigitsToShow, this.percentThreshold);
+                        string puremax = FormMain.GetTimeSpanValueByTicks(uprofp.MethodTime_MaxValue, ClockSpeed, this.percentThreshold);
                         e.CellData.Value = puremax;
                     }
                     else if (e.Column == this.calleeNameColumn)
                     {
-                        string pureotime = FormMain.GetTimeSpanValueByTicks(uprofp.OwnTime_MinValue, this.RoundingDigitsToShow, this.percentThreshold);
+                        string pureotime = FormMain.GetTimeSpanValueByTicks(uprofp.OwnTime_MinValue, ClockSpeed, this.percentThreshold);
                         e.CellData.Value = pureotime;
                     }
                     else if (e.Column == this.calleeModuleColumn)
                     {
-                        string pureotime = FormMain.GetTimeSpanValueByTicks(uprofp.OwnTime_MaxValue, this.RoundingDigitsToShow, this.percentThreshold);
+                        string pureotime = FormMain.GetTimeSpanValueByTicks(uprofp.OwnTime_MaxValue, ClockSpeed, this.percentThreshold);
                         e.CellData.Value = pureotime;
                     }
                     else if (e.Column == this.eventColumn)
                     {
-                        string pureotime = FormMain.GetTimeSpanValueByTicks(uprofp.OwnCPUTime, this.RoundingDigitsToShow, this.percentThreshold);
+                        string pureotime = FormMain.GetTimeSpanValueByTicks(uprofp.OwnCPUTime, ClockSpeed, this.percentThreshold);
                         e.CellData.Value = pureotime;
                     }
                     else if (e.Column == this.fileColumn)
                     {
-                        string pureotime = FormMain.GetTimeSpanValueByTicks(uprofp.TotalCPUTime, this.RoundingDigitsToShow, this.percentThreshold);
+                        string pureotime = FormMain.GetTimeSpanValueByTicks(uprofp.TotalCPUTime, ClockSpeed, this.percentThreshold);
                         e.CellData.Value = pureotime;
                     }
                     else if (e.Column == this.cpuSelfColumn)
                     {
-                        string pureotime = FormMain.GetTimeSpanValueByTicks(uprofp.OwnWaitingTime, this.RoundingDigitsToShow, this.percentThreshold);
+                        string pureotime = FormMain.GetTimeSpanValueByTicks(uprofp.OwnWaitingTime, ClockSpeed, this.percentThreshold);
                         e.CellData.Value = pureotime;
                     }
                     else if (e.Column == this.cpuCalleeColumn)
                     {
-                        string pureotime = FormMain.GetTimeSpanValueByTicks(uprofp.TotalWaitingTime, this.RoundingDigitsToShow, this.percentThreshold);
+                        string pureotime = FormMain.GetTimeSpanValueByTicks(uprofp.TotalWaitingTime, ClockSpeed, this.percentThreshold);
                         e.CellData.Value = pureotime;
                     }
                     else if (e.Column == this.calleePathColumn)

@@ -17,7 +17,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
     public partial class FormMain
     {
         /// <summary>The system events of one range of one trace, as the detail views read them.</summary>
-        public class SessionState
+        internal class SessionState
         {
             public List<IoTraceEvent> IoEvents;
             public List<TraceEvent> MessageEvents;
@@ -53,7 +53,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         }
 
         /// <summary>The system events of the range; read again only when the range changed.</summary>
-        public SessionState GetSessionState(string tracePath, long startTicks, long endTicks)
+        internal SessionState GetSessionState(string tracePath, long startTicks, long endTicks)
         {
             LayoutState key = new LayoutState { TracePath = tracePath, StartTicks = startTicks, EndTicks = endTicks };
             if (key.Equals(m_layoutState))
@@ -161,14 +161,32 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             Try(() => m_systemEventsView.OnMarkPositionChanged(time));
         }
 
-        public void UpdateUserMarks(List<TraceRecord> records)
+        internal void UpdateUserMarks(List<TraceRecord> records)
         {
             Try(() => m_userMarksView.SetSamples(records));
         }
 
-        public void SetCurrentLoadedRegisterTraceEventData(List<RegistryTraceEvent> events)
+        internal void SetCurrentLoadedRegisterTraceEventData(List<RegistryTraceEvent> events)
         {
             Try(() => m_systemEventsView.UpdateRegisterEvents(events));
+        }
+
+        /// <summary>Shows the debug output messages in the system events timeline (041 MainForm.SetEventList).</summary>
+        internal void SetEventList(List<TraceEvent> events)
+        {
+            Try(() => m_systemEventsView.UpdateMessageEvents(events));
+        }
+
+        /// <summary>Marks the times of the network events in the timeline views.</summary>
+        internal void PopulateAutoHighlights(List<NetworkEvent> records)
+        {
+            TraceProfileInfo info = TraceProfilersInfo.InfoMain;
+            if (info == null || records == null || info.ourClockSpeedLong == 0)
+                return;
+            List<double> times = new List<double>();
+            foreach (NetworkEvent record in records)
+                times.Add((record.Time - info.ourTraceStartTime) / (info.ourClockSpeedLong / 1000d));
+            SetValues(times, null);
         }
     }
 }

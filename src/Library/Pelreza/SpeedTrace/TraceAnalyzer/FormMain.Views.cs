@@ -176,6 +176,42 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             m_findResultsCallerCalleeView.ShowListNodes(nodes);
         }
 
+        /// <summary>Shows the bytes in the hex view under the title (041 MainForm.ShowHexView).</summary>
+        public void ShowHexView(string title, byte[] data, bool bringToFront)
+        {
+            m_hexView.Data = data;
+            m_hexView.TabText = title;
+            ShowContent(m_hexView);
+        }
+
+        public void SetSource(string title, byte[] data, bool bringToFront)
+        {
+            ShowHexView(title, data, bringToFront);
+        }
+
+        /// <summary>The views of the trace view's selected call: its callers and callees, its place in the trace, its history.</summary>
+        public void CompareMeasurement(TraceNode node)
+        {
+            if (node?.CallTreeNodeLink != null)
+                ShowCallerCalleeView(node.CallTreeNodeLink);
+        }
+
+        public void HighlightMeasurement(TraceNode node)
+        {
+            ShowTraceView(node);
+        }
+
+        public void FilterMeasurementByDuration(TraceNode node, double minimum, double maximum)
+        {
+            if (node?.FunctionInfo != null)
+                ShowCallHistoryView(node.FunctionInfo);
+        }
+
+        public void GoToTimeLineTreeNode(CallTreeNode node)
+        {
+            ShowNodeInTree(node);
+        }
+
         public void ActivateFileIoEvents()
         {
             if (m_ioEventsView.Pane != m_systemEventsView.Pane)

@@ -287,6 +287,29 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             return null;
         }
 
+        /// <summary>
+        /// The callers/callees list in which the entry of the method also holds, with allLevels, the
+        /// callees of all its calls at every level and the callers of its callers.
+        /// </summary>
+        public CallerCalleeList CalculateCallerCalleeList(ref int id, bool allThreads, bool allLevels, uint methodId)
+        {
+            CallerCalleeList list = CalculateCallerCalleeList(ref id, allThreads);
+            if (allLevels)
+                AddLevels(list, methodId, allThreads);
+            return list;
+        }
+
+        private void AddLevels(CallerCalleeList list, uint methodId, bool allThreads)
+        {
+            if (RawData.MethodId == methodId)
+            {
+                uint tid = allThreads ? 0 : RawData.ThreadID;
+                list[new ThreadMethod(tid, methodId)]?.AddLevels(this, tid);
+            }
+            foreach (CallTreeNode child in Children)
+                child.AddLevels(list, methodId, allThreads);
+        }
+
         /// <summary>The child of the thread and method, or null.</summary>
         public CallTreeNode FindMergePoint(ThreadMethod key)
         {

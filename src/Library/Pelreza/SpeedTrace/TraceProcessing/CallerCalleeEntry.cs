@@ -33,7 +33,6 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         /// </summary>
         internal void Add(CallTreeNode source, uint threadId, ref int id)
         {
-            AddLevels(source, threadId);
             bool addTimes = !source.IsRecursive;
             Node.RawData.Add(source.RawData, addTimes);
             if (source.IsRecursive)

@@ -4,17 +4,17 @@ using Pelreza.SpeedTrace.TraceProcessing.Common;
 namespace Pelreza.SpeedTrace.TraceProcessing
 {
     /// <summary>
-    /// The callers/callees list as the view works on it: the filter whose rules mark its entries,
+    /// The callers/callees list as the view works on it: the filter whose rules mark the entries of every list,
     /// the flat or hierarchical form, and the entry that merges several selected methods into one.
     /// </summary>
     public partial class CallerCalleeList
     {
-        public FilterList<ProfileFilterEntry> Filter = new FilterList<ProfileFilterEntry>();
+        public static FilterList<ProfileFilterEntry> Filter = new FilterList<ProfileFilterEntry>();
 
         /// <summary>True while the callers and callees are listed one level deep only.</summary>
-        public bool UseFlatHierarchy;
+        public static bool UseFlatHierarchy;
 
-        public void SetFilter(List<ProfileFilterEntry> entries)
+        public static void SetFilter(List<ProfileFilterEntry> entries)
         {
             Filter = FilterList<ProfileFilterEntry>.Create(entries);
         }

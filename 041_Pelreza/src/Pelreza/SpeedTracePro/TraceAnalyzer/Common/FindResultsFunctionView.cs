@@ -1,11 +1,8 @@
 using System;
 using System.Windows.Forms;
-using Pelreza.SpeedTrace.Communicator;
-using Pelreza.SpeedTrace.Config;
-using Pelreza.SpeedTrace.ProfileData;
-using Pelreza.Licensing;
 using Pelreza.SpeedTrace;
-using Pelreza.SpeedTrace.TraceAnalyzer.Configuration;
+using Pelreza.SpeedTrace.TraceAnalyzer;
+using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
 using Infralution.Controls.VirtualTree;
 using TraceViewer;
@@ -30,10 +27,10 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
         {
             // The as-cast yields null for an empty selection or a row of another type, so no
             // separate selection check is needed.
-            var selectedRow = Tree.SelectedItem as CallNode2;
+            var selectedRow = Tree.SelectedItem as CallTreeNode;
             if (selectedRow != null)
             {
-                Program.Host.HandleFoundFunctionsDoubleClick(selectedRow.Data.FunctionId, selectedRow.Data.InstanceId);
+                MainClass.FormMain.ShowFunctionView(selectedRow.RawData.MethodId);
             }
         }
 
@@ -43,7 +40,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
         {
             // The tree takes a float, so the percentage loses precision beyond float range. No
             // bounds are checked here, so the caller must pass a sensible percentage.
-            Tree.SetZoom((float)percentageZoom);
+            Tree.ScaleTree((float)percentageZoom);
         }
 
         /// <summary>
@@ -78,13 +75,13 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
 
             protected override void myCallTree_doppelclick(object sender, EventArgs e)
             {
-                var selectedRow = Tree.SelectedItem as CallNode2;
+                var selectedRow = Tree.SelectedItem as CallTreeNode;
                 if (selectedRow != null)
                 {
                     // Passes the whole node rather than ids, because navigating to a call stack
                     // needs the node's position. The second argument is always false for this
                     // table.
-                    Program.Host.HandleFoundCallStackDoubleClick(selectedRow, false);
+                    MainClass.FormMain.ShowNodeInTree(selectedRow);
                 }
             }
 
@@ -92,7 +89,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
             //! \param[in]  percentageZoom  zoom factor in percent.
             internal void ScaleTree(double percentageZoom)
             {
-                Tree.SetZoom((float)percentageZoom);
+                Tree.ScaleTree((float)percentageZoom);
             }
         }
 
@@ -129,11 +126,11 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
 
             protected override void myCallTree_doppelclick(object sender, EventArgs e)
             {
-                var selectedRow = Tree.SelectedItem as CallNode2;
+                var selectedRow = Tree.SelectedItem as CallTreeNode;
                 if (selectedRow != null)
                 {
                     // Like the call-stack table, this hands over the whole node.
-                    Program.Host.HandleFoundCallerCalleeDoubleClick(selectedRow);
+                    MainClass.FormMain.ShowCallerCallee(selectedRow);
                 }
             }
 
@@ -141,7 +138,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
             //! \param[in]  percentageZoom  zoom factor in percent.
             internal void ScaleTree(double percentageZoom)
             {
-                Tree.SetZoom((float)percentageZoom);
+                Tree.ScaleTree((float)percentageZoom);
             }
         }
     }

@@ -11,23 +11,26 @@ using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 using Pelreza.SpeedTrace.TraceAnalyzer;
 using TraceViewer;
 using WeifenLuo.WinFormsUI.Docking;
+using Pelreza.SpeedTrace.TraceProcessing;
+using Localization;
+using Pelreza.SpeedTrace.TraceProcessing.Common;
 
 namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemEvents
 {
-    public class DebugOutputEventsView : DockContent, ITraceView
+    public class DebugOutputEventsView : DockContent, IAnalysisView
     {
-        private TraceProcessInfo _tpi;
+        private TraceProfileInfo _tpi;
         private Timer delayedFilterTimer;
 
-        private TraceData _outputData;
-        private List<TraceSample> _events;
+        private AnalyzedData _outputData;
+        private List<TraceEvent> _events;
 
         private long _fromTime;
         private long _toTime;
 
         private IList _highlightedItems;
 
-        private TraceTree dataArray;
+        private VirtualTreeEx dataArray;
         private ToolStripContainer tArray;
         private ToolStrip toolStrip;
         private Column clTime;
@@ -87,10 +90,10 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             get
             {
                 // This returns null when the combo box is empty or its selection is not a
-                // TracePathItem.
+                // TraceOutputEx.
                 if (toolStripComboBoxTraceFile.Items.Count > 0)
                 {
-                    var comboBoxItem = toolStripComboBoxTraceFile.SelectedItem as TracePathItem;
+                    var comboBoxItem = toolStripComboBoxTraceFile.SelectedItem as TraceOutputEx;
                     return comboBoxItem?.TraceOutput;
                 }
                 else
@@ -110,20 +113,20 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
                     return null;
 
                 // The indexer throws if the selected output is not present in the path map.
-                string traceFilePath = Program.TraceOutput2TracePath[SelectedTraceOutput];
+                string traceFilePath = MainClass.TraceOutput2TracePath[SelectedTraceOutput];
                 return traceFilePath;
             }
         }
 
 
-        private TraceProcessInfo TPI
+        private TraceProfileInfo TPI
         {
             get
             {
                 // The TPI is looked up once per selected trace file and cached.
                 // ToolStripComboBoxTraceFile_SelectedIndexChanged clears the cache before
                 // reloading.
-                TraceProcessInfo tpi = _tpi;
+                TraceProfileInfo tpi = _tpi;
                 if (tpi == null)
                     _tpi = tpi = _TPI;
 
@@ -131,9 +134,9 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             }
         }
 
-        private TraceProcessInfo _TPI
+        private TraceProfileInfo _TPI
         {
-            get => Program.TraceOutput2TPI[SelectedTraceOutput];
+            get => MainClass.TraceOutput2TPI[SelectedTraceOutput];
         }
 
         private void DataArray_GetCellData(object sender, GetCellDataEventArgs e)
@@ -142,7 +145,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             {
                 e.CellData.OddStyle.CompatibleTextRendering = false;
                 e.CellData.EvenStyle.CompatibleTextRendering = false;
-                TraceSample ev = e.Row.Item as TraceSample;
+                TraceEvent ev = e.Row.Item as TraceEvent;
 
                 if (ev == null) return;
 
@@ -151,7 +154,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
                     case "clTime":
                         // The time column shows wall-clock time, converted from ticks relative to
                         // TemporalBase. The timeline uses TemporalBaseReal instead.
-                        DateTime dt = TPI.TimeDataDotNet(ev.Time - TPI.TemporalBase);
+                        DateTime dt = TPI.GetAbsoluteTime((long)(ev.Time - TPI.ourTraceStartTime));
                         e.CellData.Value = dt;
                         e.CellData.Format = "HH:mm:ss.fff";
                         break;
@@ -203,7 +206,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
         {
             try
             {
-                List<TraceSample> dataList = dataArray.DataSource as List<TraceSample>;
+                List<TraceEvent> dataList = dataArray.DataSource as List<TraceEvent>;
                 if (dataList == null) return;
 
                 int sign = dataArray.SortColumn.SortDirection == ListSortDirection.Ascending ? 1 : -1;
@@ -235,7 +238,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
         {
             try
             {
-                TraceTree dataTable = dataArray;
+                VirtualTreeEx dataTable = dataArray;
                 bool focused = dataTable.Focused;
 
                 // The selection is remembered only when the tree has focus. This keeps
@@ -246,17 +249,17 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
                 }
 
                 List<double> sortedList = new List<double>();
-                foreach (TraceSample row in dataTable.SelectedItems)
+                foreach (TraceEvent row in dataTable.SelectedItems)
                 {
-                    long time = row.Time - TPI.TemporalBaseReal;
+                    long time = (long)(row.Time - TPI.TraceStartTime);
                     // This converts ticks relative to TemporalBaseReal into milliseconds. With
                     // 10,000,000 ticks per second, 25,000,000 ticks becomes 2500.0 ms.
-                    double reltime = time / (TPI.TicksPerSecond / 1000.0);
+                    double reltime = time / (TPI.ourClockSpeedLong / 1000.0);
                     sortedList.Add(reltime);
                 }
 
                 ShowSelectedRawData(false);
-                MainForm.Instance.UpdateCharts(sortedList, "SlowLogPoints", true);
+                FormMain.Instance.SetValues(sortedList, "SlowLogPoints", true);
 
                 // Updating the charts can take focus away from the tree, so focus is given back if
                 // the tree had it before.
@@ -278,10 +281,10 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             // This is a linear scan over all loaded events, not only the filtered rows. When
             // several rows are equally close, the first one wins. If _events is null, the loop
             // throws.
-            foreach (TraceSample row in _events)
+            foreach (TraceEvent row in _events)
             {
-                long time = row.Time - TPI.TemporalBaseReal;
-                double reltime2 = time / (TPI.TicksPerSecond / 1000.0);
+                long time = (long)(row.Time - TPI.TraceStartTime);
+                double reltime2 = time / (TPI.ourClockSpeedLong / 1000.0);
                 double diff = Math.Abs(reltime2 - reltime);
                 if (diff < mindiff)
                 {
@@ -290,7 +293,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
                 }
             }
 
-            TraceTree listview = dataArray;
+            VirtualTreeEx listview = dataArray;
             // The handler is detached while the row is selected so that jumping to a time does not
             // push the selection back to the charts.
             listview.SelectionChanged -= DataArray_SelectionChanged;
@@ -302,10 +305,10 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
         {
             toolStripComboBoxTraceFile.Items.Clear();
 
-            foreach (TraceOutput traceOutput in Program.TraceOutput2TracePath.Keys)
+            foreach (TraceOutput traceOutput in MainClass.TraceOutput2TracePath.Keys)
             {
-                string tracePath = Program.TraceOutput2TracePath[traceOutput];
-                TracePathItem comboBoxItem = new TracePathItem(traceOutput, tracePath);
+                string tracePath = MainClass.TraceOutput2TracePath[traceOutput];
+                TraceOutputEx comboBoxItem = new TraceOutputEx(traceOutput, tracePath);
                 int idx = toolStripComboBoxTraceFile.Items.Add(comboBoxItem);
             }
 
@@ -319,7 +322,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
 
         internal void SetCursorPosition(double value)
         {
-            dataArray.SetCursorPosition((float)value);
+            dataArray.ScaleTree((float)value);
         }
 
         private void ClSelectAll_Click(object sender, EventArgs e)
@@ -332,47 +335,47 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             var sender2 = dataArray;
             if (sender2.SelectedItems.Count == 1)
             {
-                TraceView.CopySingleRowToClipboard<TraceSample>(sender2.SelectedRow, new List<Column>(), DataArray_GetCellData);
+                TraceView.CopyRowAsText<TraceEvent>(sender2.SelectedRow, new List<Column>(), DataArray_GetCellData);
             }
             else
             {
-                TraceView.CopyRowsToClipboard<TraceSample>(sender2, new List<Column>(), null, null, DataArray_GetCellData);
+                TraceView.CopyRowsAsText<TraceEvent>(sender2, new List<Column>(), null, null, DataArray_GetCellData);
             }
         }
 
         private void CAddUserMark_Click(object sender, EventArgs e)
         {
-            ColorPickerDialog nameform = new ColorPickerDialog {Color = Color.Black};
+            TimeLineMultipleCommentDialog nameform = new TimeLineMultipleCommentDialog {ForeColor = Color.Black};
             nameform.Location = new Point(Cursor.Position.X - 40, (Cursor.Position.Y - (60 + nameform.Height / 2)));
             if (nameform.ShowDialog() != DialogResult.OK)
             {
                 return;
             }
 
-            TraceTree dataTable = dataArray;
-            List<ChartPoint> umList = new List<ChartPoint>();
+            VirtualTreeEx dataTable = dataArray;
+            List<CommentRange> umList = new List<CommentRange>();
 
-            foreach (TraceSample row in dataTable.SelectedItems)
+            foreach (TraceEvent row in dataTable.SelectedItems)
             {
-                long time = row.Time - TPI.TemporalBaseReal;
-                double reltime = time / (TPI.TicksPerSecond / 1000.0);
+                long time = (long)(row.Time - TPI.TraceStartTime);
+                double reltime = time / (TPI.ourClockSpeedLong / 1000.0);
 
                 // Durations are clamped to at least 1 ms, so a zero-length message still gives a
                 // mark that can be seen.
-                double duration = row.Duration / (TPI.TicksPerSecond / 1000.0);
+                double duration = row.Duration / (TPI.ourClockSpeedLong / 1000.0);
                 duration = Math.Max(1, duration);
-                ChartPoint umItem = new ChartPoint()
+                CommentRange umItem = new CommentRange()
                 {
-                    RelTime = reltime,
+                    StartTime = reltime,
                     Duration = duration,
-                    Color = nameform.Color,
-                    MarkText = nameform.MarkText,
-                    Description = nameform.Description
+                    ForeColor = nameform.ForeColor,
+                    BackColor = nameform.BackColor,
+                    Comment = nameform.Comment
                 };
                 umList.Add(umItem);
             }
 
-            MainForm.Instance.UpdateSelection(umList, null);
+            FormMain.Instance.AddCommentRanges(umList, null);
         }
 
         internal void SelectTraceOutput(TraceOutput newTraceOutput)
@@ -384,7 +387,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
 
             for (int i = 0; i < toolStripComboBoxTraceFile.Items.Count; i++)
             {
-                TracePathItem comboBoxItem = toolStripComboBoxTraceFile.Items[i] as TracePathItem;
+                TraceOutputEx comboBoxItem = toolStripComboBoxTraceFile.Items[i] as TraceOutputEx;
                 if (comboBoxItem == null)
                     continue;
 
@@ -401,9 +404,9 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             get { return ".msgidx"; }
         }
 
-        private List<TraceSample> LoadMessageData(string traceFilePath)
+        private List<TraceEvent> LoadMessageData(string traceFilePath)
         {
-            List<TraceSample> events = new List<TraceSample>();
+            List<TraceEvent> events = new List<TraceEvent>();
 
             if (!File.Exists(traceFilePath))
                 return events;
@@ -441,7 +444,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
 
                     var wostream = Create(ary);
                     events.Add(wostream);
-                    long reltime = wostream.Time - TPI.TemporalBaseReal;
+                    long reltime = (long)(wostream.Time - TPI.TraceStartTime);
                     wostream.RelativeTime = reltime;
                 }
                 catch
@@ -457,9 +460,9 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
         }
 
 
-        private TraceSample Create(string[] ary)
+        private TraceEvent Create(string[] ary)
         {
-            TraceSample ev = new TraceSample()
+            TraceEvent ev = new TraceEvent()
             {
                 Time = DeviceFileUtils.ParseHexLong(ary[0]),
                 ThreadID = ary[1],
@@ -502,12 +505,12 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             // filter.
             if (e.Row.Level == 0)
             {
-                var children = new List<TraceSample>();
-                var events = e.Row.Item as List<TraceSample>;
+                var children = new List<TraceEvent>();
+                var events = e.Row.Item as List<TraceEvent>;
                 if (events == null) return;
 
                 string filtertext = toolStripTextBox1.Text;
-                foreach (TraceSample dbw in events)
+                foreach (TraceEvent dbw in events)
                 {
                     bool filterResult = Filter(dbw, filtertext);
                     if (filterResult)
@@ -521,7 +524,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
         }
 
 
-        private bool Filter(TraceSample dbw, string filterText)
+        private bool Filter(TraceEvent dbw, string filterText)
         {
             // When Show All is checked, every row passes the filter. The typed text is then used
             // only for highlighting.
@@ -536,10 +539,10 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             // throws here.
             string filter = $"*{filterText.ToLower()}*";
 
-            if (TextMatcher.IsMatch(filter, dbw.Message.ToLower()))
+            if (Pelreza.Common.Utility.IsMatch(filter, dbw.Message.ToLower()))
                 return true;
 
-            if (TextMatcher.IsMatch(filter, dbw.ThreadID.ToLower()))
+            if (Pelreza.Common.Utility.IsMatch(filter, dbw.ThreadID.ToLower()))
                 return true;
 
 
@@ -581,7 +584,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
         {
             try
             {
-                TextMatcher.SetWaitCursor(this);
+                Pelreza.Common.Utility.BeginWait(this);
                 // When Show All is checked and the call comes from the timer, only the cell data
                 // is refreshed. In every other case the rows are rebuilt, which runs the filter
                 // again through GetChildren.
@@ -596,7 +599,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             }
             finally
             {
-                TextMatcher.SetDefaultCursor(this);
+                Pelreza.Common.Utility.EndWait(this);
             }
         }
 
@@ -615,7 +618,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             }
         }
 
-        public void SetOutputData(TraceData data, bool doEverything)
+        public void SetOutputData(AnalyzedData data, bool doEverything)
         {
             _outputData = data;
             InitializeTraceFileList();
@@ -627,7 +630,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
 
             // The message file path is the trace file path with a fixed suffix appended.
             string traceFilePath = SelectedTraceFilePath + StringTable.ReadString(25798);
-            List<TraceSample> events = LoadMessageData(traceFilePath);
+            List<TraceEvent> events = LoadMessageData(traceFilePath);
             _events = events;
             dataArray.SuspendLayout();
             // The full time range is used here, so every loaded event is kept. The sort is then
@@ -638,15 +641,15 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             dataArray.ResumeLayout();
         }
 
-        private List<TraceSample> FilterEvents(List<TraceSample> events, long fromTime, long toTime)
+        private List<TraceEvent> FilterEvents(List<TraceEvent> events, long fromTime, long toTime)
         {
-            List<TraceSample> filterEvents = new List<TraceSample>();
+            List<TraceEvent> filterEvents = new List<TraceEvent>();
             if (events == null) return filterEvents;
 
 
             foreach (var ev in events)
             {
-                long time = ev.Time - TPI.TemporalBaseReal;
+                long time = (long)(ev.Time - TPI.TraceStartTime);
 
                 if (time < fromTime || time > toTime)
                     continue;
@@ -656,12 +659,12 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
 
             // The list is passed to MainForm on every call, including calls that only refresh the
             // list for an unchanged range.
-            MainForm.Instance.SetEventList(filterEvents);
+            FormMain.Instance.SetEventList(filterEvents);
             return filterEvents;
         }
 
 
-        internal List<TraceSample> GetRowsInRange(string tracefilePath, long fromTime, long toTime)
+        internal List<TraceEvent> GetRowsInRange(string tracefilePath, long fromTime, long toTime)
         {
             if (SelectedTraceFilePath == null)
             {
@@ -680,7 +683,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
                 _toTime = toTime;
             }
 
-            List<TraceSample> filterEvents = new List<TraceSample>();
+            List<TraceEvent> filterEvents = new List<TraceEvent>();
 
             // If the requested file is a different one, it is selected first. Changing the
             // selection reloads _events through the combo box handler, and that has to happen
@@ -692,7 +695,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
                 int idx;
                 for (idx = 0; idx < toolStripComboBoxTraceFile.Items.Count; idx++)
                 {
-                    TracePathItem comboBoxItem = toolStripComboBoxTraceFile.Items[idx] as TracePathItem;
+                    TraceOutputEx comboBoxItem = toolStripComboBoxTraceFile.Items[idx] as TraceOutputEx;
                     if (comboBoxItem == null)
                         continue;
 
@@ -721,12 +724,12 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             // afterwards, so selected rows stay selected when they are still present in the new
             // range.
             dataArray.KeepSelection = false;
-            dataArray.RememberSelection();
+            dataArray.SuspendSelectionUpdates();
             dataArray.SuspendDataUpdate();
             dataArray.DataSource = filterEvents;
             DebugOutputDataView_SortColumnChanged(null, null);
             dataArray.ResumeDataUpdate();
-            dataArray.RestoreSelection();
+            dataArray.ResumeSelectionUpdates();
             dataArray.FocusRow = dataArray.SelectedRow;
             return filterEvents;
         }
@@ -754,9 +757,9 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
         {
         }
 
-        public event LoadProgressHandler LoadProgress;
+        public event ProgressDelegate LoadProgress;
 
-        public event WasCanceledHandler WasCanceled;
+        public event WasCanceledDelegate WasCanceled;
 
         private void dbAllMsgs_Click(object sender, EventArgs e)
         {
@@ -765,19 +768,19 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
 
         private void ShowSelectedRawData(bool showWindow)
         {
-            TraceSample dbw = dataArray.SelectedItem as TraceSample;
+            TraceEvent dbw = dataArray.SelectedItem as TraceEvent;
 
             ShowRawData(dbw, showWindow);
         }
 
-        private void ShowRawData(TraceSample dbw, bool showWindow)
+        private void ShowRawData(TraceEvent dbw, bool showWindow)
         {
             // Only messages that were loaded from the index file carry raw bytes. For all other
             // messages nothing is shown.
             if (dbw?.Data == null)
                 return;
 
-            MainForm.Instance.ShowHexView("Debug Output Stream: ", dbw.Data, showWindow);
+            FormMain.Instance.ShowHexView("Debug Output Stream: ", dbw.Data, showWindow);
         }
 
         protected override void Dispose(bool disposing)
@@ -794,7 +797,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
         {
             components = new Container();
             ComponentResourceManager resources = new ComponentResourceManager(typeof(DebugOutputEventsView));
-            dataArray = new TraceTree();
+            dataArray = new VirtualTreeEx();
             clTime = new Column();
             clId = new Column();
             clMessage = new Column();
@@ -824,13 +827,13 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             // dataArray
             //
             dataArray.AllowAutoScrollMainColumn = false;
-            dataArray.CustomCellDataHandler = null;
+            dataArray.CellDataHandler = null;
             dataArray.ColumnCustomizeFormTitle = StringTable.ReadString(15732);
             dataArray.Columns.Add(clTime);
             dataArray.Columns.Add(clId);
             dataArray.Columns.Add(clMessage);
             dataArray.ContextMenuResetToDefaultsEnabled = true;
-            dataArray.HighlightStyle = null;
+            dataArray.DefaultRowStyle = null;
             dataArray.Dock = DockStyle.Fill;
             dataArray.EnableIndentIndication = true;
             dataArray.ExpandOnDoubleClick = false;
@@ -838,16 +841,16 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             dataArray.IsHighlightingActive = true;
             dataArray.KeepSelection = true;
             dataArray.Location = new Point(0, 0);
-            dataArray.SearchStartColumn = 0;
+            dataArray.MinLevel = 0;
             dataArray.Name = StringTable.ReadString(21415);
             dataArray.RowEvenStyleBackup = null;
             dataArray.RowOddStyleBackup = null;
             dataArray.RowSelectedUnfocusedStyle.BackColor = Color.DimGray;
             dataArray.RowSelectedUnfocusedStyle.ForeColor = SystemColors.ControlLightLight;
             dataArray.RowStyle.BackColor = Color.White;
-            dataArray.ShowGridLines = false;
+            dataArray.ShowIndentIndication = false;
             dataArray.TabIndex = 0;
-            dataArray.UseAlternatingRows = false;
+            dataArray.TurnOffIndentationIndication = false;
             dataArray.UseHierachicSelection = false;
             //
             // clTime
@@ -911,7 +914,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             //
             toolStripButtonShowAll.CheckOnClick = true;
             toolStripButtonShowAll.DisplayStyle = ToolStripItemDisplayStyle.Image;
-            toolStripButtonShowAll.Image = Icons.Search;
+            toolStripButtonShowAll.Image = Pelreza.SpeedTracePro.TraceAnalyzer.Properties.Resources.Search;
             toolStripButtonShowAll.ImageTransparentColor = Color.Magenta;
             toolStripButtonShowAll.Name = StringTable.ReadString(26001);
             toolStripButtonShowAll.Size = new Size(23, 22);
