@@ -26,7 +26,6 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         public int Rule;
         public long CPUTime;
         public long AccumulatedCPUTime;
-        public uint CallsInBranch;
         public uint BookMarksInBranch;
         public TraceNode NextNode;
         public TraceNode PrevNode;
@@ -106,10 +105,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             return path;
         }
 
-        /// <summary>Counts the calls and bookmarks of every branch, the node included.</summary>
+        /// <summary>Counts the nodes below each node (CallsInBranch) and the bookmarks of every branch, the node included.</summary>
         public void UpdateBranchInfo(bool onlyVisible)
         {
-            uint calls = RawData.MethodID != 0 ? 1u : 0u;
+            uint calls = 0;
             uint bookmarks = IsBookMarked ? 1u : 0u;
             if (Children != null)
             {
@@ -118,7 +117,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                     if (onlyVisible && !child.IsVisible)
                         continue;
                     child.UpdateBranchInfo(onlyVisible);
-                    calls += child.CallsInBranch;
+                    calls += 1 + child.CallsInBranch;
                     bookmarks += child.BookMarksInBranch;
                 }
             }
