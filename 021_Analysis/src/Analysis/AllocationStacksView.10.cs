@@ -292,7 +292,7 @@ namespace Analysis
          this.collapsiblePanel.TabIndex = 0;
          this.collapsiblePanel.Text = "Details";
          this.collapsiblePanel.UseAnimation = true;
-         this.collapsiblePanel.ExpandCollapse += new System.EventHandler<MakarovDev.ExpandCollapsePanel.ExpandCollapseEventArgs>(this.OnDetailsExpandCollapse);
+         this.collapsiblePanel.ExpandCollapse += new System.EventHandler<MakarovDev.ExpandCollapsePanel.ExpandCollapseEventArgs>(this.OnCollapsiblePanelExpandCollapse);
          // 
          // panelDetails
          // 

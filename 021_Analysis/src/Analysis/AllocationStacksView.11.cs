@@ -303,7 +303,7 @@ namespace Analysis
 				}
 				
 				// The label always follows the button's visibility.
-				owner.matchingOnlyLabel.Visible = owner.matchingOnlyButton.Visible;
+				owner.toolStripSeparatorWarning.Visible = owner.matchingOnlyButton.Visible;
 			}
 
 			internal bool MatchesSiteFilter(TypeStatistics stat)

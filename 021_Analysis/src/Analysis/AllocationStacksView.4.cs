@@ -439,7 +439,7 @@ namespace Analysis
 				try
 				{
 					ProcessTree.SelectedItem = null;
-					FillProcessTree(allocationData);
+					LoadAllocationData(allocationData);
 					ApplyColumnSorting(null,null);
 
 					ProcessTree.FocusRow = ProcessTree.SelectedRow;
@@ -453,7 +453,7 @@ namespace Analysis
 				try
 				{
 					SummaryTree.SelectedItem = null;
-					FillSummaryTree(allocationData);
+					ResetSummaryTree(allocationData);
 					OnRefreshRequested(null,null);
 
 					SummaryTree.FocusRow = SummaryTree.SelectedRow;

@@ -191,7 +191,7 @@ namespace Analysis
     internal void ApplyOptions(Options e)
     {
       this.UpdateLayoutForOptions(e);
-      ToolStripContentPanel contentPanel = this.contributorsContainer.ContentPanel;
+      ToolStripContentPanel contentPanel = this.toolStripContainerManagedObjectTypeContributors.ContentPanel;
       this.captureInstancesButton.Checked = e.CaptureManagedObjectInstances;
       // The two early returns skip the panel swap when the content panel already holds the tree
       // for the requested mode, avoiding a redundant reload of the selection.
@@ -210,9 +210,9 @@ namespace Analysis
       ControlUtilities.Suspend(contentPanel);
       if (e.CaptureManagedObjectInstances)
       {
-        this.instancesView.BringToFront();
-        this.rootPathsView.SendToBack();
-        this.contributorsGrid.UseInstances = true;
+        this.panelReferencedByInstances.BringToFront();
+        this.panelReferencedByRoots.SendToBack();
+        HeapAnalysis.HeapObjectBase.UseInstances = true;
         // Clearing the selected type and firing the search handler forces the contributors view to
         // reload for the new mode.
         this.selectedTypeName = null;
@@ -220,10 +220,10 @@ namespace Analysis
       }
       else
       {
-        this.instancesView.SendToBack();
-        this.rootPathsView.BringToFront();
+        this.panelReferencedByInstances.SendToBack();
+        this.panelReferencedByRoots.BringToFront();
         this.ModuleTree.Dock = DockStyle.Fill;
-        this.contributorsGrid.UseInstances = false;
+        HeapAnalysis.HeapObjectBase.UseInstances = false;
         this.selectedTypeName = null;
         this.OnSearchTimerElapsed(null, null);
       }

@@ -906,62 +906,62 @@ namespace Analysis
 
         void OnManagedObjectsClick(object sender, System.EventArgs e)
         {
-            ResultControl.ShowPanel("ManagedObjects");
+            ResultControl.OpenFile("ManagedObjects");
         }
 
         void OnPerformanceClick(object sender, EventArgs e)
         {
-            ResultControl.ShowPanel("Performance");
+            ResultControl.OpenFile("Performance");
         }
 
         void OnMemoryOverviewClick(object sender, System.EventArgs e)
         {
-            ResultControl.ShowPanel("MemoryOverview");
+            ResultControl.OpenFile("MemoryOverview");
         }
 
         private void OnGcClick(object sender, EventArgs e)
         {
-            ResultControl.ShowPanel("GC");
+            ResultControl.OpenFile("GC");
         }
 
         void OnExceptionsClick(object sender, System.EventArgs e)
         {
-            ResultControl.ShowPanel("Exceptions");
+            ResultControl.OpenFile("Exceptions");
         }
 
         void OnJitClick(object sender, System.EventArgs e)
         {
-            ResultControl.ShowPanel("JIT");
+            ResultControl.OpenFile("JIT");
         }
 
         private void OnIoClick(object sender, EventArgs e)
         {
-            ResultControl.ShowPanel("IO");
+            ResultControl.OpenFile("IO");
         }
 
         private void OnNetworkClick(object sender, EventArgs e)
         {
-            ResultControl.ShowPanel("Network");
+            ResultControl.OpenFile("Network");
         }
 
         private void OnRegistryClick(object sender, EventArgs e)
         {
-            ResultControl.ShowPanel("Registry");
+            ResultControl.OpenFile("Registry");
         }
 
         private void OnDebugClick(object sender, EventArgs e)
         {
-            ResultControl.ShowPanel("Debug");
+            ResultControl.OpenFile("Debug");
         }
 
         void OnLocksClick(object sender, System.EventArgs e)
         {
-            ResultControl.ShowPanel("Locks");
+            ResultControl.OpenFile("Locks");
         }
 
         void OnActiveThreadsClick(object sender, System.EventArgs e)
         {
-            ResultControl.ShowPanel("ActiveThreads");
+            ResultControl.OpenFile("ActiveThreads");
         }
 
         #endregion

@@ -114,12 +114,12 @@ namespace Analysis {
                 if (ResultControl.ItemCount > 0) {
                     ProgressIndicator.BeginWait((System.Windows.Forms.Control)This);
                     Busy = true;
-                    System.Action showGraph = new System.Action(ShowFetchingObjectGraph);
+                    System.Action showGraph = new System.Action(HideProgressAndStatusForFetchingObjectGraph);
                     UiHelper.InvokeSynchronously(This, showGraph);
                     return;
                 }
             }
-            action = new System.Action(ShowReady);
+            action = new System.Action(ShowProgressAndStatusForFetchingObjectGraph);
             UiHelper.InvokeSynchronously(This, action);
         }
 
@@ -229,7 +229,7 @@ namespace Analysis {
                         return;
                     }
                     try {
-                        this.Invoke(new System.Windows.Forms.MethodInvoker(UpdateThreadAndCpuLabels));
+                        this.Invoke(new System.Windows.Forms.MethodInvoker(UpdatePerformanceTicker));
                     }
                     catch (System.Exception) {
                     }
@@ -441,14 +441,14 @@ namespace Analysis {
             // process is detached first.
             StopTracing();
             PrepareNewSession();
-            UiController.StopCommand.Enabled = true;
+            UiController.StopButton.Enabled = true;
             // Trace jobs are keyed by a trimmed, lower-cased process name. When no target name is
             // given, the file name of the application to execute is used instead.
             activeTraceJob = Connector?.AddTraceJob(!string.IsNullOrEmpty(targetProcessName) ? targetProcessName.Trim().ToLower() : System.IO.Path.GetFileName(ApplicationToExecute)?.Trim().ToLower(), targetProcessArguments?.ToLower(), numberOfProcesses);
             try {
                 ProgressIndicator.BeginWait((System.Windows.Forms.Control)This);
                 Busy = true;
-                UiController.StartCommand.Enabled = UiController.AttachCommand.Enabled = false;
+                UiController.RecordButton.Enabled = UiController.ZoomInButton.Enabled = false;
                 string outputDirectory = PathUtils.GetOutputDirectory(true, loadStartedAt);
                 string directory = workingDirectory;
                 if (string.IsNullOrEmpty(directory)) {
@@ -544,7 +544,7 @@ namespace Analysis {
             ProgressIndicator.EndWait((System.Windows.Forms.Control)This);
             UpdateButtons();
             TraceJobControl.ReadOnly = true;
-            UiController.StartCommand.Enabled = UiController.AttachCommand.Enabled = true;
+            UiController.RecordButton.Enabled = UiController.ZoomInButton.Enabled = true;
             ResetSessionState();
             ResetTimelines();
             UpdateStatistics(new Pelreza.RuntimeAnalyzer.OnlineInfos());
@@ -552,7 +552,7 @@ namespace Analysis {
             if (timeline != null) {
                 timeline.SetLegendVisible(true);
             }
-            UiController.ClearCommand.Enabled = true;
+            UiController.ExportButton.Enabled = true;
             if (Options.DoRestrictToOneCore) {
                 // An affinity mask of 1 limits the target to the first logical processor.
                 Process.ProcessorAffinity = new System.IntPtr(1);
@@ -613,7 +613,7 @@ namespace Analysis {
                 ProgressIndicator?.EndWait((System.Windows.Forms.Control)This);
                 // The CPU baselines are zeroed so the next session does not subtract stale values.
                 cpuLoad = gcLoad = cpuTotal = 0.0;
-                System.Action action = new System.Action(ShowSymbolsAndEnable);
+                System.Action action = new System.Action(ApplicationIdling);
                 UiHelper.InvokeSynchronously(This, action);
                 // Temp files are kept while there is unsaved data, and they stay queued for a
                 // later call.

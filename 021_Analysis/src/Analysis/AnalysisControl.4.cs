@@ -121,7 +121,7 @@ namespace Analysis {
     }
 
     private void StartBackgroundRefresh() {
-      ThreadPool.QueueUserWorkItem(CleanTempDirectories);
+      ThreadPool.QueueUserWorkItem(ClearDumpFolder);
     }
 
     public void AddFilter(string pToExecute, string pStartArguments, int pWaitNumberOfProcesses) {
@@ -197,8 +197,8 @@ namespace Analysis {
       EnableLiveButtons(true);
       TraceJob.LastJobTime = DateTime.MinValue;
       TraceJobControl.ReadOnly = true;
-      UiController.TestExeMode.Enabled = false;
-      UiController.AttachMode.Enabled = true;
+      UiController.RecordButton.Enabled = false;
+      UiController.OpenButton.Enabled = true;
     }
 
     public void ExportReport(string pProcessesToAttach) {

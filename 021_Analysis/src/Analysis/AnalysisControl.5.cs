@@ -273,7 +273,7 @@ namespace Analysis
             Margin = new System.Windows.Forms.Padding(2);
             Name = "RtaSessionControl";
             Size = new System.Drawing.Size(1064, 514);
-            Load += RtaSessionControl_Load;
+            Load += OnControlLoad;
             statusStrip.ResumeLayout(false);
             statusStrip.PerformLayout();
             toolbarPanel.ResumeLayout(false);
@@ -353,7 +353,7 @@ namespace Analysis
             try
             {
                 Connector = new RtaConnector(this);
-                Connector.ProcessExited += Connector_ProcessExited;
+                Connector.ProcessExited += OnProcessExited;
                 Connector.DebugMessageReceived += UpdateProgressFromText;
                 Connector.OnlineInfosReceived += RefreshOnlineInfos;
             }
@@ -472,7 +472,7 @@ namespace Analysis
 
             TimelineControl?.SetWait(true);
             if (UiController != null)
-                UiController.AttachStopAttachMenu.Enabled = UiController.DetachMenu.Enabled = false;
+                UiController.AttachSplitButton.Enabled = UiController.ZoomOutButton.Enabled = false;
             HookEventHandlers(Options);
             // With no process or no tracee, the attach menus stay disabled and the session state
             // is not reset.
@@ -488,7 +488,7 @@ namespace Analysis
         private void OnDetach()
         {
             FinishBusy();
-            UiController.AttachStopAttachMenu.Enabled = UiController.DetachMenu.Enabled = true;
+            UiController.AttachSplitButton.Enabled = UiController.ZoomOutButton.Enabled = true;
         }
         /// <summary>
         /// Takes an unused state argument so it can run as a callback. Every failure is swallowed,

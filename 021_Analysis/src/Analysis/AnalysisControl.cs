@@ -176,12 +176,12 @@ namespace Analysis {
             }
             // Removing the handler before adding it keeps exactly one subscription, no matter how
             // many times the handler would otherwise be added.
-            Application.ApplicationExit -= OnApplicationExit;
-            Application.ApplicationExit += OnApplicationExit;
+            Application.ApplicationExit -= OnHostClosing;
+            Application.ApplicationExit += OnHostClosing;
             CommonTools = new CommonTools(this);
             // The connector is created on a thread-pool thread, so Connector may still be null
             // right after construction.
-            bool x = System.Threading.ThreadPool.QueueUserWorkItem(CreateConnector);
+            bool x = System.Threading.ThreadPool.QueueUserWorkItem(InitializeConnector);
 
             userMarksProvider = new UserEventMarksProvider();
         }
