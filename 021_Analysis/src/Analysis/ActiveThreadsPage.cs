@@ -1436,7 +1436,7 @@ namespace Analysis
             // A negative indent offset pulls rows left, since this tree has only one level shown.
             this.virtualTreeThreads.IndentOffset = -20;
             this.virtualTreeThreads.SortColumnChanged += new EventHandler(this.virtualTreeThreads_SortColumnChanged);
-            this.virtualTreeThreads.ContextMenuStrip = TreeContextMenu;
+            this.virtualTreeThreads.ContextMenuStrip = ResultActivityControlContextMenuStrip;
             this.toolStripContainerThreads.ContentPanel.Controls.Add(this.virtualTreeThreads);
         }
 

@@ -67,7 +67,7 @@ namespace Analysis
         {
             InitializeComponent();
 
-            virtualTreeEx1.ContextMenuStrip = TableContextMenu;
+            virtualTreeEx1.ContextMenuStrip = ResultActivityControlContextMenuStrip;
             virtualTreeEx1.CellDataHandler = new GetCellDataHandler(OnTableData);
             virtualTreeEx1.GetCellData += OnTableData;
             virtualTreeEx1.GetChildren += OnGetTableChildren;

@@ -96,7 +96,7 @@ namespace Analysis
             ProcessTree.SortColumn = ProcessSortColumn;
             ProcessTree.Visible = true;
             ProcessTree.SortColumnChanged += ApplyColumnSorting;
-            ProcessTree.ContextMenuStrip = TreeContextMenu;
+            ProcessTree.ContextMenuStrip = ResultActivityControlContextMenuStrip;
 
             mainSplitContainer.Panel1.Controls.Add(ProcessTree);
 
@@ -114,7 +114,7 @@ namespace Analysis
             ThreadTree.SortColumn = ThreadMainColumn;
             ThreadTree.Visible = true;
             ThreadTree.SortColumnChanged += OnObjectListChanged;
-            ThreadTree.ContextMenuStrip = TreeContextMenu;
+            ThreadTree.ContextMenuStrip = ResultActivityControlContextMenuStrip;
 
             ModuleTree.ShowRootRow = false;
             ModuleTree.GetChildren += OnGetChildren3;
@@ -124,7 +124,7 @@ namespace Analysis
             ModuleTree.SortColumn = ModuleSortColumn;
             ModuleTree.Visible = true;
             ModuleTree.SortColumnChanged += OnModuleSortColumnChanged;
-            ModuleTree.ContextMenuStrip = TreeContextMenu;
+            ModuleTree.ContextMenuStrip = ResultActivityControlContextMenuStrip;
             ModuleTree.ShowIndentIndication = false;
             ModuleTree.IndentOffset = -20;
 
@@ -140,7 +140,7 @@ namespace Analysis
             SummaryTree.SortColumn = null;
             SummaryTree.Visible = true;
             SummaryTree.SortColumnChanged += OnRefreshRequested;
-            SummaryTree.ContextMenuStrip = TreeContextMenu;
+            SummaryTree.ContextMenuStrip = ResultActivityControlContextMenuStrip;
             if (host != null)
             {
                 SummaryTree.GetBinding += host.CommonTools.GetRowBinding;
@@ -157,7 +157,7 @@ namespace Analysis
             stacksTree.SortColumn = null;
             stacksTree.Visible = true;
             stacksTree.SortColumnChanged += OnPlaceholderActivated;
-            stacksTree.ContextMenuStrip = TreeContextMenu;
+            stacksTree.ContextMenuStrip = ResultActivityControlContextMenuStrip;
 
             // Highlighting in the process tree is limited to its main column only.
             ProcessTree.HighlightColumns.Clear();

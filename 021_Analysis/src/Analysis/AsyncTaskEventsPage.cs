@@ -193,7 +193,7 @@ namespace Analysis
 
             virtualTreeExAsyncEvents.SortColumnChanged += VirtualTreeAsyncEvents_SortColumnChanged;
 
-            virtualTreeExAsyncEvents.ContextMenuStrip = RtaRightMenu;
+            virtualTreeExAsyncEvents.ContextMenuStrip = ResultActivityControlContextMenuStrip;
 
             toolStripContainerAsyncEvents.ContentPanel.Controls.Add(virtualTreeExAsyncEvents);
 

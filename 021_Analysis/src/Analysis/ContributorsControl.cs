@@ -1333,7 +1333,7 @@ private void CustomizeTreeViewer()
 
             virtualTreeExPerformanceContributors.Visible = true;
             virtualTreeExPerformanceContributors.IndentOffset = 0;
-            virtualTreeExPerformanceContributors.ContextMenuStrip = VirtualTreeContextMenuCopyOnly;
+            virtualTreeExPerformanceContributors.ContextMenuStrip = ResultActivityControlContextMenuStrip;
 
             virtualTreeExPerformanceContributors.DataSource = new ArrayList();
 

@@ -1347,7 +1347,7 @@ namespace Analysis
             this.virtualTreeExPerformanceContributors.CellDataHandler = this.GetPerformanceContributorRowData;
             this.virtualTreeExPerformanceContributors.Visible = true;
             this.virtualTreeExPerformanceContributors.IndentOffset = 0;
-            this.virtualTreeExPerformanceContributors.ContextMenuStrip = this.TreeContextMenu;
+            this.virtualTreeExPerformanceContributors.ContextMenuStrip = this.ResultActivityControlContextMenuStrip;
             this.virtualTreeExPerformanceContributors.DataSource = new ArrayList();
             this.virtualTreeExPerformanceContributors.SortColumn = this.columnPerformanceContribCPUTime;
             this.virtualTreeExPerformanceContributors.SortColumn.SortDirection = System.ComponentModel.ListSortDirection.Descending;

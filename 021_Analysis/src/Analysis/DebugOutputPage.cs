@@ -134,7 +134,7 @@ namespace Analysis
             this.virtualTreeExDebugOutput.SortColumnChanged += new EventHandler(virtualTreeExDebugOutput_SortColumnChanged);
             // The tree shares the base class context menu, so its copy and export entries call the
             // overrides below.
-            this.virtualTreeExDebugOutput.ContextMenuStrip = TreeContextMenuStrip;
+            this.virtualTreeExDebugOutput.ContextMenuStrip = ResultActivityControlContextMenuStrip;
             this.toolStripContainerDebugOutput.ContentPanel.Controls.Add(this.virtualTreeExDebugOutput);
 
             // This starts at zoom 1.0 so that the tree fonts match the host's zoom tools.

@@ -302,7 +302,7 @@ namespace Analysis
             treeControl.CellDataHandler = treeControl_GetCellData;
             treeControl.Dock = DockStyle.Fill;
             treeControl.Visible = true;
-            treeControl.ContextMenuStrip = TreeContextMenuStrip;
+            treeControl.ContextMenuStrip = ResultActivityControlContextMenuStrip;
             treeControl.SortColumnChanged += VirtualTree_SortedColumnChanged;
             toolStripContainerExceptions.ContentPanel.Controls.Add(treeControl);
             // Flat mode starts sorted by relative time. That column's default direction is

@@ -265,7 +265,7 @@ namespace Analysis
 			this.virtualTreeExIOEvents.Visible = true;
 			this.virtualTreeExIOEvents.IndentOffset = -20;
 			this.virtualTreeExIOEvents.SortColumnChanged += this.virtualTreeExIOEvents_SortColumnChanged;
-			this.virtualTreeExIOEvents.ContextMenuStrip = this.TreeContextMenu;
+			this.virtualTreeExIOEvents.ContextMenuStrip = this.ResultActivityControlContextMenuStrip;
 			this.toolStripContainerIOEvents.ContentPanel.Controls.Add(this.virtualTreeExIOEvents);
 			this.virtualTreeExIOEvents.GetBinding += this.host.CommonTools.OnGetBinding;
 			this.locateInFileExplorerMenuItem.Click += this.locateInFileExplorerMenuItem_Click;

@@ -170,7 +170,7 @@ namespace Analysis
             virtualTreeExGC.IndentOffset = -20;
             virtualTreeExGC.SortColumnChanged += virtualTreeGC_SortColumnChanged;
 
-            virtualTreeExGC.ContextMenuStrip = this.NewDefaultContextMenuStrip;
+            virtualTreeExGC.ContextMenuStrip = this.ResultActivityControlContextMenuStrip;
 
             toolStripButtonGCGroupByStack_CheckedChanged(null, null);
 
@@ -413,7 +413,7 @@ namespace Analysis
                         break;
 
                     case "columnGCDuration":
-                        double tSpan1 = (double)d.GcDuration / (double)this.host.ClockSpeed * 1000.0;
+                        double tSpan1 = (double)d.Duration / (double)this.host.ClockSpeed * 1000.0;
                         e.CellData.Value = tSpan1;
                         e.CellData.Format = "{0:N2}";
                         break;
@@ -423,7 +423,7 @@ namespace Analysis
                         break;
 
                     case "columnGCInducedCount":
-                        e.CellData.Value = d.GCInducedCount;
+                        e.CellData.Value = d.Induced;
                         break;
 
                     case "columnGCGenerations":
@@ -556,7 +556,7 @@ namespace Analysis
                     case "columnGCDuration":
                         gcData.Sort(delegate (GcEvent a, GcEvent b)
                         {
-                            int ret = sortSign * Math.Sign(a.GcDuration - b.GcDuration);
+                            int ret = sortSign * Math.Sign(a.Duration - b.Duration);
                             return ret;
                         });
                         break;
@@ -564,7 +564,7 @@ namespace Analysis
                     case "columnGCInducedCount":
                         gcData.Sort(delegate (GcEvent a, GcEvent b)
                         {
-                            int ret = sortSign * Math.Sign(a.GCInducedCount - b.GCInducedCount);
+                            int ret = sortSign * Math.Sign(a.Induced - b.Induced);
                             return ret;
                         });
                         break;
@@ -980,15 +980,15 @@ namespace Analysis
             {
                 if (!ApproveGcEntry(item, filter)) continue;
 
-                gcStackRoot.ElapsedTicks += item.GCInducedCount;
+                gcStackRoot.ElapsedTicks += item.Induced;
                 gcStackRoot.StartTicks++;
-                gcStackRoot.EndTicks += item.GcDuration;
+                gcStackRoot.EndTicks += item.Duration;
                 SiteInfo site = item.StackSite;
                 if (site == null)
                 {
                     notCapturedStackData.StartTicks++;
-                    notCapturedStackData.ElapsedTicks += item.GCInducedCount;
-                    notCapturedStackData.EndTicks += item.GcDuration;
+                    notCapturedStackData.ElapsedTicks += item.Induced;
+                    notCapturedStackData.EndTicks += item.Duration;
                 }
                 else
                 {
@@ -1025,8 +1025,8 @@ namespace Analysis
 
                             childStackData.LocatorInfo = locatorInfo;
                             childStackData.StartTicks++;
-                            childStackData.ElapsedTicks += item.GCInducedCount;
-                            childStackData.EndTicks += item.GcDuration;
+                            childStackData.ElapsedTicks += item.Induced;
+                            childStackData.EndTicks += item.Duration;
 
 
                             currentStackData = childStackData;

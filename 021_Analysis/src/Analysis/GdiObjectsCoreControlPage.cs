@@ -908,7 +908,7 @@ namespace Analysis
     /// </summary>
     private void SetupTypeTabControlMenus()
     {
-      this.d_treeControlTypesOverview.ContextMenuStrip = this.TreeContextMenu;
+      this.d_treeControlTypesOverview.ContextMenuStrip = this.ResultActivityControlContextMenuStrip;
       this.d_treeControlTypesOverview.GetChildren += this.d_treeControlTypesOverview_GetChildren;
       this.d_treeControlTypesOverview.CellDataHandler = this.d_treeControlTypesOverview_CellDataHandler;
       this.d_treeControlTypesOverview.ShowRootRow = false;
@@ -980,7 +980,7 @@ namespace Analysis
     /// </summary>
     private void SetupAllocationStackTabControlMenus()
     {
-      this.d_treeControlAllocationStacks.ContextMenuStrip = this.TreeContextMenu;
+      this.d_treeControlAllocationStacks.ContextMenuStrip = this.ResultActivityControlContextMenuStrip;
       this.d_treeControlAllocationStacks.GetChildren += this.d_treeControlAllocationStacks_GetChildren;
       this.d_treeControlAllocationStacks.CellDataHandler = this.d_treeControlAllocationStacks_CellDataHandler;
       this.d_treeControlAllocationStacks.SortColumn = this.d_columnInstancesTime;
@@ -1151,7 +1151,7 @@ namespace Analysis
     /// </summary>
     private void SetupInstancesTabControlMenus()
     {
-      this.d_treeControlInstances.ContextMenuStrip = this.TreeContextMenu;
+      this.d_treeControlInstances.ContextMenuStrip = this.ResultActivityControlContextMenuStrip;
       this.d_treeControlInstances.GetChildren += this.d_treeControlInstances_GetChildren;
       this.d_treeControlInstances.CellDataHandler = this.d_treeControlInstances_CellDataHandler;
       this.d_treeControlInstances.ShowRootRow = false;

@@ -66,7 +66,7 @@ namespace Analysis
             var ilid = virtualTreeExLockEvents.SelectedItem as ProfileNode;
             LocatorInfo info = null;
             if (ili != null)
-                info = ili.Site.IPStack.Count > 0 ? ili.Site.IPStack[0] : null;
+                info = ili.StackSite.IPStack.Count > 0 ? ili.StackSite.IPStack[0] : null;
             else
                 if (ilid != null)
                 info = ilid.LocatorInfo;
@@ -161,7 +161,7 @@ namespace Analysis
             virtualTreeExLockEvents.Visible = true;
             virtualTreeExLockEvents.IndentOffset = -20;
             virtualTreeExLockEvents.SortColumnChanged += VirtualTreeExLockEvents_SortColumnChanged;
-            virtualTreeExLockEvents.ContextMenuStrip = TreeContextMenu;
+            virtualTreeExLockEvents.ContextMenuStrip = ResultActivityControlContextMenuStrip;
             virtualTreeExLockEvents.CellDoubleClick += VirtualTreeExLockEvents_CellDoubleClick;
             UpdateGroupingMode(null, null);
             virtualTreeExLockEvents.GetBinding += new GetBindingHandler(host.CommonTools.GetDefaultBinding);
@@ -226,18 +226,18 @@ namespace Analysis
                     continue;
 
                 root.Count++;
-                root.Duration += entry.LockDuration;
+                root.Duration += entry.Duration;
                 // Operation is a bit set with one bit per operation code, so a node can show every
                 // operation that passed through it. Codes must stay below 64, or the shift wraps.
                 root.Operation |= 1ul << (int)entry.Operation;
 
-                SiteInfo site = entry.Site;
+                SiteInfo site = entry.StackSite;
                 // Events without a site are counted only in the "<not captured>" node. They still
                 // add to the root totals, so root Count equals the sum of the top-level children.
                 if (site == null)
                 {
                     m_NotCapturedLockInfo.Count++;
-                    m_NotCapturedLockInfo.Duration += entry.LockDuration;
+                    m_NotCapturedLockInfo.Duration += entry.Duration;
                     continue;
                 }
 
@@ -269,7 +269,7 @@ namespace Analysis
                     {
                         child.LocatorInfo = locator;
                         child.Count++;
-                        child.Duration += entry.LockDuration;
+                        child.Duration += entry.Duration;
                         child.Operation |= 1ul << (int)entry.Operation;
                         parent = child;
                     }
@@ -586,7 +586,7 @@ namespace Analysis
                     // is marked, not just one per node.
                     chartTimes = m_CurrentListLockInfos
                         .Where(tEntry => isMatchFilter(tEntry, tFilter))
-                        .Where(tEntry => tEntry.Site != null && selectedSiteIds.Contains(tEntry.Site.SiteId))
+                        .Where(tEntry => tEntry.StackSite != null && selectedSiteIds.Contains(tEntry.StackSite.SiteId))
                         .Select(tEntry => tEntry.LockStartAbsoluteTime)
                         .ToList();
                 }
@@ -829,7 +829,7 @@ namespace Analysis
                         break;
 
                     case "columnLockOperation":
-                        e.CellData.Value = li.OperationText;
+                        e.CellData.Value = li.OperationName;
                         if (li.StillActive)
                         {
                             // A copied style is used so the red background marks only this cell,
@@ -847,7 +847,7 @@ namespace Analysis
                         break;
 
                     case "columnLockDuration":
-                        var d2 = li.LockDuration / (double)host.ClockSpeed * 1000;
+                        var d2 = li.Duration / (double)host.ClockSpeed * 1000;
                         e.CellData.Value = d2;
                         e.CellData.Format = "{0:N2}";
                         break;
@@ -896,7 +896,7 @@ namespace Analysis
                         break;
 
                     case "columnLockOperation":
-                        e.CellData.Value = raii.OperationText;
+                        e.CellData.Value = raii.OperationDescription;
                         break;
 
                     case "columnLockDuration":
@@ -982,7 +982,7 @@ namespace Analysis
                         break;
 
                     case "columnLockOperation":
-                        tList2.Sort((a, b) => string.Compare(a.OperationText, b.OperationText) * sortSign);
+                        tList2.Sort((a, b) => string.Compare(a.OperationName, b.OperationName) * sortSign);
                         break;
 
                     case "columnLockHandle":
@@ -990,7 +990,7 @@ namespace Analysis
                         break;
 
                     case "columnLockDuration":
-                        tList2.Sort((a, b) => Math.Sign(a.LockDuration - b.LockDuration) * sortSign);
+                        tList2.Sort((a, b) => Math.Sign(a.Duration - b.Duration) * sortSign);
                         break;
 
                     case "columnLockStackSite":
@@ -1000,15 +1000,15 @@ namespace Analysis
                             string tStr2 = string.Empty;
                             if (a != null)
                             {
-                                var lcount = a.Site?.IPStack?.Count;
+                                var lcount = a.StackSite?.IPStack?.Count;
                                 if (lcount > 0)
-                                    tStr1 = a.Site.IPStack[0].FunctionInfo?.FullQualifiedMethodName ?? string.Empty;
+                                    tStr1 = a.StackSite.IPStack[0].FunctionInfo?.FullQualifiedMethodName ?? string.Empty;
                             }
                             if (b != null)
                             {
-                                var lcount = b.Site?.IPStack?.Count;
+                                var lcount = b.StackSite?.IPStack?.Count;
                                 if (lcount > 0)
-                                    tStr2 = b.Site.IPStack[0].FunctionInfo?.FullQualifiedMethodName ?? string.Empty;
+                                    tStr2 = b.StackSite.IPStack[0].FunctionInfo?.FullQualifiedMethodName ?? string.Empty;
                             }
                             int ll = string.Compare(tStr1, tStr2);
                             if (ll == 0)
@@ -1055,7 +1055,7 @@ namespace Analysis
                     break;
 
                 case "columnLockOperation":
-                    list.Sort((a, b) => string.Compare(a.OperationText, b.OperationText) * sortSign);
+                    list.Sort((a, b) => string.Compare(a.OperationDescription, b.OperationDescription) * sortSign);
                     break;
 
                 case "columnLockDuration":
@@ -1091,8 +1091,8 @@ namespace Analysis
 
             // The stack text, operation text and hex handle are each matched in lower case, so the
             // filter is effectively case-insensitive when Utility.IsMatch compares ordinally.
-            string str = host.CommonTools.GetStackText(entry.Site, 40, null).ToLower();
-            if (entry.OperationText != null && Pelreza.Common.Utility.IsMatch(tFilter, entry.OperationText.ToLower()))
+            string str = host.CommonTools.GetStackText(entry.StackSite, 40, null).ToLower();
+            if (entry.OperationName != null && Pelreza.Common.Utility.IsMatch(tFilter, entry.OperationName.ToLower()))
                 return true;
             else if (Pelreza.Common.Utility.IsMatch(tFilter, str))
                 return true;
@@ -1201,7 +1201,7 @@ namespace Analysis
         {
             LockEvent li = virtualTreeExLockEvents.SelectedItem as LockEvent;
             if (!toolStripButtonLockEventsGroupByStack.Checked)
-                return li?.Site;
+                return li?.StackSite;
 
             return GetGroupedStackInfo();
         }

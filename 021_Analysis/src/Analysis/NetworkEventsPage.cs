@@ -174,7 +174,7 @@ namespace Analysis
       virtualTreeExSocketEvents.Visible = true;
       virtualTreeExSocketEvents.IndentOffset = -20;
       virtualTreeExSocketEvents.SortColumnChanged += new EventHandler(virtualTreeExSocketEvents_SortColumnChanged);
-      virtualTreeExSocketEvents.ContextMenuStrip = TreeContextMenu;
+      virtualTreeExSocketEvents.ContextMenuStrip = ResultActivityControlContextMenuStrip;
       toolStripContainerSocketEvents.ContentPanel.Controls.Add(virtualTreeExSocketEvents);
       virtualTreeExSocketEvents.GetBinding += new GetBindingHandler(host.CommonTools.OnGetBinding);
       InitGui(null, null);
@@ -426,7 +426,7 @@ namespace Analysis
       if (sortColumnName == "columnSocketEvents_Count")
         children.Sort((x, y) => Math.Sign(x.StartTicks - y.StartTicks) * sortDirection);
       else if (sortColumnName == "columnSocketEvents_Operation")
-        children.Sort((x, y) => string.Compare(x.OperationText, y.OperationText) * sortDirection);
+        children.Sort((x, y) => string.Compare(x.OperationName, y.OperationName) * sortDirection);
       else if (sortColumnName == "columnSocketEvents_Length")
         children.Sort((x, y) => Math.Sign(x.TotalTicks - y.TotalTicks) * sortDirection);
       else if (sortColumnName == "columnSocketEvents_Duration")
@@ -472,7 +472,7 @@ namespace Analysis
 
       string sFilter1 = "*" + filter.ToLower() + "*";
 
-      if (socketInfo.OperationText != null && Utility.IsMatch(sFilter1, socketInfo.OperationText.ToLower()))
+      if (socketInfo.OperationString != null && Utility.IsMatch(sFilter1, socketInfo.OperationString.ToLower()))
         matching = true;
       else if (socketInfo.RemoteAddress != null && Utility.IsMatch(sFilter1, socketInfo.RemoteAddress.ToLower()))
         matching = true;
@@ -522,7 +522,7 @@ namespace Analysis
             list.Sort((x, y) => CompareRequestId(x, y, direction));
             break;
           case "columnSocketEvents_Operation":
-            list.Sort((x, y) => string.Compare(x.OperationText, y.OperationText) * direction);
+            list.Sort((x, y) => string.Compare(x.OperationString, y.OperationString) * direction);
             break;
           case "columnSocketEvents_RemoteAddress":
             list.Sort((x, y) => string.Compare(x.RemoteAddress, y.RemoteAddress) * direction);
@@ -676,10 +676,10 @@ namespace Analysis
                 break;
             }
             case "columnSocketEvents_Operation":
-                e.CellData.Value = socketInfo.OperationText;
+                e.CellData.Value = socketInfo.OperationString;
                 break;
             case "columnSocketEvents_Length":
-                if (socketInfo.HasLength)
+                if (socketInfo.IsTransportOperation)
                 {
                     e.CellData.Value = socketInfo.Length;
                     e.CellData.Format = "{0:N0}";

@@ -24,7 +24,7 @@ namespace Analysis
             {
                 // Builds a throwaway NetworkEvent only to reuse its code-to-name mapping for this
                 // node's operation code.
-                string s = new NetworkEvent { Operation = this.Operation }.OperationName;
+                string s = new NetworkEvent { Operation = this.Operation }.OperationString;
                 return s;
             }
         }

@@ -1196,7 +1196,7 @@ namespace Analysis
             performanceVirtualTreeEx.SortColumn.SortDirection = ListSortDirection.Descending;
 
             performanceVirtualTreeEx.Visible = true;
-            performanceVirtualTreeEx.ContextMenuStrip = PerformanceContextMenu;
+            performanceVirtualTreeEx.ContextMenuStrip = ResultActivityControlContextMenuStrip;
             performanceVirtualTreeEx.ToolStripFunctionShift.RenderMode = ToolStripRenderMode.System;
             performanceVirtualTreeEx.EndInit();
         }

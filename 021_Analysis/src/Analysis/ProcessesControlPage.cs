@@ -1224,7 +1224,7 @@ namespace Analysis
             this.virtualTreeProcesses.Visible = true;
             this.virtualTreeProcesses.IndentOffset = -20;
             this.virtualTreeProcesses.SortColumnChanged += this.OnSortColumnChanged;
-            this.virtualTreeProcesses.ContextMenuStrip = this.cb1a9a8ad632ccb3c02812cab8f084684;
+            this.virtualTreeProcesses.ContextMenuStrip = this.ResultActivityControlContextMenuStrip;
             this.toolStripContainer.ContentPanel.Controls.Add(this.virtualTreeProcesses);
         }
 

@@ -182,7 +182,7 @@ namespace Analysis
 		private void InitializeEventBrowser()
 		{
 			InitializeComponent();
-			((Control)this.virtualTree).ContextMenuStrip = this.TreeContextMenu;
+			((Control)this.virtualTree).ContextMenuStrip = this.ResultActivityControlContextMenuStrip;
 			virtualTree.MainColumn = columnRegistryEvents_Stack;
 
 			this.virtualTree.GetChildren += this.OnGetChildren;

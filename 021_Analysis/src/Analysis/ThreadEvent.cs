@@ -29,6 +29,8 @@ namespace Analysis
         public bool IsManaged { get { bool isManaged = true; if (Operation != 127) { if ((Operation & 128) == 0) { isManaged = false; } } return isManaged; } }
         long threadId;
         public long ThreadId { get { return threadId; } set { threadId = value; } }
+        public long Duration { get; set; }
+        public long CpuDuration { get; set; }
         long managedThreadId;
         public long ManagedThreadId { get { return managedThreadId; } set { managedThreadId = value; } }
         long parentThreadId;

@@ -188,7 +188,7 @@ namespace Analysis
             threadEventsTree.Visible = true;
             threadEventsTree.IndentOffset = -20;
             threadEventsTree.SortColumnChanged += this.OnSortColumnChanged;
-            threadEventsTree.ContextMenuStrip = this.cb1a9a8ad632ccb3c02812cab8f084684;
+            threadEventsTree.ContextMenuStrip = this.ResultActivityControlContextMenuStrip;
             threadEventsTree.CellDoubleClick += this.OnCellDoubleClick;
             toolStripContainer.ContentPanel.Controls.Add(threadEventsTree);
             threadEventsTree.GetBinding += host.CommonTools.cdc3378a0ced708bc126c062b20deacbd;
@@ -336,9 +336,9 @@ namespace Analysis
             // The filter text is wrapped in stars and lowercased a second time. The stack text
             // check below uses the unwrapped filter instead.
             var filterText = "*" + filter.ToLower() + "*";
-            if (threadEvent.OperationText != null)
+            if (threadEvent.OperationName != null)
             {
-                if (Utility.IsMatch(filterText, threadEvent.OperationText.ToLower()))
+                if (Utility.IsMatch(filterText, threadEvent.OperationName.ToLower()))
                 {
                     return true;
                 }
@@ -351,7 +351,7 @@ namespace Analysis
             {
                 return true;
             }
-            if (Utility.IsMatch(filterText, threadEvent.IsManagedThread.ToString()))
+            if (Utility.IsMatch(filterText, threadEvent.IsManaged.ToString()))
             {
                 return true;
             }
@@ -585,11 +585,11 @@ namespace Analysis
                         {
                             items.Sort((a, b) =>
                             {
-                                if (a.IsManagedThread == b.IsManagedThread)
+                                if (a.IsManaged == b.IsManaged)
                                 {
                                     return Math.Sign(a.RelativeTime - b.RelativeTime);
                                 }
-                                if (a.IsManagedThread)
+                                if (a.IsManaged)
                                 {
                                     return multi;
                                 }
@@ -601,11 +601,11 @@ namespace Analysis
                         {
                             items.Sort((a, b) =>
                             {
-                                if (a.OperationText == b.OperationText)
+                                if (a.OperationName == b.OperationName)
                                 {
                                     return Math.Sign(a.RelativeTime - b.RelativeTime);
                                 }
-                                return string.Compare(a.OperationText, b.OperationText) * multi;
+                                return string.Compare(a.OperationName, b.OperationName) * multi;
                             });
                             break;
                         }
@@ -819,7 +819,7 @@ namespace Analysis
                         }
                     case "columnThreadEvents_IsAlive":
                         {
-                            e.CellData.Value = row.IsManagedThread;
+                            e.CellData.Value = row.IsManaged;
                             break;
                         }
                     case "columnThreadEvents_Duration":
@@ -883,7 +883,7 @@ namespace Analysis
                         }
                     case "columnThreadEvents_Operation":
                         {
-                            e.CellData.Value = row.OperationText;
+                            e.CellData.Value = row.OperationName;
                             break;
                         }
                     case "columnThreadEvents_ThreadID":
@@ -891,7 +891,7 @@ namespace Analysis
                             e.CellData.Value = this.host.GetFunctionNameById(row.ThreadId);
                             // Red marks threads that are not managed in the ThreadId and
                             // ManagedThreadId columns.
-                            if (!row.IsManagedThread)
+                            if (!row.IsManaged)
                             {
                                 e.CellData.OddStyle = e.CellData.EvenStyle = new Style(e.CellData.EvenStyle);
                                 e.CellData.OddStyle.ForeColor = Color.Red;
@@ -904,7 +904,7 @@ namespace Analysis
                             {
                                 e.CellData.Value = this.host.GetFunctionNameById(row.ManagedThreadId);
                             }
-                            if (!row.IsManagedThread)
+                            if (!row.IsManaged)
                             {
                                 e.CellData.OddStyle = e.CellData.EvenStyle = new Style(e.CellData.EvenStyle);
                                 e.CellData.OddStyle.ForeColor = Color.Red;
@@ -995,7 +995,7 @@ namespace Analysis
                     case "columnThreadEvents_Operation":
                         {
                             // The aggregate root at level 1 shows <All> in place of an operation.
-                            e.CellData.Value = e.Row.Level > 1 ? row.OperationText : "<All>";
+                            e.CellData.Value = e.Row.Level > 1 ? row.OperationName : "<All>";
                             break;
                         }
                     case "columnThreadEvents_Duration":
@@ -1088,7 +1088,7 @@ namespace Analysis
                     }
                 case "columnThreadEvents_Operation":
                     {
-                        rows.Sort((a, b) => String.Compare(a.OperationText, b.OperationText) * multi);
+                        rows.Sort((a, b) => String.Compare(a.OperationName, b.OperationName) * multi);
                         break;
                     }
                 case "columnThreadEvents_Duration":
@@ -1508,7 +1508,7 @@ namespace Analysis
 
                 if (item.ThreadId == threadId)
                 {
-                    if (item.IsManagedThread)
+                    if (item.IsManaged)
                     {
                         lastName = this.host.GetFunctionNameById(item.ManagedThreadId);
                     }

@@ -65,7 +65,7 @@ namespace Analysis
       this.virtualTreeExIOEvents.SortColumn = columnNativeMemoryEvents_Size;
       this.virtualTreeExIOEvents.Visible = (true);
       virtualTreeExIOEvents.SortColumnChanged += new EventHandler(onFilterListChanged);
-      this.virtualTreeExIOEvents.ContextMenuStrip = contextMenuStripMemorySearch;
+      this.virtualTreeExIOEvents.ContextMenuStrip = ResultActivityControlContextMenuStrip;
       virtualTreeExIOEvents.CellDoubleClick += new EventHandler(virtualTreeExIOEvents_CellDoubleClick);
       toolStripContainerNativeMemory.ContentPanel.Controls.Add(this.virtualTreeExIOEvents);
 

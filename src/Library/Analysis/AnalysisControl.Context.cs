@@ -131,9 +131,9 @@ namespace Analysis
         }
 
         /// <summary>The time of day of an event, with the thread's name.</summary>
-        public string FormatTimestamp(uint threadId, long absoluteTime)
+        public string FormatTimestamp(uint threadId, DateTime time)
         {
-            return ToDateTime(absoluteTime).ToString("HH:mm:ss.fff") + " (" + GetFunctionNameById(threadId) + ")";
+            return time.ToString("HH:mm:ss.fff") + " (" + GetFunctionNameById(threadId) + ")";
         }
 
         /// <summary>The thread's rank name; the id is a thread id (see ResolveThreadName).</summary>

@@ -39,7 +39,7 @@ namespace Analysis
         long LoadTimeOffset { get; set; }
         DateTime ToDateTime(long ticks);
         long ToTicks(DateTime time);
-        string FormatTimestamp(uint threadId, long absoluteTime);
+        string FormatTimestamp(uint threadId, DateTime time);
 
         Dictionary<long, FunctionInfo> FunctionInfoMap { get; }
         Dictionary<string, FunctionInfo> FunctionString2FunctionInfo { get; }

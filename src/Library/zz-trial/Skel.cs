@@ -9,7 +9,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls.InstrumentationFilter { public class 
 namespace Analysis {
  using Pelreza.RuntimeAnalyzer.Controls;
 
- class EventBase {} class ApiEventBase : EventBase {} class RootSiteTree {} class ThreadEventNode {} class StackNode {} class SpareNodeStub {} class ReferenceNode {}
+ class RootSiteTree {} class SpareNodeStub {} class ReferenceNode {}
  class ThreadFunctionInfo {}
  class SummaryNode : CallTreeNode4 {} class SemaphoreObjectInfo {} class RtaConnector {} class RootPathResolver {} class NamedObjectRecord {} class NamedObjectEntry {} class ModuleRange {}
  class JitView : UserControl {} class GdiObjectTypeSummary {} class WindowEventsPage : TreeResultControl {} class SearchForm : Form {} class SamplingPerformanceView : UserControl {}
