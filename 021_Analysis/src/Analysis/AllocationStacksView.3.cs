@@ -56,7 +56,7 @@ namespace Analysis
 					lock (chartSyncObject)
 					{
 						host.ClearMarks(markedTimes, SelectionColor);
-						host.TimelineControl?.AddMarks(collectContext.timestamps, SelectionColor);
+						host.TimelineControl?.AddTimeZones(collectContext.timestamps, SelectionColor);
 						markedTimes = collectContext.timestamps;
 					}
 					PopulateObjectTree(collectContext.nodes);
@@ -90,7 +90,7 @@ namespace Analysis
 					lock (chartSyncObject)
 					{
 						host.ClearMarks(markedTimes, SelectionColor);
-						host.TimelineControl?.AddMarks(refreshState.context.timestamps, SelectionColor);
+						host.TimelineControl?.AddTimeZones(refreshState.context.timestamps, SelectionColor);
 						markedTimes = refreshState.context.timestamps;
 					}
 					PopulateObjectTree(refreshState.context.nodes);
@@ -379,7 +379,7 @@ namespace Analysis
 			lock (host.ChartSyncObject)
 			{
 				host.ClearMarks(markedTimes, SelectionColor);
-				host.TimelineControl.AddMarks(list, SelectionColor);
+				host.TimelineControl.AddTimeZones(list, SelectionColor);
 				markedTimes = list;
 			}
 		}

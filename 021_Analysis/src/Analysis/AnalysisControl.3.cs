@@ -515,7 +515,7 @@ namespace Analysis {
             lastJobTime = System.DateTime.MinValue;
             Process = p;
             if (TimelineControl != null) {
-                TimelineControl.TargetProcess = p;
+                TimelineControl.AttachedProcess = p;
             }
             LoadTimeOffset = 0L;
             SynchroTimePair = new SyncTimePair(true);

@@ -28,7 +28,7 @@ namespace Analysis {
         Text = compareFilePath;
         RtaSessionContent helperForm = FindForm() as RtaSessionContent;
         if (helperForm != null) {
-          helperForm.SetFullScreen(TimelineControl.HasLaidOut);
+          helperForm.SetFullScreen(TimelineControl.HasData);
         }
         ResetSessionState();
         ResetTimelines();

@@ -1131,7 +1131,7 @@ namespace Analysis
           this.SelectionColor);
 
         //// Show selected items in timeline
-        this.host.TimelineControl.HighlightTimes(
+        this.host.TimelineControl.AddTimeZones(
           selectedInstances,
           regionColor);
 

@@ -348,7 +348,7 @@ namespace Analysis
                     lock (host.ChartSyncObject())
                     {
                         host.RemoveTimeMarks(markedTimes, SelectionColor);
-                        host.TimelineControl?.AddTimeMarks(mergeContext.timestamps, SelectionColor);
+                        host.TimelineControl?.AddTimeZones(mergeContext.timestamps, SelectionColor);
                         markedTimes = mergeContext.timestamps;
                     }
 

@@ -108,7 +108,7 @@ namespace Analysis
         {
             // Only a ProcessInfo row has a stack to show; no selection or another item type does
             // nothing.
-            if (!(this.virtualTreeProcesses.SelectedItem is ProcessInfo row))
+            if (!(this.virtualTreeProcesses.SelectedItem is Pelreza.RuntimeAnalyzer.Forms.ProcessInfo row))
             {
                 return;
             }
@@ -121,7 +121,7 @@ namespace Analysis
 
         public override string StatusText => ".drtpl";
 
-        public List<ProcessInfo> Processes { get; set; } = new GenericEnumerator<ProcessInfo>();
+        public List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo> Processes { get; set; } = new GenericEnumerator<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>();
 
         public override List<VirtualTreeEx> InnerTreeControls => new List<VirtualTreeEx>() { this.virtualTreeProcesses };
 
@@ -148,12 +148,12 @@ namespace Analysis
 
         protected override void CopyMultipleRows(VirtualTreeEx tree, List<Column> columns, GetCellDataHandler cellDataHandler)
         {
-            CommonTools.ExportCompleteInfoToAscii<ProcessInfo>(tree, columns, cellDataHandler);
+            CommonTools.ExportCompleteInfoToAscii<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>(tree, columns, cellDataHandler);
         }
 
         protected override void CopySingleRow(VirtualTreeEx tree, List<Column> columns, GetCellDataHandler cellDataHandler)
         {
-            CommonTools.c79a85e16713dac10d6e94128a3e7290c<ProcessInfo>(tree.SelectedRow, columns, cellDataHandler);
+            CommonTools.c79a85e16713dac10d6e94128a3e7290c<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>(tree.SelectedRow, columns, cellDataHandler);
         }
 
         protected override void OnLoad(EventArgs e)
@@ -261,7 +261,7 @@ namespace Analysis
             {
                 e.CellData.OddStyle.CompatibleTextRendering = false;
                 e.CellData.EvenStyle.CompatibleTextRendering = false;
-                var processInfo = e.Row.Item as ProcessInfo;
+                var processInfo = e.Row.Item as Pelreza.RuntimeAnalyzer.Forms.ProcessInfo;
                 if (processInfo == null)
                     return;
                 switch (e.Column.Name)
@@ -472,18 +472,18 @@ namespace Analysis
         /// <summary>
         /// A missing file gives an empty list, not an exception.
         /// </summary>
-        private List<ProcessInfo> LoadProcesses(string fileName)
+        private List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo> LoadProcesses(string fileName)
         {
             if (!File.Exists(fileName))
             {
-                return new List<ProcessInfo>();
+                return new List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>();
             }
             return this.ParseProcessFile(fileName);
         }
 
-        private List<ProcessInfo> ParseProcessFile(string fileName)
+        private List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo> ParseProcessFile(string fileName)
         {
-            var list = new List<ProcessInfo>();
+            var list = new List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>();
             var text = this.host.CommonTools.c28806c22f1e196bf2e910c67c66f7068(fileName);
             var array = text.Split(new char[]
             {
@@ -524,7 +524,7 @@ namespace Analysis
             return list.OrderByDescending(o => o.StartTime).ToList();
         }
 
-        private ProcessInfo ParseProcessInfo(string[] fields, int firstFrame)
+        private Pelreza.RuntimeAnalyzer.Forms.ProcessInfo ParseProcessInfo(string[] fields, int firstFrame)
         {
             var array = fields;
             // This guard is looser than the 27-field check in ParseProcessFile, so through that
@@ -533,7 +533,7 @@ namespace Analysis
             {
                 return null;
             }
-            var processInfo = new ProcessInfo
+            var processInfo = new Pelreza.RuntimeAnalyzer.Forms.ProcessInfo
             {
                 InternalVersion = (int)CommonTools.c388ff03fb3e831cf3950897c8c02e627(array[0]),
                 Operation = (int)CommonTools.c388ff03fb3e831cf3950897c8c02e627(array[1]),
@@ -582,7 +582,7 @@ namespace Analysis
             return processInfo;
         }
 
-        private void ParseStack(string[] fields, int firstFrame, ProcessInfo processInfo)
+        private void ParseStack(string[] fields, int firstFrame, Pelreza.RuntimeAnalyzer.Forms.ProcessInfo processInfo)
         {
             // Field 5 is read as the frame count here; the loop steps by two, so frame k sits at
             // the pair of indices 2k and 2k+1.
@@ -681,7 +681,7 @@ namespace Analysis
                 {
                     return;
                 }
-                var list = new List<ProcessInfo>();
+                var list = new List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>();
                 // A copy is filtered so ApplyFilter never changes Processes itself.
                 list.AddRange(processInfo);
                 e.Children = this.ApplyFilter(list);
@@ -692,7 +692,7 @@ namespace Analysis
         /// Matching is case-insensitive by lower-casing the filter and wrapping it in wildcards;
         /// the filter "cmd" becomes "*cmd*".
         /// </summary>
-        private List<ProcessInfo> ApplyFilter(List<ProcessInfo> processes)
+        private List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo> ApplyFilter(List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo> processes)
         {
             var pattern = "*" + this.filterTextBox.Text.ToLower() + "*";
             // A blank filter, once the added '*' are trimmed, keeps every row.
@@ -706,7 +706,7 @@ namespace Analysis
             {
                 return processes;
             }
-            return new List<ProcessInfo>(processes.Where(process =>
+            return new List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>(processes.Where(process =>
             {
                 if (Utility.IsMatch(pattern, process.ApplicationName))
                 {
@@ -853,9 +853,9 @@ namespace Analysis
             this.virtualTreeProcesses.EndInit();
         }
 
-        private void ResetDataSource(IEnumerable<ProcessInfo> processes)
+        private void ResetDataSource(IEnumerable<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo> processes)
         {
-            var list = new List<ProcessInfo>();
+            var list = new List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>();
             this.virtualTreeProcesses.DataSource = list;
         }
 
@@ -1240,7 +1240,7 @@ namespace Analysis
         {
             try
             {
-                var source = this.virtualTreeProcesses.SelectedItems.OfType<ProcessInfo>().ToList();
+                var source = this.virtualTreeProcesses.SelectedItems.OfType<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>().ToList();
 
                 var realStarts = source.Select(this.GetStartDateTime).ToList();
 
@@ -1280,7 +1280,7 @@ namespace Analysis
             }
         }
 
-        private DateTime GetStartDateTime(ProcessInfo processInfo)
+        private DateTime GetStartDateTime(Pelreza.RuntimeAnalyzer.Forms.ProcessInfo processInfo)
         {
             return this.host.ToDateTime(processInfo.StartTime);
         }

@@ -336,6 +336,13 @@ namespace Analysis {
             get { return CurrentIndex > 0; }
         }
 
+        public bool IsLiveSession => AttachedProcess != null;
+
+        public void SetWait(bool wait)
+        {
+            UseWaitCursor = wait;
+        }
+
 
         public ApplicationTypes ApplicationType { get; set; }
 

@@ -14,6 +14,17 @@ namespace Analysis
         bool HasSelection();
         void ResetChart();
         void SetLegendVisible(bool blockChartUpdate);
+        Pelreza.RuntimeAnalyzer.Forms.ApplicationTypes ApplicationType { get; set; }
+        System.Diagnostics.Process AttachedProcess { get; set; }
+        bool HasData { get; }
+        bool IsLiveSession { get; }
+        void SetWait(bool wait);
+        void SetGridVisible(bool enabled);
+        void SetMarksVisible(bool doUpdateChart = false);
+        void SetYAxisTitle(string fileName);
+        void SetChartTitle(string fileName);
+        void AddTimeZones(System.Collections.Generic.IList<DateTime> dates, System.Drawing.Color color);
+        void RemoveTimeZones(System.Collections.Generic.IList<DateTime> dates, System.Drawing.Color color);
     }
 
     /// <summary>Takes the stack of a sample selected in another view (the call tree shows it).</summary>

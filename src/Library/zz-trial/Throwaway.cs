@@ -9,4 +9,4 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer {
   public class HexView : WeifenLuo.WinFormsUI.Docking.DockContent {}
   public class OptimizedFilterResult {} }
 namespace Pelreza.SpeedTrace.Communication.Remoting { public interface ISTPRoom2 {} }
-namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemEvents.Helper { public static class Utility {} }
+

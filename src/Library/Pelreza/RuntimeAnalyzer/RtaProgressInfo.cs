@@ -80,5 +80,13 @@ namespace Pelreza.RuntimeAnalyzer
         public void UpdateProgressEnd() => End();
         public void UpdateProgressStop() => End();
         public void CleanUp() => End();
+        public void CloseForm() => End();
+        public void EndUpdate() => End();
+        public void ProcessCompleted() => End();
+        public void Remove() => End();
+        public void ReportComplete() => End();
+        public void c25e972c426c70f512de9c17a0951cc4e() => End();
+        public void DrawProgress(double fraction) => Set(fraction);
+        public void SetRatioComplete(double fraction) => Set(fraction);
     }
 }
