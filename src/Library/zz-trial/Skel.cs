@@ -10,7 +10,7 @@ namespace Analysis {
  using Pelreza.RuntimeAnalyzer.Controls;
 
  class RootSiteTree {} class SpareNodeStub {} class ReferenceNode {}
- class ThreadFunctionInfo {}
+
  class SummaryNode : CallTreeNode4 {} class SemaphoreObjectInfo {} class RtaConnector {} class RootPathResolver {} class NamedObjectRecord {} class NamedObjectEntry {} class ModuleRange {}
  class JitView : UserControl {} class GdiObjectTypeSummary {} class WindowEventsPage : TreeResultControl {} class SearchForm : Form {} class SamplingPerformanceView : UserControl {}
  class ReferenceDetailsControl : UserControl {} class MemoryOverviewPanel : UserControl {} class InstrumentedPerformanceView : UserControl {} class GdiCtrl {} class CallerTreeControl : CallTreeControlBase {} class CalleeTreeControl : CallTreeControlBase {}
