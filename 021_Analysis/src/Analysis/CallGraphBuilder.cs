@@ -91,9 +91,9 @@ namespace Analysis
 		    path.Push(node);
 		    if (node.LocatorInfo != null)
 		        functionIds.Add(node.LocatorInfo.FunctionID);
-		    if (node.ChildNodes != null)
+		    if (node.Children != null)
 		    {
-		        foreach (CallTreeNode2 child in node.ChildNodes)
+		        foreach (CallTreeNode2 child in node.Children)
 		        {
 		            this.CollectCallees(child, target, result, path, functionIds, progress);
 		        }
@@ -150,7 +150,7 @@ namespace Analysis
 		                    }
 		                    else
 		                    {
-		                        int childIndex = current.FindChildIndex(copy);
+		                        int childIndex = current.IndexOfChild(copy);
 		                        if (childIndex >= 0)
 		                        {
 		                            CallTreeNode2 existing = current.Children[childIndex];
@@ -183,7 +183,7 @@ namespace Analysis
 		        functionIds.Add(node.LocatorInfo.FunctionID);
 		    if (node.Children != null)
 		    {
-		        foreach (CallTreeNode2 child in node.ChildNodes)
+		        foreach (CallTreeNode2 child in node.Children)
 		        {
 		            this.CollectCallers(child, target, result, path, functionIds, progress);
 		        }

@@ -547,13 +547,13 @@ private void SortContributors(List<CallTreeNode2> cds)
                     cds.Sort((a, b) => Math.Sign(a.numberOfCalls - b.numberOfCalls) * sortDirection);
                     break;
                 case "columnDeltaNumberOfCalls":
-                    cds.Sort((a, b) => Math.Sign(a.DeltaNumberOfCalls - b.DeltaNumberOfCalls) * sortDirection);
+                    cds.Sort((a, b) => Math.Sign(a.NumberOfCallsDelta - b.NumberOfCallsDelta) * sortDirection);
                     break;
                 case "columnClockTime":
-                    cds.Sort((a, b) => Math.Sign(a.ClockTime - b.ClockTime) * sortDirection);
+                    cds.Sort((a, b) => Math.Sign(a.ownTime - b.ownTime) * sortDirection);
                     break;
                 case "columnDeltaClockTime":
-                    cds.Sort((a, b) => Math.Sign(a.DeltaClockTime - b.DeltaClockTime) * sortDirection);
+                    cds.Sort((a, b) => Math.Sign(a.OwnTimeDelta - b.OwnTimeDelta) * sortDirection);
                     break;
                 case "columnFunctionName":
                     // The function name ordering is always ascending ordinal and ignores
@@ -593,15 +593,15 @@ private void virtualTreeExPerformanceContributors_GetCellData(object sender, Get
                 {
                     parentClockTimeTotal = focusCallTreeNode.ClockTimeTotal - focusCallTreeNode.ClockTimeOwn;
                     parentNumberOfCalls = focusCallTreeNode.NumberOfCalls;
-                    parentDeltaClockTime = focusCallTreeNode.DeltaClockTimeTotal - focusCallTreeNode.DeltaClockTimeOwn;
-                    parentDeltaNumberOfCalls = focusCallTreeNode.DeltaNumberOfCalls;
+                    parentDeltaClockTime = focusCallTreeNode.ClockTimeTotalDelta - focusCallTreeNode.ClockTimeOwnDelta;
+                    parentDeltaNumberOfCalls = focusCallTreeNode.NumberOfCallsDelta;
                 }
                 else if (FocusNode is CallTreeNode2 focusContributor)
                 {
                     parentClockTimeTotal = focusContributor.totalTime - focusContributor.ownTime;
                     parentNumberOfCalls = focusContributor.numberOfCalls;
-                    parentDeltaClockTime = focusContributor.DeltaClockTimeTotal - focusContributor.DeltaClockTime;
-                    parentDeltaNumberOfCalls = focusContributor.DeltaNumberOfCalls;
+                    parentDeltaClockTime = focusContributor.TotalTimeDelta - focusContributor.OwnTimeDelta;
+                    parentDeltaNumberOfCalls = focusContributor.NumberOfCallsDelta;
                 }
                 switch (e.Column.Name)
                 {
@@ -624,7 +624,7 @@ private void virtualTreeExPerformanceContributors_GetCellData(object sender, Get
                     case "columnClockTime":
                         // Ticks are converted to milliseconds. Example: 3,000,000 ticks at a
                         // ClockSpeed of 1,000,000,000 gives 3.00 ms.
-                        double colValue = (item.ClockTime / (double)host.ClockSpeed) * 1000.0;
+                        double colValue = (item.ownTime / (double)host.ClockSpeed) * 1000.0;
 
                         e.CellData.Value = colValue;
                         e.CellData.Format = "{0:N2}";
@@ -632,7 +632,7 @@ private void virtualTreeExPerformanceContributors_GetCellData(object sender, Get
                         break;
 
                     case "columnDeltaClockTime":
-                        double value = (item.DeltaClockTime / (double)host.ClockSpeed) * 1000.0;
+                        double value = (item.OwnTimeDelta / (double)host.ClockSpeed) * 1000.0;
 
                         e.CellData.Value = value;
                         e.CellData.Format = "{0:N2}";
@@ -642,7 +642,7 @@ private void virtualTreeExPerformanceContributors_GetCellData(object sender, Get
                         break;
 
                     case "columnDeltaClockTimePercentage":
-                        double value1 = item.DeltaClockTimePercentage;
+                        double value1 = item.OwnTimeDeltaPercent;
 
                         e.CellData.Value = value1;
                         e.CellData.Format = "{0:N2}";
@@ -658,7 +658,7 @@ private void virtualTreeExPerformanceContributors_GetCellData(object sender, Get
                         break;
 
                     case "columnDeltaNumberOfCalls":
-                        long value3 = item.DeltaNumberOfCalls;
+                        long value3 = item.NumberOfCallsDelta;
                         e.CellData.Value = value3;
                         e.CellData.Format = "{0:N0}";
 
@@ -667,7 +667,7 @@ private void virtualTreeExPerformanceContributors_GetCellData(object sender, Get
                         break;
 
                     case "columnDeltaNumberOfCallsPercentage":
-                        double value4 = item.DeltaNumberOfCallsPercentage;
+                        double value4 = item.NumberOfCallsDeltaPercent;
                         e.CellData.Value = value4;
                         e.CellData.Format = "{0:N0}";
 
@@ -691,13 +691,13 @@ private void virtualTreeExPerformanceContributors_GetCellData(object sender, Get
                         break;
 
                     case "columnDeltaClockTime2DeltaRuntime":
-                        double value6 = Math.Round((double)100 * item.DeltaClockTime / parentDeltaClockTime, 0);
+                        double value6 = Math.Round((double)100 * item.OwnTimeDelta / parentDeltaClockTime, 0);
                         e.CellData.Value = (int)value6;
                         e.CellData.ShowText = false;
                         break;
 
                     case "columnDeltaNumberOfCalls2TotalCalls":
-                        double value7 = Math.Round((double)100 * item.DeltaNumberOfCalls / parentDeltaNumberOfCalls, 0);
+                        double value7 = Math.Round((double)100 * item.NumberOfCallsDelta / parentDeltaNumberOfCalls, 0);
                         e.CellData.Value = (int)value7;
                         e.CellData.ShowText = false;
                         break;

@@ -60,7 +60,7 @@ namespace Analysis
 				if (functionInfo == null)
 				{
 					// Falls back to the function map by node ID when the node has no locator info.
-					infos.TryGetValue(selection.ID, out functionInfo);
+					infos.TryGetValue(selection.FunctionId, out functionInfo);
 				}
 				if (functionInfo != null)
 				{

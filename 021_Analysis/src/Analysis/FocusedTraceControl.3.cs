@@ -65,7 +65,7 @@ namespace Analysis
                     var functionInfo = data.LocatorInfo.FunctionInfo;
                     if (functionInfo == null)
                     {
-                        host.FunctionInfoMap.TryGetValue(data.FunctionLocator, out functionInfo);
+                        host.FunctionInfoMap.TryGetValue(data.FunctionId, out functionInfo);
                         data.LocatorInfo.FunctionInfo = functionInfo;
                     }
                     if (functionInfo != null)
@@ -87,12 +87,12 @@ namespace Analysis
                     e.CellData.Value = data.NumberOfCalls.ToString("N0");
                     break;
                 case "columnDeltaNumberOfCalls":
-                    long deltaCalls = data.DeltaNumberOfCalls;
+                    long deltaCalls = data.NumberOfCallsDelta;
                     e.CellData.Value = deltaCalls.ToString("N0");
                     ApplyValueStyle(e.CellData, deltaCalls);
                     break;
                 case "columnDeltaNumberOfCallsPercentage":
-                    double deltaCallsPercentage = data.DeltaNumberOfCallsPercentage;
+                    double deltaCallsPercentage = data.NumberOfCallsDeltaPercent;
                     e.CellData.Value = deltaCallsPercentage.ToString("N2");
                     ApplyValueStyle(e.CellData, deltaCallsPercentage);
                     break;
@@ -106,8 +106,8 @@ namespace Analysis
                     e.CellData.ShowText = false;
                     break;
                 case "columnDeltaNumberOfCalls2TotalCalls":
-                    long anotherRootMaxCalls = rootData.DeltaNumberOfCalls;
-                    double callsMaxDBL = data.DeltaNumberOfCalls;
+                    long anotherRootMaxCalls = rootData.NumberOfCallsDelta;
+                    double callsMaxDBL = data.NumberOfCallsDelta;
                     double call2maxCalls = Math.Round((100 * callsMaxDBL) / anotherRootMaxCalls, 0);
                     e.CellData.Value = (int)call2maxCalls;
                     e.CellData.ShowText = false;
@@ -131,20 +131,20 @@ namespace Analysis
                     e.CellData.ShowText = false;
                     break;
                 case "columnDeltaClockOwnTime":
-                    double deltaOwnClockTime = data.DeltaClockTimeOwn / (host.ClockSpeed / 1000.0);
+                    double deltaOwnClockTime = data.ClockTimeOwnDelta / (host.ClockSpeed / 1000.0);
 
                     e.CellData.Value = deltaOwnClockTime.ToString("N2");
                     ApplyValueStyle(e.CellData, deltaOwnClockTime);
                     break;
                 case "columnDeltaClockOwnTimePercentage":
-                    double deltaOwnClockTimePercentage = data.DeltaClockTimeOwnPercentage;
+                    double deltaOwnClockTimePercentage = data.ClockTimeOwnDeltaPercent;
 
                     e.CellData.Value = deltaOwnClockTimePercentage.ToString("N2");
                     ApplyValueStyle(e.CellData, deltaOwnClockTimePercentage);
                     break;
                 case "columnDeltaClockOwnTime2DeltaRuntime":
-                    long anotherDeltaRoot = rootData.DeltaClockTimeOwn;
-                    double deltaLocal = data.DeltaClockTimeOwn;
+                    long anotherDeltaRoot = rootData.ClockTimeOwnDelta;
+                    double deltaLocal = data.ClockTimeOwnDelta;
                     double clockDeltaOwn2DeltaRunTime = Math.Round((100 * deltaLocal) / anotherDeltaRoot, 0);
                     e.CellData.Value = (int)clockDeltaOwn2DeltaRunTime;
                     e.CellData.ShowText = false;
@@ -167,7 +167,7 @@ namespace Analysis
                 case "columnDeltaClockTotalTime":
                     if (!handled)
                     {
-                        double deltaClockTotalTime = data.DeltaClockTimeTotal / (host.ClockSpeed / 1000.0);
+                        double deltaClockTotalTime = data.ClockTimeTotalDelta / (host.ClockSpeed / 1000.0);
                         e.CellData.Value = deltaClockTotalTime.ToString("N2");
                         ApplyValueStyle(e.CellData, deltaClockTotalTime);
                     }
@@ -175,14 +175,14 @@ namespace Analysis
                 case "columnDeltaClockTotalTimePercentage":
                     if (!handled)
                     {
-                        double deltaClockTotalTimePercentage = data.DeltaClockTimeTotalPercentage;
+                        double deltaClockTotalTimePercentage = data.ClockTimeTotalDeltaPercent;
                         e.CellData.Value = deltaClockTotalTimePercentage.ToString("N2");
                         ApplyValueStyle(e.CellData, deltaClockTotalTimePercentage);
                     }
                     break;
                 case "columnDeltaClockTotalTime2DeltaRuntime":
-                    long anotherDeltaTotalClockRoot = rootData.DeltaClockTimeTotal;
-                    double deltaTotalLocal = data.DeltaClockTimeTotal;
+                    long anotherDeltaTotalClockRoot = rootData.ClockTimeTotalDelta;
+                    double deltaTotalLocal = data.ClockTimeTotalDelta;
                     double clockDeltaTotal2DeltaRunTime = Math.Round((100 * deltaTotalLocal) / anotherDeltaTotalClockRoot, 0);
                     e.CellData.Value = (int)clockDeltaTotal2DeltaRunTime;
                     e.CellData.ShowText = false;
@@ -190,7 +190,7 @@ namespace Analysis
                 case "columnClockAvgTimeTotal":
                     if (!handled)
                     {
-                        double avgClockTimeTotal = data.AverageClockTimeTotal / (host.ClockSpeed / 1000.0);
+                        double avgClockTimeTotal = data.AverageClockTime / (host.ClockSpeed / 1000.0);
 
                         e.CellData.Value = avgClockTimeTotal.ToString("N2");
                     }
@@ -226,8 +226,8 @@ namespace Analysis
                 case "columnDeltaNumberOfCalls":
                     firstList.Sort(delegate(CallTreeNode data, CallTreeNode data1)
                     {
-                        return data.DeltaNumberOfCalls == data1.DeltaNumberOfCalls ? 0
-                            : ((data.DeltaNumberOfCalls > data1.DeltaNumberOfCalls) ? -1 : 1) * ds;
+                        return data.NumberOfCallsDelta == data1.NumberOfCallsDelta ? 0
+                            : ((data.NumberOfCallsDelta > data1.NumberOfCallsDelta) ? -1 : 1) * ds;
                     });
                     break;
                 case "columnRecursiveCalls":
@@ -255,15 +255,15 @@ namespace Analysis
                 case "columnDeltaClockOwnTime":
                     firstList.Sort(delegate(CallTreeNode data, CallTreeNode data1)
                     {
-                        return data.DeltaClockTimeOwn == data1.DeltaClockTimeOwn ? 0
-                            : ((data.DeltaClockTimeOwn > data1.DeltaClockTimeOwn) ? -1 : 1) * ds;
+                        return data.ClockTimeOwnDelta == data1.ClockTimeOwnDelta ? 0
+                            : ((data.ClockTimeOwnDelta > data1.ClockTimeOwnDelta) ? -1 : 1) * ds;
                     });
                     break;
                 case "columnClockAvgTimeTotal":
                     firstList.Sort(delegate(CallTreeNode data, CallTreeNode data1)
                     {
-                        return data.AverageClockTimeTotal == data1.AverageClockTimeTotal ? 0
-                             : ((data.AverageClockTimeTotal > data1.AverageClockTimeTotal) ? -1 : 1) * ds;
+                        return data.AverageClockTime == data1.AverageClockTime ? 0
+                             : ((data.AverageClockTime > data1.AverageClockTime) ? -1 : 1) * ds;
                     });
                     break;
                 case "columnClockTotalTime":
@@ -276,8 +276,8 @@ namespace Analysis
                 case "columnDeltaClockTotalTime":
                     firstList.Sort(delegate(CallTreeNode data, CallTreeNode data1)
                     {
-                        return data.DeltaClockTimeTotal == data1.DeltaClockTimeTotal ? 0
-                             : ((data.DeltaClockTimeTotal > data1.DeltaClockTimeTotal) ? -1 : 1) * ds;
+                        return data.ClockTimeTotalDelta == data1.ClockTimeTotalDelta ? 0
+                             : ((data.ClockTimeTotalDelta > data1.ClockTimeTotalDelta) ? -1 : 1) * ds;
                     });
                     break;
                 case "columnFunction":

@@ -471,10 +471,10 @@ namespace Analysis
 
       internal int CompareDeltaClockTime(CallTreeNode x, CallTreeNode y)
       {
-        long difference = x.DeltaClockTimeOwn - y.DeltaClockTimeOwn;
+        long difference = x.ClockTimeOwnDelta - y.ClockTimeOwnDelta;
         if (difference == 0L)
         {
-          return Math.Sign(x.DeltaClockTimeTotal - y.DeltaClockTimeTotal) * Direction;
+          return Math.Sign(x.ClockTimeTotalDelta - y.ClockTimeTotalDelta) * Direction;
         }
         return Math.Sign(difference * Direction);
       }
@@ -482,7 +482,7 @@ namespace Analysis
       internal int CompareClockTimeAverage(CallTreeNode x, CallTreeNode y)
       {
         // A tie on average time is broken by own time.
-        long difference = x.ClockTimeAverage - y.ClockTimeAverage;
+        long difference = x.AverageClockTime - y.AverageClockTime;
         if (difference == 0L)
         {
           return Math.Sign(x.ClockTimeOwn - y.ClockTimeOwn) * Direction;

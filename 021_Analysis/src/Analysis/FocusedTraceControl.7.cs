@@ -17,9 +17,9 @@ namespace Analysis
 		{
 			internal int CompareByClockTime(CallTreeNode left, CallTreeNode right)
 			{
-			    long difference = left.TotalTime - right.TotalTime;
+			    long difference = left.ClockTimeTotal - right.ClockTimeTotal;
 			    if (difference == 0l)
-			        return Math.Sign(left.OwnTime - right.OwnTime) * Direction;
+			        return Math.Sign(left.ClockTimeOwn - right.ClockTimeOwn) * Direction;
 			    else
 			        return Math.Sign(difference * Direction);
 			}

@@ -186,7 +186,7 @@ namespace Analysis
                     // finally block.
                     uProgress = host.UpdateProgressStart("Calculating Contributors...");
                     uProgress.TokenSource = cancellationSource;
-                    uProgress.TotalCount = listTlContributorsLL.Sum(x => x.TreeNodeCount);
+                    uProgress.TotalCount = listTlContributorsLL.Sum(x => x.CountNodes());
 
                     // The summary root takes the thread of the first contributor, or 0 when the
                     // list is empty.

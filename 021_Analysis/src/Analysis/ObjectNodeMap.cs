@@ -8,7 +8,7 @@ namespace Analysis
     internal sealed class ObjectNodeMap : Dictionary<long, AllocationSiteRef>
     {
         /// <summary>
-        /// Records hold an Int64 key, Samples, Duration, a skipped Int32 and, in version 2, two
+        /// Records hold an Int64 key, Samples, Duration, Index (Int32) and, in version 2, two
         /// more bytes: 20 or 22 bytes each. The first failed read, including end of file, ends the
         /// loop and returns the partial map. A repeated key keeps its last record.
         /// </summary>
@@ -35,7 +35,7 @@ namespace Analysis
                     long key = binaryReader.ReadInt64();
                     int samples = binaryReader.ReadInt32();
                     int duration = binaryReader.ReadInt32();
-                    binaryReader.ReadInt32();
+                    int index = binaryReader.ReadInt32();
                     byte flags = 0;
                     byte kind = 0;
                     if (version >= 2)
@@ -47,6 +47,7 @@ namespace Analysis
                     {
                         Samples = samples,
                         Duration = duration,
+                        Index = index,
                         Flags = flags,
                         Kind = kind
                     };

@@ -807,7 +807,7 @@ namespace Analysis
                     break;
 
                 case "columnDeltaClockTimeOwnPercentage":
-                    var dOwnPercentage = performanceData.DeltaClockTimeOwnPercent;
+                    var dOwnPercentage = performanceData.OwnTimeDeltaPercent;
                     e.CellData.Value = dOwnPercentage.ToString("N2");
                     ApplyValueStyle(e.CellData, dOwnPercentage);
                     break;
@@ -824,7 +824,7 @@ namespace Analysis
                     break;
 
                 case "columnDeltaClockTimeTotalPercentage":
-                    var dtotalPercentage = performanceData.DeltaClockTimeTotalPercent;
+                    var dtotalPercentage = performanceData.TotalTimeDeltaPercent;
                     e.CellData.Value = dtotalPercentage.ToString("N2");
                     ApplyValueStyle(e.CellData, dtotalPercentage);
                     break;

@@ -698,7 +698,7 @@ namespace Analysis
                     Thread.Sleep(UiHelper.UISleepCheckRate);
                 }
 
-                List<CallTreeNode4> rootChildren = childResult?.ChildNodes;
+                List<CallTreeNode4> rootChildren = childResult?.Children;
                 // The dirty flag stays set while grouping rebuilds the nodes. SetGroupedChildren
                 // clears it afterwards.
                 CallTreeNode4.IsDirty = true;
@@ -786,7 +786,7 @@ namespace Analysis
                 // Thread nodes with ThreadId 0 are skipped in the per-thread mode.
                 if (threadNode.ThreadId != 0)
                 {
-                    matchingEvents = threadNode.ChildNodes
+                    matchingEvents = threadNode.Children
                         .Where(node => this.MatchesFilter(node, this.TraceSession.CommonTools.GetFilterText(this.PerformanceEventsFilter), false))
                         .ToList();
 
@@ -914,7 +914,7 @@ namespace Analysis
                         case "columnPerformanceDeltaCPUTime":
                         case "columnPerformanceDeltaCPUTimeOwn":
                             {
-                                long deltaCpuTime = node.DeltaCpuTime;
+                                long deltaCpuTime = node.CpuTimeDifference;
                                 double deltaCpuTimeMs = deltaCpuTime / (double)this.TraceSession.ClockSpeed * 1000d;
                                 e.CellData.Value = deltaCpuTimeMs;
                                 // Delta styling is based on the raw tick delta, while the cell
@@ -960,7 +960,7 @@ namespace Analysis
 
                         case "columnPerformanceDeltaClockTimeOwnPercent":
                             {
-                                double deltaPercent = node.DeltaClockTimeOwnPercent;
+                                double deltaPercent = node.ClockTimeDiffPercent;
                                 e.CellData.Value = deltaPercent;
                                 this.ApplyDeltaStyle(e.CellData, deltaPercent);
                                 break;
@@ -978,7 +978,7 @@ namespace Analysis
                                 }
                                 // The delta is shown as a percent of the compared node's total CPU
                                 // time. For example, a delta of 50 against 200 gives 25.
-                                double deltaPercent = 100d * (this.GetDeltaCpuTimeTotal(node) / node.ComparisonNode.CpuTotalTime);
+                                double deltaPercent = 100d * (this.GetDeltaCpuTimeTotal(node) / node.ReferenceNode.CpuTotalTime);
                                 e.CellData.Value = deltaPercent;
                                 this.ApplyDeltaStyle(e.CellData, deltaPercent);
                                 break;
@@ -986,7 +986,7 @@ namespace Analysis
 
                         case "columnPerformanceDeltaCPUTimeOwnPercent":
                             {
-                                double deltaPercent = node.DeltaCpuTimeOwnPercent;
+                                double deltaPercent = node.CpuTimeDiffPercent;
                                 e.CellData.Value = deltaPercent;
                                 this.ApplyDeltaStyle(e.CellData, deltaPercent);
                                 break;
@@ -1014,7 +1014,7 @@ namespace Analysis
                         case "columnPerformanceDeltaClockTime":
                         case "columnPerformanceDeltaClockTimeOwn":
                             {
-                                long deltaClockTime = node.DeltaClockTime;
+                                long deltaClockTime = node.ClockTimeDifference;
                                 double deltaClockTimeMs = deltaClockTime / (double)this.TraceSession.ClockSpeed * 1000d;
                                 e.CellData.Value = deltaClockTimeMs;
                                 this.ApplyDeltaStyle(e.CellData, deltaClockTime);
@@ -1148,7 +1148,7 @@ namespace Analysis
                                 {
                                     return;
                                 }
-                                double deltaPercent = 100d * (this.GetDeltaClockTimeTotal(node) / node.ComparisonNode.ClockTotalTime);
+                                double deltaPercent = 100d * (this.GetDeltaClockTimeTotal(node) / node.ReferenceNode.ClockTotalTime);
                                 e.CellData.Value = deltaPercent;
                                 this.ApplyDeltaStyle(e.CellData, deltaPercent);
                                 break;
