@@ -78,8 +78,8 @@ namespace Analysis
             tabPageTable.Controls.Add(virtualTreeEx1);
             virtualTreeEx1.Dock = DockStyle.Fill;
 
-            CIV = Model.Options.PerformanceProfilerInternalSnapshotRate;
-            toolStripTextBoxCiv.Text = Model.Options.PerformanceProfilerInternalSnapshotRate.ToString("N0");
+            CIV = TraceSession.Options.PerformanceProfilerInternalSnapshotRate;
+            toolStripTextBoxCiv.Text = TraceSession.Options.PerformanceProfilerInternalSnapshotRate.ToString("N0");
 
             // initalize 2nd layer
             Series2Values["CPU Time"] = new List<double>();
@@ -156,7 +156,7 @@ namespace Analysis
             get
             {
                 var ts = new List<DateTime>();
-                ts.AddRange(sampleTimestamps.Select(t => Model.ToDateTime((long)t)));
+                ts.AddRange(sampleTimestamps.Select(t => TraceSession.ToDateTime((long)t)));
                 return ts;
             }
         }
@@ -267,14 +267,14 @@ namespace Analysis
         {
             // The previously highlighted times are cleared before the new selection is
             // highlighted. The lock keeps that pair atomic with respect to other chart users.
-            lock (Model.ChartSyncObject)
+            lock (TraceSession.ChartSyncObject)
             {
                 var selectedTimes = virtualTreeEx1.SelectedItems.OfType<ProfilerSample>().
-                    Select(t => Model.ToDateTime((long)t.Timestamp)).
+                    Select(t => TraceSession.ToDateTime((long)t.Timestamp)).
                     ToList();
-                Model.HighlightRanges(highlightedTimes, SelectionColor);
+                TraceSession.HighlightRanges(highlightedTimes, SelectionColor);
                 highlightedTimes = selectedTimes;
-                Model.HighlightTimes(selectedTimes, SelectionColor);
+                TraceSession.HighlightTimes(selectedTimes, SelectionColor);
             }
         }
 
@@ -358,8 +358,8 @@ namespace Analysis
             cpudata.Clear();
             waitdata.Clear();
 
-            var civTime = Model.ToDateTime(Model.AttachTime);
-            var nowTime = Model.ToDateTime(Model.NowTime);
+            var civTime = TraceSession.ToDateTime(TraceSession.AttachTime);
+            var nowTime = TraceSession.ToDateTime(TraceSession.NowTime);
 
             if (sampleTimestamps == null)
                 return;
@@ -383,7 +383,7 @@ namespace Analysis
                 ProfilerSample previousCTNode = null;
                 foreach (var d in list)
                 {
-                    if (Model.ToDateTime((long)d.Timestamp) > nowTime)
+                    if (TraceSession.ToDateTime((long)d.Timestamp) > nowTime)
                         continue;
 
                     // sampleTimestamps must be sorted ascending for BinarySearch to be valid;
@@ -403,7 +403,7 @@ namespace Analysis
                     // example, CIV 100 with ClockSpeed 2,000,000 ticks per second gives 100 * 2000
                     // = 200,000 ticks.
                     double totalms = (ulong)CIV;
-                    totalms *= Model.ClockSpeed / 1000d;
+                    totalms *= TraceSession.ClockSpeed / 1000d;
                     double delta = 0;
                     // After the first plotted sample, the width becomes the tick distance from the
                     // previous plotted sample to this bucket's timestamp. Samples closer than one
@@ -713,7 +713,7 @@ namespace Analysis
                 return;
             }
 
-            Model?.ProgressIndicator?.BeginWait(this);
+            TraceSession?.ProgressIndicator?.BeginWait(this);
 
             // The calculation runs on the thread pool. When the control is hidden, the task is
             // parked and shown in OnVisibleChanged instead of blocking now.
@@ -778,7 +778,7 @@ namespace Analysis
                 {
                     if (CurrentTimeRestriction != null && !CurrentTimeRestriction.IsEmpty)
                     {
-                        var time = Model.ToDateTime((long)s.Timestamp);
+                        var time = TraceSession.ToDateTime((long)s.Timestamp);
                         if (time < CurrentTimeRestriction.StartTime)
                             return;
                         if (time > CurrentTimeRestriction.StartTime.AddMilliseconds(CurrentTimeRestriction.DurationMs))
@@ -809,7 +809,7 @@ namespace Analysis
 
             if (CurrentTimeRestriction != null && !CurrentTimeRestriction.IsEmpty)
             {
-                var time = Model.ToDateTime((long)sample.Timestamp);
+                var time = TraceSession.ToDateTime((long)sample.Timestamp);
                 if (time < CurrentTimeRestriction.StartTime)
                     return false;
                 if (time > CurrentTimeRestriction.StartTime.AddMilliseconds(CurrentTimeRestriction.DurationMs))
@@ -829,7 +829,7 @@ namespace Analysis
             // the task finishes.
             while (!t.IsCompleted)
             {
-                if (RtaConnector.IsShuttingDown || Model.WasDisposed)
+                if (RtaConnector.IsShuttingDown || TraceSession.WasDisposed)
                 {
                     break;
                 }
@@ -854,7 +854,7 @@ namespace Analysis
                 virtualTreeEx1.EndInit();
 
                 DrawChart(winChartViewer1);
-                Model?.ProgressIndicator?.EndWait(this);
+                TraceSession?.ProgressIndicator?.EndWait(this);
             });
         }
 
@@ -904,7 +904,7 @@ namespace Analysis
         internal void SetSnapshots(List<Dictionary<ThreadFunctionInfo, ProfilerSample>> data)
         {
             performanceCallTrees = data;
-            toolStripTextBoxCiv.Text = Model.Options.PerformanceProfilerInternalSnapshotRate.ToString("N0");
+            toolStripTextBoxCiv.Text = TraceSession.Options.PerformanceProfilerInternalSnapshotRate.ToString("N0");
         }
 
         /// <summary>
@@ -950,28 +950,28 @@ namespace Analysis
             {
                 case "columnTimelineTime":
                     e.CellData.Format = "{0:HH:mm:ss.fffffff}";
-                    e.CellData.Value = Model.ToDateTime((long)data.Timestamp);
+                    e.CellData.Value = TraceSession.ToDateTime((long)data.Timestamp);
                     break;
                 case "columnTimelineClock":
                     // Ticks are divided by ticks per millisecond. For example, 3,000,000 ticks at
                     // 2,000,000 Hz shows as 1,500.00 ms.
-                    e.CellData.Value = (data.ClockTotalTime / ((double)Model.ClockSpeed / 1000)).ToString("N2");
+                    e.CellData.Value = (data.ClockTotalTime / ((double)TraceSession.ClockSpeed / 1000)).ToString("N2");
                     break;
                 case "columnTimelineCpu":
-                    e.CellData.Value = (data.CpuTotalTime / ((double)Model.ClockSpeed / 1000)).ToString("N2");
+                    e.CellData.Value = (data.CpuTotalTime / ((double)TraceSession.ClockSpeed / 1000)).ToString("N2");
                     break;
                 case "columnTimelineClockOwn":
-                    e.CellData.Value = (data.ClockOwnTime / ((double)Model.ClockSpeed / 1000)).ToString("N2");
+                    e.CellData.Value = (data.ClockOwnTime / ((double)TraceSession.ClockSpeed / 1000)).ToString("N2");
                     break;
                 case "columnTimelineCpuOwn":
-                    e.CellData.Value = (data.CpuOwnTime / ((double)Model.ClockSpeed / 1000)).ToString("N2");
+                    e.CellData.Value = (data.CpuOwnTime / ((double)TraceSession.ClockSpeed / 1000)).ToString("N2");
                     break;
                 case "columnTimelineFunction":
                     fktName = CommonTools.GetSourceLocation(ref succeeded, null, SelectedItem.LocatorInfo, true);
                     e.CellData.Value = fktName;
 
                     if (SelectedItem?.LocatorInfo?.FunctionInfo != null)
-                        Model.CommonTools.UpdateLinkColor(e, SelectedItem.LocatorInfo.FunctionInfo);
+                        TraceSession.CommonTools.UpdateLinkColor(e, SelectedItem.LocatorInfo.FunctionInfo);
 
                     break;
                 case "columnTimelineSampleCount":
@@ -992,7 +992,7 @@ namespace Analysis
                 // Values below the configured snapshot rate are rejected, so a bucket is never
                 // narrower than a snapshot. Text that does not parse also cancels validation.
                 var newCiv = (int)Double.Parse(toolStripTextBoxCiv.Text);
-                if (newCiv < Model.Options.PerformanceProfilerInternalSnapshotRate)
+                if (newCiv < TraceSession.Options.PerformanceProfilerInternalSnapshotRate)
                 {
                     m.Cancel = true;
                     return;

@@ -10,7 +10,7 @@ namespace Analysis
     using System.Linq;
 
     [DebuggerDisplay("{DebuggerDisplay}")]
-    internal class CallTreeNode4 : IParentTreeNode
+    internal partial class CallTreeNode4 : IParentTreeNode
     {
         private List<CallTreeNode4> childrenCache;
         private IParentTreeNode parent;

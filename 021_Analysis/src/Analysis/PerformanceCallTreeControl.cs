@@ -295,19 +295,19 @@ namespace Analysis
 
 
 			#region Colum Captions and others
-			totalClockTimeColumn.Caption = "Total Clock Time [ms]";
-			totalCpuTimeColumn.Caption = "Total  CPU Time [ms]";
-			ownClockTimeColumn.Caption = "Own Clock Time [ms]";
-			ownCpuTimeColumn.Caption = "Own CPU Time [ms]";
-			deltaOwnClockTimeColumn.Caption = "Delta Own Clock Time [ms]";
-			deltaOwnTimePercentColumn.Caption = "Delta % - Own Time";
-			deltaTotalClockTimeColumn.Caption = "Delta  Total Clock Time [ms]";
-			deltaTotalTimePercentColumn.Caption = "Delta % - Total Time";
+			columnPerformanceClockTimeTotal.Caption = "Total Clock Time [ms]";
+			columnPerformanceCPUTimeTotal.Caption = "Total  CPU Time [ms]";
+			columnPerformanceClockTime.Caption = "Own Clock Time [ms]";
+			columnPerformanceCPUTime.Caption = "Own CPU Time [ms]";
+			columnPerformanceDeltaClockTimeOwn.Caption = "Delta Own Clock Time [ms]";
+			columnPerformanceDeltaClockTimeOwnPercent.Caption = "Delta % - Own Time";
+			columnPerformanceDeltaClockTimeTotal.Caption = "Delta  Total Clock Time [ms]";
+			columnPerformanceDeltaClockTimeTotalPercent.Caption = "Delta % - Total Time";
 
-			deltaOwnCpuTimeColumn.Caption = "Delta Own CPU Time [ms]";
-			deltaOwnCpuTimePercentColumn.Caption = "Delta % - Own CPU Time";
-			deltaTotalCpuTimeColumn.Caption = "Delta Total CPU Time [ms]";
-			deltaTotalCpuTimePercentColumn.Caption = "Delta % -  Total CPU Time";
+			columnPerformanceDeltaCPUTimeOwn.Caption = "Delta Own CPU Time [ms]";
+			columnPerformanceDeltaCPUTimeOwnPercent.Caption = "Delta % - Own CPU Time";
+			columnPerformanceDeltaCPUTimeTotal.Caption = "Delta Total CPU Time [ms]";
+			columnPerformanceDeltaCPUTimeTotalPercent.Caption = "Delta % -  Total CPU Time";
 
 
 			//
@@ -316,7 +316,7 @@ namespace Analysis
 			//
 			// a) TreeView
 			//
-			callTree.SortColumn = totalCpuTimeColumn;
+			callTree.SortColumn = columnPerformanceCPUTimeTotal;
 
 			callTree.MainColumn = mainColumn;
 
@@ -1215,7 +1215,7 @@ namespace Analysis
 
 		private void UpdateCallStackView()
 		{
-					ShowCallStack(
+					ShowStackSource(
 						GetSelectedStackInfo(),
 						$"Performance CallTree",
 						null);

@@ -160,7 +160,7 @@ namespace Analysis
             if (this.callTree == null)
             {
                 this.InitializeFunctionHotspotsTreeview();
-                this.m_columnNameFunction.Caption = "Function";
+                this.mainColumn.Caption = "Function";
                 this.stickyHeader.Active = this.isInitialized;
             }
 
@@ -273,7 +273,7 @@ namespace Analysis
         /// </summary>
         private void InitializeFunctionHotspotsTreeview()
         {
-            this.InitializeSourceColumns();
+            this.InitializeTreeColumns();
 
             this.CreateColumns();
 
@@ -281,27 +281,27 @@ namespace Analysis
 
             this.callTree.ShowColumnHeaders = true;
 
-            this.m_columnPerformanceClockTime.Caption = "Own Clock Time [ms]";
-            this.m_columnPerformanceCPUTime.Caption = "Own CPU Time [ms]";
-            this.m_columnPerformanceCPUTimeTotal.Caption = "Total CPU Time [ms]";
-            this.m_columnPerformanceClockTimeTotal.Caption = "Total Clock Time [ms]";
-            this.m_columnPerformanceDeltaClockTimeOwn.Caption = "Delta Own Clock Time [ms]";
-            this.m_columnPerformanceDeltaClockTimeOwnPercent.Caption = "Delta % - Own Time";
-            this.m_columnPerformanceDeltaClockTimeTotal.Caption = "Delta Total Clock Time [ms]";
-            this.m_columnPerformanceDeltaClockTimeTotalPercent.Caption = "Delta % - Total Time";
-            this.m_columnPerformanceDeltaCPUTimeOwn.Caption = "Delta Own CPU Time [ms]";
-            this.m_columnPerformanceDeltaCPUTimeOwnPercent.Caption = "Delta % - Own CPU Time";
-            this.m_columnPerformanceDeltaCPUTimeTotal.Caption = "Delta Total CPU Time [ms]";
-            this.m_columnPerformanceDeltaCPUTimeTotalPercent.Caption = "Delta % - Total CPU Time";
+            this.columnPerformanceClockTime.Caption = "Own Clock Time [ms]";
+            this.columnPerformanceCPUTime.Caption = "Own CPU Time [ms]";
+            this.columnPerformanceCPUTimeTotal.Caption = "Total CPU Time [ms]";
+            this.columnPerformanceClockTimeTotal.Caption = "Total Clock Time [ms]";
+            this.columnPerformanceDeltaClockTimeOwn.Caption = "Delta Own Clock Time [ms]";
+            this.columnPerformanceDeltaClockTimeOwnPercent.Caption = "Delta % - Own Time";
+            this.columnPerformanceDeltaClockTimeTotal.Caption = "Delta Total Clock Time [ms]";
+            this.columnPerformanceDeltaClockTimeTotalPercent.Caption = "Delta % - Total Time";
+            this.columnPerformanceDeltaCPUTimeOwn.Caption = "Delta Own CPU Time [ms]";
+            this.columnPerformanceDeltaCPUTimeOwnPercent.Caption = "Delta % - Own CPU Time";
+            this.columnPerformanceDeltaCPUTimeTotal.Caption = "Delta Total CPU Time [ms]";
+            this.columnPerformanceDeltaCPUTimeTotalPercent.Caption = "Delta % - Total CPU Time";
             
             this.callTree.ShowColumnHeaders = true;
 
-            callTree.HighlightColumns.Add(m_columnNameFunction.Name);
-            this.callTree.SortColumn = this.m_columnPerformanceCPUTime;
-            this.callTree.PrefixColumn = m_columnPerformancePrefix;
+            callTree.HighlightColumns.Add(mainColumn.Name);
+            this.callTree.SortColumn = this.columnPerformanceCPUTime;
+            this.callTree.PrefixColumn = columnPerformancePrefix;
             this.callTree.PrefixColumn.Active = true;
-            this.callTree.MainColumn = this.m_columnNameFunction;
-            this.m_columnNameFunction.Width = 720;
+            this.callTree.MainColumn = this.mainColumn;
+            this.mainColumn.Width = 720;
             this.stickyHeader.Pinned = true;
             this.callTree.Dock = DockStyle.Fill;
             this.panel2.Controls.Add(this.callTree);
@@ -413,7 +413,7 @@ namespace Analysis
 
                 // Any exception while building the root is swallowed, so the steps after this
                 // block still run and BeginInit is always matched by EndInit.
-                this.virtualTree_GetChildren(null, null);
+                this.OnGetChildren(null, null);
                 this.callTree.FocusRow = this.callTree.SelectedRow;
             }
             catch (Exception)
@@ -480,7 +480,7 @@ namespace Analysis
                 return;
             }
 
-            this.LoadDetail(this.GetFocusedStackInfo(), "Performance Hotspots", null);
+            this.ShowStackSource(this.GetFocusedStackInfo(), "Performance Hotspots", null);
             // The selected node is copied before it is used for the header, so later changes to
             // the copy do not touch the tree's own node.
             CallTreeNode4 performanceFunctionCallTree = (this.callTree.SelectedItem as CallTreeNode4)?.CopyNode(false, false, null, this.UseLineLevel, false, null);

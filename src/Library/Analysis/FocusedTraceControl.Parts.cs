@@ -76,7 +76,7 @@ namespace Analysis
         private IStackSampleSink callTreeViewerContext;
         private CallerTreeControl callerGrid;
         private CalleeTreeControl calleeGrid;
-        private ContributorsControl2 contributorGrid;
+        private ContributorsControl contributorGrid;
         private string performanceFocus;
 
         public FocusedTraceControl(IAnalysisContext context)
@@ -88,7 +88,7 @@ namespace Analysis
             toolStripContainer.ContentPanel.Controls.Add(callTree);
             callerGrid = new CallerTreeControl(context) { Dock = DockStyle.Fill };
             calleeGrid = new CalleeTreeControl(context) { Dock = DockStyle.Fill };
-            contributorGrid = new ContributorsControl2(context) { Dock = DockStyle.Fill, CallTreeViewerContext = this };
+            contributorGrid = new ContributorsControl(context) { Dock = DockStyle.Fill, CallTreeViewerContext = this };
             tabPageCaller.Controls.Add(callerGrid);
             tabPageCallee.Controls.Add(calleeGrid);
             tabPageContributors.Controls.Add(contributorGrid);

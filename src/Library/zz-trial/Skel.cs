@@ -11,46 +11,13 @@ namespace Analysis {
 
  class RootSiteTree {} class SpareNodeStub {} class ReferenceNode {}
 
- class SummaryNode : CallTreeNode4 {} class SemaphoreObjectInfo {} class RtaConnector {} class RootPathResolver {} class NamedObjectRecord {} class NamedObjectEntry {} class ModuleRange {}
+ class SemaphoreObjectInfo {} class RtaConnector {} class RootPathResolver {} class NamedObjectRecord {} class NamedObjectEntry {} class ModuleRange {}
  class JitView : UserControl {} class GdiObjectTypeSummary {} class WindowEventsPage : TreeResultControl {} class SearchForm : Form {} class SamplingPerformanceView : UserControl {}
- class ReferenceDetailsControl : UserControl {} class MemoryOverviewPanel : UserControl {} class InstrumentedPerformanceView : UserControl {} class GdiCtrl {} class CallerTreeControl : CallTreeControlBase {} class CalleeTreeControl : CallTreeControlBase {}
- class BufferedStatusStrip : StatusStrip {} class AllocationNode {} class CallTreeReference {} class LicenseGate {} class ApplicationViewFactory {} class ProfilerSetup {}
+ class ReferenceDetailsControl : UserControl {} class MemoryOverviewPanel : UserControl {} class InstrumentedPerformanceView : UserControl {} class GdiCtrl {}
+ class BufferedStatusStrip : StatusStrip {} class AllocationNode {} class LicenseGate {} class ApplicationViewFactory {} class ProfilerSetup {}
 }
 namespace Analysis {
  using System.Drawing; using Infralution.Controls.VirtualTree; using Pelreza.SpeedTrace.TraceAnalyzer;
- internal class CallTreeControlBase : ProfileTreeBase {
-  public new virtual Dictionary<long, List<StackSample>> DataSource { get; internal set; }
-  public virtual void ApplyColumnSettings(bool cpuMode = true) {}
-  public virtual void ApplyDisplayOptions(string filterString, bool simpleClassNameOnly) {}
-  public virtual void ApplyPercentageZoom(double percentageScale) {}
-  public virtual void ApplySortOrder(string timestamp, bool recalculateTotal) {}
-  public virtual void ClearCachedData() {}
-  public virtual void ClearData() {}
-  public virtual void ClearState() {}
-  protected virtual void CopyLocatorToClipboard(VirtualTreeEx vt) {}
-  protected virtual void CopySelectedFunctionName(VirtualTreeEx vt) {}
-  protected virtual void CopySelectedRow(VirtualTreeEx v, List<Column> c, GetCellDataHandler h) {}
-  protected virtual void ExportCompleteInfo(VirtualTreeEx v, List<Column> c, GetCellDataHandler h) {}
-  protected virtual void ExportRowsToAscii(VirtualTreeEx v, List<Column> c, GetCellDataHandler h) {}
-  public virtual bool IsInstantFilterEnabled { get; set; }
-  protected virtual void OnGetCellData(object sender, GetCellDataEventArgs e) {}
-  protected virtual void OnGetChildren(object sender, GetChildrenEventArgs e) {}
-  protected virtual void OnPerformanceFocusChanged(string value) {}
-  public virtual System.Windows.Forms.ToolStripTextBox PerformanceEventsFilter { get; }
-  public virtual string PerformanceFocus { get; internal set; }
-  public virtual void RefreshChildren() {}
-  public virtual void RefreshContent() {}
-  public virtual void RefreshData() {}
-  public virtual void ResetState() {}
-  public virtual long RootClockTimeTotal { get; }
-  public virtual long RootCpuTimeTotal { get; }
-  public virtual void SetCallerMode(bool value) {}
-  public virtual void SetLineLevel(bool value) {}
-  public virtual void SetThreadColumnActive(bool expand) {}
-  public virtual System.Windows.Forms.ToolStripTextBox ToolStripTextBoxPerformanceFocus { get; }
-  internal virtual void UpdateTimelineTab(Pelreza.RuntimeAnalyzer.Options obj) {}
-  protected virtual bool UseCallTreeStackGrouping => false;
- }
 }
 namespace Analysis {
  using Pelreza.RuntimeAnalyzer; using Pelreza.RuntimeAnalyzer.Forms;

@@ -1,0 +1,40 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Pelreza.SpeedTrace.TraceAnalyzer;
+
+namespace Analysis
+{
+    /// <summary>
+    /// The callers of the function selected in a hot-spot view: its call paths from the function up to
+    /// the threads' roots, one branch per caller (the roots are given as DataSource).
+    /// </summary>
+    internal sealed class CallerTreeControl : CallTreeControlBase
+    {
+        public CallerTreeControl(IAnalysisContext context)
+            : base(context)
+        {
+            CreateColumns();
+            InitializeTreeColumns();
+            Controls.Add(callTree);
+        }
+
+        /// <summary>The node selected in the view above.</summary>
+        public object FocusNode { get; set; }
+
+        /// <summary>The function (node or locator) whose callers are shown.</summary>
+        public object FocusFunction { get; set; }
+
+        public new IList DataSource
+        {
+            get { return RootNodes; }
+            set
+            {
+                RootNodes = value;
+                callTree?.UpdateRows();
+            }
+        }
+
+        public override List<VirtualTreeEx> InnerTreeControls => new List<VirtualTreeEx> { callTree };
+    }
+}
