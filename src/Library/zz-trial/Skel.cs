@@ -3,7 +3,7 @@ using System; using System.Windows.Forms; using System.Collections.Generic;
 
 namespace Pelreza.Common { public class ContactEmail {} }
 namespace Pelreza.RuntimeAnalyzer { public class MemoryAllocationOptions {} }
-namespace Pelreza.RuntimeAnalyzer.Forms { public class TraceJob {} public class ExtendedTraceJob : TraceJob {} public class BeforeCloseEventArgs : EventArgs {} }
+namespace Pelreza.RuntimeAnalyzer.Forms { public class BeforeCloseEventArgs : EventArgs {} }
 namespace Pelreza.RuntimeAnalyzer.Controls { public class ApplicationBrowseControl : UserControl {} public class ProcessBrowserDialog : Form {}  }
 namespace Pelreza.RuntimeAnalyzer.Controls.InstrumentationFilter { public class Item {} }
 namespace Analysis {
@@ -11,10 +11,10 @@ namespace Analysis {
 
  class RootSiteTree {} class SpareNodeStub {} class ReferenceNode {}
 
- class SemaphoreObjectInfo {} class RtaConnector {} class RootPathResolver {} class NamedObjectRecord {} class NamedObjectEntry {} class ModuleRange {}
+ class SemaphoreObjectInfo {} class RootPathResolver {} class NamedObjectRecord {} class NamedObjectEntry {} class ModuleRange {}
  class JitView : UserControl {} class GdiObjectTypeSummary {} class WindowEventsPage : TreeResultControl {} class SearchForm : Form {} class SamplingPerformanceView : UserControl {}
  class ReferenceDetailsControl : UserControl {} class MemoryOverviewPanel : UserControl {} class InstrumentedPerformanceView : UserControl {} class GdiCtrl {}
- class BufferedStatusStrip : StatusStrip {} class AllocationNode {} class LicenseGate {} class ApplicationViewFactory {} class ProfilerSetup {}
+ class BufferedStatusStrip : StatusStrip {} class AllocationNode {} class LicenseGate {} class ApplicationViewFactory {}
 }
 namespace Analysis {
  using System.Drawing; using Infralution.Controls.VirtualTree; using Pelreza.SpeedTrace.TraceAnalyzer;
