@@ -45,6 +45,7 @@ namespace Infralution.Controls
 
         public bool AllowNullValues { get; set; }
         public bool ShowPreview { get; set; }
+        public int PreviewWidth { get; set; }
         public string TextErrorCaption { get; set; }
         /// <summary>The object whose property the value is, for the type editor.</summary>
         public object ValueOwner { get; set; }
