@@ -382,7 +382,7 @@ namespace Analysis {
             {
                 // Comparison is offered only for Cil or Avalonia application types, and only when
                 // cached blobs, a compare file or a zip file name is present.
-                if ((Options.ApplicationTypes & (Forms.ApplicationTypes.Cil | Forms.ApplicationTypes.Avalonia)) > 0)
+                if ((Options.ApplicationTypes & (Forms.ApplicationTypes.Performance | Forms.ApplicationTypes.Memory)) > 0)
                 {
                     if (blobCache.Any())
                     {

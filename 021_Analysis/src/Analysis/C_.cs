@@ -313,7 +313,8 @@ namespace Pelreza.RuntimeAnalyzer.Forms
         System = 2,
         Memory = 4,
         CrashDump = 8,
-        Exceptions = 16
+        Exceptions = 16,
+        NativePerformance = 32
     }
 
     public interface IJobDispatcher

@@ -2,7 +2,7 @@
 using System; using System.Windows.Forms; using System.Collections.Generic;
 
 namespace Pelreza.Common { public class ContactEmail {} }
-namespace Pelreza.RuntimeAnalyzer { public class MemoryAllocationOptions {} }
+
 namespace Pelreza.RuntimeAnalyzer.Forms { public class BeforeCloseEventArgs : EventArgs {} }
 namespace Pelreza.RuntimeAnalyzer.Controls { public class ApplicationBrowseControl : UserControl {} public class ProcessBrowserDialog : Form {}  }
 namespace Pelreza.RuntimeAnalyzer.Controls.InstrumentationFilter { public class Item {} }

@@ -7,6 +7,6 @@ public class LicenseGuard : IDisposable {
 namespace Pelreza.SpeedTrace.TraceAnalyzer {
   public partial class SourceView : WeifenLuo.WinFormsUI.Docking.DockContent {}
   public class HexView : WeifenLuo.WinFormsUI.Docking.DockContent {}
-  public class OptimizedFilterResult {} }
+ }
 namespace Pelreza.SpeedTrace.Communication.Remoting { public interface ISTPRoom2 {} }
 

@@ -136,7 +136,7 @@ namespace Pelreza.RuntimeAnalyzer
                 return;
             }
             Load += HandleFormLoad;
-            fontEditBox.Editor = new FontEditor();
+            fontEditBox.TypeEditor = new FontEditor();
             fontEditBox.Value = DefaultFontText;
             string pathToDbgHelp = "dbghelp.dll";
             if (File.Exists(pathToDbgHelp))

@@ -100,7 +100,7 @@ namespace Pelreza.RuntimeAnalyzer
             // Copies the current values into the Saved* fields when the dialog is cancelled.
             AllocationOptions.SavedIncludeFrameworkMethods = AllocationOptions.IncludeFrameworkMethods;
             AllocationOptions.SavedEnableFocus =AllocationOptions.EnableFocus;
-            AllocationOptions.SavedFocusText = AllocationOptions.SavedFocusText;
+            AllocationOptions.SavedFocusText = AllocationOptions.FocusText;
 			Close();
 
         }

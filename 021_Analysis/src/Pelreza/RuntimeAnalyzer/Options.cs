@@ -24,7 +24,7 @@ namespace Pelreza.RuntimeAnalyzer {
         /// <summary>
         /// Starts at NONE and keeps that value until something assigns a real type.
         /// </summary>
-        private Forms.ApplicationTypes applicationType = Forms.ApplicationTypes.NONE;
+        private Forms.ApplicationTypes applicationType = Forms.ApplicationTypes.None;
         /// <summary>
         /// Per-instance, starting false for each newly constructed dialog.
         /// </summary>
