@@ -82,7 +82,7 @@ namespace Analysis
         /// </summary>
         private string ResolveThreadName(long ulThreadId)
         {
-            var v = from x in ResultControl.GetInstance().SearchedThreadList.Union(ResultControl.GetInstance().ReferenceThreadList)
+            var v = from x in ResultControl.ThreadView.ThreadItems.Union(ResultControl.ThreadView.ReferenceThreadList)
                     where x.ThreadId == ulThreadId
                     select x.RankName;
 

@@ -111,7 +111,7 @@ namespace Analysis {
         private void FinishBusy() {
             System.Action action;
             if (ResultControl != null) {
-                if (ResultControl.ItemCount > 0) {
+                if (ResultControl.ThreadView?.ThreadItems?.Count > 0) {
                     ProgressIndicator.BeginWait((System.Windows.Forms.Control)This);
                     Busy = true;
                     System.Action showGraph = new System.Action(HideProgressAndStatusForFetchingObjectGraph);
@@ -424,7 +424,7 @@ namespace Analysis {
 
         private string ApplicationToExecute {
             get {
-                return TraceJobControl.ApplicationPath;
+                return TraceJobControl.ApplicationToExecute;
             }
         }
 
@@ -540,7 +540,7 @@ namespace Analysis {
         }
 
         private void CompleteAttach(object sender, System.EventArgs args) {
-            TraceJobControl.CommitJob();
+            TraceJobControl.DisableWaitForStartupButtons();
             ProgressIndicator.EndWait((System.Windows.Forms.Control)This);
             UpdateButtons();
             TraceJobControl.ReadOnly = true;

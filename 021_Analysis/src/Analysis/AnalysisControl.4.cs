@@ -36,7 +36,7 @@ namespace Analysis {
         IsHeapDetailsReady = true;
         ProgressIndicator.BeginWait(This);
         Busy = true;
-        long lProgressId = ((IAnalysisContext)this).UpdateProgressStart("Uncompressing snapshot...");
+        var lProgressId = ((IAnalysisContext)this).UpdateProgressStart("Uncompressing snapshot...");
         // Pumps messages once so the progress text can paint before the blocking wait starts.
         if (!this.InvokeRequired) {
           Application.DoEvents();
@@ -323,7 +323,7 @@ namespace Analysis {
     public bool IsAnalysisRunning() {
       var lState = new ExportState();
       lState.View = this;
-      var lThreadInfos = ResultControl?.ThreadControl?.ThreadData;
+      var lThreadInfos = ResultControl?.ThreadView?.ThreadItems;
       if (lThreadInfos == null || !lThreadInfos.Any()) {
         return false;
       }

@@ -100,6 +100,8 @@ namespace Analysis
             get { return _licenseUsageHelper.LicenseManager; }
         }
 
+        internal static bool SkipPassword { get; set; }
+
         internal static bool IsTorderel
         {
             get { return LicenseGuard.IsTorderel; }

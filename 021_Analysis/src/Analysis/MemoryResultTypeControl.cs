@@ -90,9 +90,9 @@ namespace Analysis
             tabPageGdiObjects.Controls.Add(gdiObjectsPage);
             // These views come from the base class and are cast to UserControl to be placed in a
             // page; each must derive from UserControl or the cast throws.
-            tabPageActiveThreads.Controls.Add((System.Windows.Forms.UserControl)ActiveThreadsView);
-            tabPageExceptions.Controls.Add((System.Windows.Forms.UserControl)ExceptionsView);
-            tabPageModules.Controls.Add((System.Windows.Forms.UserControl)ModulesView);
+            tabPageActiveThreads.Controls.Add((System.Windows.Forms.UserControl)ThreadView);
+            tabPageExceptions.Controls.Add((System.Windows.Forms.UserControl)Context);
+            tabPageModules.Controls.Add((System.Windows.Forms.UserControl)ModuleView);
             tabPageGC.Controls.Add(gcEventsPage);
             tabPageFileIO.Controls.Add(fileIoEventsPage);
             tabPageNetwork.Controls.Add(networkEventsPage);
@@ -246,13 +246,13 @@ namespace Analysis
         public void SelectThread(long e)
         {
             tabControlResults.SelectedTab = tabPageActiveThreads;
-            ActiveThreadsView.SelectThread(e);
+            ThreadView.SelectThread(e);
         }
 
         public void RemoveThread(long e)
         {
             tabControlResults.SelectedTab = tabPageActiveThreads;
-            ActiveThreadsView.RemoveThread(e);
+            ThreadView.RemoveThread(e);
         }
 
         public void OpenFile(string e)

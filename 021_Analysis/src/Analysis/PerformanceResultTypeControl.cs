@@ -78,9 +78,9 @@ namespace Analysis
 
             AddControlTo(tabPagePerformance, PerformanceFilterControl);
             AddControlTo(tabPageAsyncEvents, _ctlAsyncEventFilter);
-            AddControlTo(tabPageActiveThreads, (UserControl)ActiveThreadsView);
-            AddControlTo(tabPageExceptions, (UserControl)ExceptionsView);
-            AddControlTo(tabPageModules, (UserControl)ModulesView);
+            AddControlTo(tabPageActiveThreads, (UserControl)ThreadView);
+            AddControlTo(tabPageExceptions, (UserControl)Context);
+            AddControlTo(tabPageModules, (UserControl)ModuleView);
             AddControlTo(tabPageNetwork, _ctlNetwork);
             AddControlTo(tabPageDebugOutput, _ctlDebugOutput);
             AddControlTo(tabPageJitCompilation, _ctlJit);
@@ -335,14 +335,14 @@ namespace Analysis
         {
             this.tabControlResults.SelectedTab = tabPageActiveThreads;
 
-            ActiveThreadsView.SelectThread(threadId);
+            ThreadView.SelectThread(threadId);
         }
 
         public void RemoveThread(long threadId)
         {
             this.tabControlResults.SelectedTab = tabPageActiveThreads;
 
-            ActiveThreadsView.RemoveThread(threadId);
+            ThreadView.RemoveThread(threadId);
         }
 
         public void OpenFile(string resultType)

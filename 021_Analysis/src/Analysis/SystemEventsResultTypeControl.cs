@@ -88,11 +88,11 @@ namespace Analysis
 
             // The active threads, processes, exceptions and modules views come from the base
             // control; only the event pages are created here.
-            tabPageActiveThreads.Controls.Add((Control)ActiveThreadsView);
+            tabPageActiveThreads.Controls.Add((Control)ThreadView);
             tabPageProcesses.Controls.Add((Control)ProcessesView);
 
-            tabPageExceptions.Controls.Add((Control)ExceptionsView);
-            tabPageModules.Controls.Add((Control)ModulesView);
+            tabPageExceptions.Controls.Add((Control)Context);
+            tabPageModules.Controls.Add((Control)ModuleView);
 
             // With no context the tabs stay as the designer built them, and no options are applied
             // until ApplyOptions is called.
@@ -221,13 +221,13 @@ namespace Analysis
             // The Active Threads tab is selected directly, without the existence check in
             // SelectedPage; that tab is always added by ApplyOptions.
             tabControlResults.SelectedTab = tabPageActiveThreads;
-            ActiveThreadsView.SelectThread(threadId);
+            ThreadView.SelectThread(threadId);
         }
 
         public void RemoveThread(long threadId)
         {
             tabControlResults.SelectedTab = tabPageActiveThreads;
-            ActiveThreadsView.RemoveThread(threadId);
+            ThreadView.RemoveThread(threadId);
         }
 
         /// <summary>

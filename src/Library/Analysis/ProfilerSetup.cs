@@ -10,20 +10,19 @@ namespace Analysis
     /// The environment that loads the profiler into the processes the analyzer starts or waits for:
     /// the runtime's profiling variables (COR_/CORECLR_ENABLE_PROFILING, _PROFILER, _PROFILER_PATH) for
     /// the analyzer's own child processes, and, for services and IIS, machine-wide (restored again when
-    /// the analyzer starts next). The profiler module sits beside the analyzer (x86\ for 32-bit
-    /// processes); it is not part of this repository.
+    /// the analyzer starts next). The profiler module (the runtime collector, PathUtils.GetProfilerFullPath32/64)
+    /// sits beside the analyzer; it is not part of this repository.
     /// </summary>
     internal static class ProfilerSetup
     {
         /// <summary>The class id the profiler module registers its profiler under.</summary>
         public const string ProfilerGuid = "{F6101CE8-A5B0-4076-8272-DEBBD877BBAE}";
 
-        public static string ProfilerModuleName => "RuntimeProfiler.dll";
+        public static string ProfilerModuleName => Path.GetFileName(ProfilerPath(Environment.Is64BitProcess));
 
         private static string ProfilerPath(bool x64)
         {
-            string directory = Path.GetDirectoryName(Application.ExecutablePath) ?? string.Empty;
-            return x64 ? Path.Combine(directory, ProfilerModuleName) : Path.Combine(directory, "x86", ProfilerModuleName);
+            return x64 ? Pelreza.RuntimeAnalyzer.PathUtils.GetProfilerFullPath64() : Pelreza.RuntimeAnalyzer.PathUtils.GetProfilerFullPath32();
         }
 
         public static bool IsProfilerInstalled => File.Exists(ProfilerPath(Environment.Is64BitProcess));

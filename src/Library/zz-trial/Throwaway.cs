@@ -5,7 +5,7 @@ public class LicenseGuard : IDisposable {
   public static bool IsBundle, IsXCopyVersion, IsTorderel, LicenseDialogOpen; public static int EvalDaysLeft;
   public void CheckLicense() {} public void Dispose() {} }
 namespace Pelreza.SpeedTrace.TraceAnalyzer {
-  public partial class SourceView : WeifenLuo.WinFormsUI.Docking.DockContent {}
+  public partial class SourceView : WeifenLuo.WinFormsUI.Docking.DockContent { public static object DecompilerObject => null; }
   public class HexView : WeifenLuo.WinFormsUI.Docking.DockContent {}
  }
 namespace Pelreza.SpeedTrace.Communication.Remoting { public interface ISTPRoom2 {} }
