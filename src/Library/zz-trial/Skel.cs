@@ -14,7 +14,7 @@ namespace Analysis {
  class SemaphoreObjectInfo {} class RootPathResolver {} class NamedObjectRecord {} class NamedObjectEntry {} class ModuleRange {}
  class JitView : UserControl {} class GdiObjectTypeSummary {} class WindowEventsPage : TreeResultControl {} class SearchForm : Form {} class SamplingPerformanceView : UserControl {}
  class ReferenceDetailsControl : UserControl {} class MemoryOverviewPanel : UserControl {} class InstrumentedPerformanceView : UserControl {} class GdiCtrl {}
- class BufferedStatusStrip : StatusStrip {} class AllocationNode {} class LicenseGate {} class ApplicationViewFactory {}
+ class AllocationNode {}
 }
 namespace Analysis {
  using System.Drawing; using Infralution.Controls.VirtualTree; using Pelreza.SpeedTrace.TraceAnalyzer;

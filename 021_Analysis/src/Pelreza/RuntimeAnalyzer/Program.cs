@@ -129,7 +129,7 @@ namespace Pelreza.RuntimeAnalyzer
 
       
         var formMainView = new FormMainContainer();
-        formMainView.Control = new RtaSessionContent(analyzerContext);
+        formMainView.MainContent = new RtaSessionContent(analyzerContext);
         formMainView.LicenseManager = licManager;
 
         var parentAppDomain = AppDomain.CurrentDomain;
@@ -150,7 +150,7 @@ namespace Pelreza.RuntimeAnalyzer
         });
 
         fmc = formMainView;
-        ((Form)formMainView.Control).FormClosed += CloseMainForm;
+        ((Form)formMainView.MainContent).FormClosed += CloseMainForm;
 
         try
         {
@@ -183,8 +183,8 @@ namespace Pelreza.RuntimeAnalyzer
     {
       // Clears the trace on close, then detaches so the static handler does not keep the form
       // reachable.
-      fmc.Control?.CoreControl?.ClearTrace();
-      ((Form)fmc.Control).FormClosed -= CloseMainForm;
+      fmc.MainContent?.CoreControl?.ClearTrace();
+      ((Form)fmc.MainContent).FormClosed -= CloseMainForm;
     }
 
     private static TraceEventSession _tcSession;
