@@ -9,7 +9,7 @@ using WeifenLuo.WinFormsUI.Docking;
 
 namespace Analysis
 {
-    internal sealed class RtaSessionContent : DockContent, IMainWindow, IAnalyzerCommands, IToolStripHost
+    internal sealed partial class RtaSessionContent : DockContent, IMainWindow, IAnalyzerCommands, IToolStripHost
     {
         private readonly RtaTraceJobCreatorControl _jobControl;
 
@@ -486,7 +486,7 @@ namespace Analysis
 
         private void OnTimeRangeSelected(object sender, TimeRangeEventArgs e)
         {
-            CoreControl?.ResultControl?.ShowTimeRange(e);
+            CoreControl?.ResultControl?.OnTimeRangeChanged(e);
         }
 
         /// <summary>

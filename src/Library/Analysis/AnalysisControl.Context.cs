@@ -43,7 +43,7 @@ namespace Analysis
         public ITimelineControl TimelineControl
         {
             get { return timelineView; }
-            private set { timelineView = value; }
+            internal set { timelineView = value; }
         }
 
         public Process Process

@@ -49,23 +49,23 @@ namespace Pelreza.RuntimeAnalyzer.Controls
 		private System.Windows.Forms.Label labelWaitForNumberOfProcesses;
         public System.Windows.Forms.ToolStripButton ButtonAttachProcess
         {
-            get { return Context.ButtonAttachToProcess; }
+            get { return Context.ZoomInButton; }
         }
         public System.Windows.Forms.ToolStripButton ButtonStartApplication
         {
-            get { return Context.ButtonStartApplication; }
+            get { return Context.RecordButton; }
         }
         public System.Windows.Forms.ToolStripButton ButtonCancelWaitForTargetProcess
         {
-            get { return Context.ButtonCancelWaitForTargetProcess; }
+            get { return Context.StopButton; }
         }
         public System.Windows.Forms.ToolStripButton ButtonWaitForStartup
         {
-            get { return Context.ButtonWaitForStartup; }
+            get { return Context.SaveButton; }
         }
         public System.Windows.Forms.ToolStripButton ButtonWaitForStartupCancel
         {
-            get { return Context.ButtonWaitForStartupCancel; }
+            get { return Context.OpenButton; }
         }
 		private ApplicationBrowseControl applicationBrowseControl1;
 		MakarovDev.ExpandCollapsePanel.ExpandCollapsePanel targetProcessPanel;
