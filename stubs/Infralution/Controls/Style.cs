@@ -14,6 +14,7 @@ namespace Infralution.Controls
         public Color GradientColor { get; set; }
         public Font Font { get; set; }
         public StringAlignment? HorzAlignment { get; set; }
+        public StringAlignment? VertAlignment { get; set; }
         public int? BorderWidth { get; set; }
         public LinearGradientMode? GradientMode { get; set; }
         public bool? CompatibleTextRendering { get; set; }
@@ -33,6 +34,7 @@ namespace Infralution.Controls
             if (!delta.GradientColor.IsEmpty) GradientColor = delta.GradientColor;
             if (delta.Font != null) Font = delta.Font;
             if (delta.HorzAlignment.HasValue) HorzAlignment = delta.HorzAlignment;
+            if (delta.VertAlignment.HasValue) VertAlignment = delta.VertAlignment;
             if (delta.BorderWidth.HasValue) BorderWidth = delta.BorderWidth;
             if (delta.GradientMode.HasValue) GradientMode = delta.GradientMode;
             if (delta.CompatibleTextRendering.HasValue) CompatibleTextRendering = delta.CompatibleTextRendering;
@@ -101,6 +103,13 @@ namespace Infralution.Controls
         {
             get { return delta.HorzAlignment ?? Parent?.HorzAlignment ?? StringAlignment.Near; }
             set { delta.HorzAlignment = value; }
+        }
+
+        /// <summary>The vertical place of the text in the cell (centred unless set).</summary>
+        public StringAlignment VertAlignment
+        {
+            get { return delta.VertAlignment ?? Parent?.VertAlignment ?? StringAlignment.Center; }
+            set { delta.VertAlignment = value; }
         }
 
         /// <summary>The width of the border drawn in BorderColor (1 unless set).</summary>
