@@ -3,9 +3,9 @@ using System.Windows.Forms;
 using System.Text;
 using System;
 
-namespace TraceViewer
+namespace Pelreza.SpeedTrace.TraceAnalyzer
 {
-    public class HtmlClipboardWriter
+    public class HtmlExportWriter
     {
         /// <summary>
         /// The header offsets are all written as zero, and each line break inside this verbatim
@@ -37,7 +37,7 @@ SourceURL:File://{0}
         /// <summary>
         /// The attachment filename is placed into the SourceURL line of the header.
         /// </summary>
-        public HtmlClipboardWriter(string attachmentFilename)
+        public HtmlExportWriter(string attachmentFilename)
         {
             m_attachmentFilename = attachmentFilename;
         }
@@ -45,7 +45,7 @@ SourceURL:File://{0}
         /// <summary>
         /// Starts a new row
         /// </summary>
-        public void AppendHeaderRow()
+        public void BeginNewRow()
         {
             // The header row takes its attributes from a resource string, so any markup there goes
             // straight into the output.
@@ -56,7 +56,7 @@ SourceURL:File://{0}
         /// Adds text to the previously started row
         /// </summary>
         /// <param name="text"></param>
-        public void AppendCell(string text)
+        public void NewCell(string text)
         {
            // Text is inserted without HTML escaping, so markup characters in it are emitted as
            // they are.
@@ -94,7 +94,7 @@ SourceURL:File://{0}
         /// <summary>
         /// Closes the current row
         /// </summary>
-        public void AppendFooterRow()
+        public void EndNewRow()
         {
             m_builder.Append(Environment.NewLine + "</tr>" + Environment.NewLine);
         }
@@ -102,7 +102,7 @@ SourceURL:File://{0}
         /// <summary>
         /// Copies the content in accordance to the Clip32 format into the clipboard
         /// </summary>
-        public void CopyToClipboard()
+        public void Export2Clipboard()
         {
             // Clipboard access needs an STA thread, as required by Windows Forms.
             System.Windows.Forms.Clipboard.SetData(System.Windows.Forms.DataFormats.Html, GetClip32Text());

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Drawing.Design;
 using System.Globalization;
 
+using Pelreza.SpeedTrace.TraceProcessing;
 using TraceViewer;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
@@ -24,7 +25,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         {
             if ((destinationType == typeof(string)))
             {
-                CallNode cv = (value as CallNode);
+                CallTreeNode cv = (value as CallTreeNode);
                 if (object.ReferenceEquals(cv, null) == false)
                 {
                     return cv.Name;

@@ -13,6 +13,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using WeifenLuo.WinFormsUI.Docking;
 using Pelreza.RuntimeAnalyzer.Search;
+using Infralution.Controls;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {
@@ -436,7 +437,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
     private void OnFilterEliminateClick(object a, EventArgs b)
     {
-      applyFilterDialog.c44305798c8a391a54b7a479328d075e2(callstackFilter.HaveElminateItemsChanged);
+      applyFilterDialog.SetProfileMode(callstackFilter.HaveElminateItemsChanged);
       if (DialogResult.Cancel == applyFilterDialog.ShowDialog())
       {
         return;

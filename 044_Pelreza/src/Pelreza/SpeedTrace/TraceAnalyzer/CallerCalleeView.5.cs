@@ -357,7 +357,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
 			ctNodeList = CallTreeView.OptimizedArrayListSort(ctNodeList, callTreeComparer);
 
-			FormMain.ShowFindResultsCallerCallee(new ArrayList(ctNodeList));
+			FormMain.Instance.ShowFindResultsCallerCallee(new ArrayList(ctNodeList));
 		}
 
 		/// <summary>

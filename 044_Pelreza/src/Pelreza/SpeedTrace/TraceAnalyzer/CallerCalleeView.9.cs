@@ -237,19 +237,19 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         {
             // Colours are reloaded on every fill, so a change to the colour settings shows on the
             // next expand.
-            this.pieColors = this.LoadPieColors();
+            this.pieColors = LoadPieColors();
 
             Pelreza.SpeedTrace.TraceProcessing.Profiling.CallTreeNodeComparer comparer = new Pelreza.SpeedTrace.TraceProcessing.Profiling.CallTreeNodeComparer();
             // This comparer sorts by the chart's measure, built from a pooled prefix plus the
             // trimmed sort column. Direction -1 puts the largest caller first so it gets the first
             // colour.
-            comparer.SortColumn = Localization.StringPool.GetString(97082) + this.TrimMethodSignature(this.nodeComparer.SortColumn);
+            comparer.SortColumn = Localization.StringPool.GetString(97082) + TrimMethodSignature(this.nodeComparer.SortColumn);
             comparer.SortDirection = -1;
             nodes.Sort(comparer);
 
             this.callerPieChart.Items.Clear();
 
-            string sortColumn = this.TrimMethodSignature(((VirtualTree)this.parentTree).SortColumn.Name);
+            string sortColumn = TrimMethodSignature(((VirtualTree)this.parentTree).SortColumn.Name);
             int index = 0;
             foreach (CallTreeNode node in nodes)
             {
@@ -636,7 +636,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 // handled.
                 this.SetCaptionStyle(e);
                 this.ApplyCompareFormatting(e, uprofp);
-                this.ApplyReferenceColors(e, uprofp);
+                ApplyReferenceColors(e, uprofp);
             }
             catch (Exception ex)
             {

@@ -45,7 +45,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
             else if (e.Column == ValueColumn)
             {
-                string str3 = FormMain.GetTimeSpanValueByTicks(ctnode.OwnCPUTime, CpuUnitType, TimeBase);
+                string str3 = FormMain.GetTimeSpanValueByTicks(ctnode.OwnCPUTime, ClockSpeed, TimeBase);
                 e.CellData.Value = str3;
             }
             else if (e.Column == PercentColumn)
@@ -82,7 +82,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
             else if (e.Column == ValueColumn)
             {
-               string str5 = FormMain.GetTimeSpanValueByTicks(ctnode.TotalCPUTime, CpuUnitType, TimeBase);
+               string str5 = FormMain.GetTimeSpanValueByTicks(ctnode.TotalCPUTime, ClockSpeed, TimeBase);
                 e.CellData.Value = str5;
             }
             else if (e.Column == PercentColumn)
@@ -116,7 +116,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
             else if (e.Column == ValueColumn)
             {
-                string str2 = FormMain.GetTimeSpanValueByTicks(ctnode.OwnWaitingTime, CpuUnitType, TimeBase);
+                string str2 = FormMain.GetTimeSpanValueByTicks(ctnode.OwnWaitingTime, ClockSpeed, TimeBase);
                 e.CellData.Value = str2;
             }
             else if (e.Column == PercentColumn)
@@ -151,7 +151,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
             else if (e.Column == ValueColumn)
             {
-                string str4 = FormMain.GetTimeSpanValueByTicks(ctnode.TotalWaitingTime, CpuUnitType, TimeBase);
+                string str4 = FormMain.GetTimeSpanValueByTicks(ctnode.TotalWaitingTime, ClockSpeed, TimeBase);
                 e.CellData.Value = str4;
             }
             else if (e.Column == PercentColumn)

@@ -357,7 +357,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer {
                 bool sleep = false;
                 // The sleep flag is not used by this view.
                 var ownValue = ctn.GetTotalNetto(out sleep);
-                string str = FormMain.GetTimeSpanValueByTicks(ownValue, UnitDescription, TimeBase);
+                string str = FormMain.GetTimeSpanValueByTicks(ownValue, ClockSpeed, TimeBase);
 
                 e.CellData.Value = str;
                 return;
@@ -403,7 +403,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer {
             if (e.Column == ValueColumn) {
                 bool sleep = false;
                 var ownValue = ctn.GetOwn(out sleep);
-                string str = FormMain.GetTimeSpanValueByTicks(ownValue, UnitDescription, TimeBase);
+                string str = FormMain.GetTimeSpanValueByTicks(ownValue, ClockSpeed, TimeBase);
 
                 e.CellData.Value = str;
                 return;

@@ -226,7 +226,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
         this.treeView.DataSource = this.CallTreeFunctions;
         this.treeView.UpdateRows();
-        VirtualTreeRow virtualTreeRow = this.treeView.RootRow;
+        Row virtualTreeRow = this.treeView.RootRow;
         virtualTreeRow?.ExpandChildren(true);
       }
       catch (Exception ex)

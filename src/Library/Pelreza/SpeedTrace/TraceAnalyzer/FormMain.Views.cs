@@ -50,6 +50,16 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 m_traceView.ShowNode(node);
         }
 
+        public void ShowCpuUsageView()
+        {
+            ShowContent(m_cpuUsageView);
+        }
+
+        public void ShowLayerBreakDownView()
+        {
+            ShowContent(m_layerBreakDownView);
+        }
+
         public void ShowNodeInTree(CallTreeNode node)
         {
             ShowContent(m_callTreeView);
@@ -128,6 +138,12 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 m_callHistoryView.ShowHistoryOf(new List<MemberFunctionInfo> { info });
         }
 
+        public void ShowCallHistoryView(List<MemberFunctionInfo> infos)
+        {
+            ShowContent(m_callHistoryView);
+            m_callHistoryView.ShowHistoryOf(infos);
+        }
+
         public void ShowCallstackHistoryView(List<CallTreeNode> nodes)
         {
             ShowContent(m_callstackHistoryView);
@@ -144,6 +160,28 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         public void ShowAllCallstackView(string path)
         {
             ShowContent(m_callTreeView);
+        }
+
+        /// <summary>Shows the call tree at the first of the calls (the selected one when given).</summary>
+        public void ShowAllCallstackView(List<CallTreeNode> nodes, CallTreeNode selection = null)
+        {
+            ShowAllCallstackView(selection ?? (nodes != null && nodes.Count > 0 ? nodes[0] : null), true);
+        }
+
+        public void ShowAllCallstackView(CallTreeNode node, CallTreeNode selection)
+        {
+            ShowAllCallstackView(selection ?? node, true);
+        }
+
+        /// <summary>Shows the call tree at the call made from the caller (the caller's profile picks nothing more).</summary>
+        public void ShowAllCallstackView(MethodProfile caller, CallTreeNode node)
+        {
+            ShowAllCallstackView(node, true);
+        }
+
+        public void ShowAllCallstackView(MethodProfile caller, List<CallTreeNode> nodes)
+        {
+            ShowAllCallstackView(nodes);
         }
 
         public void ShowCallstackView(CallTreeNode node)

@@ -12,6 +12,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
     // class declares them.
     public partial class SummaryView
     {
+        /// <summary>The height of a split container panel that holds only a collapsed filter bar.</summary>
+        public const int MinPanelSize = 32;
+
         private Container components;
         private Column NameColumn;
         private Column ValueColumn;

@@ -45,6 +45,12 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             get { return _childList; }
         }
 
+        /// <summary>The number of children (the functions of a function list).</summary>
+        public int Count
+        {
+            get { return _childList == null ? 0 : _childList.Count; }
+        }
+
         public uint Thread
         {
             get { return RawData.ThreadID; }
@@ -296,6 +302,20 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             CallerCalleeList list = CalculateCallerCalleeList(ref id, allThreads);
             if (allLevels)
                 AddLevels(list, methodId, allThreads);
+            return list;
+        }
+
+        /// <summary>As above, for the methods of several nodes (a selection of calls).</summary>
+        public CallerCalleeList CalculateCallerCalleeList(ref int id, bool allThreads, bool allLevels, List<CallTreeNode> nodes)
+        {
+            CallerCalleeList list = CalculateCallerCalleeList(ref id, allThreads);
+            if (allLevels)
+            {
+                HashSet<uint> methods = new HashSet<uint>();
+                foreach (CallTreeNode node in nodes)
+                    if (methods.Add(node.RawData.MethodId))
+                        AddLevels(list, node.RawData.MethodId, allThreads);
+            }
             return list;
         }
 

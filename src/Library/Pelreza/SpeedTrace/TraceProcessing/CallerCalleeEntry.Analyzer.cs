@@ -8,6 +8,16 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     /// </summary>
     public partial class CallerCalleeEntry
     {
+        /// <summary>A copy of the entry: the same key, a copy of its node's values, the same callers and callees trees.</summary>
+        public CallerCalleeEntry(CallerCalleeEntry other)
+            : this(other.Key, other.Node.Clone(true))
+        {
+            Node.TraceProfilerInfo = other.Node.TraceProfilerInfo;
+            foreach (System.Collections.Generic.KeyValuePair<ThreadMethod, MethodProfile> parent in other.Parents)
+                Parents[parent.Key] = parent.Value;
+            _allLevels = other._allLevels;
+        }
+
         /// <summary>The calls made from the method, all levels deep, merged over all its calls.</summary>
         public CallTreeNode _allLevels;
 
