@@ -22,6 +22,12 @@ namespace Pelreza.SystemBase
         /// </summary>
         public bool WithCaller { get; set; }
 
+        /// <summary>Writes a line (such as an exception's text) to the trace.</summary>
+        public void Add(string text)
+        {
+            Trace.WriteLine(name + ": " + text);
+        }
+
         public void Exit(string method)
         {
             string caller = WithCaller ? " (from " + new StackTrace().GetFrame(2)?.GetMethod()?.Name + ")" : "";
