@@ -105,6 +105,9 @@ namespace Infralution.Controls
             set { delta.HorzAlignment = value; }
         }
 
+        /// <summary>The opacity of the style's colours; this stand-in draws them opaque.</summary>
+        public byte AlphaBlend { get; set; } = 255;
+
         /// <summary>The vertical place of the text in the cell (centred unless set).</summary>
         public StringAlignment VertAlignment
         {
