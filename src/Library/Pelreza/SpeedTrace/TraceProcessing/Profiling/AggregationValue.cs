@@ -4,7 +4,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
     /// A group of clock timeline records (by thread, layer, namespace…) whose values are the sums of
     /// the records below it; a record's Parent.
     /// </summary>
-    public class AggregationValue : BlockInfoClockInfoEntry2
+    public partial class AggregationValue : BlockInfoClockInfoEntry2
     {
     }
 }

@@ -7,7 +7,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
     /// Orders trace nodes by a column: "Name", "Duration" or "IDStart" (position in the trace, the
     /// default). Equal values are ordered by position.
     /// </summary>
-    public class TraceNodeComparer : IComparer
+    public class TraceNodeComparer : IComparer, System.Collections.Generic.IComparer<TraceNode>
     {
         public string SortColumn = "IDStart";
         public int SortDirection = 1;
@@ -36,6 +36,11 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
             if (result == 0)
                 result = a.IDStart.CompareTo(b.IDStart);
             return result * SortDirection;
+        }
+
+        public int Compare(TraceNode x, TraceNode y)
+        {
+            return Compare((object)x, (object)y);
         }
     }
 }
