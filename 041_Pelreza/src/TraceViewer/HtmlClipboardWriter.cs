@@ -81,7 +81,7 @@ SourceURL:File://{0}
         /// <param name="text"></param>
         /// <param name="fontColor"></param>
         /// <param name="backgroundColor"></param>
-        public void AppendGradientCell(string text, Color fontColor, Color backgroundColor)
+        public void NewCell3(string text, Color fontColor, Color backgroundColor)
         {
             string FontColorCode       = ColorTranslator.ToHtml(fontColor);
             string BackgroundColorCode = ColorTranslator.ToHtml(backgroundColor);

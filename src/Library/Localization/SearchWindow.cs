@@ -157,6 +157,11 @@ namespace Localization
             PerformSearch();
         }
 
+        public void PerformSearch(string text)
+        {
+            Search(text);
+        }
+
         public void PerformSearch()
         {
             if (searched || useCurrentSelection)

@@ -23,6 +23,7 @@ using Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Forms;
 using Pelreza.SpeedTracePro.TraceAnalyzer.ViewTrace;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common.Browser;
 using Pelreza.RuntimeAnalyzer.Search;
+using Pelreza.SpeedTracePro.TraceAnalyzer.Properties;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

@@ -23,6 +23,7 @@ using Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.LayerBreakD
 using Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemEvents;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Properties;
 using Thread = System.Threading.Thread;
+using SelectionMode = Infralution.Controls.VirtualTree.SelectionMode;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
@@ -308,7 +309,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
         private void HandleAppDomainProcessExit(object sender, EventArgs e)
         {
-            if (LicenseManager.UseAdvancedInstallerTrial)
+            if (LicenseManager64.LicenseManager.UseAdvancedInstallerTrial)
             {
                 // In a trial installation the process is terminated at once. Any ProcessExit
                 // handlers that would have run after this one, any pending finalizers and any

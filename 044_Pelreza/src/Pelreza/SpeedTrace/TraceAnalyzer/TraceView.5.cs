@@ -573,6 +573,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 						sText += "\n";
 					}
 
+					string spaces = new string(' ', 2 * oTraceNode.Level);
 					sText += spaces + oTraceNode.Name + "\n";
 					treenode = oTraceNode;
 				}

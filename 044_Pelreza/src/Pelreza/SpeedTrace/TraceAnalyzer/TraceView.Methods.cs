@@ -381,7 +381,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             bool applyCallstacks = applyFilterDialog.checkBoxCallstacks.Checked;
             bool applyCPUUsage = applyFilterDialog.checkBoxCPUUsage.Checked;
             bool applyDifferentialView = false;
-            FormMain.Instance.SetFilter(this.ConvertFilterEntries(filterControl.ItemList), applySummary, applyTrace, applyCallerCallee, applyCallstacks, applyDifferentialView, applyCPUUsage);
+            FormMain.Instance.SetFilter(ConvertFilterEntries(filterControl.ItemList), applySummary, applyTrace, applyCallerCallee, applyCallstacks, applyDifferentialView, applyCPUUsage);
         }
 
         private void ApplyFilter()

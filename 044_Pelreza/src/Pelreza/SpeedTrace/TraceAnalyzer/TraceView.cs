@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 using Pelreza.SpeedTrace.TraceProcessing;
-using TAControlLibrary = Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
 using Pelreza.SpeedTrace.TraceProcessing.Tracing;
 using System.Data;
 using Infralution.Controls;

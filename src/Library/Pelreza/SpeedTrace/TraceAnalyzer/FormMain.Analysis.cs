@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using System.Xml;
 using Infralution.Controls;
 using Infralution.Controls.VirtualTree;
+using Pelreza.Common;
 using Pelreza.SpeedTrace.Analysis.BasicTraceProcessing;
 using Pelreza.SpeedTrace.Engine;
 using Pelreza.SpeedTrace.Migration;
@@ -403,13 +404,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             return value.ToString("N3");
         }
 
-        /// <summary>The name of the thread, or its ID when the trace names none.</summary>
+        /// <summary>The thread as the views name it: its ID (the trace names no threads).</summary>
         public static string GetTraceInfo(uint threadId)
         {
-            ThreadInfo info = null;
-            MainClass.AnalyzedMainData?.Thread2Info?.TryGetValue(threadId, out info);
-            string name = info?.Name;
-            return string.IsNullOrEmpty(name) ? threadId.ToString() : name;
+            return threadId.ToString();
         }
 
         /// <summary>Reads the column layout of a tree from its saved file (as the other copy's LoadTreeXml).</summary>
@@ -487,6 +485,20 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 return;
             cellData.Value = node.FullName;
             cellData.ToolTip = node.PathCR;
+        }
+
+        public static void SetRichFormatText(GetCellDataEventArgs e, TraceNode node)
+        {
+            SetRichFormatText(e.CellData, node);
+        }
+
+        /// <summary>The text of a trace node: its method and its call stack as tooltip.</summary>
+        public static void SetRichFormatText(CellData cellData, TraceNode node)
+        {
+            if (node == null)
+                return;
+            cellData.Value = node.FullName;
+            cellData.ToolTip = node.Stack;
         }
 
         /// <summary>The name of the method of a CPU event, as the trace's method table gives it.</summary>

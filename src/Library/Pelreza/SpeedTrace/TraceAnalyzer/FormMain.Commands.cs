@@ -107,10 +107,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 ShowTraceView(found);
         }
 
-        /// <summary>Sets the focus method of the analysis and shows the views again.</summary>
+        /// <summary>The sender applied the focus on the function to its data: the other views show it again.</summary>
         public void ApplyFocusFilter(object sender, string functionName)
         {
-            MainClass.FocusWith = functionName;
             UpdateViews(sender);
         }
 

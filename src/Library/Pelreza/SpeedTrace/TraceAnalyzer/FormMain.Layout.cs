@@ -110,8 +110,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             m_findResultsTraceView = new FindResultsTraceView();
             m_cpuUsageView = new CpuUsageView();
             m_cpuUsageDetailsView = new CpuUsageDetailsView(m_cpuUsageView);
+            m_cpuUsageView.Details = m_cpuUsageDetailsView;
             m_layerBreakDownView = new LayerBreakDownView();
             m_layerBreakDownDetailsView = new LayerBreakDownDetailsView(m_layerBreakDownView);
+            m_layerBreakDownView.Details = m_layerBreakDownDetailsView;
             m_systemEventsView = new SystemEventsView();
             m_userMarksView = new UserMarksView();
             m_showMethodPairs = new ShowMethodPairs();

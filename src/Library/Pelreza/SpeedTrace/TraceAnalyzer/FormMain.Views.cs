@@ -67,6 +67,17 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 m_callTreeView.ShowNode(node);
         }
 
+        /// <summary>Shows the call tree node of the trace's call.</summary>
+        public void ShowNodeInTree(TraceNode node)
+        {
+            ShowNodeInTree(node?.CallTreeNodeLink);
+        }
+
+        public void ShowAllCallstackView(TraceNode node)
+        {
+            ShowAllCallstackView(node?.CallTreeNodeLink, true);
+        }
+
         public void FindInCallTreeByThread(CallTreeNode node)
         {
             ShowContent(m_callTreeView);

@@ -12,10 +12,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         bool Visible { get; set; }
         double StartTimeMs { get; set; }
         double DurationMs { get; set; }
-        double FromMs { get; set; }
-        double TillMs { get; set; }
+        double FromMs { get; }
+        double TillMs { get; }
         double Civ { get; set; }
-        bool CommentsVisible { get; set; }
+        bool CommentsVisible { get; }
         Dictionary<uint, double[]> ThreadSeries2Values { get; set; }
         void ShowTimeLine(double fromMs, double tillMs, double startTimeOffsetMs);
         void ShowHasData(bool hasData);

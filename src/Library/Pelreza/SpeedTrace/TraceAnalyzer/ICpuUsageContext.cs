@@ -34,7 +34,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         void UpdateTree();
         void ChangeCIV(double civ);
         DateTime GetAbsoluteStartTime(TraceOutput traceOutput);
-        void AddAllInfoMarks(LegendBox legend, bool showAnnotation);
+        void AddAllInfoMarks(XYChart chart, bool showAnnotation);
         DialogResult EditComment(CommentRange comment, Point location);
         void AsyncUpdateDataTable(double startMs, double endMs);
         void UpdateTimelineViewPorts(double startMs, double durationMs, bool selectPrevious);
@@ -43,5 +43,6 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         void EditThreadFilter();
         void EditFunctionFilter();
         void SwitchChartType(bool next);
+        TAControlLibrary.TimeLineControls.CPU.ThreadStatInfo GetThreadInfo(uint threadId);
     }
 }

@@ -1,7 +1,39 @@
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {
+    /// <summary>
+    /// The tooltips of the trace view (and, in Strings, the formats and labels of the callers/callees
+    /// view). The texts come from the resource set of each class's name, which the first commit does
+    /// not hold: the build embeds it as a placeholder in which each text is empty.
+    /// </summary>
     public static class Resource
     {
+        private static System.Resources.ResourceManager resourceManager;
+
+        public static System.Resources.ResourceManager ResourceManager
+        {
+            get
+            {
+                if (resourceManager == null)
+                    resourceManager = new System.Resources.ResourceManager("Pelreza.SpeedTrace.TraceAnalyzer.Resource", typeof(Resource).Assembly);
+                return resourceManager;
+            }
+        }
+
+        public static string Str0061
+        {
+            get { return ResourceManager.GetString("Str0061"); }
+        }
+
+        public static string Str0062
+        {
+            get { return ResourceManager.GetString("Str0062"); }
+        }
+
+        public static string Str0063
+        {
+            get { return ResourceManager.GetString("Str0063"); }
+        }
+
         /// <summary>
         /// The formats and labels of the callers/callees view. The texts come from the resource set of the class's name, which the first commit does not
         /// hold: the build embeds it as a placeholder in which each text is empty.

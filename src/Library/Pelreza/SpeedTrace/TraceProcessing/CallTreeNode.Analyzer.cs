@@ -191,7 +191,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         }
 
         /// <summary>The node of the branch with the given ID, or null.</summary>
-        public CallTreeNode Search(int id)
+        public CallTreeNode Search(long id)
         {
             if (ID == id)
                 return this;

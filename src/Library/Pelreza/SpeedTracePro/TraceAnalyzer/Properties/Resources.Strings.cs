@@ -103,5 +103,23 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Properties {
                 return ResourceManager.GetString("Windows_x86", resourceCulture);
             }
         }
+
+        public static string TraceAnalyzerNodeWithIDIsNotVisibleInTheTree {
+            get {
+                return ResourceManager.GetString("TraceAnalyzerNodeWithIDIsNotVisibleInTheTree", resourceCulture);
+            }
+        }
+
+        public static string TraceAnalyzerMessageBoxError {
+            get {
+                return ResourceManager.GetString("TraceAnalyzerMessageBoxError", resourceCulture);
+            }
+        }
+
+        public static string TraceAnalyzerCouldNotFindNodeWithID {
+            get {
+                return ResourceManager.GetString("TraceAnalyzerCouldNotFindNodeWithID", resourceCulture);
+            }
+        }
     }
 }

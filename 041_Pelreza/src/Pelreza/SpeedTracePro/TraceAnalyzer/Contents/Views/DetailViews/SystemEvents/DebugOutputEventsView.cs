@@ -664,7 +664,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
         }
 
 
-        internal List<TraceEvent> GetRowsInRange(string tracefilePath, long fromTime, long toTime)
+        internal List<TraceEvent> GetEventsInRange(string tracefilePath, long fromTime, long toTime)
         {
             if (SelectedTraceFilePath == null)
             {
