@@ -23,7 +23,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 node.LightMerge(levelNode);
                 profilers[levelNode.RawData.ThreadID] = true;
             }
-            string sumTime = FormMain.GetTimeSpanValueByTicks(node.RawData.OwnTime_Value, TimeUnit, 0d);
+            string sumTime = FormMain.GetTimeSpanValueByTicks(node.RawData.OwnTime_Value, ourClockSpeed, 0d);
             long totalTime = TraceProfilersInfo.InfoMain.TotalRuntime;
             // The division is done in double, so a zero total runtime gives Infinity or NaN
             // instead of throwing. Example: own time 250 of 1000 ticks gives 25.

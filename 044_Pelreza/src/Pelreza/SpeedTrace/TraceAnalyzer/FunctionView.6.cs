@@ -297,19 +297,19 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				else if (args.Column == descendantsColumn && collectiveRecord == null)
 				{
 					bool dummy = false;
-					string time = FormMain.GetTimeSpanValueByTicks(rec.GetTotal(ref dummy), LongestByteCodeInstruction, scale);
+					string time = FormMain.GetTimeSpanValueByTicks(rec.GetTotal(ref dummy), ourClockSpeed, scale);
 					args.CellData.Value = time;
 				}
 				else if (args.Column == startTimeColumn)
 				{
-					string time = FormMain.GetTimeSpanValueByTicks(rec.RawData.EliminationTime, LongestByteCodeInstruction, scale);
+					string time = FormMain.GetTimeSpanValueByTicks(rec.RawData.EliminationTime, ourClockSpeed, scale);
 					args.CellData.Value = time;
 				}
 				else if (args.Column == endTimeColumn && collectiveRecord == null)
 				{
 					bool dummy = false;
 					string time = FormMain.GetTimeSpanValueByTicks(rec.GetTotalNetto(ref dummy),
-						LongestByteCodeInstruction, scale);
+						ourClockSpeed, scale);
 					args.CellData.Value = time;
 				}
 				else if (args.Column == threadIdColumn && collectiveRecord == null)
@@ -319,13 +319,13 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					// ticks with 1,000 ticks of suspension shows 800.
 					string time = FormMain.GetTimeSpanValueByTicks
 						(Math.Min(rec.GetTotal(ref dummy), rec.RawData.SuspensionTime),
-						 LongestByteCodeInstruction, scale);
+						 ourClockSpeed, scale);
 					args.CellData.Value = time;
 				}
 				else if (args.Column == callTimeColumn)
 				{
 					bool dummy = false;
-					string time = FormMain.GetTimeSpanValueByTicks(rec.GetOwn(ref dummy), LongestByteCodeInstruction,
+					string time = FormMain.GetTimeSpanValueByTicks(rec.GetOwn(ref dummy), ourClockSpeed,
 						scale);
 					FormMain.SetReferenceComparisonForeColor(args, time);
 				}
@@ -335,7 +335,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					// A CPU time of zero leaves the cell empty instead of showing a zero time.
 					if (ctime > 0)
 					{
-						string time = FormMain.GetTimeSpanValueByTicks(ctime, LongestByteCodeInstruction,
+						string time = FormMain.GetTimeSpanValueByTicks(ctime, ourClockSpeed,
 							scale);
 						args.CellData.Value = time;
 					}
@@ -346,7 +346,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					// A waiting time of zero leaves the cell empty.
 					if (wtime > 0)
 					{
-						string time = FormMain.GetTimeSpanValueByTicks(wtime, LongestByteCodeInstruction,
+						string time = FormMain.GetTimeSpanValueByTicks(wtime, ourClockSpeed,
 							scale);
 						args.CellData.Value = time;
 					}
@@ -356,7 +356,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					long ctime = rec.OwnCPUTime;
 					if (ctime > 0)
 					{
-						string time = FormMain.GetTimeSpanValueByTicks(ctime, LongestByteCodeInstruction,
+						string time = FormMain.GetTimeSpanValueByTicks(ctime, ourClockSpeed,
 							scale);
 						if (collectiveRecord != null)
 						{
@@ -373,7 +373,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					long wtime = rec.OwnWaitingTime;
 					if (wtime > 0)
 					{
-						string time = FormMain.GetTimeSpanValueByTicks(wtime, LongestByteCodeInstruction,
+						string time = FormMain.GetTimeSpanValueByTicks(wtime, ourClockSpeed,
 							scale);
 						if (collectiveRecord != null)
 						{
@@ -388,13 +388,13 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				else if (args.Column == maxTimeColumn && collectiveRecord == null)
 				{
 					string time = FormMain.GetTimeSpanValueByTicks(rec.RawData.MethodTime_MinValue,
-						LongestByteCodeInstruction, scale);
+						ourClockSpeed, scale);
 					args.CellData.Value = time;
 				}
 				else if (args.Column == cpuColumn && collectiveRecord == null)
 				{
 					string time = FormMain.GetTimeSpanValueByTicks(rec.RawData.MethodTime_MaxValue,
-						LongestByteCodeInstruction, scale);
+						ourClockSpeed, scale);
 					args.CellData.Value = time;
 				}
 				else if (args.Column == averageColumn && collectiveRecord == null)
@@ -403,12 +403,12 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					// This is integer division, so the average is truncated. For example, 1,000
 					// ticks over 3 calls gives 333.
 					string time = FormMain.GetTimeSpanValueByTicks(rec.GetTotal(ref dummy)/rec.RawData.Calls,
-						LongestByteCodeInstruction, scale);
+						ourClockSpeed, scale);
 					args.CellData.Value = time;
 				}
 				else if (args.Column == stdDevColumn)
 				{
-					string time = FormMain.GetTimeSpanValueByTicks(rec.RawData.OwnTime_MinValue, LongestByteCodeInstruction, scale);
+					string time = FormMain.GetTimeSpanValueByTicks(rec.RawData.OwnTime_MinValue, ourClockSpeed, scale);
 					if (collectiveRecord != null)
 					{
 						FormMain.SetReferenceComparisonForeColor(args, time);
@@ -420,7 +420,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				}
 				else if (args.Column == inclusiveColumn)
 				{
-					string time = FormMain.GetTimeSpanValueByTicks(rec.RawData.OwnTime_MaxValue, LongestByteCodeInstruction, scale);
+					string time = FormMain.GetTimeSpanValueByTicks(rec.RawData.OwnTime_MaxValue, ourClockSpeed, scale);
 					if (collectiveRecord != null)
 					{
 						FormMain.SetReferenceComparisonForeColor(args, time);
@@ -434,7 +434,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				{
 					bool dummy = false;
 					// Average own time per call, also truncated by integer division.
-					string time = FormMain.GetTimeSpanValueByTicks(rec.GetOwn(ref dummy) / rec.RawData.Calls, LongestByteCodeInstruction, scale);
+					string time = FormMain.GetTimeSpanValueByTicks(rec.GetOwn(ref dummy) / rec.RawData.Calls, ourClockSpeed, scale);
 					if (collectiveRecord != null)
 					{
 						FormMain.SetReferenceComparisonForeColor(args, time);
@@ -581,7 +581,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					}
 					CellData cd0 = args.CellData;
 					cd0.Value = FormMain.GetTimeSpanValueByTicks(dif,
-																 LongestByteCodeInstruction,
+																 ourClockSpeed,
 																 scale);
 				}
 				else if (args.Column == totalTimeColumn)
@@ -638,7 +638,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 						cdd.OddStyle = oo;
 					}
 					CellData cd0 = args.CellData;
-					cd0.Value = FormMain.GetTimeSpanValueByTicks(dif, LongestByteCodeInstruction,
+					cd0.Value = FormMain.GetTimeSpanValueByTicks(dif, ourClockSpeed,
 						scale);
 				}
 				else if (args.Column == maxTimeColumn2)
@@ -675,7 +675,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			{
 				// Without a reference trace, or without reference data for this node,
 				// FormatEliminationCell formats the cell instead.
-				FormatEliminationCell(args, rec.RawData, LongestByteCodeInstruction, scale);
+				FormatEliminationCell(args, rec.RawData, ourClockSpeed, scale);
 			}
 			// Applied after the per-column colouring and overrides it. A node with no calls in the
 			// reference is red, and a node with no calls in the current trace is green. The early

@@ -27,8 +27,6 @@ using Pelreza.SpeedTrace.TraceProcessing.Profiling;
 
 using WeifenLuo.WinFormsUI.Docking;
 
-using Tree = Pelreza.Controls.TreeListEditor.Tree;
-using Node = Pelreza.Controls.TreeListEditor.Node;
 
 using Infralution.Localization;
 
@@ -36,7 +34,6 @@ using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common.Browser;
 using TAControlLibrary.FilterControls;
 
-using DataType = Pelreza.SpeedTrace.TraceProcessing.DataType;
 using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
