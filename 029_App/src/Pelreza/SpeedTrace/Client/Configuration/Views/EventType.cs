@@ -1,5 +1,4 @@
 using System;
-using Pelreza.SpeedTrace.Client.Configuration.Util;
 using System.Drawing.Design;
 
 namespace Pelreza.SpeedTrace.Client.Configuration.Views
@@ -108,5 +107,13 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
         /// Message.
         /// </summary>
         E_Trace_Info
+    }
+    public enum ActionType
+    {
+        A_Activate_Project,
+        A_Start_Recording_Trace,
+        A_Stop_Recording_Trace,
+        A_Detach_from_Process,
+        A_Deactivate_Project,
     }
 }
