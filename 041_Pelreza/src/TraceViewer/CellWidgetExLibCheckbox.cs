@@ -65,6 +65,7 @@ namespace TraceViewer
 		}
 	}
 
+#if MODEL_041 // PreviewTextCellWidget paints 041's own model (CallNode2, TraceSession2), which stays out; 044's views draw their names themselves.
   //! \brief Implements a cell for virtual trees that paints a formatted preview text.
   public class PreviewTextCellWidget : CellWidget
   {
@@ -115,4 +116,5 @@ namespace TraceViewer
       CellData.Value = checkValue;
     }
   }
+#endif
 }

@@ -711,7 +711,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             long start = tn.IDStart;
             long end = start;
 
-            TraceResult tr = TraceResult.OpenTrace(tn.TraceProfilerInfo.TraceFileFullPath, start, end);
+            Pelreza.SpeedTrace.Analysis.Trace tr = TraceResult.OpenTrace(tn.TraceProfilerInfo.TraceFileFullPath, start, end);
 
             foreach (TraceEventNode node in tr.GetTraceEvents())
             {

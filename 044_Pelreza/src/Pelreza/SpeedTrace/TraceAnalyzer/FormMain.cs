@@ -99,7 +99,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         private EventHandler m_LoadCompletedHandlers;
         private LayoutState m_layoutState;
         private SessionState m_sessionState;
-        private AnalysisSession m_analysisSession;
+        // m_analysisSession (AnalysisSession) dropped: nothing in 044 reads it, and 041's AnalysisSession is the
+        // detail window of 041's own model, which stays out.
         private HistogramView m_histogramView;
         private IOEventsView m_ioEventsView;
         private AsyncTasksView m_asyncTasksView;
@@ -212,7 +213,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         /// The VS2012-style renderer and the professional renderer are kept separately, so each
         /// strip can be given the one it needs.
         /// </summary>
-        private readonly System.Windows.Forms.ToolStripRenderer _mainToolStripRenderer = new VS2012ToolStripRenderer();
+        private readonly System.Windows.Forms.ToolStripRenderer _mainToolStripRenderer = new App.Resources.DefaultRenderer(); // VS2012ToolStripRenderer: 042's flat BaseRenderer default
         private readonly ToolStripRenderer _mainToolStripRendererVisualStudioCaption = new ToolStripProfessionalRenderer();
         /// <summary>
         /// Only the file name is stored here; LastSavedFileName resolves it against the application

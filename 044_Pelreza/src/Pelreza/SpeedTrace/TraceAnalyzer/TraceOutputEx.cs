@@ -33,7 +33,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       {
         // Keeps only the text after the last directory separator, so "C:\traces\run.trc" gives
         // "run.trc"; a null path gives null.
-        return Path.GetFileName(FullPath);
+        return System.IO.Path.GetFileName(FullPath);
       }
     }
 

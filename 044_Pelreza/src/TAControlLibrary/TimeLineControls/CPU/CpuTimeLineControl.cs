@@ -683,7 +683,7 @@ namespace TAControlLibrary.TimeLineControls.CPU
 
             legend.yAxis().setWidth(bordersize);
             legend.xAxis().setWidth(bordersize);
-            TextBox title = legend.xAxis().setTitle(appendDateRangeTitle(GlobalTexts.TL_TitleClockTime));
+            ChartDirector.TextBox title = legend.xAxis().setTitle(appendDateRangeTitle(GlobalTexts.TL_TitleClockTime));
             legend.yAxis().setTitle(GlobalTexts.TL_PluginThreads, GlobalTexts.Graph_Font, 9);
             double timeValue = GetOffsetOfTheTimeLine();
             updateChartHeader(timeValue);
@@ -1166,7 +1166,7 @@ namespace TAControlLibrary.TimeLineControls.CPU
                 // enumerated while ExcludeThread runs.
                 foreach (uint _tid in new ArrayList(Context.GroupingThreadManager.GetThreadCpuTimes().Keys))
                     Context.ExcludeThread(_tid);
-                Context.IncludeThread(id);
+                Context.IncludeThread((uint)id);
 
                 updateChart(this.winChartViewer1);
                 Context.AsyncUpdateDataTable(-1, -1);
@@ -1190,7 +1190,7 @@ namespace TAControlLibrary.TimeLineControls.CPU
                 // excluded.
                 foreach (uint _tid in new ArrayList(Context.GroupingThreadManager.GetThreadCpuTimes().Keys))
                     Context.IncludeThread(_tid);
-                Context.ExcludeThread(id);
+                Context.ExcludeThread((uint)id);
                 updateChart(this.winChartViewer1);
                 Context.AsyncUpdateDataTable(-1, -1);
             }

@@ -557,5 +557,48 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         }
 
         #endregion
+
+        /// <summary>
+        /// Fills the cells of the reference-comparison columns a call tree grid adds (the find results' profile view
+        /// calls it for every column it does not fill itself): the difference of the node's calls, total and own
+        /// time to the reference trace, or that difference relative to the reference. The column is told by its
+        /// name ("DeltaCalls", "DeltaTotalTime", "DeltaOwnTime", with "DivCalls", "DivTotalTime", "DivOwnTime" for
+        /// the relative ones); the product's names are hidden texts, so cells of blank-named columns stay empty.
+        /// </summary>
+        public static void myCallTree_GetCellData_ComparisonColumns(GetCellDataEventArgs e, CallTreeNode ctn, long clockSpeed, double viewUnit)
+        {
+            MethodProfileShort reference = ctn == null ? null : ctn.RawData.RawDataReference;
+            string name = e.Column == null ? null : e.Column.Name;
+            if (reference == null || string.IsNullOrEmpty(name))
+                return;
+            bool relative = name.IndexOf("Div", StringComparison.Ordinal) > 0;
+            double now, before;
+            bool isTime = true;
+            if (name.StartsWith("DeltaCalls", StringComparison.Ordinal))
+            {
+                now = ctn.RawData.Calls;
+                before = reference.Calls;
+                isTime = false;
+            }
+            else if (name.StartsWith("DeltaTotalTime", StringComparison.Ordinal))
+            {
+                now = ctn.RawData.MethodTime_Value;
+                before = reference.MethodTime;
+            }
+            else if (name.StartsWith("DeltaOwnTime", StringComparison.Ordinal))
+            {
+                now = ctn.RawData.OwnTime_Value;
+                before = reference.OwnTime;
+            }
+            else
+                return;
+            double delta = now - before;
+            if (relative)
+                e.CellData.Value = before == 0 ? (object)"" : delta / before;
+            else if (isTime)
+                e.CellData.Value = FormMain.GetTimeSpanValueByTicks((long)delta, clockSpeed, viewUnit);
+            else
+                e.CellData.Value = (long)delta;
+        }
     }
 }

@@ -29,7 +29,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         private readonly ThreadTimelineControl lanes = new ThreadTimelineControl { Dock = DockStyle.Fill };
         private readonly HashSet<uint> excludedThreads = new HashSet<uint>();
         private readonly List<CommentRange> comments = new List<CommentRange>();
-        private readonly TraceFilterControl dataFilter = new TraceFilterControl();
+        private readonly CallstackFilter dataFilter = new CallstackFilter();
         private readonly ToolStripComboBox profiles = new ToolStripComboBox();
         private AnalyzedData analyzedData;
         private List<CPUTimeEvent> events = new List<CPUTimeEvent>();
@@ -71,7 +71,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
         public CPUEventGroupingManager GroupingThreadManager { get; private set; }
 
-        public TraceFilterControl CpuDataFilterControl
+        public CallstackFilter CpuDataFilterControl
         {
             get { return dataFilter; }
         }
@@ -195,6 +195,56 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             chart.ShowTimeLine(startMs, startMs + durationMs, 0);
             lanes.ShowTimeLine(startMs, startMs + durationMs, 0);
             FormMain.Instance?.NotifyTimeRange(this, CurrentTraceOutputFullPath, startMs, durationMs, false);
+        }
+
+        /// <summary>
+        /// Shades, in a chart whose x axis is ms from the trace start, the sections of the trace in which recording
+        /// was suspended (the profile info's suspend entries). Written from the system events view's call.
+        /// </summary>
+        public static void DrawSections(XYChart chart, TraceProfileInfo tpi)
+        {
+            if (chart == null || tpi == null || tpi.ourClockSpeedLong <= 0)
+                return;
+            foreach (Pelreza.SpeedTrace.TraceProcessing.Tracing.Entry entry in tpi.GetSuspendEntries())
+            {
+                double from = TicksToMs(tpi, entry.SuspendStartTime);
+                double till = TicksToMs(tpi, entry.SuspendEndTime);
+                if (till > from)
+                    chart.xAxis().addZone(from, till, Color.Gainsboro.ToArgb() & 0xffffff);
+            }
+        }
+
+        /// <summary>
+        /// Marks the time at which the trace's clock was synchronised with the wall clock (the synchro time pair).
+        /// Written from the system events view's call (its markers button).
+        /// </summary>
+        public static void DrawMarkers(XYChart chart, TraceProfileInfo tpi)
+        {
+            if (chart == null || tpi == null || tpi.ourSynchroTimePair == null || tpi.ourClockSpeedLong <= 0)
+                return;
+            double syncMs = TicksToMs(tpi, tpi.ourSynchroTimePair.CPUTicks);
+            if (syncMs >= 0)
+                chart.xAxis().addMark(syncMs, Color.Green.ToArgb() & 0xffffff);
+        }
+
+        /// <summary>The user marks view's name for <see cref="DrawSections"/>.</summary>
+        public static void AddTraceMarks(XYChart chart, TraceProfileInfo tpi)
+        {
+            DrawSections(chart, tpi);
+        }
+
+        /// <summary>The user marks view's name for <see cref="DrawMarkers"/> (with strict synchronisation on).</summary>
+        public static void AddSyncMarks(XYChart chart, TraceProfileInfo tpi)
+        {
+            DrawMarkers(chart, tpi);
+        }
+
+        /// <summary>Clock ticks to ms from the trace start; ticks below the start are taken as relative already.</summary>
+        private static double TicksToMs(TraceProfileInfo tpi, long ticks)
+        {
+            if (ticks >= tpi.ourTraceStartTime)
+                ticks -= tpi.ourTraceStartTime;
+            return ticks * 1000.0 / tpi.ourClockSpeedLong;
         }
 
         /// <summary>Shows the stacks of all threads at the time (ms from the trace start).</summary>

@@ -470,6 +470,38 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             SetReferenceComparisonForeColor(e, (long)Math.Sign(difference));
         }
 
+        /// <summary>
+        /// Puts the value into the cell; while a reference trace is compared, a value that is a difference (a signed
+        /// number, or a text with a leading sign) is coloured like the other differences: red above, green below zero.
+        /// </summary>
+        public static void SetReferenceComparisonForeColor(GetCellDataEventArgs e, object value)
+        {
+            e.CellData.Value = value;
+            if (MainClass.CompareToReference == null || value == null)
+                return;
+            string text = value as string;
+            if (text != null)
+            {
+                text = text.TrimStart();
+                if (text.StartsWith("-", StringComparison.Ordinal))
+                    SetReferenceComparisonForeColor(e, -1L);
+                else if (text.StartsWith("+", StringComparison.Ordinal))
+                    SetReferenceComparisonForeColor(e, 1L);
+                return;
+            }
+            if (value is IConvertible && !(value is bool) && !(value is DateTime))
+            {
+                double number = Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture);
+                if (!(value is uint || value is ulong || value is ushort || value is byte))
+                    SetReferenceComparisonForeColor(e, number);
+            }
+        }
+
+        public static void SetReferenceComparisonForeColor(GetCellDataEventArgs e, string value)
+        {
+            SetReferenceComparisonForeColor(e, (object)value);
+        }
+
         /// <summary>The text of a call tree node with its name and its call path as tooltip.</summary>
         public static void SetRichFormatText(GetCellDataEventArgs e, CallTreeNode node)
         {

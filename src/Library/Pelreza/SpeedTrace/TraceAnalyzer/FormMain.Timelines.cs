@@ -197,6 +197,9 @@ namespace Localization
     public static class Main
     {
         public const string TimeFunctionStarted = nameof(TimeFunctionStarted);
+
+        /// <summary>The number format of the async tasks view's count label: a hidden text, blank (the plain number).</summary>
+        public const string ProcessViewNrFuncAccepted = "";
     }
 }
 

@@ -21,7 +21,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         long ClockSpeed { get; }
         ArrayList SelectedCpuEvents { get; }
         CPUEventGroupingManager GroupingThreadManager { get; }
-        TraceFilterControl CpuDataFilterControl { get; }
+        CallstackFilter CpuDataFilterControl { get; }
         FilterList<ProfileFilterEntry> Filter { get; }
         ToolStripComboBox SelectedProfile { get; }
         List<CommentRange> CurrentCommentRanges { get; }

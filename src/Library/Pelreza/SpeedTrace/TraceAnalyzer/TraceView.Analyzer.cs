@@ -16,6 +16,14 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
     {
         // The names the cell code compares a column's name with. The views take their columns' names
         // from the hidden string table, so with its blank placeholder no column carries these names.
+        /// <summary>
+        /// The number formats of the grids' time cells (the function view sets them by sign): plain, with a plus sign
+        /// for positive differences, and with the minus sign for negative ones.
+        /// </summary>
+        public const string gridFormatStringTimeSpan = "#,##0.###";
+        public const string gridFormatStringTimeSpanColored = "+#,##0.###;-#,##0.###;0";
+        public const string gridFormatStringTimeSpanColoredNeg = "#,##0.###;-#,##0.###;0";
+
         private const string c_sFunction = "Function";
         private const string c_sProperties = "Properties";
         private const string c_sColumnAbsStartTime = "AbsStartTime";

@@ -57,22 +57,14 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             get { return TraceNode?.CallTreeNodeLink; }
         }
 
-        /// <summary>The calls on the stack where the task started, innermost first.</summary>
-        public List<TraceNode> StackStart
-        {
-            get
-            {
-                List<TraceNode> stack = new List<TraceNode>();
-                for (TraceNode n = TraceNode; n != null && n.RawData.MethodID != 0; n = n.Parent)
-                    stack.Add(n);
-                return stack;
-            }
-        }
+        /// <summary>
+        /// The call tree nodes of the stack where the task started, innermost first; the async tasks view resolves
+        /// them from the recorded stack text (null until it has).
+        /// </summary>
+        public List<CallTreeNode> StackStart { get; set; }
 
-        public List<TraceNode> StackEnd
-        {
-            get { return StackStart; }
-        }
+        /// <summary>The call tree nodes of the stack where the task ended, innermost first.</summary>
+        public List<CallTreeNode> StackEnd { get; set; }
 
         public string StackStartText
         {

@@ -8,7 +8,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     /// Orders CPU time events by the column a view sorts by: the method's name ("Name"), the thread,
     /// the cycles, or else the time stamp.
     /// </summary>
-    public class CPUTimeEventComparer : IComparer, IComparer<CPUTimeEvent>
+    public class CPUTimeEventComparer : IComparer, IComparer<CPUTimeEvent>, IComparer<CPUTimeEventNode>
     {
         public string SortColumn = "timeStamp";
         public int SortDirection = 1;
@@ -34,8 +34,16 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             return result * SortDirection;
         }
 
+        /// <summary>Nodes of the CPU usage details view's grouping compare by their events.</summary>
+        public int Compare(CPUTimeEventNode x, CPUTimeEventNode y)
+        {
+            return Compare(x.CTE, y.CTE);
+        }
+
         public int Compare(object x, object y)
         {
+            if (x is CPUTimeEventNode nx && y is CPUTimeEventNode ny)
+                return Compare(nx, ny);
             return Compare((CPUTimeEvent)x, (CPUTimeEvent)y);
         }
     }

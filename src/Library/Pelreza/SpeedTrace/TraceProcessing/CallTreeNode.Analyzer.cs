@@ -45,6 +45,13 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             get { return _childList; }
         }
 
+        /// <summary>Gives the node an empty child list if it has none, so ChildrenHash can be used at once.</summary>
+        public void EnsureChildrenNotNull()
+        {
+            if (_childList == null)
+                _childList = new List<CallTreeNode>();
+        }
+
         /// <summary>The number of children (the functions of a function list).</summary>
         public int Count
         {

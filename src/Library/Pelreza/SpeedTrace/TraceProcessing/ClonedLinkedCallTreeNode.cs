@@ -6,6 +6,11 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     /// </summary>
     public class ClonedLinkedCallTreeNode : CallTreeNode
     {
+        /// <summary>A root for grouped copies (the find results' aggregation), linked to no node.</summary>
+        public ClonedLinkedCallTreeNode()
+        {
+        }
+
         public ClonedLinkedCallTreeNode(CallTreeNode link)
         {
             Link = link;

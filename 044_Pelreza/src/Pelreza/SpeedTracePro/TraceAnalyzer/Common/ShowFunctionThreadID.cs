@@ -450,7 +450,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
 
 		private void OnColumnClick(object sender, System.Windows.Forms.ColumnClickEventArgs e)
 		{
-			ListViewComparer lvwColumnSorter = new ListViewComparer();
+			TraceViewer.ListViewItemComparer lvwColumnSorter = new TraceViewer.ListViewItemComparer(); // ListViewComparer: 041's copy
 			// The ListView's own Sorting property holds the direction between clicks. Because it
 			// is shared by both columns, clicking a different column also flips the order.
 			if (this.listFunctions.Sorting == System.Windows.Forms.SortOrder.Ascending)
@@ -465,7 +465,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
 				lvwColumnSorter.SortDirection = 1;
 			}
 
-			lvwColumnSorter.SortColumn = e.Column;
+			lvwColumnSorter.SortKey = e.Column;
 
 			// Assign the new sorter to the ListView.
 			this.listFunctions.ListViewItemSorter = lvwColumnSorter;

@@ -1,4 +1,5 @@
 using System;
+using Pelreza.Controls.TreeListEditor; // OptimizationType
 using System.Collections.Generic;
 using System.Windows.Forms;
 

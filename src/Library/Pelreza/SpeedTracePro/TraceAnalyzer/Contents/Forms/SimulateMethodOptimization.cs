@@ -18,6 +18,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Forms
         private readonly AnalyzedData data;
         private readonly NumericUpDown speedUp = new NumericUpDown { Minimum = 0, Maximum = 100, Value = 50, Dock = DockStyle.Top };
         private readonly Label result = new Label { Dock = DockStyle.Fill, AutoSize = false };
+        private readonly TextBox callStack = new TextBox { Dock = DockStyle.Top, ReadOnly = true };
 
         public SimulateMethodOptimization(CallTreeNode node, AnalyzedData data)
         {
@@ -32,8 +33,19 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Forms
             speedUp.ValueChanged += (sender, e) => ShowResult();
             Controls.Add(result);
             Controls.Add(speedUp);
+            Controls.Add(callStack);
             Controls.Add(ok);
             ShowResult();
+        }
+
+        /// <summary>
+        /// The call stack pattern the rule is for ("*/caller/method" and the like), which the callers/callees view
+        /// preselects from its selected row; shown above the percentage.
+        /// </summary>
+        public string PreSelectedCallStack
+        {
+            get { return callStack.Text; }
+            set { callStack.Text = value ?? ""; }
         }
 
         /// <summary>True once a rule was made.</summary>

@@ -691,7 +691,9 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews
             m_TPI = null;
             string dir = TracePath;
 
-            const string fileName = @"\UI\" + DbFileNames.ASYNCTASKENTRIES;
+            // Was @"\UI\" + DbFileNames.ASYNCTASKENTRIES (a trace folder layout nothing writes): the engine (045 TraceData)
+            // writes the tasks to the trace's ".AsyncTasks" side file.
+            const string fileName = ".AsyncTasks";
             // With no task file for this output, the method returns early. The previous entries
             // and data source stay in place.
             if( File.Exists( dir + fileName ) == false )

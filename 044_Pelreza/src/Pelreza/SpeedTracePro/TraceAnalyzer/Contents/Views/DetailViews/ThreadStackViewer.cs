@@ -545,7 +545,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews
 
                 // Turns the sort direction into a factor, 1 ascending and -1 descending, that
                 // multiplies each comparison.
-                int sortOrderReal = this.virtualTree.SortColumn.SortDirection == Infralution.Controls.VirtualTree.SortDirection.Ascending ? 1 : -1;
+                int sortOrderReal = this.virtualTree.SortColumn.SortDirection == System.ComponentModel.ListSortDirection.Ascending ? 1 : -1; // VirtualTree.SortDirection: the stand-in uses ListSortDirection
 
                 string colName = this.virtualTree.SortColumn.Name;
                 switch (colName)
