@@ -39,6 +39,13 @@ namespace Infralution.Controls.VirtualTree
         {
             get { return Find(b => b.Column == column); }
         }
+
+        /// <summary>Adds a cell binding and returns its index (designer code keeps it).</summary>
+        public new int Add(CellBinding binding)
+        {
+            base.Add(binding);
+            return Count - 1;
+        }
     }
 
     public class RowBinding

@@ -24,7 +24,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
     {
         private static bool mIsApplicationRunning;
 
-        private static MethodSourceManager2 mSourceManager;
+        private static MethodSourceManager3 mSourceManager; // MethodSourceManager2: the older copy of the source lookup (045), out; the source view uses 3
 
         private static string mFileName;
 
@@ -154,12 +154,12 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             TraceOutput2TracePath.Clear();
             TraceOutput2TPI.Clear();
 
-            MethodSourceManager2.Dispose();
+            MethodSourceManager3.Dispose();
             mSourceManager = null;
             mFileName = null;
             traceOutput = null;
         }
-        public static MethodSourceManager2 SourceManager
+        public static MethodSourceManager3 SourceManager
         {
             get { return mSourceManager; }
             set { mSourceManager = value; }

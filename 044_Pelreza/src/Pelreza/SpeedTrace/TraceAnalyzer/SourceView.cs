@@ -305,8 +305,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				Pelreza.Common.Utility.BeginWait(this);
 
 				string _modulePath = info.FullModulePath;
-				uint _metaDataToken = info.MetaDataToken;
-				string _typeName = info.TypeName;
+				uint _metaDataToken = (uint)info.MetaDataToken; // 021's FunctionInfo gives the token as int
+				string _typeName = (info.Namespace.Length > 0 ? info.Namespace + "." : "") + info.ClassName; // TypeName: namespace and class (021's FunctionInfo has them apart)
 
 				_metaDataToken = removeGenericPart(_modulePath, (int)_metaDataToken, _typeName, info.FunctionName);
 				// A token changed by removeGenericPart sets codeChanged, which shows the warning

@@ -183,7 +183,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
 				e.CellData.Value = fse.Destination;
 			}
 			// Both columns use the folder editor.
-			e.CellData.TypeEditor = new FolderTypeEditor();
+			e.CellData.TypeEditor = new System.Windows.Forms.Design.FolderNameEditor(); // FolderTypeEditor: the framework's folder editor
 			e.Column.CellEditor = cellEditor1;
 		}
 
