@@ -166,6 +166,11 @@ namespace Pelreza.SpeedTrace.Migration
             return hasImprovisePath | hasNoBusiness;
         }
 
+        /// <summary>Markers of a target program's kind, looked for in its (lower-case) path.</summary>
+        public const string ProgramIdentifier_Java = "java";
+        public const string ProgramIdentifier_CSharp = "csc";
+        public const string ProgramIdentifier_Exe = ".exe";
+
         /// <summary>The file name (lower case) of the default workspace that WorkspaceFiles falls back to.</summary>
         public static string DefaultWorkspaceName
         {
