@@ -18,6 +18,7 @@ using System.Runtime;
 using Microsoft.Win32;
 using WORD = System.UInt16;
 using Pelreza.SpeedTrace.Migration;
+using App;
 
 namespace Launcher
 {

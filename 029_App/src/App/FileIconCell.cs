@@ -4,8 +4,6 @@ using System.Reflection;
 using System.IO;
 using System.Resources;
 using Infralution.Controls.VirtualTree;
-using Pelreza.SpeedTrace.RemoteObject;
-using Pelreza.SpeedTrace.Configuration;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace App

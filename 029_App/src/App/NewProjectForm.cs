@@ -1,6 +1,5 @@
 using Infralution.Controls.VirtualTree;
 using Pelreza.SpeedTrace.Migration;
-using Pelreza.SpeedTrace.RemoteObject;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -17,8 +17,9 @@ using WeifenLuo.WinFormsUI.Docking;
 
 using Pelreza.SpeedTrace.Common;
 using Pelreza.SpeedTrace.Migration;
-using Pelreza.SpeedTrace.Migration.Configuration;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
+using TraceOutputV1_3 = Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
+using StringErrorArgs = Pelreza.SpeedTrace.Migration.DiskspaceChecker.StringErrorArgs;
 using Pelreza.SpeedTrace.TraceAgent;
 using Pelreza.SpeedTrace.TraceAgent.Configuration;
 using XPT = Pelreza.SpeedTrace.TraceAgent.Configuration.ConfigurationXPT;
@@ -70,7 +71,7 @@ namespace App
 							}
 						}
 					}
-					else if (location == ProjectFactory.ServiceProcessName)
+					else if (location == ProjectFactory.DefaultFileName)
 					{
 						if (arguments.ToLower() == StringResources.DecodeString(2425))
 						{

@@ -1,5 +1,6 @@
 using System;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
+using Pelreza.Controls.TreeListEditor;
 using ConfigProcess = Pelreza.SpeedTrace.TraceAgent.Configuration.ConfigProcess;
 
 namespace App;

@@ -8,22 +8,15 @@ namespace App
     using System.IO;
     using System.Windows.Forms;
     using Infralution.Controls.VirtualTree;
-        using Pelreza.SpeedTrace.Configuration;
-    using Pelreza.SpeedTrace.DataStructures;
     using Pelreza.SpeedTrace.Migration;
-        using Pelreza.SpeedTrace.Migration.Configuration;
-        using Pelreza.SpeedTrace.MDUtilities;
         using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
-        using Pelreza.SpeedTrace.RemoteObject;
     using Pelreza.SpeedTrace.TraceAnalyzer;
-    using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
     using Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector;
     using Pelreza.SpeedTrace.UserInterface.ServiceSelector;
     using WeifenLuo.WinFormsUI.Docking;
 
         using Pelreza.SpeedTrace.TraceAgent.RemoteObject;
     using Pelreza.Controls.TreeListEditor;
-    using Configuration = Pelreza.SpeedTrace.Migration.Configuration;
     using Row = Infralution.Controls.VirtualTree.Row;
     using Column = Infralution.Controls.VirtualTree.Column;
     internal sealed partial class OptionsForm : DockContent, IProjectDocument, IDockContent, IContextMenuStripHost, ISupportInitialize, IShutdownPolicy

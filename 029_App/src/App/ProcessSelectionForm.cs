@@ -24,7 +24,7 @@ namespace App
             _tree.KeyDown += _tree_KeyDown;
             _tree.MouseWheel += _tree_MouseWheel;
             _tree.GetChildren += Tree_GetChildren;
-            _tree.GetCellData = _tree_GetCellData;
+            _tree.GetCellData += _tree_GetCellData;
             _tree.SortColumnChanged += Tree_SortColumnChanged;
             _tree.ShowRootRow = false;
             _tree.CellDoubleClick += _tree_CellDoubleClick;
@@ -869,7 +869,7 @@ namespace App
             // _tree
             // 
             this._tree.AllowAutoScrollMainColumn = false;
-            this._tree.GetCellData = null;
+            this._tree.GetCellData += null;
             this._tree.ColumnCustomizeFormTitle = StringResources.DecodeString(17087);
             this._tree.Columns.Add(this._pidColumn);
             this._tree.Columns.Add(this._processNameColumn);

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Pelreza.SpeedTrace.MDUtilities;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 using Pelreza.SpeedTrace.TraceAgent.Configuration;

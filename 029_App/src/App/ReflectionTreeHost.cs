@@ -149,15 +149,15 @@ namespace App
                         string caption = StringResources.DecodeString(16227);
 
                         System.Windows.Forms.DialogResult dr =
-                            ErrorDialog.
-                            Show(errorMsg, caption);
-                        Logger.LogException(badFormat);
+                            DiagnosticLog.
+                            ShowError(errorMsg, caption);
+                        MainForm.ReportError(badFormat);
                         TreeForm.Close();
                     }
                     catch (System.Exception ex)
                     {
                         // Any other failure is only logged, with no dialog shown.
-                        Logger.LogException(ex);
+                        MainForm.ReportError(ex);
                     }
                 }
             }

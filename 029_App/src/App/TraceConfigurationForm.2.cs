@@ -3,11 +3,11 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using Pelreza.SpeedTrace.Configuration;
-using SpeedTrace = Pelreza.SpeedTrace;
 
 namespace App
 {
+    using SpeedTrace = Pelreza.SpeedTrace;
+    using SpeedTraceConfiguration = Pelreza.SpeedTrace.Migration.SpeedTraceConfiguration;
 	internal sealed partial class TraceConfigurationForm : DockContent, IProjectDocument, IShutdownPolicy, ISupportInitialize
 	{
         #region Overrides

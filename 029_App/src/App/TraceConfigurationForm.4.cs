@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.TraceAgent.Configuration;
+using TraceOutputV1_3 = Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 
 namespace App
 {
@@ -94,7 +95,7 @@ namespace App
                             throw new System.ArgumentException(aMessage);
                         }
                     }
-                    else if (aCommand == ProjectFactory.FileAutorun && (aArgs.ToLower() == StringResources.DecodeString(2425)))
+                    else if (aCommand == ProjectFactory.DefaultFileName && (aArgs.ToLower() == StringResources.DecodeString(2425)))
                     {
                         if (!this.IsPathRelative)
                         {

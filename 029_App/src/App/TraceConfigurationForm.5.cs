@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 using Pelreza.SpeedTrace.TraceAgent.Configuration;
-using Pelreza.SpeedTrace.TraceAgent.Configuration.ConfigProcess;
+using static Pelreza.SpeedTrace.TraceAgent.Configuration.ConfigProcess;
 using Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector;
 using Pelreza.SpeedTrace.UserInterface.ServiceSelector;
 using WeifenLuo.WinFormsUI.Docking;
@@ -229,9 +229,9 @@ namespace App
 			case ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.ms:
 				return StringResources.DecodeString(3681);
 			case ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.s:
-				return EnumTimeUnits.ms + StringResources.DecodeString(796);
+				return EnumTimeUnits.msec + StringResources.DecodeString(796);
 			case ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.min:
-				return EnumTimeUnits.s + StringResources.DecodeString(796);
+				return EnumTimeUnits.sec + StringResources.DecodeString(796);
 			default:
 				return EnumTimeUnits.min + StringResources.DecodeString(796);
 			}

@@ -4,6 +4,7 @@ namespace App
     using System.ComponentModel;
     using Pelreza.SpeedTrace.Migration;
     using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
+    using Pelreza.Controls.TreeListEditor;
     using Pelreza.SpeedTrace.TraceAgent.Configuration;
     using WeifenLuo.WinFormsUI.Docking;
 

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 using System.Globalization;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
+using Pelreza.Controls.TreeListEditor;
 using Pelreza.SpeedTrace.TraceAgent.Configuration;
 using System.Text.RegularExpressions;
 
@@ -233,7 +234,7 @@ namespace App
                 {
                     ProjectTargetComputerTargetProcess.Advanced.SystemEvents = new ProjectTargetComputerTargetProcessAdvancedSystemEvents();
                 }
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.RecordAsyncOperations = this.profileAutoSaveCheckBox.Checked == true ? ProjectTargetComputerTargetProcessAdvancedSystemEventsIORecordingMode.all : ProjectTargetComputerTargetProcessAdvancedSystemEventsIORecordingMode.asyncWithDispatch;
+                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.RecordAsyncOperations = (int)(this.profileAutoSaveCheckBox.Checked == true ? ProjectTargetComputerTargetProcessAdvancedSystemEventsIORecordingMode.all : ProjectTargetComputerTargetProcessAdvancedSystemEventsIORecordingMode.asyncWithDispatch);
                 ProjectTargetComputerTargetProcess.Advanced.SystemEvents.RecordAsyncOperationsSpecified = true;
 
                 {
@@ -834,7 +835,7 @@ namespace App
                     // The threshold goes through a cast to long first, so a fraction is dropped:
                     // 2.7 becomes 2.0. Enabled comes from showThreadIdsCheckBox, the same control
                     // that enables the CPU trace filter list.
-                    ProjectTargetComputerTargetProcess.Advanced.RecordCPUTimes = new ProjectTargetComputerTargetProcessAdvancedRecordCPUTimes { Enabled = this.showThreadIdsCheckBox.Checked, TypeSpecified = true, Type = summaryOptionRadioButton.Checked ? ProjectTargetComputerTargetProcessAdvancedRecordCPUTimesType.@class : ProjectTargetComputerTargetProcessAdvancedRecordCPUTimesType.method, EnabledSpecified = true, Threshold = (double)(long)bufferCountNumeric.Value, ThresholdSpecified = true };
+                    ProjectTargetComputerTargetProcess.Advanced.RecordCPUTimes = new ProjectTargetComputerTargetProcessAdvancedRecordCPUTimes { Enabled = this.showThreadIdsCheckBox.Checked, TypeSpecified = true, Type = (int)(summaryOptionRadioButton.Checked ? ProjectTargetComputerTargetProcessAdvancedRecordCPUTimesType.@class : ProjectTargetComputerTargetProcessAdvancedRecordCPUTimesType.method), EnabledSpecified = true, Threshold = (double)(long)bufferCountNumeric.Value, ThresholdSpecified = true };
 
                     ProjectTargetComputerTargetProcess.Advanced.WriteSyncPoints.SyncPointIntervalInBytesSpecified = true;
                     // SyncPointIntervalInBytes is not taken from the form. It is carried over from

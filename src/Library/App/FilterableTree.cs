@@ -37,6 +37,17 @@ namespace App
         public Style HighlightStyle { get; set; }
         public Style DefaultHeaderStyle { get; set; }
         public Style RowHeaderStyleBackup { get; set; }
+        public Style RowSelectedStyleBackup { get; set; }
+        public bool UseAlternatingRows { get; set; }
+        public int MinSelection { get; set; }
+        public int MinimumDragDistance { get; set; }
+        public bool ShowRootRowAll { get; set; }
+
+        /// <summary>Lets go of the rows and their data (the tree is about to be thrown away).</summary>
+        public void ReleaseResources()
+        {
+            DataSource = null;
+        }
 
         /// <summary>The column headers of the tree; hiding them hides the header row.</summary>
         public HeaderSettings ColumnHeader

@@ -29,7 +29,7 @@ namespace App
 
         bool IsDirty { get; set; }
         bool IsEnabled { get; set; }
-        bool IsReadOnly { get; set; }
+        bool IsReadOnly { get; }
         bool IsRecording { get; }
 
         event ProjectEventHandler ProjectOpened;
@@ -51,6 +51,7 @@ namespace App
         /// <summary>Brings the document to the front from any thread.</summary>
         void ActivateThreadSafe();
 
+        /// <summary>True while the document holds changes to save (the main window enables Save by it).</summary>
         bool CanClose();
         bool TryOpen(bool askUser);
         void ShowInPanel(DockPanel dockPanel, DockState dockState);
@@ -87,4 +88,7 @@ namespace App
         Pelreza.SpeedTrace.Recording.TraceState traceState, Pelreza.SpeedTrace.Client.Configuration.Views.EventType eventType, string message, CounterSet counters);
 
     public delegate void AgentShutdownHandler(object sender, bool force);
+
+    /// <summary>A text handed on (the assembly browser's trigger method).</summary>
+    public delegate void MessageHandler(string s);
 }

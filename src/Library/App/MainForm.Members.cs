@@ -24,6 +24,18 @@ namespace App
             return m_licenseGuard != null && m_licenseGuard.HasProfessionalRights(true);
         }
 
+        /// <summary>The API callbacks of a trace project need a professional licence.</summary>
+        internal bool IsApplicationProgrammingInterface()
+        {
+            return m_licenseGuard != null && m_licenseGuard.HasProfessionalRights(true);
+        }
+
+        /// <summary>Performance-counter data providers need a professional licence.</summary>
+        internal bool IsPerfmonDataProvider()
+        {
+            return m_licenseGuard != null && m_licenseGuard.HasProfessionalRights(true);
+        }
+
         /// <summary>An external analysis ended: the studio comes to the front again.</summary>
         internal void OnOperationCompleted()
         {

@@ -83,6 +83,22 @@ namespace App
                 startInfo.WorkingDirectory = Path.GetDirectoryName(startInfo.FileName);
         }
 
+        /// <summary>True when the output folder exists or can be made.</summary>
+        public static bool CheckUploadPath(string path)
+        {
+            try
+            {
+                if (string.IsNullOrEmpty(path))
+                    return false;
+                Directory.CreateDirectory(ResolvePath(path));
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
         public static string GetDirectory(string fileName)
         {
             return Path.GetDirectoryName(fileName);

@@ -118,6 +118,12 @@ namespace App
 
         public bool IsOpen { get; set; }
 
+        /// <summary>Set once a document has taken the project's activation request.</summary>
+        public bool Handled { get; set; }
+
+        /// <summary>Set when a document asks the explorer to reread the project.</summary>
+        public bool RefreshRequested { get; set; }
+
         /// <summary>Set once the project was removed from the workspace.</summary>
         public bool IsDisposed { get; private set; }
 

@@ -1,13 +1,8 @@
 using Infralution.Controls.VirtualTree;
 using Pelreza.Controls.TreeListEditor;
-using Pelreza.Extern.Controls;
 using Pelreza.SpeedTrace.Communication.Remoting;
-using Pelreza.SpeedTrace.Configuration;
 using Pelreza.SpeedTrace.Migration;
-using Pelreza.SpeedTrace.Migration.Configuration;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
-using Pelreza.SpeedTrace.MDUtilities;
-using Pelreza.SpeedTrace.RemoteObject;
 using WeifenLuo.WinFormsUI.Docking;
 using System;
 using System.Collections;

@@ -3,7 +3,6 @@ using Pelreza.SpeedTrace.Client.Configuration.Views;
 using Pelreza.SpeedTrace.Communication;
 using Pelreza.SpeedTrace.Communication.Remoting;
 using Pelreza.SpeedTrace.Migration;
-using Pelreza.SpeedTrace.Migration.Configuration;
 using App;
 using System;
 using System.Collections.Generic;

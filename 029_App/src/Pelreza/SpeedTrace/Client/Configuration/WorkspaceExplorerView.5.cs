@@ -14,13 +14,10 @@ using Infralution.Controls.VirtualTree;
 using WeifenLuo.WinFormsUI.Docking;
 
 using App;
-using Pelreza.Extern.Controls;
 using Pelreza.Controls.TreeListEditor;
 using Pelreza.SpeedTrace.Communication;
 using Pelreza.SpeedTrace.Communication.Remoting;
-using Pelreza.SpeedTrace.Configuration;
 using Pelreza.SpeedTrace.Migration.ProfileFilterV1_3;
-using Pelreza.SpeedTrace.RemoteObject;
 using Pelreza.SpeedTrace.Client.Configuration.Views;
 
 namespace Pelreza.SpeedTrace.Client.Configuration

@@ -11,12 +11,10 @@ using Newtonsoft.Json;
 
 using App;
 using Pelreza.SpeedTrace.Communication.Remoting;
-using Pelreza.SpeedTrace.Configuration;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 using Pelreza.SpeedTrace.Migration.ProfileFilterV1_3;
 using Pelreza.SpeedTrace.TraceAnalyzer;
-using Pelreza.SpeedTrace.Migration.Configuration;
 using SpeedTraceConfiguration = Pelreza.SpeedTrace.Migration.SpeedTraceConfiguration;
 
 namespace Pelreza.SpeedTrace.Client.Configuration

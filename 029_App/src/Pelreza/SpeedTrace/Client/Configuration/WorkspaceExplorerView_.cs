@@ -10,17 +10,13 @@ using App;
 using Infralution.Controls.VirtualTree;
 using Newtonsoft.Json;
 using Pelreza.Controls.TreeListEditor;
-using Pelreza.Extern.Controls;
 using Pelreza.SpeedTrace;
 using Pelreza.SpeedTrace.Client;
 using Pelreza.SpeedTrace.Client.Configuration;
 using Pelreza.SpeedTrace.Client.Configuration.Views;
 using Pelreza.SpeedTrace.Communication;
 using Pelreza.SpeedTrace.Communication.Remoting;
-using Pelreza.SpeedTrace.Configuration;
-using Pelreza.SpeedTrace.MDUtilities;
 using Pelreza.SpeedTrace.Recording;
-using Pelreza.SpeedTrace.RemoteObject;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace Pelreza.SpeedTrace.Client.Configuration

@@ -11,7 +11,6 @@ using App;
 using Infralution.Controls.VirtualTree;
 using Pelreza.SpeedTrace.Client.Configuration.Views;
 using Pelreza.SpeedTrace.Communication.Remoting;
-using Pelreza.SpeedTrace.Configuration;
 using WeifenLuo.WinFormsUI.Docking;
 using Pelreza.SpeedTrace.Recording;
 

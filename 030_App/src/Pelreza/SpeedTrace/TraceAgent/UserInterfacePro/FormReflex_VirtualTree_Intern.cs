@@ -7,7 +7,7 @@ using System.Reflection;
 using System.IO;
 using System.Collections.Generic;
 using Pelreza.SpeedTrace.Engine;
-using App.Options;
+using App;
 
 namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
 {
@@ -15,7 +15,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
     /// reflexion for the Triggerwindow
     /// </summary>
     [Serializable]
-    public class FormReflex_VirtualTree_Intern : System.Windows.Forms.Form
+    public partial class ReflectionTreeForm : System.Windows.Forms.Form
     {
 		#region fields
 		public MessageHandler InvokeTriggerMethodByReflection;
@@ -29,7 +29,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
         /// earlier root.
         /// </summary>
         private List<AssemblyTypeResolver> myAssemblyResolver = new List<AssemblyTypeResolver>();
-        private Dictionary<string, ReflectionNode> myRoot = new Dictionary<string, ReflectionNode>();
+        private Dictionary<string, ITypeNode> myRoot = new Dictionary<string, ITypeNode>();
 
         /// <summary>
         /// extra dll to load type reference
@@ -40,8 +40,8 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
         /// references; the load paths clear it before they start.
         /// </summary>
         private ArrayList m_Modules = new ArrayList();
-        public NodeComparer myTypeNodeComparer = new NodeComparer();
-        private WorkspaceTree virtualTree1;
+        public TypeNodeComparer myTypeNodeComparer = new TypeNodeComparer();
+        private FilterableTree virtualTree1;
         private MainMenu mainMenu1;
         private MenuItem menuItemAssemly;
         private MenuItem menuItemLoadReferencedAssemblies;
@@ -100,15 +100,15 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
 
         #region .ctor static
         /// <summary>
-        /// Loads the node icons once from the resources of the WorkspaceTree assembly. If any
+        /// Loads the node icons once from the resources of the FilterableTree assembly. If any
         /// resource is missing, the exception is swallowed, so that icon and the ones after it stay
         /// null and those rows draw without an image.
         /// </summary>
-        static FormReflex_VirtualTree_Intern()
+        static ReflectionTreeForm()
         {
             try
             {
-                Assembly myAssembly = typeof(WorkspaceTree).Assembly;
+                Assembly myAssembly = typeof(FilterableTree).Assembly;
                 imageNamespace = new Bitmap(myAssembly.GetManifestResourceStream("global::Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary.Tree.node_Namespace.png"));
                 imageClass = new Bitmap(myAssembly.GetManifestResourceStream("global::Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary.Tree.node_ClassType.png"));
                 imageMethodPublic = new Bitmap(myAssembly.GetManifestResourceStream("global::Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary.Tree.node_MethodPublic.png"));
@@ -122,7 +122,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
         }
         #endregion
 
-        public FormReflex_VirtualTree_Intern()
+        public ReflectionTreeForm()
         {
             InitializeComponent();
             // The tree is added to the panel after InitializeComponent and docked to fill it, so
@@ -208,7 +208,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
                 if (value != m_AssemblyString)
                 {
                     string current = Directory.GetCurrentDirectory();
-                    Directory.SetCurrentDirectory(ControlHelper.GetDirectoryName(value));
+                    Directory.SetCurrentDirectory(PathHelper.GetDirectoryName(value));
 
                     try
                     {
@@ -235,7 +235,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
                 // This compares against the previous path in m_AssemblyString, not against
                 // fileName, because the AssemblyString setter updates the field only after this
                 // method returns.
-                if (current.Name == this.m_AssemblyString)
+                if (current.Location == this.m_AssemblyString)
                 {
                     exists = true;
                     break;
@@ -338,11 +338,11 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
                 e.CellData.DrawPreviewBorder = false;
                 e.CellData.ShowPreview = true;
                 e.CellData.ShowText = false;
-                ReflectionNode node = e.Row.Item as ReflectionNode;
+                ITypeNode node = e.Row.Item as ITypeNode;
 
                 try
                 {
-                    if (node is AssemblyNode)
+                    if (node is ModuleNode)
                     {
                         e.CellData.Value = imageNamespace;
                     }
@@ -350,7 +350,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
                     {
                         e.CellData.Value = imageClass;
                     }
-                    else if (node is TypeNode)
+                    else if (node is ClassNode)
                     {
                         if (node.IsPublic)
                         {
@@ -361,7 +361,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
                             e.CellData.Value = imageMethodPrivate;
                         }
                     }
-                    else if (node is MethodNode)
+                    else if (node is MemberFunctionNode)
                     {
                         if (node.IsPublic)
                         {
@@ -382,7 +382,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
             }
             else if (e.Column == this.columnFunction)
             {
-                ReflectionNode typeNode = e.Row.Item as ReflectionNode;
+                ITypeNode typeNode = e.Row.Item as ITypeNode;
 
                 if (typeNode == null)
                 {
@@ -409,7 +409,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
 
                 if (filter != null)
                 {
-                    if (!ControlHelper.DoesContain(filter, filterText))
+                    if (!PathHelper.CompareStrings(filter, filterText))
                     {
                         e.CellData.OddStyle = this.objectRowBindingWeakVisible.OddStyle;
                         e.CellData.EvenStyle = this.objectRowBindingWeakVisible.EvenStyle;
@@ -417,7 +417,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
                 }
 
                 // Assembly nodes carry a full path as display text; only the file name is shown.
-                if (typeNode is AssemblyNode)
+                if (typeNode is ModuleNode)
                 {
                     e.CellData.Value = Path.GetFileName(typeNode.DisplayText);
                 }
@@ -437,7 +437,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
             {
                 ArrayList enumerable = new ArrayList();
 
-                foreach (ReflectionNode tmpTypeNode in myRoot.Values)
+                foreach (ITypeNode tmpTypeNode in myRoot.Values)
                 {
                     if (this.DoesContain(filter, tmpTypeNode) == true)
                     {
@@ -455,13 +455,13 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
             else
             {
                 ArrayList al = new ArrayList();
-                // Item must be a ReflectionNode here; any other row item makes typeNode null and
+                // Item must be a ITypeNode here; any other row item makes typeNode null and
                 // throws on Children.
-                ReflectionNode typeNode = e.Row.Item as ReflectionNode;
+                ITypeNode typeNode = e.Row.Item as ITypeNode;
 
                 for (int i = 0; i < typeNode.Children.Count; i++)
                 {
-                    ReflectionNode child = typeNode.Children[i] as ReflectionNode;
+                    ITypeNode child = typeNode.Children[i] as ITypeNode;
 
                     if (this.DoesContain(filter, child) == true)
                     {
@@ -476,7 +476,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
         /// <summary>
         /// set as filter linking text
         /// </summary>
-        private bool DoesContain(string filter, ReflectionNode child)
+        private bool DoesContain(string filter, ITypeNode child)
         {
             // A node is kept if its own text matches and it is public, or private and protected
             // members are included; otherwise it is kept when any descendant matches. The check
@@ -489,7 +489,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
                 filterText = filterText.ToLower();
             }
 
-            if (ControlHelper.DoesContain(filter, filterText) == true)
+            if (PathHelper.CompareStrings(filter, filterText) == true)
             {
                 if (child.IsPublic == true)
                 {
@@ -504,7 +504,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
                 }
             }
 
-            foreach (ReflectionNode nextType in child.Children)
+            foreach (ITypeNode nextType in child.Children)
             {
                 if (DoesContain(filter, nextType) == true)
                 {
@@ -535,7 +535,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormReflex_VirtualTree_Intern));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ReflectionTreeForm));
             this.menuItemAsTrigger = new System.Windows.Forms.MenuItem();
             this.menuItemProperties1 = new System.Windows.Forms.MenuItem();
             this.mainMenu1 = new System.Windows.Forms.MainMenu(this.components);
@@ -549,7 +549,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
             this.filterApply = new System.Windows.Forms.ToolStripButton();
             this.toolStripSeparator3 = new System.Windows.Forms.ToolStripSeparator();
             this.toolStripButtonIncludePrivateAndProtectedMethods = new System.Windows.Forms.ToolStripButton();
-            this.virtualTree1 = new WorkspaceTree();
+            this.virtualTree1 = new FilterableTree();
             this.columnPrefix = new Infralution.Controls.VirtualTree.Column();
             this.columnFunction = new Infralution.Controls.VirtualTree.Column();
             this.contextMenuStripTree = new System.Windows.Forms.ContextMenuStrip(this.components);
@@ -922,7 +922,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
             this.panel1.Size = new System.Drawing.Size(701, 317);
             this.panel1.TabIndex = 25;
             // 
-            // FormReflex_VirtualTree_Intern
+            // ReflectionTreeForm
             // 
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
             this.ClientSize = new System.Drawing.Size(722, 480);
@@ -936,7 +936,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
             this.Controls.Add(this.toolStripFilterBar);
             this.Controls.Add(this.toolStripAssemblyBar);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
-            this.Name = "FormReflex_VirtualTree_Intern";
+            this.Name = "ReflectionTreeForm";
             this.ShowIcon = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "SpeedTrace.NET Trigger Assistant";
@@ -964,10 +964,10 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
         {
             foreach (AssemblyTypeResolver att in myAssemblyResolver)
             {
-                // The cast assumes the resolver's root is a ReflectionNode; the root is keyed by
+                // The cast assumes the resolver's root is a ITypeNode; the root is keyed by
                 // resolver Name, which unloadModuleToolStripMenuItem_Click later compares against
                 // an assembly node's FilterDisplayText.
-                myRoot[att.Name] = (ReflectionNode)att.CreateRoot(null);
+                myRoot[att.Location] = (ITypeNode)att.GetInfoTree(null);
             }
         }
 
@@ -1005,7 +1005,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
                 // Any failure while building the resolver or tree is reported as missing
                 // prerequisites; m_AssemblyString already holds the new file name, so the message
                 // names the file that failed.
-                MessageBoxHelper.Show(
+                DiagnosticLog.Show(
                     "The Module " + this.m_AssemblyString.ToString() +
                     " could not be loaded, because of missing prerequisites.", 
                     "Information");
@@ -1023,22 +1023,22 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
         {
             try
             {
-                ReflectionNode typeNode = virtualTree1.SelectedItem as ReflectionNode;
+                ITypeNode typeNode = virtualTree1.SelectedItem as ITypeNode;
 
                 // The selected item is checked for null before typeNode is used; an item that is
-                // not a ReflectionNode still leaves typeNode null and lands in the catch.
+                // not a ITypeNode still leaves typeNode null and lands in the catch.
                 if (virtualTree1.SelectedItem == null)
                 {
                     return;
                 }
 
-                string newSelection = NameFormatter.CleanUndefinedIdChars(typeNode.DisplayTextForTrigger);
+                string newSelection = NameFormatter.CleanUndefinedIdChars(typeNode.TriggerText);
 
                 // Without Show arguments, the name without its argument list is used. Unlike
                 // SelectionChanged, no " (method invocation)" suffix is added on double-click.
                 if (this.toolStripButtonShowArguments.Checked == false)
                 {
-                    newSelection = NameFormatter.CleanUndefinedIdChars(typeNode.NoArgumentDisplayTextForTrigger);
+                    newSelection = NameFormatter.CleanUndefinedIdChars(typeNode.ShortTriggerText);
                 }
 
                 this.mySelection = newSelection;
@@ -1115,7 +1115,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
                         }
                         catch (Exception exp)
                         {
-                            ErrorLogger.WriteException(exp);
+                            MainForm.ReportError(exp);
                         }
                     }
                 }
@@ -1204,14 +1204,14 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
                 catch (BadImageFormatException exp)
                 {
                     /* It is no valid assembly */
-                    MessageBoxHelper.Show("The assembly '" + assemblyName.FullName + "' could not be loaded. The referenced assembly might be a non .NET assembly.",
+                    DiagnosticLog.Show("The assembly '" + assemblyName.FullName + "' could not be loaded. The referenced assembly might be a non .NET assembly.",
                         "Information");
-                    ErrorLogger.WriteException(exp);
+                    MainForm.ReportError(exp);
                     continue;
                 }
                 catch (Exception exp)
                 {
-                    ErrorLogger.WriteException(exp);
+                    MainForm.ReportError(exp);
                     continue;
                 }
 
@@ -1289,7 +1289,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
 
         private void LoadSelectedAssemblies()
         {
-            AssemblyNode de = this.virtualTree1.SelectedItem as AssemblyNode;
+            ModuleNode de = this.virtualTree1.SelectedItem as ModuleNode;
 
             if (de == null)
             {
@@ -1301,7 +1301,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
             try
             {
                 // The selected assembly node's display text is used as its file path.
-                Assembly av = Assembly.LoadFrom(((ReflectionNode)de).DisplayText);
+                Assembly av = Assembly.LoadFrom(((ITypeNode)de).DisplayText);
                 AssemblyDependencyDialog chooseAssembliesForm = new AssemblyDependencyDialog();
 
                 foreach (AssemblyName assemblyName in av.GetReferencedAssemblies())
@@ -1405,17 +1405,17 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
         {
             try
             {
-                ReflectionNode typeNode = virtualTree1.SelectedItem as ReflectionNode;
+                ITypeNode typeNode = virtualTree1.SelectedItem as ITypeNode;
                 // A missing selection throws here and is swallowed, so the text box and OK button
                 // keep their previous state.
-                this.mySelection = typeNode.DisplayTextForTrigger;
+                this.mySelection = typeNode.TriggerText;
 
                 if (this.toolStripButtonShowArguments.Checked == false)
                 {
-                    this.mySelection = typeNode.NoArgumentDisplayTextForTrigger;
+                    this.mySelection = typeNode.ShortTriggerText;
 
                     // The suffix marks a method chosen without arguments.
-                    if (typeNode is MethodNode)
+                    if (typeNode is MemberFunctionNode)
                     {
                         this.mySelection += " (method invocation)";
                     }
@@ -1518,7 +1518,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
 
             foreach (object selectedRowItem in this.virtualTree1.SelectedItems)
             {
-                AssemblyNode typeNode = selectedRowItem as AssemblyNode;
+                ModuleNode typeNode = selectedRowItem as ModuleNode;
 
                 if (typeNode != null)
                 {
@@ -1527,7 +1527,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
                         // Assembly nodes are matched to resolvers by name. The matches are
                         // collected first and removed afterwards, because removing from
                         // myAssemblyResolver while looping over it would throw.
-                        if (atr.Name == typeNode.FilterDisplayText)
+                        if (atr.Location == typeNode.FilterDisplayText)
                         {
                             typeNodesToUnload.Add(atr);
                         }
@@ -1539,7 +1539,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
             {
                 AssemblyTypeResolver tempRoot = typeNodesToUnload[i] as AssemblyTypeResolver;
 
-                this.myRoot.Remove(tempRoot.Name);
+                this.myRoot.Remove(tempRoot.Location);
                 this.myAssemblyResolver.Remove(tempRoot);
             }
 
@@ -1555,7 +1555,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
 
             foreach (object o in this.virtualTree1.SelectedItems)
             {
-                if (o is AssemblyNode)
+                if (o is ModuleNode)
                 {
                     unloadModuleToolStripMenuItem.Enabled = true;
                     break;

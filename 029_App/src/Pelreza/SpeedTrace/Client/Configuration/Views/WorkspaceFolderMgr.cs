@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Pelreza.SpeedTrace.Configuration;
 using System.Xml.Serialization;
 using System.Windows.Forms;
 using System.IO;

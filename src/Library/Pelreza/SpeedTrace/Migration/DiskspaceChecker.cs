@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace App
+namespace Pelreza.SpeedTrace.Migration
 {
     /// <summary>The free space of the drive that holds a folder.</summary>
     public static class DiskspaceChecker
@@ -20,6 +20,15 @@ namespace App
             }
         }
 
+        /// <summary>Free bytes on the folder's drive, as a check of an output folder reads them.</summary>
+        public static decimal GetAvailableSpace(string path)
+        {
+            return GetFreeDiskSpace(path);
+        }
+
+        /// <summary>Raised where an output folder is short of space.</summary>
+        public static EventHandler<StringErrorArgs> Error;
+
         /// <summary>An error about the free space of an output folder.</summary>
         public class StringErrorArgs : EventArgs
         {
@@ -31,6 +40,4 @@ namespace App
             public string Message { get; private set; }
         }
     }
-
-    public delegate void StatusMessageHandler(object sender, string message);
 }
