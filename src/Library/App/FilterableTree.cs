@@ -1,14 +1,14 @@
+using System.Collections.Generic;
 using Infralution.Controls;
 using Infralution.Controls.VirtualTree;
-using Pelreza.SpeedTrace.TraceAnalyzer;
 
 namespace App
 {
     /// <summary>
-    /// The studio's tree control: the control library's VirtualTreeEx with the filter-box and
-    /// look settings that the studio's designers set.
+    /// The studio's tree control: the virtual tree with the filter-box, highlighting and look
+    /// settings that the studio's designers and views set.
     /// </summary>
-    public class FilterableTree : VirtualTreeEx
+    public class FilterableTree : VirtualTree
     {
         private readonly HeaderSettings columnHeader;
 
@@ -35,6 +35,19 @@ namespace App
         public object CustomRowStyle { get; set; }
         public object CellDataProvider { get; set; }
         public Style HighlightStyle { get; set; }
+        public string HighlightText { get; set; }
+        public List<string> HighlightColumns { get; } = new List<string>();
+        public bool IsHighlightingActive { get; set; }
+        public bool UseHierachicSelection { get; set; }
+        public bool KeepSelection { get; set; }
+        public bool EnableIndentIndication { get; set; }
+        public bool AllowAutoScrollMainColumn { get; set; }
+        public bool ContextMenuResetToDefaultsEnabled { get; set; }
+        public string ColumnCustomizeFormTitle { get; set; }
+        public GetCellDataHandler CellDataHandler { get; set; }
+        public Style DefaultRowStyle { get; set; }
+        public Style RowEvenStyleBackup { get; set; }
+        public Style RowOddStyleBackup { get; set; }
         public Style DefaultHeaderStyle { get; set; }
         public Style RowHeaderStyleBackup { get; set; }
         public Style RowSelectedStyleBackup { get; set; }

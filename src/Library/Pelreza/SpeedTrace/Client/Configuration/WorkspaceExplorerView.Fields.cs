@@ -17,20 +17,22 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         /// <summary>Exported projects lie beside the exported workspace file.</summary>
         private const string PolishProjectRelativePath = "";
 
-        private readonly Icon Folder = ImageResources.folder;
-        private readonly Icon FolderTemp = ImageResources.folder_temp;
-        private readonly Icon FolderPerm = ImageResources.folder_perm;
-        private readonly Icon Excludefolder = ImageResources.excludefolder;
-        private readonly Icon Solution = ImageResources.solution;
-        private readonly Icon Output = ImageResources.Output;
-        private readonly Icon OutputWarning = ImageResources.output_warning;
-        private readonly Icon OutputDisabled = ImageResources.Output_disabled;
-        private readonly Icon Project = ImageResources.project;
-        private readonly Icon ProjectActive = ImageResources.project_active;
-        private readonly Icon ProjectWarning = ImageResources.project_warning;
-        private readonly Icon ProjectExclude = ImageResources.project_exclude;
-        private readonly Icon SamplingProjectIcon = ToIcon(ImageResources.Sampling_Icon_16);
-        private readonly Icon InstrumentationProjectIcon = ToIcon(ImageResources.Tracing_Icon_16);
+        // The tree's icons: their images are not in the first commit (the names that ImageResources
+        // reads them by are hidden texts), so the cells show none.
+        private readonly Icon Folder = null;
+        private readonly Icon FolderTemp = null;
+        private readonly Icon FolderPerm = null;
+        private readonly Icon Excludefolder = null;
+        private readonly Icon Solution = null;
+        private readonly Icon Output = null;
+        private readonly Icon OutputWarning = null;
+        private readonly Icon OutputDisabled = null;
+        private readonly Icon Project = null;
+        private readonly Icon ProjectActive = null;
+        private readonly Icon ProjectWarning = null;
+        private readonly Icon ProjectExclude = null;
+        private readonly Icon SamplingProjectIcon = null;
+        private readonly Icon InstrumentationProjectIcon = null;
 
         /// <summary>
         /// Builds the view; it takes the trace sessions view's events (new traces, session
@@ -73,11 +75,6 @@ namespace Pelreza.SpeedTrace.Client.Configuration
                 ShowSelectedProject((ProjectNode)myTree.SelectedItem);
             else if (myTree.SelectedItem is ArchiveNode)
                 showTraceProfileToolStripMenuItem_Click(sender, e);
-        }
-
-        private static Icon ToIcon(Bitmap bitmap)
-        {
-            return bitmap == null ? null : Icon.FromHandle(bitmap.GetHicon());
         }
 
         private string _workspacePath;

@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Linq;
+using App;
+using Pelreza.SpeedTrace.Client.Configuration.Views;
+using Pelreza.SpeedTrace.Migration;
+using Pelreza.SpeedTrace.TraceAgent.Configuration;
+using Xunit;
+
+namespace SpeedTrace.Tests
+{
+    /// <summary>
+    /// Trace Studio (029, 039): its licence guard, the workspace file with its projects, and a trace
+    /// project's document. (The main window itself can't be built while the shared blank image set
+    /// holds a bitmap under the hidden name: see the README.)
+    /// </summary>
+    public class TraceStudioTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "studio-tests-" + Guid.NewGuid().ToString("N"));
+
+        public TraceStudioTests()
+        {
+            Directory.CreateDirectory(_dir);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(_dir, true); } catch (IOException) { }
+        }
+
+        [Fact]
+        public void RefusedLicenceAsksTheStudioToShutDownAndEndOnClose()
+        {
+            var guard = new TraceLicenseGuard(null, "SpeedTrace", VersionInfo.VersionWithoutBuild, "x64");
+            bool? forced = null;
+            guard.Session.ShutdownRequested += (sender, force) => forced = force;
+
+            Assert.False(guard.CheckLicense());
+            Assert.Equal(0, TraceLicenseGuard.EvalDaysLeft);
+            Assert.True(forced);
+            Assert.True(LicenseDialog.ForceAgentShutdownOnClose);
+        }
+
+        [Fact]
+        public void WorkspaceWithAFolderAndAProjectIsSavedAndReopened()
+        {
+            WorkspaceFolderMgr.RootPath = _dir;
+            var root = new WorkspaceItem();
+            var folder = new HiddenWorkspaceItem { Name = "Services", Guid = Guid.NewGuid() };
+            folder.Parent = root;
+            var settings = new ConfigurationXPT().Project;
+            var project = new ProjectNode { Name = "service.xpt", FullPath = Path.Combine(_dir, "service.xpt"), TraceProject = settings, IsActive = true };
+            project.Guid = new Guid(settings.GUID);
+            project.Parent = folder;
+            project.MarkClean();
+            string workspace = Path.Combine(_dir, "studio.workspace");
+
+            new WorkspaceFolderMgr().Save(root, workspace);
+            WorkspaceFolderMgr reopened = new XmlFileStore<WorkspaceFolderMgr>(new WorkspaceFolderMgr(), workspace, null).LoadOrCreate();
+            WorkspaceItem reopenedFolder = reopened.GetRoot().Children.Single();
+            ProjectNode reopenedProject = (ProjectNode)reopenedFolder.Children.Single();
+            reopenedProject.LoadProject();
+
+            Assert.Equal("Services", reopenedFolder.Name);
+            Assert.Equal(project.Guid, reopenedProject.Guid);
+            Assert.Equal(Path.GetFullPath(project.FullPath), Path.GetFullPath(reopenedProject.FullPath));
+            Assert.True(reopenedProject.IsActive);
+            Assert.Equal(settings.GUID, reopenedProject.TraceProject.GUID);
+        }
+
+        [Fact]
+        public void TraceDocumentShowsAProjectAndSavesItsSettings()
+        {
+            var settings = new ConfigurationXPT().Project;
+            settings.Name = "calc.xpt";
+            var node = new ProjectNode { Name = "calc.xpt", FullPath = Path.Combine(_dir, "calc.xpt"), TraceProject = settings };
+            using (var document = new TraceConfigurationForm(settings))
+            {
+                IProjectDocument contract = document;
+                contract.ProjectNode = node;
+                bool? modified = null;
+                contract.ModifiedChanged += (sender, wasModified) => modified = wasModified;
+                contract.IsDirty = true;
+
+                Assert.Equal("calc.xpt*", document.TabText);
+                Assert.True(contract.CanClose());
+                Assert.True(contract.SaveProject(true));
+                Assert.False(contract.CanClose());
+                Assert.False(modified);
+            }
+            Assert.Equal(settings.GUID, ProjectConverter.LoadProject(node.FullPath).GUID);
+            Assert.Equal(settings.GUID, node.TraceProject.GUID);
+        }
+    }
+}
