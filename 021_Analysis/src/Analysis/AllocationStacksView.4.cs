@@ -11,7 +11,6 @@ using Pelreza.SpeedTrace.TraceAnalyzer;
 using System.IO;
 using Pelreza.RuntimeAnalyzer.Controls;
 using CustomToolStripRendererControls;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
 using Pelreza.RuntimeAnalyzer;
 namespace Analysis
 {
@@ -440,7 +439,7 @@ namespace Analysis
 				try
 				{
 					ProcessTree.SelectedItem = null;
-					FillProcessTree(allocationData);
+					LoadAllocationData(allocationData);
 					ApplyColumnSorting(null,null);
 
 					ProcessTree.FocusRow = ProcessTree.SelectedRow;
@@ -454,7 +453,7 @@ namespace Analysis
 				try
 				{
 					SummaryTree.SelectedItem = null;
-					FillSummaryTree(allocationData);
+					ResetSummaryTree(allocationData);
 					OnRefreshRequested(null,null);
 
 					SummaryTree.FocusRow = SummaryTree.SelectedRow;

@@ -8,14 +8,12 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Infralution.Controls;
 using Infralution.Controls.VirtualTree;
-using Lextm.SharpSnmpLib;
 using Localization;
 using Pelreza.Common.FormState;
 using Pelreza.LicenseManager64;
 using Pelreza.SpeedTrace.Migration;
-using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.SpeedTrace.TraceProcessing.Common.TraceProfilersInfo;
+using static Pelreza.SpeedTrace.TraceProcessing.Common.TraceProfilersInfo;
 using Pelreza.SpeedTracePro.TraceAnalyzer;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views;
@@ -25,6 +23,7 @@ using Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.LayerBreakD
 using Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemEvents;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Properties;
 using Thread = System.Threading.Thread;
+using SelectionMode = Infralution.Controls.VirtualTree.SelectionMode;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
@@ -310,7 +309,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
         private void HandleAppDomainProcessExit(object sender, EventArgs e)
         {
-            if (LicenseManager.UseAdvancedInstallerTrial)
+            if (LicenseManager64.LicenseManager.UseAdvancedInstallerTrial)
             {
                 // In a trial installation the process is terminated at once. Any ProcessExit
                 // handlers that would have run after this one, any pending finalizers and any

@@ -1,3 +1,4 @@
+using Pelreza.RuntimeAnalyzer.Search;
 namespace Pelreza.SpeedTrace.TraceAnalyzer {
     using System;
     using System.Collections;
@@ -7,12 +8,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer {
     using System.Windows.Forms;
     using Infralution.Controls.VirtualTree;
     using Localization;
-    using Pelreza.SpeedTrace.MDUtilities;
     using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
-    using Pelreza.SpeedTrace.TraceAnalyzer.ControlLibrary;
     using Pelreza.SpeedTrace.TraceProcessing;
     using Pelreza.SpeedTrace.TraceProcessing.Common;
-    using Pelreza.SpeedTrace.UserMarks;
     using WeifenLuo.WinFormsUI.Docking;
     using Column = Infralution.Controls.VirtualTree.Column;
 
@@ -359,7 +357,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer {
                 bool sleep = false;
                 // The sleep flag is not used by this view.
                 var ownValue = ctn.GetTotalNetto(out sleep);
-                string str = FormMain.GetTimeSpanValueByTicks(ownValue, UnitDescription, TimeBase);
+                string str = FormMain.GetTimeSpanValueByTicks(ownValue, ClockSpeed, TimeBase);
 
                 e.CellData.Value = str;
                 return;
@@ -405,7 +403,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer {
             if (e.Column == ValueColumn) {
                 bool sleep = false;
                 var ownValue = ctn.GetOwn(out sleep);
-                string str = FormMain.GetTimeSpanValueByTicks(ownValue, UnitDescription, TimeBase);
+                string str = FormMain.GetTimeSpanValueByTicks(ownValue, ClockSpeed, TimeBase);
 
                 e.CellData.Value = str;
                 return;
