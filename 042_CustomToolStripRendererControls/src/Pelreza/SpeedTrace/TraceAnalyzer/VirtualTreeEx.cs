@@ -122,6 +122,14 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         }
 
         public event RowEventHandler RowExpand;
+        /// <summary>Raised after a cell's data is read, so a handler can set the cell's tooltip.</summary>
+        public event GetCellDataHandler GetToolTipCellData;
+
+        /// <summary>Scrolls the row of an item into view.</summary>
+        public void EnsureItemVisible(object item)
+        {
+            this.FindRow(item)?.EnsureVisible();
+        }
 
         public string HighlightText
         {
@@ -134,6 +142,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             get { return m_useHierachicSelection; }
             set { m_useHierachicSelection = value; }
         }
+
+        /// <summary>Whether a search for a row also looks into the branches that are not expanded.</summary>
+        public bool DeepSearchForFindRow { get; set; } = true;
         
         public void SuspendSelectionUpdates()
         {
@@ -957,6 +968,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 }
                 //
                 base.OnGetCellData(row, column, cellData);
+                GetToolTipCellData?.Invoke(this, new GetCellDataEventArgs(row, column, cellData));
                 //
                 bool isError = false;
                 bool isFatal = false;

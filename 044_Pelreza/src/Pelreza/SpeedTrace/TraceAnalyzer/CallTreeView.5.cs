@@ -6,26 +6,24 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Pelreza.SpeedTrace.MDUtilities;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.Engine;
 using Pelreza.SpeedTrace.Analysis;
 using Pelreza.SpeedTrace.Migration.AnnotationV1_0;
-using Pelreza.SpeedTrace.Migration.ProfilingDataV100;
 
-using Pelreza.SpeedTrace.Communicator.Model;
 using Pelreza.SpeedTrace.TraceProcessing;
-using Pelreza.SpeedTrace.TraceProcessing.FilterEntry;
+using static Pelreza.SpeedTrace.TraceProcessing.FilterEntry;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
 
 using WeifenLuo.WinFormsUI.Docking;
 using Infralution.Controls.VirtualTree;
 using Localization;
 using Pelreza.SpeedTrace.TraceProcessing.Common;
-using Pelreza.SpeedTrace.TraceAnalyzer.Properties;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Forms;
 using Pelreza.SpeedTracePro.TraceAnalyzer.ViewTrace;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common.Browser;
+using Pelreza.RuntimeAnalyzer.Search;
+using Pelreza.SpeedTracePro.TraceAnalyzer.Properties;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {

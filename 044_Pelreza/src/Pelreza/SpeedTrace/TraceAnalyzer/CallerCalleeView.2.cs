@@ -15,6 +15,7 @@ using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
 using WeifenLuo.WinFormsUI.Docking;
 using SelectionMode = Infralution.Controls.VirtualTree.SelectionMode;
 using static Pelreza.SpeedTracePro.TraceAnalyzer.Common.DlgApplyFilter;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {
@@ -287,9 +288,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			// be shorter than the configured list, or empty.
 			try
 			{
-				foreach (PieChartColor item in ToolsOptions.RegExColorSelections)
+				foreach (PieChartColor item in ToolsOptions.PieChartColors)
 				{
-					colorset.Add(item.iColor);
+					colorset.Add(item.Color);
 				}
 			}
 			catch 

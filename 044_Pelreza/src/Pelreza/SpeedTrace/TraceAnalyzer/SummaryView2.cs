@@ -15,6 +15,7 @@ using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
 using Pelreza.SpeedTrace.TraceProcessing;
 using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.TraceProcessing.Profiling;
+using Pelreza.RuntimeAnalyzer.Search;
 
 namespace Pelreza.SpeedTrace.TraceAnalyzer
 {
@@ -225,7 +226,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
         this.treeView.DataSource = this.CallTreeFunctions;
         this.treeView.UpdateRows();
-        VirtualTreeRow virtualTreeRow = this.treeView.RootRow;
+        Row virtualTreeRow = this.treeView.RootRow;
         virtualTreeRow?.ExpandChildren(true);
       }
       catch (Exception ex)

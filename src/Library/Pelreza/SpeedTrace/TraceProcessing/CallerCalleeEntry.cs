@@ -4,7 +4,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     /// One method of a CallerCalleeList: Node holds the method's totals and, as children, its callees
     /// summed per method; Parents holds its callers summed per method.
     /// </summary>
-    public class CallerCalleeEntry
+    public partial class CallerCalleeEntry
     {
         public readonly ThreadMethod Key;
         public readonly CallTreeNode Node;
