@@ -31,5 +31,13 @@ namespace SpeedTrace.Tests
                 return (process.ExitCode, output + error.Result);
             }
         }
+
+        /// <summary>The titles of the windows on the display (the tests run under xvfb-run).</summary>
+        internal static string WindowTitles()
+        {
+            var info = new ProcessStartInfo("xwininfo", "-root -tree") { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var process = Process.Start(info))
+                return process.StandardOutput.ReadToEnd();
+        }
     }
 }

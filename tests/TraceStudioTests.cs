@@ -16,6 +16,34 @@ namespace SpeedTrace.Tests
     /// </summary>
     public class TraceStudioTests : IDisposable
     {
+        [Fact]
+        public void FromItsStartTheStudioMeetsTheLicenceDialog()
+        {
+            var info = new System.Diagnostics.ProcessStartInfo("mono", "Pelreza.SpeedTrace.SpeedTrace.exe")
+            {
+                WorkingDirectory = Programs.OutDir,
+                UseShellExecute = false,
+            };
+            using (var studio = System.Diagnostics.Process.Start(info))
+            {
+                try
+                {
+                    bool shown = false;
+                    for (int i = 0; i < 120 && !shown && !studio.HasExited; i++)
+                    {
+                        System.Threading.Thread.Sleep(500);
+                        shown = Programs.WindowTitles().Contains("\"Licensing\"");
+                    }
+                    Assert.True(shown);
+                }
+                finally
+                {
+                    if (!studio.HasExited)
+                        studio.Kill();
+                }
+            }
+        }
+
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "studio-tests-" + Guid.NewGuid().ToString("N"));
 
         public TraceStudioTests()
