@@ -71,8 +71,9 @@ namespace Infralution.Controls
 
         public override string Text
         {
-            get { return textBox.Text; }
-            set { textBox.Text = value; }
+            // The base constructor reads Text (CreateParams) before the text box exists.
+            get { return textBox == null ? base.Text : textBox.Text; }
+            set { if (textBox == null) base.Text = value; else textBox.Text = value; }
         }
 
         private static string ToText(object value)

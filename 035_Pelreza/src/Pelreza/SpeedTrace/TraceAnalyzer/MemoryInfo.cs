@@ -11,6 +11,16 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer {
         /// is taken as filled in.
         /// </summary>
         public static long GetAvailablePhysicalMemory() {
+            try {
+                return GetAvailablePhysicalMemoryFromKernel();
+            }
+            catch (System.DllNotFoundException) {
+                // No kernel32 (Mono off Windows): the framework's own reading of the available memory.
+                return (long)new Microsoft.VisualBasic.Devices.ComputerInfo().AvailablePhysicalMemory;
+            }
+        }
+
+        private static long GetAvailablePhysicalMemoryFromKernel() {
             switch (System.IntPtr.Size) {
                 case 4: {
                     MEMORYSTATUS mem = new MEMORYSTATUS();

@@ -25,7 +25,6 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             SuspendLayout();
             components = new Container();
             dockPanel = new DockPanel { Dock = DockStyle.Fill, DocumentStyle = DocumentStyle.DockingWindow };
-            ApplyThemesWithTransparentMenuBar(dockPanel);
 
             CreateViews();
 
@@ -80,6 +79,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             Controls.Add(tsMain);
             Controls.Add(menuStripMain);
             MainMenuStrip = menuStripMain;
+            // The theme goes to the dock panel and the main menu, so the menu must exist first.
+            ApplyThemesWithTransparentMenuBar(dockPanel);
             ClientSize = new Size(1200, 800);
             Name = "FormMain";
             Load += OnFormMainLoad;
