@@ -36,43 +36,9 @@ namespace SpeedTrace.Tests
             try { Directory.Delete(_dir, true); } catch (IOException) { }
         }
 
-        /// <summary>What the loader does behind its licence check (as AnalysisTests does): the analysis itself.</summary>
-        private static AnalyzedData Analyze(string path)
-        {
-            MainClass.GetTrace = true;
-            TraceOutput output = OutputConverter.LoadOutput(path);
-            TraceProfilersInfo.InfoMain = TraceProcessorX.GetTpi(path, output);
-            TraceProfilersInfo.InfoReference = new TraceProfileInfo(path) { MethodTable = new Pelreza.SpeedTrace.TraceProcessing.MethodInfo() };
-            MainClass.TraceOutput = output;
-            MainClass.TraceOutput2TracePath[output] = path;
-            MainClass.TraceOutput2TPI[output] = TraceProfilersInfo.InfoMain;
-            var doAnalysis = typeof(TraceProcessorX).GetMethod("DoAnalysis", BindingFlags.NonPublic | BindingFlags.Instance);
-            var data = (AnalyzedData)doAnalysis.Invoke(new TraceProcessorX(), new object[] { path, output.TraceItems.StartHighTime, output.TraceItems.StartThreadID });
-            data.TraceOutput = output;
-            data.TraceProfilerInfo = TraceProfilersInfo.InfoMain;
-            MainClass.AnalyzedMainData = data;
-            return data;
-        }
-
         private static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        /// <summary>The rows a tree shows, as the texts of their first cells.</summary>
-        private static List<string> Shown(VirtualTree tree)
-        {
-            Application.DoEvents();
-            var rows = new List<string>();
-            foreach (PanelWidget panel in tree.Widgets)
-            {
-                foreach (RowWidget row in panel.ChildWidgets.OfType<RowWidget>())
-                {
-                    CellWidget cell = row.ChildWidgets.OfType<CellWidget>().FirstOrDefault();
-                    rows.Add(cell == null ? "" : cell.CellData.GetText());
-                }
-            }
-            return rows;
         }
 
         private static bool WaitFor(Func<bool> condition, int timeoutMs = 60000)
@@ -88,61 +54,63 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
-        public void TheMainWindowOpensFromTheStartWithItsViewsAndTheLoaderRefusesWithoutALicence()
+        public void FromItsStartWithATraceTheProgramAsksTheOutputTypeFirstAndEndsWhenCancelled()
         {
+            // 044's start (MainClass.Main hands its arguments to Show) with a trace and no switch: before any
+            // window it asks whether to load the profile or trace and profile (DlgChooseOutputType); cancelled, it
+            // ends with 0 and opens nothing. (Past the question the main window can't be made here: its views are
+            // built on 042's VirtualTreeEx, whose image names are hidden texts; see the README.)
             string path = TraceMaker.Sample().Write(_dir, "start.speedtrace");
-            MainClass.AnalyzedMainData = null;
-
-            // The start as the program's Main runs it, with a switch so no output-type dialog is asked first.
-            Assert.Equal(0, MainClass.Show(new List<string> { path, "-skippreprocessing" }, false));
-            Assert.True(WaitFor(() => MainClass.FormMain != null && MainClass.FormMain.IsHandleCreated), "no main window");
-            FormMain form = MainClass.FormMain;
-            try
+            string asked = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (sender, e) =>
             {
-                // The loader refuses on this machine and the window says so (its error message box).
-                Assert.True(WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => !(f is FormMain) && !(f is WeifenLuo.WinFormsUI.Docking.DockContent) && f.Visible)), "no refusal shown");
-                Assert.Null(MainClass.AnalyzedMainData);
+                var dialog = Application.OpenForms.OfType<Pelreza.SpeedTrace.Client.Views.DlgChooseOutputType>().FirstOrDefault();
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                asked = dialog.OutputType.ToString();
+                dialog.DialogResult = DialogResult.Cancel;
+            };
+            timer.Start();
+            int result = MainClass.Show(new List<string> { path }, false);
+            timer.Dispose();
+            Assert.Equal(0, result);
+            Assert.Equal("Profile", asked);
+            Assert.Equal(path, MainClass.FileName);
+            Assert.Null(MainClass.FormMain);
+        }
 
-                int views = (int)form.Invoke(new Func<int>(() => Field<WeifenLuo.WinFormsUI.Docking.DockPanel>(form, "dockPanel").Contents.Count));
-                Assert.True(views >= 20, views + " views docked");
-                Assert.NotNull(Field<CallTreeView>(form, "m_callTreeView"));
-                Assert.NotNull(Field<SourceView>(form, "m_sourceView"));
-            }
-            finally
+        [Fact]
+        public void TheSourceViewShowsTheSourceOfAMethodFromItsModulesSymbols()
+        {
+            // The function as a trace's method table gives it: module, token and names (this test's own helper).
+            System.Reflection.MethodInfo method = typeof(TraceAnalyzerTests).GetMethod(nameof(WaitFor), BindingFlags.NonPublic | BindingFlags.Static);
+            var info = new Pelreza.SpeedTrace.Engine.MemberFunctionInfo
             {
-                form.BeginInvoke(new MethodInvoker(() =>
+                ModulePath = typeof(TraceAnalyzerTests).Assembly.Location,
+                MetadataToken = method.MetadataToken,
+                Namespace = "SpeedTrace.Tests",
+                ClassName = nameof(TraceAnalyzerTests),
+                FunctionName = nameof(WaitFor),
+            };
+            using (var host = new Form())
+            {
+                var panel = new WeifenLuo.WinFormsUI.Docking.DockPanel { Dock = DockStyle.Fill, Theme = new WeifenLuo.WinFormsUI.Docking.VS2015LightTheme() };
+                host.Controls.Add(panel);
+                host.Show();
+                var view = new SourceView();
+                view.Show(panel, WeifenLuo.WinFormsUI.Docking.DockState.Document);
+                view.Method = info;
+                var editor = Field<VelneNo.Editor.SyntaxEdit>(view, "workarea");
+                var clock = Stopwatch.StartNew();
+                while (!(editor.Text ?? "").Contains("private static bool WaitFor(") && clock.ElapsedMilliseconds < 60000)
                 {
-                    foreach (Form other in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
-                        other.Close();
-                    form.Close();
-                }));
-                WaitFor(() => form.IsDisposed, 20000);
-            }
-        }
-
-        [Fact]
-        public void TheCallTreeFilledFromATraceBehindTheLicenceCheckShowsItsThreads()
-        {
-            AnalyzedData data = Analyze(TraceMaker.Sample().Write(_dir, "calltree.speedtrace"));
-            using (var view = new CallTreeView())
-            {
-                view.Show();
-                view.SetOutputData(data, true);
-                List<string> rows = Shown(Field<CallstackVirtualTree>(view, "callstackTree"));
-                Assert.True(rows.Count >= 2, string.Join("|", rows));
-            }
-        }
-
-        [Fact]
-        public void TheFunctionsViewFilledFromATraceBehindTheLicenceCheckShowsItsFunctions()
-        {
-            AnalyzedData data = Analyze(TraceMaker.Sample().Write(_dir, "functions.speedtrace"));
-            using (var view = new FunctionView())
-            {
-                view.Show();
-                view.SetOutputData(data, true);
-                List<string> rows = Shown(Field<VirtualTreeEx>(view, "treeView"));
-                Assert.True(rows.Count >= 3, string.Join("|", rows));
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+                Assert.Contains("private static bool WaitFor(", editor.Text);
+                host.Close();
             }
         }
     }

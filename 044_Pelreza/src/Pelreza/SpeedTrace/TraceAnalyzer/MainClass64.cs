@@ -88,9 +88,11 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
             else
             {
-                if (!Debugger.IsAttached)
+                // Hosted where the domain has no entry assembly (a test runner's domain), the directory stays.
+                System.Reflection.Assembly entryAssembly = System.Reflection.Assembly.GetEntryAssembly();
+                if (!Debugger.IsAttached && entryAssembly != null)
                 {
-                    string executablePath = System.Reflection.Assembly.GetEntryAssembly().Location;
+                    string executablePath = entryAssembly.Location;
                     Environment.CurrentDirectory = Directory.GetParent(executablePath).FullName;
                 }
             }
