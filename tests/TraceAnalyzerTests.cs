@@ -73,11 +73,27 @@ namespace SpeedTrace.Tests
                 dialog.DialogResult = DialogResult.Cancel;
             };
             timer.Start();
-            int result = MainClass.Show(new List<string> { path }, false);
-            timer.Dispose();
+            // Show sets the start's statics; the other tests' analyses read them, so they are put back.
+            string fileName = MainClass.FileName;
+            bool getTrace = MainClass.GetTrace, getCache = MainClass.GetCache, getSource = MainClass.GetSource;
+            int result;
+            string opened;
+            try
+            {
+                result = MainClass.Show(new List<string> { path }, false);
+                opened = MainClass.FileName;
+            }
+            finally
+            {
+                timer.Dispose();
+                MainClass.FileName = fileName;
+                MainClass.GetTrace = getTrace;
+                MainClass.GetCache = getCache;
+                MainClass.GetSource = getSource;
+            }
             Assert.Equal(0, result);
             Assert.Equal("Profile", asked);
-            Assert.Equal(path, MainClass.FileName);
+            Assert.Equal(path, opened);
             Assert.Null(MainClass.FormMain);
         }
 
