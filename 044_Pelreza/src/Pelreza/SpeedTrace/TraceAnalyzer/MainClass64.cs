@@ -24,7 +24,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
     {
         private static bool mIsApplicationRunning;
 
-        private static MethodSourceManager2 mSourceManager;
+        private static MethodSourceManager3 mSourceManager; // MethodSourceManager2: the older copy of the source lookup (045), out; the source view uses 3
 
         private static string mFileName;
 
@@ -88,9 +88,11 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
             else
             {
-                if (!Debugger.IsAttached)
+                // Hosted where the domain has no entry assembly (a test runner's domain), the directory stays.
+                System.Reflection.Assembly entryAssembly = System.Reflection.Assembly.GetEntryAssembly();
+                if (!Debugger.IsAttached && entryAssembly != null)
                 {
-                    string executablePath = System.Reflection.Assembly.GetEntryAssembly().Location;
+                    string executablePath = entryAssembly.Location;
                     Environment.CurrentDirectory = Directory.GetParent(executablePath).FullName;
                 }
             }
@@ -154,12 +156,12 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             TraceOutput2TracePath.Clear();
             TraceOutput2TPI.Clear();
 
-            MethodSourceManager2.Dispose();
+            MethodSourceManager3.Dispose();
             mSourceManager = null;
             mFileName = null;
             traceOutput = null;
         }
-        public static MethodSourceManager2 SourceManager
+        public static MethodSourceManager3 SourceManager
         {
             get { return mSourceManager; }
             set { mSourceManager = value; }

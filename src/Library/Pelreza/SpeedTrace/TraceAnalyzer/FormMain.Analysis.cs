@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using System.Xml;
 using Infralution.Controls;
 using Infralution.Controls.VirtualTree;
+using Pelreza.Common;
 using Pelreza.SpeedTrace.Analysis.BasicTraceProcessing;
 using Pelreza.SpeedTrace.Engine;
 using Pelreza.SpeedTrace.Migration;
@@ -403,13 +404,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             return value.ToString("N3");
         }
 
-        /// <summary>The name of the thread, or its ID when the trace names none.</summary>
+        /// <summary>The thread as the views name it: its ID (the trace names no threads).</summary>
         public static string GetTraceInfo(uint threadId)
         {
-            ThreadInfo info = null;
-            MainClass.AnalyzedMainData?.Thread2Info?.TryGetValue(threadId, out info);
-            string name = info?.Name;
-            return string.IsNullOrEmpty(name) ? threadId.ToString() : name;
+            return threadId.ToString();
         }
 
         /// <summary>Reads the column layout of a tree from its saved file (as the other copy's LoadTreeXml).</summary>
@@ -472,6 +470,38 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             SetReferenceComparisonForeColor(e, (long)Math.Sign(difference));
         }
 
+        /// <summary>
+        /// Puts the value into the cell; while a reference trace is compared, a value that is a difference (a signed
+        /// number, or a text with a leading sign) is coloured like the other differences: red above, green below zero.
+        /// </summary>
+        public static void SetReferenceComparisonForeColor(GetCellDataEventArgs e, object value)
+        {
+            e.CellData.Value = value;
+            if (MainClass.CompareToReference == null || value == null)
+                return;
+            string text = value as string;
+            if (text != null)
+            {
+                text = text.TrimStart();
+                if (text.StartsWith("-", StringComparison.Ordinal))
+                    SetReferenceComparisonForeColor(e, -1L);
+                else if (text.StartsWith("+", StringComparison.Ordinal))
+                    SetReferenceComparisonForeColor(e, 1L);
+                return;
+            }
+            if (value is IConvertible && !(value is bool) && !(value is DateTime))
+            {
+                double number = Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture);
+                if (!(value is uint || value is ulong || value is ushort || value is byte))
+                    SetReferenceComparisonForeColor(e, number);
+            }
+        }
+
+        public static void SetReferenceComparisonForeColor(GetCellDataEventArgs e, string value)
+        {
+            SetReferenceComparisonForeColor(e, (object)value);
+        }
+
         /// <summary>The text of a call tree node with its name and its call path as tooltip.</summary>
         public static void SetRichFormatText(GetCellDataEventArgs e, CallTreeNode node)
         {
@@ -487,6 +517,20 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 return;
             cellData.Value = node.FullName;
             cellData.ToolTip = node.PathCR;
+        }
+
+        public static void SetRichFormatText(GetCellDataEventArgs e, TraceNode node)
+        {
+            SetRichFormatText(e.CellData, node);
+        }
+
+        /// <summary>The text of a trace node: its method and its call stack as tooltip.</summary>
+        public static void SetRichFormatText(CellData cellData, TraceNode node)
+        {
+            if (node == null)
+                return;
+            cellData.Value = node.FullName;
+            cellData.ToolTip = node.Stack;
         }
 
         /// <summary>The name of the method of a CPU event, as the trace's method table gives it.</summary>

@@ -45,6 +45,19 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             get { return _childList; }
         }
 
+        /// <summary>Gives the node an empty child list if it has none, so ChildrenHash can be used at once.</summary>
+        public void EnsureChildrenNotNull()
+        {
+            if (_childList == null)
+                _childList = new List<CallTreeNode>();
+        }
+
+        /// <summary>The number of children (the functions of a function list).</summary>
+        public int Count
+        {
+            get { return _childList == null ? 0 : _childList.Count; }
+        }
+
         public uint Thread
         {
             get { return RawData.ThreadID; }
@@ -185,7 +198,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         }
 
         /// <summary>The node of the branch with the given ID, or null.</summary>
-        public CallTreeNode Search(int id)
+        public CallTreeNode Search(long id)
         {
             if (ID == id)
                 return this;
@@ -296,6 +309,20 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             CallerCalleeList list = CalculateCallerCalleeList(ref id, allThreads);
             if (allLevels)
                 AddLevels(list, methodId, allThreads);
+            return list;
+        }
+
+        /// <summary>As above, for the methods of several nodes (a selection of calls).</summary>
+        public CallerCalleeList CalculateCallerCalleeList(ref int id, bool allThreads, bool allLevels, List<CallTreeNode> nodes)
+        {
+            CallerCalleeList list = CalculateCallerCalleeList(ref id, allThreads);
+            if (allLevels)
+            {
+                HashSet<uint> methods = new HashSet<uint>();
+                foreach (CallTreeNode node in nodes)
+                    if (methods.Add(node.RawData.MethodId))
+                        AddLevels(list, node.RawData.MethodId, allThreads);
+            }
             return list;
         }
 

@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Infralution.Controls.VirtualTree;
+using Pelreza.SpeedTrace.Analysis.BasicTraceProcessing;
+using Pelreza.SpeedTrace.Migration;
+using Pelreza.SpeedTrace.Migration.TraceOutputV1_3;
+using Pelreza.SpeedTrace.TraceAnalyzer;
+using Pelreza.SpeedTrace.TraceProcessing;
+using Pelreza.SpeedTrace.TraceProcessing.Common;
+using Xunit;
+
+namespace SpeedTrace.Tests
+{
+    /// <summary>
+    /// The Trace Analyzer (044's start and main window, the views of 044 with the members written from their
+    /// callers) over a trace made here in the format the engine reads (AnalysisTests' TraceMaker).
+    /// </summary>
+    public class TraceAnalyzerTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "analyzer-tests-" + Guid.NewGuid().ToString("N"));
+
+        public TraceAnalyzerTests()
+        {
+            // A setting of this machine: the clock timeline kind the loader parses by name.
+            SpeedTraceConfiguration.TraceProcessionClockTimeType = "Time";
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(_dir, true); } catch (IOException) { }
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        private static bool WaitFor(Func<bool> condition, int timeoutMs = 60000)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.ElapsedMilliseconds > timeoutMs)
+                    return false;
+                Thread.Sleep(100);
+            }
+            return true;
+        }
+
+        [Fact]
+        public void FromItsStartWithATraceTheProgramAsksTheOutputTypeFirstAndEndsWhenCancelled()
+        {
+            // 044's start (MainClass.Main hands its arguments to Show) with a trace and no switch: before any
+            // window it asks whether to load the profile or trace and profile (DlgChooseOutputType); cancelled, it
+            // ends with 0 and opens nothing. (Past the question the main window can't be made here: its views are
+            // built on 042's VirtualTreeEx, whose image names are hidden texts; see the README.)
+            string path = TraceMaker.Sample().Write(_dir, "start.speedtrace");
+            string asked = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (sender, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<Pelreza.SpeedTrace.Client.Views.DlgChooseOutputType>().FirstOrDefault();
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                asked = dialog.OutputType.ToString();
+                dialog.DialogResult = DialogResult.Cancel;
+            };
+            timer.Start();
+            // Show sets the start's statics; the other tests' analyses read them, so they are put back.
+            string fileName = MainClass.FileName;
+            bool getTrace = MainClass.GetTrace, getCache = MainClass.GetCache, getSource = MainClass.GetSource;
+            int result;
+            string opened;
+            try
+            {
+                result = MainClass.Show(new List<string> { path }, false);
+                opened = MainClass.FileName;
+            }
+            finally
+            {
+                timer.Dispose();
+                MainClass.FileName = fileName;
+                MainClass.GetTrace = getTrace;
+                MainClass.GetCache = getCache;
+                MainClass.GetSource = getSource;
+            }
+            Assert.Equal(0, result);
+            Assert.Equal("Profile", asked);
+            Assert.Equal(path, opened);
+            Assert.Null(MainClass.FormMain);
+        }
+
+        [Fact]
+        public void TheSourceViewShowsTheSourceOfAMethodFromItsModulesSymbols()
+        {
+            // The function as a trace's method table gives it: module, token and names (this test's own helper).
+            System.Reflection.MethodInfo method = typeof(TraceAnalyzerTests).GetMethod(nameof(WaitFor), BindingFlags.NonPublic | BindingFlags.Static);
+            var info = new Pelreza.SpeedTrace.Engine.MemberFunctionInfo
+            {
+                ModulePath = typeof(TraceAnalyzerTests).Assembly.Location,
+                MetadataToken = method.MetadataToken,
+                Namespace = "SpeedTrace.Tests",
+                ClassName = nameof(TraceAnalyzerTests),
+                FunctionName = nameof(WaitFor),
+            };
+            using (var host = new Form())
+            {
+                var panel = new WeifenLuo.WinFormsUI.Docking.DockPanel { Dock = DockStyle.Fill, Theme = new WeifenLuo.WinFormsUI.Docking.VS2015LightTheme() };
+                host.Controls.Add(panel);
+                host.Show();
+                var view = new SourceView();
+                view.Show(panel, WeifenLuo.WinFormsUI.Docking.DockState.Document);
+                view.Method = info;
+                var editor = Field<VelneNo.Editor.SyntaxEdit>(view, "workarea");
+                var clock = Stopwatch.StartNew();
+                while (!(editor.Text ?? "").Contains("private static bool WaitFor(") && clock.ElapsedMilliseconds < 60000)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+                Assert.Contains("private static bool WaitFor(", editor.Text);
+                host.Close();
+            }
+        }
+    }
+}
