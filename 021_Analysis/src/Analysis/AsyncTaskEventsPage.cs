@@ -666,7 +666,7 @@ namespace Analysis
                 selectedSite = FilterSiteByMethod(operationName, selectedSite);
             }
 
-            foreach (CallTreeNode2 site in selectedSite.Stack)
+            foreach (CallTreeNode2 site in selectedSite.PathToRoot)
             {
                 if (site.LocatorInfo == null)
                 {
@@ -716,13 +716,13 @@ namespace Analysis
                 completeMethod = triggerItem[1];
             }
 
-            foreach (CallTreeNode2 current in fullSite.Stack)
+            foreach (CallTreeNode2 current in fullSite.PathToRoot)
             {
                 String className = current.LocatorInfo?.FunctionInfo?.FullQualifiedMethodName;
                 if (className != null)
                 {
                     // The first frame whose full method name contains the search text becomes the
-                    // site; its own Stack is then used. With no match the full site is kept.
+                    // site; its own PathToRoot is then used. With no match the full site is kept.
                     if (className.Contains(method) || (completeMethod != null && className.Contains(completeMethod)))
                     {
                         return current;

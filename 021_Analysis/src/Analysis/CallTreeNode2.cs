@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace Analysis
 {
-   internal class CallTreeNode2 : ILocatorSource, ILocatorNode
+   internal partial class CallTreeNode2 : ILocatorSource, ILocatorNode
    {
       private List<CallTreeNode2> children;
       private readonly CallTreeNodeComparer comparer;
@@ -60,6 +60,11 @@ namespace Analysis
          get
          {
             return Children;
+         }
+
+         set
+         {
+            Children = value;
          }
       }
 
@@ -598,7 +603,7 @@ namespace Analysis
          ReferenceNode.MergeNode(source.ReferenceNode, deep, includeTotal, wrap, progress, values);
       }
 
-      private void MergeNode(
+      internal void MergeNode(
          CallTreeNode2 source,
          bool deep = true,
          bool includeTotal = true,

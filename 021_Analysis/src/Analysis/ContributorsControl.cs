@@ -412,9 +412,9 @@ private void PopulateDataBuffer(CallTreeNode2 parent, List<CallTreeNode2> contex
 
             List<CallTreeNode2> children = new List<CallTreeNode2>();
 
-            // ContribChildren is only a null guard; the walk itself goes over AllChildren.
-            if (current.ContribChildren != null)
-                foreach (var c in current.AllChildren)
+            // Children is only a null guard here; the walk goes over the same list.
+            if (current.Children != null)
+                foreach (var c in current.Children)
                 {
                     if (c is ThreadTreeNode)
                         continue;
@@ -481,7 +481,7 @@ private void column2EnableOnDemand_GetChildren(Infralution.Controls.VirtualTree.
                     return;
                 }
 
-                result = decorator.FilterList.ContribChildren;
+                result = decorator.AllVisibleRowsNode.Children;
                 SortContributors(result);
             };
 
@@ -564,7 +564,7 @@ private void SortContributors(List<CallTreeNode2> cds)
 
             foreach (var c in cds)
             {
-                SortContributors(c.ContribChildren);
+                SortContributors(c.Children);
             }
         }
 
@@ -1395,13 +1395,13 @@ private void virtualTreeExPerformanceContributors_GetChildren(object sender, Get
                 // A stub with one child or none adds no level of its own, so it is shown as a
                 // leaf.
                 if (e.Row.Item is TargetNodeStub)
-                    if (currentNode.ContribChildren.Count <= 1)
+                    if (currentNode.Children.Count <= 1)
                     {
                         e.Children = null;
                         return;
                     }
 
-                e.Children = currentNode.ContribChildren;
+                e.Children = currentNode.Children;
 
                 // With exactly one top-level group, that group is expanded automatically so its
                 // contents are visible without a click.
@@ -1483,7 +1483,7 @@ internal CallTreeNode2 ResolveContributor(object nodeToJump)
             if (wrapper == null)
             {
                 var threadNode = nodeToJump as ThreadTreeNode;
-                var children = threadNode == null ? null : threadNode.ContribChildren;
+                var children = threadNode == null ? null : threadNode.Children;
                 if (children == null || children.Count != 1)
                     return null;
 
@@ -1498,35 +1498,35 @@ internal CallTreeNode2 ResolveContributor(object nodeToJump)
         }
 /// <summary>
 /// Returns the call path for the selected row. A thread node with exactly one wrapper child uses
-/// that wrapper's path, and any other item falls back to its own CallPath.
+/// that wrapper's path, and any other item falls back to its own PathToRoot.
 /// </summary>
 internal List<CallTreeNode2> ResolveChildren(object arrayToFill)
         {
             ThreadNodeWrapper wrapper = arrayToFill as ThreadNodeWrapper;
             if (wrapper != null)
-                return wrapper.CallPath;
+                return wrapper.PathToRoot;
 
             ThreadTreeNode threadNode = arrayToFill as ThreadTreeNode;
             if (threadNode != null)
             {
-                List<CallTreeNode2> children = threadNode.ContribChildren;
+                List<CallTreeNode2> children = threadNode.Children;
                 if (children == null || children.Count != 1)
                 {
                     var node = arrayToFill as CallTreeNode2;
-                    return node == null ? null : node.CallPath;
+                    return node == null ? null : node.PathToRoot;
                 }
 
-                List<CallTreeNode2> fm = (children.FirstOrDefault() as ThreadNodeWrapper)?.CallPath;
+                List<CallTreeNode2> fm = (children.FirstOrDefault() as ThreadNodeWrapper)?.PathToRoot;
                 if (fm == null)
                 {
                     var node = arrayToFill as CallTreeNode2;
-                    return node == null ? null : node.CallPath;
+                    return node == null ? null : node.PathToRoot;
                 }
                 return fm;
             }
 
             var contributor = arrayToFill as CallTreeNode2;
-            return contributor == null ? null : contributor.CallPath;
+            return contributor == null ? null : contributor.PathToRoot;
         }
 /// <summary>
 /// Builds the stack shown for the selection: the row's path, then the focus node's path without its
@@ -1542,8 +1542,8 @@ internal IStackInfo BuildSelectionStack()
             List<CallTreeNode2> liClone = new List<CallTreeNode2>(li);
 
             if (SelectedItem != null)
-                if (SelectedItem.CallPath.Count > 1)
-                    liClone.AddRange(SelectedItem.CallPath.GetRange(1, SelectedItem.CallPath.Count - 1));
+                if (SelectedItem.PathToRoot.Count > 1)
+                    liClone.AddRange(SelectedItem.PathToRoot.GetRange(1, SelectedItem.PathToRoot.Count - 1));
 
             SiteInfo si = new SiteInfo();
             foreach (var contrib in liClone)

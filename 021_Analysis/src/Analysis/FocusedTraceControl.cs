@@ -133,7 +133,7 @@ namespace Analysis
                 };
                 // The builder shares cancellationSource, so a cancel during construction stops
                 // here before the lists are filled.
-                if (contributionCalculator.IsCanceled) return;
+                if (contributionCalculator.IsCancelled) return;
 
                 LocatorInfo info  = node?.LocatorInfo;
 
@@ -220,7 +220,7 @@ namespace Analysis
             CallTreeNode2 rootTree = null;
             if (showByThread)
             {
-                rootTree = ByThreadRootCache.ByThreadTreeListOrNull.Find(rr => rr.ThreadId == node.ThreadId);
+                rootTree = ByThreadRootCache.ChildList.Find(rr => rr.ThreadId == node.ThreadId);
             }
             else
             {
@@ -271,18 +271,18 @@ namespace Analysis
         }
 
         /// <summary>
-        /// Only shown threads with a root whose FunctionId is nonzero are cloned; setting Container
+        /// Only threads with a performance root that has children are cloned (as the call tree view does); setting Parent
         /// attaches each clone to the result node.
         /// </summary>
         RootThreadNode BuildThreadRootCache()
         {
-            var result = new RootThreadNode { ByThreadTreeListOrNull = new List<CallTreeNode2>() };
+            var result = new RootThreadNode { ChildList = new List<CallTreeNode2>() };
 
             IList<ThreadInfo> threads = host.ThreadList;
-            var tct = threads.Where(tii => tii.IsShown).Select(x => x.RootNode).Where(n => n.FunctionId != 0);
+            var tct = threads.Where(tii => tii.ThreadPerformanceRoot != null).Select(x => x.ThreadPerformanceRoot).Where(n => n.Children?.Any() ?? false);
             foreach (var iTn in tct)
             {
-                iTn.CloneTree(true, false, null, null).Container = result;
+                iTn.CloneTree(true, false, null, null).Parent = result;
             }
             return result;
         }
@@ -295,9 +295,9 @@ namespace Analysis
         void BindRootCache(FocusedTraceControl e)
         {
             if (e == null) return;
-            if (ByThreadRootCache?.ByThreadTreeListOrNull == null) return;
+            if (ByThreadRootCache?.ChildList == null) return;
 
-            RootThreadNode root = byThreadRootCache;
+            RootThreadNode root = (RootThreadNode)byThreadRootCache;
             CallTreeNode2 otherRoot = e.ByThreadRootCache;
             rootBinding = new ReferenceNodeMapper(host, e.host, root, otherRoot);
             root.RebuildFrom(otherRoot, rootBinding, true, false, true);
@@ -309,14 +309,14 @@ namespace Analysis
         /// </summary>
         void EnsureAllThreadsRoot(FocusedTraceControl e)
         {
-            var lth = host.CachedAllThreadsRoot?.ByThreadTreeListOrNull;
+            var lth = host.CachedAllThreadsRoot?.ChildList;
             if (lth == null)
             {
                 if (!host.CacheValid()) return;
             }
 
             if (e == null) return;
-            if (e.host.CachedAllThreadsRoot?.ByThreadTreeListOrNull == null)
+            if (e.host.CachedAllThreadsRoot?.ChildList == null)
             {
                 if (!e.host.CacheValid()) return;
             }

@@ -659,9 +659,9 @@ namespace Analysis
                 return;
 
             // The accumulation root supplies the denominators for the share columns. In the
-            // by-thread view, rows below a thread use ViewByThreadRoot; thread rows and the merged
-            // view use ActualCallTreeRoot.
-            var accumulationRoot = performanceData.ViewByThreadRoot;
+            // by-thread view, rows below a thread use their thread node; thread rows and the merged
+            // view use the tree's root.
+            CallTreeNode2 accumulationRoot = performanceData.ThreadNode;
 
             if (showByThread)
             {
@@ -672,7 +672,7 @@ namespace Analysis
                 if (e.Row.Level == 1)
                 {
                     host.CommonTools.Update_CompleteInfo_CellDataEventArgs(e);
-                    accumulationRoot = performanceData.ActualCallTreeRoot;
+                    accumulationRoot = performanceData.RootNode;
 
                     accumulationRoot.totalTime =
                         accumulationRoot.ChildList.Sum(n => n.totalTime);
@@ -685,7 +685,7 @@ namespace Analysis
             }
             else
             {
-                accumulationRoot = performanceData.ActualCallTreeRoot;
+                accumulationRoot = performanceData.RootNode;
             }
 
             var performanceCallTreeNode = performanceData as ThreadSummaryNode2;
@@ -718,8 +718,8 @@ namespace Analysis
                     break;
 
                 case "columnDeltaNumberOfCalls2TotalCalls":
-                    var totalDeltaTrackedNumberOfCalls = accumulationRoot.DeltaAccumalatedNumberOfCalls;
-                    var deltaNumber = (int)Math.Round(100 * ((double)performanceData.DeltaAccumalatedNumberOfCalls) / totalDeltaTrackedNumberOfCalls, 0);
+                    var totalDeltaTrackedNumberOfCalls = accumulationRoot.NumberOfCallsDelta;
+                    var deltaNumber = (int)Math.Round(100 * ((double)performanceData.NumberOfCallsDelta) / totalDeltaTrackedNumberOfCalls, 0);
                     e.CellData.Value = deltaNumber;
                     e.CellData.ShowText = false;
                     break;
@@ -741,17 +741,17 @@ namespace Analysis
                     break;
 
                 case "columnDeltaClockTotalTime2DeltaRuntime":
-                    var deltaRuntime = accumulationRoot.DeltaAccumalatedTotalClockTimeMicrosecs;
-                    deltaNumber = (int)Math.Round(100 * ((double)performanceData.DeltaAccumalatedTotalClockTimeMicrosecs) / deltaRuntime, 0);
+                    var deltaRuntime = accumulationRoot.TotalTimeDelta;
+                    deltaNumber = (int)Math.Round(100 * ((double)performanceData.TotalTimeDelta) / deltaRuntime, 0);
                     e.CellData.Value = deltaNumber;
                     e.CellData.ShowText = false;
                     break;
 
                 case "columnDeltaClockOwnTime2DeltaRuntime":
-                    deltaRuntime = accumulationRoot.DeltaAccumalatedTotalClockTimeMicrosecs;
+                    deltaRuntime = accumulationRoot.TotalTimeDelta;
                     // The delta own share is also measured against the delta total time of the
                     // root.
-                    deltaNumber = (int)Math.Round(100 * ((double)performanceData.DeltaAccumalatedOwnClockTimeMicrosecs) / deltaRuntime, 0);
+                    deltaNumber = (int)Math.Round(100 * ((double)performanceData.OwnTimeDelta) / deltaRuntime, 0);
                     e.CellData.Value = deltaNumber;
                     e.CellData.ShowText = false;
                     break;
@@ -781,13 +781,13 @@ namespace Analysis
                     break;
 
                 case "columnDeltaNumberOfCalls":
-                    var deltaValue = performanceData.DeltaAccumalatedNumberOfCalls;
+                    var deltaValue = performanceData.NumberOfCallsDelta;
                     e.CellData.Value = deltaValue.ToString("N0");
                     ApplyValueStyle(e.CellData, deltaValue);
                     break;
 
                 case "columnDeltaNumberOfCallsPercentage":
-                    var dPercentage = performanceData.DeltaNumberOfCalls2TotalCalls;
+                    var dPercentage = performanceData.NumberOfCallsDeltaPercent;
                     e.CellData.Value = dPercentage.ToString("N2");
                     ApplyValueStyle(e.CellData, dPercentage);
                     break;
@@ -801,7 +801,7 @@ namespace Analysis
                     break;
 
                 case "columnDeltaClockTimeOwn":
-                    var dTime = performanceData.DeltaAccumalatedOwnClockTimeMicrosecs / (host.ClockSpeed / 1000.0);
+                    var dTime = performanceData.OwnTimeDelta / (host.ClockSpeed / 1000.0);
                     e.CellData.Value = dTime.ToString("N2");
                     ApplyValueStyle(e.CellData, dTime);
                     break;
@@ -818,7 +818,7 @@ namespace Analysis
                     break;
 
                 case "columnDeltaClockTimeTotal":
-                    var dtotalTime = performanceData.DeltaAccumalatedTotalClockTimeMicrosecs / (host.ClockSpeed / 1000.0);
+                    var dtotalTime = performanceData.TotalTimeDelta / (host.ClockSpeed / 1000.0);
                     e.CellData.Value = dtotalTime.ToString("N2");
                     ApplyValueStyle(e.CellData, dtotalTime);
                     break;
@@ -1442,7 +1442,7 @@ namespace Analysis
                 case "columnDeltaNumberOfCalls":
                     rows.Sort(delegate(CallTreeNode2 node1, CallTreeNode2 node2)
                     {
-                        return Math.Sign(node1.DeltaAccumalatedNumberOfCalls - node2.DeltaAccumalatedNumberOfCalls) * multiplier;
+                        return Math.Sign(node1.NumberOfCallsDelta - node2.NumberOfCallsDelta) * multiplier;
                     });
                     break;
 
@@ -1460,9 +1460,9 @@ namespace Analysis
                 case "columnDeltaClockTimeOwn":
                     rows.Sort(delegate(CallTreeNode2 node1, CallTreeNode2 node2)
                     {
-                        long difference = node1.DeltaAccumalatedOwnClockTimeMicrosecs - node2.DeltaAccumalatedOwnClockTimeMicrosecs;
+                        long difference = node1.OwnTimeDelta - node2.OwnTimeDelta;
                         if (difference == 0)
-                            return Math.Sign(node1.DeltaAccumalatedTotalClockTimeMicrosecs - node2.DeltaAccumalatedTotalClockTimeMicrosecs) * multiplier;
+                            return Math.Sign(node1.TotalTimeDelta - node2.TotalTimeDelta) * multiplier;
                         return Math.Sign(difference * multiplier);
                     });
                     break;
@@ -1479,9 +1479,9 @@ namespace Analysis
                 case "columnDeltaClockTimeTotal":
                     rows.Sort(delegate(CallTreeNode2 node1, CallTreeNode2 node2)
                     {
-                        long difference = node1.DeltaAccumalatedTotalClockTimeMicrosecs - node2.DeltaAccumalatedTotalClockTimeMicrosecs;
+                        long difference = node1.TotalTimeDelta - node2.TotalTimeDelta;
                         if (difference == 0)
-                            return Math.Sign(node1.DeltaAccumalatedOwnClockTimeMicrosecs - node2.DeltaAccumalatedOwnClockTimeMicrosecs) * multiplier;
+                            return Math.Sign(node1.OwnTimeDelta - node2.OwnTimeDelta) * multiplier;
                         return Math.Sign(difference * multiplier);
                     });
                     break;

@@ -21,7 +21,7 @@ namespace Analysis
         private long nowTime;
         private long lastClearTime;
         private long loadTimeOffset;
-        private CallTreeNode2 cachedAllThreadsRoot;
+        private ThreadSummaryNode2 cachedAllThreadsRoot;
         private readonly Dictionary<long, long> managedToOsThread = new Dictionary<long, long>();
         private readonly Dictionary<long, long> osToManagedThread = new Dictionary<long, long>();
         private DateTime lastProgressUpdate = DateTime.MinValue;
@@ -193,7 +193,7 @@ namespace Analysis
         private List<ModuleInfo> ModuleListSortedByAddress
             => (ResultControl?.ModuleView?.LoadedModules ?? new List<ModuleInfo>()).OrderBy(m => m.ModuleBaseAddress).ToList();
 
-        public CallTreeNode2 CachedAllThreadsRoot
+        public ThreadSummaryNode2 CachedAllThreadsRoot
         {
             get { return cachedAllThreadsRoot; }
             set { cachedAllThreadsRoot = value; }

@@ -23,7 +23,7 @@ namespace Analysis
     /// the stacks that pass a function of the focus. It owns the tree control (callTree, made by
     /// CreateColumns) and the columns that all these views show.
     /// </summary>
-    internal class CallTreeControlBase : ProfileTreeBase
+    internal class CallTreeControlBase : ProfileTreeBase, ITimelineView
     {
         protected VirtualTreeEx callTree;
         /// <summary>The views show one branch per thread.</summary>
@@ -138,6 +138,14 @@ namespace Analysis
         {
             CurrentTimeRestriction = args;
             base.OnTimeRangeChanged(args);
+        }
+
+        /// <summary>
+        /// Loads nothing from the session's files: the views' samples come from the session (CachedPerformanceEvents),
+        /// as ContributorsControl's do.
+        /// </summary>
+        public virtual void SetSiteFilter(string fileName, int[] siteIds)
+        {
         }
 
         #region building the tree

@@ -57,7 +57,7 @@ namespace Analysis
         Dictionary<long, long> OsThread2ManagedThread { get; }
         string GetFunctionNameById(long threadId);
         List<string> FilesToDelete { get; }
-        CallTreeNode2 CachedAllThreadsRoot { get; set; }
+        ThreadSummaryNode2 CachedAllThreadsRoot { get; set; }
         bool CacheValid();
         bool IsAnalysisRunning();
         Tuple<string, string> GetSessionPaths();

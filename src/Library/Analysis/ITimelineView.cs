@@ -6,7 +6,7 @@ namespace Analysis
     /// A result page that follows the session's timeline: the selected time range and zoom, the
     /// site filter, export and a redraw of its chart.
     /// </summary>
-    internal interface ITimelineView
+    internal interface ITimelineView : System.IDisposable
     {
         void OnTimeRangeChanged(TimeRangeEventArgs args);
 

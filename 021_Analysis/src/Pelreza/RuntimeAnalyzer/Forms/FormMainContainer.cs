@@ -24,6 +24,7 @@ using Pelreza.SpeedTrace.Migration;
 using Pelreza.SpeedTrace.TraceAnalyzer;
 
 using Analysis;
+using ProgressIndicatorSupport = Analysis.ProgressIndicatorSupport;
 
 namespace Pelreza.RuntimeAnalyzer.Forms
 {

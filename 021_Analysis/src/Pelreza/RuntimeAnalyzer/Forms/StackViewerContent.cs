@@ -17,6 +17,7 @@ using Pelreza.SpeedTrace.TraceProcessing.SourceManagement;
 using WeifenLuo.WinFormsUI.Docking;
 using Column = Infralution.Controls.VirtualTree.Column;
 using MessageBox = System.Windows.Forms.MessageBox;
+using ProgressIndicatorSupport = Analysis.ProgressIndicatorSupport;
 
 #endregion
 
