@@ -56,7 +56,7 @@ namespace Analysis {
                     // int.MaxValue as the depth argument puts no practical limit on how long the
                     // root path can be.
                     var path = simpleNode.GetRootPath(true, int.MaxValue);
-                    var rootSite = Context.OwnerState.Owner.analysisSession.PathTree.FindPath(path);
+                    var rootSite = Context.OwnerState.Owner.analysisSession.SiteTree.FindPath(path);
                     if (!Context.OwnerState.Owner.MatchesStackFilter(
                             rootSite,
                             Context.OwnerState.FilterPattern))
@@ -152,7 +152,7 @@ namespace Analysis {
                 }
                 foreach (var stat in m)
                 {
-                    var path = Parent.Host.Owner.analysisSession.GetPathForSite(stat.SiteId);
+                    var path = Parent.Host.Owner.analysisSession.GetRootSite(stat.SiteId);
                     if (!Parent.Host.Owner.MatchesStackFilter(path, Parent.Host.FilterPattern))
                     {
                         Interlocked.Increment(ref Parent.ProcessedCount);

@@ -184,7 +184,7 @@ namespace Analysis
 			internal void ProcessRootSite(IRootSiteStat e)
 			{
 				List<ISimpleNode> list = new List<ISimpleNode>();
-				List<ISimpleNode> sitePath = Owner.analysisSession.GetRootSite(e.SiteId).Nodes;
+				List<ISimpleNode> sitePath = Owner.analysisSession.GetRootSite(e.SiteId).TypeRefPath;
 				for (int num = 0; num < pendingNodes.Count; num++)
 				{
 					ISimpleNode simpleNode = pendingNodes[num];

@@ -32,7 +32,7 @@ namespace Analysis
 				}
 				// A key of zero means no name matched the selected type, because FirstOrDefault on
 				// a dictionary yields a default pair whose key is zero.
-				if (key == 0 || analysisSession == null || !analysisSession.PathCache.NodesByPathId.TryGetValue(key, out collectContext.pendingNodes))
+				if (key == 0 || analysisSession == null || !analysisSession.Resolver.RootsByType.TryGetValue(key, out collectContext.pendingNodes))
 				{
 					return;
 				}

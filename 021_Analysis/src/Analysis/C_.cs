@@ -239,6 +239,12 @@ namespace Pelreza.RuntimeAnalyzer.AttachHelper
         System.Int64  SumAge { get; set; }
 
         System.Int32 SiteId { get; }
+
+        /// <summary>
+        /// The site's root path as the instrumentation tool reports it (RtaConnector.GetSitePath), filled on
+        /// demand when the root list is sorted by path.
+        /// </summary>
+        System.String RootPath { get; set; }
     }
 
     /// <summary>

@@ -103,7 +103,7 @@ namespace Analysis
             }
             // A site counts as having issues when its event count is above the configured minimum
             // root count.
-            var sites = list.Where(s => s.EventCount > RtaConfig.ManagementMinRootCount).ToList();
+            var sites = list.Where(s => s.Count > RtaConfig.ManagementMinRootCount).ToList();
             hasRootsFilterButton.Visible = sites.Any();
             // The filter is unchecked whenever it is hidden, so rows can't stay filtered with no
             // visible way to undo it.
@@ -124,17 +124,17 @@ namespace Analysis
             {
                 case "columnManagedObjectsRootMinAbsStartTime":
                 case "columnManagedObjectsRootMinRelStartTime":
-                    list.Sort((a, b) => a.MinRelStamp.CompareTo(b.MinRelStamp));
+                    list.Sort((a, b) => a.MinAge.CompareTo(b.MinAge));
                     break;
 
                 case "columnManagedObjectsRootAvgAbsStartTime":
                 case "columnManagedObjectsRootAvgRelStartTime":
-                    list.Sort((a, b) => a.AverageRelStamp.CompareTo(b.AverageRelStamp));
+                    list.Sort((a, b) => (a.SumAge / a.Count).CompareTo(b.SumAge / b.Count));
                     break;
 
                 case "columnManagedObjectsRootMaxAbsStartTime":
                 case "columnManagedObjectsRootMaxRelStartTime":
-                    list.Sort((a, b) => a.MaxRelStamp.CompareTo(b.MaxRelStamp));
+                    list.Sort((a, b) => a.MaxAge.CompareTo(b.MaxAge));
                     break;
 
                 case "columnManagedObjectsRootMinAge":
@@ -142,7 +142,7 @@ namespace Analysis
                     break;
 
                 case "columnManagedObjectsRootAvgAge":
-                    list.Sort((a, b) => a.AverageAge.CompareTo(b.AverageAge));
+                    list.Sort((a, b) => (a.SumAge / a.Count).CompareTo(b.SumAge / b.Count));
                     break;
 
                 case "columnManagedObjectsRootMaxAge":
@@ -151,15 +151,15 @@ namespace Analysis
 
                 case "columnManagedObjectRootsCount":
                     list = sortDirection == 1
-                            ? list.OrderBy(s => 1 + s.EventCount).ToList()
-                            : list.OrderByDescending(s => 1 + s.EventCount).ToList();
+                            ? list.OrderBy(s => 1 + s.Count).ToList()
+                            : list.OrderByDescending(s => 1 + s.Count).ToList();
                     break;
                 // Ties on the warning count are always broken by largest size first, whatever the
                 // sort direction.
                 case "columnManagedObjectsRootNumberOfPerformanceWarnings":
                     list = sortDirection == 1
-                            ? list.OrderBy(s => 1 + s.NumberOfPerformanceWarnings).ThenByDescending(s => s.Size).ToList()
-                            : list.OrderByDescending(s => 1 + s.NumberOfPerformanceWarnings).ThenByDescending(s => s.Size).ToList();
+                            ? list.OrderBy(s => 1 + s.PerformanceWarningCount).ThenByDescending(s => s.Size).ToList()
+                            : list.OrderByDescending(s => 1 + s.PerformanceWarningCount).ThenByDescending(s => s.Size).ToList();
                     break;
                 case "columnManagedObjectRootsSize":
                     list = sortDirection == 1
@@ -168,19 +168,19 @@ namespace Analysis
                     break;
                 case "columnManagedObjectRootDisposeCount":
                     list = sortDirection == 1
-                            ? list.OrderBy(s => 1 + s.TotalDisposeCount).ToList()
-                            : list.OrderByDescending(s => 1 + s.TotalDisposeCount).ToList();
+                            ? list.OrderBy(s => 1 + s.DisposeCount).ToList()
+                            : list.OrderByDescending(s => 1 + s.DisposeCount).ToList();
                     break;
                 // Ties on the rooted handler count are likewise broken by largest size first.
                 case "columnManagedObjectRootEventHandlerRootedCount":
                     list = sortDirection == 1
-                            ? list.OrderBy(s => 1 + s.TotalEventHandlerRootedCount).ThenByDescending(s => s.Size).ToList()
-                            : list.OrderByDescending(s => 1 + s.TotalEventHandlerRootedCount).ThenByDescending(s => s.Size).ToList();
+                            ? list.OrderBy(s => 1 + s.EventHandlerRootedCount).ThenByDescending(s => s.Size).ToList()
+                            : list.OrderByDescending(s => 1 + s.EventHandlerRootedCount).ThenByDescending(s => s.Size).ToList();
                     break;
                 case "columnManagedObjectRootDisposedObjectsCount":
                     list = sortDirection == 1
-                            ? list.OrderBy(s => 1 + s.TotalDisposedObjectsCount).ToList()
-                            : list.OrderByDescending(s => 1 + s.TotalDisposedObjectsCount).ToList();
+                            ? list.OrderBy(s => 1 + s.DisposedObjectsCount).ToList()
+                            : list.OrderByDescending(s => 1 + s.DisposedObjectsCount).ToList();
                     break;
                 case "columnManagedObjectsRootPath":
                     var sortDone = false;
@@ -194,11 +194,11 @@ namespace Analysis
                         RtaConnector
                             .FillPaths(list
                                 .Where(l => string.IsNullOrWhiteSpace(l.RootPath))
-                                .Select(l => l.RootIndex)
+                                .Select(l => (long)l.SiteId)
                                 .ToArray(), false, me);
                         foreach (var r in list.Where(l => string.IsNullOrWhiteSpace(l.RootPath)))
                         {
-                            r.RootPath = RtaConnector.GetSitePath((int)r.RootIndex);
+                            r.RootPath = RtaConnector.GetSitePath(r.SiteId);
                         }
                         // Paths compare ordinally, ignoring case; multiplying by the direction
                         // reverses the order for descending.

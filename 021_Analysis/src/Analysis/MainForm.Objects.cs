@@ -310,8 +310,8 @@ namespace Analysis
                 }
 
                 mergeContext.nodes = new List<ISimpleNode>();
-                if (analysisSession?.CurrentRoots
-                        ?.NodesByRoot == null ||
+                if (analysisSession?.Resolver
+                        ?.RootsByType == null ||
                     allocationData?.rootSummary == null)
                 {
                     PopulateObjectTree(mergeContext.nodes?.ToList());
@@ -319,8 +319,8 @@ namespace Analysis
                     return;
                 }
 
-                analysisSession.CurrentRoots
-                    .NodesByRoot.ToList().ForEach(mergeContext.AddNodesFromBucket);
+                analysisSession.Resolver
+                    .RootsByType.ToList().ForEach(mergeContext.AddNodesFromBucket);
                 // Timestamps are collected during filtering and then replace the previous time
                 // marks on the timeline.
                 mergeContext.timestamps = new List<DateTime>();
@@ -384,20 +384,20 @@ namespace Analysis
             // Falls back to the numeric id when the stack has no root site or the root site has no
             // entries.
             if (rootSite == null ||
-                rootSite.Entries.Count == 0)
+                rootSite.TypeRefPath.Count == 0)
             {
                 return stackId.ToString();
             }
 
             // With several entries the last one's type name is used. A null type name becomes an
             // empty string.
-            if (rootSite.Entries.Count > 1)
+            if (rootSite.TypeRefPath.Count > 1)
             {
-                int count = rootSite.Entries.Count;
-                return rootSite.Entries[count - 1].TypeName ?? "";
+                int count = rootSite.TypeRefPath.Count;
+                return rootSite.TypeRefPath[count - 1].TypeName ?? "";
             }
 
-            return rootSite.Entries[0].TypeName ?? "";
+            return rootSite.TypeRefPath[0].TypeName ?? "";
         }
     }
 }
