@@ -364,7 +364,7 @@ namespace Analysis
 
 			internal int CompareLiveSize(TypeStatistics left, TypeStatistics right)
 			{
-				return Math.Sign(left.MaxSizeSort - right.MaxSizeSort) * direction;
+				return Math.Sign(left.TotalSizeDelta - right.TotalSizeDelta) * direction;
 			}
 
 			internal int CompareRetainedSize(TypeStatistics left, TypeStatistics right)
@@ -374,7 +374,7 @@ namespace Analysis
 
 			internal int CompareAllocatedSize(TypeStatistics left, TypeStatistics right)
 			{
-				return Math.Sign(left.AvgSizeSort - right.AvgSizeSort) * direction;
+				return Math.Sign(left.RetainedSizeDelta - right.RetainedSizeDelta) * direction;
 			}
 
 			internal int CompareMinSize(TypeStatistics left, TypeStatistics right)
@@ -398,7 +398,7 @@ namespace Analysis
 
 			internal int CompareGcSize(TypeStatistics left, TypeStatistics right)
 			{
-				return Math.Sign(left.AvgLohSizeSort - right.AvgLohSizeSort) * direction;
+				return Math.Sign(left.LohSizeDelta - right.LohSizeDelta) * direction;
 			}
 
 			internal int CompareLohCount(TypeStatistics left, TypeStatistics right)
@@ -408,8 +408,8 @@ namespace Analysis
 
 			internal int CompareGcCount(TypeStatistics left, TypeStatistics right)
 			{
-				// The GC count column sorts by PohCountSort.
-				return Math.Sign((long)left.PohCountSort - (long)right.PohCountSort) * direction;
+				// The delta LOH count column sorts by LohCountDelta.
+				return Math.Sign((long)left.LohCountDelta - (long)right.LohCountDelta) * direction;
 			}
 
 			internal int CompareCount(TypeStatistics left, TypeStatistics right)
@@ -419,8 +419,8 @@ namespace Analysis
 
 			internal int CompareLiveCount(TypeStatistics left, TypeStatistics right)
 			{
-				// The live count column sorts by AvgCountSort.
-				return Math.Sign((long)left.AvgCountSort - (long)right.AvgCountSort) * direction;
+				// The delta count column sorts by CountDelta.
+				return Math.Sign((long)left.CountDelta - (long)right.CountDelta) * direction;
 			}
 
 			internal int CompareRetainedCount(TypeStatistics left, TypeStatistics right)

@@ -49,7 +49,7 @@ namespace Analysis
                         {
                             totalSteps = totalSteps + 1;
                         }
-                        RootsCaptured = Owner.RunMigrationsOnBailout(CaptureProcess, totalSteps, Options.CaptureGcRootsLimit, OutputPath);
+                        RootsCaptured = Owner.RunHeapDetailsCommand(CaptureProcess, totalSteps, Options.CaptureGcRootsLimit, OutputPath);
                         Completed = true;
                         Interlocked.Decrement(ref Owner.displayDepth);
                     }
@@ -152,7 +152,7 @@ namespace Analysis
                         Owner.Context.ShowStatusMessage(ObjectRootsPath, true);
                     }
 
-                    Action migrationAction = Owner.PerformPostManagedObjectsMigration;
+                    Action migrationAction = Owner.ReloadProcessTree;
                     // Runs the post-load migration on the UI thread and waits for it to finish
                     // before the wait indicator is ended.
                     UiHelper.InvokeSynchronously(Owner, migrationAction);
@@ -185,7 +185,7 @@ namespace Analysis
                     // "a.drtmor" and the range-extension file.
                     string drltsTempFilePath = BasePath.Replace(".drtmo", ".drtmo2");
                     string drltsTempFilePathWithCounters = BasePath.Replace(".drtmo", ".drtmor");
-                    string lockFile = BasePath.Replace(".drtmo", Owner.DrltsRangeExtension);
+                    string lockFile = BasePath.Replace(".drtmo", Owner.TimeSeriesFileExtension);
                     completion.HasSidecarFile = false;
 
                     Owner.Context?.ProgressIndicator?.BeginWait(Owner);

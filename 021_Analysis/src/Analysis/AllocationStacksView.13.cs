@@ -269,7 +269,7 @@ namespace Analysis {
                     return;
                 }
 
-                var path = nodeStack.BuildCallStack(
+                var path = nodeStack.BuildFocusStack(
                     Collector.Owner.allocationData.AllocationStackSiteId2SiteInfo,
                     Collector.Owner.host.FunctionInfoMap,
                     Collector.Owner.host.FunctionString2FunctionInfo);
@@ -283,7 +283,7 @@ namespace Analysis {
                         lock (Collector.ResultSink)
                         {
                             Collector.ResultSink.AddPath(
-                                nodeStack.StackId,
+                                nodeStack.Id,
                                 path);
                         }
                     }

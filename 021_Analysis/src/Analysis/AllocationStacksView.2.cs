@@ -108,7 +108,7 @@ namespace Analysis
                 return CommonTools.getStackInfoFromVirtualTreSelection<CallTreeNode3>(virtualTree, false, true, this.host.FunctionInfoMap);
             }
 
-            return this.extractStack();
+            return this.GetSelectedStack();
         }
 
         /// <summary>

@@ -332,7 +332,7 @@ namespace Analysis
 			}
 			protected override void CopyStackToClipboard(VirtualTreeEx tree)
 			{
-				IStackInfo stackInfo = GetSelectedStackInfo();
+				IStackInfo stackInfo = GetSelectedStack();
 				if (stackInfo == null)
 				{
 					return;
@@ -422,7 +422,7 @@ namespace Analysis
 			void ITimelineView.SetSiteFilter(string fileName, int[] siteIds)
 			{
 				fileName = Path.ChangeExtension(fileName, FileExtension);
-				SaveToFile(fileName, siteIds);
+				StartManagedObjectsWorker(fileName, siteIds);
 			}
 			void ITimelineView.ClearFilters()
 			{
@@ -479,12 +479,12 @@ namespace Analysis
 
 			void ITimelineView.ExportData()
 			{
-				ExportAllData();
+				ResetState();
 			}
 
 			void ITimelineView.RefreshChart()
 			{
-				RefreshAllCharts();
+				ClearTrees();
 			}
 		}
 	}

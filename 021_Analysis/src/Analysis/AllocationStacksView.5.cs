@@ -54,7 +54,7 @@ namespace Analysis
                 SummaryTree.GetBinding += host.CommonTools.GetRowBinding;
             }
 
-            captureInstancesButton.Click += OnCaptureInstancesClick;
+            captureInstancesButton.Click += OnCaptureInstancesCheckedChanged;
 
             // Drops whatever the container's content panel held, so the summary tree is its only
             // content.

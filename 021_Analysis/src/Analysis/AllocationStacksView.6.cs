@@ -65,7 +65,7 @@ namespace Analysis
                     args.CellData.ShowText = false;
                     break;
                 case "columnManagedObjectsDeltaSize":
-                    var deltaSize = statistics.DeltaSize;
+                    var deltaSize = statistics.TotalSizeDelta;
                     args.CellData.Value = deltaSize.ToString("N0");
                     ApplyDeltaStyle(args.CellData, deltaSize);
                     break;
@@ -107,10 +107,10 @@ namespace Analysis
                     args.CellData.Value = retainedSize.ToString("N0");
                     break;
                 case "columnManagedObjectsDeltaRetainSize":
-                    var retainedDeltaSize = statistics.RetainedDeltaSize;
+                    var retainedDeltaSize = statistics.RetainedSizeDelta;
                     if (args.Row.Level == 1) {
                         if (Pelreza.RuntimeAnalyzer.Controls.CommonTools.HasFilter(filterText)) {
-                            retainedDeltaSize = statistics.DeltaSize;
+                            retainedDeltaSize = statistics.TotalSizeDelta;
                         }
                     }
 
@@ -138,11 +138,11 @@ namespace Analysis
                     args.CellData.Value = retainedCount.ToString("N0");
                     break;
                 case "columnManagedObjectsDeltaRetainCount":
-                    var retainedDeltaCount = statistics.RetainedDeltaCount;
+                    var retainedDeltaCount = statistics.RetainedCountDelta;
                     // This is the same filter rule as the other retained columns, written as one
                     // combined condition.
                     if (args.Row.Level == 1 && Pelreza.RuntimeAnalyzer.Controls.CommonTools.HasFilter(filterText)) {
-                        retainedDeltaCount = statistics.DeltaCount;
+                        retainedDeltaCount = statistics.CountDelta;
                     }
 
                     if (retainedDeltaCount > 0) {
@@ -195,11 +195,11 @@ namespace Analysis
                     // Gen3 is used only when its delta is strictly positive. A zero or negative
                     // Gen3 delta falls back to the LOH delta, so a real Gen3 shrink is never shown
                     // here.
-                    var deltaLohSize = statistics.DeltaGen3Size;
+                    var deltaLohSize = statistics.Gen3SizeDelta;
                     if (deltaLohSize > 0) {
                         args.CellData.Value = deltaLohSize.ToString("N0");
                     } else {
-                        deltaLohSize = statistics.DeltaLohSize;
+                        deltaLohSize = statistics.LohSizeDelta;
                         args.CellData.Value = deltaLohSize.ToString("N0");
                     }
                     // The colour follows whichever delta was actually displayed, not always the
@@ -216,11 +216,11 @@ namespace Analysis
                     }
                     break;
                 case "columnManagedObjectsDeltaLOHCount":
-                    var deltaLohCount = statistics.DeltaGen3Count;
+                    var deltaLohCount = statistics.Gen3CountDelta;
                     if (deltaLohCount > 0) {
                         args.CellData.Value = deltaLohCount.ToString("N0");
                     } else {
-                        deltaLohCount = statistics.DeltaLohCount;
+                        deltaLohCount = statistics.LohCountDelta;
                         args.CellData.Value = deltaLohCount.ToString("N0");
                     }
 
@@ -258,7 +258,7 @@ namespace Analysis
                     args.CellData.Value = statistics.Count.ToString("N0");
                     break;
                 case "columnManagedObjectsDeltaCount":
-                    var deltaCount = statistics.DeltaCount;
+                    var deltaCount = statistics.CountDelta;
                     args.CellData.Value = deltaCount.ToString("N0");
                     // The cast selects the long overload of ApplyDeltaStyle, which has no NaN
                     // handling.

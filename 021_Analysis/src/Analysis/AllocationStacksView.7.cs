@@ -193,7 +193,7 @@ namespace Analysis
                     // The level-1 row expands itself so the type list is shown without a click.
                     e.Row.Expand();
 
-                    SortChildrenList(allRow);
+                    SortTypeStatistics(allRow);
                     e.Children = allRow;
 
                     return;

@@ -326,7 +326,7 @@ namespace Analysis
       }
     }
 
-    private void ResetState()
+    internal void ResetState()
     {
       // The cache may not exist yet, so it is cleared only when present.
       Dictionary<long, long> dictionary = this.loadedCache;
@@ -416,6 +416,7 @@ namespace Analysis
       closure.CaptureProcess = this.host.Process;
       closure.BasePath =
         Path.ChangeExtension(closure.OutputPath, ".drtmo");
+      this.CacheIndexFilePath = closure.BasePath;
       closure.ObjectRootsPath =
         Path.ChangeExtension(closure.OutputPath, ".drtmor");
       closure.ManagedObjectsPath =

@@ -355,7 +355,7 @@ namespace Analysis
 		/// </summary>
 		private List<FunctionInfo> GetFunctionInfos(ObjectDetailsNode e)
 		{
-			var stackAsFiList = allocationData.GetAllocationStack(e.StackId,
+			var stackAsFiList = allocationData.GetAllocationStack(e.Id,
 				host.FunctionInfoMap);
 			return stackAsFiList;
 		}

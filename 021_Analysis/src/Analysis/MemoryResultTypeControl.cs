@@ -168,7 +168,7 @@ namespace Analysis
             // still compare as a change on the next call.
             currentOptions = e.Clone(true);
 
-            allocationStacksView.Reset();
+            allocationStacksView.ResetState();
             allocationStacksView.ApplyOptions(e);
             
             SetZoom(host.PercentageZoom);
@@ -299,7 +299,7 @@ namespace Analysis
             // Both sides must be this type; any other view type throws an invalid cast.
             var other = (MemoryResultTypeControl)e;
 
-            allocationStacksView.Synchronize(other
+            allocationStacksView.SetCompareView(other
                 .allocationStacksView);
             memoryOverviewPanel.Synchronize(other
                 .memoryOverviewPanel);
@@ -321,7 +321,7 @@ namespace Analysis
 
             try
             {
-                allocationStacksView?.Release();
+                allocationStacksView?.ReleaseCacheFile();
             }
             catch
             {

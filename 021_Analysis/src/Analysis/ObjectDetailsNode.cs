@@ -19,6 +19,9 @@ namespace Analysis
 
         public int ParentId;
 
+        /// <summary>The size of the object allocated at this site (set on the per-object copies the details list shows).</summary>
+        public uint Size;
+
         public ObjectDetailsNode()
         {
         }

@@ -477,7 +477,7 @@ namespace Analysis
                 {
                     using (FileStream stream = new FileStream(lsFilePath, FileMode.Open, FileAccess.Read, FileShare.Read, 10 * 1024 * 1024))
                     {
-                        data.AllocationStackSiteId2SiteInfo = ObjectDetailsNode.Load(stream);
+                        data.AllocationStackSiteId2SiteInfo = ObjectDetailsNode.ReadRecords(stream);
                         stream.Close();
                     }
                 }
