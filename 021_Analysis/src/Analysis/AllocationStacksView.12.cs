@@ -159,7 +159,7 @@ namespace Analysis
 
                     Owner.Context?.ProgressIndicator?.EndWait(Owner.detailSplitContainer.Panel1);
                     ProgressInfo?.End();
-                    Owner.Context.ResetAnalysis();
+                    Owner.Context.RefreshViews();
                 }
                 catch
                 {
@@ -484,12 +484,12 @@ namespace Analysis
 
             internal int CompareByThirdValue(CallTreeNode3 first, CallTreeNode3 second)
             {
-                return Math.Sign(first.SelfTime - second.SelfTime) * SortDirection;
+                return Math.Sign(first.HitCountDelta - second.HitCountDelta) * SortDirection;
             }
 
             internal int CompareByFourthValue(CallTreeNode3 first, CallTreeNode3 second)
             {
-                return Math.Sign(first.AverageTime - second.AverageTime) * SortDirection;
+                return Math.Sign(first.TotalTimeDelta - second.TotalTimeDelta) * SortDirection;
             }
         }
 

@@ -35,7 +35,7 @@ namespace Analysis {
                     AllocationSiteRef disposeInfo = null;
                     // The null-conditional leaves disposeInfo null when there is no map, so the
                     // dispose fields stay at their defaults.
-                    Context.OwnerState.Owner.allocationData.ObjectAllocationMap
+                    Context.OwnerState.Owner.allocationData.rootSummary
                         ?.TryGetValue(
                             (long)simpleNode.ObjectAddress,
                             out disposeInfo);
@@ -210,14 +210,14 @@ namespace Analysis {
         {
             public int Direction;
 
-            internal int CompareCount(ReferenceNode first, ReferenceNode second)
+            internal int CompareCount(ObjectNode first, ObjectNode second)
             {
                 // Math.Sign keeps only the direction of the difference. Multiplying by Direction,
                 // expected to be 1 or -1, flips the order.
                 return Math.Sign(first.Count - second.Count) * Direction;
             }
 
-            internal int CompareSize(ReferenceNode first, ReferenceNode second)
+            internal int CompareSize(ObjectNode first, ObjectNode second)
             {
                 return Math.Sign(first.Size - second.Size) * Direction;
             }
@@ -228,7 +228,7 @@ namespace Analysis {
             public List<ObjectDetailsNode> Entries;
             public AllocationStacksView Owner;
             public int ProcessedCount;
-            public AllocationNode ResultSink;
+            public CallTreeNode3 ResultSink;
             public RtaProgressInfo Progress;
             public int TotalCount;
 

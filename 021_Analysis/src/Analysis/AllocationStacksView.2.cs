@@ -171,14 +171,14 @@ namespace Analysis
                     e.CellData.Value = row.totalTime.ToString("N0");
                     break;
                 case "columnManagedObjectAllocationMergedStacksDeltaCount":
-                    var deltaEventCount = row.CountDelta;
+                    var deltaEventCount = row.HitCountDelta;
                     e.CellData.Value = deltaEventCount.ToString("N0");
                     // The count delta is cast to long so the same style method used for sizes can
                     // be applied.
                     this.ApplyDeltaStyle(e.CellData, (long)deltaEventCount);
                     break;
                 case "columnManagedObjectAllocationMergedStacksDeltaSize":
-                    var deltaEventSize = row.SizeDelta;
+                    var deltaEventSize = row.TotalTimeDelta;
                     e.CellData.Value = deltaEventSize.ToString("N0");
                     this.ApplyDeltaStyle(e.CellData, deltaEventSize);
                     break;
@@ -640,10 +640,10 @@ namespace Analysis
                     CommonTools.setPrefixCellData(e, false);
                     break;
                 case "columnManagedObjectRootPathsTypeName":
-                    e.CellData.Value = node.TypeName;
+                    e.CellData.Value = node.Name;
                     // A ".///" suffix is appended so the type name is parsed into a FunctionInfo
                     // for the tooltip.
-                    FunctionInfo typeName = new FunctionInfo(node.TypeName + ".///");
+                    FunctionInfo typeName = new FunctionInfo(node.Name + ".///");
                     if (typeName != null)
                     {
                         this.host.CommonTools.addTooltip(e, typeName);
@@ -651,8 +651,8 @@ namespace Analysis
 
                     break;
                 case "columnManagedObjectRootPathsFieldName":
-                    e.CellData.Value = node.FieldName;
-                    this.host.CommonTools.addTooltip(e, "->" + node.FieldName);
+                    e.CellData.Value = node.IncomingRefName;
+                    this.host.CommonTools.addTooltip(e, "->" + node.IncomingRefName);
                     break;
                 case "columnManagedObjectRootPathsCount":
                     e.CellData.Value = node.Count.ToString("N0");

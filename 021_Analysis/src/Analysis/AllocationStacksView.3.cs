@@ -55,7 +55,7 @@ namespace Analysis
 					// records what must be cleared on the next refresh.
 					lock (chartSyncObject)
 					{
-						host.ClearMarks(markedTimes, SelectionColor);
+						host.HighlightRanges(markedTimes, SelectionColor);
 						host.TimelineControl?.AddTimeZones(collectContext.timestamps, SelectionColor);
 						markedTimes = collectContext.timestamps;
 					}
@@ -89,7 +89,7 @@ namespace Analysis
 					object chartSyncObject = host.ChartSyncObject;
 					lock (chartSyncObject)
 					{
-						host.ClearMarks(markedTimes, SelectionColor);
+						host.HighlightRanges(markedTimes, SelectionColor);
 						host.TimelineControl?.AddTimeZones(refreshState.context.timestamps, SelectionColor);
 						markedTimes = refreshState.context.timestamps;
 					}
@@ -173,7 +173,7 @@ namespace Analysis
 			byte generation = byte.MaxValue;
 			if (allocationData.rootSummary != null && allocationData.rootSummary.TryGetValue((long)simpleNode.ObjectAddress, out var value) && value != null)
 			{
-				disposeCount = value.DisposeCount;
+				disposeCount = (byte)Math.Min(value.DisposeCount, byte.MaxValue);
 				age = host.UserEventMarksProvider.GetRelativeTimeToLastSnapshot(value.AllocationTickCount);
 				dateTime = host.UserEventMarksProvider.GetTimeStampByTickCount(value.AllocationTickCount);
 				relativeTime = host.UserEventMarksProvider.GetRelativeTimeToAttachTime(value.AllocationTickCount);
@@ -378,7 +378,7 @@ namespace Analysis
 			}
 			lock (host.ChartSyncObject)
 			{
-				host.ClearMarks(markedTimes, SelectionColor);
+				host.HighlightRanges(markedTimes, SelectionColor);
 				host.TimelineControl.AddTimeZones(list, SelectionColor);
 				markedTimes = list;
 			}

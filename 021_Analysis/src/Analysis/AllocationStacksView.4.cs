@@ -62,25 +62,25 @@ namespace Analysis
 					case "columnManagedObjectDetailsGeneration":
 						nodes.Sort(delegate (ISimpleNode first, ISimpleNode second)
 						{
-							return second.GenerationWhenAlive.CompareTo(first.GenerationWhenAlive) * direction;
+							return GenerationWhenAlive(second).CompareTo(GenerationWhenAlive(first)) * direction;
 						});
 						break;
 					case "columnManagedObjectDetailsNumberOfPerformanceWarnings":
 						nodes.Sort(delegate (ISimpleNode first, ISimpleNode second)
 						{
-							return second.NumberOfPerformanceWarnings.CompareTo(first.NumberOfPerformanceWarnings) * direction;
+							return NumberOfPerformanceWarnings(second).CompareTo(NumberOfPerformanceWarnings(first)) * direction;
 						});
 						break;
 					case "columnManagedObjectDetailsIsEventHandlerRooted":
 						nodes.Sort(delegate (ISimpleNode first, ISimpleNode second)
 						{
-							return second.IsEventHandlerRooted.CompareTo(first.IsEventHandlerRooted) * direction;
+							return IsEventHandlerRooted(second).CompareTo(IsEventHandlerRooted(first)) * direction;
 						});
 						break;
 					case "columnManagedObjectDetailsDisposeCount":
 						nodes.Sort(delegate (ISimpleNode first, ISimpleNode second)
 						{
-							return second.DotNetCounters.Dispose.CompareTo(first.DotNetCounters.Dispose) * direction;
+							return DisposeCountOf(second).CompareTo(DisposeCountOf(first)) * direction;
 						});
 						break;
 					// Age and both creation-date columns all sort by CreationDateRelativeToTrace,
@@ -91,7 +91,7 @@ namespace Analysis
 					case "columnManagedObjectDetailsCreationDate":
 						nodes.Sort(delegate (ISimpleNode first, ISimpleNode second)
 						{
-							return second.CreationDateRelativeToTrace.CompareTo(first.CreationDateRelativeToTrace) * direction;
+							return CreationDateRelativeToTrace(second).CompareTo(CreationDateRelativeToTrace(first)) * direction;
 						});
 						break;
 					case "columnManagedObjectDetailsAddress":

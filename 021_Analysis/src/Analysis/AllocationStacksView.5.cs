@@ -84,7 +84,7 @@ namespace Analysis
             // attaches the shared binding handler.
             if (host != null)
             {
-                var originalIndex = stacksTree.RowBindings.Add(host.CommonTools.LightGrayBinding);
+                stacksTree.RowBindings.Add(host.CommonTools.LightGrayBinding);
                 stacksTree.GetBinding += host.CommonTools.GetRowBinding;
             }
 

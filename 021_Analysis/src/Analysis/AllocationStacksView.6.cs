@@ -44,7 +44,7 @@ namespace Analysis
                     // The type name is wrapped in a FunctionInfo so the shared helper can format
                     // the type cell in the same way as a function cell.
                     var functionInfo = new Pelreza.RuntimeAnalyzer.FunctionInfo(statistics.TypeName + ".///");
-                    TraceSession.CommonTools.ApplyFunctionInfo(args, functionInfo);
+                    TraceSession.CommonTools.Update_MultipleCaptionInfo_CellDataEventArgs(args, functionInfo);
                     break;
                 case "columnManagedObjectsSize":
                     args.CellData.Value = statistics.TotalSize.ToString("N0");

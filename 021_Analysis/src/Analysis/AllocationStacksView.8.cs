@@ -338,8 +338,8 @@ namespace Analysis
       this.ReleaseCacheFile();
       if (this.filterDialog != null)
       {
-        this.filterDialog.StartTime = 0L;
-        this.filterDialog.EndTime = 0L;
+        this.filterDialog.StartTime = 0;
+        this.filterDialog.EndTime = 0;
       }
 
       this.currentRootNode = null;

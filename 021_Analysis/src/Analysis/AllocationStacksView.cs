@@ -230,7 +230,7 @@ namespace Analysis
 			}
 
 			// 1 keeps the comparison order for ascending and -1 flips it for descending.
-			var sortModifier = (stacksTree.SortColumn.SortDirection == Infralution.Controls.VirtualTree.SortDirection.Ascending) ? 1 : -1;
+			var sortModifier = (stacksTree.SortColumn.SortDirection == System.ComponentModel.ListSortDirection.Ascending) ? 1 : -1;
 			
 			var list = n2.ParentTriggers.Values.ToList();
 			// Sorting is by column name. A column not listed here leaves the children in
@@ -243,28 +243,28 @@ namespace Analysis
 						// Math.Sign turns the difference into -1, 0 or 1, so a large count
 						// difference is never truncated by the cast to int. For example, counts 7
 						// and 3 give 1, and times -1 for descending that is -1, putting 7 first.
-						var result = (int)Math.Sign(x.Item1Count - y.Item1Count);
+						var result = (int)Math.Sign(x.hitCount - y.hitCount);
 						return result*sortModifier;
 					});
 					break;
 				case "columnManagedObjectAllocationMergedStacksSize":
 					list.Sort((x, y) => 
 					{
-						var result = (int)Math.Sign(x.Item1Size - y.Item1Size);
+						var result = (int)Math.Sign(x.totalTime - y.totalTime);
 						return result*sortModifier;
 					});
 					break;
 				case "columnManagedObjectAllocationMergedStacksDeltaCount":
 					list.Sort((x, y) => 
 					{
-						var result = (int)Math.Sign(x.Item2Count - y.Item2Count);
+						var result = (int)Math.Sign(x.HitCountDelta - y.HitCountDelta);
 						return result*sortModifier;
 					});
 					break;
 				case "columnManagedObjectAllocationMergedStacksDeltaSize":
 					list.Sort((x, y) => 
 					{
-						var result = (int)Math.Sign(x.Item2Size - y.Item2Size);
+						var result = (int)Math.Sign(x.TotalTimeDelta - y.TotalTimeDelta);
 						return result*sortModifier;
 					});
 					break;
@@ -308,12 +308,7 @@ namespace Analysis
 					// done shows 25%.
 					int progress = i;
 
-					psw.SetProgressAction(() =>
-					{
-						psw.ProgressBar.Value = progress;
-						int percent = (int)(((double)progress / (double)progressSize) * 100.0);
-						psw.MessageLabel.Text = @"Processing allocation stacks (" + percent + @"%)...";
-					});
+					psw.SetProgress((double)progress / (double)progressSize);
 				}
 			}, filterText);
 

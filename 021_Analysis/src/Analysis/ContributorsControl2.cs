@@ -686,7 +686,7 @@ namespace Analysis
                 switch (columnName)
                 {
                     case "columnThreadId":
-                        e.CellData.Value = this.TraceSession.GetCompleteThreadIdWithPrefix(rowItem.ThreadId);
+                        e.CellData.Value = this.TraceSession.GetFunctionNameById(rowItem.ThreadId);
                         break;
                     case "columnPrefixColumn":
                         {

@@ -345,9 +345,9 @@ namespace Analysis
                     IEnumerable<ISimpleNode> filteredNodes = mergeContext.nodes?.Where(filter.IsNotExcluded);
                     // Marks are swapped under the chart lock, so the timeline never draws a mix of
                     // old and new marks.
-                    lock (host.ChartSyncObject())
+                    lock (host.ChartSyncObject)
                     {
-                        host.RemoveTimeMarks(markedTimes, SelectionColor);
+                        host.HighlightRanges(markedTimes, SelectionColor);
                         host.TimelineControl?.AddTimeZones(mergeContext.timestamps, SelectionColor);
                         markedTimes = mergeContext.timestamps;
                     }

@@ -455,7 +455,7 @@ namespace Analysis
                 {
                     using (FileStream stream = new FileStream(loFilePath, FileMode.Open, FileAccess.Read, FileShare.Read, 10 * 1024 * 1024))
                     {
-                        data.rootSummary = ObjectNodeMap.Load(stream, ProgressInfo);
+                        data.rootSummary = ObjectNodeMap.ReadSamples(stream, ProgressInfo);
                     }
                 }
             }

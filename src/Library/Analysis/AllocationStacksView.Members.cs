@@ -1,5 +1,6 @@
 using System;
 using Pelreza.RuntimeAnalyzer;
+using Pelreza.RuntimeAnalyzer.AttachHelper;
 
 namespace Analysis
 {
@@ -89,6 +90,43 @@ namespace Analysis
             {
                 root.AddPath(item.Size, path);
             }
+        }
+
+        // The per-object values the details list sorts by (SortNodes), read as OnGetCellData2 reads them: the
+        // snapshot's allocation record of the object, its event-handler roots and dictionary spread.
+
+        private AllocationSiteRef AllocationOf(ISimpleNode node)
+        {
+            AllocationSiteRef value = null;
+            allocationData?.rootSummary?.TryGetValue((long)node.ObjectAddress, out value);
+            return value;
+        }
+
+        private byte GenerationWhenAlive(ISimpleNode node)
+        {
+            return AllocationOf(node)?.Generation ?? byte.MaxValue;
+        }
+
+        private int NumberOfPerformanceWarnings(ISimpleNode node)
+        {
+            return GetDistributionWarning(node.ObjectAddress);
+        }
+
+        private bool IsEventHandlerRooted(ISimpleNode node)
+        {
+            return allocationData?.EventHandlerRootedObjects?.Contains(node.ObjectAddress) ?? false;
+        }
+
+        private int DisposeCountOf(ISimpleNode node)
+        {
+            return AllocationOf(node)?.DisposeCount ?? 0;
+        }
+
+        /// <summary>Milliseconds from the attach to the object's allocation (int.MinValue without a record).</summary>
+        private int CreationDateRelativeToTrace(ISimpleNode node)
+        {
+            var allocation = AllocationOf(node);
+            return allocation == null ? int.MinValue : host.UserEventMarksProvider.GetRelativeTimeToAttachTime(allocation.AllocationTickCount);
         }
     }
 }

@@ -262,6 +262,11 @@ namespace Analysis
             return connector != null && connector.SendCommand(command, process);
         }
 
+        public void StopCycle()
+        {
+            ProgressIndicator?.StopCycle();
+        }
+
         public void RebuildCaches()
         {
             if (Process != null)

@@ -128,7 +128,7 @@ namespace Analysis
             UpdateCpuTime(0L);
         }
 
-        private void SetAttachedProcess(Process process, bool stopStatistics)
+        public void SetAttachedProcess(Process process, bool stopStatistics)
         {
             Process = process;
             if (TimelineControl != null)

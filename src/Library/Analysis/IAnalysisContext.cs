@@ -83,5 +83,9 @@ namespace Analysis
         /// <summary>Processor time of the profiled process, all and user mode, in milliseconds.</summary>
         double ProcessorTime();
         double ProcessorUserTime();
+        /// <summary>Sets the process the session follows (the timeline's too); stops the statistics timer when asked.</summary>
+        void SetAttachedProcess(Process process, bool stopStatistics);
+        /// <summary>Ends the busy text ProgressIndicator.StartCycle set.</summary>
+        void StopCycle();
     }
 }

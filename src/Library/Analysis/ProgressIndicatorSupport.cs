@@ -55,6 +55,11 @@ namespace Analysis
             CycleText = text ?? string.Empty;
         }
 
+        public void StopCycle()
+        {
+            CycleText = string.Empty;
+        }
+
         private static void SetCursor(Control control, Cursor cursor)
         {
             if (control.InvokeRequired) UiHelper.InvokeAsync(control, () => control.Cursor = cursor);
