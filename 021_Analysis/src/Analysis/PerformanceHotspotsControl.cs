@@ -440,7 +440,7 @@ namespace Analysis
                 this.TraceSession.OpenSession2(PerformanceFocus);
                 this.TraceSession?.ProgressIndicator?.BeginWait(this);
 
-                this.ShowCachedPerformanceEvents(false);
+                this.RebuildCallTree(false);
                 this.RebuildCachedRoots();
             }
             finally
@@ -466,7 +466,7 @@ namespace Analysis
                 CachedPerformanceEventsRoots = this.cachedItems;
             }
 
-            this.OnPerformanceEventsInstantChange(sender, e);
+            this.ApplyFilter(sender, e);
         }
 
         /// <summary>
@@ -770,7 +770,7 @@ namespace Analysis
             List<CallTreeNode4> matchingEvents = new List<CallTreeNode4>();
             if (!this.isInitialized)
             {
-                matchingEvents = this.CachedPerformanceEvents.ChildNodes
+                matchingEvents = this.CachedPerformanceEvents.Children
                     .Where(node => this.MatchesFilter(node, this.TraceSession.CommonTools.GetFilterText(this.PerformanceEventsFilter), false))
                     .ToList();
                 filteredEvents.AddRange(matchingEvents);
@@ -781,7 +781,7 @@ namespace Analysis
             }
 
             CallTreeNode4 threadsRoot = new CallTreeNode4();
-            foreach (CallTreeNode4 threadNode in this.CachedPerformanceEvents.ChildNodes)
+            foreach (CallTreeNode4 threadNode in this.CachedPerformanceEvents.Children)
             {
                 // Thread nodes with ThreadId 0 are skipped in the per-thread mode.
                 if (threadNode.ThreadId != 0)
@@ -935,7 +935,7 @@ namespace Analysis
                                 {
                                     return;
                                 }
-                                double cpuTimeTotal = this.GetCpuTimeTotal(node);
+                                double cpuTimeTotal = node.EffectiveCpuTotalTime;
                                 // Dividing by ClockSpeed / 1000 equals the * 1000 / ClockSpeed
                                 // used for own times, so the units are the same milliseconds.
                                 cpuTimeTotal /= (double)this.TraceSession.ClockSpeed / 1000d;
@@ -978,7 +978,7 @@ namespace Analysis
                                 }
                                 // The delta is shown as a percent of the compared node's total CPU
                                 // time. For example, a delta of 50 against 200 gives 25.
-                                double deltaPercent = 100d * (this.GetDeltaCpuTimeTotal(node) / node.ReferenceNode.CpuTotalTime);
+                                double deltaPercent = 100d * ((double)node.EffectiveCpuTotalTimeDifference / node.ReferenceNode.CpuTotalTime);
                                 e.CellData.Value = deltaPercent;
                                 this.ApplyDeltaStyle(e.CellData, deltaPercent);
                                 break;
@@ -995,7 +995,7 @@ namespace Analysis
                         case "columnPerformanceClockTotalTime2Runtime":
                         case "columnPerformanceDeltaClockTotalTime2Runtime":
                             {
-                                double clockTimeTotal = this.GetClockTimeTotal(node);
+                                double clockTimeTotal = node.EffectiveClockTotalTime;
                                 double percent = Math.Round(100d * clockTimeTotal / rootClockTimeTotal, 0);
                                 e.CellData.Value = (int)percent;
                                 e.CellData.ShowText = false;
@@ -1031,7 +1031,7 @@ namespace Analysis
                                 {
                                     return;
                                 }
-                                double clockTimeTotal = this.GetClockTimeTotal(node);
+                                double clockTimeTotal = node.EffectiveClockTotalTime;
                                 clockTimeTotal /= (double)this.TraceSession.ClockSpeed / 1000d;
                                 if (clockTimeTotal >= 0d)
                                 {
@@ -1051,7 +1051,7 @@ namespace Analysis
                                 {
                                     return;
                                 }
-                                double deltaCpuTimeTotal = this.GetDeltaCpuTimeTotal(node);
+                                double deltaCpuTimeTotal = node.EffectiveCpuTotalTimeDifference;
                                 double deltaCpuTimeTotalMs = deltaCpuTimeTotal / ((double)this.TraceSession.ClockSpeed / 1000d);
                                 e.CellData.Value = deltaCpuTimeTotalMs;
                                 this.ApplyDeltaStyle(e.CellData, deltaCpuTimeTotal);
@@ -1061,7 +1061,7 @@ namespace Analysis
                         case "columnPerformanceCPUTotalTime2Runtime":
                         case "columnPerformanceDeltaCPUTotalTime2Runtime":
                             {
-                                double cpuTimeTotal = this.GetCpuTimeTotal(node);
+                                double cpuTimeTotal = node.EffectiveCpuTotalTime;
                                 double percent = Math.Round(100d * cpuTimeTotal / rootCpuTimeTotal, 0);
                                 e.CellData.Value = (int)percent;
                                 e.CellData.ShowText = false;
@@ -1148,7 +1148,7 @@ namespace Analysis
                                 {
                                     return;
                                 }
-                                double deltaPercent = 100d * (this.GetDeltaClockTimeTotal(node) / node.ReferenceNode.ClockTotalTime);
+                                double deltaPercent = 100d * ((double)node.EffectiveClockTotalTimeDifference / node.ReferenceNode.ClockTotalTime);
                                 e.CellData.Value = deltaPercent;
                                 this.ApplyDeltaStyle(e.CellData, deltaPercent);
                                 break;
@@ -1164,7 +1164,7 @@ namespace Analysis
                                 {
                                     return;
                                 }
-                                double deltaClockTimeTotal = this.GetDeltaClockTimeTotal(node);
+                                double deltaClockTimeTotal = node.EffectiveClockTotalTimeDifference;
                                 double deltaClockTimeTotalMs = deltaClockTimeTotal / ((double)this.TraceSession.ClockSpeed / 1000d);
                                 e.CellData.Value = deltaClockTimeTotalMs;
                                 this.ApplyDeltaStyle(e.CellData, deltaClockTimeTotal);
@@ -1291,7 +1291,7 @@ namespace Analysis
         {
             this.PerformanceFocus = string.Empty;
             this.toolstripTextBoxPerformanceFocus.Text = string.Empty;
-            this.ShowCachedPerformanceEvents(false);
+            this.RebuildCallTree(false);
 
             this.linkedHotspotsControl = hotspotsControl;
             this.owner = callTreeControl;

@@ -121,7 +121,7 @@ namespace Analysis
         public virtual bool IsInstantFilterEnabled { get; set; }
 
         /// <summary>The view follows the stacks (a call tree); otherwise it lists the functions (hot spots).</summary>
-        protected virtual bool UseCallTreeStackGrouping => true;
+        protected virtual bool UseCallTreeStackGrouping { get; set; } = true;
 
         public bool UseLineLevel { get; private set; }
 
@@ -198,12 +198,109 @@ namespace Analysis
         protected void RebuildCallTree(bool keepSelection)
         {
             object selected = keepSelection ? callTree?.SelectedItem : null;
+            CachedPerformanceEvents = BuildRoot(UseCallTreeStackGrouping, isInitialized);
+            if (callTree != null)
+            {
+                callTree.UpdateRows();
+                if (selected != null)
+                {
+                    callTree.SelectedItem = selected;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The trees the detail pages (callers, callees, contributors: CallTreeBuilder) start from, for the merged
+        /// view (cachedItems) and per thread (cachedStackInfo): the call tree along the stacks (CompareRoot) and the
+        /// hot-spot list (HotSpotRoot). Each rebuild also adds one slice to TimeSliceBreakdown.
+        /// </summary>
+        protected void RebuildCachedRoots()
+        {
+            cachedItems = new HotSpotTrees { CompareRoot = BuildRoot(true, false), HotSpotRoot = BuildRoot(false, false) };
+            cachedStackInfo = new HotSpotTrees { CompareRoot = BuildRoot(true, true), HotSpotRoot = BuildRoot(false, true) };
+            CachedPerformanceEventsRoots = isInitialized ? cachedStackInfo : cachedItems;
+            AddTimeSlice(cachedStackInfo.HotSpotRoot);
+        }
+
+        /// <summary>The detail pages' start trees of the current mode (RebuildCachedRoots).</summary>
+        protected HotSpotTrees CachedPerformanceEventsRoots { get; set; }
+
+        /// <summary>Maps threads and locations of a compared session onto this one; null unless two sessions are compared.</summary>
+        protected ThreadMatcher CachedPerformanceEventsCallStackDictionary { get; set; }
+
+        /// <summary>
+        /// The samples in slices, one per rebuild of the cached roots (each a refresh of the session's data): per thread
+        /// and function the times added since the slice before, stamped with the session's time. The timeline tab shows them.
+        /// </summary>
+        protected List<Dictionary<ThreadFunctionInfo, ProfilerSample>> TimeSliceBreakdown { get; } = new List<Dictionary<ThreadFunctionInfo, ProfilerSample>>();
+
+        private Dictionary<ThreadFunctionInfo, ProfilerSample> lastTotals = new Dictionary<ThreadFunctionInfo, ProfilerSample>();
+
+        private void AddTimeSlice(CallTreeNode4 byThreadHotSpots)
+        {
+            ulong stamp = (ulong)Math.Max(0L, host?.NowTime ?? 0L);
+            var totals = new Dictionary<ThreadFunctionInfo, ProfilerSample>();
+            var slice = new Dictionary<ThreadFunctionInfo, ProfilerSample>();
+            foreach (CallTreeNode4 thread in byThreadHotSpots.Children)
+            {
+                foreach (CallTreeNode4 function in thread.Children)
+                {
+                    if (function.LocatorInfo?.FunctionInfo == null)
+                    {
+                        continue;
+                    }
+                    var key = new ThreadFunctionInfo(thread.ThreadId, function.LocatorInfo.FunctionInfo);
+                    var total = new ProfilerSample
+                    {
+                        CpuTotalTime = function.CpuTotalTime,
+                        ClockTotalTime = function.ClockTotalTime,
+                        CpuOwnTime = function.OwnCpuTime,
+                        ClockOwnTime = function.OwnClockTime,
+                        SampleCount = (int)function.SampleCount,
+                        Timestamp = stamp
+                    };
+                    totals[key] = total;
+                    ProfilerSample before;
+                    lastTotals.TryGetValue(key, out before);
+                    var added = new ProfilerSample
+                    {
+                        CpuTotalTime = total.CpuTotalTime - (before?.CpuTotalTime ?? 0L),
+                        ClockTotalTime = total.ClockTotalTime - (before?.ClockTotalTime ?? 0L),
+                        CpuOwnTime = total.CpuOwnTime - (before?.CpuOwnTime ?? 0L),
+                        ClockOwnTime = total.ClockOwnTime - (before?.ClockOwnTime ?? 0L),
+                        SampleCount = total.SampleCount - (before?.SampleCount ?? 0),
+                        Timestamp = stamp
+                    };
+                    if (added.SampleCount != 0 || added.ClockTotalTime != 0 || added.CpuTotalTime != 0)
+                    {
+                        slice[key] = added;
+                    }
+                }
+            }
+            lastTotals = totals;
+            TimeSliceBreakdown.Add(slice);
+        }
+
+        /// <summary>Whether the node's function holds the filter text (an empty filter takes every node).</summary>
+        protected bool MatchesFilter(CallTreeNode4 node, string text, bool ignoreCase)
+        {
+            if (CommonTools.IsEmptyFilter(text))
+            {
+                return true;
+            }
+            FunctionInfo function = node?.LocatorInfo?.FunctionInfo;
+            return function != null && Pelreza.Common.Utility.IsMatch(text.ToLower(), function.MethodNameWithoutArgs.ToLower());
+        }
+
+        /// <summary>The call tree or hot-spot list (stackGrouping) of DataSource, per thread when byThread.</summary>
+        private CallTreeNode4 BuildRoot(bool stackGrouping, bool byThread)
+        {
             CallTreeNode4 root = new CallTreeNode4();
             string focus = string.IsNullOrEmpty(PerformanceFocus) || PerformanceFocus.Trim('*').Length == 0 ? null : PerformanceFocus.ToLower();
             foreach (KeyValuePair<long, List<StackSample>> thread in DataSource ?? new Dictionary<long, List<StackSample>>())
             {
                 CallTreeNode4 top = root;
-                if (isInitialized)
+                if (byThread)
                 {
                     top = ChildOf(root, "thread:" + thread.Key, null, thread.Key);
                     if (!(top is ThreadSummaryNode))
@@ -225,8 +322,8 @@ namespace Analysis
                     {
                         AddTimes(top, sample, false);
                     }
-                    long threadId = isInitialized ? thread.Key : 0L;
-                    if (UseCallTreeStackGrouping)
+                    long threadId = byThread ? thread.Key : 0L;
+                    if (stackGrouping)
                     {
                         // The stack is held innermost frame first; the tree grows from the outermost.
                         CallTreeNode4 parent = top;
@@ -253,15 +350,7 @@ namespace Analysis
                 }
             }
             CallTreeNode4.IsDirty = true;
-            CachedPerformanceEvents = root;
-            if (callTree != null)
-            {
-                callTree.UpdateRows();
-                if (selected != null)
-                {
-                    callTree.SelectedItem = selected;
-                }
-            }
+            return root;
         }
 
         /// <summary>Selects the first row where nothing is selected yet.</summary>

@@ -304,6 +304,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public string Get_NormalizedToLowerFilterString(ToolStripTextBox box) => GetFilterText(box);
         public string MakeAggregatedRootEventRuleText(ToolStripTextBox box) => GetFilterText(box);
         public string TrimChars(ToolStripTextBox box) => GetFilterText(box);
+        public string GetTrimmedNonNull(ToolStripTextBox box) => GetFilterText(box);
         public string c52dc5cfa1af61dfbd8337200bf60858a(ToolStripTextBox box) => GetFilterText(box);
         public string getFilterText(ToolStripTextBox box) => GetFilterText(box);
 
@@ -770,6 +771,9 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public void SetModuleLocation(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
         public void SetSourceFileImageForFunctionInfo(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
         public void SetTooltipForStackColumn(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
+        public void ApplyFunctionStyle(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
+        public void SelectStackInfo(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
+        public void UpdateLinkColor(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
         public void SetTreeCellDataInfo(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
         public void Update_MultipleCaptionInfo_CellDataEventArgs(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
         public void c6f410b4be6117aa98250b192203c68fa(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
@@ -823,6 +827,10 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public void SetDefaultColors(GetCellDataEventArgs e) => SetDefaultCellStyle(e);
         public void SetDefaultContextMenuAsTagForTheReferencedCellDataText(GetCellDataEventArgs e) => SetDefaultCellStyle(e);
         public void SetSourceFont(GetCellDataEventArgs e) => SetDefaultCellStyle(e);
+        public void SetTextColorAndMarkUngrouped(GetCellDataEventArgs e) => SetDefaultCellStyle(e);
+
+        /// <summary>A grouping row (FunctionRowItem) in bold.</summary>
+        public void ApplyGroupStyle(GetCellDataEventArgs e) => setBoldToolTipFont(e);
         public void Update_CompleteInfo_CellDataEventArgs(GetCellDataEventArgs e) => SetDefaultCellStyle(e);
         public void VirtualTreeCellDataHandlerPrepare(GetCellDataEventArgs e) => SetDefaultCellStyle(e);
         public void c2a87ae4429f805065e0f582eba94681e(GetCellDataEventArgs e) => SetDefaultCellStyle(e);
@@ -886,6 +894,10 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public void VirtualTree_GetBinding(object sender, GetBindingEventArgs e) => OnGetBinding(sender, e);
         public void cdc3378a0ced708bc126c062b20deacbd(object sender, GetBindingEventArgs e) => OnGetBinding(sender, e);
         public void virtualTreeExStacks_GetBinding(object sender, GetBindingEventArgs e) => OnGetBinding(sender, e);
+
+        public void ApplyZoom(IEnumerable<VirtualTreeEx> trees, double zoom) => SetZoom(trees, zoom);
+        public void ApplyPercentageZoom(IEnumerable<VirtualTreeEx> trees, double zoom) => SetZoom(trees, zoom);
+        public void RefreshMilliSecondsPercentage(IEnumerable<VirtualTreeEx> trees, double zoom) => SetZoom(trees, zoom);
 
         /// <summary>The trees' font and row height follow the zoom (1 = 100 %).</summary>
         public void SetZoom(IEnumerable<VirtualTreeEx> trees, double zoom)
