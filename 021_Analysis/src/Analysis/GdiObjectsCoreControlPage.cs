@@ -16,7 +16,7 @@ namespace Analysis
   /// <summary>
   /// Shows the GDI object types, their instances and the allocation stacks of the selected instances.
   /// </summary>
-  internal sealed class GdiObjectsCoreControlPage : TreeResultControl
+  internal sealed partial class GdiObjectsCoreControlPage : TreeResultControl
   {
     #region Private Variables
     private SplitContainer d_splitContainerOuter;

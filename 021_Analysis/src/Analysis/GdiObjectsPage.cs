@@ -15,18 +15,16 @@ namespace Analysis
   /// </summary>
   internal sealed class GdiObjectsPage : TreeResultControl, ITimelineView, IDisposable
     {
-        private GdiCtrl _GdiControl;
+        private GdiObjectsCoreControlPage _GdiControl;
 
         internal GdiObjectsPage(IAnalysisContext session = null)
             : base(session)
         {
             InitializeComponent();
 
-            // Created after InitializeComponent so the child fills the page; it copies the page's
-            // caption visibility.
-            _GdiControl = new GdiCtrl(host)
+            // Created after InitializeComponent so the child fills the page.
+            _GdiControl = new GdiObjectsCoreControlPage(host)
             {
-                lblCaption_Visible = lblCaption_Visible,
                 Dock = DockStyle.Fill
             };
             Controls.Add(_GdiControl);
@@ -46,9 +44,9 @@ namespace Analysis
             get
             {
                 List<VirtualTreeEx> ret = new List<VirtualTreeEx>();
-                ret.Add(_GdiControl?.GdiTreeView);
-                ret.Add(_GdiControl?.GdiObjSizeTree);
-                ret.Add(_GdiControl?.GdiObjAgeTree);
+                ret.Add(_GdiControl?.TreeControlTypesOverview);
+                ret.Add(_GdiControl?.TreeControlAllocationStacks);
+                ret.Add(_GdiControl?.TreeControlInstances);
                 return ret;
             }
         }
@@ -114,7 +112,7 @@ namespace Analysis
 
         internal void RefreshView()
         {
-            _GdiControl.RefreshView();
+            _GdiControl.UpdateTypeSummary();
         }
 
         private void LoadDescribeSummaryFromFile(string path)
@@ -135,7 +133,7 @@ namespace Analysis
                     Action update = new Action(() =>
                     {
                         // load particular control's summary
-                        _GdiControl.ReaderFinishHandler();
+                        _GdiControl.UpdateTypeSummary();
                     });
                     // call ui update in UI main thread                  
                     UiHelper.InvokeSynchronously(this, update);
