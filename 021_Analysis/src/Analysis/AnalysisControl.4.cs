@@ -43,11 +43,11 @@ namespace Analysis {
         }
         bool lUncompressReady = false;
         var lCopyResult = false;
-        // lCopyResult becomes true only if PrepareDbStore returns normally. lUncompressReady is
+        // lCopyResult becomes true only if the extraction returns normally. lUncompressReady is
         // set in finally, so it also becomes true when that call throws.
         ThreadPool.QueueUserWorkItem(pState => {
           try {
-            RtaSessionContent.Instance.DatabaseStoreControl.PrepareDbStore(activeFilter);
+            new SnapshotLoader { tracker = new ExtractProgressTracker { owner = this, archivePath = activeFilter, bytesPerEntry = new Dictionary<string, long>(), progress = lProgressId } }.ExtractArchive(null);
             lCopyResult = true;
           } finally {
             lUncompressReady = true;

@@ -155,7 +155,7 @@ namespace Analysis {
                     // The chart title is left unset when the command line contains "/$rta$skip".
                     if (!Environment.CommandLine.Contains("/$rta$skip")) loader.Owner.TimelineControl.SetChartTitle(loader.LastPath);
                     if (loader.Owner.TimelineControl.ApplicationType != Pelreza.RuntimeAnalyzer.Forms.ApplicationTypes.CrashDump) {
-                        if (loader.Owner.TimelineControl.IsLiveSession) loader.Owner.TraceJobControl?.JobPanel.SetActive(true);
+                        if (loader.Owner.TimelineControl.IsLiveSession) loader.Owner.TraceJobControl?.Context?.SetFullScreen(true);
                     }
                     // Grid lines are shown only when no compare file is set.
                     loader.Owner.TimelineControl.SetGridVisible(String.IsNullOrEmpty(loader.Owner.compareFilePath));

@@ -448,7 +448,7 @@ namespace Analysis {
                     TimelineControl = ApplicationViewFactory.CreatePage(Options.ApplicationTypes, this);
                     if (TimelineControl != null) {
                         if (this.TraceJobControl != null) {
-                            this.TraceJobControl.Controller.TimelineControl = this.TimelineControl;
+                            this.TraceJobControl.Context.Timeline = this.TimelineControl;
                         }
                     }
                 }

@@ -48,11 +48,11 @@ namespace Analysis
             CoreControl = coreControl;
 
             var jobControl = new RtaTraceJobCreatorControl();
-            jobControl.SessionHost = this;
+            jobControl.Context = this;
             // The top padding grows with the context's PaddingY, so the job form clears the
             // panel's header.
             jobControl.Padding = new Padding(3, 8 + _paddingY, 3, 3);
-            jobControl.HistoryFile = System.IO.Path.Combine(PathUtils.HistoryDir, ProductName + ".history");
+            jobControl.HistoryPath = System.IO.Path.Combine(PathUtils.HistoryDir, ProductName + ".history");
             _jobControl = jobControl;
 
             // This runs before InitializeComponent, so the timeline panel is still null here and

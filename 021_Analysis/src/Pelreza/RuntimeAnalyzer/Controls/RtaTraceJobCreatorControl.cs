@@ -18,7 +18,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
 	/// upcoming process, or attach to a running one. Context must be set before the control loads,
 	/// because OnLoad and the toolbar button properties go through it.
 	/// </summary>
-	public class RtaTraceJobCreatorControl : System.Windows.Forms.UserControl
+	public partial class RtaTraceJobCreatorControl : System.Windows.Forms.UserControl
 	{
         #region Fields
         bool									m_readOnly = false;
