@@ -16,7 +16,7 @@ using Pelreza.Common;
 
 namespace Analysis
 {
-    internal sealed class ActiveThreadsPage : TreeResultControl, IThreadListView, ITimelineView, IDisposable
+    internal sealed partial class ActiveThreadsPage : TreeResultControl, IThreadListView, ITimelineView, IDisposable
     {
         private System.Windows.Forms.Timer instantFilterTimer;
         private ToolStripContainer toolStripContainerThreads;

@@ -400,7 +400,7 @@ namespace Analysis
           data.Sort((e1, e2) => Math.Sign((long)(e1.TotalInUse - e2.TotalInUse)) * sortDirection);
           break;
         case "columnNativeMemoryEvents_Operation":
-          data.Sort((e1, e2) => string.Compare(e1.MemoryEventTypeName, e2.MemoryEventTypeName) * sortDirection);
+          data.Sort((e1, e2) => string.Compare(e1.OperationName, e2.OperationName) * sortDirection);
           break;
         case "columnNativeMemoryEvents_Address":
           data.Sort((e1, e2) => Math.Sign((long)(e1.MemPointerAddress - e2.MemPointerAddress)) * sortDirection);
@@ -642,11 +642,11 @@ namespace Analysis
       }
       bool matched;
       string pattern = "*" + filterText.ToLower() + "*";
-      if (Pelreza.Common.Utility.IsMatch(pattern, memInfo.FilterTypeName))
+      if (Pelreza.Common.Utility.IsMatch(pattern, memInfo.OperationNameLower))
       {
         matched = true;
       }
-      else if (Pelreza.Common.Utility.IsMatch(pattern, memInfo.FilterAddressText))
+      else if (Pelreza.Common.Utility.IsMatch(pattern, memInfo.AddressText))
       {
         matched = true;
       }
@@ -744,7 +744,7 @@ namespace Analysis
             e.CellData.Format = "{0:N0}";
             break;
           case "columnNativeMemoryEvents_Operation":
-            e.CellData.Value = win32AllocationInfo.MemoryEventTypeName;
+            e.CellData.Value = win32AllocationInfo.OperationName;
             break;
           case "columnNativeMemoryEvents_Address":
             {
@@ -986,7 +986,7 @@ namespace Analysis
               MemoryBlock alloc_def = new MemoryBlock() { MemPointerAddress = baseAddress, opType = opType, regionOffset = idx++, Position = pos };
               Int64 length = reader.ReadInt64();
 
-              if (alloc_def.IsKernel32VirtualAlloc || alloc_def.IsWorkingSetEntry)
+              if (alloc_def.IsVirtualAlloc || alloc_def.IsVirtualFree)
               {
                 vidDictionary = vid_VirtualAllocs2;
               }
@@ -995,11 +995,11 @@ namespace Analysis
                 vidDictionary = vid_VirtualAllocs;
               }
 
-              if (alloc_def.IsFreeOperation)
+              if (alloc_def.IsFree)
               {
                 // The running total of bytes in use shrinks by the bytes actually matched, which
                 // can be less than the requested free length.
-                long foundLength = FindLoadedProcessesAllocationLength(baseAddress, length, vidDictionary, alloc_def.IsWorkingSetEntry);
+                long foundLength = FindLoadedProcessesAllocationLength(baseAddress, length, vidDictionary, alloc_def.IsVirtualFree);
                 read_length -= foundLength;
               }
               else
