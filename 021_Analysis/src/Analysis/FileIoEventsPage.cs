@@ -1608,7 +1608,7 @@ namespace Analysis
 								break;
 							}
 
-							e.CellData.Value = statInfo.OperationString;
+							e.CellData.Value = statInfo.OperationName;
 						}
 						break;
 					}
@@ -1694,7 +1694,7 @@ namespace Analysis
 			}
 			else if (sortName == "columnIOEvents_Operation")
 			{
-				traceEvents.Sort(delegate (OperationNode a, OperationNode b) { return string.CompareOrdinal(a.OperationString, b.OperationString) * result; });
+				traceEvents.Sort(delegate (OperationNode a, OperationNode b) { return string.CompareOrdinal(a.OperationName, b.OperationName) * result; });
 			}
 			else if (sortName == "columnIOEvents_Length")
 			{

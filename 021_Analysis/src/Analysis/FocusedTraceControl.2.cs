@@ -76,10 +76,10 @@ namespace Analysis
 			bool groupByClassName = groupByClassNameButton.Checked;
 			bool flatten = false;
 			treeviewModeData.Rebuild(childItems, showByThread, groupByNamespace, groupByClassName, flatten);
-			List<CallTreeNode> threadChilds = treeviewModeData.RootNode.ChildNodes;
+			List<CallTreeNode> threadChilds = treeviewModeData.Root.ChildNodes;
 			SortRecords(threadChilds, callTree.SortColumn.Name);
 			CallTreeNode4.IsDirty = false;
-			aChildrenRequest.Children = new List<CallTreeNode> { treeviewModeData.RootNode };
+			aChildrenRequest.Children = new List<CallTreeNode> { treeviewModeData.Root };
 		}
 
 		private void OnShowOwnTimeChanged(object sender, EventArgs e)
@@ -144,7 +144,7 @@ namespace Analysis
 				{
 					try
 					{
-						wrapper = CachedPerformanceEvents.CacheHierarchicRootEvents();
+						wrapper = BuildPerformanceTree();
 					}
 					finally
 					{
@@ -208,7 +208,7 @@ namespace Analysis
 			// Cycles per microsecond, rounded to an int: a 2,400,000,000 Hz clock gives 2400, so a
 			// threshold of 5 becomes 12000 cycles of average own time.
 			int clockSpeed = Convert.ToInt32(host.ClockSpeed / 1000000.0);
-			int performanceThresholdCycles = host.Options.PerformanceThresholdCycles4AvgExecTime * clockSpeed;
+			int performanceThresholdCycles = (int)(host.Options.PerformanceThresholdCycles4AvgExecTime * clockSpeed);
 			string filterText = host.CommonTools.ConvertLiteralNewLineChars(PerformanceEventsFilter);
 			List<CallTreeNode> list = new List<CallTreeNode>();
 			List<CallTreeNode> list2 = new List<CallTreeNode>();

@@ -284,7 +284,7 @@ namespace Analysis
                     firstList.Sort(delegate(CallTreeNode data, CallTreeNode data1)
                     {
                         // Sorting by function name uses the culture-sensitive string CompareTo.
-                        return data.MethodNameWithArgs.CompareTo(data1.MethodNameWithArgs) * ds;
+                        return string.Compare(data.LocatorInfo?.FunctionInfo?.MethodNameWithArgs, data1.LocatorInfo?.FunctionInfo?.MethodNameWithArgs, StringComparison.CurrentCulture) * ds;
                     });
                     break;
             }
@@ -481,12 +481,12 @@ namespace Analysis
                                     host.ProgressIndicator.StartCycle("Collecting missed performance data...");
 
                                 // Instant filtering is switched on before the cycle is stopped and
-                                // the source is filtered, so FilterDataSource runs in instant
+                                // the rows are refreshed, so RefreshRows runs in instant
                                 // mode.
                                 instantFilterButton.Checked = true;
 
                                 host.StopCycle();
-                                this.FilterDataSource(null);
+                                this.RefreshRows(null, EventArgs.Empty);
 
                             },
                             delegate
@@ -504,7 +504,7 @@ namespace Analysis
         /// </summary>
         private List<PerformanceData> DistinctRecordsByKey(List<PerformanceData> entries)
         {
-            return entries.GroupBy(x => x.FunctionLocator).Select(x => x.Select(y => y).First()).ToList();
+            return entries.GroupBy(x => x.FunctionID).Select(x => x.Select(y => y).First()).ToList();
         }
 
         /// <summary>
@@ -516,7 +516,7 @@ namespace Analysis
             if (entries == null)
                 return null;
 
-            return entries.GroupBy(x => x.FunctionLocator).ToDictionary(x => x.Key, x => x.Select(y => y).ToList());
+            return entries.GroupBy(x => x.FunctionID).ToDictionary(x => x.Key, x => x.Select(y => y).ToList());
         }
 
         private void OnRecordingChanged(object sender, EventArgs e)

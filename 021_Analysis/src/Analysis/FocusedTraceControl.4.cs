@@ -50,7 +50,7 @@ namespace Analysis
             // read again so the filter can be tied to that recording.
             if (fileName == null)
             {
-                if (comm.IsSpeedTraceServerSetAndAvailable)
+                if (comm.IsConnected)
                 {
                     (host as AnalysisControl)?.StartStopRemoteInstrumentationProfiling(null);
                     var info2 = host.GetSessionPaths();
@@ -202,14 +202,14 @@ namespace Analysis
 
             // Sums are taken as long because call and cycle totals over a whole trace can exceed
             // int range.
-            long callsWithFilter = topFunctions.Sum(o => o.Calls);
-            long callsWithoutFilter = fullList.Sum(o => o.Calls);
+            long callsWithFilter = topFunctions.Sum(o => o.NumberOfCalls);
+            long callsWithoutFilter = fullList.Sum(o => o.NumberOfCalls);
 
             result.CallsWithFilter = callsWithFilter;
             result.CallsWithoutFilter = callsWithoutFilter;
 
-            result.SumTimeWithFilter = topFunctions.Sum(o => o.InclProfilingCycles);
-            result.SumTimeWithoutFilter = fullList.Sum(o => o.InclProfilingCycles);
+            result.SumTimeWithFilter = topFunctions.Sum(o => o.ClockTotalTime);
+            result.SumTimeWithoutFilter = fullList.Sum(o => o.ClockTotalTime);
             result.CpuFrequency = (long)host.ClockSpeed;
             result.FunctionsToTrace = topList;
 

@@ -237,7 +237,7 @@ namespace Analysis
 
       internal void CalculateContributors()
       {
-        Owner.contributionCalculator.CalculateContributions(selectedNode.LocatorInfo, out callers, out callees, true);
+        Owner.contributionCalculator.Analyze(selectedNode.LocatorInfo, out callers, out callees, true);
       }
 
       internal void InvokeContributorAction(object state)
@@ -431,7 +431,7 @@ namespace Analysis
 
       internal int CompareNumberOfCallsShare(CallTreeNode x, CallTreeNode y)
       {
-        return Math.Sign(x.NumberOfCallsShare - y.NumberOfCallsShare) * Direction;
+        return Math.Sign(x.NumberOfCalls - y.NumberOfCalls) * Direction;
       }
 
       internal int CompareRecursiveCalls(CallTreeNode x, CallTreeNode y)

@@ -768,7 +768,7 @@ namespace Analysis
             break;
           case "columnSocketEvents_Operation":
             // Level 1 is the synthetic root and shows "<All>" instead of a summary.
-            e.CellData.Value = e.Row.Level > 1 ? infoStackElement.OperationSummary : "<All>" ;
+            e.CellData.Value = e.Row.Level > 1 ? infoStackElement.FlagNames : "<All>" ;
             break;
           case "columnSocketEvents_Length":
             if (infoStackElement.TotalTicks > 0)

@@ -41,7 +41,7 @@ namespace Analysis
                     if (((long)this.Operation & (1 << m)) > 0)
                     {
                         NetworkEvent p = new NetworkEvent() { Operation = (uint)(m + 96) };
-                        e.Add(p.OperationName);
+                        e.Add(p.OperationString);
                     }
                 }
                 return string.Join(" ", e.ToArray());

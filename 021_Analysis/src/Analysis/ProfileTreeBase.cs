@@ -12,7 +12,7 @@ using Pelreza.SpeedTrace;
 
 namespace Analysis
 {
-	internal class ProfileTreeBase : TreeResultControl, INotifyPropertyChanged
+	internal partial class ProfileTreeBase : TreeResultControl, INotifyPropertyChanged
 	{
 		protected bool showByThread;
 

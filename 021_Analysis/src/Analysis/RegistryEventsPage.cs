@@ -321,7 +321,7 @@ namespace Analysis
 					case "columnRegistryEvents_Operation":
 						registryEventList.Sort(delegate(RegistryEvent x, RegistryEvent y)
 						{
-							return (String.Compare(x.OperationName, y.OperationName) * sortMultiplicator);
+							return (String.Compare(x.OperationString, y.OperationString) * sortMultiplicator);
 						});
 						break;
 					case "columnRegistryEvents_OperationResult":
@@ -723,9 +723,9 @@ namespace Analysis
 			// matched with the raw filter text.
 			string textAsRegex = String.Concat("*",pRootFilterText.ToLower(), "*");
 
-			if (pFileApiEvent.OperationName != null)
+			if (pFileApiEvent.OperationString != null)
 			{
-				if (Utility.IsMatch(textAsRegex, pFileApiEvent.OperationName.ToLower()))
+				if (Utility.IsMatch(textAsRegex, pFileApiEvent.OperationString.ToLower()))
 					return true;
 
 			}
@@ -800,7 +800,7 @@ namespace Analysis
 					e.CellData.Value = regEvent.AbsoluteTime.ToString("HH:mm:ss.ffffff");
 					break;
 				case "columnRegistryEvents_Operation":
-					e.CellData.Value = regEvent.OperationName;
+					e.CellData.Value = regEvent.OperationString;
 					break;
 				case "columnRegistryEvents_OperationResult":
 					int res = (int) regEvent.OperationResult;

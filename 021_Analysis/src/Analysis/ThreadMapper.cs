@@ -357,7 +357,7 @@ namespace Analysis
             if (item == null)
                 return;
 
-            foreach (TNode itemChild in item.Children)
+            foreach (TNode itemChild in item.Children2)
             {
                 if (itemChild.LocatorInfo == null)
                 {
@@ -448,10 +448,10 @@ namespace Analysis
         /// </summary>
         private void assignLocatorSetRecursively(TNode item, ref HashSet<LocatorInfo> dictionary)
         {
-            if (item == null || item.Children == null)
+            if (item == null || item.Children2 == null)
                 return;
 
-            foreach (TNode itemChild in item.Children)
+            foreach (TNode itemChild in item.Children2)
             {
                 if (itemChild.LocatorInfo != null)
                 {

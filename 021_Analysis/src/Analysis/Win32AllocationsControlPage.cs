@@ -433,7 +433,7 @@ namespace Analysis
           data.Sort((e1, e2) => Math.Sign((long)(e1.RangeEnd - e2.RangeEnd)) * sortDirection);
           break;
         case "columnNativeMemoryEvents_Operation":
-          data.Sort((e1, e2) => string.Compare(e1.MemoryEventTypeName, e2.MemoryEventTypeName) * sortDirection);
+          data.Sort((e1, e2) => string.Compare(e1.Name, e2.Name) * sortDirection);
           break;
         case "columnNativeMemoryEvents_Stack":
         case "columnNativeMemoryEvents_StackID":
@@ -843,7 +843,7 @@ namespace Analysis
             e.CellData.Format = "{0:N0}";
             break;
           case "columnNativeMemoryEvents_Operation":
-            e.CellData.Value = stackData.MemoryEventTypeName;
+            e.CellData.Value = stackData.Name;
             if (e.Row.Level == 1)
             {
               e.CellData.Value = "<All>";

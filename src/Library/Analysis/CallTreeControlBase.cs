@@ -771,6 +771,16 @@ namespace Analysis
             RebuildCallTree(true);
         }
 
+        public override void RefreshDataViewAfterFilteringDataSource()
+        {
+            RefreshContent();
+        }
+
+        public override void RefreshDataAfterFilteringDataSource()
+        {
+            RefreshData();
+        }
+
         /// <summary>By thread (one branch per thread) or for all threads together.</summary>
         public virtual void SetCallerMode(bool byThread)
         {

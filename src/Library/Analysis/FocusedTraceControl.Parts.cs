@@ -16,7 +16,7 @@ namespace Analysis
     /// InitializeComponent methods create, its state and its constructor, built as PerformanceHotspotsControl
     /// builds the same layout.
     /// </summary>
-    internal sealed partial class FocusedTraceControl
+    internal sealed partial class FocusedTraceControl : IStackSampleSink
     {
         private NodePair CachedFocusRoot;
         private NodePair CachedFocusTree;
@@ -120,6 +120,15 @@ namespace Analysis
         /// <summary>Loads nothing from the session's files: the view's data comes through DataSource (as ContributorsControl's).</summary>
         public void SetSiteFilter(string fileName, int[] pendingCounter)
         {
+        }
+
+        /// <summary>A contributor's stack chosen on the contributors tab opens in the stack and source window.</summary>
+        public void OnStackSample(long threadId, IStackInfo stackInfo)
+        {
+            if (stackInfo != null)
+            {
+                ShowStackSource(stackInfo, "Focus - Contributor Stack");
+            }
         }
 
         /// <summary>A cleared session drops the trees built from its old data.</summary>

@@ -62,6 +62,7 @@ namespace Pelreza.RuntimeAnalyzer
         public void ChangeProgress(double fraction) => Set(fraction);
         public void SetPercentage(double fraction) => Set(fraction);
         public void SetProgress(double fraction) => Set(fraction);
+        public void SetProgress() => End();
         public void UpdateProgress(double fraction) => Set(fraction);
         public void ReportProgress(double fraction) => Set(fraction);
         public void UpdateState(double fraction) => Set(fraction);

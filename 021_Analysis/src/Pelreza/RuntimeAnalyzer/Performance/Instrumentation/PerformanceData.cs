@@ -1,6 +1,6 @@
 namespace Pelreza.RuntimeAnalyzer.Performance.Instrumentation
 {
-	public class PerformanceData
+	public partial class PerformanceData
 	{
 		public long ThreadID;
 		public long FunctionID;
