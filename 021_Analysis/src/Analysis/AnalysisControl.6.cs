@@ -246,8 +246,8 @@ namespace Analysis {
 
         private sealed class ParentProcessFilter {
             public Int32 parentId;
-            internal Boolean MatchesParent(Process process) => process.Parent().Id == parentId;
-            internal Boolean MatchesParentId(Process process) => process.Parent().Id == parentId;
+            internal Boolean MatchesParent(Process process) => process.Parent()?.Id == parentId;
+            internal Boolean MatchesParentId(Process process) => process.Parent()?.Id == parentId;
         }
 
         private sealed class HeapDetailsLoader {

@@ -95,23 +95,23 @@ namespace Analysis
 
 		protected override void CollectSample()
 		{
-			if (isBatchUpdating || Process.HasExited)
+			if (isBatchUpdating || AttachedProcess.HasExited)
 				return;
 
-            Process process = Process;
+            Process process = AttachedProcess;
 
             // check count
 			m_currentTime = DateTime.Now;
 			// When the buffer is full, the newest part is shifted to the front and writing resumes
-			// near 95% of LabelCount. For example, LabelCount 100 gives CurrentIndex 94, and
+			// near 95% of LENGTH. For example, LENGTH 100 gives CurrentIndex 94, and
 			// entries 6..99 move to 0..93.
 			if (CurrentIndex >= TimeStamps.Count)
 			{
-                CurrentIndex = LabelCount * 95 / 100 - 1;
+                CurrentIndex = LENGTH * 95 / 100 - 1;
                 // set data for start from beginning
                 for (int i = 0; i < CurrentIndex; i++)
 				{
-					int actualIndex = i + LabelCount - CurrentIndex;
+					int actualIndex = i + LENGTH - CurrentIndex;
 					TimeStamps[i] = TimeStamps[actualIndex];
 					foreach (string key in SeriesData.Keys)
 					{

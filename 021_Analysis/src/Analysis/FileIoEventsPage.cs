@@ -1507,7 +1507,7 @@ namespace Analysis
 						}
 						case "columnIOEvents_Length":
 						{
-							if (!rtiIoEvent.HasLength) break;
+							if (!rtiIoEvent.IsDataAccess) break;
 
 							e.CellData.Value = rtiIoEvent.Length;
 							e.CellData.Format = "{0:N0}";

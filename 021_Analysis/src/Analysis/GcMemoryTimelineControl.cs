@@ -98,11 +98,11 @@ namespace Analysis
 
 		protected override void CollectSample ()
 		{
-			if (isBatchUpdating || Process.HasExited)
+			if (isBatchUpdating || AttachedProcess.HasExited)
 				return;
 
             // cache current process
-            var process = Process;
+            var process = AttachedProcess;
 
             m_currentTime = DateTime.Now;
 
@@ -110,10 +110,10 @@ namespace Analysis
 			if (CurrentIndex >= TimeStamps.Count)
 			{
                 // set data for start from beginning
-                CurrentIndex = LabelCount * 95 / 100 - 1;
+                CurrentIndex = LENGTH * 95 / 100 - 1;
                 for (int i = 0; i < CurrentIndex; i++)
 				{
-					int actualIndex = i + LabelCount - CurrentIndex;
+					int actualIndex = i + LENGTH - CurrentIndex;
 					TimeStamps[i] = TimeStamps[actualIndex];
 					foreach (string key in SeriesData.Keys)
 					{

@@ -982,10 +982,10 @@ namespace Analysis {
             Int32 color = new Int32();
             xYChart.xAxis().setColors(color);
             xYChart.yAxis().setColors(color);
-            TextBox xLabelFont = xYChart.xAxis().setLabelStyle("Arial", 8);
+            ChartDirector.TextBox xLabelFont = xYChart.xAxis().setLabelStyle("Arial", 8);
             xYChart.yAxis().setLabelStyle("Arial", 8);
-            TextBox yAxisTitle = xYChart.yAxis().setTitle(this.YAxisTitle, "Arial Bold", 8);
-            TextBox xAxisTitle = xYChart.xAxis().setTitle(this.XAxisTitle, "Arial Bold", 8);
+            ChartDirector.TextBox yAxisTitle = xYChart.yAxis().setTitle(this.YAxisTitle, "Arial Bold", 8);
+            ChartDirector.TextBox xAxisTitle = xYChart.xAxis().setTitle(this.XAxisTitle, "Arial Bold", 8);
 
             // Now we add the data series to a stacked area layer
             Layer areaLayer = xYChart.addAreaLayer2(Chart.Stack);

@@ -13,6 +13,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 using Tuple= System.Tuple;
 using Analysis;
+using ProcessHelper = Analysis.ProcessHelper;
 
 namespace Pelreza.RuntimeAnalyzer
 {

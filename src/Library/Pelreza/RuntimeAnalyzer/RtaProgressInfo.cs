@@ -68,6 +68,7 @@ namespace Pelreza.RuntimeAnalyzer
         public void UpdateState(double fraction) => Set(fraction);
         public void cc2748d5c90e023f179c3a31220c11620(double fraction) => Set(fraction);
         public void Increment(long count) => AddProgress(count);
+        public void Count(long count) => AddProgress(count);
         public void Report(long count) => AddProgress(count);
         public void c9aeadce3bf9d49f7bfe64864274c8386(long count) => AddProgress(count);
         public void IncreaseBarPosition() => AddProgress(1);

@@ -25,6 +25,7 @@ using Pelreza.SpeedTrace.TraceAnalyzer;
 
 using Analysis;
 using ProgressIndicatorSupport = Analysis.ProgressIndicatorSupport;
+using ProcessHelper = Analysis.ProcessHelper;
 
 namespace Pelreza.RuntimeAnalyzer.Forms
 {
@@ -385,12 +386,8 @@ namespace Pelreza.RuntimeAnalyzer.Forms
         {
             if (this.dockPanel1.ActiveDocumentPane != null)
             {
-                // The "+" tab button is turned on for whichever document pane becomes active.
-                // Removing the handler before adding it keeps a pane from getting duplicate
-                // subscriptions when it is activated more than once.
-                this.dockPanel1.ActiveDocumentPane.UseAddDocumentTabButton = true;
-                this.dockPanel1.ActiveDocumentPane.AddDocumentTabButtonClick -= this.HandleStartNewJobEvent;
-                this.dockPanel1.ActiveDocumentPane.AddDocumentTabButtonClick += this.HandleStartNewJobEvent;
+                // The "+" tab button (UseAddDocumentTabButton, AddDocumentTabButtonClick) belongs to a
+                // DockPanelSuite build the served 3.1.1 package isn't; new jobs start from the menu.
             }
         }
 

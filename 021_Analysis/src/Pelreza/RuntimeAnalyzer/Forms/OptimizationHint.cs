@@ -31,7 +31,7 @@ namespace Pelreza.RuntimeAnalyzer.Forms
             InitializeComponent();
             TabText = "Recording Filter Optimization Hint";
 
-            this.AutoResetBackColor = false;
+            // AutoResetBackColor = false: not in the served DockPanelSuite 3.1.1.
             label1.Font = new Font(label1.Font.FontFamily, 10f);
             buttonOptimizeNow.Font = new Font(buttonOptimizeNow.Font.FontFamily, 8.25f);
             // Sized from the Optimize button's font family, not its own.

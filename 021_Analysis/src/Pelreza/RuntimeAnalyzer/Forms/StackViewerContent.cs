@@ -310,7 +310,7 @@ namespace Pelreza.RuntimeAnalyzer.Forms
 
                     // 2. Retrieve the source for display..
                     info.MethodSource = MethodSourceManager3.GetMethodSource(modulePath,
-                        info.FunctionInfo.MetaDataToken);
+                        (uint)info.FunctionInfo.MetaDataToken);
                 }
 
                 SourceView.SetMethodSource(info.MethodSource, info.FunctionInfo, info.ILOffset);
@@ -498,7 +498,7 @@ namespace Pelreza.RuntimeAnalyzer.Forms
                 uint metaDataToken = 0;
                 try
                 {
-                    metaDataToken = info.FunctionInfo.MetaDataToken;
+                    metaDataToken = (uint)info.FunctionInfo.MetaDataToken;
                 }
                 catch
                 {

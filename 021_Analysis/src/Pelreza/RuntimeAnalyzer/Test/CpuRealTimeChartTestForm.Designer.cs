@@ -28,7 +28,7 @@ namespace Pelreza.RuntimeAnalyzer.Test
             this.cpuTimelineControl1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.cpuTimelineControl1.Location = new System.Drawing.Point(0, 0);
             this.cpuTimelineControl1.Name = "cpuTimelineControl1";
-            this.cpuTimelineControl1.Process = null;
+            this.cpuTimelineControl1.AttachedProcess = null;
             this.cpuTimelineControl1.Size = new System.Drawing.Size(709, 399);
             this.cpuTimelineControl1.TabIndex = 0;
             this.cpuTimelineControl1.UpdateRate = 250;

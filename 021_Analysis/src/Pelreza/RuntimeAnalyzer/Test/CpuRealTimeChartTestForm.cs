@@ -26,7 +26,7 @@ namespace Pelreza.RuntimeAnalyzer.Test
             System.Threading.Thread.Sleep(2000);
             var proc = System.Diagnostics.Process.GetCurrentProcess();
 
-            this.cpuTimelineControl1.Process = proc;
+            this.cpuTimelineControl1.AttachedProcess = proc;
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Pelreza.RuntimeAnalyzer.Test
             this.memoryTimelineControl1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.memoryTimelineControl1.Location = new System.Drawing.Point(0, 0);
             this.memoryTimelineControl1.Name = "memoryTimelineControl1";
-            this.memoryTimelineControl1.Process = null;
+            this.memoryTimelineControl1.AttachedProcess = null;
             this.memoryTimelineControl1.SessionFileName = null;
             this.memoryTimelineControl1.Size = new System.Drawing.Size(565, 364);
             this.memoryTimelineControl1.TabIndex = 0;

@@ -297,7 +297,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public string CleanupFilterString(ToolStripTextBox box) => GetFilterText(box);
         public string ConvertLiteralNewLineChars(ToolStripTextBox box) => GetFilterText(box);
         public string FilterStringExtractor(ToolStripTextBox box) => GetFilterText(box);
-        public static string GetCleanedFilterText(ToolStripTextBox box) => box?.Text?.Trim() ?? string.Empty;
+        public static string GetCleanedFilterText(ToolStripItem box) => box?.Text?.Trim() ?? string.Empty;
         public string GetCompareText(ToolStripTextBox box) => GetFilterText(box);
         public string GetFilterString(ToolStripTextBox box) => GetFilterText(box);
         public string GetMemoryFilterText(ToolStripTextBox box) => GetFilterText(box);
