@@ -122,6 +122,12 @@ namespace Analysis
         {
         }
 
+        /// <summary>The functions above the threshold become the performance instrumentation functions of the options.</summary>
+        internal void OptimizeRecordingFilter()
+        {
+            host.Options.AssertPerformanceInstrumentationFunctions(BuildOptimizedFilter(true).FunctionsToTrace);
+        }
+
         /// <summary>A contributor's stack chosen on the contributors tab opens in the stack and source window.</summary>
         public void OnStackSample(long threadId, IStackInfo stackInfo)
         {
