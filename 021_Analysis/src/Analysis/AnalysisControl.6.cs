@@ -417,7 +417,7 @@ namespace Analysis {
                     finished = true;
                 }
                 catch (Exception ex) {
-                    ErrorReporter.ReportError(Process.GetCurrentProcess(), ex.ToString());
+                    AdminChecker.WriteMessage(Process.GetCurrentProcess(), ex.ToString());
                     Trace.WriteLine(ex);
                 }
                 finally {

@@ -14,7 +14,7 @@ using System.Windows.Forms;
 
 namespace Analysis
 {
-    internal sealed class ContributorsControl2 : CallTreeControlBase
+    internal sealed partial class ContributorsControl2 : CallTreeControlBase
     {
         private bool shouldSkipUpdates;
         private int updateContribCounter;
@@ -482,7 +482,7 @@ namespace Analysis
         {
             IParentTreeNode x = parentInfo;
             List<CallTreeNode4> tasksToDo = new List<CallTreeNode4>();
-            foreach (var xRawOnTrigger in x.Contributors.OfType<CallTreeNode4>())
+            foreach (var xRawOnTrigger in x.Children.OfType<CallTreeNode4>())
             {
                 if ( !(xRawOnTrigger is FunctionRowItem)) {
                     tasksToDo.Add(xRawOnTrigger);
@@ -1321,12 +1321,12 @@ namespace Analysis
             this.columnPerformanceContribFunctionName.Width = 800;
             this.columnPerformanceContribClockTime.Caption = "Clock Time [ms]";
             this.columnPerformanceContribClockTime.CellStyle.HorzAlignment = System.Drawing.StringAlignment.Far;
-            this.columnPerformanceContribClockTime.Image = (System.Drawing.Image)ImageResources.GetObject("columnPerformanceContribClockTime.Image");
+            this.columnPerformanceContribClockTime.Image = (System.Drawing.Image)ImageResources.ResourceManager.GetObject("columnPerformanceContribClockTime.Image", ImageResources.Culture);
             this.columnPerformanceContribClockTime.Name = "columnPerformanceContribClockTime";
             this.columnPerformanceContribClockTime.SortDirection = System.ComponentModel.ListSortDirection.Descending;
             this.columnPerformanceContribCPUTime.Caption = "CPU Time [ms]";
             this.columnPerformanceContribCPUTime.CellStyle.HorzAlignment = System.Drawing.StringAlignment.Far;
-            this.columnPerformanceContribCPUTime.Image = (System.Drawing.Image)ImageResources.GetObject("columnPerformanceContribCPUTime.Image");
+            this.columnPerformanceContribCPUTime.Image = (System.Drawing.Image)ImageResources.ResourceManager.GetObject("columnPerformanceContribCPUTime.Image", ImageResources.Culture);
             this.columnPerformanceContribCPUTime.Name = "columnPerformanceContribCPUTime";
             this.columnPerformanceContribCPUTime.SortDirection = System.ComponentModel.ListSortDirection.Descending;
         }

@@ -50,7 +50,7 @@ namespace Analysis
         private ToolStripMenuItem toolStripMenuSearchPrev;
         protected ToolStripMenuItem locateInFileExplorerMenuItem;
         protected ToolStripMenuItem locateInRegistryMenuItem;
-        private SearchForm _searchGui;
+        private Localization.SearchWindow _searchGui;
         private VirtualTreeEx _mouseVirtualTree;
 
         /// <summary>
@@ -960,7 +960,7 @@ namespace Analysis
             {
                 // Created once and reused. The visibility handler captures the tree from the first
                 // use, so closing the dialog clears the highlight only on that tree.
-                _searchGui = new SearchForm(this, null, null);
+                _searchGui = new Localization.SearchWindow(this, null, null);
                 _searchGui.Owner = Form.ActiveForm;
                 _searchGui.VisibleChanged += (o, args) =>
                 {

@@ -2410,7 +2410,7 @@ namespace Pelreza.RuntimeAnalyzer.Forms
                 return;
             }
 
-            doc?.CoreControl?.ResultControl?.ExecuteCommand("PerformanceInstrumentationControlPage", "OptimizeRecordingFilter", null);
+            doc?.CoreControl?.ResultControl?.StartTrace("PerformanceInstrumentationControlPage", "OptimizeRecordingFilter", null);
         }
 
         private void ExportInstrumentationProfilerFilterToSpeedTraceToolStripMenuItem_Click(object pSender, EventArgs pE)
@@ -2450,7 +2450,7 @@ namespace Pelreza.RuntimeAnalyzer.Forms
 
             // The export is forwarded as a named command to the instrumentation result page, with
             // the chosen path as argument.
-            doc?.CoreControl?.ResultControl?.ExecuteCommand("PerformanceInstrumentationControlPage", "OptimizeRecordingFilter.ExportToSpeedTrace", fileSaveDialog.FileName);
+            doc?.CoreControl?.ResultControl?.StartTrace("PerformanceInstrumentationControlPage", "OptimizeRecordingFilter.ExportToSpeedTrace", fileSaveDialog.FileName);
         }
 
         /// <summary>
