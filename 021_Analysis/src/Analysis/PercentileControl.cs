@@ -63,7 +63,7 @@ namespace Analysis
 
             // Bucket sizes become the X labels, so points are evenly spaced whatever the gaps
             // between sizes.
-            this.Series1Label = m_Points.Select(u => u.Bucket).ToList();
+            this.RecordTimes = m_Points.Select(u => u.Bucket).ToList();
 
             ClearUserMarks();
             FitViewToXValues();

@@ -2358,7 +2358,7 @@ namespace Pelreza.RuntimeAnalyzer.Forms
                 // Marks the license dialog as open for LicenseGuard. This flag is never cleared
                 // here.
                 LicenseGuard.LicenseDialogOpen = true;
-                LicenseConfigForm lcf = new LicenseConfigForm(this.LicenseManager, LicenseConfigForm.DisplayMode.Default);
+                Pelreza.LicenseManager64.LicenceConfig lcf = new Pelreza.LicenseManager64.LicenceConfig(this.LicenseManager, Pelreza.LicenseManager64.LicenceConfig.ButtonState.NoLicense);
                 DialogResult dr = lcf.ShowDialog();
             }
         }
@@ -2627,7 +2627,7 @@ namespace Pelreza.RuntimeAnalyzer.Forms
         {
             new AboutForm(this.LicenseManager)
             {
-                TrialDaysRemaining = ApplicationChooserForm.TrialDaysRemaining
+                TrialDaysRemaining = ApplicationChooserForm.EvalDaysLeft
             }.ShowDialog(this);
         }
 
