@@ -7,6 +7,40 @@ namespace SpeedTrace.Tests
 {
     public class RuntimeAnalyzerTests
     {
+        /// <summary>
+        /// The start's first window, the application chooser, holds the Runtime Analyzer's licence (product "rta",
+        /// or the suite's "stpAnalyzer" beside the studio); on this machine the licence is refused. (The start itself
+        /// goes on to the options, whose filter list is a VirtualTreeEx, and stops there: see the README.)
+        /// </summary>
+        [Fact]
+        public void TheStartsChooserHoldsTheAnalyzersLicenceWhichIsRefusedHere()
+        {
+            System.Exception failure = null;
+            var thread = new System.Threading.Thread(() =>
+            {
+                try
+                {
+                    using (var chooser = new ApplicationChooserForm())
+                    {
+                        var licence = chooser.LicenseManager;
+                        Assert.Equal(LicenseGuard.IsBundle ? "stpAnalyzer" : "rta", licence.Produkt);
+                        Assert.False(licence.IsRegistered);
+                    }
+                }
+                catch (System.Exception ex)
+                {
+                    failure = ex;
+                }
+            });
+            thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (failure != null)
+            {
+                throw new System.Exception("chooser failed", failure);
+            }
+        }
+
         /// <summary>The recent programs of the "Start Application" job: saved, read back newest first, one entry a path.</summary>
         [Fact]
         public void RecentProgramsSurviveSaveAndLoad()
