@@ -260,9 +260,15 @@ namespace SpeedTrace.Tests
             using (AgentCommunicator com = WaitForAgent(port))
             {
                 Assert.IsType<UDP_Ack>(Send(com, com.CreateMsgTypeMessage(Msg.s_SelfTermination)));
-                Thread.Sleep(500);
                 object response;
-                Assert.False(com.SendMessageWaitResponse(null, com.CreateMsgTypeMessage(Msg.s_YouThere), out response, 500));
+                bool answers = true;
+                // the agent may take a moment to end under load
+                for (int i = 0; i < 20 && answers; i++)
+                {
+                    Thread.Sleep(500);
+                    answers = com.SendMessageWaitResponse(null, com.CreateMsgTypeMessage(Msg.s_YouThere), out response, 500);
+                }
+                Assert.False(answers);
             }
         }
 
