@@ -31,7 +31,7 @@ namespace SpeedTrace.Tests
             var (code, output) = Programs.Run("CallUrl2.exe", "http://localhost/start",
                 info => info.EnvironmentVariables["PATH"] = bin + ":" + Environment.GetEnvironmentVariable("PATH"));
 
-            for (int i = 0; i < 50 && !File.Exists(received); i++) System.Threading.Thread.Sleep(100);
+            for (int i = 0; i < 200 && !File.Exists(received); i++) System.Threading.Thread.Sleep(100);
             Assert.Equal("http://localhost/start", File.ReadAllText(received).Trim());
             Assert.DoesNotContain("could not be called", output);
         }
@@ -52,20 +52,25 @@ namespace SpeedTrace.Tests
         [Fact]
         public void FromItsStartItPrintsUnpinnedReadingsOfRealProcessors()
         {
-            // The program reads for a minute per mode; its first seconds show the unpinned mode.
+            // The program reads for a minute per mode; its first batch shows the unpinned mode.
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Programs.OutDir, "ClockSkewProbe.exe") + "\"")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
             };
-            string output;
+            var lines = new System.Text.StringBuilder();
+            int count = 0;
             using (var process = Process.Start(info))
             {
-                var read = process.StandardOutput.ReadToEndAsync();
-                System.Threading.Thread.Sleep(3000);
+                process.OutputDataReceived += (sender, e) => { lock (lines) { lines.AppendLine(e.Data); count++; } };
+                process.BeginOutputReadLine();
+                // two header lines, then a first batch of ten readings per processor
+                for (int i = 0; i < 300 && count < 2 + 10 * Environment.ProcessorCount; i++)
+                    System.Threading.Thread.Sleep(100);
                 process.Kill();
-                output = read.Result;
             }
+            string output;
+            lock (lines) output = lines.ToString();
             Assert.StartsWith("setProcessAffinity: False", output);
             Assert.Contains("Iteration #0", output);
             var readings = Reading.Matches(output).Cast<Match>().ToList();

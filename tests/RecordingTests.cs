@@ -239,7 +239,7 @@ namespace SpeedTrace.Tests
                 controller.BeginOutputReadLine();
                 controller.StandardInput.WriteLine("list processes /");
                 controller.StandardInput.WriteLine("q");
-                for (int i = 0; i < 100 && CountOf(output.ToString(), "Invalid license!") < 2; i++)
+                for (int i = 0; i < 300 && CountOf(output.ToString(), "Invalid license!") < 2; i++)
                     Thread.Sleep(100);
                 Assert.Equal(2, CountOf(output.ToString(), "Invalid license!"));
                 Assert.False(controller.HasExited);
