@@ -31,7 +31,7 @@ namespace SpeedTrace.Tests
             var (code, output) = Programs.Run("CallUrl2.exe", "http://localhost/start",
                 info => info.EnvironmentVariables["PATH"] = bin + ":" + Environment.GetEnvironmentVariable("PATH"));
 
-            for (int i = 0; i < 200 && !File.Exists(received); i++) System.Threading.Thread.Sleep(100);
+            Programs.WaitUntil(() => File.Exists(received) && File.ReadAllText(received).Length > 0, "the fallback browser receiving the address");
             Assert.Equal("http://localhost/start", File.ReadAllText(received).Trim());
             Assert.DoesNotContain("could not be called", output);
         }
@@ -64,10 +64,16 @@ namespace SpeedTrace.Tests
             {
                 process.OutputDataReceived += (sender, e) => { lock (lines) { lines.AppendLine(e.Data); count++; } };
                 process.BeginOutputReadLine();
-                // two header lines, then a first batch of ten readings per processor
-                for (int i = 0; i < 300 && count < 2 + 10 * Environment.ProcessorCount; i++)
-                    System.Threading.Thread.Sleep(100);
-                process.Kill();
+                try
+                {
+                    // two header lines, then a first batch of ten readings per processor
+                    Programs.WaitUntil(() => { lock (lines) return count >= 2 + 10 * Environment.ProcessorCount; },
+                        "ClockSkewProbe printing its headers and first batch of readings");
+                }
+                finally
+                {
+                    process.Kill();
+                }
             }
             string output;
             lock (lines) output = lines.ToString();

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
-using System.Threading;
 using Pelreza.LicenseManager64;
 using Pelreza.SpeedTrace.Migration;
 using PelrezaInc;
@@ -57,11 +56,11 @@ namespace SpeedTrace.Tests
                 try
                 {
                     var rlm = (IRLM)Activator.GetObject(typeof(IRLM), "ipc://Port=8345/");
-                    for (int i = 0; ; i++)
+                    Programs.WaitUntil(() =>
                     {
-                        try { rlm.Test(); break; }
-                        catch (Exception) when (i < 100 && !host.HasExited) { Thread.Sleep(100); }
-                    }
+                        try { rlm.Test(); return true; }
+                        catch (Exception) when (!host.HasExited) { return false; }
+                    }, "the RLM host answering on ipc://Port=8345");
 
                     long handle = rlm.rlm_init("SpeedTraceEnterprise.xml", "", "");
                     Assert.NotEqual(0, rlm.rlm_stat(handle));

@@ -52,15 +52,13 @@ namespace SpeedTrace.Tests
                     "</application><bindings><binding protocol='http' bindingInformation='*:8080:' /></bindings></site></sites></system.applicationHost></configuration>");
                 Port = WriteConfiguration(Folder);
                 process = Start(Folder, "mono", "\"" + Path.Combine(Programs.OutDir, "TraceAgent.exe") + "\"", info => info.EnvironmentVariables["windir"] = Folder);
-                using (var com = WaitForAgent(Port))
-                {
-                }
+                WaitForAgent(Port, "the agent program of the tests").Dispose();
             }
 
             public AgentCommunicator Connect(string sessionId = "0")
             {
                 var com = new AgentCommunicator("localhost", Port, false) { SessionId = sessionId };
-                Assert.True(com.SendRegistrationMessage());
+                Assert.True(com.SendRegistrationMessage(), "the agent did not answer the registration");
                 return com;
             }
 
@@ -93,20 +91,27 @@ namespace SpeedTrace.Tests
             return Process.Start(info);
         }
 
-        internal static AgentCommunicator WaitForAgent(int port)
+        /// <summary>Waits for the agent's first answer to YouThere; fails naming the agent when none comes.</summary>
+        internal static AgentCommunicator WaitForAgent(int port, string agent)
         {
             var com = new AgentCommunicator("localhost", port, false);
-            object response;
-            for (int i = 0; i < 100 && !com.SendMessageWaitResponse(null, com.CreateMsgTypeMessage(Msg.s_YouThere), out response, 200); i++)
+            try
             {
+                Programs.WaitUntil(() => com.SendMessageWaitResponse(null, com.CreateMsgTypeMessage(Msg.s_YouThere), out _, 500),
+                    agent + " answering " + Msg.s_YouThere + " on port " + port);
+                return com;
             }
-            return com;
+            catch
+            {
+                com.Dispose();
+                throw;
+            }
         }
 
         private static object Send(AgentCommunicator com, object message)
         {
             object response;
-            Assert.True(com.SendMessageWaitResponse(null, message, out response, 5000), "the agent did not answer " + message);
+            Assert.True(com.SendMessageWaitResponse(null, message, out response, (int)Programs.Bound.TotalMilliseconds), "the agent did not answer " + message);
             return response;
         }
 
@@ -129,12 +134,12 @@ namespace SpeedTrace.Tests
         private static UDP_RSState WaitFor(BlockingCollection<UDP_RSState> states, Msg.EnumState state)
         {
             UDP_RSState received;
-            while (states.TryTake(out received, 15000))
+            while (states.TryTake(out received, Programs.Bound))
             {
                 if (received.RemoteServerState == state)
                     return received;
             }
-            throw new TimeoutException("no " + state);
+            throw new TimeoutException("the agent reported no " + state + " within " + Programs.Bound.TotalSeconds + " s");
         }
 
         [Fact]
@@ -239,11 +244,18 @@ namespace SpeedTrace.Tests
                 controller.BeginOutputReadLine();
                 controller.StandardInput.WriteLine("list processes /");
                 controller.StandardInput.WriteLine("q");
-                for (int i = 0; i < 300 && CountOf(output.ToString(), "Invalid license!") < 2; i++)
-                    Thread.Sleep(100);
-                Assert.Equal(2, CountOf(output.ToString(), "Invalid license!"));
-                Assert.False(controller.HasExited);
-                controller.Kill();
+                try
+                {
+                    Programs.WaitUntil(() => { lock (output) return CountOf(output.ToString(), "Invalid license!") >= 2; },
+                        "TraceController printing its refusals of the command and of q");
+                    lock (output)
+                        Assert.Equal(2, CountOf(output.ToString(), "Invalid license!"));
+                    Assert.False(controller.HasExited);
+                }
+                finally
+                {
+                    controller.Kill();
+                }
             }
         }
 
@@ -256,19 +268,12 @@ namespace SpeedTrace.Tests
             File.WriteAllText(Path.Combine(folder, "launch.txt"), "launch agent /\n");
             // not through Programs.Run, which reads to the end of an output the agent keeps open
             using (Process controller = Start(folder, "mono", "\"" + Path.Combine(Programs.OutDir, "TraceController.exe") + "\" launch.txt"))
-                controller.WaitForExit(30000);
-            using (AgentCommunicator com = WaitForAgent(port))
+                Assert.True(controller.WaitForExit((int)Programs.Bound.TotalMilliseconds), "TraceController did not end after launch agent");
+            using (AgentCommunicator com = WaitForAgent(port, "the agent that launch agent started"))
             {
                 Assert.IsType<UDP_Ack>(Send(com, com.CreateMsgTypeMessage(Msg.s_SelfTermination)));
-                object response;
-                bool answers = true;
-                // the agent may take a moment to end under load
-                for (int i = 0; i < 20 && answers; i++)
-                {
-                    Thread.Sleep(500);
-                    answers = com.SendMessageWaitResponse(null, com.CreateMsgTypeMessage(Msg.s_YouThere), out response, 500);
-                }
-                Assert.False(answers);
+                Programs.WaitUntil(() => !com.SendMessageWaitResponse(null, com.CreateMsgTypeMessage(Msg.s_YouThere), out _, 500),
+                    "the agent ending after " + Msg.s_SelfTermination);
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 
 namespace SpeedTrace.Tests
 {
@@ -9,7 +10,13 @@ namespace SpeedTrace.Tests
     {
         internal static readonly string OutDir = AppDomain.CurrentDomain.BaseDirectory;
 
-        internal static (int ExitCode, string Output) Run(string exe, string arguments, Action<ProcessStartInfo> setUp = null, int timeoutMs = 60000)
+        /// <summary>
+        /// How long a test waits for what a program it started does (its answer, window, output or end):
+        /// enough for a first start of Mono and WinForms on a new, loaded machine.
+        /// </summary>
+        internal static readonly TimeSpan Bound = TimeSpan.FromMinutes(3);
+
+        internal static (int ExitCode, string Output) Run(string exe, string arguments, Action<ProcessStartInfo> setUp = null)
         {
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(OutDir, exe) + "\" " + arguments)
             {
@@ -22,13 +29,25 @@ namespace SpeedTrace.Tests
             using (var process = Process.Start(info))
             {
                 var error = process.StandardError.ReadToEndAsync();
-                string output = process.StandardOutput.ReadToEnd();
-                if (!process.WaitForExit(timeoutMs))
+                var output = process.StandardOutput.ReadToEndAsync();
+                if (!process.WaitForExit((int)Bound.TotalMilliseconds))
                 {
                     process.Kill();
-                    throw new TimeoutException(exe + " did not end");
+                    throw new TimeoutException(exe + " " + arguments + " did not end within " + Bound.TotalSeconds + " s");
                 }
-                return (process.ExitCode, output + error.Result);
+                return (process.ExitCode, output.Result + error.Result);
+            }
+        }
+
+        /// <summary>Waits until the condition holds; past the bound it fails, naming the step that did not happen.</summary>
+        internal static void WaitUntil(Func<bool> condition, string step)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed > Bound)
+                    throw new TimeoutException(step + ": not within " + Bound.TotalSeconds + " s");
+                Thread.Sleep(100);
             }
         }
 

@@ -36,10 +36,11 @@ namespace SpeedTrace.Tests
             };
             using (var process = Process.Start(info))
             {
+                var output = process.StandardOutput.ReadToEndAsync();
                 process.StandardInput.WriteLine();
                 process.StandardInput.Close();
-                Assert.Equal(Environment.NewLine + Environment.NewLine, process.StandardOutput.ReadToEnd());
-                Assert.True(process.WaitForExit(10000));
+                Assert.True(process.WaitForExit((int)Programs.Bound.TotalMilliseconds), "OverheadCalibrator did not end after Enter");
+                Assert.Equal(Environment.NewLine + Environment.NewLine, output.Result);
                 Assert.Equal(0, process.ExitCode);
             }
         }
@@ -145,14 +146,12 @@ public class LoggingProvider : Pelreza.SpeedTrace.Agent.Tracing.DataProvider.IDa
             {
                 // The object's URI is hidden text (blank here), so it is served at the channel's root.
                 var service = (IDataProviderService)Activator.GetObject(typeof(IDataProviderService), "tcp://127.0.0.1:" + pid + "/");
-                bool answered = false;
-                for (int i = 0; i < 50 && !answered; i++)
+                Programs.WaitUntil(() =>
                 {
-                    try { answered = service.Test(); }
-                    catch (System.Runtime.Remoting.RemotingException) { System.Threading.Thread.Sleep(200); }
-                    catch (SocketException) { System.Threading.Thread.Sleep(200); }
-                }
-                Assert.True(answered);
+                    try { return service.Test(); }
+                    catch (System.Runtime.Remoting.RemotingException) { return false; }
+                    catch (SocketException) { return false; }
+                }, "the data-provider host answering on port " + pid);
 
                 Assert.False(service.Run("none", ""));
                 Assert.True(service.Run("UMK", Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(log))));
@@ -160,7 +159,7 @@ public class LoggingProvider : Pelreza.SpeedTrace.Agent.Tracing.DataProvider.IDa
                 service.StopRecording();
                 service.Dispose();
 
-                Assert.True(host.WaitForExit(10000));
+                Assert.True(host.WaitForExit((int)Programs.Bound.TotalMilliseconds), "the data-provider host did not end after Dispose");
                 Assert.Equal("Initialize " + pid + "\nStartTracing\nStartTracing\nStopTracing\nShutdown\n", File.ReadAllText(log));
             }
             finally

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Infralution.Controls.VirtualTree;
 using Pelreza.SpeedTrace.Analysis.BasicTraceProcessing;
@@ -39,18 +37,6 @@ namespace SpeedTrace.Tests
         private static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        private static bool WaitFor(Func<bool> condition, int timeoutMs = 60000)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.ElapsedMilliseconds > timeoutMs)
-                    return false;
-                Thread.Sleep(100);
-            }
-            return true;
         }
 
         [Fact]
@@ -100,15 +86,15 @@ namespace SpeedTrace.Tests
         [Fact]
         public void TheSourceViewShowsTheSourceOfAMethodFromItsModulesSymbols()
         {
-            // The function as a trace's method table gives it: module, token and names (this test's own helper).
-            System.Reflection.MethodInfo method = typeof(TraceAnalyzerTests).GetMethod(nameof(WaitFor), BindingFlags.NonPublic | BindingFlags.Static);
+            // The function as a trace's method table gives it: module, token and names (the tests' own helper).
+            System.Reflection.MethodInfo method = typeof(Programs).GetMethod(nameof(Programs.WaitUntil), BindingFlags.NonPublic | BindingFlags.Static);
             var info = new Pelreza.SpeedTrace.Engine.MemberFunctionInfo
             {
-                ModulePath = typeof(TraceAnalyzerTests).Assembly.Location,
+                ModulePath = typeof(Programs).Assembly.Location,
                 MetadataToken = method.MetadataToken,
                 Namespace = "SpeedTrace.Tests",
-                ClassName = nameof(TraceAnalyzerTests),
-                FunctionName = nameof(WaitFor),
+                ClassName = nameof(Programs),
+                FunctionName = nameof(Programs.WaitUntil),
             };
             using (var host = new Form())
             {
@@ -119,13 +105,11 @@ namespace SpeedTrace.Tests
                 view.Show(panel, WeifenLuo.WinFormsUI.Docking.DockState.Document);
                 view.Method = info;
                 var editor = Field<VelneNo.Editor.SyntaxEdit>(view, "workarea");
-                var clock = Stopwatch.StartNew();
-                while (!(editor.Text ?? "").Contains("private static bool WaitFor(") && clock.ElapsedMilliseconds < 60000)
+                Programs.WaitUntil(() =>
                 {
                     Application.DoEvents();
-                    Thread.Sleep(50);
-                }
-                Assert.Contains("private static bool WaitFor(", editor.Text);
+                    return (editor.Text ?? "").Contains("internal static void WaitUntil(");
+                }, "the source view showing the method's source");
                 host.Close();
             }
         }

@@ -29,12 +29,9 @@ namespace SpeedTrace.Tests
                 try
                 {
                     bool shown = false;
-                    for (int i = 0; i < 120 && !shown && !studio.HasExited; i++)
-                    {
-                        System.Threading.Thread.Sleep(500);
-                        shown = Programs.WindowTitles().Contains("\"Licensing\"");
-                    }
-                    Assert.True(shown);
+                    Programs.WaitUntil(() => (shown = Programs.WindowTitles().Contains("\"Licensing\"")) || studio.HasExited,
+                        "the studio's start showing the Licensing dialog");
+                    Assert.True(shown, "the studio ended before it showed the Licensing dialog");
                 }
                 finally
                 {
