@@ -120,8 +120,13 @@ namespace Pelreza.SpeedTrace.Recording
 			{
 				// Refresh discards cached process data, so TotalProcessorTime reflects current
 				// usage rather than the first read.
-				Process.Refresh();
-				return Process.TotalProcessorTime.TotalMilliseconds;
+				Process process = Process;
+				if( process == null)
+				{
+					return 0;
+				}
+				process.Refresh();
+				return process.TotalProcessorTime.TotalMilliseconds;
 			}
 		}
 
