@@ -503,8 +503,8 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
             {
                 IEnumerator enum1 = m_FilterIncludeList.GetEnumerator();
                 IEnumerator enum2 = cp.m_FilterIncludeList.GetEnumerator();
-                // The loop ends when this list runs out, so extra trailing entries in cp's list
-                // are not reported here. Each entry is cast to string, so a non-string entry
+                // When this list runs out, any extra trailing entries in cp's list are reported
+                // after the loop. Each entry is cast to string, so a non-string entry
                 // throws InvalidCastException.
                 while (enum1.MoveNext())
                 {
@@ -520,6 +520,11 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
                         whereNot = "FilterIncludeList";
                         return false;
                     }
+                }
+                if (enum2.MoveNext())
+                {
+                    whereNot = "FilterIncludeList";
+                    return false;
                 }
             }
 
@@ -541,6 +546,11 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
                         whereNot = "FilterExcludeList";
                         return false;
                     }
+                }
+                if (enum2.MoveNext())
+                {
+                    whereNot = "FilterExcludeList";
+                    return false;
                 }
             }
 
@@ -566,15 +576,17 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
                     }
                     continue;
                 }
-                // Only int, uint, bool, double and EnumTimeUnits fields are compared here. long,
-                // TimeSpan, ArrayList and the other enum fields fall through to the continue
-                // below, so the tick values, the TimeSpan trigger times, the filter mode, transfer
-                // speed, memory units and CPU frequency never make two settings differ.
+                // Only int, uint, bool, double, long, TimeSpan and enum fields are compared here.
+                // ArrayList fields fall through to the continue below; the filter lists are
+                // compared above.
                 if ((infos0[i].FieldType == typeof(int)) ||
                     (infos0[i].FieldType == typeof(uint)) ||
                     (infos0[i].FieldType == typeof(bool)) ||
                     (infos0[i].FieldType == typeof(double)) ||
                     (infos0[i].FieldType == typeof(bool)) ||
+                    (infos0[i].FieldType == typeof(long)) ||
+                    (infos0[i].FieldType == typeof(TimeSpan)) ||
+                    infos0[i].FieldType.IsEnum ||
                     (infos0[i].FieldType == typeof(EnumTimeUnits)))
                 {
                     object j0 = infos0[i].GetValue(cp);
