@@ -125,14 +125,18 @@ internal class CacheCleaner
             AssemblyCacheUninstall result;
             bool retVal = FusionHelper.RemoveAssemblyFromCache(assembly, out result);
             Console.WriteLine(String.Format(CacheStrings.GetString(1), assembly, result.ToString()));
+        }
+        catch (Exception ex)
+        {
+            Console.Error.WriteLine(ex.Message);
+        }    
+        finally
+        {
             lock(queueLockObject)
             {
                 totalWorkItems--;
             }        
         }
-        catch
-        {
-        }    
     }
 
 
