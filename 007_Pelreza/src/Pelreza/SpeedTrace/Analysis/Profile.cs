@@ -156,11 +156,10 @@ namespace Pelreza.SpeedTrace.Analysis
                 CallTreeNode ctn = sortedCallTreeNodes[i];
                 var pf = convertCallTreeNodeToFunction(ctn);
 
-                // The thread ID is read before the null-safe name lookup, so a function with no
-                // thread (thread ID 0) throws here.
+                // A function with no thread (thread ID 0) is written with thread ID 0.
                 if (!isDifferential)
 					sw.WriteLine(string.Format("{0:d},{1:s},{2:d},{3:f4},{4:f4},{5:f4},{6:f4},{7:f4},{8:f4},{9:f4},{10:d}", 
-					  pf.Thread.ID, pf?.Name?.Text ?? "<unknown>",
+					  pf.Thread?.ID ?? 0L, pf?.Name?.Text ?? "<unknown>",
 					  pf.NumberOfCalls, 
 					  pf.TotalTime.Sum.ToMilliseconds(), pf.OwnTime.Sum.ToMilliseconds(),
 					  pf.TotalTime.Min.ToMilliseconds(), pf.TotalTime.Max.ToMilliseconds(), 
@@ -168,7 +167,7 @@ namespace Pelreza.SpeedTrace.Analysis
 					  pf.SuspensionTime.ToMilliseconds(), pf.NumberOfRecursiveCalls));
 				else
 				    sw.WriteLine(string.Format("{0:d},{1:s},{2:d},{3:f4},{4:f4},{5:f4},{6:f4},{7:f4},{8:f4},{9:f4},{10:d},{11:d},{12:f4},{13:f4}", 
-					  pf.Thread.ID, pf?.Name?.Text ?? "<unknown>",
+					  pf.Thread?.ID ?? 0L, pf?.Name?.Text ?? "<unknown>",
 					  pf.NumberOfCalls, 
 					  pf.TotalTime.Sum.ToMilliseconds(), pf.OwnTime.Sum.ToMilliseconds(),
 					  pf.TotalTime.Min.ToMilliseconds(), pf.TotalTime.Max.ToMilliseconds(), 
