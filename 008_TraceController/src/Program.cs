@@ -385,7 +385,7 @@ namespace TraceController
                         String strglrEntry = strEntry.TrimEnd(new char[] { '\r' });
                         System.Diagnostics.Trace.WriteLine(String.Format("Scanning: |{0}|, looking for name {1}", strglrEntry, pid));
                         String[] cols = strglrEntry.Split(new char[] { '\t' });
-                        if (cols.Length >= 6)
+                        if (cols.Length >= 7)
                         {
                             String machine = cols[0];
                             String procId = cols[1];
@@ -413,7 +413,7 @@ namespace TraceController
                         String strglrEntry = strEntry.TrimEnd(new char[] { '\r' });
                         System.Diagnostics.Trace.WriteLine(String.Format("Scanning: |{0}|, looking for name {1}", strglrEntry, pid));
                         String[] cols = strglrEntry.Split(new char[] { '\t' });
-                        if (cols.Length >= 6)
+                        if (cols.Length >= 7)
                         {
                             String machine = cols[0];
                             String procId = cols[1];
