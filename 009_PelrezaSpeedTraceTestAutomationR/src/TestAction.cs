@@ -57,12 +57,12 @@ namespace Pelreza.SpeedTrace.TestAutomation.Resharper.UnitTesting
         {
             ISolution solution = context.GetData(Constants.SOLUTION);
             if (solution == null) return;
-            // A running session is detached and its output handler queued before a new session
-            // replaces the shared static field.
+            // A running session is only detached; the waiter already queued for it opens its
+            // outputs and starts the next recording.
             if (TheTraceSession != null)
             {
                 TheTraceSession.Detach();
-                async_showOutput(TheTraceSession);
+                return;
             }
 
             activateTraceSession();
