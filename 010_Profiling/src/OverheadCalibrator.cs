@@ -27,12 +27,14 @@ namespace Profiling
 					Console.WriteLine(StringTable.GetString(14));
 					string s = Console.ReadLine();
 				}
-				// Any exception from the run is swallowed, so a failed calibration ends the
-				// process without a message.
+				// Any exception from the run is written to the error stream, and the process
+				// ends with a failure exit code.
 				Run(args, true);
 			}
-			catch
+			catch (Exception ex)
 			{
+				Console.Error.WriteLine(ex.Message);
+				System.Environment.ExitCode = 1;
 			}
 		}
 
