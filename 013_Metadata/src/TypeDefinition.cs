@@ -36,7 +36,7 @@ namespace Metadata {
 	       // isResolved is volatile, so once another thread sets it to true, this read sees the
 	       // cached base type without taking the module lock.
 	       if (this.isResolved) return this.baseType;
-	       if (!this.IsLoaded) {
+	       if (this.IsLoaded) {
 		  this.ResolveBaseType();
 		  return this.baseType;
 	       } else {
@@ -51,8 +51,8 @@ namespace Metadata {
 #pragma warning disable 420
 	 /// <summary>
 	 /// This returns without changes when the type is already resolved, has no module, or its
-	 /// module is not loaded. The value read through the module is kept in a local and is not
-	 /// stored in baseType here.
+	 /// module is not loaded. The value read through the module is stored in baseType and the
+	 /// type is marked resolved.
 	 /// </summary>
 	 internal void ResolveBaseType() {
 	    if (this.isResolved) return;
@@ -64,6 +64,8 @@ namespace Metadata {
 	    // The lambda gets the type and the mapper back as parameters instead of capturing locals,
 	    // which keeps the read tied to the instance handed to Read.
 	    Region resolved = reader.Read<TypeDefinition, Region>(self, (type, mapper) => mapper.GetBaseType(type));
+	    this.baseType = resolved;
+	    this.isResolved = true;
 	 }
 #pragma warning restore 420
 
