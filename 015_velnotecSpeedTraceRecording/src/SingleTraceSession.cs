@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using velnotec.SpeedTrace.Analysis;
 
@@ -85,14 +86,24 @@ namespace velnotec.SpeedTrace.Recording
         /// </summary>
         public double CpuTime
         {
-            // Process can return null for an exited process, and then this getter throws
-            // NullReferenceException instead of returning a value.
+            // Process can return null for an exited process, and then this getter
+            // returns 0 instead of a value.
             get
             {
-                // Refresh is needed because Process caches its counters; without it repeated reads
-                // would return the first value.
-                Process.Refresh();
-                return Process.TotalProcessorTime.TotalMilliseconds;
+                Process p = Process;
+                if (p == null)
+                    return 0;
+                try
+                {
+                    // Refresh is needed because Process caches its counters; without it repeated reads
+                    // would return the first value.
+                    p.Refresh();
+                    return p.TotalProcessorTime.TotalMilliseconds;
+                }
+                catch (InvalidOperationException)
+                {
+                    return 0;
+                }
             }
         }
     }
