@@ -238,7 +238,7 @@ namespace Pelreza.SystemBase
 			// Replace custom variables
 			returnValue = returnValue.Replace ("<<CallingAssemblyNamespace<<", nameSpaceOfMethod);
 			returnValue = returnValue.Replace ("<<CallingExe<<", processName);
-			returnValue = returnValue.Replace ("<<CallingExeWithoutDots<<", nameSpaceOfMethod_WithoutDots);
+			returnValue = returnValue.Replace ("<<CallingExeWithoutDots<<", processName.Replace(".", ""));
 
 			// Expand environment variables
 			try { returnValue = Environment.ExpandEnvironmentVariables (returnValue);} catch (Exception) {}
