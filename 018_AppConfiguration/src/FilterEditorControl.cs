@@ -1040,15 +1040,15 @@ namespace App.Configuration
                         entry.Group = 0;
                     }
                     this.AddEntry(entry);
-                    int summaryRows = this.summaryRowCount;
+                    int summaryRows = (this.mode == NodeKind.Default) ? this.summaryRowCount : 0;
                     ArrayList path = new ArrayList();
                     if (this.Mode != NodeKind.Wide)
                     {
-                        // Entries from the selection on are shifted to Index i+3, one past the new
+                        // Entries after the selection are shifted to Index i+2, one past the new
                         // row. The summary row or rows at the bottom are excluded from this range.
-                        for (int i = this.filterTree.SelectedRow.ChildIndex; i < (this.filterTree.RootRow.NumChildren - summaryRows); i++)
+                        for (int i = this.filterTree.SelectedRow.ChildIndex + 1; i < (this.filterTree.RootRow.NumChildren - summaryRows); i++)
                         {
-                            this.Entries[i].Index = i + 3;
+                            this.Entries[i].Index = i + 2;
                             if (this.mode != NodeKind.Compact)
                             {
                                 entry.Group = 0;
@@ -1376,8 +1376,8 @@ namespace App.Configuration
         }
 
         /// <summary>
-        /// For a placeholder, Edit behaves like Add. Otherwise the selected row's ChildIndex is
-        /// used as a position in Entries, so this assumes tree order matches Entries order.
+        /// For a placeholder, Edit behaves like Add. Otherwise the entry shown in the selected row
+        /// is edited.
         /// </summary>
         private void OnEditClick(object sender, EventArgs e)
         {
@@ -1391,7 +1391,7 @@ namespace App.Configuration
                 {
                     if (this.filterTree.SelectedRow != null)
                     {
-                        FilterEntry2 entry = this.Entries[this.filterTree.SelectedRow.ChildIndex];
+                        FilterEntry2 entry = this.filterTree.SelectedRow.Item as FilterEntry2;
                         bool resolved = false;
                         string pattern = "";
                         if ((pattern = this.FilterChanged.Invoke(entry.FunctionPattern, ref resolved) as string) != entry.FunctionPattern)
