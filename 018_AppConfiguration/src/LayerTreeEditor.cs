@@ -254,6 +254,10 @@ namespace App.Configuration {
                     bool v = layerGroups.Remove(oldName);
                 }
             }
+            if (null == nodeLayer && !node.Children.Contains(layer)) {
+                node.AddChild(layer);
+                layerGroups[layer.LayerName] = node;
+            }
 
             VisualTree.UpdateRows();
             VisualTree.SelectedItem =layer.Parent;
@@ -292,9 +296,9 @@ namespace App.Configuration {
                 LayerGroup layerDto = new LayerGroup();
                 layerDto.SortOrder = 0;
                 layerDto.LayerName = layerName;
-                // The colour index is the number of groups, so a new group beyond the size of
-                // Colors throws.
-                layerDto.Color = LayerGroup.Colors[layerGroups.Count];
+                // A new group takes the first colour no other group uses, and shares one once
+                // all of Colors are in use.
+                layerDto.Color = LayerGroup.Colors[NextColorIndex()];
                 layerGroups[layerName] = layerDto;
             }
             // Resort again
@@ -302,6 +306,24 @@ namespace App.Configuration {
             return layerGroups[layerName];
         }
 
+
+        private int NextColorIndex() {
+            int count = 0;
+            foreach (object color in LayerGroup.Colors) {
+                bool used = false;
+                foreach (LayerGroup group in layerGroups.Values) {
+                    if (Equals(group.Color, color)) {
+                        used = true;
+                        break;
+                    }
+                }
+                if (!used) {
+                    return count;
+                }
+                count++;
+            }
+            return layerGroups.Count % count;
+        }
 
         private bool IsGroupVisible(LayerGroup group) {
             if (0 == group.Children.Count) {
