@@ -130,7 +130,7 @@ namespace HeapAnalysis
 				return 0L;
 			}
 			long num = 0L;
-			int count = callFrames.Count;
+			int count = HeapObjectBase.UseInstances ? callFrames.Count : callFrames.Count - 1;
 			if (count <= 1)
 			{
 				return num;
