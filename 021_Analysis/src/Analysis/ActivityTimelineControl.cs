@@ -381,14 +381,13 @@ namespace Analysis
             {
                 var type = toolStripComboBoxFactType.SelectedIndex;
                 ProfilerSample previousCTNode = null;
-                foreach (var d in list)
+                foreach (var d in list.OrderBy(s => s.Timestamp))
                 {
                     if (TraceSession.ToDateTime((long)d.Timestamp) > nowTime)
                         continue;
 
                     // sampleTimestamps must be sorted ascending for BinarySearch to be valid;
-                    // CalculateResults fills it from a HashSet without sorting, so the result here
-                    // depends on that set's enumeration order. A miss yields the complement of the
+                    // CalculateResults sorts it after collecting it from a HashSet. A miss yields the complement of the
                     // next larger timestamp, so a sample falls into the bucket that starts at or
                     // after it; a sample past the last timestamp is dropped.
                     var index = sampleTimestamps.BinarySearch(d.Timestamp);
@@ -560,10 +559,9 @@ namespace Analysis
                             var longValues = all.ToArray();
                             m = new ArrayMath(longValues);
 
-                            // This is integer division. A plot narrower than 2 pixels divides by
-                            // zero here, but the Width > 0 guard above does not exclude a width of
-                            // 1.
-                            var firstD = longValues.Length/(chartPlotArea.Width/2 );
+                            // This is integer division. The divisor is kept at least 1, so a plot
+                            // narrower than 2 pixels still divides safely.
+                            var firstD = longValues.Length/Math.Max(1, chartPlotArea.Width/2 );
                             m.selectRegularSpacing(firstD);
                             all = m.aggregate(longValues, 7);
                             
@@ -789,7 +787,7 @@ namespace Analysis
                 }));
                 // This field is replaced from the worker thread while DrawChart may read it on the
                 // UI thread.
-                sampleTimestamps = timestampSet.ToList();
+                sampleTimestamps = timestampSet.OrderBy(s => s).ToList();
 
                 return ret;
             }
