@@ -210,7 +210,10 @@ namespace Analysis
 						if (site != null)
 						{
 							DateTime timestamp = Owner.host.UserEventMarksProvider.GetTimeStampByTickCount(site.TickCount);
-							timestamps.Add(timestamp);
+							lock (timestamps)
+							{
+								timestamps.Add(timestamp);
+							}
 						}
 					}
 					else
@@ -220,7 +223,10 @@ namespace Analysis
 						if (site != null)
 						{
 							DateTime timestamp = Owner.host.UserEventMarksProvider.GetTimeStampByTickCount(site.TickCount);
-							timestamps.Add(timestamp);
+							lock (timestamps)
+							{
+								timestamps.Add(timestamp);
+							}
 						}
 					}
 					list.Add(simpleNode);
