@@ -570,9 +570,9 @@ namespace Analysis
                         this.allocationData.Names[typeNameId] = matcher.SecondValue;
                     }
 
-                    // The field id goes first and the type id second here, while AddRootPath
-                    // builds the other levels as (type, field).
-                    funcNameAndTypeId = new ParentKey(fieldNameId, typeNameId);
+                    // The type id goes first and the field id second, the same (type, field)
+                    // order AddRootPath uses for the other levels.
+                    funcNameAndTypeId = new ParentKey(typeNameId, fieldNameId);
                     this.nodesByName[typeName] = funcNameAndTypeId;
                     return funcNameAndTypeId;
                 }
