@@ -198,7 +198,8 @@ namespace Analysis
 					detailsTabs.ResumeLayout();
 					// This runs after EndInit so the first row exists; with an empty items list
 					// ChildRowByIndex(0) has no row to expand.
-					stacksTree.RootRow.ChildRowByIndex(0).Expand();
+					if (items.Count > 0)
+						stacksTree.RootRow.ChildRowByIndex(0).Expand();
 				}
 			}
 			/// <summary>
