@@ -70,14 +70,13 @@ namespace Analysis
                 {
                     try
                     {
-                        // A failing read leaves line holding its previous value, so that line is
-                        // parsed again on the next pass; the loop only ends when ReadLine returns
+                        // A failing read ends the loop in the same way as when ReadLine returns
                         // null.
                         line = SnapshotLoader.ReadLine(fsr, Encoding.ASCII);
                     }
                     catch
                     {
-
+                        line = null;
                     }
 
                     if (line == null) break;
@@ -257,7 +256,7 @@ namespace Analysis
             // refresh per debounce.
             highlightTimer2.Stop();
             baselineInfo = null;
-            RefreshTypesTree(null, null);
+            UiHelper.InvokeSynchronously(this, new System.Action(() => RefreshTypesTree(null, null)));
         }
 
         /// <summary>
@@ -385,7 +384,7 @@ namespace Analysis
                 if (selectedTypeStatistics != null)
                 {
                     // Reselecting the same type does nothing. The early return runs inside try, so
-                    // it skips Monitor.Exit and the arrow cursor.
+                    // it skips the arrow cursor, which has not been changed yet.
                     if (selectedTypeName == selectedTypeStatistics.TypeName) return;
                     selectedTypeName = selectedTypeStatistics.TypeName;
                 }
@@ -448,7 +447,10 @@ namespace Analysis
             {
 
             }
-            Monitor.Exit(allocationData);
+            finally
+            {
+                Monitor.Exit(allocationData);
+            }
             ShowArrowCursor();
         }
 
