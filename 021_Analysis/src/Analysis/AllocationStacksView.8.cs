@@ -434,11 +434,15 @@ namespace Analysis
 
       closure.Completed = false;
       closure.ProgressInfo = null;
-      // Without CaptureMemory no work item is queued; the loop below then runs until shutdown or
-      // host disposal, since nothing else sets Completed here.
+      // Without CaptureMemory no work item is queued; the capture is marked complete so the loop
+      // below returns at once with no roots captured.
       if (closure.Options.CaptureMemory)
       {
         ThreadPool.QueueUserWorkItem(closure.RunCapture);
+      }
+      else
+      {
+        closure.Completed = true;
       }
 
       bool invalidateRequired = this.InvokeRequired;
