@@ -90,8 +90,15 @@ namespace Analysis
 				case "User Marks":
 					// The boxes are bound with ValueMember "TickCount", so SelectedValue is that
 					// tick count as an int.
-					StartTime = (int)comboBoxStart.SelectedValue;
-					EndTime = (int)comboBoxEnd.SelectedValue;
+					if (comboBoxStart.SelectedValue is int startTick)
+					{
+						StartTime = startTick;
+					}
+
+					if (comboBoxEnd.SelectedValue is int endTick)
+					{
+						EndTime = endTick;
+					}
 					break;
 				case "Object Age [ms]":
 					Pelreza.RuntimeAnalyzer.UserMarkInfo snapshotMark = AnalyzerSession.UserEventMarksProvider.GetLastByType("Snapshot");
@@ -155,7 +162,12 @@ namespace Analysis
 					{
 						try
 						{
-							System.DateTime end = System.DateTime.Parse(comboBoxEnd.Text);
+							System.DateTime end = System.DateTime.Parse(comboBoxEnd.Text, null, System.Globalization.DateTimeStyles.NoCurrentDateDefault);
+							if (end.Date == System.DateTime.MinValue.Date)
+							{
+								end = attachMark.TimeStamp.Date + end.TimeOfDay;
+							}
+
 							EndTime = ToTickCount(end);
 						}
 						catch (System.Exception)
@@ -164,7 +176,12 @@ namespace Analysis
 
 						try
 						{
-							System.DateTime start = System.DateTime.Parse(comboBoxStart.Text);
+							System.DateTime start = System.DateTime.Parse(comboBoxStart.Text, null, System.Globalization.DateTimeStyles.NoCurrentDateDefault);
+							if (start.Date == System.DateTime.MinValue.Date)
+							{
+								start = attachMark.TimeStamp.Date + start.TimeOfDay;
+							}
+
 							StartTime = ToTickCount(start);
 						}
 						catch (System.Exception)
