@@ -432,7 +432,7 @@ namespace Analysis
                     continue;
                 }
                 var splitString = l.Split('\t');
-                if (splitString.Length >= 2)
+                if (splitString.Length >= 9)
                 {
                     long stamp = StringToLong(splitString[1]);
                     long addr = StringToLong(splitString[0]);
