@@ -57,8 +57,8 @@ namespace Analysis {
         FinishChartingButDoNotPreserveResults();
         // On a non-UI thread DoEvents is skipped and the loop only sleeps between checks.
         bool lIAmOnATimer = InvokeRequired;
-        // The loop keeps waiting until both flags are true.
-        while (!lUncompressReady || !lCopyResult) {
+        // The loop keeps waiting until the preparation has finished, whether or not it succeeded.
+        while (!lUncompressReady) {
           if (RtaConnector.IsShuttingDown) {
             break;
           }
@@ -278,6 +278,8 @@ namespace Analysis {
         bool lAttachProfiler = Connector.AttachProfiler(lProcessId);
         OnAttachCompleted(lAttachProfiler);
       }
+      catch (ArgumentException) {
+      }
       finally {
         ProgressIndicator.EndWait(This);
         FinishBusy();
@@ -373,9 +375,8 @@ namespace Analysis {
       if (!String.IsNullOrEmpty(ZipFileName) && File.Exists(lProjectFileName)) {
         string lSnapshotToLoadGuid = null;
         if (lProjectFileName.ToLower().EndsWith(".prf.rttr")) {
-          // For "x.prf.rttr" this gives "x.prf" with no directory. File.Exists therefore checks it
-          // relative to the current directory, not LocalDir.
-          var lProjectFileNamePrf = Path.GetFileNameWithoutExtension(lProjectFileName);
+          // For "x.prf.rttr" this gives "x.prf" in the same directory as the archive.
+          var lProjectFileNamePrf = Path.Combine(Path.GetDirectoryName(lProjectFileName), Path.GetFileNameWithoutExtension(lProjectFileName));
           if (File.Exists(lProjectFileNamePrf)) {
             lSnapshotToLoadGuid = Pelreza.SpeedTrace.Migration.ProjectConverter.LoadProject(lProjectFileNamePrf).GUID;
           }
