@@ -474,13 +474,15 @@ namespace Analysis
             if (UiController != null)
                 UiController.AttachSplitButton.Enabled = UiController.ZoomOutButton.Enabled = false;
             HookEventHandlers(Options);
-            // With no process or no tracee, the attach menus stay disabled and the session state
-            // is not reset.
-            if (Process == null)
+            // With no process or no tracee, the wait state and the buttons are restored and the
+            // session state is not reset.
+            if (Process == null || Connector.TraceeCount == 0)
+            {
+                TimelineControl?.SetWait(false);
+                if (UiController != null)
+                    UiController.AttachSplitButton.Enabled = UiController.ZoomOutButton.Enabled = true;
                 return;
-
-            if (Connector.TraceeCount == 0)
-                return;
+            }
 
             ResetSessionState();
             ResetTimelines();
