@@ -472,7 +472,7 @@ namespace Analysis
                             }
                             e.CellData.ToolTip = stackTextStarted;
                         }
-                        e.CellData.Value = stackTextStarted;
+                        e.CellData.Value = info.OperationName;
                         break;
                     case "columnAsyncEventsStartStack":
                         string stackTextStarted2 = host.CommonTools.GetStackText(info.StartInfo.StackSite, 40);
@@ -676,7 +676,7 @@ namespace Analysis
                 FunctionInfo funcInfo = site.LocatorInfo.FunctionInfo;
                 // Frames of the causality tracer and of the tracing EventSource are dropped, so
                 // the shown stack starts at user code rather than at the event plumbing.
-                switch (funcInfo.ClassName)
+                switch (funcInfo?.ClassName)
                 {
                     case "AsyncCausalityTracer":
                         continue;
@@ -791,9 +791,9 @@ namespace Analysis
                 if (wholeList == null)
                     return;
 
-                // Reverses the shared data source list in place, so every call to GetChildren
-                // flips the order of the list that sorting also works on.
-                wholeList.Reverse();
+                // Works on a reversed copy, so the shared data source list that sorting also
+                // works on keeps its order.
+                wholeList = Enumerable.Reverse(wholeList).ToList();
 
                 string filterText = host.CommonTools.FilterStringExtractor(toolStripTextBoxFilterAsyncEvents);
 
