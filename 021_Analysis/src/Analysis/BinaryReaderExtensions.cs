@@ -42,7 +42,7 @@ internal static class BinaryReaderExtensions
                 b = reader.ReadByte();
                 // The CR is added to the list below. The LF branch removes it again by taking
                 // Count - 1 bytes.
-                if (num == 0 && b == 13)
+                if (b == 13)
                 {
                     num = 1;
                 }
@@ -55,6 +55,10 @@ internal static class BinaryReaderExtensions
                     }
                     result = list.GetRange(0, list.Count - 1);
                     break;
+                }
+                else
+                {
+                    num = 0;
                 }
                 list.Add(b);
             }
