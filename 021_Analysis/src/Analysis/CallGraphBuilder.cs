@@ -133,7 +133,7 @@ namespace Analysis
 		            if (callerRoot.Children != null)
 		                callerRoot.Children.Clear();
 		            CallTreeNode2 current = callerRoot;
-		            for (int index = 0; index <= ancestors.Length - 1; index++)
+		            for (int index = 1; index <= ancestors.Length - 1; index++)
 		            {
 		                if (ancestors[index].LocatorInfo != null)
 		                {
