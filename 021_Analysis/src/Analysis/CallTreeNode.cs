@@ -263,7 +263,7 @@ namespace Analysis
 
         private bool DoesNotMatch(string pattern, FunctionInfo functionInfo)
         {
-            return !Utility.IsMatch(pattern, functionInfo.MethodNameWithoutArgs?.ToLower());
+            return functionInfo != null && !Utility.IsMatch(pattern, functionInfo.MethodNameWithoutArgs?.ToLower());
         }
 
         /// <summary>
@@ -349,9 +349,9 @@ namespace Analysis
             {
                 bool childExcluded = false;
                 CallTreeNode child = entry.Value as CallTreeNode;
+                functionInfo = child?.LocatorInfo?.FunctionInfo;
                 if (filterActive)
                 {
-                    functionInfo = child?.LocatorInfo?.FunctionInfo;
                     childExcluded = functionInfo != null && !Utility.IsMatch(filter, functionInfo?.MethodNameWithoutArgs?.ToLower());
                 }
                 if (functionInfo != null)
@@ -682,6 +682,7 @@ namespace Analysis
                 placeholder.ReferenceNode = referenceChild;
                 placeholder.ResetCounters();
                 ChildNodes.Add(placeholder);
+                MergeNode(placeholder, false, false, false, true);
                 return;
             }
             else
@@ -706,6 +707,8 @@ namespace Analysis
         private void RemoveChildNode(CallTreeNode node)
         {
             ChildNodes.Remove(node);
+            foreach (object key in LocatorInfo2ChildNodes.Where(e => e.Value == node).Select(e => e.Key).ToList())
+                LocatorInfo2ChildNodes.Remove(key);
         }
     }
 }
