@@ -583,7 +583,7 @@ namespace Analysis
             values = new List<long>(PathToRoot.Count);
 
             foreach (CallTreeNode2 node in PathToRoot)
-               if (node.LocatorInfo != null)
+               if (node != this && node.LocatorInfo != null)
                   values.Add(node.LocatorInfo.FunctionID);
          }
 
@@ -658,6 +658,11 @@ namespace Analysis
 
          if (!deep || sourceChildren == null)
          {
+            if (deep && source.LocatorInfo != null)
+            {
+               values.RemoveAt(values.Count - 1);
+            }
+
             return;
          }
 
@@ -826,7 +831,7 @@ namespace Analysis
       {
          if (values == null)
          {
-            var node = this;
+            var node = Parent;
             var depth = 0;
 
             while (node != null)
@@ -844,7 +849,7 @@ namespace Analysis
             }
 
             var lstValues = new long[depth];
-            node = this;
+            node = Parent;
 
             while (node != null)
             {
@@ -1084,9 +1089,9 @@ namespace Analysis
       {
          if (Children == null)
          {
-            // The first child's parent field is not set on this path. Callers that use the Parent
-            // setter set it themselves.
+            // The first child's parent field is set on this path as well.
             Children = new List<CallTreeNode2> { child };
+            child.parent = this;
             return;
          }
 
