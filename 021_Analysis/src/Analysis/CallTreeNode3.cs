@@ -105,14 +105,14 @@ namespace Analysis
             }
         }
         /// <summary>
-        /// Adds other's totals here, then folds its parent chains under the parent keyed by other's
-        /// own FunctionId.
+        /// Adds other's totals here, then folds its parent chains into the parents of this node
+        /// with the same keys.
         /// </summary>
         public void Accumulate(CallTreeNode3 other)
         {
             hitCount += other.hitCount;
             totalTime += other.totalTime;
-            MergeParents(GetOrAddParent(other.FunctionId), other);
+            MergeParents(this, other);
         }
         private static void MergeParents(CallTreeNode3 target, CallTreeNode3 source)
         {
@@ -121,7 +121,7 @@ namespace Analysis
                 var parent = entry.Value;
                 if (parent != null)
                 {
-                    target.Accumulate(parent);
+                    target.GetOrAddParent(entry.Key).Accumulate(parent);
                 }
                 else
                 {
@@ -245,7 +245,7 @@ namespace Analysis
                     break;
                 }
                 var parents = current.ParentTriggers;
-                if (parents.Count() != 1)
+                if (parents.Count() > 1)
                 {
                     break;
                 }
