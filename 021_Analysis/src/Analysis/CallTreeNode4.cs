@@ -85,11 +85,11 @@ namespace Analysis
                     {
                         if (item.StackInfo.IPStack.Count > 0)
                         {
-                            // This reads from this node's stack, not from the child's.
-                            info3 = ipinfo.IPStack[0]?.FunctionInfo;
+                            // This reads from the child's own stack.
+                            info3 = item.StackInfo.IPStack[0]?.FunctionInfo;
                         }
                     }
-                    if (!this.IsNoMatch(p, functionInfo) || !this.IsNoMatch(p, info3))
+                    if (((functionInfo == null) || !this.IsNoMatch(p, functionInfo)) || ((info3 == null) || !this.IsNoMatch(p, info3)))
                     {
                         if (item.ContainsFunctionMatch(e, m, p))
                         {
