@@ -92,7 +92,7 @@ get
             }
         }
 /// <summary>
-/// The tool strip container is sized by hand, and its content panel is placed under it and filled
+/// The tool strip container is sized by hand, and its content panel is placed under the tool strip and filled
 /// with the tree.
 /// </summary>
 protected override void OnSizeChanged(EventArgs e)
@@ -101,7 +101,7 @@ protected override void OnSizeChanged(EventArgs e)
             if (toolStripContainerContributors != null)
             {
                 toolStripContainerContributors.Size = this.Size;
-                toolStripContainerContributors.ContentPanel.Top = toolStripContainerContributors.Height;
+                toolStripContainerContributors.ContentPanel.Top = toolStripContributors.Height;
                 toolStripContainerContributors.ContentPanel.Size = toolStripContainerContributors.Size - new Size(0, toolStripContainerContributors.ContentPanel.Top);
                 if (virtualTreeExPerformanceContributors != null)
                     virtualTreeExPerformanceContributors.Size = toolStripContainerContributors.ContentPanel.Size;
@@ -558,7 +558,7 @@ private void SortContributors(List<CallTreeNode2> cds)
                 case "columnFunctionName":
                     // The function name ordering is always ascending ordinal and ignores
                     // sortDirection.
-                    cds.Sort((a, b) => string.CompareOrdinal(a.LocatorInfo.FunctionInfo.MethodNameWithoutArgs, b.LocatorInfo.FunctionInfo.MethodNameWithoutArgs));
+                    cds.Sort((a, b) => string.CompareOrdinal(a.LocatorInfo?.FunctionInfo?.MethodNameWithoutArgs, b.LocatorInfo?.FunctionInfo?.MethodNameWithoutArgs));
                     break;
             }
 
