@@ -1016,7 +1016,7 @@ namespace Analysis
                         // direction, so they stay last in both directions.
                         if (e.Stack.Count == 0)
                         {
-                            return 1;
+                            return m.Stack.Count == 0 ? Math.Sign(e.SortTime - m.SortTime) * direction : 1;
                         }
 
                         if (m.Stack.Count == 0)
@@ -1380,7 +1380,7 @@ namespace Analysis
             else
             {
                 string completeSiteInfo = host.CommonTools.GetStackText(e.StackSite, 40, null);
-                matches = Utility.IsMatch(textFilter, completeSiteInfo);
+                matches = Utility.IsMatch(textFilter, completeSiteInfo?.ToLower());
             }
 
             return matches;
