@@ -369,15 +369,19 @@ namespace Analysis
 			if (parentView != null)
 			{
 				FocusedTraceControl dataSource = parentView;
+				if (dataSource.CachedFocusTree == null)
+				{
+					dataSource.LoadPerformanceEvents();
+				}
 				CallTreeNode performanceEventWrapper = CachedFocusTree.PreviousNode;
 				CallTreeNode performanceEventWrapper2 = dataSource.CachedFocusTree.PreviousNode;
 				CandidateNodeMapper val = new CandidateNodeMapper(host, dataSource.host, performanceEventWrapper, performanceEventWrapper2);
 				performanceEventWrapper.SetReferenceTree(performanceEventWrapper2, val, true);
 				CallTreeNode performanceEventWrapper3 = CachedFocusRoot.PreviousNode;
 				CallTreeNode performanceEventWrapper4 = dataSource.CachedFocusRoot.PreviousNode;
-				// This mapper is built from the per-thread trees, not the merged ones, and is used
-				// for the merged comparison with false as the last flag.
-				CandidateNodeMapper val2 = new CandidateNodeMapper(host, dataSource.host, performanceEventWrapper, performanceEventWrapper2);
+				// This mapper is built from the merged trees and is used for the merged comparison
+				// with false as the last flag.
+				CandidateNodeMapper val2 = new CandidateNodeMapper(host, dataSource.host, performanceEventWrapper3, performanceEventWrapper4);
 				performanceEventWrapper3.SetReferenceTree(performanceEventWrapper4, val2, false);
 			}
 			progressInfo.SetProgress();
