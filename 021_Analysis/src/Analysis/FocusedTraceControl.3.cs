@@ -157,9 +157,8 @@ namespace Analysis
                     }
                     break;
                 case "columnClockTotalTime2Runtime":
-                    // The total-time percentage divides by the root's own time, not its total
-                    // time.
-                    long totalTimeRuntime = rootData.ClockTimeOwn;
+                    // The total-time percentage divides by the root's total time.
+                    long totalTimeRuntime = rootData.ClockTimeTotal;
                     double clockTotalTime2RunTime = Math.Round((100 * (double)data.ClockTimeTotal) / totalTimeRuntime, 0);
                     e.CellData.Value = (int)clockTotalTime2RunTime;
                     e.CellData.ShowText = false;
@@ -434,7 +433,7 @@ namespace Analysis
 
         /// <summary>
         /// Setting null clears the records but keeps base.DataSource. Assigning the same list again
-        /// is a no-op, so caches are not rebuilt.
+        /// is a no-op while records are present, so caches are not rebuilt.
         /// </summary>
         public override List<PerformanceData> DataSource
         {
@@ -448,7 +447,7 @@ namespace Analysis
                     return;
                 }
 
-                if (base.DataSource == value)
+                if (base.DataSource == value && Records != null)
                     return;
 
                 base.DataSource = value;
