@@ -57,7 +57,7 @@ namespace Analysis
                     fileName = info2.Item1;
                     projectGuid = info2.Item2;
 
-                    if (string.IsNullOrEmpty(projectGuid))
+                    if (string.IsNullOrEmpty(projectGuid) && fileName != null)
                     {
                         var rttrFileName = fileName.ToLower();
                         if (rttrFileName.EndsWith(".prf.rttr"))
@@ -80,8 +80,8 @@ namespace Analysis
                 gguid = Guid.Parse(projectGuid);
             }
 
-            // GetTempFileName creates an empty file. OpenWrite does not truncate, so the XML
-            // written next is the whole content.
+            // GetTempFileName creates an empty file, and ExportProfileFilter truncates it anyway,
+            // so the XML written next is the whole content.
             var filterFileName = Path.GetTempFileName();
             // Rebuilds the filter independently of the list computed above, so both are derived
             // from the same FunctionProfileDataByThread at this moment.
@@ -134,7 +134,7 @@ namespace Analysis
                 ProfileFilterEntry = profileFilterEntries
             };
 
-            using (FileStream stream = new FileInfo(fileName).OpenWrite())
+            using (FileStream stream = new FileInfo(fileName).Create())
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(ProfileFilter));
                 serializer.Serialize(stream, filter);
@@ -289,7 +289,7 @@ namespace Analysis
                             // thread still references.
                             ti.ThreadPerformanceRootWithFocus = null;
 
-                            var threadPerformanceRoot = ti.ThreadPerformanceRoot;
+                            var threadPerformanceRoot = ti.ThreadPerformanceRootWithoutFocus;
                             ti.ThreadPerformanceRoot = threadPerformanceRoot;
                             if (threadPerformanceRoot != null)
                             {
