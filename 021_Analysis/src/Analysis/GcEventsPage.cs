@@ -48,8 +48,8 @@ namespace Analysis
         private List<DateTime> selectedGcDateTimePoints = new List<DateTime>();
 
         /// <summary>
-        /// Alpha 0 gives a fully transparent colour; it is passed to both the restore and the
-        /// highlight calls.
+        /// Alpha 0: the chart reads the top byte as transparency (0 = opaque), so the marks show
+        /// in full colour; it is passed to both the restore and the highlight calls.
         /// </summary>
         protected override Color SelectionColor
         {
@@ -855,6 +855,7 @@ namespace Analysis
                 }
 
                 // Force full tree update
+                ClearDefaultStack();
                 this.virtualTreeExGC.UpdateRows();
             }
             finally
@@ -933,8 +934,8 @@ namespace Analysis
 
         /// <summary>
         /// The tree is built lazily from the current data source and cached. It is rebuilt only
-        /// after the cache is cleared, which happens on a new load, a time-range change or
-        /// ExportData.
+        /// after the cache is cleared, which happens on a new load, a time-range change, a filter
+        /// refresh or ExportData.
         /// </summary>
         LocatorNode2 DefaultStackData
         {
@@ -1002,7 +1003,7 @@ namespace Analysis
                         // Frames that are skipped or not approved create no level. The next
                         // approved frame attaches to the last approved node, so filtered frames
                         // collapse the path instead of breaking it.
-                        if (CommonTools.IsModuleStoppedFunction(locatorInfo.FunctionInfo.FunctionName)) continue;
+                        if (locatorInfo.FunctionInfo != null && CommonTools.IsModuleStoppedFunction(locatorInfo.FunctionInfo.FunctionName)) continue;
 
                         if (CommonTools.ApprovedLocatorInfoForThatCell(null, locatorInfo))
                         {
