@@ -175,9 +175,13 @@ namespace Analysis
 				// other counters are nulled so they are reopened for the new instance.
 				if (m_privilegedTimePerformanceCounter == null || newInstanceName != m_activeInstanceName)
 				{
+					m_privilegedTimePerformanceCounter2?.Dispose();
 					m_privilegedTimePerformanceCounter2 = null;
+					m_privilegedTimePerformanceCounter3?.Dispose();
 					m_privilegedTimePerformanceCounter3 = null;
+					m_privilegedTimePerformanceCounter4?.Dispose();
 					m_privilegedTimePerformanceCounter4 = null;
+					m_privilegedTimePerformanceCounter?.Dispose();
 					m_privilegedTimePerformanceCounter = null;
 					
 					// create counter
@@ -212,9 +216,13 @@ namespace Analysis
 
 				if (m_privilegedTimePerformanceCounter2 == null || newInstanceName != m_activeInstanceName)
 				{
+					m_privilegedTimePerformanceCounter?.Dispose();
 					m_privilegedTimePerformanceCounter = null;
+					m_privilegedTimePerformanceCounter3?.Dispose();
 					m_privilegedTimePerformanceCounter3 = null;
+					m_privilegedTimePerformanceCounter4?.Dispose();
 					m_privilegedTimePerformanceCounter4 = null;
+					m_privilegedTimePerformanceCounter2?.Dispose();
 					m_privilegedTimePerformanceCounter2 = null;
 
 					// create counter
@@ -250,9 +258,13 @@ namespace Analysis
 				// m_activeInstanceName.
 				if (m_privilegedTimePerformanceCounter3 == null || newInstanceName != m_activeInstanceName)
 				{
+					m_privilegedTimePerformanceCounter?.Dispose();
 					m_privilegedTimePerformanceCounter = null;
+					m_privilegedTimePerformanceCounter2?.Dispose();
 					m_privilegedTimePerformanceCounter2 = null;
+					m_privilegedTimePerformanceCounter4?.Dispose();
 					m_privilegedTimePerformanceCounter4 = null;
+					m_privilegedTimePerformanceCounter3?.Dispose();
 					m_privilegedTimePerformanceCounter3 = null;
 
 					// create counter
@@ -285,9 +297,13 @@ namespace Analysis
 
 				if (m_privilegedTimePerformanceCounter4 == null || newInstanceName != m_activeInstanceName)
 				{
+					m_privilegedTimePerformanceCounter2?.Dispose();
 					m_privilegedTimePerformanceCounter2 = null;
+					m_privilegedTimePerformanceCounter3?.Dispose();
 					m_privilegedTimePerformanceCounter3 = null;
+					m_privilegedTimePerformanceCounter?.Dispose();
 					m_privilegedTimePerformanceCounter = null;
+					m_privilegedTimePerformanceCounter4?.Dispose();
 					m_privilegedTimePerformanceCounter4 = null;
 
 					// create counter
