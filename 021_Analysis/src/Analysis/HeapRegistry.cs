@@ -26,6 +26,8 @@ namespace Analysis
 
 		private HeapSegment cachedSegment;
 
+		private long cachedLength;
+
 		private readonly Dictionary<ulong, HeapSegment> segments = new Dictionary<ulong, HeapSegment>();
 		private readonly List<ulong> sortedBases = new List<ulong>();
 		/// <summary>
@@ -207,9 +209,10 @@ namespace Analysis
 				segments[pageBase] = segment;
 				segment.Base = pageBase;
 				// New bases are appended unsorted; GetRange sorts only while isSorted is false,
-				// and nothing here clears it, so bases registered after the first lookup stay out
-				// of order.
+				// so it is cleared here along with the cached lookup.
 				sortedBases.Add(pageBase);
+				isSorted = false;
+				cachedAddress = 18446744073709551615uL;
 			}
 			else
 			{
@@ -220,7 +223,7 @@ namespace Analysis
 		/// <summary>
 		/// Returns a new segment merging every region that starts at or before address + length and
 		/// whose committed span ends past address, or null when none do. The cache is keyed on
-		/// address only, so a second call with a different length gets the first result.
+		/// both address and length.
 		/// </summary>
 		internal HeapSegment GetRange(ulong address, long length)
 		{
@@ -229,7 +232,7 @@ namespace Analysis
 				sortedBases.Sort();
 				isSorted = true;
 			}
-			if (cachedAddress == address)
+			if (cachedAddress == address && cachedLength == length)
 			{
 				return cachedSegment;
 			}
@@ -272,6 +275,7 @@ namespace Analysis
 			// never seen half-updated in between.
 			cachedAddress = 18446744073709551615uL;
 			cachedSegment = result;
+			cachedLength = length;
 			cachedAddress = address;
 			return result;
 		}
