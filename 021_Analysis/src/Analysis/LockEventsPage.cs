@@ -247,7 +247,7 @@ namespace Analysis
                 // frame. Two stacks that differ only in skipped frames share a path.
                 foreach (LocatorInfo locator in site.IPStack)
                 {
-                    if (CommonTools.ContainsExcludedMethodName(locator.FunctionInfo.FunctionName))
+                    if (locator.FunctionInfo != null && CommonTools.ContainsExcludedMethodName(locator.FunctionInfo.FunctionName))
                         continue;
                     if (!CommonTools.IsRelevantLocator(null, locator))
                         continue;
