@@ -200,6 +200,7 @@ namespace Analysis
             ShowTabPage(true, tabPageModules);
 
             tabControlResults.ResumeLayout();
+            Pelreza.Common.ControlUtilities.Resume(tabControlResults);
             // Restoring the earlier tab only works if it is still present; the setter falls back
             // to the first tab otherwise.
             if (previousPage != null)
