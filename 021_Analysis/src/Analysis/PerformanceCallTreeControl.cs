@@ -36,7 +36,7 @@ namespace Analysis
 			};
 
 			this.BackColor = SystemColors.Control;
-			panel1.Padding = new Padding(0, 12+runtimeTabPage.PaddingY, 0, 0);
+			panel1.Padding = new Padding(0, 12+(runtimeTabPage?.PaddingY ?? 0), 0, 0);
 
 			isInitialized = true;
 
@@ -122,15 +122,22 @@ namespace Analysis
 				RtaProgressInfo progress = TraceSession.UpdateProgressStart("Processing performance data...");
 
 				progress.SetProgress(0d);
-				// The tree update runs on a pool thread; the calling thread only waits and, when
-				// it is the UI thread, keeps pumping messages.
+				// The tree update is started from a pool thread and run on the control's thread;
+				// the calling thread only waits and, when it is the UI thread, keeps pumping messages.
 				bool isQueued = System.Threading.ThreadPool.QueueUserWorkItem(
 
 					(x) =>
 					{
 						try
 						{
-							callTree.RootRow?.UpdateChildrenNoReindex(true, true);
+							if (this.InvokeRequired)
+							{
+								this.Invoke(new Action(() => callTree?.RootRow?.UpdateChildrenNoReindex(true, true)));
+							}
+							else
+							{
+								callTree.RootRow?.UpdateChildrenNoReindex(true, true);
+							}
 						}
 						catch
 						{
