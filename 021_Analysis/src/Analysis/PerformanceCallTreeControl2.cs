@@ -63,7 +63,7 @@ namespace Analysis
 
             // The top padding adds 12 to the context's PaddingY. This replaces the 45 set by the
             // designer.
-            panel1.Padding = new Padding(0, 12 + context.PaddingY, 0, 0);
+            panel1.Padding = new Padding(0, 12 + (context?.PaddingY ?? 0), 0, 0);
 
             showByThread = true;
             
