@@ -328,7 +328,7 @@ namespace Analysis
                 return;
             }
 
-            if (!containsTimeline)
+            if (!containsTimeline && this.TraceSession.Options.PerformanceProfilerIsTimelineEnabled)
             {
                 if (this.TraceSession.Options.PerformanceProfilerIsTimelineEnabled && this.m_performanceTimelineControl == null)
                 {
