@@ -231,6 +231,7 @@ namespace Analysis
             }
 
             tabControlResults.ResumeLayout();
+            ControlUtilities.Resume(tabControlResults);
         }
 
         /// <summary>
