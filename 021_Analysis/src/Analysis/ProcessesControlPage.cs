@@ -584,16 +584,16 @@ namespace Analysis
 
         private void ParseStack(string[] fields, int firstFrame, Pelreza.RuntimeAnalyzer.Forms.ProcessInfo processInfo)
         {
-            // Field 5 is read as the frame count here; the loop steps by two, so frame k sits at
-            // the pair of indices 2k and 2k+1.
-            var num = (int)CommonTools.c388ff03fb3e831cf3950897c8c02e627(fields[5]);
+            // Field 26, right after the 26 header fields, is read as the frame count; the loop
+            // steps by two, so frame k sits at the pair of indices 27 + 2k and 28 + 2k.
+            var num = (int)CommonTools.c388ff03fb3e831cf3950897c8c02e627(fields[26]);
             // With firstFrame 0 and a count of 3, i takes the values 0, 2 and 4.
             for (var i = 2 * firstFrame; i < 2 * num; i += 2)
             {
                 try
                 {
                     var flag = false;
-                    var arg = CommonTools.c388ff03fb3e831cf3950897c8c02e627(fields[5]);  // StackSiteId!
+                    var arg = CommonTools.c388ff03fb3e831cf3950897c8c02e627(fields[27 + i]);
                     var functionInfo = this.host.FunctionInfoMap.ContainsKey(arg) ? this.host.FunctionInfoMap[arg] : null;
                     var locatorInfo = this.host.LocatorInfoMap.ContainsKey(arg) ? this.host.LocatorInfoMap[arg] : null;
                     if (IsVisibleFrame(functionInfo, locatorInfo))
@@ -619,8 +619,8 @@ namespace Analysis
                     {
                         continue;
                     }
-                    // The locator for a frame comes from field 7 + i; with i = 4 that is field 11.
-                    var text = fields[7 + i];
+                    // The locator for a frame comes from field 28 + i; with i = 4 that is field 32.
+                    var text = fields[28 + i];
                     if (!string.IsNullOrEmpty(text))
                     {
                         var num2 = CommonTools.c388ff03fb3e831cf3950897c8c02e627(text);
