@@ -139,7 +139,7 @@ namespace Analysis
 		{
 			if (node == null)
 			{
-				return 1L;
+				return 0L;
 			}
 			int num = 0;
 			// Counts the given node and all of its descendants by depth-first recursion; the total
