@@ -433,7 +433,7 @@ namespace Analysis {
                 {
                     // Events are written without a duration field, so they load back without one.
                     // AddAbsoluteUserMarksToXChart always draws events 800 ms wide anyway.
-                    var builder = sb.Append($"{s.Comment},{s.Time.Ticks},{s.PresentationBackColor.ToArgb()},{s.PresentationColor.ToArgb()};");
+                    var builder = sb.Append($"{(s.Comment ?? string.Empty).Replace("%", "%25").Replace(",", "%2C").Replace(";", "%3B").Replace("=", "%3D")},{s.Time.Ticks},{s.PresentationBackColor.ToArgb()},{s.PresentationColor.ToArgb()};");
                 });
 
             sb.AppendLine();
@@ -445,7 +445,7 @@ namespace Analysis {
                 {
                     // Mark layout: comment,ticks,backArgb,foreArgb,durationMs; with the duration
                     // in invariant culture so a reload parses it the same way on any locale.
-                    var builder = sb.Append(s.Comment + "," +
+                    var builder = sb.Append((s.Comment ?? string.Empty).Replace("%", "%25").Replace(",", "%2C").Replace(";", "%3B").Replace("=", "%3D") + "," +
                         $"{s.Time.Ticks},"
                         + $"{s.PresentationBackColor.ToArgb()},"
                         + $"{s.PresentationColor.ToArgb()},"
@@ -559,7 +559,7 @@ namespace Analysis {
 
                                     var timeMark = new UserMark()
                                     {
-                                        Comment = subWalk[0],
+                                        Comment = Uri.UnescapeDataString(subWalk[0]),
                                         Time = new DateTime(long.Parse(subWalk[1])),
                                         PresentationBackColor = Color.FromArgb(0, Color.Beige),
                                         PresentationColor = Color.FromArgb(0, Color.Black)
