@@ -45,10 +45,11 @@ namespace Analysis
                     // Lengths are byte counts of UTF-16 text, so an odd count loses its last byte
                     // when decoded.
                     int length = (int)(Math.Min(result.RegPathLength, int.MaxValue));
-                    // Read may return fewer bytes than requested; the unread remainder stays zero
-                    // and is decoded as NUL characters.
-                    byte[] data = new byte[result.RegPathLength];
-                    int bytesRead = reader.Read(data, 0, (int)(result.RegPathLength));
+                    // Fewer bytes than requested means the record is truncated, and it is rejected.
+                    byte[] data = reader.ReadBytes((int)(result.RegPathLength));
+                    int bytesRead = data.Length;
+                    if (bytesRead < length)
+                        throw new System.IO.EndOfStreamException();
                     result.RegPath = Encoding.Unicode.GetString(data, 0, length);
                 }
                 else
@@ -59,8 +60,10 @@ namespace Analysis
                 if (result.RegDataLength > 0)
                 {
                     int length = (int)(Math.Min(result.RegDataLength, int.MaxValue));
-                    byte[] data = new byte[result.RegDataLength];
-                    int bytesRead = reader.Read(data, 0, (int)(result.RegDataLength));
+                    byte[] data = reader.ReadBytes((int)(result.RegDataLength));
+                    int bytesRead = data.Length;
+                    if (bytesRead < length)
+                        throw new System.IO.EndOfStreamException();
                     result.RegData = Encoding.Unicode.GetString(data, 0, length);
                 }
                 else
