@@ -110,6 +110,7 @@ namespace Analysis
 
                                             cache.Position = 0;
                                             var partialRoots = ParseRootPaths(cache, progress);
+                                            cache.Position = cache.Length;
                                         }
                                     }
                                     catch (OutOfMemoryException outOfMemory)
