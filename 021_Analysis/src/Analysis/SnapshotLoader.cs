@@ -171,12 +171,13 @@ namespace Analysis
 
                     try
                     {
-                        // A read error leaves sLine holding the previous line, which is then added
-                        // again; only a null return ends the loop.
+                        // A read error ends the loop, keeping the lines read so far; a null
+                        // return also ends the loop.
                         sLine = ReadLine(stream, Encoding.Unicode);
                     }
                     catch
                     {
+                        sLine = null;
                     }
 
                     if (sLine == null)
@@ -296,10 +297,12 @@ namespace Analysis
                 {
                     try
                     {
-                        // After a null line li stays null and the loop ends below; an exception
-                        // from ReadLine keeps the last li, so a line can be processed twice.
+                        // After a null line li stays null and the loop ends below; li is cleared
+                        // before the read, so an exception from ReadLine also ends the loop, while
+                        // one from the progress update keeps the line just read.
                         if (li != null)
                         {
+                            li = null;
                             li = ReadLine(stream, Encoding.ASCII);
                             double nn = (double)stream.Position / tmoStreamLength;
                             var h = ProgressInfo;
