@@ -179,6 +179,7 @@ namespace Analysis
                 SelectedPage = selectedPage;
             }
             tabControlResults.ResumeLayout();
+            ControlUtilities.Resume(tabControlResults);
         }
 
         /// <summary>
