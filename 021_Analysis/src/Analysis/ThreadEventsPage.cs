@@ -357,7 +357,7 @@ namespace Analysis
             }
 
             var stackText = host.CommonTools.GetStackText(threadEvent.StackSite, 40, null);
-            if (Utility.IsMatch(filter, stackText))
+            if (Utility.IsMatch(filter.ToLower(), stackText?.ToLower()))
             {
                 return true;
             }
@@ -1217,10 +1217,10 @@ namespace Analysis
                                 {
                                     eList.Remove(setAliveEvent);
                                     // StackAddress is used here as a CPU counter: CPU duration is
-                                    // its difference between the two events. Both RelativeTime
-                                    // values are still raw at this point, because the load offset
-                                    // is only subtracted at the end of each iteration.
-                                    rtte.Duration = rtte.RelativeTime - setAliveEvent.RelativeTime;
+                                    // its difference between the two events. rtte still holds raw
+                                    // time while setAliveEvent has already been shifted by
+                                    // LoadTimeOffset, so the offset is subtracted here as well.
+                                    rtte.Duration = rtte.RelativeTime - this.host.LoadTimeOffset - setAliveEvent.RelativeTime;
                                     rtte.CpuDuration = rtte.StackAddress - setAliveEvent.StackAddress;
                                 }
                                 else
