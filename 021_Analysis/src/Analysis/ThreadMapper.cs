@@ -213,12 +213,12 @@ namespace Analysis
                 }
             }
 
-            // Inverts the pairs, so the result is keyed by reference id with the compare id as the
+            // Copies the pairs, so the result is keyed by compare id with the reference id as the
             // value.
             foreach (var diffId in dualAssignment.Keys)
             {
                 var refId = dualAssignment[diffId];
-                assignment[refId] = diffId;
+                assignment[diffId] = refId;
             }
 
             return assignment;
@@ -227,7 +227,7 @@ namespace Analysis
 
         /// <summary>
         /// Same greedy matching, but the matrix is scanned column-first, which changes the tie
-        /// order before the sort. The result is keyed by reference id with the compare id as the
+        /// order before the sort. The result is keyed by compare id with the reference id as the
         /// value.
         /// </summary>
         private static Dictionary<long, long> getDifferentMappingOfRelativeConfiguration(Dictionary<long, ThreadData> compareThreadData, Dictionary<long, ThreadData> referenceThreadData, ThreadDataDifference[,] diff)
@@ -275,7 +275,7 @@ namespace Analysis
             foreach (var refId in dualAssignment.Keys)
             {
                 var diffId = dualAssignment[refId];
-                assignment[refId] = diffId;
+                assignment[diffId] = refId;
             }
 
             return assignment;
@@ -411,8 +411,10 @@ namespace Analysis
             foreach (var referenceItem in functionLocatorSetReference)
             {
                 var name = referenceItem.FunctionInfo?.FullQualifiedMethodName;
-                // A reference locator with null FunctionInfo gives a null name, and Dictionary
-                // throws on a null key.
+                // A reference locator with null FunctionInfo gives a null name and is skipped,
+                // since Dictionary throws on a null key.
+                if (name == null)
+                    continue;
                 if (!referenceFullNameMapping.TryGetValue(name, out List<LocatorInfo> localReferenceList))
                 {
                     localReferenceList = new List<LocatorInfo>();
