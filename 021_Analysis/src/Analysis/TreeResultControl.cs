@@ -659,7 +659,7 @@ namespace Analysis
 
         /// <summary>
         /// Removes native images for the selected modules. moreNgenParams is appended only on the
-        /// second ngen run, and only when the main module has a .config file. The "/profile"
+        /// second ngen run, whether or not the main module has a .config file. The "/profile"
         /// variant comes from the remove pre-instrumented menu item.
         /// </summary>
         private void UninstallNativeAssembly(object sender, string moreNgenParams = null)
@@ -739,9 +739,9 @@ namespace Analysis
                                 if (File.Exists(mainModule + ".config"))
                                 {
                                     ngenParams += " /execonfig:\"" + mainModule + "\"";
-                                    if (moreNgenParams != null)
-                                        ngenParams += " " + moreNgenParams;
                                 }
+                                if (moreNgenParams != null)
+                                    ngenParams += " " + moreNgenParams;
 
                                 AdminChecker.LaunchProcess(ngenPath, ngenParams, null);
                             }
@@ -1042,14 +1042,15 @@ namespace Analysis
             GetCellDataHandler cellDataDelegate = virtualTree.CellDataHandler;
 
             bool? retVal = null;
-            // The search runs on a pool thread. searchtext and previousRow are captured and passed
-            // by ref, so the row the search stops on is written back into these locals.
+            // The search is started from a pool thread and runs on the tree's UI thread. searchtext
+            // and previousRow are captured and passed by ref, so the row the search stops on is
+            // written back into these locals.
             var ok = ThreadPool.QueueUserWorkItem(oo =>
             {
                 try
                 {
                     host?.ProgressIndicator?.BeginWait(virtualTree);
-                    retVal = MarkInternal(ref searchtext, caseSensitive, virtualTree, ref previousRow, cellDataDelegate);
+                    retVal = (bool)virtualTree.Invoke((Func<bool>)(() => MarkInternal(ref searchtext, caseSensitive, virtualTree, ref previousRow, cellDataDelegate)));
                 }
                 catch
                 {
@@ -1061,8 +1062,8 @@ namespace Analysis
                 }
             });
 
-            // Pumps messages on the UI thread until the worker sets retVal, so the window stays
-            // responsive while rows are scanned. The loop has no timeout and no shutdown check,
+            // Pumps messages on the UI thread until the worker sets retVal, which also lets the
+            // marshalled search run. The loop has no timeout and no shutdown check,
             // unlike the ngen loops.
             while (retVal == null || !retVal.HasValue)
             {
@@ -1160,8 +1161,8 @@ namespace Analysis
 
         /// <summary>
         /// Steps to the row just above in sibling order: the first child goes up to its parent, any
-        /// later child goes to the sibling before it. It does not descend into that sibling's
-        /// expanded children, so the order differs from the reverse of GetNextRow.
+        /// later child goes to the last descendant of the sibling before it, so the order is the
+        /// reverse of GetNextRow.
         /// </summary>
         Row GetPreviousRow(Row row)
         {
@@ -1170,7 +1171,12 @@ namespace Analysis
             int newRow = row.ChildIndex - 1;
             Row realparant = row.ParentRow;
             if (newRow >= 0)
-                return realparant.ChildRowByIndex(newRow);
+            {
+                Row prev = realparant.ChildRowByIndex(newRow);
+                while (prev.NumChildren > 0)
+                    prev = prev.ChildRowByIndex(prev.NumChildren - 1);
+                return prev;
+            }
             else
                 return null;
         }
