@@ -113,11 +113,11 @@ namespace Analysis
                     // 追加情報を全て読む
                     for (int i = 0; i < Count; ++i)
                     {
-                        int mn = 11 + i * 2;
+                        int mn = 12 + i * 2;
                         if (m.Length <= mn) break;
                         AllocationDetail detail = new AllocationDetail();
-                        detail.Address = (ulong)FromHex(m[10 + i * 2]);
-                        detail.Size = (int)FromHex(m[11 + i * 2]);
+                        detail.Address = (ulong)FromHex(m[11 + i * 2]);
+                        detail.Size = (int)FromHex(m[12 + i * 2]);
                         DetailInfos.Add(detail);
                     }
                 }
