@@ -180,9 +180,9 @@ namespace Analysis
 		}
 		void SplitByThread(List<CallTreeNode> nodes, bool splitByThread, bool groupByNamespace, bool groupByClass, bool mergeEqual)
 		{
+			var threadNodes = new HashtableEx<long, CallTreeNode>();
 			foreach (var node in nodes)
 			{
-				var threadNodes = new HashtableEx<long, CallTreeNode>();
 				var threadNode = threadNodes[node.ThreadId] as ThreadProfileNode;
 				if (threadNode == null)
 				{
@@ -218,7 +218,8 @@ namespace Analysis
 				if (node.LocatorInfo != null)
 				{
 					node.Clone(false, false, null, false).Parent = threadNode;
-					AddThreadNodes(nodes, groupByNamespace, groupByClass, mergeEqual, threadNode);
+					groupNodes.Clear();
+					AddThreadNodes(new List<CallTreeNode> { node }, groupByNamespace, groupByClass, mergeEqual, threadNode);
 				}
 				else
 				{
@@ -296,7 +297,8 @@ namespace Analysis
 
 		CallTreeNode GetNamespaceNode(CallTreeNode parent, CallTreeNode node, string name, bool addLeaf, bool flag, bool mergeEqual, bool reserved)
 		{
-			var groupNode = groupNodes[name];
+			var key = parent.LocatorInfo.FunctionInfo.FunctionId + "." + name;
+			var groupNode = groupNodes[key];
 			if (groupNode == null)
 			{
 				groupNode = new ExclusivePathNode();
@@ -304,7 +306,7 @@ namespace Analysis
 				groupNode.LocatorInfo = new LocatorInfo(function.FunctionId, "0");
 				groupNode.ThreadId = node.ThreadId;
 				groupNode.LocatorInfo.FunctionInfo = function;
-				groupNodes[name] = groupNode;
+				groupNodes[key] = groupNode;
 				groupNode.Parent = parent;
 			}
 
