@@ -243,6 +243,8 @@ namespace Analysis
     /// </summary>
     private void GroupByThread(List<CallTreeNode2> e, bool m, bool p, bool s, bool v)
     {
+      // The table is shared by all rows, so rows with the same thread id reuse one header.
+      HashtableEx<long, CallTreeNode2> hashtableEx = new HashtableEx<long, CallTreeNode2>();
       using (List<CallTreeNode2>.Enumerator enumerator = e.GetEnumerator())
       {
         while (enumerator.MoveNext())
@@ -252,9 +254,6 @@ namespace Analysis
           {
             throw new OperationCanceledException();
           }
-          // The table is created anew for every row, so the lookup below always misses and a new
-          // header is built on each pass.
-          HashtableEx<long, CallTreeNode2> hashtableEx = new HashtableEx<long, CallTreeNode2>();
           object obj = hashtableEx[node.ThreadId];
           ThreadTreeNode threadNode = ((obj != null) ? obj : null) as ThreadTreeNode;
           if (threadNode == null)
@@ -287,7 +286,8 @@ namespace Analysis
           if (node.LocatorInfo != null)
           {
             node.CloneTree(false, false, null, null).Parent = threadNode;
-            this.GroupThreadChildren(e, p, s, v, threadNode);
+            this.groupNodes.Clear();
+            this.GroupThreadChildren(new List<CallTreeNode2> { node }, p, s, v, threadNode);
           }
           else
           {
@@ -382,9 +382,10 @@ namespace Analysis
     /// </summary>
     private CallTreeNode2 GetNamespaceNode(CallTreeNode2 e, CallTreeNode2 m, string p, bool s, bool v, bool x, bool y)
     {
-      // Keys hold only the single part, so equal part names under different parents resolve to the
-      // same header.
-      CallTreeNode2 groupNode = this.groupNodes[p];
+      // Keys combine the parent's id with the part, so equal part names under different parents
+      // resolve to different headers.
+      string key = e.LocatorInfo?.FunctionInfo?.FunctionId + ":" + p;
+      CallTreeNode2 groupNode = this.groupNodes[key];
       if (groupNode == null)
       {
         groupNode = new ReferenceNodeStub();
@@ -393,7 +394,7 @@ namespace Analysis
         {
           FunctionInfo = functionInfo
         };
-        this.groupNodes[p] = groupNode;
+        this.groupNodes[key] = groupNode;
         groupNode.Parent = e;
       }
       groupNode.Merge(m, false, false, false, null, null);
