@@ -126,7 +126,7 @@ namespace Analysis
     protected override void CopyFunctionName(VirtualTreeEx virtualTreeEx)
     {
       var stackinfo = GetSelectedStackInfo();
-      if (stackinfo == null)
+      if (stackinfo == null || !stackinfo.Stack.Any())
         return;
       Clipboard.SetText(stackinfo.Stack[0].MethodNameWithoutArgs);
     }
@@ -653,9 +653,9 @@ namespace Analysis
       else
       {
         string stackText = host.CommonTools.GetStackText(memInfo.StackSite, 40, null);
-        // Matching against the stack text uses the raw filter text, not the lowercase pattern
-        // wrapped in "*".
-        matched = Pelreza.Common.Utility.IsMatch(filterText, stackText);
+        // Matching against the stack text uses the lowercase pattern wrapped in "*" on the
+        // lowercased stack text.
+        matched = Pelreza.Common.Utility.IsMatch(pattern, stackText?.ToLower());
       }
       if (matched)
       {
@@ -1106,7 +1106,7 @@ namespace Analysis
     /// <summary>
     /// Reads the cache written by SaveEventInfos. The first line holds the entry count and each
     /// later line holds stack id, size, opType and count separated by tabs. Every value is parsed
-    /// with CommonTools.atoi.
+    /// as hex.
     /// </summary>
     private List<MemoryBlock> LoadEventInfos(string fileName)
     {
@@ -1116,7 +1116,7 @@ namespace Analysis
       {
         fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read, (1 << 20));
         StreamReader stream = new StreamReader(fs);
-        Int32 dictionaryEntries = (Int32)CommonTools.atoi(stream.ReadLine());
+        Int32 dictionaryEntries = (Int32)Convert.ToInt64(stream.ReadLine(), 16);
         // The loop runs up to twice the entry count, because WriteLine after a string that already
         // ends in "\n" leaves an empty line after each entry. Those empty lines are skipped by the
         // field-count check.
@@ -1131,10 +1131,10 @@ namespace Analysis
           if (entries.Length < 4)
             continue;
 
-          var stackId = (uint)CommonTools.atoi(entries[0]);
-          var allocsize = (long)CommonTools.atoi(entries[1]);
-          var allocOp = (uint)CommonTools.atoi(entries[2]);
-          var count = (int)CommonTools.atoi(entries[3]);
+          var stackId = (uint)Convert.ToInt64(entries[0], 16);
+          var allocsize = (long)Convert.ToInt64(entries[1], 16);
+          var allocOp = (uint)Convert.ToInt64(entries[2], 16);
+          var count = (int)Convert.ToInt64(entries[3], 16);
 
           var entry = new MemoryBlock();
           try
@@ -1355,10 +1355,10 @@ namespace Analysis
       }
 
       // Only working-set frees may hit the middle of a block. For other frees an unmatched
-      // remainder discards everything, including bytes already removed above.
+      // remainder is dropped and only the bytes already removed above are returned.
       if (!isWorkingSet)
       {
-        return 0;
+        return result;
       }
 
       MemoryBlock stackEntry = FindAVad(memoryPointer, virtualDict, ref entryToDelete_or_split);
