@@ -206,7 +206,8 @@ namespace Pelreza.RuntimeAnalyzer.Controls
 
         void AddConfigParam(string param)
         {
-            Context.Options.AddOrReplaceConfigParam(param, String.Empty);
+            if (String.IsNullOrEmpty(Context.Options.GetConfigParamValue(param)))
+                Context.Options.AddOrReplaceConfigParam(param, String.Empty);
         }
        
         internal string ApplicationToExecute
