@@ -122,7 +122,9 @@ namespace Pelreza.RuntimeAnalyzer.Forms
                 done = true;
             });
             // Pumps UI messages every 10 ms while the pool thread runs, so the panel stays
-            // responsive; clicks can re-enter handlers during this loop.
+            // responsive; the buttons are disabled during this loop.
+            buttonOptimizeNow.Enabled = false;
+            buttonIgnore.Enabled = false;
             while (!done)
             {
                 //wait until finished
@@ -130,6 +132,8 @@ namespace Pelreza.RuntimeAnalyzer.Forms
                 Application.DoEvents();
             }
             Utility.EndWait(this);
+            buttonOptimizeNow.Enabled = true;
+            buttonIgnore.Enabled = true;
 
             if (success)
             {
