@@ -134,14 +134,15 @@ namespace Pelreza.RuntimeAnalyzer.Forms
 
         /// <summary>
         /// True when this site's stack begins with siteInfo's frames. IPStack is compared when it
-        /// is the longer list on siteInfo, otherwise Stack. The length guard checks only
-        /// this.Stack, so a shorter this.IPStack can throw.
+        /// is the longer list on siteInfo, otherwise Stack. The length guard checks this.Stack
+        /// and, when IPStack is compared, this.IPStack.
         /// </summary>
         public bool StartsWith(SiteInfo siteInfo)
         {
             int diffCount = Math.Max(siteInfo.Stack.Count, siteInfo.IPStack.Count);
 
-            if (diffCount > this.Stack.Count)
+            if (diffCount > this.Stack.Count
+                || (siteInfo.IPStack.Count == diffCount && diffCount > this.IPStack.Count))
             {
                 return false;
             }
