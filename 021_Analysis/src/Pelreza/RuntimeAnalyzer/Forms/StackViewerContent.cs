@@ -146,9 +146,9 @@ namespace Pelreza.RuntimeAnalyzer.Forms
 
                 for (int j = 0; j < list.Count; j++)
                 {
-                    // Here the existing locator's FunctionInfo is overwritten in place. A null
-                    // FunctionInfo in any frame throws out of Initialize.
-                    if (list[j].FunctionInfo.IsUnknownModule)
+                    // Here the existing locator's FunctionInfo is overwritten in place. Frames
+                    // without a FunctionInfo are left as they are.
+                    if (list[j].FunctionInfo != null && list[j].FunctionInfo.IsUnknownModule)
                     {
                         list[j].FunctionInfo = stack[j];
                     }
@@ -419,10 +419,9 @@ namespace Pelreza.RuntimeAnalyzer.Forms
                     currentEntryIsFiltered = Utility.IsMatch(PerformanceFocus?.ToLower(), fi.MethodNameWithoutArgs?.ToLower()) == false;
                 }
                 
-                // fi is read without a null check here. A frame with a null FunctionInfo throws
-                // before the last-frame step.
+                // A frame with a null FunctionInfo has no name, so it is dropped like a blank one.
                 if (!(nextEntryIsFiltered && currentEntryIsFiltered) &&
-                    !string.IsNullOrWhiteSpace(fi.MethodNameWithoutArgs))
+                    !string.IsNullOrWhiteSpace(fi?.MethodNameWithoutArgs))
                 {
                     res.Add(stack[i]);
                 }
@@ -1124,6 +1123,7 @@ namespace Pelreza.RuntimeAnalyzer.Forms
                 ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.R)));
             this.toolStripMenuItemResolveSource.Size = new System.Drawing.Size(194, 22);
             this.toolStripMenuItemResolveSource.Text = "Resolve Source";
+            this.toolStripMenuItemResolveSource.Click += new System.EventHandler(this.ResolveClick);
             // 
             // toolStripMenuItem2
             // 
