@@ -108,6 +108,7 @@ namespace Pelreza.RuntimeAnalyzer.Forms {
             ThreadName = e.ThreadName;
             StackBase = e.StackBase;
             StackLimit = e.StackLimit;
+            StackDeallocationBase = e.StackDeallocationBase;
             AffinityMask = e.AffinityMask;
             BasePriority = e.BasePriority;
             ClonedThread = e.ClonedThread;
