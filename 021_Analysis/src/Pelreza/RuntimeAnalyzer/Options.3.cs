@@ -16,7 +16,7 @@ namespace Pelreza.RuntimeAnalyzer
 		public Font PresentationFont {
 			get {
 				try {
-					return ParseFont(PresentationFontName);
+					return ParseFont(PresentationFontName) ?? ParseFont(DefaultFontText);
 				} catch {
 					return ParseFont(DefaultFontText);
 				}
@@ -116,7 +116,7 @@ namespace Pelreza.RuntimeAnalyzer
 				return;
 			}
 
-			if (value == applicationType) return;
+			if (value == applicationType && (mainTabs == null || mainTabs.TabPages.Count > 1)) return;
 
 			// On the first changed call before the designer controls exist, the components are
 			// built and the value stored, but the tab layout below is skipped.
