@@ -22,6 +22,10 @@ namespace Pelreza.RuntimeAnalyzer
 			// matching Has flag is true. For example, memory alone gives 1 << 1 = 2, and
 			// performance alone gives 1 << 2 = 4.
 			int captureMask = systemEvents | (memory << 1) | (performance << 2);
+			// Bits above bit 2 (such as exceptions and native performance) keep their stored values.
+			int previousMask;
+			if (int.TryParse(GetConfigParamValue("CaptureMask"), out previousMask))
+				captureMask |= previousMask & ~7;
 			settings["CaptureMask"] = captureMask.ToString();
 
 			settings["PerformanceInstrumentationMyFocusEnabled"] = performanceInstrumentationMyFocusEnabledCheckBox.Checked.ToString();
