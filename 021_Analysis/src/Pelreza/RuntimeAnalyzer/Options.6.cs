@@ -368,9 +368,9 @@ namespace Pelreza.RuntimeAnalyzer
 			{
 				if ((CaptureMask & 4) > 0)
 				{
-					// Bit 4 of CaptureMask is checked first. This indexer has no ContainsKey
-					// guard, so a missing PerformanceType key throws here.
-					return settings["PerformanceType"].Equals("2");
+					// Bit 4 of CaptureMask is checked first. A missing PerformanceType key
+					// means the default type 1, which is not instrumentation.
+					return settings.ContainsKey("PerformanceType") && settings["PerformanceType"].Equals("2");
 				}
 				return false;
 			}
