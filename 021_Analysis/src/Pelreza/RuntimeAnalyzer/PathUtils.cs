@@ -173,23 +173,19 @@ namespace Pelreza.RuntimeAnalyzer
 
         public static void UpdateFolderSecurity(string folder)
         {
+            try
+            {
             List<SecurityIdentifier> securityIdentifiers = new List<SecurityIdentifier> {
-            new SecurityIdentifier(WellKnownSidType.LocalSid, null), // Local users
+            WindowsIdentity.GetCurrent().User, // Current user
 
             new SecurityIdentifier(WellKnownSidType.LocalServiceSid, null), // SID_LOCAL_SERVICE
             new SecurityIdentifier(WellKnownSidType.LocalSystemSid, null), // Local system account
 
             new SecurityIdentifier(WellKnownSidType.NetworkServiceSid, null), // SID_NETWORK_SERVICE
 
-            new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), // Built-in users
-
-            new SecurityIdentifier(WellKnownSidType.InteractiveSid, null), // All locally active accounts
-
-            new SecurityIdentifier(WellKnownSidType.WorldSid, null), // Built-in/well-known Everyone Account
+            new SecurityIdentifier(WellKnownSidType.BuiltinAdministratorsSid, null), // Built-in administrators
 
          };
-            try
-            {
                 DirectorySecurity dirSecurity = new DirectorySecurity(); // start with nothing – no right etc.
                 foreach (SecurityIdentifier sid in securityIdentifiers)
                 {
