@@ -222,6 +222,8 @@ namespace Pelreza.RuntimeAnalyzer
         {
           if (NotificationPipe2MyTraceSession != null && NotificationPipe2MyTraceSession.IsConnected==false)
           {
+            try { NotificationPipe2MyTraceSession.Disconnect(); }
+            catch { }
           }
         }
       }
