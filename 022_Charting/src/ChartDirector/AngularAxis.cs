@@ -756,7 +756,7 @@ namespace ChartDirector {
 
                 double startAngle = _startAngle + (360 * seg) / noOfSegments;
 
-                double endAngle = Charting.MathUtil.Mod(startAngle + 360 / noOfSegments, 360);
+                double endAngle = startAngle + 360 / noOfSegments;
 
                 double value = Charting.MathUtil.SnapToPrecision(toValue((startAngle + endAngle) / 2), eps);
 
