@@ -144,7 +144,7 @@ namespace ChartDirector
 				if (value == NoValue)
 					continue;
 
-				TextBoxImpl box = getLabelForItem(dataSetNo, i);
+				TextBoxImpl box = getLabelForItem(dataSetNo, pt.Index);
 				if (box == null)
 					continue;
 
