@@ -361,9 +361,9 @@ namespace ChartDirector
             // master.
             m.SetPadding(0, 0, 0);
             m.SetAutoFlags(false, false);
-            // Master scale kind 4 makes this axis tick logarithmically; otherwise date or linear
+            // Master scale kind 3 makes this axis tick logarithmically; otherwise date or linear
             // is chosen from the range, as in ApplyAutoScale.
-            if (masterAxis.autoScale.GetScaleKind() == 4)
+            if (masterAxis.autoScale.GetScaleKind() == 3)
             {
                 m.SetScaleKind(3);
             }
