@@ -507,7 +507,7 @@ namespace ChartDirector
                     Charting.MathUtil.Swap(ref x1, ref y1);
                     // Coordinates are now in screen x/y, and this radius pair is exchanged to
                     // follow them.
-                    Charting.MathUtil.Swap(ref haloTopLeftCorner, ref haloBottomRightCorner);
+                    Charting.MathUtil.Swap(ref haloTopRightCorner, ref haloBottomLeftCorner);
                 }
 
                 if (effect != 0) {
