@@ -1276,7 +1276,12 @@ namespace ChartDirector
 				// Follows the style chain while no width is set.
 				//
 				while (t.styleWidth == int.MinValue + 1)
-					t = t.ResolveHitTarget();
+				{
+					TextBoxImpl2 next = t.ResolveHitTarget();
+					if (next == t)
+						break;
+					t = next;
+				}
 				if (t != t.ResolveHitTarget() && t.styleWidth != int.MinValue + 1)
 					return t.styleWidth;
 
