@@ -212,7 +212,7 @@ namespace ChartDirector
                     int fadeStart = (fadeEdge < 0) ? 0 : 0xffffff;
                     int fadeEnd = (fadeEdge < 0) ? 0xffffff : 0;
 
-                    int edgeStartColor = ((lineColor & FlagFillTop) == 0) ? fadeStart : -16777216;
+                    int edgeStartColor = ((lineColor & FlagFillTop) == 0) ? fadeStart : fadeEnd;
                     int edgeEndColor = ((lineColor & FlagFillLeft) == 0) ? fadeStart : fadeEnd;
                     int cornerEdgeStartColor = ((lineColor & FlagFillBottom) != 0) ? fadeStart : fadeEnd;
                     int cornerEdgeEndColor = ((lineColor & FlagFillRight) != 0) ? fadeStart : fadeEnd;
