@@ -630,7 +630,7 @@ namespace ChartDirector
 
 		public virtual void move(double xOffset, double yOffset, int bgColor, int ft, double blur)
 		{
-			Renderer.@transform(1.0, 0.0, -xOffset,
+			Renderer.@transform(1.0, 0.0, xOffset,
 				0.0, 1.0, yOffset,
 				bgColor, ft, blur);
 		}
