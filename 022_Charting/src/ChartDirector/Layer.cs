@@ -579,6 +579,7 @@ namespace ChartDirector {
 				if (index >= 0)
 					value = getDataValue(index, dataItem);
 				parser.ReplaceRemainder(formatter.FormatNumber(parser.GetTokenValue(), value));
+				return;
 			}
 
 			// Group labels encode group g as dataSet -g - 2, so -2 is group 0. The aggregate value
