@@ -421,7 +421,7 @@ namespace ChartDirector {
             // This is the law of cosines for the distance from the centre to the vector end. With
             // r1 = 3, r2 = 4 and a cosine of 0, it gives 5.
             double len = System.Math.Sqrt(r1 * r1 + r2 * r2 +
-                2 * r1 * r2 * System.Math.Cos(t1 - t2));
+                2 * r1 * r2 * System.Math.Cos(MathUtil.ToRadians(t1 - t2)));
             maxExtent = System.Math.Max(maxExtent, len);
             minExtent = System.Math.Min(minExtent, len);
         }
