@@ -52,7 +52,7 @@ namespace ChartDirector
 			// On a miss, ~endRow - 1 is the last row at or before maxDate. Example: dates
 			// {10,20,30,40} with minDate 15 and maxDate 35 give startRow 1, endRow 2 and rows 2.
 			if (endRow < 0)
-				endRow = Math.Max(0, ~endRow - 1);
+				endRow = ~endRow - 1;
 			int rows = endRow - startRow + 1;
 			// Every column, not just colNo, is cut to the same row range, so rows stay aligned
 			// across columns.
@@ -248,6 +248,7 @@ namespace ChartDirector
 					// The value is recorded before stepping, so the first entry is startTime
 					// rounded to whole seconds, even when it falls on a weekend.
 					col[m] = d.TotalSeconds();
+					int lastWd = d.DayOfWeek();
 					while (true)
 					{
 						if (forward)
@@ -261,6 +262,19 @@ namespace ChartDirector
 						int wd = d.DayOfWeek();
 						if (wd != 0 && wd != 6)
 							break;
+						// A step of whole weeks keeps the same week day, so it moves one more day to
+						// leave the weekend.
+						if (wd == lastWd && years == 0 && months == 0 && hours == 0 && minutes == 0 && seconds == 0)
+						{
+							if (forward)
+								d.Add(0, 0, 1, 0, 0, 0);
+							else
+								d.Subtract(0, 0, 1, 0, 0, 0);
+							wd = d.DayOfWeek();
+							if (wd != 0 && wd != 6)
+								break;
+						}
+						lastWd = wd;
 					}
 				}
 			}
