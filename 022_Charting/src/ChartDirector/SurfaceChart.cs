@@ -1536,8 +1536,8 @@ namespace ChartDirector
                     // The buffer is chosen from the triangle's winding. It has to be the buffer
                     // FillTriangleIds wrote for that triangle, otherwise each pixel is compared
                     // against unrelated ids.
-                    int[] ids1 = IsCounterClockwise(p00, p01, p11) ? backFaceIds : frontFaceIds;
-                    int[] ids2 = IsCounterClockwise(p00, p11, p10) ? backFaceIds : frontFaceIds;
+                    int[] ids1 = IsCounterClockwise(p00, p01, p11) ? frontFaceIds : backFaceIds;
+                    int[] ids2 = IsCounterClockwise(p00, p11, p10) ? frontFaceIds : backFaceIds;
                     // Cells are indexed x + y * xCells, as in DrawWallsFrom.
                     int id1 = triangleIds[xi + yi * (surfacePoints.Length - 1)];
                     int id2 = id1 + ((id1 & 1) == 0 ? -1 : 1);
@@ -1563,9 +1563,9 @@ namespace ChartDirector
                         double sy = invRatio * p00.Y + ratio * p10.Y;
                         double ex = invRatio * p00.X + ratio * p11.X;
                         double ey = invRatio * p00.Y + ratio * p11.Y;
-                        // Lines on triangles from frontFaceIds get backColor and all others get
+                        // Lines on triangles from backFaceIds get backColor and all others get
                         // color. This has to stay paired with the buffer choice above.
-                        int lineColor = ids2 == frontFaceIds ? backColor : color;
+                        int lineColor = ids2 == backFaceIds ? backColor : color;
                         DrawVisibleLine(sx, sy, ex, ey, ids2, canvasWidth, id2, lineColor, lineWidth, null);
                     }
 
@@ -1577,7 +1577,7 @@ namespace ChartDirector
                         double sy = invRatio * p00.Y + ratio * p11.Y;
                         double ex = invRatio * p01.X + ratio * p11.X;
                         double ey = invRatio * p01.Y + ratio * p11.Y;
-                        int lineColor = ids1 == frontFaceIds ? backColor : color;
+                        int lineColor = ids1 == backFaceIds ? backColor : color;
                         DrawVisibleLine(sx, sy, ex, ey, ids1, canvasWidth, id1, lineColor, lineWidth, null);
                     }
                 }
