@@ -101,6 +101,9 @@ namespace ChartDirector
             // again from its own settings and position.
             TextBoxImpl ret = (TextBoxImpl) MemberwiseClone();
             ret.m_ttfText = null;
+            // Once laid out, LeftX/TopY are already aligned, so the clone must not shift them again.
+            if (m_ttfText != null)
+                ret.ForceLayout = false;
             return ret;
         }
 
