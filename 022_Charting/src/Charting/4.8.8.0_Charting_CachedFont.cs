@@ -106,12 +106,15 @@ namespace Charting {
                 System.Collections.IEnumerator fonts = fontCache.Values.GetEnumerator();
                 while (fonts.MoveNext()) {
                     CachedFont cachedFont = (CachedFont)fonts.Current;
-                    System.Collections.IEnumerator entries = cachedFont.glyphCache.Values.GetEnumerator();
-                    while (entries.MoveNext()) {
-                        ResourceEntry entry = (ResourceEntry)entries.Current;
-                        // Entries without a payload add nothing to the total.
-                        if (entry.Payload != null) {
-                            total += entry.Payload.Length;
+                    // Find guards each glyph cache with its own instance lock.
+                    lock (cachedFont) {
+                        System.Collections.IEnumerator entries = cachedFont.glyphCache.Values.GetEnumerator();
+                        while (entries.MoveNext()) {
+                            ResourceEntry entry = (ResourceEntry)entries.Current;
+                            // Entries without a payload add nothing to the total.
+                            if (entry.Payload != null) {
+                                total += entry.Payload.Length;
+                            }
                         }
                     }
                 }
