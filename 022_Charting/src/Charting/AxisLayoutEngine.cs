@@ -452,7 +452,7 @@ namespace Charting
                 this.PlaceVerticalLabel(axis, box, x, y, (gap > 0) ^ downward, 0);
                 return;
             }
-            this.PlaceHorizontalLabel(axis, box, x, y, (gap > 0) ^ (this.angle > 225.0 || this.angle < 315.0), 0);
+            this.PlaceHorizontalLabel(axis, box, x, y, (gap > 0) ^ (this.angle > 225.0 && this.angle < 315.0), 0);
         }
 
         /// <summary>
@@ -619,7 +619,7 @@ namespace Charting
             {
                 return this.GetVerticalSpan(box, (gap > 0) ^ downward);
             }
-            return this.GetHorizontalSpan(box, (gap > 0) ^ (this.angle > 225.0 || this.angle < 315.0));
+            return this.GetHorizontalSpan(box, (gap > 0) ^ (this.angle > 225.0 && this.angle < 315.0));
         }
 
         /// <summary>
@@ -845,7 +845,7 @@ namespace Charting
                 case 2:
                     alignment = 8;
                     break;
-                case 3:
+                case 9:
                 case 10:
                     alignment = 3;
                     break;
@@ -865,7 +865,7 @@ namespace Charting
                 case 8:
                     alignment = 2;
                     break;
-                case 9:
+                case 3:
                 case 12:
                     alignment = 9;
                     break;
@@ -1098,7 +1098,7 @@ namespace Charting
             {
                 return this.ResolveAlignment(box, (gap > 0) ^ downward, false);
             }
-            return this.ResolveAlignment(box, (gap > 0) ^ (this.angle > 225.0 || this.angle < 315.0), true);
+            return this.ResolveAlignment(box, (gap > 0) ^ (this.angle > 225.0 && this.angle < 315.0), true);
         }
 
         /// <summary>
