@@ -18,8 +18,9 @@ namespace Charting
       // a zero-width range cannot be scaled - nudge parameters if necessary
       if (lower == upper) // upper and lower are identical
       {
-        lower -= 0.00001; // subtract a tiny amount
-        upper += 0.00001; // add a tiny amount
+        double nudge = Math.Max(0.00001, Math.Abs(lower) * 0.00001); // stays representable for large values
+        lower -= nudge; // subtract a tiny amount
+        upper += nudge; // add a tiny amount
       }
       // Example: lower 0, upper 100 gives scaleFactor 0.01, so 25 maps to 0.25.
       minimum = lower; maximum = upper; isLogarithmic = false; origin = lower; scaleFactor = 1 / (upper - lower);
