@@ -52,9 +52,9 @@ internal class AxisScale2
 
 	internal const int ScaleSqrt = 1;
 
-	internal const int ScaleLog = 2;
+	internal const int ScaleLog = 3;
 
-	internal const int ScaleTime = 3;
+	internal const int ScaleTime = 2;
 
 	private int scaleKind;
 
