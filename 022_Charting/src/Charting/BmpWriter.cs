@@ -31,12 +31,12 @@ namespace Charting
             this.WriteInt32(height);
             this.WriteInt16(1);
             this.WriteInt16(bitsPerPixel);
-            this.WriteInt32(0);
+            this.WriteInt32(hasAlpha ? 3 : 0);
             this.WriteInt32(stride * height);
             this.WriteInt32(0);
             this.WriteInt32(0);
-            this.WriteInt32(colorCount);
-            this.WriteInt32(colorCount);
+            this.WriteInt32(System.Math.Max(0, colorCount));
+            this.WriteInt32(System.Math.Max(0, colorCount));
             if (infoSize > 40)
             {
                 this.WriteInt32(0xff0000);
