@@ -28,10 +28,10 @@ namespace Charting
 				// Only when these checks pass are just the corner squares blurred and the straight
 				// edges filled from a ramp; otherwise the whole mask is blurred below.
 				if (this.backgroundColor != -16777216 &&
-					(this.lastLeft + this.lastTop + c <= height) &&
-					(this.lastTop + this.bottomInset + c <= width) &&
-					(this.bottomInset + this.lastBottom + c <= height) &&
-					(this.lastBottom + this.lastLeft + c <= width))
+					(this.lastLeft + this.lastTop + c <= width) &&
+					(this.lastTop + this.bottomInset + c <= height) &&
+					(this.bottomInset + this.lastBottom + c <= width) &&
+					(this.lastBottom + this.lastLeft + c <= height))
 				{
 					// top-left corner
 					this.Blur(mask, // bitmap
