@@ -83,10 +83,17 @@ namespace Charting
 
             //the source buffer
             byte[] y = new byte[(int)dataLength];
-            // A single Read call must fill the whole buffer; a shorter read throws.
-            if (x.Read(y, 0, y.Length) != y.Length)
+            // Reads repeat until the whole buffer is filled; an early end of stream throws.
+            int filled = 0;
+            while (filled < y.Length)
             {
-                throw new System.IO.IOException(StringTable.GetMessage(34918));
+                int count = x.Read(y, filled, y.Length - filled);
+                if (count <= 0)
+                {
+                    throw new System.IO.IOException(StringTable.GetMessage(34918));
+                }
+
+                filled += count;
             }
 
             //convert the source buffer to the destination array
