@@ -343,6 +343,18 @@ namespace Charting
             }
 
             year -= years;
+
+            // A day past the end of the new month rolls forward, as in Add.
+            while (month <= 12 && day > DaysInMonth(year, month))
+            {
+                day -= DaysInMonth(year, month);
+                ++month;
+                if (month > 12)
+                {
+                    ++year;
+                    month = 1;
+                }
+            }
         }
 
         /// <summary>
