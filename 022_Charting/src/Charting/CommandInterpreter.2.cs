@@ -195,9 +195,11 @@ namespace Charting {
 			if (loadDepth > 0)
 				return null;
 			loadDepth++;
-			ZoneWriter result = Decode(writer);
-			loadDepth--;
-			return result;
+			try {
+				return Decode(writer);
+			} finally {
+				loadDepth--;
+			}
 		}
 	}
 }
