@@ -37,7 +37,15 @@ namespace Charting
 
         internal void CopyFrom(CommandInterpreter source)
         {
-            this.entries = source.entries;
+            if (ReferenceEquals(source, this))
+            {
+                return;
+            }
+            this.entries.Clear();
+            foreach (var entry in source.entries)
+            {
+                this.entries[entry.Key] = entry.Value;
+            }
         }
 
         internal int LoadNonReentrant(Canvas g, int maxWidth)
