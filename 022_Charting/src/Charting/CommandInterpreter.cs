@@ -74,6 +74,7 @@ namespace Charting
 				return;
 			}
 			bool flag = this.Zones.Remove(id);
+			stops = this.NormalizeColors(stops);
 			BitReader reader = this.WriteCommand(OpCode.RelativeLinearGradientColor).Remaining(id).Write(x1, y1, x2, y2).Write(cyclic).Write(stops);
 		}
 
