@@ -412,7 +412,7 @@ namespace Charting
 
 		internal virtual int RowCount()
 		{
-			return rows.Count;
+			return rows == null ? 0 : rows.Count;
 		}
 
 		internal virtual bool WriteValue(TemplateParser parser, ValueFormatter formatter, int current, int field, string key)
