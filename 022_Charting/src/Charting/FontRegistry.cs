@@ -465,7 +465,13 @@ namespace Charting
 				{
 					continue;
 				}
-				ScanFontFile(text);
+				try
+				{
+					ScanFontFile(text);
+				}
+				catch (Exception)
+				{
+				}
 			}
 		}
 
