@@ -407,7 +407,10 @@ namespace Charting
                         // range, and each later code moves 2 bytes on.
                         int glyphOffset = rangeOffset + range - 2;
                         for (int j = startCode; j <= endCode; j++)
-                            glyphMap[j] = ReadUInt16At(glyphOffset += 2);
+                        {
+                            int glyph = ReadUInt16At(glyphOffset += 2);
+                            glyphMap[j] = glyph == 0 || glyph == int.MaxValue ? glyph : (glyph + delta) & 0xffff;
+                        }
                     }
                 }
             }
