@@ -63,7 +63,7 @@ namespace Charting
 				}
 				// This reads list[1] and list[3], so it needs exactly two entries. Their high
 				// bytes go to result[0] and their low bytes to result[1].
-				if (list.Count <= 4)
+				if (list.Count == 4)
 				{
 					int firstValue = list[1];
 					int secondValue = list[3];
