@@ -89,6 +89,11 @@ namespace Charting
 					{
 						continue;
 					}
+					int platform = ReadUInt32At(recordOffset) >> 16;
+					if (platform == 0 || platform == 3)
+					{
+						return Encoding.BigEndianUnicode.GetString(SourceData, start, length);
+					}
 					char[] chars = new char[length];
 					for (int j = 0; j < length; j++)
 					{
@@ -267,7 +272,7 @@ namespace Charting
 					xMax = this.GetScaledFileTime(headOffset + 40, unitsPerEm);
 					yMax = this.GetScaledFileTime(headOffset + 42, unitsPerEm);
 				}
-				// The length checks keep the fields at 68/70 and 84 inside the table.
+				// The length checks keep the fields at 68/70 and 88 inside the table.
 				if (os2Length >= 72)
 				{
 					ascent = this.GetScaledFileTime(os2Offset + 68, unitsPerEm);
@@ -283,9 +288,9 @@ namespace Charting
 				{
 					descent = -descent;
 				}
-				if (os2Length >= 86)
+				if (os2Length >= 90)
 				{
-					capHeight = this.GetScaledFileTime(os2Offset + 84, unitsPerEm);
+					capHeight = this.GetScaledFileTime(os2Offset + 88, unitsPerEm);
 				}
 				if (postOffset != 0)
 				{
