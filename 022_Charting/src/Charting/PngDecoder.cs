@@ -25,6 +25,8 @@ namespace Charting
 
         private int[] pixels;
 
+        private bool imageDone;
+
         private int[] palette;
 
         private int transparentColor = -16777216;
@@ -382,7 +384,9 @@ namespace Charting
 
                     }
 
-                    consumed = this.ReadImageData(length);
+                    consumed = imageDone ? 0 : this.ReadImageData(length);
+
+                    imageDone = true;
 
                     break;
 
