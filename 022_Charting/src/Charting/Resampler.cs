@@ -68,6 +68,9 @@ namespace Charting {
             int axis_lower_limit = Math.Max(0, (axis[0] + resolution - 1) / resolution);
             int axis_upper_limit = Math.Min(width - 1, axis[axis.Length - 1] / resolution);
 
+            // A single column spans no interval, so it is narrowed to its nearest column.
+            if (axis.Length < 2)
+                axis_lower_limit = axis_upper_limit = (axis[0] + resolution / 2) / resolution;
             if (sub_axis[0] < 0 || sub_axis[sub_axis.Length - 1] > sub_axis_max || axis[0] > axis_max || axis[axis.Length - 1] < 0)
                 return;
 
