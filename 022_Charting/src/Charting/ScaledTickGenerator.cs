@@ -14,7 +14,7 @@ namespace Charting
     internal override double SnapToStep(double lower, double upper, double initial, double increment)
     {
       // Step initial down with a negated increment until it lies at or below lower
-      while (lower > initial)
+      while (initial > lower)
       {
         double decdown = DateHelper.NextStep(initial, -increment);
         initial = decdown;
