@@ -48,6 +48,7 @@ namespace Charting
             cachedImage = null;
             sourcePath = null;
             shape = 0;
+            polygon = null;
         }
 
         /// <summary>
@@ -98,7 +99,7 @@ namespace Charting
         internal void ConfigureLayout(int[] points, int size, int fill, int edge)
         {
             // Custom polygons always get a 1-pixel edge. polygon is set after the call because the
-            // call's own Reset does not touch it.
+            // call's own Reset clears it.
             ConfigureLayout(CustomShape, size, fill, edge, 1);
             polygon = points;
         }
