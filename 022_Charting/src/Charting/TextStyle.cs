@@ -82,12 +82,12 @@ namespace Charting
       if (this.fontSize >= 7.0)
         this.fontSize = (double) (long) MathUtil.Round(this.fontSize);
       else
-        this.fontSize = (double) ((long) MathUtil.Round(this.fontSize * 2.0) / 2L);
+        this.fontSize = (double) (long) MathUtil.Round(this.fontSize * 2.0) / 2.0;
       this.fontHeight *= 0.6666666666666666;
       if (this.fontHeight >= 7.0)
         this.fontHeight = (double) (long) MathUtil.Round(this.fontHeight);
       else
-        this.fontHeight = (double) ((long) MathUtil.Round(this.fontHeight * 2.0) / 2L);
+        this.fontHeight = (double) (long) MathUtil.Round(this.fontHeight * 2.0) / 2.0;
       this.Font = (ResourceNode) null;
       // The shift is 0.4 of the new size, or of the height when the size is zero, so size 8 gives
       // 3.
