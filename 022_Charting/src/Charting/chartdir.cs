@@ -158,7 +158,8 @@ namespace Charting {
         internal override int GetLayerIndex() {
             ChartDirector.TextBoxImpl2 box = this;
             // Walks up to the first box with an explicit layer.
-            while (box.layerIndex == -2147483647)
+            while (box.layerIndex == -2147483647
+                   && (object)box != (object)box.GetParent())
                 box =
                     box.GetParent();
             // A root box is its own parent, so its index falls through to the default. Zero or
