@@ -978,7 +978,7 @@ namespace Infralution.Controls.VirtualTree
             get { return (int)mMinRowHeight; }
             set 
             {
-                if (mMinRowHeight < 5)
+                if (value < 5)
                 {
                     throw new ArgumentOutOfRangeException(VirtualTreeResources.GetString("ERR_INVALID_ROW_HEIGHT"),
                                                           VirtualTreeResources.GetString("ERR_INVALID_ROW_HEIGHT_RANGE"));
