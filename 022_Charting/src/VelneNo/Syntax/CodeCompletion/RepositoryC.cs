@@ -171,7 +171,7 @@ namespace VelneNo.Syntax.CodeCompletion
             string name = string.Empty;
             IList<string> nameList = null;
 
-            while (obj != null && (IsTypeDefReference((ISyntaxNode)obj, ref name, ref pointerType) ||
+            while (obj is ISyntaxNode && (IsTypeDefReference((ISyntaxNode)obj, ref name, ref pointerType) ||
                 IsRecursiveTypeDefReference((ISyntaxNode)obj, ref name)))
             {
                 string nameTmp = name;
