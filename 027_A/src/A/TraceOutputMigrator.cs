@@ -24,9 +24,9 @@ public class TraceOutputMigrator
     public static string TraceOutputV1_3Namespace = "http://schemas.speedtrace.example/SpeedTraceTraceOutput/v1.3";
 
     /// <summary>
-    /// Unknown namespaces throw NotImplementedException. When the retry also fails, v1.1, v1.2 and
-    /// current files show the message in a message box, while v1.3 writes it to trace output and
-    /// rethrows it to the caller.
+    /// Unknown namespaces throw NotImplementedException. When the retry also fails, v1.1 and v1.2
+    /// files show the message in a message box and rethrow it, current files only show it, while
+    /// v1.3 writes it to trace output and rethrows it to the caller.
     /// </summary>
     public static TraceOutput Load(string fileName)
     {
@@ -67,6 +67,7 @@ public class TraceOutputMigrator
                 catch (Exception e)
                 {
 					MessageBox.Show(e.Message);
+					throw;
                 }
             }
             return Migrate(traceOutputV1_1);
@@ -101,6 +102,7 @@ public class TraceOutputMigrator
                 catch (Exception e)
                 {
                     DialogResult d = MessageBox.Show(e.Message);
+                    throw;
                 }
             }
 
@@ -132,7 +134,7 @@ public class TraceOutputMigrator
                 }
                 catch (Exception e)
                 {
-					// This is the only branch that lets a load failure reach the caller.
+					// This branch writes a load failure to trace output before it reaches the caller.
 					Trace.WriteLine(e.Message);
 					throw e;
 				}
