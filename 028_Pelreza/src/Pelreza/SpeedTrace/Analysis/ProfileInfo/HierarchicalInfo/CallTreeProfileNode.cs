@@ -32,11 +32,13 @@ namespace Pelreza.SpeedTrace.Analysis.ProfileInfo.HierarchicalInfo
         }
 
         /// <summary>
-        /// Depth first, so each node is followed by its own subtree. Children must not be null on
-        /// any visited node.
+        /// Depth first, so each node is followed by its own subtree. A node whose Children is null
+        /// is treated as a leaf.
         /// </summary>
         void recAddAllChildren(CallTreeProfileNode node, ref List<CallTreeProfileNode> result)
         {
+            if (node.Children == null)
+                return;
             foreach (CallTreeProfileNode child in node.Children)
             {
                 result.Add(child);
