@@ -1397,9 +1397,9 @@ namespace App
 		/// <param name="force"></param>
 		private void Agent_ShutdownRequested(Object sender, bool force)
 		{
-			// Once the form's handle exists, the handler re-enters itself through Invoke. The
+			// When called from another thread, the handler re-enters itself through Invoke. The
 			// save-and-close steps below then always run on the GUI thread.
-			if (PathHelper.IsControlCreated(this))
+			if (InvokeRequired)
 			{
 				Invoke(new AgentShutdownHandler(Agent_ShutdownRequested), sender, force);
 				return;
@@ -2057,7 +2057,7 @@ namespace App
 				// can fall back to the default layout.
 				foreach (DockContent d in altab)
 				{
-					d.DockHandler.DockPanel.RemoveContent(d);
+					d.DockHandler.DockPanel?.RemoveContent(d);
 					d.DockPanel = null;
 
 				}
@@ -2553,7 +2553,7 @@ namespace App
         /// </summary>
         private void CheckSingleInstance(Object data)
         {
-            if (!Agent.Connect(false))
+            if (Agent?.Connect(false) != true)
             {
                 string message = StringResources.DecodeString(52363);
                 Process[] processes = Process.GetProcessesByName(StringResources.DecodeString(52567));
