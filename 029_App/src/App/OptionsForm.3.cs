@@ -170,9 +170,9 @@ namespace App
 
 		private TraceOutputV1_3.Project BuildProjectConfiguration()
 		{
-			if (PathHelper.IsControlCreated(this))
+			if (PathHelper.IsControlCreated(this) && InvokeRequired)
 			{
-				Invoke(new BuildProjectDelegate(BuildProjectConfiguration));
+				return (TraceOutputV1_3.Project)Invoke(new BuildProjectDelegate(BuildProjectConfiguration));
 			}
 			ConfigurationXPT source = new ConfigurationXPT();
 			source.Project = project;
