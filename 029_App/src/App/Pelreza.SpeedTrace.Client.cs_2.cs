@@ -153,7 +153,7 @@ namespace App {
 				System.IO.StreamReader reader = new System.IO.StreamReader(this.soapPath);
 				string content = reader.ReadToEnd();
 				content = content.Replace(StringResources.DecodeString(19666), StringResources.DecodeString(19733));
-				stream = new System.IO.MemoryStream(System.Text.Encoding.ASCII.GetBytes(content));
+				stream = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(content));
 				System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Soap.SoapFormatter();
 				result = (T) formatter.Deserialize(stream);
 				stream.Close();
