@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.Security.Principal;
 using System.Threading;
 using System.Windows.Forms;
@@ -506,10 +507,11 @@ namespace App
                         default:
                             this._timer.Tick += this._timer_Tick;
                             this._timer.Start();
-                            // The interval is read as whole milliseconds. Text that does not parse
+                            // The leading number is read as milliseconds, or as seconds when a
+                            // seconds unit follows it. Text that does not parse
                             // throws into the empty catch after Start, so the timer keeps the
                             // default interval it was created with.
-                            this._timer.Interval = int.Parse(_intervalToolStripComboBox.Text);
+                            this._timer.Interval = ParseIntervalMilliseconds(_intervalToolStripComboBox.Text);
                             break;
                     }
                 }
@@ -517,6 +519,15 @@ namespace App
             catch
             {
             }
+        }
+
+        private static int ParseIntervalMilliseconds(string text)
+        {
+            string[] parts = text.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            double value = double.Parse(parts[0], CultureInfo.InvariantCulture);
+            if (parts.Length > 1 && parts[1].ToLower().StartsWith("second"))
+                value *= 1000;
+            return (int)value;
         }
 
         private void _timer_Tick(object sender, EventArgs e)
