@@ -63,12 +63,15 @@ namespace App
 
 				using (Stream stream = entry.OpenReader())
 				{
-					// Sizes the buffer from the stream length and reads once; the whole entry is
-					// decoded as UTF-8.
+					// Sizes the buffer from the stream length and reads until it is full or the
+					// stream ends; the bytes read are decoded as UTF-8.
 					byte[] bytes = new byte[stream.Length];
-					stream.Read(bytes, 0, bytes.Length);
+					int offset = 0;
+					int read;
+					while (offset < bytes.Length && (read = stream.Read(bytes, offset, bytes.Length - offset)) > 0)
+						offset += read;
 
-					return System.Text.Encoding.UTF8.GetString(bytes);
+					return System.Text.Encoding.UTF8.GetString(bytes, 0, offset);
 				}
 			}
 		}
