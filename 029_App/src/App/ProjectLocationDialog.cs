@@ -87,8 +87,9 @@ namespace App
         private void tbPath_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
 
-            // An existing file leaves ProjectFilePath unchanged, so it can hold an older
+            // An existing file is flagged, and ProjectFilePath still follows the current
             // combination.
+            ProjectFilePath = Path.Combine(tbDefaultFolder.Text, tbPath.Text);
             if (File.Exists(Path.Combine(tbDefaultFolder.Text, tbPath.Text)))
             {
                 errorDefaultFolder.SetError(tbPath, "Specified file already exists.");
