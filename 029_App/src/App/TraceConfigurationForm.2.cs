@@ -271,9 +271,9 @@ namespace App
 			reportGroupBox.Enabled = !exportGroupBox.Enabled;
 			if (sampleRateNumeric.Enabled)
 			{
-				// Clamped into [1, Maximum] in two assignments, because NumericUpDown rejects a
+				// Clamped into [1, Maximum] before assignment, because NumericUpDown rejects a
 				// Value outside its range.
-				sampleRateNumeric.Value = Math.Max(1, MemoryLimits.GetAvailableMemory());
+				sampleRateNumeric.Value = Math.Min(Math.Max(1, MemoryLimits.GetAvailableMemory()), sampleRateNumeric.Maximum);
 				sampleRateNumeric.Value = Math.Min(sampleRateNumeric.Value, sampleRateNumeric.Maximum);
 				return;
 			}
@@ -421,10 +421,10 @@ namespace App
 			{
 				if (sender != null)
 				{
-					// Quotes are stripped from the displayed path only. filePath itself keeps them
-					// for the checks below.
+					// Quotes are stripped from the displayed path and for the checks below.
+					// filePath itself keeps them.
 					pathTextBox.Text = filePath.Trim('"');
-					string lowerPath = filePath.ToLower();
+					string lowerPath = filePath.Trim('"').ToLower();
 					string fileName = Path.GetFileName(lowerPath);
 					if (lowerPath.EndsWith(SpeedTraceConfiguration.ProgramIdentifier_Exe))
 					{
