@@ -247,7 +247,7 @@ namespace App
                 // The filter enabled states follow the checkboxes as they stand here. If
                 // TraceSystemInternals is unspecified, strikeoutCheckBox keeps its previous value.
                 fontSetting.FilterEnabled = strikeoutCheckBox.Checked;
-                if (process.BlackboxFilter.FocusMyCodeEnabledSpecified)
+                if (process.BlackboxFilter != null && process.BlackboxFilter.FocusMyCodeEnabledSpecified)
                 {
                     profileCustomRadioButton.Checked = process.BlackboxFilter.FocusMyCodeEnabled;
                     profileDescriptionTextBox.Text = process.BlackboxFilter.FocusMyCode;
@@ -496,9 +496,8 @@ namespace App
                 routeNameTextBox.Text = callbackApi.TraceFunctionCallbacks.StopTraceCallback.Function.Name;
 
                 routeRewriteAnchoredCheckBox.Checked = Convert.ToBoolean(callbackApi.CallbackAPIParameters.AccessArguments.Enabled);
-                // DataTraceFilter is used here without a null check, unlike earlier, so a project
-                // without it stops the fill at this point.
-                logRequestsCheckBox.Checked = Convert.ToBoolean(process.DataTraceFilter.List.IncludeExceptions);
+                // A project without DataTraceFilter leaves this box unchecked.
+                logRequestsCheckBox.Checked = process.DataTraceFilter != null && Convert.ToBoolean(process.DataTraceFilter.List.IncludeExceptions);
 
                 routeRewriteEnabledCheckBox.Checked = Convert.ToBoolean(callbackApi.CallbackAPIParameters.AccessReturnValue.Enabled);
 
@@ -512,8 +511,8 @@ namespace App
                 {
                     // A missing Advanced section is created and stored in the project.
                     // SystemEvents, UsePreInstrumentedAssemblies, RestrictToOneCpu and
-                    // TraceGCDetails are not created, so the reads of them below throw when they
-                    // are absent.
+                    // TraceGCDetails are not created, so the reads of them below treat an absent
+                    // section as off.
                     process.Advanced = new ProjectTargetComputerTargetProcessAdvanced
                     {
                         AccessSnapshots = new ProjectTargetComputerTargetProcessAdvancedAccessSnapshots(),
@@ -539,15 +538,15 @@ namespace App
                 confirmCheckBox.CheckedChanged += HandleCheckChanged;
                 captureReturnValuesCheckBox.Checked = process.Advanced.TraceUnmanagedCode.Enabled;
                 routeAuthEnabledCheckBox.Checked = process.Advanced.DisableInlining.Enabled;
-                profileAutoSaveCheckBox.Checked = process.Advanced.SystemEvents.RecordAsyncOperations > 0;
-                alertSoundCheckBox.Checked = process.Advanced.UsePreInstrumentedAssemblies.Enabled;
-                alertEmailCheckBox.Checked = process.Advanced.GeneratePreInstrumentedAssemblies.Enabled;
-                showProcessNamesCheckBox.Checked = process.Advanced.RestrictToOneCpu.Enabled;
+                profileAutoSaveCheckBox.Checked = process.Advanced.SystemEvents != null && process.Advanced.SystemEvents.RecordAsyncOperations > 0;
+                alertSoundCheckBox.Checked = process.Advanced.UsePreInstrumentedAssemblies != null && process.Advanced.UsePreInstrumentedAssemblies.Enabled;
+                alertEmailCheckBox.Checked = process.Advanced.GeneratePreInstrumentedAssemblies != null && process.Advanced.GeneratePreInstrumentedAssemblies.Enabled;
+                showProcessNamesCheckBox.Checked = process.Advanced.RestrictToOneCpu != null && process.Advanced.RestrictToOneCpu.Enabled;
                 // These are called with null arguments so that the dependent controls are enabled
                 // to match the values just loaded.
                 SetTargetControlsEnabled(null, null);
                 OnSecondOptionChanged(null, null);
-                int affinity = process.Advanced.RestrictToOneCpu.Affinity;
+                int affinity = process.Advanced.RestrictToOneCpu != null ? process.Advanced.RestrictToOneCpu.Affinity : 0;
                 if (affinity > 0)
                 {
                     // The affinity is shown as a CPU index only when it is an exact power of two.
@@ -572,7 +571,7 @@ namespace App
                 {
                     process.Advanced.ThreadSuspendMonitoring = new ProjectTargetComputerTargetProcessAdvancedThreadSuspendMonitoring {EnabledSpecified = true};
                 }
-                autoRefreshCheckBox.Checked = process.Advanced.TraceGCDetails.Enabled;
+                autoRefreshCheckBox.Checked = process.Advanced.TraceGCDetails != null && process.Advanced.TraceGCDetails.Enabled;
                 enableTracingCheckBox.Checked = process.Advanced.ThreadSuspendMonitoring.Enabled;
                 process.Advanced.DisableThreadMonitoring.Enabled = false;
                 // The chained assignment stores false in both the project and the checkbox, so
