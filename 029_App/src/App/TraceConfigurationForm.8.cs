@@ -95,7 +95,7 @@ namespace App
                 long minBufferSize = 1024L * 1024L;
                 if (traceBufferSize > minBufferSize)
                 {
-                    throw new Exception(String.Format("Invalid trace buffer size. The minimum trace buffer size must be greater equal {0} MB", minBufferSize / 1024L));
+                    throw new Exception(String.Format("Invalid trace buffer size. The maximum trace buffer size must be less equal {0} GB", minBufferSize / 1024L));
                 }
 
 
@@ -230,6 +230,10 @@ namespace App
 
 
 
+                if (ProjectTargetComputerTargetProcess.Advanced == null)
+                {
+                    ProjectTargetComputerTargetProcess.Advanced = new ProjectTargetComputerTargetProcessAdvanced();
+                }
                 if (ProjectTargetComputerTargetProcess.Advanced.SystemEvents == null)
                 {
                     ProjectTargetComputerTargetProcess.Advanced.SystemEvents = new ProjectTargetComputerTargetProcessAdvancedSystemEvents();
@@ -813,6 +817,10 @@ namespace App
                     if (groupByServiceCheckBox.Checked) { ProjectTargetComputerTargetProcess.Advanced.RestrictToOneCpu.Affinity = 0; }
 
                     ProjectTargetComputerTargetProcess.Advanced.ThreadSuspendMonitoring.Enabled = enableTracingCheckBox.Checked;
+                    if (ProjectTargetComputerTargetProcess.Advanced.TraceGCDetails == null)
+                    {
+                        ProjectTargetComputerTargetProcess.Advanced.TraceGCDetails = new ProjectTargetComputerTargetProcessAdvancedTraceGCDetails();
+                    }
                     ProjectTargetComputerTargetProcess.Advanced.TraceGCDetails.Enabled = autoRefreshCheckBox.Checked;
                     ProjectTargetComputerTargetProcess.Advanced.DisableThreadMonitoring.Enabled = logResponsesCheckBox.Checked;
                     ProjectTargetComputerTargetProcess.Advanced.UseCallbackReturnValue.Enabled = captureExceptionsCheckBox.Checked;
