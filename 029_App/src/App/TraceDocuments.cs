@@ -281,7 +281,10 @@ namespace App
 			// back into Invoke.
 			if (PathHelper.IsControlCreated((Form)objDocument))
 			{
-				((Form)objDocument).Invoke(new UpdateStatusDelegate(UpdateStatus), new object[] { pobjProjectNode, psStatus });
+				if (((Form)objDocument).InvokeRequired)
+					((Form)objDocument).Invoke(new UpdateStatusDelegate(UpdateStatus), new object[] { pobjProjectNode, psStatus });
+				else
+					objDocument.SetStatus(psStatus);
 				return;
 			}
 			// The form is not created yet, so it is shown first; ShowDocument marshals to the UI
