@@ -187,8 +187,9 @@ namespace App
                     mParentFolder.IsModified = true;
                 }
                 mParentFolder = value;
-                // Assigning null after a non-null parent throws here, once the item has already
-                // been detached from the old parent.
+                // Assigning null leaves the item detached from the old parent, with no new parent.
+                if (mParentFolder == null)
+                    return;
                 mParentFolder.Children.Add(this);
                 mParentFolder.IsModified = true;
             }
