@@ -55,7 +55,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
     public string ProcessStartArguments { get { return _keyValuePairs["ProcessStartArguments:"]; } }
     public string TraceState { get { return _keyValuePairs["TraceState:"]; } }
     public string DeltaCPUTime { get { return _keyValuePairs["DeltaCPUTime:"]; } }
-    public string PrivPrivateBytes { get { return _keyValuePairs["ProcessName:"]; } }
+    public string PrivPrivateBytes { get { return _keyValuePairs["PrivateBytes:"]; } }
     public string CurrentTraceFileName { get { return _keyValuePairs["LastWrittenTraceFileName:"]; } }
     public TraceSession TraceSession { get; set; } 
     /// <summary>
