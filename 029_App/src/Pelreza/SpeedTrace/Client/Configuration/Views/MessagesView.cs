@@ -181,6 +181,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
 				{
 					this.UpdateMessageCounters();
 					var list = new ArrayList();
+					lock (_messages)
 					foreach (var msg in _messages)
 					{
 						var ev = msg as EventTraceInfo;
@@ -275,6 +276,8 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
 						{
 							if (ev != null)
 								e.CellData.Value = ev.Description;
+							else if (action != null)
+								e.CellData.Value = action.Description;
 						}
 						break;
 					case "columnProjectName":
@@ -490,6 +493,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
 			int infos = 0;
 			int warnings = 0;
 
+			lock (_messages)
 			foreach (var msg in _messages)
 			{
 				if (msg != null)
@@ -595,7 +599,10 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
 			{
 				myRoot.Children.Clear();
 
-				_messages.Clear();
+				lock (_messages)
+				{
+					_messages.Clear();
+				}
 
 				virtualTree1.UpdateRows();
 			}
