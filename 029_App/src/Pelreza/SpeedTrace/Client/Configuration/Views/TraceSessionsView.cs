@@ -259,7 +259,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
                 string website = "";
                 // For an IIS Express project, the site is opened after a 5 s pause so collection
                 // is running before the first request arrives.
-                if (isIISProject(prj, ref website)) {
+                if (isIISProject(prj, ref website) && website.Length > 0) {
 
                     exMessage = "Start trace collection and trigger the iis request (maximum wait time is 5s)";
                     NotifyTraceSessionEvent(projectNode, null, TraceState.TS_DETACHED, EventType.E_ProjectConfiguration_Info, exMessage);
