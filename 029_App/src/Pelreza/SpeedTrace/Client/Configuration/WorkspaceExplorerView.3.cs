@@ -227,6 +227,15 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 		{
 			try
 			{
+				// A missing path gets a time-stamped name, for example "Trace240101_120000.stw" in
+				// the project directory.
+				if (fullPath == null)
+				{
+					string protname = "Trace" + DateTime.Now.ToString("yyMMdd_HHmmss");
+
+					fullPath = Path.Combine(SpeedTraceConfiguration.ProjectDir, protname + ".stw");
+				}
+
 				String dir = Path.GetDirectoryName(fullPath);
 
 				// If the directory cannot be created, the same file name is loaded from the
@@ -250,15 +259,6 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 						// recreate fullpath
 						fullPath = Path.Combine(dir, Path.GetFileName(fullPath));
 					}
-				}
-
-				// A missing path gets a time-stamped name, for example "Trace240101_120000.stw" in
-				// the project directory.
-				if (fullPath == null)
-				{
-					string protname = "Trace" + DateTime.Now.ToString("yyMMdd_HHmmss");
-
-					fullPath = Path.Combine(SpeedTraceConfiguration.ProjectDir, protname + ".stw");
 				}
 
 				// convert workspace to save it to disk
@@ -827,7 +827,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 
 		private void root_WasModified(object sender, System.EventArgs e)
 		{
-			if (PathHelper.IsControlCreated(this))
+			if (PathHelper.IsControlCreated(this) && this.InvokeRequired)
 			{
 				// Calls from other threads are marshalled back to the UI thread before the Save
 				// All button is touched.
