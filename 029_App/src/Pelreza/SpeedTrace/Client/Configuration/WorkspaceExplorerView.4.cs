@@ -153,8 +153,8 @@ namespace  Pelreza.SpeedTrace.Client.Configuration
 			{
 				return;
 			}
-			// Only the single SelectedItem is checked against the visible root. In a
-			// multi-selection the root is skipped later because it is not TreeRoot.
+			// Only the single SelectedItem is checked against the visible root here. In a
+			// multi-selection the root is skipped in the delete loop below.
 			if (myTree.SelectedItem == RealTreeRootItem())
 			{
 				return;
@@ -175,6 +175,8 @@ namespace  Pelreza.SpeedTrace.Client.Configuration
 
 			foreach (var item in myTree.SelectedItems)
 			{
+				if (item == RealTreeRootItem())
+					continue;
 				var folderItem = item as WorkspaceItem;
 				if (folderItem != null && folderItem != TreeRoot)
 				{
