@@ -219,9 +219,13 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             // Replaces any existing list on the filter. The array has one slot per profile entry,
             // so index never goes past its end.
             var list = new ProjectTargetComputerTargetProcessFilterList();
-            list.ListEntry = new ListEntry[filterData.ProfileFilterEntry.Length];
+            list.ListEntry = new ListEntry[filterData != null ? filterData.ProfileFilterEntry.Length : 0];
             list.Enabled = true;
             item.List = list;
+            if (filterData == null)
+            {
+                return;
+            }
 
             int index = 0;
             foreach (var profileFilterEntry in filterData.ProfileFilterEntry)
@@ -246,6 +250,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             var includeBuilder = new StringBuilder();
             var excludeBuilder = new StringBuilder();
             // An entry marked both included and excluded is written to both lists.
+            if (filterData != null)
             foreach (var profileFilterEntry in filterData.ProfileFilterEntry)
             {
                 if (profileFilterEntry.Included)
