@@ -141,6 +141,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             cloneProject.FullPath = Path.Combine(Path.GetDirectoryName(project.FullPath) , cloneProject.Name);
 
             cloneProject.Guid=Guid.NewGuid();
+            var sourceGuid = ppvDocument.CurrentProject.GUID;
 
             ppvDocument.CurrentProject.GUID = cloneProject.Guid.ToString();
 
@@ -148,6 +149,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             // has been replaced, so the file written for the clone carries the new GUID rather
             // than the source's. This must happen after the GUID assignment above.
             bool isSaved = ppvDocument.ConfirmAction(cloneProject.FullPath,  true, false);
+            ppvDocument.CurrentProject.GUID = sourceGuid;
             cloneProject.IsReadOnly = false;
             cloneProject.IsExcluded = project.IsExcluded;
             // Setting Parent is what places the clone in the tree beside the source project.
