@@ -96,6 +96,11 @@ namespace Pelreza.SpeedTrace.UserInterface.ServiceSelector
 					lastUpdateDate = DateTime.Now;
 				}
 
+				// Built from the current text so the current Match Case state applies.
+				string currentFilter = "*" + toolStripFilter.Text.Trim() + '*';
+				if (!checkBoxMatchCase.Checked)
+					currentFilter = currentFilter.ToLower();
+
 				foreach (ServiceController service in cachedServices)
 				{
 					// First check to see if it is in the filter list
@@ -106,7 +111,7 @@ namespace Pelreza.SpeedTrace.UserInterface.ServiceSelector
 					if (!checkBoxMatchCase.Checked)
 						serviceName = serviceName.ToLower();
 
-					if (PathHelper.IsMatch(filter, serviceName))
+					if (PathHelper.IsMatch(currentFilter, serviceName))
 						result.Add(service);
 				}
 			}
