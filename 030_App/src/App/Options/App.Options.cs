@@ -461,9 +461,10 @@ namespace App.Options {
 		
 		Pelreza.SpeedTrace.Migration.TraceOutputV1_3.Project LoadProjectConfiguration()
 		{
-			// When called off the UI thread, the load is also run on it through Invoke.
+			// When called off the UI thread, the load is run on it through Invoke and that result is returned.
 			if(ControlHelper.IsInvokeRequired(this)) {
 				object result = this.Invoke((System.Delegate) new ProjectProvider(LoadProjectConfiguration));
+				return (Pelreza.SpeedTrace.Migration.TraceOutputV1_3.Project) result;
 			}
 			
 			// Edits go into the copy returned by Clone(true). Name and GUID are then copied back
