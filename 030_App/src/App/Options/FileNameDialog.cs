@@ -104,7 +104,11 @@ public class FileNameDialog : System.Windows.Forms.Form
 
     private void CancelButton_Enter(object sender, System.EventArgs e)
     {
-        // Entering the Cancel button, by Tab or click, closes the dialog at once with Cancel.
+        // Entering the Cancel button by mouse click closes the dialog at once with Cancel; focus by Tab does not.
+        if ((System.Windows.Forms.Control.MouseButtons & System.Windows.Forms.MouseButtons.Left) == 0)
+        {
+            return;
+        }
         DialogResult = System.Windows.Forms.DialogResult.Cancel;
         Close();
     }
