@@ -146,13 +146,14 @@ namespace App.Options
                 // a list reused within the 2-second window still filters on current data.
                 entry.RefreshCache();
                 string sName = entry.Name;
-                // Without Match Case both the name and FilterWord are lower-cased, so the
-                // comparison ignores case; FilterWord is lowered in txtFilter_Changed under the
-                // same checkbox state.
+                // Without Match Case both the name and the filter text are lower-cased, so the
+                // comparison ignores case; the filter text is read here under the current
+                // checkbox state.
                 if (!this.chkMatchCase.Checked)
                     sName = sName.ToLower();
+                string sFilter = this.chkMatchCase.Checked ? txtFilter.Text.Trim() : txtFilter.Text.Trim().ToLower();
 
-                if (ControlHelper.SearchForKeyword(FilterWord, sName))
+                if (ControlHelper.SearchForKeyword(sFilter, sName))
                     Filteredlist.Add(entry);
                 
             }
