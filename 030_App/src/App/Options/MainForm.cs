@@ -1467,18 +1467,19 @@ namespace App.Options
 		/// </summary>
 		public bool OptimizeTraceProjectsRecordingFilter(Guid projectGuid, string traceProjectFilterFilePath)
 		{
-			// The result from the explorer is discarded. Only an exception makes this return
+			// The result from the explorer is returned. An exception also makes this return
 			// false.
+			bool success;
 			try
 			{
-				bool success = WorkspaceExplorerView.OptimizeTraceProjectsRecordingFilter(projectGuid, traceProjectFilterFilePath);
+				success = WorkspaceExplorerView.OptimizeTraceProjectsRecordingFilter(projectGuid, traceProjectFilterFilePath);
 			}
 			catch (Exception e)
 			{
 				System.Diagnostics.Trace.WriteLine(e.ToString());
 				return false;
 			}
-			return true;
+			return success;
 		}
 
 		public bool Test()
