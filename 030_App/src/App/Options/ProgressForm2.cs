@@ -8,6 +8,7 @@ namespace App.Options
     internal class ProgressForm2 : Form
     {
         private StringEventHandler cancelledHandler;
+        private bool cancelNotifiedOrClosedByCaller;
         private Button cancelButton;
         private Label countLabel;
         private ProgressBar progressBar;
@@ -199,6 +200,7 @@ namespace App.Options
         /// </summary>
         public void CloseOnInvoke(object sender, EventArgs e)
         {
+            this.cancelNotifiedOrClosedByCaller = true;
             this.Close();
         }
         /// <summary>
@@ -212,6 +214,7 @@ namespace App.Options
         /// </summary>
         private void CancelButton_Click(object sender, EventArgs e)
         {
+            this.cancelNotifiedOrClosedByCaller = true;
             if (this.cancelledHandler != null)
             {
                 this.cancelledHandler(this, StringTable.GetString(0x41B5));
@@ -222,7 +225,7 @@ namespace App.Options
         /// </summary>
         private void ProgressForm_Closed(object sender, EventArgs e)
         {
-            if (this.cancelledHandler != null)
+            if (!this.cancelNotifiedOrClosedByCaller && this.cancelledHandler != null)
             {
                 this.cancelledHandler(this, StringTable.GetString(0x41B5));
             }
