@@ -224,8 +224,12 @@ namespace App.Options
             // the morning and the afternoon gives the same name.
             textBox2.Text = data.ProjectName + "_" + DateTime.Now.ToString("yyyy-MM-dd_hh_mm_ss");
             // This is recomputed here because setting textBox2.Text above has already raised
-            // TextChanged; this line gives the same result without the quote trim.
-            Fullpath = Path.Combine(textBox1.Text, textBox2.Text);            
+            // TextChanged; this line gives the same result with the same quote trim.
+            try
+            {
+                Fullpath = Path.Combine(textBox1.Text, textBox2.Text).Trim(new char[] { '"' });
+            }
+            catch { }
             SelectedProjectType = treeTemplateDetails.SelectedItem as ArchiveDescriptor;
             // SelectedIcon keeps its earlier value when the template's icon key is not in the
             // images table, so the icon can belong to a previously selected template.
