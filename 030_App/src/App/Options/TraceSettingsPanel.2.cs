@@ -312,9 +312,10 @@ sealed partial class TraceSettingsPanel : DockContent, IProjectDockContent, ISup
 
             ReportInfo(StringTable.GetString(746) + path + StringTable.GetString(793), new object[] { });
             // Reassigning runs UpdateFromProject so the controls reflect what was just written.
-            TargetProject = ActiveProject;
+            TargetProject = project;
 
-            SelectedNode.TraceProject = ActiveProject;
+            if (SelectedNode != null)
+                SelectedNode.TraceProject = ActiveProject;
 
             // False is passed to ModifiedChanged listeners because the project now matches the
             // file.
@@ -492,9 +493,10 @@ sealed partial class TraceSettingsPanel : DockContent, IProjectDockContent, ISup
             hasOutputFiles = true;
             pauseButton.Enabled = true;
             saveButton.Enabled = false;
-            SelectedNode.HasIssues = true;
+            if (SelectedNode != null)
+                SelectedNode.HasIssues = true;
         }
-        else if (!SelectedNode.HasIssues || (hasOutputFiles && stepInput.Value == decimal.One))
+        else if (SelectedNode == null || !SelectedNode.HasIssues || (hasOutputFiles && stepInput.Value == decimal.One))
         {
             pauseButton.Enabled = false;
             saveButton.Enabled = true;
