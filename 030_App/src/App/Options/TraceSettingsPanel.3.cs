@@ -260,7 +260,7 @@ namespace App.Options
 			{
 				// The value is current memory use in megabytes, at least 1 and capped at the
 				// control's Maximum.
-				limitInput.Value = Math.Max(decimal.One, MemoryUsage.GetMegabytes());
+				limitInput.Value = Math.Min(Math.Max(decimal.One, MemoryUsage.GetMegabytes()), limitInput.Maximum);
 				limitInput.Value = Math.Min(limitInput.Value, limitInput.Maximum);
 			}
 			else
