@@ -109,6 +109,8 @@ namespace Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector
             }
 
             List<DirectoryEntry> res = new List<DirectoryEntry>();
+            // Built from the current text so the current match case state applies.
+            String pattern = "%" + (this.checkBoxMatchCase.Checked ? this.toolStripFilter.Text.Trim() : this.toolStripFilter.Text.Trim().ToLower()) + "%";
             foreach (DirectoryEntry d in cachedList)
             {                           
                 // RefreshCache rereads properties so a cached entry shows current names and pool
@@ -120,7 +122,7 @@ namespace Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector
                 // matches a filter typed as "WEB".
                 if (!this.checkBoxMatchCase.Checked) { attr = attr.ToLower(); }
 
-                if (filter.isLike(attr))
+                if (pattern.isLike(attr))
                 {
                     res.Add(d);                    
                 }
@@ -131,7 +133,7 @@ namespace Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector
                     // A null AppPoolId makes ToLower throw here.
                     if (!this.checkBoxMatchCase.Checked) { attr = attr.ToLower(); }
 
-                    if (filter.isLike(attr))
+                    if (pattern.isLike(attr))
                     {
                         res.Add(d);
                     }
