@@ -198,10 +198,11 @@ namespace App.Options
                 LogDetailMessage(StringTable.GetString(746) + path + StringTable.GetString(793), new object[]
                 {
                 });
-                // ActiveProject is read again after the load, so both the panel and the selected
-                // node take the state rebuilt from the controls.
-                TargetProject = ActiveProject;
-                SelectedNode.TraceProject = ActiveProject;
+                // The panel takes the project that got the new name; the selected node, if any,
+                // then takes the state rebuilt from the controls.
+                TargetProject = project;
+                if (SelectedNode != null)
+                    SelectedNode.TraceProject = ActiveProject;
                 if (dirtyStateHandler != null)
                 {
                     // Notifies subscribers that the freshly loaded project has no unsaved changes.
