@@ -1691,12 +1691,12 @@ namespace ChartDirector
                             if (v01 != 0d || v11 != 0d || y + 2 < surfacePoints[x].Length && surfacePoints[x][y + 2] != null)
                             {
                                 bool isCcw = IsCounterClockwise(p00, p01, p11);
-                                // Counter-clockwise triangles keep offset 0 and use backFaceIds.
-                                // The others are shifted by SideOffset and use frontFaceIds, so
+                                // Counter-clockwise triangles keep offset 0 and use frontFaceIds.
+                                // The others are shifted by SideOffset and use backFaceIds, so
                                 // both sides share one polygon set. For example, x = 120 on the
                                 // shifted side is stored as 5,000,120.
                                 AddContourSegment(polygons, p00.X, p00.Y, v00, p01.X, p01.Y, v01, p11.X, p11.Y, v11,
-                                    isCcw ? 0 : SideOffset, isCcw ? backFaceIds : frontFaceIds, canvasWidth, id1);
+                                    isCcw ? 0 : SideOffset, isCcw ? frontFaceIds : backFaceIds, canvasWidth, id1);
                             }
                         }
 
@@ -1706,7 +1706,7 @@ namespace ChartDirector
                             {
                                 bool isCcw = IsCounterClockwise(p00, p11, p10);
                                 AddContourSegment(polygons, p00.X, p00.Y, v00, p11.X, p11.Y, v11, p10.X, p10.Y, v10,
-                                    isCcw ? 0 : SideOffset, isCcw ? backFaceIds : frontFaceIds, canvasWidth, id2);
+                                    isCcw ? 0 : SideOffset, isCcw ? frontFaceIds : backFaceIds, canvasWidth, id2);
                             }
                         }
                     }
