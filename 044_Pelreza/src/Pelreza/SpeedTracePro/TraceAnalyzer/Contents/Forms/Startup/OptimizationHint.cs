@@ -107,13 +107,18 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Forms.Startup
                 }
                 updateFinished = true;
             });
-            // Pumps messages every 10 ms so the window keeps responding while the worker runs.
+            // Pumps messages every 10 ms so the window keeps responding while the worker runs;
+            // the buttons are disabled meanwhile.
+            buttonYes.Enabled = false;
+            buttonNo.Enabled = false;
             while(updateFinished == false)
             {
                 System.Threading.Thread.Sleep(10);
                 Application.DoEvents();
             }
             Pelreza.Common.Utility.EndWait(this);
+            buttonYes.Enabled = true;
+            buttonNo.Enabled = true;
             // The panel closes only after the service reports success.
             if (assignedResult)
             {
