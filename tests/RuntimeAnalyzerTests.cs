@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using Analysis;
 using Xunit;
 
@@ -15,17 +18,26 @@ namespace SpeedTrace.Tests
         [Fact]
         public void TheStartsChooserHoldsTheAnalyzersLicenceWhichIsRefusedHere()
         {
+            OnStaThread("chooser", () =>
+            {
+                using (var chooser = new ApplicationChooserForm())
+                {
+                    var licence = chooser.LicenseManager;
+                    Assert.Equal(LicenseGuard.IsBundle ? "stpAnalyzer" : "rta", licence.Produkt);
+                    Assert.False(licence.IsRegistered);
+                }
+            });
+        }
+
+        /// <summary>Runs a window's code on an STA thread, as the programs do, and rethrows what it threw.</summary>
+        private static void OnStaThread(string what, System.Action action)
+        {
             System.Exception failure = null;
             var thread = new System.Threading.Thread(() =>
             {
                 try
                 {
-                    using (var chooser = new ApplicationChooserForm())
-                    {
-                        var licence = chooser.LicenseManager;
-                        Assert.Equal(LicenseGuard.IsBundle ? "stpAnalyzer" : "rta", licence.Produkt);
-                        Assert.False(licence.IsRegistered);
-                    }
+                    action();
                 }
                 catch (System.Exception ex)
                 {
@@ -37,7 +49,7 @@ namespace SpeedTrace.Tests
             thread.Join();
             if (failure != null)
             {
-                throw new System.Exception("chooser failed", failure);
+                throw new System.Exception(what + " failed", failure);
             }
         }
 
@@ -71,6 +83,42 @@ namespace SpeedTrace.Tests
             {
                 File.Delete(file);
             }
+        }
+
+        /// <summary>The session the trace job panel joins: only its options are asked for here.</summary>
+        private sealed class Session : RealProxy
+        {
+            private readonly Pelreza.RuntimeAnalyzer.Options options;
+
+            public Session(Pelreza.RuntimeAnalyzer.Options options) : base(typeof(IMainWindow))
+            {
+                this.options = options;
+            }
+
+            public override IMessage Invoke(IMessage message)
+            {
+                var call = (IMethodCallMessage)message;
+                var type = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType;
+                object result = call.MethodName == "get_Options" ? options : type.IsValueType && type != typeof(void) ? System.Activator.CreateInstance(type) : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        /// <summary>The launch settings kept in the options (the program to start, the process to wait for) stay when the trace job panel joins its session.</summary>
+        [Fact]
+        public void StoredLaunchSettingsStayWhenTheJobPanelJoinsItsSession()
+        {
+            var options = new Pelreza.RuntimeAnalyzer.Options(new Dictionary<string, string> { { "ToExecute", "/usr/bin/app" }, { "WaitForProcessName", "app" } });
+            OnStaThread("job panel", () =>
+            {
+                using (var panel = new Pelreza.RuntimeAnalyzer.Controls.RtaTraceJobCreatorControl())
+                {
+                    panel.Context = (IMainWindow)new Session(options).GetTransparentProxy();
+                }
+            });
+            Assert.Equal("/usr/bin/app", options.GetConfigParamValue("ToExecute"));
+            Assert.Equal("app", options.GetConfigParamValue("WaitForProcessName"));
+            Assert.Equal(string.Empty, options.GetConfigParamValue("StartArguments"));
         }
     }
 }
