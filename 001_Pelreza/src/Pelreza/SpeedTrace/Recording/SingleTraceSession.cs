@@ -125,8 +125,15 @@ namespace Pelreza.SpeedTrace.Recording
 				{
 					return 0;
 				}
-				process.Refresh();
-				return process.TotalProcessorTime.TotalMilliseconds;
+				try
+				{
+					process.Refresh();
+					return process.TotalProcessorTime.TotalMilliseconds;
+				}
+				catch (InvalidOperationException)
+				{
+					return 0;
+				}
 			}
 		}
 
