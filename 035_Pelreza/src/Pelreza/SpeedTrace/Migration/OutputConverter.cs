@@ -60,9 +60,9 @@ namespace Pelreza.SpeedTrace.Migration
                     }
                     catch (Exception exception)
                     {
-                        // The error is only shown to the user. tempOutput stays null and goes on
-                        // to ConvertFrom, which dereferences it.
+                        // The error is shown to the user and rethrown to the caller.
                         DialogResult dr = MessageBox.Show(exception.Message);
+                        throw;
                     }                    
                 }
                 // Upgrades the V1_1 object by copying its fields into a new current-schema object.
@@ -89,9 +89,10 @@ namespace Pelreza.SpeedTrace.Migration
                     }
                     catch (Exception exception)
                     {
-                        // Same handling as the V1_1 branch: a message box, then a null result
-                        // passed on to ConvertFrom.
+                        // Same handling as the V1_1 branch: a message box, then the error
+                        // rethrown to the caller.
                         DialogResult dr = MessageBox.Show(exception.Message);
+                        throw;
                     }
                 }
                 return ConvertFrom(tempOutput);
@@ -120,7 +121,7 @@ namespace Pelreza.SpeedTrace.Migration
                     catch (Exception exception)
                     {
                         // Unlike the older branches, a V1_3 failure is logged to the trace
-                        // listeners and rethrown to the caller instead of being shown.
+                        // listeners instead of being shown, and rethrown to the caller.
                         System.Diagnostics.Trace.WriteLine(exception.Message);
                         throw exception;
                     }
