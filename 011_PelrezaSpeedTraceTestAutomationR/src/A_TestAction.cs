@@ -17,7 +17,7 @@ using System.Threading;
 namespace Pelreza.SpeedTrace.TestAutomation.Resharper.UnitTesting
 {
     /// <summary>
-    /// Action handler whose Execute detaches any running trace session, then starts a fresh one; a
+    /// Action handler whose Execute detaches a running trace session, or else starts a fresh one; a
     /// background wait per session opens its trace files and restarts recording.
     /// </summary>
     [ActionHandler]
@@ -47,12 +47,12 @@ namespace Pelreza.SpeedTrace.TestAutomation.Resharper.UnitTesting
             if (solution == null)
                 return;
 
-            // A session left from an earlier run is detached before a new one replaces the shared
-            // reference.
+            // A session left from an earlier run is only detached; the wait already queued for it
+            // opens its trace files and starts the next session.
             if ((TheTraceSession) != null)
             {
                 TheTraceSession.Detach();
-                async_showOutput(TheTraceSession);
+                return;
             }
             activateTraceSession();
         }
