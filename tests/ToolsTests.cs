@@ -46,6 +46,30 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void ACalibrationThatFailsSaysWhyAndEndsWithAFailureCode()
+        {
+            // With arguments its mode keyword (a hidden text, blank here) stops the run before it measures.
+            var info = new ProcessStartInfo("mono", "OverheadCalibrator.exe 300 15 x")
+            {
+                WorkingDirectory = Programs.OutDir,
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            using (var process = Process.Start(info))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                var error = process.StandardError.ReadToEndAsync();
+                process.StandardInput.WriteLine();
+                process.StandardInput.Close();
+                Assert.True(process.WaitForExit((int)Programs.Bound.TotalMilliseconds), "OverheadCalibrator did not end after Enter");
+                Assert.NotEqual("", error.Result.Trim());
+                Assert.Equal(1, process.ExitCode);
+            }
+        }
+
+        [Fact]
         public void SamplerMeasuresEachStageWithinTheGivenTime()
         {
             var reports = new List<ProfilerMeasurement>();
