@@ -438,7 +438,7 @@ namespace Analysis
                     var vtChild = cache;
                     foreach (var locatorInfo in site.IPStack)
                     {
-                        if (CommonTools.c37af4a5f3f3d5efda93a1782e934fe00(locatorInfo.FunctionInfo.FunctionName))
+                        if (CommonTools.c37af4a5f3f3d5efda93a1782e934fe00(locatorInfo.FunctionInfo?.FunctionName))
                         {
                             continue;
                         }
