@@ -262,7 +262,7 @@ namespace Analysis
         // IPStack. Ignored and filtered-out frames are skipped without breaking the path.
         foreach (LocatorInfo locVs in stackSite.IPStack)
         {
-          if (!CommonTools.IsIgnoredFunction(locVs.FunctionInfo.FunctionName))
+          if (!CommonTools.IsIgnoredFunction(locVs.FunctionInfo?.FunctionName))
           {
             if (!CommonTools.CheckMethodFilterWithAssembyDebugSymbols(null, locVs))
               continue;
