@@ -499,7 +499,7 @@ namespace Analysis
 							// Excluded or disallowed frames are skipped without a node, so the
 							// next kept frame attaches to the last kept parent. Events whose whole
 							// stack is filtered out count only on the root.
-							if (!CommonTools.IsExcludedMethod(locatorInfo.FunctionInfo.FunctionName) && CommonTools.IsLocatorInfoAllowed(null, locatorInfo))
+							if (!CommonTools.IsExcludedMethod(locatorInfo.FunctionInfo?.FunctionName) && CommonTools.IsLocatorInfoAllowed(null, locatorInfo))
 							{
 								StackNode childNode;
 								if (parentNode.LocatorInfo2ChildNodes.ContainsKey(locatorInfo))
