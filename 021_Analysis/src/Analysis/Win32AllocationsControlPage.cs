@@ -324,7 +324,7 @@ namespace Analysis
             {
               // Managed frames and frames rejected by LocationInfoFilter are skipped, so the path
               // is built only from the native frames that remain.
-              if (!CommonTools.IsManagedCode(locationInfo.FunctionInfo.FunctionName) && CommonTools.LocationInfoFilter(null, locationInfo))
+              if (!CommonTools.IsManagedCode(locationInfo.FunctionInfo?.FunctionName) && CommonTools.LocationInfoFilter(null, locationInfo))
               {
                 LocatorNode3 childNode = null;
                 if (node.LocatorInfo2ChildNodes.ContainsKey(locationInfo))
