@@ -2088,7 +2088,7 @@ namespace Analysis
 					{
 						// Interop frames and frames that cannot be resolved are skipped, so the
 						// parent and child nodes link across them.
-						if (CommonTools.IsInterops(locInfo.FunctionInfo.FunctionName))
+						if (CommonTools.IsInterops(locInfo.FunctionInfo?.FunctionName))
 							continue;
 
 						if (!CommonTools.TryGetLocatorInfo(null, locInfo))
