@@ -141,10 +141,10 @@ namespace Analysis
                     try
                     {
                         int length = result.dataLength;
-                        byte[] data = new byte[result.dataLength];
-                        // Read may return fewer bytes than requested; the rest of the buffer stays
-                        // zero and is still decoded.
-                        int bytesRead = reader.Read(data, 0, result.dataLength);
+                        // Fewer bytes than requested means the record is truncated, and it is rejected.
+                        byte[] data = reader.ReadBytes(result.dataLength);
+                        if (data.Length < length)
+                            return null;
 
                         result.Data = data;
                         result.DataString = Encoding.ASCII.GetString(data, 0, length);
