@@ -120,5 +120,36 @@ namespace SpeedTrace.Tests
             Assert.Equal("app", options.GetConfigParamValue("WaitForProcessName"));
             Assert.Equal(string.Empty, options.GetConfigParamValue("StartArguments"));
         }
+
+        /// <summary>
+        /// The registry events file is read record by record as the page does, also while the collector still writes
+        /// it: a last record whose path bytes are not all written yet is not listed (its path padded with NULs).
+        /// </summary>
+        [Fact]
+        public void ARegistryRecordCutShortAtTheEndOfTheFileIsNotListed()
+        {
+            var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            foreach (var path in new[] { @"HKCU\Software\A", @"HKCU\Software\Bb" })
+            {
+                byte[] text = System.Text.Encoding.Unicode.GetBytes(path);
+                writer.Write(100L); writer.Write(5L); writer.Write(8); writer.Write(text.Length); writer.Write(0);
+                writer.Write(0u); writer.Write(0u); writer.Write(0u);
+                writer.Write(text);
+            }
+            writer.Flush();
+            stream.SetLength(stream.Length - 6);
+            stream.Position = 0;
+
+            var reader = new BinaryReader(stream);
+            var events = new System.Collections.Generic.List<RegistryEvent>();
+            RegistryEvent e;
+            while ((e = RegistryEvent.ReadRegistryEvent(reader)) != null)
+            {
+                events.Add(e);
+            }
+
+            Assert.Equal(new[] { @"HKCU\Software\A" }, events.Select(x => x.RegPath).ToArray());
+        }
     }
 }
