@@ -57,9 +57,14 @@ namespace Charting
             }
 
             loadDepth++;
-            int result = Execute(g, maxWidth);
-            loadDepth--;
-            return result;
+            try
+            {
+                return Execute(g, maxWidth);
+            }
+            finally
+            {
+                loadDepth--;
+            }
         }
     }
 }
