@@ -104,10 +104,11 @@ namespace Charting {
       if (this.loadDepth > 0)
         return (ShapeBuilder) null;
       ++this.loadDepth;
-      ShapeBuilder b =
-        this.Execute(builder);
-      --this.loadDepth;
-      return b;
+      try {
+        return this.Execute(builder);
+      } finally {
+        --this.loadDepth;
+      }
     }
   }
 }
