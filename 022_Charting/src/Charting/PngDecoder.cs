@@ -257,7 +257,10 @@ namespace Charting
         private int ReadRawInt()
         {
 
-            _ = stream.Read(buffer, 0, 4);
+            int filled = 0;
+            int read;
+            while (filled < 4 && (read = stream.Read(buffer, filled, 4 - filled)) > 0)
+                filled += read;
             return buffer[0] << 24 | buffer[1] << 16 | buffer[2] << 8 | buffer[3];
 
         }
@@ -280,10 +283,15 @@ namespace Charting
 
             }
 
-            if (stream.Read(buffer, 0, count) != count)
+            for (int filled = 0, read; filled < count; filled += read)
             {
 
-                throw new IOException(StringTable.GetMessage(24628));
+                if ((read = stream.Read(buffer, filled, count - filled)) <= 0)
+                {
+
+                    throw new IOException(StringTable.GetMessage(24628));
+
+                }
 
             }
 
