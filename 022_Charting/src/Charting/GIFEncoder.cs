@@ -170,9 +170,10 @@ namespace Charting
 
         private int ReadBytes(int count)
         {
-            int read = stream.Read(block, 0, count);
-            if (read < count)
-                throw new System.IO.IOException(StringTable.GetMessage(35874));
+            int read = 0;
+            for (int got; read < count; read += got)
+                if ((got = stream.Read(block, read, count - read)) <= 0)
+                    throw new System.IO.IOException(StringTable.GetMessage(35874));
             return read;
         }
 
