@@ -97,7 +97,7 @@ namespace Analysis
             if (this.toolStripContainerContributors != null)
             {
                 this.toolStripContainerContributors.Size = this.Size;
-                this.toolStripContainerContributors.ContentPanel.Top = this.toolStripContainerContributors.Height;
+                this.toolStripContainerContributors.ContentPanel.Top = this.toolStripContributors.Height;
                 this.toolStripContainerContributors.ContentPanel.Size = this.toolStripContainerContributors.Size-new Size(0,this.toolStripContainerContributors.ContentPanel.Top);
                 if (this.virtualTreeExPerformanceContributors != null)
                 {
