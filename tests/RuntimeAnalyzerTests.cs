@@ -151,5 +151,67 @@ namespace SpeedTrace.Tests
 
             Assert.Equal(new[] { @"HKCU\Software\A" }, events.Select(x => x.RegPath).ToArray());
         }
+
+        /// <summary>
+        /// The allocation stacks view folds each allocation's stack into its root (AddPath) and shows the selected
+        /// site's stack from it (BuildStack): every frame down to the outermost caller, which has no caller itself.
+        /// </summary>
+        [Fact]
+        public void AnAllocationStackKeepsItsOutermostFrame()
+        {
+            var root = new CallTreeNode3();
+            var path = new System.Collections.Generic.Stack<long>();
+            path.Push(3);
+            path.Push(2);
+            path.Push(1);
+            root.AddPath(64, path);
+            var names = new System.Collections.Generic.Dictionary<long, Pelreza.RuntimeAnalyzer.FunctionInfo>
+            {
+                { 1, new Pelreza.RuntimeAnalyzer.FunctionInfo("App.Cache.Allocate") },
+                { 2, new Pelreza.RuntimeAnalyzer.FunctionInfo("App.Cache.Fill") },
+                { 3, new Pelreza.RuntimeAnalyzer.FunctionInfo("App.Program.Main") },
+            };
+
+            var stack = root.ParentTriggers[1].BuildStack(names);
+
+            Assert.Equal(new[] { "App.Cache.Allocate", "App.Cache.Fill", "App.Program.Main" },
+                stack.Stack.Select(f => f.MethodNameWithoutArgs).ToArray());
+        }
+
+        /// <summary>
+        /// A comparison copies the reference run's focus tree (root, thread, functions) with a deep Clone; the copy
+        /// keeps the functions and their calls.
+        /// </summary>
+        [Fact]
+        public void ADeepCloneOfAFocusTreeKeepsItsFunctions()
+        {
+            CallTreeNode Function(long id, string name, long calls) => new CallTreeNode
+            {
+                ThreadId = 7,
+                NumberOfCalls = calls,
+                LocatorInfo = new Pelreza.RuntimeAnalyzer.LocatorInfo(id, "0") { FunctionInfo = new Pelreza.RuntimeAnalyzer.FunctionInfo(name) },
+            };
+            var root = new CallTreeNode();
+            var thread = new CallTreeNode { ThreadId = 7 };
+            root.LocatorInfo2ChildNodes.Add(7L, thread);
+            thread.AddChild(Function(1, "App.Program.Main", 1));
+            thread.AddChild(Function(2, "App.Cache.Fill", 3));
+
+            var copy = root.Clone(true);
+
+            var calls = new System.Collections.Generic.Dictionary<string, long>();
+            void Collect(CallTreeNode node)
+            {
+                foreach (var child in node.ChildNodes)
+                {
+                    if (child.LocatorInfo != null)
+                        calls[child.LocatorInfo.FunctionInfo.MethodNameWithoutArgs] = child.NumberOfCalls;
+                    Collect(child);
+                }
+            }
+            Collect(copy);
+            Assert.Equal(1, calls["App.Program.Main"]);
+            Assert.Equal(3, calls["App.Cache.Fill"]);
+        }
     }
 }
