@@ -209,6 +209,10 @@ namespace App.Options
 					System.Diagnostics.Debug.Assert(
 						item.Pattern != StringTable.GetString(20652));
 				}
+				if (targetProcess.Advanced == null)
+				{
+					targetProcess.Advanced = new ProjectTargetComputerTargetProcessAdvanced();
+				}
 				if (targetProcess.Advanced.SystemEvents == null)
 				{
 					targetProcess.Advanced.SystemEvents = 
@@ -788,6 +792,11 @@ namespace App.Options
 				}
 				targetProcess.Advanced.ThreadSuspendMonitoring.Enabled = 
 						this.threadSuspendMonitoringCheckBox.Checked;
+				if (targetProcess.Advanced.TraceGCDetails == null)
+				{
+					targetProcess.Advanced.TraceGCDetails = new 
+							ProjectTargetComputerTargetProcessAdvancedTraceGCDetails();
+				}
 				targetProcess.Advanced.TraceGCDetails.Enabled = 
 						this.traceGCDetailsCheckBox.Checked;
 				targetProcess.Advanced.DisableThreadMonitoring.Enabled = 
