@@ -73,7 +73,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         }
         public string PrivPrivateBytes
         {
-            get { return _keyValuePairs["ProcessName"]; }
+            get { return _keyValuePairs["PrivateBytes"]; }
         }
         public string CurrentTraceFileName
         {
