@@ -301,7 +301,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
         NotifyTraceSessionEvent(projectNode, null, state, EventType.E_Project_Activated, connectProblem);
 
         string website = "";
-        if (isIISProject(currentTraceProject, ref website))
+        if (isIISProject(currentTraceProject, ref website) && website.Length > 0)
         {
           connectProblem = "Starting IIS Client \nin few moments open Internet Explorer and browse the website for profiling.\nOpen the Website http://localhost/";
           NotifyTraceSessionEvent(projectNode, null, TraceState.AttachedInitialized, EventType.E_ProjectConfiguration_Info, connectProblem);
