@@ -179,7 +179,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
                     {
                         // The root is never detached. A node that is the current trace is cleared
                         // from the launcher first, so the launcher does not keep a detached node.
-                        if (descr != TreeRoot)
+                        if (descr != TreeRoot && descr != RealTreeRootItem())
                         {
                             if (descr == TraceLauncher.CurrentTrace)
                                 TraceLauncher.CurrentTrace = null;
