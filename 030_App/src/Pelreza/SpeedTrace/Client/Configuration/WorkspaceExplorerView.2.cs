@@ -218,6 +218,13 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         {          
             try
             {
+                // With no path given, a time-stamped file name in the project directory is used.
+                if (fullPath == null)
+                {
+                    string projectName = ViewStrings.ProjectFile + DateTime.Now.ToString("yyyy-MM-dd_hh-mm-ss") + ClientConstants.PROJECT_FILE_EXTENSION;
+                    fullPath = Path.Combine(SpeedTraceConfiguration.ProjectDir, projectName);
+                }
+
                 string projectDirPath = Path.GetDirectoryName(fullPath);
                 // If the folder cannot be created, the workspace falls back to the configured
                 // project directory under the same file name.
@@ -232,13 +239,6 @@ namespace Pelreza.SpeedTrace.Client.Configuration
                         projectDirPath = SpeedTraceConfiguration.ProjectDir;
                         fullPath = Path.Combine(projectDirPath, Path.GetFileName(fullPath));
                     }                    
-                }
-
-                // With no path given, a time-stamped file name in the project directory is used.
-                if (fullPath == null)
-                {
-                    string projectName = ViewStrings.ProjectFile + DateTime.Now.ToString("yyyy-MM-dd_hh-mm-ss") + ClientConstants.PROJECT_FILE_EXTENSION;
-                    fullPath = Path.Combine(SpeedTraceConfiguration.ProjectDir, projectName);
                 }
 
                 // Missing file: the current workspace is closed without a cancel option and an
