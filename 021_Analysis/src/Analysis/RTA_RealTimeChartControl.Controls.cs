@@ -1178,7 +1178,7 @@ namespace Analysis {
                         // This thins the data to about two samples per plot pixel. For example,
                         // 4000 visible samples on a 1000 px plot give 4000 / 500 = 8, so every 8th
                         // timestamp is kept. Integer division rounds the step down.
-                        var selectTimeStampsEveryN = timeIntervals.Length / (this.plotArea.Width / 2);
+                        var selectTimeStampsEveryN = timeIntervals.Length / Math.Max(1, this.plotArea.Width / 2);
                         arrayMath.selectRegularSpacing(selectTimeStampsEveryN);
                         timeList = arrayMath.aggregate(timeIntervals, Chart.AggregateFirst);
 
@@ -1233,7 +1233,7 @@ namespace Analysis {
                     // This uses the same stride as the RecordTimes path. The ArrayMath built here
                     // is handed back through the ref parameter, so each series is averaged over
                     // exactly the buckets used for these x values.
-                    var selectTimeStampsEveryN = timeStamps.Length / (plotArea.Width / 2);
+                    var selectTimeStampsEveryN = timeStamps.Length / Math.Max(1, plotArea.Width / 2);
                     arrayMath.selectRegularSpacing(selectTimeStampsEveryN);
                     timeList = arrayMath.aggregate(timeStamps, Chart.AggregateFirst);
 
