@@ -338,7 +338,7 @@ namespace Analysis
             else
             {
                 string stackText = this.host.CommonTools.GetStackText(gd.StackSite, 40, null);
-                approved = Utility.IsMatch(filter, stackText);
+                approved = Utility.IsMatch(filter, stackText?.ToLower());
             }
             return approved;
         }
