@@ -663,7 +663,7 @@ namespace Analysis
                 {
                     // Wait frames are dropped and the walk stays on the same parent. For A,
                     // WaitForSingleObject, B, the result is the path A to B.
-                    if (IsWaitFrame(ip.FunctionInfo.FunctionName))
+                    if (IsWaitFrame(ip.FunctionInfo?.FunctionName))
                     {
                         continue;
                     }
