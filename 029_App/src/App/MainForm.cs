@@ -2632,7 +2632,7 @@ namespace App
         {
             try
             {
-                WorkspaceExplorerView.OptimizeTraceProjectsRecordingFilter(projectGuid, traceProjectFilterFilePath);
+                bool success = WorkspaceExplorerView.OptimizeTraceProjectsRecordingFilter(projectGuid, traceProjectFilterFilePath);
                 if (File.Exists(traceProjectFilterFilePath))
                 {
                     try
@@ -2643,7 +2643,7 @@ namespace App
                     {
                     }
                 }
-                return true;
+                return success;
             }
             catch (Exception ex)
             {
@@ -2656,7 +2656,7 @@ namespace App
         {
             try
             {
-                WorkspaceExplorerView.OptimizeTraceProjectsRecordingFilter2(projectGuid, snapshotFilePath, filterFilePath);
+                bool success = WorkspaceExplorerView.OptimizeTraceProjectsRecordingFilter2(projectGuid, snapshotFilePath, filterFilePath);
                 if (File.Exists(filterFilePath))
                 {
                     try
@@ -2667,7 +2667,7 @@ namespace App
                     {
                     }
                 }
-                return true;
+                return success;
             }
             catch (Exception ex)
             {
