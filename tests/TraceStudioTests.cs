@@ -98,6 +98,12 @@ namespace SpeedTrace.Tests
         {
             var settings = new ConfigurationXPT().Project;
             settings.Name = "calc.xpt";
+            // The auto-save limits as the studio's options check sets them, a buffer count, and one filter entry.
+            var process = settings.TargetComputer[0].TargetProcess[0];
+            process.TraceBuffer.AutoSaveMaxSize = 104857600L;
+            process.TraceBuffer.AutoSaveCacheSize = 52428800L;
+            process.Count = "1";
+            process.Filter.List.ListEntry = new[] { new Pelreza.SpeedTrace.Migration.TraceOutputV1_3.ListEntry { Value = "Calc.*", Included = true } };
             var node = new ProjectNode { Name = "calc.xpt", FullPath = Path.Combine(_dir, "calc.xpt"), TraceProject = settings };
             using (var document = new TraceConfigurationForm(settings))
             {
@@ -113,7 +119,9 @@ namespace SpeedTrace.Tests
                 Assert.False(contract.CanClose());
                 Assert.False(modified);
             }
-            Assert.Equal(settings.GUID, ProjectConverter.LoadProject(node.FullPath).GUID);
+            var saved = ProjectConverter.LoadProject(node.FullPath);
+            Assert.Equal(settings.GUID, saved.GUID);
+            Assert.Equal("Calc.*", saved.TargetComputer[0].TargetProcess[0].Filter.List.ListEntry.Single().Value);
             Assert.Equal(settings.GUID, node.TraceProject.GUID);
         }
     }

@@ -42,9 +42,10 @@ namespace App
             get { return project; }
         }
 
+        /// <summary>The project last loaded or saved (the settings built from the controls carry values over from it); setting it shows new settings.</summary>
         public Project CurrentProject
         {
-            get { return BuildProjectConfiguration(); }
+            get { return project; }
             set
             {
                 project = value;

@@ -72,10 +72,10 @@ namespace App
             get { return project; }
         }
 
-        /// <summary>The settings as the document shows them; setting them shows new settings.</summary>
+        /// <summary>The project last loaded or saved (the settings built from the controls carry values over from it); setting it shows new settings.</summary>
         public Project CurrentProject
         {
-            get { return GetProjectConfiguration(); }
+            get { return project; }
             set
             {
                 project = value;

@@ -42,6 +42,9 @@ namespace App
             this.captureSqlCheckBox = new System.Windows.Forms.CheckBox();
             this.fullModeRadioButton = new System.Windows.Forms.RadioButton();
             this.attachRadioButton = new System.Windows.Forms.RadioButton();
+            this.iisRadioButton = new System.Windows.Forms.RadioButton();
+            this.summaryOptionRadioButton = new System.Windows.Forms.RadioButton();
+            this.detailedOptionRadioButton = new System.Windows.Forms.RadioButton();
             this.maxDepthNumeric = new System.Windows.Forms.NumericUpDown();
             this.maxEntriesNumeric = new System.Windows.Forms.NumericUpDown();
             this.generalGroupBox = new System.Windows.Forms.GroupBox();
@@ -310,6 +313,9 @@ namespace App
             this.captureSqlCheckBox.Name = "captureSqlCheckBox";
             this.fullModeRadioButton.Name = "fullModeRadioButton";
             this.attachRadioButton.Name = "attachRadioButton";
+            this.iisRadioButton.Name = "iisRadioButton";
+            this.summaryOptionRadioButton.Name = "summaryOptionRadioButton";
+            this.detailedOptionRadioButton.Name = "detailedOptionRadioButton";
             this.maxDepthNumeric.Name = "maxDepthNumeric";
             this.maxEntriesNumeric.Name = "maxEntriesNumeric";
             this.generalGroupBox.Name = "generalGroupBox";
@@ -599,8 +605,9 @@ namespace App
             layout.Controls.Add(this.captureReturnValuesCheckBox);
             layout.Controls.Add(this.captureExceptionsCheckBox);
             layout.Controls.Add(this.captureSqlCheckBox);
-            layout.Controls.Add(this.fullModeRadioButton);
-            layout.Controls.Add(this.attachRadioButton);
+            layout.Controls.Add(Choice(this.fullModeRadioButton, this.compactOptionRadioButton));
+            layout.Controls.Add(Choice(this.attachRadioButton, this.iisRadioButton));
+            layout.Controls.Add(Choice(this.summaryOptionRadioButton, this.detailedOptionRadioButton));
             layout.Controls.Add(this.maxDepthNumeric);
             layout.Controls.Add(this.maxEntriesNumeric);
             layout.Controls.Add(this.generalGroupBox);
@@ -646,7 +653,6 @@ namespace App
             layout.Controls.Add(this.loggingPanel);
             layout.Controls.Add(this.displayPanel);
             layout.Controls.Add(this.storagePanel);
-            layout.Controls.Add(this.compactOptionRadioButton);
             layout.Controls.Add(this.hostTextBox);
             layout.Controls.Add(this.timeoutNumeric);
             layout.Controls.Add(this.userNameTextBox);
@@ -801,6 +807,18 @@ namespace App
             this.Name = "TraceConfigurationForm";
             this.ResumeLayout(false);
             this.PerformLayout();
+        }
+
+        /// <summary>
+        /// The two options of one choice (the code sets each to the other's opposite) share a
+        /// panel of their own, so checking one clears its partner and no other option.
+        /// </summary>
+        private static System.Windows.Forms.FlowLayoutPanel Choice(System.Windows.Forms.RadioButton first, System.Windows.Forms.RadioButton second)
+        {
+            var panel = new System.Windows.Forms.FlowLayoutPanel { AutoSize = true };
+            panel.Controls.Add(first);
+            panel.Controls.Add(second);
+            return panel;
         }
     }
 }
