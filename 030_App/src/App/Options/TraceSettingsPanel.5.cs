@@ -125,6 +125,7 @@ namespace App.Options
 						//get rid of everything after the ".exe"
 						result = result.Substring(0, result.LastIndexOf(".exe") + 4);
 					}
+					result = result.Trim('"');
 				}
 			}
 			catch (Exception ex)
