@@ -102,7 +102,7 @@ namespace App.Options
         {
             // Runs ValidateInBackground on a thread-pool thread so the connectivity check does not
             // block the UI thread.
-            System.Threading.ThreadPool.QueueUserWorkItem(ValidateInBackground);
+            System.Threading.ThreadPool.QueueUserWorkItem(ValidateInBackground, computerNameTextBox.Text);
             return true;
         }
 
@@ -118,7 +118,7 @@ namespace App.Options
 
                 // This check runs on the pool thread, so it may take time without freezing the
                 // form; its result is passed back to the UI thread below.
-                bool canConnect = CanConnectToComputer(computerNameTextBox.Text);
+                bool canConnect = CanConnectToComputer((string)state);
 
                 // If the window handle no longer exists, BeginInvoke would throw, so the result is
                 // dropped instead.
