@@ -222,6 +222,7 @@ namespace App.Options
             Viewer.ReleaseAssemblies();
             AppDomain.Unload(ViewerDomain);
             viewerDomain = null;
+            viewer = null;
         }
     }
 }
