@@ -105,8 +105,12 @@ namespace App.Options
             state.item = item;
             if (state.item == null)
                 return null;
-            if (ViewManager.views.ContainsKey(state.item.Id))
-                return ViewManager.views[state.item.Id];
+            IProjectDockContent cached;
+            lock (ViewManager.views)
+            {
+                if (ViewManager.views.TryGetValue(state.item.Id, out cached))
+                    return cached;
+            }
             // An in-memory project is used when present; the file is read only when the node has
             // none.
             state.project = state.item.TraceProject;
@@ -120,7 +124,12 @@ namespace App.Options
             // Invoke blocks until the view has been built on the UI thread, so state.view is set
             // before it is cached below.
             object obj = MainForm.Instance.Invoke(new MethodInvoker(state.CreateAndWireView));
-            ViewManager.views[state.item.Id] = state.view;
+            lock (ViewManager.views)
+            {
+                if (ViewManager.views.TryGetValue(state.item.Id, out cached))
+                    return cached;
+                ViewManager.views[state.item.Id] = state.view;
+            }
             return state.view;
         }
 
