@@ -161,7 +161,9 @@ namespace App.Options
                     int checkedCount = 0;
                     foreach (WorkspaceNode child in Children)
                     {
-                        if (child.CheckState == 1) checkedCount++;
+                        int childState = child.CheckState;
+                        if (childState == 1) checkedCount++;
+                        else if (childState == 2) return 2;
                     }
 
                     if (checkedCount == Children.Count) return 1;
@@ -211,9 +213,9 @@ namespace App.Options
                 {
                     List<WorkspaceNode> path =
                         new List<WorkspaceNode>();
-                    // The node itself is put first and then removed by GetRange, so the result
-                    // runs from the root down to the direct parent. A root node gives an empty
-                    // list.
+                    // GetRange drops the root and keeps the node itself last, so the result is the
+                    // path FindRow takes: from the root's child down to this node. A root node
+                    // gives an empty list.
                     path.Insert(0, this);
                     for (WorkspaceNode node = Parent;
                         node != null;
