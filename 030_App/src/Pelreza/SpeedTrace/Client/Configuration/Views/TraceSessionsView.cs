@@ -400,11 +400,14 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
     {
       SingleTraceSession session        = sender as SingleTraceSession;
       ProjectNode        projectNode = null;
-      // This lookup reads the map without taking its lock, and the map may be changed at the same
+      // This lookup takes the map's lock, because the map may be changed at the same
       // time by worker or removal code.
-      if (_traceSession2ProjectNode.ContainsKey(session.TraceSession))
+      lock (_traceSession2ProjectNode)
       {
-        projectNode = _traceSession2ProjectNode[session.TraceSession];
+        if (_traceSession2ProjectNode.ContainsKey(session.TraceSession))
+        {
+          projectNode = _traceSession2ProjectNode[session.TraceSession];
+        }
       }
 
       // NotConnected notifies first and then removes the session. Detach (below) removes first and
@@ -1274,7 +1277,14 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
       var infoList = new List<SingleSessionInfo>();
       foreach (var session in copiedSessions)
       {
-        session.StopRecording();
+        try
+        {
+          session.StopRecording();
+        }
+        catch
+        {
+          // ignore error
+        }
         try
         {
           session.Detach();
