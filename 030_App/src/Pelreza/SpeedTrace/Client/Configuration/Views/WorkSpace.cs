@@ -453,7 +453,8 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
          {
             var cNewFolderPath = oldGuidToNewEntity[oldframe.FolderGuid];
 
-            if (oldGuidToNewEntity.ContainsKey(oldframe.ParentFolderGuid))
+            if (oldframe.ParentFolderGuid != Guid.Empty
+                && oldGuidToNewEntity.ContainsKey(oldframe.ParentFolderGuid))
             {
                var cParentFolderPath =
                   oldGuidToNewEntity[oldframe.ParentFolderGuid];
