@@ -547,7 +547,8 @@ namespace Pelreza.SpeedTrace.Client.Configuration
                 ProjectNode p = ProjectFactory.CreateFromTemplate(projectPath, projectType);
                 AddAndSelectProject(p);
                 // The icon is set after the project has been attached and opened.
-                p.Icon = wizard.SelectedIcon;
+                if (p != null)
+                    p.Icon = wizard.SelectedIcon;
             }
         }
 
