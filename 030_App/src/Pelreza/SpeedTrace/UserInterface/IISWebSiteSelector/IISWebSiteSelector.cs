@@ -59,7 +59,9 @@ namespace Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector
                 try
                 {
                     DirectoryEntry de = null;
-                    string adsPath = "IIS://" + this.TargetComputerName + d.Path.Substring(d.Path.IndexOf("/", 7));               
+                    // Bindings are kept on the site node (W3SVC/<id>), above ROOT.
+                    string[] pathParts = d.Path.Substring(d.Path.IndexOf("/", 7)).Split('/');
+                    string adsPath = "IIS://" + this.TargetComputerName + "/" + pathParts[1] + "/" + pathParts[2];
                     if (!String.IsNullOrEmpty(TargetComputerUserName))
                         de = new DirectoryEntry(adsPath, TargetComputerUserName, TargetComputerPassword);
                     else
@@ -67,14 +69,14 @@ namespace Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector
                     // ServerBindings is read as "ip:port:host"; element 1 is the port, e.g.
                     // ":8080:" gives "8080". A missing property or one with no colon throws and
                     // falls to port 80 below.
-                    string port = de.Properties["ServerBindings"].Value.ToString().Split(new char[] { ':' })[1];
-                    return String.Format("http://{0}:{1}/{2}", TargetComputerName, port, getDirectoryEntryName(d));            
+                    string port = de.Properties["ServerBindings"][0].ToString().Split(new char[] { ':' })[1];
+                    return String.Format("http://{0}:{1}/{2}", TargetComputerName, port, getDirectoryEntryUrlPath(d));
                 }
                 catch
                 {
                     // Any failure reading the bindings falls back to port 80 rather than leaving
                     // the address empty.
-                    return String.Format("http://{0}:80/{1}", TargetComputerName, getDirectoryEntryName(d));            
+                    return String.Format("http://{0}:80/{1}", TargetComputerName, getDirectoryEntryUrlPath(d));
                 }
 
             }
@@ -93,6 +95,7 @@ namespace Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector
 
         List<DirectoryEntry> cachedList;
         DateTime lastUpdateDate;
+        bool accessWarningShown;
 
         void virtualTree1_GetChildren(object sender, Infralution.Controls.VirtualTree.GetChildrenEventArgs e)
         {
@@ -129,8 +132,8 @@ namespace Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector
                 else
                 {
                     //try also search on application pool
-                    attr = d.Properties["AppPoolId"].Value as String;
-                    // A null AppPoolId makes ToLower throw here.
+                    attr = (d.Properties["AppPoolId"].Value as String) ?? String.Empty;
+                    // A missing AppPoolId is treated as an empty name.
                     if (!this.checkBoxMatchCase.Checked) { attr = attr.ToLower(); }
 
                     if (pattern.isLike(attr))
@@ -174,8 +177,9 @@ namespace Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector
             {
                 try
                 {
-                    if (App.Options.OperatingSystem.WindowsVersion >= 7) //win7
+                    if (!accessWarningShown && App.Options.OperatingSystem.WindowsVersion >= 7) //win7
                     {
+                        accessWarningShown = true;
                         if (!IsAnAdministrator())
                         {
                             MessageBoxHelper.Show("The system detected that Windows UAC (User Access Control) is activated, please ensure you have launched SpeedTrace as Administrator!", "Ensure UAC is deactivated on Win 7 for full functionality");
@@ -307,6 +311,13 @@ namespace Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector
             {
                 return de.Name;
             }
+        }
+
+        private static string getDirectoryEntryUrlPath(DirectoryEntry de)
+        {
+            string[] parts = de.Path.Split('/');
+            int i = Array.FindIndex(parts, p => String.Equals(p, "ROOT", StringComparison.OrdinalIgnoreCase));
+            return i < 0 ? de.Name : String.Join("/", parts, i + 1, parts.Length - i - 1);
         }
 
         private void virtualTree1_SortColumnChanged(object sender, EventArgs e)
