@@ -452,11 +452,11 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
 				multiplier = ClockSpeed;
 
 			// The clock speed is in MHz, so this scales it to cycles per second. For example, 2400
-			// MHz gives 2,400,000,000. The arithmetic is uint and unchecked, so a ClockSpeed above
-			// 4294 wraps around instead of throwing. When forceUseClockSpeed is false the
+			// MHz gives 2,400,000,000. The arithmetic is done in long, so any ClockSpeed fits
+			// without wrapping around. When forceUseClockSpeed is false the
 			// multiplier stays 1, giving 1,000,000, and every "cycles" figure below then equals
 			// microseconds.
-			uint clockSpeed=multiplier * 1000000;
+			long clockSpeed=(long)multiplier * 1000000;
 			
 			StringBuilder aSB=new StringBuilder(10000);
 			var aProcess = Project.TargetComputer[0].TargetProcess[0];
@@ -471,7 +471,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
 			aSB.AppendLine("User Name: " + Project.TargetComputer[0].Name);
 			aSB.Append(Environment.NewLine);
 
-			aSB.AppendLine("Password: " + Project.TargetComputer[0].Password);
+			aSB.AppendLine("Password: " + (Project.TargetComputer[0].Password == null ? "" : "********"));
 			aSB.Append(Environment.NewLine);
 
 			aSB.AppendLine("Password Enabled: " + Project.TargetComputer[0].PasswordEnabled);
@@ -591,7 +591,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
 			{
 				aProcess.StartArgumentsEnabled = true;
 				
-				bool argsFilterUpdated = !writeSectionStartArguments.ToLower().Contains(aProcess.ApplicationPoolFilter.ToLower());
+				bool argsFilterUpdated = !(writeSectionStartArguments ?? "").ToLower().Contains(aProcess.ApplicationPoolFilter.ToLower());
 					
 				if(argsFilterUpdated)
 				{
@@ -675,7 +675,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
 				if(aProcess.Trigger.Start.Arming.MethodBased.Enabled)
 				{
 					Pelreza.SpeedTrace.Migration.TraceOutputV1_3.CallstackMethod aMethod=aProcess.Trigger.Start.Arming.MethodBased.CallstackStartEvent?.Callstack?.Method;
-					string method=aMethod.Name?.Trim(new[] { '*' });
+					string method=aMethod?.Name?.Trim(new[] { '*' });
 					
 					aSB.Append("Trigger Start - Callstack Method: ");
 					aSB.Append(method + PackedStringTable.ReadPackedString(1135));
@@ -765,7 +765,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
 
 					Pelreza.SpeedTrace.Migration.TraceOutputV1_3.CallstackMethod aMethod=aProcess.Trigger.Stop.Disarming.MethodBased?.CallstackStopEvent?.Callstack?.Method;
 					
-					string method=aMethod.Name?.Trim(new[] { '*' });
+					string method=aMethod?.Name?.Trim(new[] { '*' });
 		
 					aSB.Append("Trigger Stop - Callstack Method: ");
 					aSB.Append(method + PackedStringTable.ReadPackedString(1135));
@@ -804,7 +804,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
 				}
 			}
 
-			if (aProcess.Advanced.SystemEvents.RecordAsyncOperationsSpecified)
+			if (aProcess.Advanced.SystemEvents?.RecordAsyncOperationsSpecified == true)
 			{
 				if (aProcess.Advanced.SystemEvents.RecordAsyncOperations > 0)
 				{
@@ -850,7 +850,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
 					if(aProcess.DataTraceFilter.List.ListEntry!=null)
 					{
 						aSB.Append("List Data Trace Include / Exclude Trace Entries: ");
-						if (aProcess.Advanced.SystemEvents.RecordAsyncOperationsSpecified)
+						if (aProcess.Advanced.SystemEvents?.RecordAsyncOperationsSpecified == true)
 						{
 							if (aProcess.Advanced.SystemEvents.RecordAsyncOperations > 0)
 							{
@@ -925,7 +925,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
 					aSB.AppendLine(String.Format("User Trace has been enabled: {0}",true));
 					aSB.AppendLine(String.Format("User Trace can be started from a user defined macro (Trace.UsrTraceGroup.Grp_Start/Grp_Stop from FuncMacros.cs): {0}",true));
 					aSB.Append("List Data Trace Include / Exclude Trace Entries: ");
-					if(aProcess.Advanced.SystemEvents.RecordAsyncOperationsSpecified)
+					if(aProcess.Advanced.SystemEvents?.RecordAsyncOperationsSpecified == true)
 					{
 						if(aProcess.Advanced.SystemEvents.RecordAsyncOperations > 0)
 						{
@@ -937,7 +937,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
 				}
 				else
 				{
-					if(aProcess.Advanced.SystemEvents.RecordAsyncOperationsSpecified)
+					if(aProcess.Advanced.SystemEvents?.RecordAsyncOperationsSpecified == true)
 					{
 						aSB.AppendLine(String.Format("User Trace has been enabled: {0}",false));
 						aSB.AppendLine(String.Format("User Trace can be started from a user defined macro (Trace.UsrTraceGroup.Grp_Start/Grp_Stop from FuncMacros.cs): {0}",true));
@@ -950,7 +950,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
 			}
 			else
 			{
-				if(aProcess.Advanced.SystemEvents.RecordAsyncOperationsSpecified)
+				if(aProcess.Advanced.SystemEvents?.RecordAsyncOperationsSpecified == true)
 				{
 					if(aProcess.Advanced.SystemEvents.RecordAsyncOperations > 0)
 					{
