@@ -54,32 +54,36 @@ namespace Persistence
         public static System.Guid ReadGuidFromFirstElement(string path)
         {
             XmlReaderSettings settings = new XmlReaderSettings() { IgnoreWhitespace = true };
-            XmlReader reader = XmlReader.Create(path, settings);
-            // The first Read moves to the XML declaration and the second to the first element, so
-            // the file must begin with a declaration.
-            bool found = reader.Read();
-            bool elementFound = reader.Read();
-            found = reader.MoveToAttribute(PackedStringTable.ReadPackedString(9249));
-            // Throws if the attribute is missing or its value is not a valid GUID.
-            System.Guid result = new System.Guid(reader.Value);
-            return result;
+            using (XmlReader reader = XmlReader.Create(path, settings))
+            {
+                // The first Read moves to the XML declaration and the second to the first element, so
+                // the file must begin with a declaration.
+                bool found = reader.Read();
+                bool elementFound = reader.Read();
+                found = reader.MoveToAttribute(PackedStringTable.ReadPackedString(9249));
+                // Throws if the attribute is missing or its value is not a valid GUID.
+                System.Guid result = new System.Guid(reader.Value);
+                return result;
+            }
         }
         public static System.Guid ReadGuidWithFallback(string path)
         {
             XmlReaderSettings settings = new XmlReaderSettings() { IgnoreWhitespace = true };
-            XmlReader reader = XmlReader.Create(path, settings);
-            bool declarationFound = reader.Read();
-            bool found = reader.Read();
-            found = reader.MoveToAttribute(PackedStringTable.ReadPackedString(9258));
-            // If the first attribute is absent, the next node is tried with the other attribute
-            // name.
-            if (!reader.HasValue)
+            using (XmlReader reader = XmlReader.Create(path, settings))
             {
-                bool nextFound = reader.Read();
-                bool attributeFound = reader.MoveToAttribute(PackedStringTable.ReadPackedString(9249));
+                bool declarationFound = reader.Read();
+                bool found = reader.Read();
+                found = reader.MoveToAttribute(PackedStringTable.ReadPackedString(9258));
+                // If the first attribute is absent, the next node is tried with the other attribute
+                // name.
+                if (!reader.HasValue)
+                {
+                    bool nextFound = reader.Read();
+                    bool attributeFound = reader.MoveToAttribute(PackedStringTable.ReadPackedString(9249));
+                }
+                System.Guid result = new System.Guid(reader.Value);
+                return result;
             }
-            System.Guid result = new System.Guid(reader.Value);
-            return result;
         }
     }
     class PackedStringTable
