@@ -727,12 +727,11 @@ namespace ProcessMonitoring
 
         this.dataProviders.ForEach(dataProvider =>
         {
-          // The counter is incremented even for a null entry, which queues no callback to
-          // decrement it.
-          Interlocked.Increment(ref numberOfWaitingProviders);
-
+          // The counter is incremented only for a non-null entry, whose queued callback
+          // decrements it.
           if (null != dataProvider)
           {
+            Interlocked.Increment(ref numberOfWaitingProviders);
             ThreadPool.QueueUserWorkItem(
                 (object callbackState) =>
                 {
