@@ -512,9 +512,10 @@ namespace ProcessMonitoring
 
 			// The worker thread is given an explicit 64 KB stack.
 			int stackSize = 65536;
+			Thread startUpThread = null;
 			if (launchProcess)
 			{
-				var startUpThread = new Thread(new ThreadStart(TraceWorker), stackSize) { Name = "Startup" };
+				startUpThread = new Thread(new ThreadStart(TraceWorker), stackSize) { Name = "Startup" };
 				startUpThread.Start();
 				Trace.WriteLine(string.Format(ResourceStrings.GetString(2841), Collector.ProcessName, Collector.ProcessId));
 			}
@@ -527,7 +528,7 @@ namespace ProcessMonitoring
 			if (!sharedMemory.WriteTraceConfig(configString))
 			{
 				Trace.WriteLine("Unable to write trace config");
-				traceThread?.Abort();
+				startUpThread?.Abort();
 				throw new Exception("Unable to write trace config into the shared memory, rebooting might be needed to resolve this issue (usually this issue happens after the user forcefully killthe a SpeedTrace process)");
 			}
 
