@@ -710,11 +710,15 @@ namespace ProcessMonitoring
                     Replace("<P.Name>", proc_name).
                     Replace("<P.ID>", proc_id);
 
-                // Without an attach time, the "<AttachTime>" token is left in the name as it is.
+                // Without an attach time, the "<AttachTime>" token is removed from the name.
                 if (AttachTime != DateTime.MinValue)
                 {
                     result =
                     result.Replace("<AttachTime>", attachTime);
+                }
+                else
+                {
+                    result = result.Replace("<AttachTime>", "");
                 }
 
                 // ".jtr" is always added; Configuration then adds ".bin" on top of it for
