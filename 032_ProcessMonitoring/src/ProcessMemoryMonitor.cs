@@ -73,6 +73,23 @@ namespace ProcessMonitoring
             base.Reset();
         }
 
+        private void ReleaseCounters()
+        {
+            if (privateBytesCountier != null)
+                privateBytesCountier.Dispose();
+            if (pagedMemoryCounter != null)
+                pagedMemoryCounter.Dispose();
+            if (workingSetCounter != null)
+                workingSetCounter.Dispose();
+            if (handleCounter != null)
+                handleCounter.Dispose();
+
+            privateBytesCountier = null;
+            pagedMemoryCounter = null;
+            workingSetCounter = null;
+            handleCounter = null;
+        }
+
         // ReSharper disable once CyclomaticComplexity
         protected override void OnUpdate()
         {
@@ -168,12 +185,8 @@ namespace ProcessMonitoring
                 // is rebuilt.
                 if (workingSetCounter == null || currentCounterInstanceName != _lastCounterInstanceName)
                 {
-                    // The other counters are set to null without Dispose, so their handles are
-                    // left to finalization. Reset is the path that disposes them.
-                    privateBytesCountier = null;
-                    pagedMemoryCounter = null;
-                    handleCounter = null;
-                    workingSetCounter = null;
+                    // The counters are disposed and set to null before the new one is created.
+                    ReleaseCounters();
                     // This branch does not store _lastCounterInstanceName, unlike the other three
                     // getters. The instance comparison therefore relies on the value left by
                     // whichever getter ran earlier.
@@ -215,10 +228,7 @@ namespace ProcessMonitoring
                 }
                 else
                 {
-                    pagedMemoryCounter = null;
-                    workingSetCounter = null;
-                    privateBytesCountier = null;
-                    handleCounter = null;
+                    ReleaseCounters();
                     privateBytesCountier = new PerformanceCounter(instanceName, _pageBytesCounter, currentCounterInstanceName, true);
                     _lastCounterInstanceName = currentCounterInstanceName;
                     privateBytesCountier.NextValue(); //asks the class to generate the next raw value and just by this we should get the first value
@@ -251,10 +261,7 @@ namespace ProcessMonitoring
                 }
                 else
                 {
-                    pagedMemoryCounter = null;
-                    privateBytesCountier = null;
-                    workingSetCounter = null;
-                    handleCounter = null;
+                    ReleaseCounters();
                     pagedMemoryCounter = new PerformanceCounter(instanceName, _bytesCounter, currentCounterInstanceName, true);
                     _lastCounterInstanceName = currentCounterInstanceName;
                     pagedMemoryCounter.NextValue(); //asks the class to generate the next raw value and just by this we should get the first value
@@ -279,22 +286,18 @@ namespace ProcessMonitoring
 
                 if (handleCounter != null && currentCounterInstanceName == _lastCounterInstanceName)
                 {
-                    // The raw handle count goes through the same divide-by-1,048,576 as the byte
-                    // counters, so any count below 1,048,576 is stored as 0.
-                    var value = handleCounter.RawValue / 1024 / 1024; //this would return to us the megabytes of the usage
+                    // The raw handle count is stored as is, without the byte-to-megabyte division.
+                    var value = handleCounter.RawValue; //this would return to us the handle count
                     return value;
                 }
                 else
                 {
-                    pagedMemoryCounter = null;
-                    privateBytesCountier = null;
-                    workingSetCounter = null;
-                    handleCounter = null;
+                    ReleaseCounters();
                     handleCounter = new PerformanceCounter(instanceName, _handleCounter, currentCounterInstanceName, true);
                     _lastCounterInstanceName = currentCounterInstanceName;
                     var fistValue = handleCounter.NextValue(); //asks the class to generate the next raw value and just by this we should get the first value
                     Thread.Sleep(20);
-                    var value = handleCounter.RawValue / 1024 / 1024; //we calculate the megabytes from the second raw value
+                    var value = handleCounter.RawValue; //we take the handle count from the second raw value
 
                     return value;
                 }
