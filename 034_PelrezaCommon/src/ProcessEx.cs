@@ -237,10 +237,10 @@ namespace Pelreza.Common
 
                 string tmpbuff = string.Empty;
 
-                // A found path gets a single leading double quote and no closing quote. An id with
+                // A found path is wrapped in double quotes. An id with
                 // no entry gives an empty string.
                 if (processList.TryGetValue(pr.Id, out tmpbuff))
-                    finalBuff.Append("\"").Append(tmpbuff);
+                    finalBuff.Append("\"").Append(tmpbuff).Append("\"");
 
                 return finalBuff.ToString();
             }
