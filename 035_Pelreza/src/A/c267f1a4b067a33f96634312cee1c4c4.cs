@@ -82,6 +82,7 @@ namespace A {
 				if (disposing) {
 					System.GC.SuppressFinalize(this);
 				}
+				_disposed = true;
 			}
 		}
 		private void CheckDisposed() {
