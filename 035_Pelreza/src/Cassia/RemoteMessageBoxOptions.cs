@@ -14,6 +14,6 @@ namespace Cassia
         RightAligned = 524288,
         RtlReading = 1048576,
         SetForeground = 65536,
-        TopMost = 524288
+        TopMost = 262144
     }
 }
