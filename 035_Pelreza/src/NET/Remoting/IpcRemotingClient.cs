@@ -47,6 +47,13 @@ namespace NET.Remoting
 
         public void Connect()
         {
+            if (ipcChannel == null)
+            {
+                channelSinkProvider = new SecureClientChannelSinkProvider(properties, null);
+                clientSinkProvider = new BinaryClientFormatterSinkProvider();
+                clientSinkProvider.Next = channelSinkProvider;
+                ipcChannel = new IpcClientChannel(dictionary, clientSinkProvider);
+            }
             if (ChannelServices.GetChannel(ipcChannel.ChannelName) == null)
             {
                 ChannelServices.RegisterChannel(ipcChannel, false);
