@@ -89,6 +89,13 @@ namespace NET.Remoting
         public void Connect()
         {
            
+            if (channel == null)
+            {
+                clientChannelSink = new SecureClientChannelSinkProvider(securityParams, null);
+                clientFormatter = new BinaryClientFormatterSinkProvider();
+                clientFormatter.Next = clientChannelSink;
+                channel = new PipeClientChannel(channelProperties, clientFormatter);
+            }
             if (ChannelServices.GetChannel(channel.ChannelName) == null)
             {
                 ChannelServices.RegisterChannel(channel, false);
@@ -194,7 +201,10 @@ namespace NET.Remoting
             channel = new PipeServerChannel(channelProp, securityHook);
 
             RemotingConfiguration.CustomErrorsMode = CustomErrorsModes.Off;
-            RemotingConfiguration.RegisterWellKnownServiceType(remotingObject.GetType(), serviceUri, WellKnownObjectMode.Singleton);
+            if (remotingObject is MarshalByRefObject)
+                RemotingServices.Marshal((MarshalByRefObject)remotingObject, serviceUri);
+            else
+                RemotingConfiguration.RegisterWellKnownServiceType(remotingObject.GetType(), serviceUri, WellKnownObjectMode.Singleton);
         }
 
         /// <summary>
@@ -327,7 +337,10 @@ namespace NET.Remoting
             channel = new IpcServerChannel(channelProp, securityHook);
 
             RemotingConfiguration.CustomErrorsMode = CustomErrorsModes.Off;
-            RemotingConfiguration.RegisterWellKnownServiceType(remotingObject.GetType(), serviceUri, WellKnownObjectMode.Singleton);
+            if (remotingObject is MarshalByRefObject)
+                RemotingServices.Marshal((MarshalByRefObject)remotingObject, serviceUri);
+            else
+                RemotingConfiguration.RegisterWellKnownServiceType(remotingObject.GetType(), serviceUri, WellKnownObjectMode.Singleton);
         }
 
         /// <summary>
