@@ -203,7 +203,7 @@ namespace Pelreza.Common.DataProvider
                 {
                     IDataProvider currentProvider = _dataProviderDict[key];
                     if (currentProvider == provider) continue;
-                    allDependentAssemblies.AddRange(GetDependenciesRecursive(providerAssemblyObj.GetName()));
+                    allDependentAssemblies.AddRange(GetDependenciesRecursive(currentProvider.GetType().Assembly.GetName()));
                 }
 
                 List<AssemblyName> currentProviderDependencies = GetDependenciesRecursive(providerAssemblyObj.GetName());
@@ -211,7 +211,7 @@ namespace Pelreza.Common.DataProvider
 
                 foreach (AssemblyName dependency in currentProviderDependencies)
                 {
-                    if (!allDependentAssemblies.Contains(dependency)) unreferencedDependentAssemblies.Add(dependency);
+                    if (!allDependentAssemblies.Exists(a => a.FullName == dependency.FullName)) unreferencedDependentAssemblies.Add(dependency);
                 }
                 foreach (AssemblyName dependencyAssemblyName in unreferencedDependentAssemblies)
                 {
