@@ -38,7 +38,8 @@ namespace Pelreza.Common.FormState
 
 		private void UiLoadEvent(object sender, EventArgs e)
 		{
-			SetFormState();
+			if (m_auto_set)
+				SetFormState();
 		}
 
 		public void SaveValue(string name, object value)
@@ -137,7 +138,7 @@ namespace Pelreza.Common.FormState
             RegistryKey key = AppRegistryKey;
 
             // save the state of the window
-            key.SetValue("WindowState", (int)m_parent.WindowState);
+            key.SetValue("WindowState", (int)(m_parent.WindowState == FormWindowState.Minimized ? FormWindowState.Normal : m_parent.WindowState));
 
             // restore the window state so we can save the other values
             if (m_parent.WindowState != FormWindowState.Normal)
