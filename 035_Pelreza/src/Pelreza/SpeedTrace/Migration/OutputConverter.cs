@@ -186,6 +186,28 @@ namespace Pelreza.SpeedTrace.Migration
             return outfile;
         }
 
+        private static int CompareProductVersions(string left, string right)
+        {
+            try
+            {
+                string[] l = left.Split(new string[] { " Beta " }, StringSplitOptions.None);
+                string[] r = right.Split(new string[] { " Beta " }, StringSplitOptions.None);
+                int result = new Version(l[0]).CompareTo(new Version(r[0]));
+                if (result != 0)
+                {
+                    return result;
+                }
+                // A release ranks above any beta of the same version.
+                int lBeta = l.Length > 1 ? int.Parse(l[1]) : int.MaxValue;
+                int rBeta = r.Length > 1 ? int.Parse(r[1]) : int.MaxValue;
+                return lBeta.CompareTo(rBeta);
+            }
+            catch (Exception)
+            {
+                return string.Compare(left, right);
+            }
+        }
+
         /// <summary>
         /// Creates an output of the latest version
         /// </summary>
@@ -361,9 +383,9 @@ namespace Pelreza.SpeedTrace.Migration
                 output.ProfilerOverhead.GetCPUTime = oldOutput.ProfilerOverhead.GetCPUTime;
                 output.ProfilerOverhead.GetCPUTimeSpecified = true;
             }
-            // Ordinal string comparison, not a version comparison. For example, "1.0.0 Beta 10"
-            // sorts before "1.0.0 Beta 2" and loses TimeBlackBoxed.
-            if (string.Compare(oldOutput.ProductVersion, "1.0.0 Beta 2") >= 0)
+            // Compared as versions, so "1.0.0 Beta 10" and a release sort after "1.0.0 Beta 2"
+            // and keep TimeBlackBoxed.
+            if (CompareProductVersions(oldOutput.ProductVersion, "1.0.0 Beta 2") >= 0)
             {
                 output.ProfilerOverhead.TimeBlackBoxed = oldOutput.ProfilerOverhead.TimeBlackBoxed;
                 output.ProfilerOverhead.TimeBlackBoxedSpecified = true;
