@@ -154,7 +154,7 @@ namespace Pelreza.SpeedTrace.Migration
 				}
 
 				// is the assembly located in a subfolder?
-				if (dir.ToLower().EndsWith(@"bin\"))
+				if (dir.ToLower().EndsWith(@"\bin"))
 				{
 					dir = Directory.GetParent(dir).FullName;
 				}
@@ -996,14 +996,13 @@ namespace Pelreza.SpeedTrace.Migration
 			{
 				string key = "AutoStartTraceAgent";
 
-				// The user value is always overwritten by the machine-wide lookup. That lookup
-				// returns null when the key or value is missing, so the user setting only survives
-				// if the machine read throws.
+				// The machine-wide value replaces the user value when it is present. The user value
+				// counts when the machine value is missing or its read throws.
 				object rtn = SpeedTraceConfiguration.GetRegistryObject(key);
 
 				try
 				{
-					rtn = GetRegistryObjectOfLocalMachine(key);
+					rtn = GetRegistryObjectOfLocalMachine(key) ?? rtn;
 				}
 				catch
 				{
