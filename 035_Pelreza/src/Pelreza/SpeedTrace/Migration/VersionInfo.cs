@@ -33,7 +33,7 @@ namespace Pelreza.SpeedTrace.Migration
         {
           if (reader.NodeType == XmlNodeType.Element)
           {
-            attributeValue = reader["SchemaVersion"];
+            attributeValue = reader["SchemaVersion"] ?? "";
             if (attributeValue.Length > 0)
               break;
           }
@@ -81,7 +81,7 @@ namespace Pelreza.SpeedTrace.Migration
       // the file comes from a newer product than the app.
       int appProductVersion = ConvertVersionStringToInt(VersionInfo.VersionWithoutBuild + ".00");
 
-      if (appProductVersion < outputProductVersion)
+      if (appProductVersion / 100 < outputProductVersion / 100)
         return -outputProductVersion;
       else
         return outputProductVersion;
