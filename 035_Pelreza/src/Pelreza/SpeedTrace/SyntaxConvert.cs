@@ -172,9 +172,18 @@ namespace Pelreza.SpeedTrace {
             // A '<' that comes after the last '.' marks type parameters on the type itself. In
             // that case the type name starts at the last '.' before that '<', so dots inside the
             // brackets are not taken as path separators.
-            int methodTypeParamsBeginning = secondPart.LastIndexOf('<');
-            int methodTypeParamsEnding = secondPart.LastIndexOf('.');
-            if ((methodTypeParamsEnding > methodTypeParamsBeginning)) {
+            int methodTypeParamsEnding = secondPart.LastIndexOf('>');
+            // The '<' that opens the bracket closed by the last '>', so nested brackets count.
+            int methodTypeParamsBeginning = methodTypeParamsEnding;
+            for (int depth = 0; (methodTypeParamsBeginning >= 0); methodTypeParamsBeginning--) {
+                if ((secondPart[methodTypeParamsBeginning] == '>')) {
+                    depth++;
+                }
+                if (((secondPart[methodTypeParamsBeginning] == '<') && (--depth == 0))) {
+                    break;
+                }
+            }
+            if ((secondPart.LastIndexOf('.') > methodTypeParamsEnding)) {
                 methodTypeParamsBeginning = (-1);
             }
             int typeBeginning = 0;
@@ -246,11 +255,11 @@ namespace Pelreza.SpeedTrace {
         }
         public static string ReplaceTypes(string expression, bool CSharpOutput) {
             int input = (CSharpOutput
-                        ? 0
-                        : 1);
-            int output = (CSharpOutput
                         ? 1
                         : 0);
+            int output = (CSharpOutput
+                        ? 0
+                        : 1);
             if ((!CSharpOutput)) {
                 string cached;
                 // The cache is checked before any matching, so a result stored once is returned
