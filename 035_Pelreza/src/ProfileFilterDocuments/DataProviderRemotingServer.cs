@@ -159,8 +159,10 @@ namespace ProfileFilterDocuments
 
                 ObjRef objRef = RemotingServices.Marshal(this, string.Format(StringResolver.GetString(69), StringResolver.GetString(82), ProviderConfig.ProcessId));
             }
-            catch
+            catch (Exception ex)
             {
+                Trace.WriteLine(ex);
+                mServiceTerminate = true;
             }
         }
 
