@@ -362,12 +362,12 @@ namespace Pelreza.SpeedTrace.Engine
         }
 
         /// <summary>
-        /// Text record form: a leading separator, then namespace, class, function, parameters,
-        /// return type, metadata token, module path and a 1/0 public flag, all joined by
+        /// Text record form: namespace, class, function, parameters, return type, hexadecimal
+        /// metadata token, module path and a 1/0 public flag, all joined by
         /// TokenSeparator. Parse reads this layout back, so the field order must stay in step with
         /// it.
         /// </summary>
-        public string AsText => string.Format("{0:c}{0}{1}{0}{2}{0}{3}{0}{4}{0}{5}{0}{6}{0}{7}{0}{8}", TokenSeparator,
+        public string AsText => string.Format("{1}{0}{2}{0}{3}{0}{4}{0}{5}{0}{6:x}{0}{7}{0}{8}", TokenSeparator,
             Namespace, ClassName, FunctionName, Parameter, ReturnValueType, MetadataToken, ModulePath,
             IsPublic ? 1 : 0);
 
