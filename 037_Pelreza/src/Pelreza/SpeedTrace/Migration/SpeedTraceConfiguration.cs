@@ -345,8 +345,8 @@ namespace Pelreza.SpeedTrace.Migration
                         return true;
                     }
                 }
-                // The variable is absent, so the result is false.
-                return false;
+                // The variable is absent, so the result follows the pointer size of this process.
+                return IntPtr.Size == 8;
             }
         }
 
@@ -677,7 +677,7 @@ namespace Pelreza.SpeedTrace.Migration
 		{
 			get
 			{
-				object registryObject = GetRegistryObject(Constants.SIMPLIFY_FILTER);
+				object registryObject = GetRegistryObject(Constants.SIMPLIFY_FILTER_);
 				if (registryObject == null)
 				{
 					return null;
@@ -920,10 +920,12 @@ namespace Pelreza.SpeedTrace.Migration
 			{
 				object registryObject = GetRegistryObject(Constants.AUTO_START_TRACE_AGENT);
 				// The user value is read first but is replaced by the machine value whenever the
-				// machine read does not throw. The user value counts only if that read throws.
+				// machine read returns a value. The user value counts when that value is absent or the read throws.
 				try
 				{
-					registryObject = GetRegistryObjectOfLocalMachine(Constants.AUTO_START_TRACE_AGENT);
+					object machineObject = GetRegistryObjectOfLocalMachine(Constants.AUTO_START_TRACE_AGENT);
+					if (machineObject != null)
+						registryObject = machineObject;
 				}
 				catch {
 					
