@@ -469,10 +469,9 @@ public class TreeWalker
         int i = -1;
         do
         {
-            // BinarySearch locates the current node by comparison under the same comparer that
-            // sorted the list. Ties between equal nodes can therefore resolve to a different
-            // index.
-            i = l.BinarySearch(current, comparer);
+            // IndexOf locates the current node itself, so ties between equal nodes and an
+            // unsorted list still resolve to its own index.
+            i = l.IndexOf(current);
             if (l.Count > i + 1)
             {
                 // The remaining siblings are copied into a new range, and that range is
