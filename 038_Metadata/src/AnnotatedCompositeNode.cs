@@ -54,6 +54,7 @@ namespace Metadata
 			// target. The previous target is put back afterwards.
 			binder.CurrentTarget = new ProxyNode(this);
 			var boundGroup = group.Bind(binder);
+			group = (CompositeNode3)boundGroup;
 			binder.CurrentTarget = previousTarget;
 			return rewritten;
 		}
