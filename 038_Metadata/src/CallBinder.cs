@@ -37,6 +37,9 @@ namespace Metadata{
 
         public override ComponentInitializer Bind(IQueryBinder context){
             ArgumentSlot first = this.arguments[0];
+            if(this.arguments.Count == 1){
+                return first.Bind(context);
+            }
             ComponentInitializer bound =  this.BindChain(context, first, first.Bind(context), 1);
             return bound;
         }
@@ -146,8 +149,11 @@ namespace Metadata{
         }
 
         public override Expression ToExpression(IExpressionSource source){
-            // Only the two-slot form can become an expression tree, so any chain left longer by
+            // Only the one- or two-slot form can become an expression tree, so any chain left longer by
             // flattening throws here.
+            if(this.arguments.Count == 1){
+                return this.arguments[0].Node.ToExpression(source);
+            }
             bool is_false_6 =  this.arguments.Count != 2;
             if(is_false_6){
                 throw new NotImplementedException(Messages.GetCode(125130));
