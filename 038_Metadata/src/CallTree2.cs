@@ -241,6 +241,7 @@ namespace Metadata {
 				threadId = 0u;
 			}
 			if (source.ChildList != null) {
+				bool addedCallee = false;
 				foreach (FunctionInfo child in source.ChildNodes) {
 					// Without an active filter at aggregation level, child subtrees are cloned
 					// into MergedRoot, but only for a source that is not recursive. In every other
@@ -260,16 +261,18 @@ namespace Metadata {
 							this.MergedRoot.Initialize();
 						}
 						this.AddCallee(source, child, atFunctionAggregationLevel);
-						// After each child, a node is appended for every callee record collected
-						// so far. With three children, that adds 1+2+3 = 6 nodes.
-						foreach (CallRecord2 record in this.runtimeCallMethods.Values) {
-							CallerKey key = new CallerKey(threadId, record.MethodId);
-							FunctionInfo calleeNode = new FunctionInfo
-							{
-								Record = record.Clone()
-							};
-							this.MergedRoot.AddChild(calleeNode);
-						}
+						addedCallee = true;
+					}
+				}
+				// After all children, a node is appended once for every callee record collected.
+				if (addedCallee) {
+					foreach (CallRecord2 record in this.runtimeCallMethods.Values) {
+						CallerKey key = new CallerKey(threadId, record.MethodId);
+						FunctionInfo calleeNode = new FunctionInfo
+						{
+							Record = record.Clone()
+						};
+						this.MergedRoot.AddChild(calleeNode);
 					}
 				}
 			}
