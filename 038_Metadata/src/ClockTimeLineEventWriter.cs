@@ -332,6 +332,7 @@ namespace Metadata
                 Thread.Sleep(50);
             }
             _AutoFlushTimeLineOn = false;
+            Close();
             _IncomeEventsCollectionForTimeLine = null;
         }
 
