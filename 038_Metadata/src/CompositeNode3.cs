@@ -43,7 +43,7 @@ namespace Metadata
 
 		public override ComponentInitializer Rewrite(IQueryBinder binder)
 		{
-			var result = Rewrite(binder, false);
+			var result = Rewrite(binder, isPartial);
 			return result;
 		}
 
