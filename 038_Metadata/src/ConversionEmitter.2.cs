@@ -98,7 +98,7 @@ namespace Metadata
                         case Phases.Stage.Closing:
                             return new Transition(source, target, Transition.Rules.SavingToClosing);
                         case Phases.Stage.Faulted:
-                            return new Halt(new Transition(source, binder.Markers.Paused, Transition.Rules.LoadingToPaused), target, target, true);
+                            return new Halt(new Transition(source, binder.Markers.Paused, Transition.Rules.SavingToPaused), target, target, true);
                     }
                     break;
                 // Active has no case for Paused or Cancelled, so those requests return null.
