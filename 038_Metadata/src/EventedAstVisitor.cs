@@ -490,40 +490,40 @@ namespace Metadata
         /// The handler parameter type matches the one the visit method below receives, so
         /// subscribers get the node exactly as passed in.
         /// </summary>
-        public event Action<MemberInitBuilder, TData> MemberReferenceExpressionVisited
+        public event Action<MemberReferenceExpression, TData> MemberReferenceExpressionVisited
         {
             add
             {
-                Action<MemberInitBuilder, TData> _di = di;
-                Action<MemberInitBuilder, TData> _diOld;
-                Action<MemberInitBuilder, TData> _di2;
+                Action<MemberReferenceExpression, TData> _di = di;
+                Action<MemberReferenceExpression, TData> _diOld;
+                Action<MemberReferenceExpression, TData> _di2;
                 do
                 {
                     _diOld = _di;
-                    _di2 = (Action<MemberInitBuilder, TData>)Delegate.Combine(_diOld, value);
+                    _di2 = (Action<MemberReferenceExpression, TData>)Delegate.Combine(_diOld, value);
                     _di = Interlocked.CompareExchange(ref di, _di2, _diOld);
                 }
                 while ((object)_di != (object)_diOld);
             }
             remove
             {
-                Action<MemberInitBuilder, TData> _di = di;
-                Action<MemberInitBuilder, TData> _diOld;
-                Action<MemberInitBuilder, TData> _di2;
+                Action<MemberReferenceExpression, TData> _di = di;
+                Action<MemberReferenceExpression, TData> _diOld;
+                Action<MemberReferenceExpression, TData> _di2;
                 do
                 {
                     _diOld = _di;
-                    _di2 = (Action<MemberInitBuilder, TData>)Delegate.Remove(_diOld, value);
+                    _di2 = (Action<MemberReferenceExpression, TData>)Delegate.Remove(_diOld, value);
                     _di = Interlocked.CompareExchange(ref di, _di2, _diOld);
                 }
                 while ((object)_di != (object)_diOld);
             }
         }
 
-        TResult IAstVisitor<TData, TResult>.VisitMemberReferenceExpression(MemberInitBuilder memberReferenceExpression, TData data)
+        TResult IAstVisitor<TData, TResult>.VisitMemberReferenceExpression(MemberReferenceExpression memberReferenceExpression, TData data)
         {
             // Snapshot then invoke, as in the other visit methods.
-            Action<MemberInitBuilder, TData> _di = di;
+            Action<MemberReferenceExpression, TData> _di = di;
             if (_di != null)
             {
                 _di(memberReferenceExpression, data);
