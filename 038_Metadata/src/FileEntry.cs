@@ -143,7 +143,7 @@ namespace Metadata
                 // Any failure (missing file, access denied, null hash) counts as a mismatch rather
                 // than an exception. Only the first 16 bytes are compared, which is the MD5
                 // length.
-                using (FileStream fs = new FileStream(_path, FileMode.Open))
+                using (FileStream fs = new FileStream(_path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     MD5 md5er = MD5.Create();
                     byte[] l_toCompare = md5er.ComputeHash(fs);
