@@ -68,7 +68,7 @@ namespace Metadata
         /// </summary>
         public static double ParseDuration(string Value)
         {
-            double Factor = 0.0;
+            double Factor = 1.0;
 
             // Trim End
             Value = Value.TrimEnd(new Char[] { });
