@@ -179,13 +179,13 @@ namespace Metadata
                     result = item.BlockInfo.StartKey.ToString();
                     break;
                 case ColumnType.Namespace:
-                    result = item.FunctionInfo.Namespace;
+                    result = item.FunctionInfo == null ? null : item.FunctionInfo.Namespace;
                     break;
                 case ColumnType.ModulePath:
-                    result = item.FunctionInfo.FilePath;
+                    result = item.FunctionInfo == null ? null : item.FunctionInfo.FilePath;
                     break;
                 case ColumnType.ClassName:
-                    result = item.FunctionInfo.ClassName;
+                    result = item.FunctionInfo == null ? null : item.FunctionInfo.ClassName;
                     break;
             }
             // A missing value becomes "()", so all such records fall into one group.
