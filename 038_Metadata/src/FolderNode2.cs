@@ -187,7 +187,10 @@ namespace Metadata
         public ReferenceRecord[] References {
             get
             {
-                LoadDetails();
+                if (!_isNew)
+                {
+                    LoadDetails();
+                }
                 ReferenceRecord[] result = new ReferenceRecord[_references.Count];
                 _references.CopyTo(result, 0);
                 return result;
