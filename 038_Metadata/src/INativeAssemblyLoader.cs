@@ -43,7 +43,7 @@ namespace Metadata {
         /// <summary>
         /// Each array is marshalled with a fixed length of 2 (SizeConst=2).
         /// </summary>
-        bool TryGetPair([MarshalAs(UnmanagedType.LPArray, SizeParamIndex=0, SizeConst=2)] System.IntPtr[] handles, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex=0, SizeConst=2)] int[] startLines, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex=0, SizeConst=2)] int[] endLines);
+        bool TryGetPair([MarshalAs(UnmanagedType.LPArray, SizeConst=2)] System.IntPtr[] handles, [MarshalAs(UnmanagedType.LPArray, SizeConst=2)] int[] startLines, [MarshalAs(UnmanagedType.LPArray, SizeConst=2)] int[] endLines);
         
         /// <summary>
         /// SizeParamIndex 0 ties all six arrays to capacity, so each must hold at least that many
