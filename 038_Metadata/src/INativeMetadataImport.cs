@@ -24,8 +24,8 @@ namespace Metadata {
         /// Capacity-and-count pattern: the caller allocates the array and count reports how many
         /// entries were filled.
         /// </summary>
-        void GetNestedScopes(int capacity, out int count, INativeMetadataImport[] scopes);
+        void GetNestedScopes(int capacity, out int count, [In, Out, MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.Interface, SizeParamIndex = 0)] INativeMetadataImport[] scopes);
         
-        void GetTokenList(int capacity, out int count, INativeVariable[] variables);
+        void GetTokenList(int capacity, out int count, [In, Out, MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.Interface, SizeParamIndex = 0)] INativeVariable[] variables);
     }
 }
