@@ -64,7 +64,11 @@ namespace Metadata
 				if (currentRange.Start <= nextRange.Start && nextRange.Start <= currentRange.End)
 				{
 					// Join the two ranges
-					currentRange.End = Math.Max(currentRange.End, nextRange.End);
+					ranges[i] = new Interval()
+					{
+						Start = currentRange.Start,
+						End = Math.Max(currentRange.End, nextRange.End)
+					};
 
 					// The entries stay at index i, so the widened range is compared again with its
 					// new neighbour.
