@@ -52,9 +52,9 @@ namespace Metadata
                 }
                 catch (OperationCanceledException)
                 {
-                    // Cancellation leaves the instance without a reader, but the exception is not
+                    // Cancellation leaves the instance without a reader, so the exception is
                     // passed to Open.
-                    return;
+                    throw;
                 }
                 catch
                 {
@@ -75,6 +75,7 @@ namespace Metadata
         }
 
         static Dictionary<String, ManagedSourceCache> Items = new Dictionary<string, ManagedSourceCache>();
+        static readonly object syncRoot = new object();
         void Close()
         {
             if (pReader != null)
@@ -89,6 +90,8 @@ namespace Metadata
         /// </summary>
         public static void DisposeAll()
         {
+            lock (syncRoot)
+            {
             try
             {
                 foreach (ManagedSourceCache aItem in Items.Values)
@@ -116,11 +119,15 @@ namespace Metadata
             {
                 Trace.WriteLine(exp.ToString());
             }
+            }
         }
 
         public static void ClearCache()
         {
-            Items.Clear();
+            lock (syncRoot)
+            {
+                Items.Clear();
+            }
         }
         /// <summary>
         /// Returns the cached source reader for the given module, creating it when needed.
@@ -135,6 +142,8 @@ namespace Metadata
             {
                 return null;
             }
+            lock (syncRoot)
+            {
             ManagedSourceCache aItem = null;
             if (!isRefreshRequired)
             {
@@ -162,6 +171,7 @@ namespace Metadata
             }
             Items[dllPath] = aItem;
             return aItem;
+            }
 
         }
         
@@ -171,6 +181,8 @@ namespace Metadata
         }
         public static MethodSource GetMethodSource(String dll, UInt32 token, int methodOffset)
         {
+            lock (syncRoot)
+            {
             if (!Items.ContainsKey(dll))
             {
                 return null;
@@ -235,9 +247,10 @@ namespace Metadata
                 {
                     timer.Dispose();
                 }
-                // The callback runs on a thread-pool thread and clears the static Items while
-                // other lookups may be using it.
+                // The callback runs on a thread-pool thread and clears the static Items under
+                // the same lock that lookups hold.
                 timer = new Timer(CleanUpDll, null, 5000, 0);
+            }
             }
         }
 
