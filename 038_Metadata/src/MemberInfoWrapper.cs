@@ -29,7 +29,7 @@ namespace Metadata
             get
             {
                 // Read-only follows directly from being terminal, which is always true here.
-                bool defaultBool = !this.IsTerminal;
+                bool defaultBool = this.IsTerminal;
                 return defaultBool;
             }
         }
