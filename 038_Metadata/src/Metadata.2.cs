@@ -43,7 +43,10 @@ namespace Metadata
 			clone.Filters = this.Filters;
 			clone.IncludeFilters = this.IncludeFilters;
 			clone.ExcludeFilters = this.ExcludeFilters;
+			clone.SuppressFilters = this.SuppressFilters;
 			clone.StartTime = this.StartTime;
+			clone.EndTime = this.EndTime;
+			clone.depth = this.depth;
 			clone.RootNode = this.RootNode;
 			return clone;
 		}
