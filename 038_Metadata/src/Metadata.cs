@@ -369,9 +369,13 @@ namespace Metadata {
 			score.ValueDistance = (double)Math.Abs(value - otherValue);
 			// The difference is relative to the sum. For example, values 30 and 10 give 20 / 40 =
 			// 0.5.
-			score.ValueDistance /= (double)(otherValue + value);
+			if (otherValue + value != 0.0) {
+				score.ValueDistance /= (double)(otherValue + value);
+			}
 			score.LengthDistance = (double)Math.Abs(length - otherLength);
-			score.LengthDistance /= (double)(otherLength + length);
+			if (otherLength + length != 0.0) {
+				score.LengthDistance /= (double)(otherLength + length);
+			}
 			return score;
 		}
 		private double TagDissimilarity(CallSignature other) {
