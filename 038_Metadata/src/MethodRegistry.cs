@@ -441,6 +441,14 @@ namespace Metadata
             {
                 // If the display name is already registered, this method adopts the earlier id and
                 // the lookup tables keep pointing at that first id.
+                if (GlobalMethodNameLookupTables == null)
+                {
+                    GlobalMethodNameLookupTables = new Dictionary<string, uint>[4];
+                    for (int i = 0; i < GlobalMethodNameLookupTables.Length; i++)
+                    {
+                        GlobalMethodNameLookupTables[i] = new Dictionary<string, uint>();
+                    }
+                }
                 uint recv = FindMethodId(fullMethodname);
                 if (recv != 0)
                 {
@@ -502,8 +510,8 @@ namespace Metadata
             // The new array is sized to the registry count and filled from index 0 through j.
             xOutput.Methods = new TraceOutputMethod[GlobalMethodData.Count];
             int j = 0;
-            // Existing entries are copied in order. On the first one that maps to an invoked
-            // method, the method returns and the file is not written.
+            // Existing entries are copied in order. An entry that maps to an invoked method is
+            // skipped, since invoked methods are appended from the registry below.
             for (int i = 0; i < tOM.Length; i++)
             {
                 Pelreza.SpeedTrace.Migration.TraceOutputV1_3.TraceOutputMethod mtd = tOM[i];
@@ -513,7 +521,7 @@ namespace Metadata
                 {
                     if (f.BeenInvoked == true)
                     {
-                        return;
+                        continue;
                     }
                 }
                 j++;
