@@ -197,9 +197,9 @@ namespace Metadata
                     {
                         // An entry with zero calls always sorts after the other, in both
                         // directions, because a per-call time cannot be computed for it. When both
-                        // entries have zero calls the result is 1.
+                        // entries have zero calls the hash code breaks the tie.
                         if (x.Stats.Calls == 0u)
-                            return 1;
+                            return y.Stats.Calls == 0u ? x.GetHashCode() - y.GetHashCode() : 1;
                         if (y.Stats.Calls == 0u)
                             return -1;
                         // The per-call time uses integer division that truncates. For example, a
@@ -226,7 +226,7 @@ namespace Metadata
                         // Zero-call entries go last here for the same reason as in the
                         // CallsPerSecond branch.
                         if (x.Stats.Calls == 0u)
-                            return 1;
+                            return y.Stats.Calls == 0u ? x.GetHashCode() - y.GetHashCode() : 1;
                         if (y.Stats.Calls == 0u)
                             return -1;
                         long oa = x.Stats.OwnTime / (long)x.Stats.Calls;
@@ -294,13 +294,13 @@ namespace Metadata
                 case SortKey.Tag:
                     {
                         // This is a floating-point division, so a TotalTime of 0 gives Infinity or
-                        // NaN instead of throwing. NaN fails both the < and == tests, and such an
-                        // entry falls through to return SortDirection.
+                        // NaN instead of throwing. CompareTo orders NaN below every other value
+                        // and treats two NaN values as equal.
                         double ra = (double)x.Stats.OwnTime / x.Stats.TotalTime;
                         double rb = (double)y.Stats.OwnTime / y.Stats.TotalTime;
-                        if (ra < rb)
+                        if (ra.CompareTo(rb) < 0)
                             return -1 * SortDirection;
-                        if (ra == rb)
+                        if (ra.CompareTo(rb) == 0)
                         {
                             int s = Math.Sign((x.Stats.TotalTime - y.Stats.TotalTime) * SortDirection);
                             if (s == 0)
