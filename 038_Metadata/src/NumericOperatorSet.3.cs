@@ -69,10 +69,8 @@ namespace Metadata
 				else
 				{
 					ref NumericOperatorSet.Operation[] ptr = ref this.ruleGroup07;
-					// In the double entry, DivideAlt is in the first slot and Divide in the
-					// second. Every other type in this set, and every type in the other sets, puts
-					// the plain method first. Callers that read the slots by position will see
-					// this difference for double.
+					// Every type in this set, as in the other sets, puts the plain method in the
+					// first slot and the alternate method in the second.
 					NumericOperatorSet.Operation[] value = new NumericOperatorSet.Operation[]
 					{
 						new NumericOperatorSet.BinaryOperation<int, int>(this, NumericOperatorSet.SecondaryIntLeft ?? (NumericOperatorSet.SecondaryIntLeft = new Func<int, int, int>(Divide)), NumericOperatorSet.SecondaryIntRight ?? (NumericOperatorSet.SecondaryIntRight = new Func<int, int, int>(DivideAlt))),
@@ -80,7 +78,7 @@ namespace Metadata
 						new NumericOperatorSet.BinaryOperation<long, long>(this, NumericOperatorSet.SecondaryLongLeft ?? (NumericOperatorSet.SecondaryLongLeft = new Func<long, long, long>(Divide)), NumericOperatorSet.SecondaryLongRight ?? (NumericOperatorSet.SecondaryLongRight = new Func<long, long, long>(DivideAlt))),
 						new NumericOperatorSet.BinaryOperation<ulong, ulong>(this, NumericOperatorSet.SecondaryULongLeft ?? (NumericOperatorSet.SecondaryULongLeft = new Func<ulong, ulong, ulong>(Divide)), NumericOperatorSet.SecondaryULongRight ?? (NumericOperatorSet.SecondaryULongRight = new Func<ulong, ulong, ulong>(DivideAlt))),
 						new NumericOperatorSet.BinaryOperation<float, float>(this, NumericOperatorSet.SecondaryFloatLeft ?? (NumericOperatorSet.SecondaryFloatLeft = new Func<float, float, float>(Divide)), NumericOperatorSet.SecondaryFloatRight ?? (NumericOperatorSet.SecondaryFloatRight = new Func<float, float, float>(DivideAlt))),
-						new NumericOperatorSet.BinaryOperation<double, double>(this, NumericOperatorSet.SecondaryDoubleLeft ?? (NumericOperatorSet.SecondaryDoubleLeft = new Func<double, double, double>(DivideAlt)), NumericOperatorSet.SecondaryDoubleRight ?? (NumericOperatorSet.SecondaryDoubleRight = new Func<double, double, double>(Divide))),
+						new NumericOperatorSet.BinaryOperation<double, double>(this, NumericOperatorSet.SecondaryDoubleLeft ?? (NumericOperatorSet.SecondaryDoubleLeft = new Func<double, double, double>(Divide)), NumericOperatorSet.SecondaryDoubleRight ?? (NumericOperatorSet.SecondaryDoubleRight = new Func<double, double, double>(DivideAlt))),
 						new NumericOperatorSet.BinaryOperation<decimal, decimal>(this, NumericOperatorSet.SecondaryDecimalLeft ?? (NumericOperatorSet.SecondaryDecimalLeft = new Func<decimal, decimal, decimal>(Divide)), NumericOperatorSet.SecondaryDecimalRight ?? (NumericOperatorSet.SecondaryDecimalRight = new Func<decimal, decimal, decimal>(DivideAlt)))
 					};
 					// The same single-publish rule applies here. Only the array stored first is
