@@ -87,7 +87,7 @@ namespace Metadata
                     {
                         defaultRange = false;
                     }
-                    else
+                    else if (m_ranges.Count == 1)
                     {
                         defaultRange = !m_ranges[0].IsSet;
                     }
