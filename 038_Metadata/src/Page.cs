@@ -52,15 +52,18 @@ namespace Metadata
 		/// <inheritdoc />
 		public override void Accept(HtmlWriter writer)
 		{
-			Emitter.WriteMarkup(writer, StringTable.GetCode(13446));
-			// Each opening markup is paired with Indent and each closing write with Unindent, so
-			// the writer's depth ends where it started.
-			writer.Indent();
+			if (this.Header != null)
+			{
+				Emitter.WriteMarkup(writer, StringTable.GetCode(13446));
+				// Each opening markup is paired with Indent and each closing write with Unindent, so
+				// the writer's depth ends where it started.
+				writer.Indent();
 
-			this.Header.Accept(writer);
+				this.Header.Accept(writer);
 
-			writer.Unindent();
-			Emitter.WriteMarkup(writer, StringTable.GetCode(1695));
+				writer.Unindent();
+				Emitter.WriteMarkup(writer, StringTable.GetCode(1695));
+			}
 
 			foreach (Section section in this.Sections)
 				section.Accept(writer);
