@@ -243,11 +243,17 @@ namespace Metadata
 
         protected override void Reattach(Node item, int index)
         {
-            // The replaced node's neighbours are copied to the new item, but the neighbours
-            // themselves are not repointed here.
+            // The replaced node's neighbours are copied to the new item, and the neighbours
+            // themselves are repointed to it.
             Node replaced = Items[index];
             item.Previous = replaced.Previous;
             item.Next = replaced.Next;
+            if (item.Previous != null) {
+                item.Previous.Next = item;
+            }
+            if (item.Next != null) {
+                item.Next.Previous = item;
+            }
             replaced.Previous = null;
             replaced.Next = null;
         }
