@@ -29,7 +29,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing.SourceManagement
         {
             get
             {
-                string[] lines = Source.Split('\n');
+                string source = Source;
+                if (source == null)
+                    return null;
+                string[] lines = source.Split('\n');
                 string res = null;
 
                 for (int i=0; i < AllLines.Count; i++)
