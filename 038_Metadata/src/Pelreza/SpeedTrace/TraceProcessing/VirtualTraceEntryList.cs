@@ -735,9 +735,9 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             {
                 streamposition = (streamposition + bytesRead1) % this.myStreamLength;
                 byte[] buffer1 = new byte[tmpbytesToRead];
-                // The remainder is read with the forward reader, so only bytes inside the first
-                // page are taken back to front.
-                getBytesFromStream(streamposition, tmpbytesToRead, ref buffer1, pCallCount + 1);
+                // The remainder is read with the backward reader, so bytes past the first page
+                // are also taken back to front.
+                getBytesFromStreamBackWard(streamposition, tmpbytesToRead, ref buffer1, pCallCount + 1);
 
                 for (int i = 0; i < tmpbytesToRead; i++)
                 {
@@ -1120,8 +1120,8 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                 _myLastHighTime = myHighTime;
             }
 
-            // A nonzero thread delta always ends with myThreadId equal to the delta itself,
-            // whatever the format; a nonzero absolute thread id then overrides it.
+            // A nonzero thread delta is added in the older formats and taken as the thread id in
+            // format 3; a nonzero absolute thread id then overrides it.
             if (updateThreadId)
             {
                 uint llastThread = myCurrentTraceEntry.ThreadIdDelta();
@@ -1135,7 +1135,6 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                     {
                         myThreadId = llastThread;
                     }
-                    myThreadId = llastThread;
                 }
 
                 //set Thread ID without Delta
