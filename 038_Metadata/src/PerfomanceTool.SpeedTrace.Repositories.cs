@@ -114,7 +114,7 @@ public class Table : System.IComparable
 		Revision = revision;
 		ValidateRelations(relations);
 		root = new RootFolder(file, relations);
-		file.Revision += relations.Length;
+		file.Revision += ((relations != null) ? relations.Length : 0);
 		// Up to 32 labels are compared pairwise without allocating. Larger sets use a dictionary.
 		// Either path stops at the first duplicate found.
 		int num = ((files != null) ? files.Length : 0);
