@@ -24,7 +24,7 @@ namespace Metadata {
     public DateTime StartDateTime {
       get {
         DateTime theClock = DateTime.Today;
-        return theClock.AddTicks((long)this.StartMilliseconds);
+        return theClock.AddTicks((long)(this.StartMilliseconds * TimeSpan.TicksPerMillisecond));
       }
     }
 
