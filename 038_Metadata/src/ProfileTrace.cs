@@ -275,7 +275,8 @@ namespace Metadata
             clone.TraceId = TraceId;
             clone.StartTicks = StartTicks;
             clone.EndTicks = EndTicks;
-            clone.Overhead = Overhead;
+            if (Overhead != null)
+                clone.Overhead = Overhead;
             clone.CallTreeRoot = CallTreeRoot;
             clone.SampleCount = SampleCount;
             clone.TimePair = TimePair;
