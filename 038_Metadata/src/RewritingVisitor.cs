@@ -15,13 +15,13 @@ namespace Metadata
         /// The single-handler form casts each entry's Item to INamedItem, and skips contexts whose
         /// GetMember() returns null, so the handler never receives a null member from a context.
         /// </summary>
-        public RewritingVisitor(System.Action<PermissionNode, INamedItem> handler) : this((node, entry) => handler(node, (INamedItem)entry.Item), (node, context) => {
+        public RewritingVisitor(System.Action<PermissionNode, INamedItem> handler) : this((node, context) => {
             var member = context.GetMember();
             bool condition = member == null;
             if (!condition) {
                 handler(node, (INamedItem)member);
             }
-        })
+        }, (node, entry) => handler(node, (INamedItem)entry.Item))
         {
             bool isNull = handler == null;
             if (isNull) {
