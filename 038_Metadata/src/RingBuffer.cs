@@ -40,12 +40,11 @@ namespace Metadata
         /// <returns></returns>
         public bool Enqueue(T t)
         {
-            // Full check: advancing the tail onto the head would make full look like empty. With
-            // length 4 after Reset, three items fit (tail 0,1,2) and the fourth is refused because
-            // (2+1)%4 equals head only after the head has wrapped; before the first wrap the -1
-            // head is never reached, so up to length items can fit until then.
+            // Full check: advancing the tail onto the head would make full look like empty. Before
+            // the first dequeue the head is -1, which the tail never reaches, so there the buffer
+            // is full once the tail sits on the last slot (length items).
             int nextPosition = (_tailPointer + 1) % _bufferLength;
-            if (nextPosition == _headPointer)
+            if (nextPosition == _headPointer || (_headPointer == -1 && _tailPointer == _bufferLength - 1))
             {
                 // The event is dropped rather than overwriting unread data.
                 return false;
@@ -85,7 +84,7 @@ namespace Metadata
             while (i < events.Count)
             {
                 int nextPosition = (_tailPointer + 1) % _bufferLength;
-                if (nextPosition == _headPointer)
+                if (nextPosition == _headPointer || (_headPointer == -1 && _tailPointer == _bufferLength - 1))
                 {
                     break;
                 }
