@@ -13,7 +13,7 @@ namespace Metadata
                 // Once set, the flag stays 1; remaining characters are only written.
                 if (state == 1)
                     continue;
-                if (0x20 <= c && c <= 0x7E)
+                if (0x20 <= c && c <= 0x7E && c != 0x27 && c != '-')
                     continue;
                 // Zero and codes 9–13 leave the flag unset.
                 if (c > 0x7E || 1 <= c && c <= 8 || 14 <= c && c <= 31 || c == 0x27 || c == '-')
