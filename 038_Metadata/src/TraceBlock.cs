@@ -139,26 +139,28 @@ namespace Metadata
                     elapsed -= taken;
                     record.BlockInfo.ConsumedByThread[record.ThreadId] =
                         interval;
-                    long fullSteps = elapsed / interval;
-                    long rest = elapsed % interval;
                     long splitKey = 0;
-                    for (int splitStep = 1; splitStep <= fullSteps; splitStep++)
+                    for (int splitStep = 1; elapsed > 0; splitStep++)
                     {
                         splitKey = record.BlockInfo.StartKey - splitStep * interval;
-                        CallRecord fullSplit = CreateSplitRecord(trace, blocks, record, splitKey, interval);
-                        fullSplit.BlockInfo.ConsumedByThread[record.ThreadId] =
-                            interval;
-                        splitRecords.Add(fullSplit);
-                    }
+                        TraceBlock splitBlock = null;
+                        long splitConsumed = 0;
+                        if (blocks.TryGetValue(splitKey, out splitBlock))
+                        {
+                            splitConsumed = splitBlock.ConsumedByThread[record.ThreadId];
+                        }
 
-                    if (rest > 0)
-                    {
-                        splitKey = record.BlockInfo.StartKey - (fullSteps + 1) * interval;
-                        CallRecord restSplit = CreateSplitRecord(trace, blocks, record, splitKey, rest);
-                        var consumedByThread = restSplit.BlockInfo.ConsumedByThread;
-                        var threadId = record.ThreadId;
-                        consumedByThread[threadId] = consumedByThread[threadId] + rest;
-                        splitRecords.Add(restSplit);
+                        long splitTaken = System.Math.Min(elapsed, interval - splitConsumed);
+                        if (splitTaken <= 0)
+                        {
+                            continue;
+                        }
+
+                        CallRecord fullSplit = CreateSplitRecord(trace, blocks, record, splitKey, splitTaken);
+                        fullSplit.BlockInfo.ConsumedByThread[record.ThreadId] =
+                            splitConsumed + splitTaken;
+                        splitRecords.Add(fullSplit);
+                        elapsed -= splitTaken;
                     }
                 }
                 else
