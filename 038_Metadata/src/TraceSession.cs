@@ -563,12 +563,11 @@ namespace Metadata
                     }
                     else
                     {
-                        // Other blocks stop early at the next evaluated position when that comes
-                        // before the two-buffer window. evalPositions is indexed with the counter
-                        // of atPositions, so this assumes the two lists line up entry for entry.
-                        if (evalPositions[counter] < nextPos)
+                        // Other blocks stop early at the start of the next block when that comes
+                        // before the two-buffer window.
+                        if (atPositions[counter] < nextPos)
                         {
-                            nextPos = evalPositions[counter];
+                            nextPos = atPositions[counter];
                         }
 
                         virtualTEList.TraceTill = nextPos / 4;
