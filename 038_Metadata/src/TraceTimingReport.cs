@@ -113,30 +113,30 @@ namespace Metadata
             double decSec;
             decSec = ((double)FirstSum) / ((double)clkFreq);
             string result = null;
-            ASCIIEncoding encoding = new ASCIIEncoding();
+            UTF8Encoding encoding = new UTF8Encoding();
             if(decSec < Math.Pow(10,-8))
             {
-                result = String.Format(encoding.GetString(new byte[]{0xc2,0xb5,0x73}) + encoding.GetString(new byte[]{0}), (decSec * (Math.Pow(10, (double)9.0))).ToString("####0"));
+                result = String.Format("{0} ns", (decSec * (Math.Pow(10, (double)9.0))).ToString("####0"));
             }
             else if(decSec < Math.Pow(10,-7))
             {
-                result = String.Format(encoding.GetString(new byte[]{0xc2,0xb5,0x73}) + encoding.GetString(new byte[]{0}), (decSec * (Math.Pow(10, (double)9.0))).ToString("####0"));
+                result = String.Format("{0} ns", (decSec * (Math.Pow(10, (double)9.0))).ToString("####0"));
             }
             else if(decSec < Math.Pow(10,-6))
             {
-                result = String.Format(encoding.GetString(new byte[]{0xc2,0xb5,0x73}) + encoding.GetString(new byte[]{0}), (decSec * (Math.Pow(10, (double)9.0))).ToString("####0"));
+                result = String.Format("{0} ns", (decSec * (Math.Pow(10, (double)9.0))).ToString("####0"));
             }
             else if(decSec < Math.Pow(10,-5))
             {
-                result = String.Format("{0}" + encoding.GetString(new byte[]{0xc2,0xb5,0x73}) + encoding.GetString(new byte[]{0}), (decSec * (Math.Pow(10, (double)6.0))).ToString("#####0"));
+                result = String.Format("{0}" + encoding.GetString(new byte[]{0xc2,0xb5,0x73}), (decSec * (Math.Pow(10, (double)6.0))).ToString("#####0"));
             }
             else if(decSec < Math.Pow(10,-4))
             {
-                result = String.Format("{0}" + encoding.GetString(new byte[]{0xc2,0xb5,0x73}) + encoding.GetString(new byte[]{0}), (decSec * (Math.Pow(10, (double)6.0))).ToString("####.0"));
+                result = String.Format("{0}" + encoding.GetString(new byte[]{0xc2,0xb5,0x73}), (decSec * (Math.Pow(10, (double)6.0))).ToString("####.0"));
             }
             else if(decSec < Math.Pow(10,-3))
             {
-                result = String.Format("{0}" + encoding.GetString(new byte[]{0xc2,0xb5,0x73}) + encoding.GetString(new byte[]{0}), (decSec * (Math.Pow(10, (double)6.0))).ToString("###0"));
+                result = String.Format("{0}" + encoding.GetString(new byte[]{0xc2,0xb5,0x73}), (decSec * (Math.Pow(10, (double)6.0))).ToString("###0"));
             }
             else if(decSec < Math.Pow(10,-2))
             {
