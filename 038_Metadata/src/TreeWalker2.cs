@@ -37,7 +37,7 @@ namespace Metadata
             // siblings in reverse order.
             this._SortCtrl = new NodeComparer();
             this._SortCtrl.By = this._cmp.By;
-            this._SortCtrl.Sort = -1 * this._SortCtrl.Sort;
+            this._SortCtrl.Sort = -1 * this._cmp.Sort;
         }
 
         public CallTree Current
@@ -117,9 +117,9 @@ namespace Metadata
             int pos = -1;
             do
             {
-                // BinarySearch relies on the list having just been sorted with the same _cmp; with
+                // IndexOf finds the current node itself in the list just sorted with _cmp; with
                 // no key set the list order is used as it stands.
-                pos = _sortedList.BinarySearch(this._cur, this._cmp);
+                pos = _sortedList.IndexOf(this._cur);
                 if (_sortedList.Count > pos + 1)
                 {
                     // The enumerator covers only the siblings after pos, so popping back to it
@@ -257,9 +257,9 @@ namespace Metadata
             if (this._cmp.By != null)
                 _sortedList.Sort(this._SortCtrl);
 
-            // Expects _cur to be in the parent's list; if it is missing, BinarySearch gives a
-            // negative complement and pos + 1 is not a valid sibling index.
-            int pos = _sortedList.BinarySearch(this._cur, this._SortCtrl);
+            // IndexOf finds the current node itself in the list just sorted with _SortCtrl; with
+            // no key set the list order is used as it stands.
+            int pos = _sortedList.IndexOf(this._cur);
             if (_sortedList.Count > pos + 1)
             {
                 IEnumerator next = _sortedList.GetEnumerator(pos + 1, _sortedList.Count - (pos + 1));
