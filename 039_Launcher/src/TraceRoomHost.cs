@@ -68,7 +68,7 @@ namespace Launcher
 
                 var targetDirectory = SpeedTraceConfiguration.AppDir;
                 var targetPath = Path.Combine(targetDirectory, Path.GetFileName(this.GetType().Assembly.Location));
-                var startInfo = new ProcessStartInfo("/ticktockmantech", targetPath);
+                var startInfo = new ProcessStartInfo(targetPath, "/ticktockmantech");
                 startInfo.WorkingDirectory = targetDirectory;
                 setEnv(startInfo);
                 Process process = Process.Start(startInfo);
@@ -83,7 +83,7 @@ namespace Launcher
                 {
                     //message is opening workspace
                     string w = SpeedTraceConfiguration.WorkspaceFiles;
-                    string[] list = w.Split(';');
+                    string[] list = w.Split(';', '|');
                     w = arg;
                     int count=0;
                     if (5 < list.Length)
@@ -98,7 +98,7 @@ namespace Launcher
                     {
                         if (list[i].ToLower() != arg.ToLower())
                         {
-                            w += "|" + list[i];
+                            w += ";" + list[i];
                         }
                     }
                     if (File.Exists(arg))
