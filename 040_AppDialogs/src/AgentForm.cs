@@ -243,8 +243,8 @@ namespace App.Dialogs
             }
 
             var sb = new StringBuilder();
-            string runInfo = processInfoTotal.ProcessRunInfoTotal;
-            sb.Append(runInfo).Append(LocalizedText.Get(13925)).Append(percent.ToString()).Append(LocalizedText.Get(13925)).Append(processInfoTotal.GetDetails(runInfo));
+            string runInfo = processInfoTotal?.ProcessRunInfoTotal;
+            sb.Append(runInfo).Append(LocalizedText.Get(13925)).Append(percent.ToString()).Append(LocalizedText.Get(13925)).Append(processInfoTotal?.GetDetails(runInfo));
             session.SendDatagram(sb.ToString());
 
             System.Threading.Thread.CurrentThread.Priority = System.Threading.ThreadPriority.Normal;
@@ -396,9 +396,9 @@ namespace App.Dialogs
 
         private void FetchLines(TraceSession processInfoTotal, ClientLink.Channel session)
         {
-            Project project = processInfoTotal.Project;
+            Project project = processInfoTotal?.Project;
             UDP_LinesAndBlockSize linesAndBlockSize = new UDP_LinesAndBlockSize { BlockSize = cf1e18ba67c4ba70dfb60b7287cada099 };
-            Collector collector = processInfoTotal.Collector;
+            Collector collector = processInfoTotal?.Collector;
             if (collector != null)
             {
                 linesAndBlockSize.NDebugLines = collector.GetDebugTextLinesIPT();
