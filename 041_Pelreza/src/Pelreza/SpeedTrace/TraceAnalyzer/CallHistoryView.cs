@@ -467,11 +467,16 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         protected override void Dispose(bool disposing)
         {
 
-            // Only base.Dispose(false) is called here, on the finalizer path.
-            if (!disposing)
+            // Managed resources are released only when disposing; base.Dispose runs on both paths.
+            if (disposing)
             {
-                base.Dispose(disposing);
+                if (components != null)
+                {
+                    components.Dispose();
+                }
+                _sizeTimer.Dispose();
             }
+            base.Dispose(disposing);
         }
         #endregion Dispose
     }
