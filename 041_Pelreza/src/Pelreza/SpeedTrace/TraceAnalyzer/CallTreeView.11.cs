@@ -79,6 +79,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       finally
       {
         ((VirtualTree)callTree).ExpandProgress -= new Infralution.Controls.VirtualTree.Row.ExpandProgressHandler(ShouldShowRow);
+        ((VirtualTree)callTree).ExpandProgress -= new Infralution.Controls.VirtualTree.Row.ExpandProgressHandler(IsRowVisibleAt);
         ((VirtualTree)callTree).ExpandProgress += new Infralution.Controls.VirtualTree.Row.ExpandProgressHandler(IsRowVisibleAt);
       }
     }
@@ -406,11 +407,13 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       while (true)
       {
         CallNode2 node = (CallNode2)filteredNodes.CurrentItem;
-        // The loop ends only when the current node is not selected and there is no next node; a
-        // selected node is examined even if it is the last one.
-        if (!node.IsSelected && !filteredNodes.MoveNext())
+        // An unselected node is skipped; the loop ends when there is no next node. A selected node
+        // is examined even if it is the last one.
+        if (!node.IsSelected)
         {
-          break;
+          if (!filteredNodes.MoveNext())
+            break;
+          continue;
         }
         ArrayList nodeKey = GetNodeKey(node);
         if (nodeKey != null)
@@ -425,7 +428,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
           break;
         }
         // A node without a key is skipped and the search continues with the next node.
-        filteredNodes.MoveNext();
+        if (!filteredNodes.MoveNext())
+          break;
       }
       return nodes.Count;
     }
