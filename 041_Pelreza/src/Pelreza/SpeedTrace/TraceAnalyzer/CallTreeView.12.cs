@@ -413,7 +413,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			if (!showResults)
 				return result;
 
-			result = SortNodes(filteredNodes, nodeFilter);
+			result = SortNodes(result, nodeFilter);
 			Program.Host.ShowFindResultsCallstack(new ArrayList(result));
 			filteredNodes.Reset();
 			return result;
@@ -531,11 +531,12 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         private void UpdateActiveRoot()
         {
             // Both roots are rebuilt before choosing one, so switching later needs no rebuild.
-            // SecondaryRoot is used without a null check here, unlike in ReloadFromFilter.
-            traceData.SecondaryRoot.Rebuild(true);
+            // SecondaryRoot is optional, as in ReloadFromFilter.
+            if (traceData.SecondaryRoot != null)
+                traceData.SecondaryRoot.Rebuild(true);
             traceData.PrimaryRoot.Rebuild(true);
             // The print-preview menu check chooses which root becomes the active node.
-            currentNode = printPreviewMenuItem.Checked ? traceData.PrimaryRoot : traceData.SecondaryRoot;
+            currentNode = (printPreviewMenuItem.Checked || traceData.SecondaryRoot == null) ? traceData.PrimaryRoot : traceData.SecondaryRoot;
         }
 
         public void SaveSettings()
