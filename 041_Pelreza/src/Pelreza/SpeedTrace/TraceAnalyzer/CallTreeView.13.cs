@@ -346,11 +346,14 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         {
             try
             {
-                // Marking an already marked node adds it to the list again.
+                // A node that is already in the list is not added to it again.
                 foreach (CallNode2 ctn in callTree.SelectedItems)
                 {
                     ctn.MarkedAsImportant = true;
-                    allNodes.Add(ctn);
+                    if (!allNodes.Contains(ctn))
+                    {
+                        allNodes.Add(ctn);
+                    }
                 }
 
                 // The marks list is re-sorted after each addition so next and previous walk the
