@@ -76,7 +76,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         /// <summary>
         /// Gets a value indicating whether the view is ready.
         /// </summary>
-        public bool IsReady => profileState.IsUpdatePending;
+        public bool IsReady => !profileState.IsUpdatePending;
 
         /// <summary>
         /// Gets the current selection.
