@@ -286,7 +286,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 theNodes = this.CollectMatches(new SearchCriteria(ctn.TextOnCallTree, false, true, false, false), false);
 
                 // Only call-tree matches whose Record text equals the context's display name are
-                // kept. If that filter leaves nothing, theNodes[0] throws.
+                // kept. If that filter leaves nothing, no node is revealed.
                 if (theNodes.Count > 0)
                 {
                     string contextName = TraceSession2.Clock.ProfileLookup.FormatDisplayName(context.TheMainMethodInvocationNode,
@@ -295,7 +295,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                     theNodes = this.FilterChildrenByName(theNodes, contextName);
                     theNodes = this.SortNodes(theNodes, this.nodeFilter);
                     Program.Host.ShowFindResultsCallstack(new System.Collections.ArrayList(theNodes));
-                    CallNode2 theNode = theNodes[0];
+                    CallNode2 theNode = theNodes.Count > 0 ? theNodes[0] : null;
                     if (theNode != null)
                     {
                         this.RevealNode(theNode);
