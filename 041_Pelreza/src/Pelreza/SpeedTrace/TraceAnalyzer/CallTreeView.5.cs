@@ -191,7 +191,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 CallNode2 selectNode = matchingNodes[0];
                 if (selectNode != null)
                 {
-                    SelectNode(selectNode, false);
+                    RevealNode(selectNode);
                 }
             }
         }
