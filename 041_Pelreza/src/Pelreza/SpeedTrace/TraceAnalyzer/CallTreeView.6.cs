@@ -23,8 +23,8 @@ public partial class CallTreeView
 
         private void OnSelectNextSibling(object sender, System.EventArgs e)
         {
-            // Assumes a row is selected and that it has a parent row; with no selection this line
-            // throws.
+            // Assumes the selected row has a parent row; with no selection the handler returns.
+            if (null == callTree.SelectedRow) return;
             int childIndex = callTree.SelectedRow.ChildIndex;
             Row parentRow = callTree.SelectedRow.ParentRow;
             int parentChildIndex = childIndex + 1;
@@ -40,6 +40,7 @@ public partial class CallTreeView
 
         private void OnSelectPreviousSibling(object sender, System.EventArgs e)
         {
+            if (null == callTree.SelectedRow) return;
             int childIndex = callTree.SelectedRow.ChildIndex;
             Row parentRow = callTree.SelectedRow.ParentRow;
             int parentChildIndex = childIndex - 1;
