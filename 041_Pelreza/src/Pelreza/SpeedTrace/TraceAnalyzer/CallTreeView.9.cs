@@ -268,10 +268,13 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 {
                     bool calculateVisibleCounters = false;
                     // This is integer division, so the per-call average is truncated. For example,
-                    // 1000 over 3 calls gives 333.
-                    long functionTime = visCallInfo.GetRecursiveTime(ref calculateVisibleCounters) / visCallInfo.Statistics.CallCount;
-                    string text = TraceViewer.MainForm.FormatTimeRatio(functionTime, CurrentTicks, unitMultiplier);
-                    e.CellData.Value = text;
+                    // 1000 over 3 calls gives 333. A node with no calls leaves the cell without a value.
+                    if (visCallInfo.Statistics.CallCount != 0u)
+                    {
+                        long functionTime = visCallInfo.GetRecursiveTime(ref calculateVisibleCounters) / visCallInfo.Statistics.CallCount;
+                        string text = TraceViewer.MainForm.FormatTimeRatio(functionTime, CurrentTicks, unitMultiplier);
+                        e.CellData.Value = text;
+                    }
                 }
                 else if (e.Column == exclusiveTimeColumn && !visCallInfo.IsFolder)
                 {
@@ -342,12 +345,15 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 {
                     bool calculateVisibleCounters = false;
                     // The exclusive time per call is also truncated. For example, 10 over 4 gives
-                    // 2.
-                    long functionTime = visCallInfo.GetExclusiveTime(ref calculateVisibleCounters) / visCallInfo.Statistics.CallCount;
+                    // 2. A node with no calls leaves the cell without a value.
+                    if (visCallInfo.Statistics.CallCount != 0u)
+                    {
+                        long functionTime = visCallInfo.GetExclusiveTime(ref calculateVisibleCounters) / visCallInfo.Statistics.CallCount;
 
-                    string text = TraceViewer.MainForm.FormatTimeRatio(functionTime, CurrentTicks, unitMultiplier);
+                        string text = TraceViewer.MainForm.FormatTimeRatio(functionTime, CurrentTicks, unitMultiplier);
 
-                    e.CellData.Value = text;
+                        e.CellData.Value = text;
+                    }
                 }
                 else if (e.Column == lastCallColumn && !visCallInfo.IsFolder && callRow == null)
                 {
