@@ -10,17 +10,17 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 	public partial class CallerCalleeView : DockContent, ITraceView, IContextMenuHandler
 	{
 		/// <summary>
-		/// Supplies one cell of the callee tree on demand. Every cell reads the same selected node,
-		/// so each row shows that node's figures, not the row's own.
+		/// Supplies one cell of the callee tree on demand. Every cell reads the node bound to its
+		/// own row, so each row shows that row's figures.
 		/// </summary>
 		private void HandleGetCellData(object sender, GetCellDataEventArgs e)
 		{
 			try
 			{
-				CallNode node = selectedNode;
+				CallNode node = e.Row.Item as CallNode;
 				if (node == null)
 				{
-					// With no selection, the cell keeps whatever the tree put there. The shared
+					// With no node for the row, the cell keeps whatever the tree put there. The shared
 					// post-processing and coloring below are skipped too.
 					return;
 				}
