@@ -219,6 +219,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				}
 				while (nodeEnumerator.MoveNext());
 			}
+			else
+			{
+				callerTree.SelectedItem = item;
+			}
 		}
 
 		private void OnCallerChartItemActivated(object sender, PieChart.PieChartItemEventArgs e)
