@@ -306,10 +306,14 @@ MainForm.LogException(ex);
 }
 private void ShowDetailWindow()
 {
-// Caller mode is set only when the caller tree has focus.
+// Caller mode is on only when the caller tree has focus.
 if (callerTree.Focused)
 {
 columnLayout.SetCallerMode(true);
+}
+else
+{
+columnLayout.SetCallerMode(false);
 }
 columnLayout.SearchPattern = columnModel.SearchText;
 // activeTree must already be set; this method is reached from TrackFocusedTree after it updates
