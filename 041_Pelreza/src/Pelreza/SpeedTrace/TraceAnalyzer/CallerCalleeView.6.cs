@@ -198,7 +198,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
             else
             {
-                CallNode2 item = selectedNode.BaseNode;
+                CallNode2 item = selectedNode?.BaseNode;
                 ShowCallTreeFor(item);
             }
         }
@@ -331,7 +331,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
         private void ShowCallStackDialog(object sender, EventArgs e)
         {
-            CallNode2 target = selectedNode.Target;
+            CallNode2 target = selectedNode?.Target;
             if (target == null)
                 return;
 
