@@ -68,9 +68,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 SaveColumnState(moduleColumn);
                 SaveColumnState(idColumn);
                 SaveColumnState(minTimeColumn2);
-                SaveColumnState(moduleColumn);
-                SaveColumnState(idColumn);
-                SaveColumnState(minTimeColumn2);
+                SaveColumnState(assemblyColumn);
+                SaveColumnState(medianColumn);
+                SaveColumnState(maxTimeColumn);
                 SaveColumnState(lineColumn);
                 SaveColumnState(inclusiveColumn);
                 SaveColumnState(addressColumn);
