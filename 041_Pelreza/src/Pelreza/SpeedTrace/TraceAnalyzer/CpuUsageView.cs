@@ -755,10 +755,11 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
         protected override void Dispose(bool disposing)
         {
-            if (!disposing)
+            if (disposing && ourComponents != null)
             {
-                base.Dispose(disposing);
+                ourComponents.Dispose();
             }
+            base.Dispose(disposing);
         }
 
         public void SetTraceTitle(uint threadId)
@@ -828,6 +829,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 return;
             }
             ourFilterSelectionForm = null;
+            ourCachedTrace = item;
             string path = ViewTitle;
             // The sample store is switched to the selected path before SelectedItems is read
             // further down.
@@ -835,7 +837,6 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             ourExportCpuUsageList = null;
             OurDetailView.FilterModel = null;
             GC.Collect();
-            ourCachedTrace = item;
             // FunctionEntry.TraceProfilerInfo is static, so it is set for every entry of the
             // current trace.
             FunctionEntry.TraceProfilerInfo = CpuOutput;
@@ -1047,7 +1048,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         public void ResetZoom()
         {
             long start = long.MaxValue;
-            long end = long.MinValue;
+            long end = long.MaxValue;
             TextMatcher.ShowWaitCursor(this);
             double fromMs = ActiveView.StartTimeMs;
             double durationMs = ActiveView.DurationMs;
@@ -1059,7 +1060,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                     double timeMs = entry.TimeMs;
                     if (timeMs >= toMs)
                     {
-                        end = Math.Min(end, entry.Weight);
+                        end = Math.Min(end, entry.Offset);
                     }
                     if (timeMs >= fromMs && timeMs <= toMs)
                     {
@@ -1729,7 +1730,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             ourMainProfilerTraceEventList = items;
             ourExportCpuUsageList = items;
             OurDetailView.Entries = items;
-            if (items.Count > 0)
+            if (items != null && items.Count > 0)
             {
                 LoadSamples(items);
                 ourTrackView.SetHovered(true);
@@ -1822,21 +1823,27 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             {
                 foreach (TimelineUsermark entry in usermarks.TimelineUsermarks)
                 {
-                    ChartPoint p = new ChartPoint()
+                    try
                     {
-                        MarkColor = ColorTranslator.FromHtml(entry.BackColor),
-                        FontColor = ColorTranslator.FromHtml(entry.ForeColor),
-                        Duration = entry.Duration,
-                        Comment = entry.Comment,
-                    };
-                    TraceOutput trace = Program.FindOutputByPath(entry.DataSource);
-                    TraceProcessInfo c = Program.TraceOutput2TPI[trace];
+                        ChartPoint p = new ChartPoint()
+                        {
+                            MarkColor = ColorTranslator.FromHtml(entry.BackColor),
+                            FontColor = ColorTranslator.FromHtml(entry.ForeColor),
+                            Duration = entry.Duration,
+                            Comment = entry.Comment,
+                        };
+                        TraceOutput trace = Program.FindOutputByPath(entry.DataSource);
+                        TraceProcessInfo c = Program.TraceOutput2TPI[trace];
 
-                    // Marks are stored as ms since the trace StartTime. SaveUsermarks turns them
-                    // back into absolute times. Any bad entry ends the import at that point.
-                    double offsetMs = (entry.StartTime - c.StartTime).TotalMilliseconds;
-                    p.StartMs = offsetMs;
-                    c.Usermarks.Add(p);
+                        // Marks are stored as ms since the trace StartTime. SaveUsermarks turns them
+                        // back into absolute times. A bad entry is skipped.
+                        double offsetMs = (entry.StartTime - c.StartTime).TotalMilliseconds;
+                        p.StartMs = offsetMs;
+                        c.Usermarks.Add(p);
+                    }
+                    catch
+                    {
+                    }
                 }
             }
             catch
