@@ -418,7 +418,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 _cbFaulted.Enabled = tbFacets.Checked;
 
                 _activeProfile = GetCurrentSource();
-                tree.DataSource = _defaultProfile;
+                tree.DataSource = _activeProfile;
                 // Rebinds each history entry to the node in the new source that has the same
                 // FunctionProfileEntry, moving the selected-instance flag with it. The scan stops
                 // early when the entry is already present.
