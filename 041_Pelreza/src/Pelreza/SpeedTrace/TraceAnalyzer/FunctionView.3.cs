@@ -250,6 +250,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 // This runs even when expansion throws, so later single-row expands report through
                 // OnTreeExpandProgress again.
                 tree.ExpandProgress -= OnBulkExpandProgress;
+                tree.ExpandProgress -= OnTreeExpandProgress;
                 tree.ExpandProgress += OnTreeExpandProgress;
             }
         }
