@@ -194,8 +194,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 }
 
                 // detailPane is created only by the full path below. After the first load, every
-                // call takes this shorter rebuild and returns early.
-                if (detailPane != null)
+                // filter-only call takes this shorter rebuild and returns early.
+                if (detailPane != null && !doEverything)
                 {
                     // Rebuild the tree and expand the view root
                     m_treeController = new FileTreeController(tree, history);
@@ -267,7 +267,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
             catch (Exception ex)
             {
-                
+                MainForm.LogException(ex);
             }
         }
 
@@ -479,7 +479,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 string unit = null;
                 if (!String.IsNullOrEmpty(unitName))
                 {
-                    unit = " (" + unitName + ")";
+                    unit = " [" + unitName + "]";
                     percentThreshold = multiplicator;
                 }
                 else
