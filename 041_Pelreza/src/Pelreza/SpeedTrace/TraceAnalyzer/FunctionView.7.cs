@@ -426,11 +426,13 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 {
                     bool is_selected = false;
                     // This is long integer division, so the fraction is dropped: 1000 ticks over 3
-                    // calls gives 333. With zero calls it throws a DivideByZeroException, which
-                    // the catch block logs.
-                    long avgTime = flo.GetTotalTime(ref is_selected) / (long)flo.PerfData.Calls;
-                    string avgTimeTxt = MainForm.FormatTimeRatio(avgTime, TotalTicks, percentThreshold);
-                    args.CellData.Value = avgTimeTxt;
+                    // calls gives 333. With zero calls the cell is left without a value.
+                    if ((long)flo.PerfData.Calls > 0)
+                    {
+                        long avgTime = flo.GetTotalTime(ref is_selected) / (long)flo.PerfData.Calls;
+                        string avgTimeTxt = MainForm.FormatTimeRatio(avgTime, TotalTicks, percentThreshold);
+                        args.CellData.Value = avgTimeTxt;
+                    }
                 }
                 else if (args.Column == mMaxSelfColumn)
                 {
@@ -462,16 +464,19 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 {
                     bool is_selected = false;
                     // The same integer averaging is applied here to profile time, and zero calls
-                    // is again caught and logged.
-                    long avgSelfTime = flo.GetProfileTime(ref is_selected) / (long)flo.PerfData.Calls;
-                    string avgSelfTimeTxt = MainForm.FormatTimeRatio(avgSelfTime, TotalTicks, percentThreshold);
-                    if (flc != null)
+                    // again leaves the cell without a value.
+                    if ((long)flo.PerfData.Calls > 0)
                     {
-                        MainForm.SetCellValue(args, avgSelfTimeTxt);
-                    }
-                    else
-                    {
-                        args.CellData.Value = avgSelfTimeTxt;
+                        long avgSelfTime = flo.GetProfileTime(ref is_selected) / (long)flo.PerfData.Calls;
+                        string avgSelfTimeTxt = MainForm.FormatTimeRatio(avgSelfTime, TotalTicks, percentThreshold);
+                        if (flc != null)
+                        {
+                            MainForm.SetCellValue(args, avgSelfTimeTxt);
+                        }
+                        else
+                        {
+                            args.CellData.Value = avgSelfTimeTxt;
+                        }
                     }
                 }
                 else if (args.Column == NameColumn)
