@@ -258,12 +258,11 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
         protected override void Dispose(bool disposing)
         {
-            // Calls the base Dispose only on the finalizer path (disposing is false). On an
-            // explicit Dispose neither base.Dispose nor the release of the designer components is
-            // reached.
-            if (!disposing) {
-                base.Dispose(disposing);
+            // On an explicit Dispose the designer components are released before the base Dispose.
+            if (disposing && components != null) {
+                components.Dispose();
             }
+            base.Dispose(disposing);
         }
 
         /// <summary>
