@@ -318,7 +318,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         {
           ToolStripItem menu = layerSelectMenu.DropDownItems[index] ;
           var reference = menu?.Tag as TracePathItem;
-          if(reference.FullPath == updatedFullPath)
+          if(reference != null && reference.FullPath == updatedFullPath)
           {
             relatedMDFileReference = reference; 
             SelectTraceMenuItem(menu as ToolStripMenuItem);
