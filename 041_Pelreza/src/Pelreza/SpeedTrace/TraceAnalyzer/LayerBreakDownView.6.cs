@@ -388,7 +388,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             string layerFile = null;
             // An existing path is used as is; otherwise the placeholder pattern is replaced with
             // the application directory and that path is tried.
-            string tryLayerFile = Program.MainOutput.Project.TargetComputer[0].TargetProcess[0].Advanced.TraceAnalysis.LayerDefinition;
+            string tryLayerFile = SelectedTraceOutput.Project.TargetComputer[0].TargetProcess[0].Advanced.TraceAnalysis.LayerDefinition;
             if (!string.IsNullOrEmpty(tryLayerFile))
             {
                 if (File.Exists(tryLayerFile))
