@@ -1304,10 +1304,15 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
     protected override void Dispose (bool disposing)
     {
-      if (!disposing)
+      if (disposing)
       {
-        base.Dispose (disposing);
+        if (components != null)
+        {
+          components.Dispose ();
+        }
+        _ToolTip.Dispose ();
       }
+      base.Dispose (disposing);
     }
 
     private void _ToStripButtonsEvent (object sender, EventArgs e)
