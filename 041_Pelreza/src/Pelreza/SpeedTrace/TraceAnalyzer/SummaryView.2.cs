@@ -196,7 +196,6 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			this.communicatorCollectedUsageToolStripMenuItem.Name = "communicatorCollectedUsageToolStripMenuItem";
 			this.communicatorCollectedUsageToolStripMenuItem.Size = new System.Drawing.Size(198, 22);
 			this.communicatorCollectedUsageToolStripMenuItem.Text = "Trace Statistics";
-			this.communicatorCollectedUsageToolStripMenuItem.Click += new System.EventHandler(this.HandleApplyClick);
 			// 
 			// querymenuitem
 			// 
@@ -228,6 +227,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			this.openDetailsMenuItem.Name = "tracehistorymenuitem";
 			this.openDetailsMenuItem.Size = new System.Drawing.Size(239, 22);
 			this.openDetailsMenuItem.Text = "Trace Exchange";
+			this.openDetailsMenuItem.Click += new System.EventHandler(this.HandleApplyClick);
 			// 
 			// toolStripSeparator2
 			// 
