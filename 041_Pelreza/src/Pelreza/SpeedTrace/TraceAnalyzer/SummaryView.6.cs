@@ -334,7 +334,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             if (UseRegEx == false)
                 SearchText = TraceView.WrapWithSeparator(SearchText);
 
-            if (IgnoreCase == false)
+            if (IgnoreCase)
                 SearchText = SearchText.ToLower();
 
 
@@ -355,7 +355,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 else
                     value = r.Item.ToString();
 
-                if (IgnoreCase == false)
+                if (IgnoreCase)
                     value = value.ToLower();
 
                 if (TextMatcher.IsMatch(SearchText, value))
@@ -419,7 +419,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             if (UseRegEx == false)
                 SearchText = TraceView.WrapWithSeparator(SearchText);
 
-            if (IgnoreCase == false)
+            if (IgnoreCase)
                 SearchText = SearchText.ToLower();
 
 
@@ -444,7 +444,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 else
                     value = r.Item.ToString();
 
-                if (IgnoreCase == false)
+                if (IgnoreCase)
                     value = value.ToLower();
 
                 if (TextMatcher.IsMatch(SearchText, value))
