@@ -192,7 +192,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                             // the later cells keep their column positions.
                             text.Append(string.Format(cellData.Format, value));
                         }
-                        if (cellIndex < tree.Columns.Count - 1)
+                        if (cellIndex < tree.Columns.Count - 1 || row.Item is TraceViewer.TraceNode)
                             text.Append('\t');
                     }
                     // Only rows whose item is a TraceNode get the start time and duration appended
