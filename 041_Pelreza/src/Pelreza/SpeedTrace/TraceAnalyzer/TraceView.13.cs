@@ -196,9 +196,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
             for (Row row2 = GetPreviousRow(row); null != row2; row2 = GetPreviousRow(row2))
             {
-                // A row with no item ends the backward search as not found. This test runs before
+                // A row with no item, other than a thread child, ends the backward search as not found. This test runs before
                 // the type checks, so row2.Item.ToString() below is never reached with null.
-                if (null == row2.Item)
+                if (null == row2.Item && !(row2.ParentRow?.Item is ThreadItem))
                 {
                     collapseMenuItem3.Enabled = true;
                     return false;
