@@ -106,8 +106,9 @@ public partial class TraceView : DockContent, ITraceView, IContextMenuHandler
 	{
 		if (hierarchyButton.Checked)
 		{
-			// This assumes a selected row that has a parent row. The index check below only stops
+			// This assumes the selected row has a parent row. The index check below only stops
 			// moves past the first or last child.
+			if (traceTree.SelectedRow == null) return;
 			var childIndex = traceTree.SelectedRow.ChildIndex;
 			var parentRow = traceTree.SelectedRow.ParentRow;
 			var num = childIndex - 1;
@@ -131,6 +132,7 @@ public partial class TraceView : DockContent, ITraceView, IContextMenuHandler
 	{
 		if (hierarchyButton.Checked)
 		{
+			if (traceTree.SelectedRow == null) return;
 			var childIndex = traceTree.SelectedRow.ChildIndex;
 			var parentRow = traceTree.SelectedRow.ParentRow;
 			var num = childIndex + 1;
