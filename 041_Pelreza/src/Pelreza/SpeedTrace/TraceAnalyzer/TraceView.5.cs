@@ -29,9 +29,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         public void ShowTrace(TraceData source, bool hasFeaturesAspect, Column sortColumn) {
             TabText = ResourceStrings.TraceView;
 
-            // The view's state is reset only on the first call, when no comment dialog exists yet;
-            // later calls keep the bookmarks, the navigation history and the column layout.
-            if (commentDialog == null)
+            // The view's state is reset on every call, so the bookmarks, the navigation history
+            // and the column layout of a previous trace are not kept.
             {
                 // initialize list of bookmarks from previous measurement to nothing
                 allItems.Clear();
@@ -119,7 +118,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             if (callback != null) {
                 ProjectTargetComputerTargetProcessCallbackAPICallbackAPIParameters callbackParameters = Program.MainOutput.Project.TargetComputer[0].TargetProcess[0].CallbackAPI.CallbackAPIParameters;
 
-                if (callbackParameters != null && (callbackParameters.AccessArguments.Enabled || callbackParameters.AccessReturnValue.Enabled)) {
+                if (callbackParameters != null && ((callbackParameters.AccessArguments != null && callbackParameters.AccessArguments.Enabled) || (callbackParameters.AccessReturnValue != null && callbackParameters.AccessReturnValue.Enabled))) {
                     // activate the filter by parameters/return value
                     accessDataButton.Enabled = true;
                     accessDataButton.Checked = true;
