@@ -314,9 +314,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
                     if (realRecord.IsResource)
                     {
-                        // BackColor is set on the Style object returned by the binding, and the
+                        // BackColor is set on a new Style derived from the binding's style, and the
                         // even and odd styles are then the same object.
-                        e.CellData.OddStyle = sourceRowBinding.CellBindings[e.Column].Style;
+                        e.CellData.OddStyle = new Style(sourceRowBinding.CellBindings[e.Column].Style);
                         e.CellData.OddStyle.BackColor = Color.DarkGray;
                         e.CellData.EvenStyle = e.CellData.OddStyle;
                     }
