@@ -158,9 +158,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             finally
             {
                 // The finally block always restores OnExpandProgress, even for a single-row
-                // expansion where it was never removed; adding it again can leave it subscribed
-                // twice.
+                // expansion where it was never removed; removing it first keeps it subscribed
+                // once.
                 traceTree.ExpandProgress -= ExpandRowsProgress;
+                traceTree.ExpandProgress -= OnExpandProgress;
                 traceTree.ExpandProgress += OnExpandProgress;
             }
         }
