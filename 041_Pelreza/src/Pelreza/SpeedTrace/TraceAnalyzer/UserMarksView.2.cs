@@ -422,7 +422,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                     {
                         // Turns each bucket's sum into a mean by dividing by the number of samples
                         // in it.
-                        values[i] = values[i] / v[i];
+                        values[i] = v[i] == 0 ? 0 : values[i] / v[i];
                     }
                 }
             }
