@@ -381,7 +381,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
             string txt = null;
             if (!string.IsNullOrEmpty(unitName))
             {
-                txt = "(" + unitName + ")";
+                txt = " (" + unitName + ")";
                 _viewUnit = multiplicator;
             }
             else
