@@ -85,9 +85,11 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
 			{
 				try
 				{
-					// Replace throws for an empty source, as on a freshly added row; the catch
-					// skips that entry.
-					toTranslate = toTranslate.Replace(item.SourcePath.ToLower(), item.DestinationPath.ToLower());
+					// An empty source, as on a freshly added row, is skipped; only a whole
+					// leading folder is replaced.
+					string source = item.SourcePath.ToLower();
+					if (source.Length > 0 && (toTranslate == source || toTranslate.StartsWith(source + Path.DirectorySeparatorChar, StringComparison.Ordinal)))
+						toTranslate = item.DestinationPath.ToLower() + toTranslate.Substring(source.Length);
 				}
 				catch
 				{
