@@ -786,7 +786,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews
             {
                 return null;
             }
-            if (m_currentStart == start && m_currentEnd == end)
+            if (m_currentStart == start && m_currentEnd == end && CurrentPath == filename)
             {
                 return FilterTasks(m_taskItems, start, end);
             }
