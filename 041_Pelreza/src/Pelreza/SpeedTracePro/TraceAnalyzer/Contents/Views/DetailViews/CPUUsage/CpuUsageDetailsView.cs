@@ -454,8 +454,19 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.CPUUsag
                         System.Collections.ArrayList tempList =
                             new System.Collections.ArrayList();
 
+                        string filterName =
+                            "*" + mTextBoxFiltering.Text.ToLower() + "*";
+                        bool useFilter =
+                            !string.IsNullOrEmpty(filterName.Trim('*')) &&
+                            !m_FilterMatchExactCaseToggleButton.Checked;
+
                         foreach(FunctionEntry entry in mProfileRoot)
                         {
+                            if (MProfile.IsItemVisible(entry.ThreadId)) continue;
+
+                            if (useFilter &&
+                                !TextMatcher.IsMatch(filterName, entry.Name.ToLower())) continue;
+
                             if(IsThreadExtended(entry))
                                 tempList.Add(entry);
                         }
