@@ -183,9 +183,9 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.LayerBr
         private IList FilterFunctions(List<FunctionNode> functions)
         {
             string pattern = StringTable.ReadString(19328) + this.toolStripTextSearch.Text.ToLower() + StringTable.ReadString(19328);
-            // Unlike FilterGroups, this does not check the find button. FilterGroups returns
-            // before it reaches function lists in find mode.
-            if (string.IsNullOrEmpty(pattern.Trim('*')))
+            // Like FilterGroups, no rows are filtered out when the find button is checked, since
+            // find mode only highlights.
+            if (string.IsNullOrEmpty(pattern.Trim('*')) || this.toolStripButtonFind.Checked)
             {
                 return functions;
             }
