@@ -671,9 +671,9 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
                 return null;
             }
 
-            // When the range is the same as the previous call, the list is recomputed and returned
-            // without rebinding the tree or switching files.
-            if (_fromTime == fromTime && _toTime == toTime)
+            // When the range and file are the same as the previous call, the list is recomputed and
+            // returned without rebinding the tree.
+            if (_fromTime == fromTime && _toTime == toTime && SelectedTraceFilePath == tracefilePath)
             {
                 return FilterEvents(_events, fromTime, toTime);
             }
