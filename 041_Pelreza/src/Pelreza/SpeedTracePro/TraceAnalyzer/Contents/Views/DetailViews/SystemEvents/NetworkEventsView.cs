@@ -669,7 +669,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             {
                 return null;
             }
-            else if (fLatestMinTime == cursorMinTime && fLatestMaxTime == cursorMaxTime)
+            else if (fLatestMinTime == cursorMinTime && fLatestMaxTime == cursorMaxTime && SelectedFullPath == fullPath)
             {
                 return ApplyTimeRange(fNetworkEvents, cursorMinTime, cursorMaxTime);
             }
@@ -910,6 +910,8 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
         {
           foreach (TraceRecord networkEvent in selectedNetworkEvents)
           {
+            if (networkEvent.Data == null)
+              continue;
             stream.Write(networkEvent.Data, 0, networkEvent.Data.Length);
           }
         }
@@ -931,7 +933,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
 
           TraceRecord networkEvent = this.VirtualTree.SelectedItem as TraceRecord;
           System.IO.MemoryStream memoryStream;
-          // When decoding fails, no file is written, yet the confirmation below is still shown.
+          // When decoding fails, no file is written and no confirmation is shown.
           bool done = SaveMessageIntoMemoryStream(networkEvent, out memoryStream);
           if (done)
           {
@@ -939,8 +941,8 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             using (FileStream stream = System.IO.File.Create(saveFileDialog.FileName)) {
               stream.Write(output, 0, output.Length);
             }
+            DialogResult result = MessageBox.Show(this, "Data saved to " + saveFileDialog.FileName + StringTable.ReadString(29356), @"SpeedTrace.NET Trace Analyzer", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
           }
-          DialogResult result = MessageBox.Show(this, "Data saved to " + saveFileDialog.FileName + StringTable.ReadString(29356), @"SpeedTrace.NET Trace Analyzer", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
       }
 
@@ -1021,8 +1023,8 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             if (nev is SslBufferEvent)
               networkEventsRearranged.Add(nev);
           }
+          networkEvents = networkEventsRearranged;
         }
-        networkEvents = networkEventsRearranged;
         var tmpRelatedNetworkEvents = new List<TraceRecord>();
         // Same run rule as FindRelatedNetworkEvents without the two-second gap limit: same thread,
         // strictly later, stops at the first different operation, and skips empty data strings.
@@ -1057,16 +1059,15 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
         // Rewinds the concatenated body so reading starts at its first byte.
         var test2 = memoryStream.Seek(0, System.IO.SeekOrigin.Begin);
         output = new System.IO.MemoryStream();
-        // The loop below reads from memoryStream rather than gzipStream, so output receives the
-        // raw concatenated bytes as they are. Any exception in this block makes the method return
-        // false.
+        // The loop below reads from gzipStream, so output receives the decompressed bytes. Any
+        // exception in this block makes the method return false.
         using (System.IO.Compression.GZipStream gzipStream = new System.IO.Compression.GZipStream(memoryStream, System.IO.Compression.CompressionMode.Decompress))
         {
           // 1 MiB copy buffer (1048576 bytes).
           const int size = 1048576;
           byte[] buffer = new byte[size];
           int cnt;
-          while ((cnt = memoryStream.Read(buffer, 0, buffer.Length)) > 0)
+          while ((cnt = gzipStream.Read(buffer, 0, buffer.Length)) > 0)
             output.Write(buffer, 0, cnt);
         }
         output.Seek(0, System.IO.SeekOrigin.Begin);
