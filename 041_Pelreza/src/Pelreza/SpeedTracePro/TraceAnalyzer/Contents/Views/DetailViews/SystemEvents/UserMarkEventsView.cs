@@ -1128,6 +1128,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
                             List<SampleRecord> localEvents =
                                 this.ReadUserMarks(TracePath + ".UserMarksScoped." + providerType);
 
+                            scopedMarkers.AddRange(localScoped);
                             scopedMarkers.AddRange(localEvents);
                         }
                         catch
