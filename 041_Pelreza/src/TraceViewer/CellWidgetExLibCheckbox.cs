@@ -113,7 +113,10 @@ namespace TraceViewer
           MainForm.SkipWarnings);
       }
       base.PaintSelectedTextBackground(graphics, bounds, style);
-      CellData.Value = checkValue;
+      if (checkValue != null)
+      {
+        CellData.Value = checkValue;
+      }
     }
   }
 #endif
