@@ -54,8 +54,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             
             if(Row.ParentRow != Tree.RootRow)
             {
-                // The tooltip shows the cell value; a null value would throw here.
-                CellData.Error =  CellData.Value.ToString();
+                // The tooltip shows the cell value; a null value shows no tooltip.
+                CellData.Error =  CellData.Value?.ToString();
             }
             else
             {
