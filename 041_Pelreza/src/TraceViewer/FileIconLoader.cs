@@ -37,6 +37,13 @@ namespace TraceViewer
 		/// </summary>
 		private const uint LargeIconFlag = 0x000000000;
 		private const uint SmallIconFlag = 0x000000001;
+		/// <summary>
+		/// Lets the shell work from the name alone, so a bare extension still yields an icon.
+		/// </summary>
+		private const uint UseFileAttributesFlag = 0x000000010;
+
+		[DllImport("user32.dll", EntryPoint = "DestroyIcon")]
+		private extern static bool DestroyIcon( IntPtr iconHandle );
 
 		[DllImport("shell32.dll", EntryPoint = "SHGetFileInfo")]
 		private extern static IntPtr ShGetFileInfo(string path,
@@ -58,6 +65,8 @@ namespace TraceViewer
 			fileInfo = new FileIconLoader.ShellFileInfo();
 
 			IntPtr result;
+			uint nameFlag = ( System.IO.File.Exists( path ) || System.IO.Directory.Exists( path ) )
+				? 0 : FileIconLoader.UseFileAttributesFlag;
 			// On gives the large icon; any other state, including Off, gives the small one.
 			if ( largeIcon == SwitchState.On )
 			{
@@ -67,7 +76,7 @@ namespace TraceViewer
 					FileIconLoader.LargeIconFlag,
 					ref fileInfo,
 					( uint ) Marshal.SizeOf( fileInfo ),
-					FileIconLoader.IconFlag
+					FileIconLoader.IconFlag | nameFlag
 					);
 			}
 			else
@@ -78,11 +87,13 @@ namespace TraceViewer
 					FileIconLoader.LargeIconFlag,
 					ref fileInfo,
 					( uint ) Marshal.SizeOf( fileInfo ),
-					FileIconLoader.IconFlag | FileIconLoader.SmallIconFlag
+					FileIconLoader.IconFlag | FileIconLoader.SmallIconFlag | nameFlag
 					);
 			}
 
-			return System.Drawing.Icon.FromHandle( fileInfo.IconHandle );
+			Icon icon = ( Icon ) System.Drawing.Icon.FromHandle( fileInfo.IconHandle ).Clone();
+			FileIconLoader.DestroyIcon( fileInfo.IconHandle );
+			return icon;
 		}
 
 		/// <summary>
