@@ -101,8 +101,8 @@ namespace TraceViewer
 						}
 						else if (!byClass && !byNamespace)
 						{
-							// With merging on, a call is placed only below an equal call already
-							// present at the root; a call with no match is dropped.
+							// With merging on, a call is placed below an equal call already
+							// present at the root; a call with no match is added to the root.
 							if (mergeEqualCalls)
 							{
 								functionNodeTree.functCallIncTime = 0;
@@ -114,6 +114,10 @@ namespace TraceViewer
 								{
                                     CallNodeProxy tmpFunctionNodeClone = new CallNodeProxy(functionNodeTree);
                                     replaceFunctionNode.Add(tmpFunctionNodeClone);
+								}
+								else
+								{
+									root.Add(functionNodeTree);
 								}
 							}
 							else
@@ -488,10 +492,15 @@ namespace TraceViewer
                                                   bool mergeEqualCalls,
                                                   bool addAsChild)
 		{
-			// The cache key is the namespace part alone, so equal parts met at different depths or
-			// below different parents share one node as long as the cache is not cleared in
-			// between.
-			CallNode2 treeFunctionNode = groupNodeCache[nodeKey];
+			// The cache key is the namespace part, extended while the cached node belongs to
+			// another parent, so equal parts below different parents get separate nodes.
+			string cacheKey = nodeKey;
+			CallNode2 treeFunctionNode = groupNodeCache[cacheKey];
+			while (treeFunctionNode != null && !ReferenceEquals(treeFunctionNode.ParentNode, parentTreeNode))
+			{
+				cacheKey += "/";
+				treeFunctionNode = groupNodeCache[cacheKey];
+			}
 
 			if (treeFunctionNode == null)
 			{
@@ -507,7 +516,7 @@ namespace TraceViewer
 					treeFunctionNode.Data.ProcessId = 0u;
 				treeFunctionNode.Data.SymbolId = symbolId;
 
-				groupNodeCache[nodeKey] = treeFunctionNode;
+				groupNodeCache[cacheKey] = treeFunctionNode;
 
 				treeFunctionNode.ParentNode = parentTreeNode;
 				treeFunctionNode.ProcessInfo = functionNode.ProcessInfo;
@@ -533,9 +542,8 @@ namespace TraceViewer
 
 					treeFunctionNode.existsInChildren(theNewCopy);
 
-					// With merging on, a call is added only when an equal call already sits below
-					// the group, and then below that existing call; a call with no match adds no
-					// node here.
+					// With merging on, a call is added below an equal call when one already sits
+					// below the group; a call with no match is added below the group itself.
 					CallNodeProxy parentAlreadyExits = treeFunctionNode.getFunctionInChildren(theNewCopy) as CallNodeProxy;
                     if (parentAlreadyExits != null)
 					{
@@ -548,6 +556,10 @@ namespace TraceViewer
 						else
 							theNewCopy2.ParentNode = parentAlreadyExits;
 					}
+					else if (addAsChild)
+						treeFunctionNode.Add(theNewCopy);
+					else
+						theNewCopy.ParentNode = treeFunctionNode;
 				}
 				else
 				{
@@ -625,6 +637,10 @@ namespace TraceViewer
 						else
 							theNewCopy2.ParentNode = parentAlreadyExits;
 					}
+					else if (addAsChild)
+						treeFunctionNode.Add(theNewCopy);
+					else
+						theNewCopy.ParentNode = treeFunctionNode;
 				}
 				else
 				{
