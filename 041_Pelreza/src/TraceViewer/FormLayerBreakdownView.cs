@@ -95,13 +95,15 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
         protected override void Dispose(bool disposing)
         {
-            // When disposing is true nothing is released and base.Dispose is not called; the base
-            // class is only disposed on the finalizer path.
+            // When disposing is true the components, hover timer and tooltip are released; the base
+            // class is always disposed.
             if (disposing)
             {
+                components?.Dispose();
+                hoverTimer?.Dispose();
+                detailToolTip?.Dispose();
             }
-            else
-                base.Dispose(disposing);
+            base.Dispose(disposing);
         }
 
         private void OnRefreshDataClick(object sender, EventArgs e)
