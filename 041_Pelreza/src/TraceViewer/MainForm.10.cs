@@ -281,6 +281,7 @@ namespace TraceViewer
                 {
                     bar.Visible = true;
                     bar.Value = 0;
+                    state.Progress = 0;
                 }
 
                 DateTime now = DateTime.Now;
