@@ -62,9 +62,18 @@ public partial class MainForm : Form
 			// otherwise.
 			if (TraceSession.CanSave(throwException: false))
 			{
-				layerBreakDownView.ProcessUnitChange(factor, unitName);
+				layerBreakDownView?.ProcessUnitChange(factor, unitName);
+				histogramView.ProcessUnitChange(factor, unitName);
+				ioEventsView.ProcessUnitChange(factor, unitName);
+				asyncTasksView.ProcessUnitChange(factor, unitName);
+				registryEventsView.ProcessUnitChange(factor, unitName);
+				networkEventsView.ProcessUnitChange(factor, unitName);
+				debugOutputEventsView.ProcessUnitChange(factor, unitName);
+				userMarkEventsView.ProcessUnitChange(factor, unitName);
 				systemEventsView.ProcessUnitChange(factor, unitName);
 				userMarksView.ProcessUnitChange(factor, unitName);
+				layerBreakDownDetailsView?.ProcessUnitChange(factor, unitName);
+				cpuUsageDetailsView.ProcessUnitChange(factor, unitName);
 			}
 			UnitSetting unitSetting = new UnitSetting
 			{
