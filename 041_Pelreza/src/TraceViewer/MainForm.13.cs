@@ -324,13 +324,13 @@ namespace TraceViewer
                     foreach (string file in Directory.GetFiles(sourceDirectory, pattern))
                     {
                         // The extension is taken from the first match of the marker string in the
-                        // full path. Each copy keeps that suffix and replaces the extension of the
+                        // file name. Each copy keeps that suffix and replaces the extension of the
                         // chosen target.
-                        string extension = file.Substring(file.IndexOf(StringTable.ReadString(115139)));
+                        string extension = file.Substring(file.IndexOf(StringTable.ReadString(115139), file.Length - Path.GetFileName(file).Length));
                         string destination = Path.ChangeExtension(target, extension);
                         // File.Copy without overwrite throws if the destination already exists.
-                        // Only UnauthorizedAccessException is caught below, so any other IO error
-                        // leaves this method.
+                        // UnauthorizedAccessException and IOException are caught below and shown
+                        // to the user.
                         File.Copy(file, destination);
                     }
 
@@ -342,6 +342,10 @@ namespace TraceViewer
                 {
                     // An access error is shown as a message box owned by this form, and the files
                     // already copied remain in place.
+                    MessageBox.Show(this, ex.Message, StringTable.ReadString(115148), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                }
+                catch (IOException ex)
+                {
                     MessageBox.Show(this, ex.Message, StringTable.ReadString(115148), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
             }
