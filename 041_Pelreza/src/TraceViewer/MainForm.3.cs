@@ -445,12 +445,15 @@ namespace TraceViewer
 				catch (System.ArgumentException ex)
 				{
 					// Only a "capacity" ArgumentException ends the application; any other
-					// ArgumentException is swallowed and mainForm can stay null for the steps
-					// below.
+					// ArgumentException is passed on to the caller.
 					if (ex.ParamName == "capacity")
 					{
 						MessageService.ShowMessage(StringTable.ReadString(102096), StringTable.ReadString(102125));
 						Application.Exit();
+					}
+					else
+					{
+						throw;
 					}
 				}
 				finally
