@@ -36,10 +36,9 @@ namespace TraceViewer
             else
             {
                 // Without a loaded trace session there is nothing for the dialog to show; the
-                // error is reported and the whole application exits.
+                // error is reported and the application keeps running.
                 MessageBox.Show(this, StringTable.ReadString(102627),
                     StringTable.ReadString(102674), MessageBoxButtons.OK, MessageBoxIcon.Error);
-                Application.Exit();
             }
         }
 
@@ -62,18 +61,21 @@ namespace TraceViewer
                     {
                         string viewerDir = Environment.GetEnvironmentVariable(StringTable.ReadString(102793));
                         // The variable may be unset or point to a missing directory, in which case
-                        // nothing is started and no exception reaches the outer handlers.
+                        // the original exception is passed on to the fallback below.
                         if (viewerDir != null && Directory.Exists(viewerDir))
                         {
                             Process.Start(viewerDir + StringTable.ReadString(102806), documentPath);
+                        }
+                        else
+                        {
+                            throw;
                         }
                     }
                 }
                 catch (Exception)
                 {
-                    // Reached only when the catch around the first attempt itself throws, because
-                    // that catch swallows its own failures and a missing or non-existent directory
-                    // leads to no action at all.
+                    // Reached when the catch around the first attempt throws, either from its own
+                    // start attempt or because the directory is unset or missing.
                     Process.Start(StringTable.ReadString(102821) + Path.GetFullPath(ConfigFilePath) + StringTable.ReadString(102850));
                 }
             }
@@ -348,8 +350,12 @@ namespace TraceViewer
 
         private void menuRestore_Click(object sender, EventArgs e)
         {
-            // Restoring from the tray sets the size to MaximumSize before the window is activated.
-            Size = MaximumSize;
+            // Restoring from the tray sets the size to MaximumSize, when one is configured, before
+            // the window is activated.
+            if (!MaximumSize.IsEmpty)
+            {
+                Size = MaximumSize;
+            }
             NativeMethods.ActivateWindow(Handle);
             // The progress form may already be disposed; any failure while bringing it forward is
             // ignored so restoring the window still succeeds.
