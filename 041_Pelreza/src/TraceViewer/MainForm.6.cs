@@ -104,7 +104,7 @@ namespace TraceViewer
             }
 
             // Stage 0 opens the progress display. The matching Completed notice is sent only when
-            // loading returns normally.
+            // loading returns without throwing.
             ProgressEventArgs busyForm = 
                 new ProgressEventArgs();
             busyForm.Stage = 0d;
@@ -170,6 +170,13 @@ namespace TraceViewer
                         traceFileSummary,
                         traceInput,
                         processInfo);
+            }
+
+            if (loadedContext == null)
+            {
+                if (progressHandler != null)
+                    progressHandler(this, ProgressEventArgs.Completed);
+                return;
             }
 
             TraceSession2.CurrentInfo = loadedContext.Profile.ProcessInfo;
