@@ -392,7 +392,7 @@ namespace TraceViewer
                     {
                         CallNode2 loadOptions = new CallNode2() { CpuTimeInfo = TLookup };
                         myAnalysisData = ReadTraceData(loadOptions, sCachedAnalysisFile);
-                        target.UserMarks.Load(sCachedAnalysisFile, (List<FunctionEntry>)null);
+                        myAnalysisData.UserMarks.Load(sCachedAnalysisFile, (List<FunctionEntry>)null);
                     }
                     catch
                     {
