@@ -383,6 +383,10 @@ namespace TraceViewer
             // The rule stores the target as a fraction of the original duration. Example: 50 out
             // of 200 gives 0.25.
             double percentageRelief = (double)numPercentageRelief.Value / this.TotalProcessCallDurationThousendths;
+            if (double.IsNaN(percentageRelief) || double.IsInfinity(percentageRelief))
+            {
+                return;
+            }
             if (OptimizationRule == null)
             {
                 OptimizationRule = new OptimizationRule(percentageRelief, CallStackPattern, this.OptimizationType);
@@ -675,9 +679,10 @@ namespace TraceViewer
                 numFactor.Value = numFactor.Maximum;
             }
 
-            // OK is enabled only when the rounded ratio differs from the ratio loaded in
-            // Form_Load, which is 1.0 when there is no rule.
-            btnOk.Enabled = Math.Round(percentageRelief, 4) != _initialPercentage;
+            // OK is enabled only when the ratio is a number and the rounded ratio differs from
+            // the ratio loaded in Form_Load, which is 1.0 when there is no rule.
+            btnOk.Enabled = !double.IsNaN(percentageRelief) && !double.IsInfinity(percentageRelief)
+                && Math.Round(percentageRelief, 4) != _initialPercentage;
         }
 
         private void numFactor_ValueChanged(object sender, EventArgs e)
