@@ -271,7 +271,7 @@ namespace TraceViewer
 			cancelButton.Text = StringTable.ReadString(7512);
 			cancelButton.UseVisualStyleBackColor = true;
 
-			openFolderButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			openFolderButton.DialogResult = System.Windows.Forms.DialogResult.None;
 			openFolderButton.Location = new System.Drawing.Point(215, 152);
 			openFolderButton.Name = StringTable.ReadString(7525);
 			openFolderButton.Size = new System.Drawing.Size(75, 23);
