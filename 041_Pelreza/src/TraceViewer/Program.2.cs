@@ -421,14 +421,14 @@ namespace TraceViewer
                         else if (option.StartsWith(StringTable.ReadString(116040)))
                         {
                             // Uses the original argument rather than the lowered option, so the
-                            // tag keeps its case; the prefix therefore only matches when written
-                            // in the same case it was read.
-                            string value = arg.Replace(StringTable.ReadString(116040), "");
+                            // tag keeps its case; the prefix is cut off by its length, so any
+                            // spelling of it is removed.
+                            string value = arg.Substring(arg.Length - option.Length + StringTable.ReadString(116040).Length);
                             TraceMessageSettings.TraceMessageStartTag = value;
                         }
                         else if (option.StartsWith(StringTable.ReadString(116085)))
                         {
-                            string value = arg.Replace(StringTable.ReadString(116085), "");
+                            string value = arg.Substring(arg.Length - option.Length + StringTable.ReadString(116085).Length);
                             TraceMessageSettings.TraceMessageEndTag = value;
                         }
                         else if (option.Equals(StringTable.ReadString(116126)))
@@ -459,7 +459,7 @@ namespace TraceViewer
                         }
                         else if (option.StartsWith(StringTable.ReadString(116239)))
                         {
-                            string value = arg.Replace(StringTable.ReadString(116239), "");
+                            string value = arg.Substring(arg.Length - option.Length + StringTable.ReadString(116239).Length);
                             SourcePath = value;
                         }
                         else if (option.StartsWith(StringTable.ReadString(116260)))
