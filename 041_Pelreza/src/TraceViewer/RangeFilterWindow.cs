@@ -264,12 +264,12 @@ namespace TraceViewer {
         }
 
         /// <summary>
-        /// Unchecking enables OK without rechecking memory; checking reruns UpdateControls, which
-        /// then always enables OK.
+        /// Unchecking reruns UpdateControls, which checks memory; checking reruns UpdateControls,
+        /// which then always enables OK.
         /// </summary>
         private void checkBoxShowAllAphDigits_CheckedChanged(object sender, EventArgs e) {
             if (!checkBoxShowAllAphDigits.Checked) {
-                btnOk.Enabled = true;
+                this.UpdateControls();
             } else {
                 this.UpdateControls();
             }
