@@ -80,7 +80,7 @@ namespace TraceViewer
     public CallNode MoveForward(ref bool isAtEnd)
     {
       // On an empty history lastWrittenIndex is -1, so the position is pulled back to -1 and
-      // indexing entries throws.
+      // null is returned.
       IndexLastRead++;
       if(IndexLastRead == lastWrittenIndex)
       {
@@ -98,7 +98,7 @@ namespace TraceViewer
       {
         isAtEnd = false;
       }
-      return (entries[IndexLastRead]);
+      return (IndexLastRead < 0) ? null : entries[IndexLastRead];
     }
 
     public void SeekTo(int index, ref bool isAtStart, ref bool isAtEnd)
@@ -210,7 +210,7 @@ namespace TraceViewer
       {
         isAtEnd = false;
       }
-      return (entries[IndexLastRead]);
+      return (IndexLastRead < 0) ? null : entries[IndexLastRead];
     }
 
     public void SeekTo(int index, ref bool isAtStart, ref bool isAtEnd)
