@@ -109,7 +109,7 @@ namespace TraceViewer
 			chkDisplayRecordingFilterOptimizationHint.Checked = SpeedTraceConfiguration.DisplayRecordingFilterOptimizationHint;
 			numDisplayRecordingFilterOptimizationHintThreashold.Value = SpeedTraceConfiguration.DisplayRecordingFilterOptimizationHintThreshold;
 			
-			_colors = GetPieChartColors(SpeedTraceConfiguration.PieChartColors);
+			_colors = GetPieChartColors(SpeedTraceConfiguration.PieChartColors) ?? GetDefaultPieChartColors();
 			ColorsVirtualTree.DataSource = _colors;
 		}
 
@@ -138,7 +138,10 @@ namespace TraceViewer
 				SpeedTraceConfiguration.TraceShowFunctionArgumentsReturnValues = chkTraceFirstOpen_ShowArgumentsReturnValues.Checked;
 				SpeedTraceConfiguration.TraceAllowDataSorting = chkTraceFirstOpen_AllowDataSorting.Checked;
 				SpeedTraceConfiguration.TraceEnableAutoFSLShift = chkTrace_AutoFSLShift.Checked;
-				SpeedTraceConfiguration.DefaultDurationUnit = cboDefaultDurationUnit.SelectedItem.ToString();
+				if (cboDefaultDurationUnit.SelectedItem != null)
+				{
+					SpeedTraceConfiguration.DefaultDurationUnit = cboDefaultDurationUnit.SelectedItem.ToString();
+				}
 				// SelectedItem is null when no clock-time item matched on load. The exception from
 				// ToString is swallowed, and the stored value is kept.
 				try
