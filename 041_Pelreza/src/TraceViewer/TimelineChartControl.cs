@@ -1028,7 +1028,7 @@ namespace TraceViewer
           double ticksSubTotal = ticksRounded - intPartOfTick;
 
           string secondsFormatted = String.Format("{0:00}", (ticksSubTotal * (double)1000));//seconds
-          if (secondsFormatted == "100")
+          if (secondsFormatted == "1000")
           {
             intPartOfTick++;
             ticksSubTotal = 0;
@@ -1790,6 +1790,8 @@ namespace TraceViewer
     private void item_EditMarks_Click(object sender, EventArgs e)
     {
       WinChartViewer chartViewer = m_chartViewer;
+      if (chartViewer == null)
+        return;
       bool changed = false;
       List<ChartPoint> marks = GetMarksAtCursor(chartViewer);
       foreach (ChartPoint mark in marks)
@@ -1865,7 +1867,7 @@ namespace TraceViewer
 
       if (saveFileDialog.ShowDialog() != DialogResult.OK)
         return;
-      m_chartViewer?.Chart?.makeChart(saveFileDialog.FileName);
+      (m_chartViewer ?? comparedChartViews?.Viewer)?.Chart?.makeChart(saveFileDialog.FileName);
     }
 
     private void item_RefreshView_Click(object sender, EventArgs e)
