@@ -369,8 +369,11 @@ namespace TraceViewer
             winChartViewer1.setFullRange(StringTable.ReadString(4646), fStartTime, fEndTime);
             // StartTimeMs and DurationMs start at -1. Before a view port event sets them, these
             // values are not valid fractions.
-            winChartViewer1.ViewPortLeft = StartTimeMs / zoomlimit;
-            winChartViewer1.ViewPortWidth = DurationMs / zoomlimit;
+            if (StartTimeMs >= 0 && DurationMs >= 0)
+            {
+                winChartViewer1.ViewPortLeft = StartTimeMs / zoomlimit;
+                winChartViewer1.ViewPortWidth = DurationMs / zoomlimit;
+            }
 
             // If viewport width is too small, adjust it to avoid looking weird
             if (winChartViewer1.ViewPortWidth == 0)
@@ -390,8 +393,8 @@ namespace TraceViewer
         /// </summary>
         public void Expand()
         {
-            // Rendering runs on a pool thread. PlotChart hands the finished image back through
-            // PerformActionSafely.
+            // The request is queued on a pool thread, and the rendering is handed to the UI
+            // thread through PerformActionSafely.
             ThreadPool.QueueUserWorkItem(new WaitCallback(vpc_chartMainChart_ProcessWinChartGraphics_Thread));
         }
 
@@ -1265,6 +1268,8 @@ namespace TraceViewer
                     return;
 
                 XYChart c = winChartViewer1.Chart as XYChart;
+                if (c == null)
+                    return;
 
                 // This maps the pixel to an axis value. Example: an axis of 0..1000, a 500 px
                 // canvas and x = 125 give 250.
@@ -2091,7 +2096,11 @@ namespace TraceViewer
 
         private void vpc_chartMainChart_ProcessWinChartGraphics_Thread(object state)
         {
-            UpdateMainChart(winChartViewer1);
+            Action<object> myAction = delegate (object s)
+            {
+                UpdateMainChart(winChartViewer1);
+            };
+            TextMatcher.PerformActionSafely(this, myAction, Array.Empty<object>());
         }
 
         private void BuildImageMap(object state)
