@@ -163,7 +163,7 @@ namespace Localization
                 var result = new NetworkEvent();
                 // The first 32-bit field is either the low half of the time or, when 20 or less, a
                 // record version number; a real timestamp is assumed never to be that small.
-                var vt1 = (long)reader.ReadInt32();                   // time - low 32 bits
+                var vt1 = (long)reader.ReadUInt32();                  // time - low 32 bits
                 var vt2 = (long)reader.ReadUInt32();                  // time - high 32 bits
                 var vt = 1;                     // record version
                 // Versioned records shift the time one field later, so the second field becomes
