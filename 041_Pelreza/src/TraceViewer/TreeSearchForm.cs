@@ -381,6 +381,7 @@ namespace TraceViewer
 			// _showFullTimeCheckbox
 			// 
 			this._showFullTimeCheckbox.Checked = true;
+			this._showFullTimeCheckbox.CheckOnClick = true;
 			this._showFullTimeCheckbox.CheckState = System.Windows.Forms.CheckState.Checked;
 			this._showFullTimeCheckbox.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
 			this._showFullTimeCheckbox.Image = Icons.Search;
