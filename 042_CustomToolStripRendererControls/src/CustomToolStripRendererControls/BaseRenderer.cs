@@ -939,7 +939,7 @@ namespace CustomToolStripRendererControls
                 // the right edge.
                 if (e.ToolStrip.OverflowButton.Width < e.ToolStrip.OverflowButton.Height)
                 {
-                    e.Graphics.DrawImage(Overflow_ArrowVertical, new Rectangle(0, e.ToolStrip.OverflowButton.Height - Overflow_ArrowVertical.Height, e.ToolStrip.OverflowButton.Bounds.Width, e.ToolStrip.OverflowButton.Bounds.Height));
+                    e.Graphics.DrawImage(Overflow_ArrowVertical, new Rectangle(0, e.ToolStrip.OverflowButton.Height - Overflow_ArrowVertical.Height, e.ToolStrip.OverflowButton.Bounds.Width, Overflow_ArrowVertical.Height));
 
                 }
                 else
@@ -954,8 +954,8 @@ namespace CustomToolStripRendererControls
 
 
         /// <summary>
-        /// sender has to be a ThemedProgressBar, or the cast throws. The filled length is Value
-        /// over the range (Maximum minus Minimum). Example: with a width of 100, a range of 0 to
+        /// sender has to be a ThemedProgressBar, or the cast throws. The filled length is Value less
+        /// Minimum over the range (Maximum minus Minimum). Example: with a width of 100, a range of 0 to
         /// 200 and a Value of 50, the fill is 100*50/200 = 25 pixels.
         /// </summary>
         public virtual void StealDrawProgressBar(object sender, Graphics g, Rectangle drawRect)
@@ -975,24 +975,24 @@ namespace CustomToolStripRendererControls
                 {
                     // Integer maths multiplies before dividing, which keeps precision. When
                     // Maximum equals Minimum this divides by zero.
-                    filler = new Rectangle(3, 2, drawRect.Width-4, drawRect.Height * tpb.Value / (tpb.Maximum - tpb.Minimum));
+                    filler = new Rectangle(3, 2, drawRect.Width-4, drawRect.Height * (tpb.Value - tpb.Minimum) / (tpb.Maximum - tpb.Minimum));
                 }
                 else
                 {
 
-                    filler = new Rectangle(tpb.Bounds.Width - ((drawRect.Width * tpb.Value / (tpb.Maximum - tpb.Minimum))), 2, drawRect.Width * tpb.Value / (tpb.Maximum - tpb.Minimum) - 3, drawRect.Height - 4);
+                    filler = new Rectangle(tpb.Bounds.Width - ((drawRect.Width * (tpb.Value - tpb.Minimum) / (tpb.Maximum - tpb.Minimum))), 2, drawRect.Width * (tpb.Value - tpb.Minimum) / (tpb.Maximum - tpb.Minimum) - 3, drawRect.Height - 4);
                 }
             }
             else
             {
                 if (toptobottom)
                 {
-                    filler = new Rectangle(3, drawRect.Height - drawRect.Height * tpb.Value / (tpb.Maximum - tpb.Minimum),  drawRect.Width-5, drawRect.Height * tpb.Value / (tpb.Maximum - tpb.Minimum)-1);
+                    filler = new Rectangle(3, drawRect.Height - drawRect.Height * (tpb.Value - tpb.Minimum) / (tpb.Maximum - tpb.Minimum),  drawRect.Width-5, drawRect.Height * (tpb.Value - tpb.Minimum) / (tpb.Maximum - tpb.Minimum)-1);
                 }
                 else
                 {
 
-                    filler = new Rectangle(2, 2, drawRect.Width * tpb.Value / (tpb.Maximum - tpb.Minimum), drawRect.Height - 4);
+                    filler = new Rectangle(2, 2, drawRect.Width * (tpb.Value - tpb.Minimum) / (tpb.Maximum - tpb.Minimum), drawRect.Height - 4);
                 }
             }
 
@@ -1107,11 +1107,9 @@ namespace CustomToolStripRendererControls
 
             g.DrawRectangle(new Pen(combobox_bordercolor), rect);
 
-            // The arrow is loaded from the embedded "combobox.png" resource on every paint rather
-            // than from Themed_ComboBox_ArrowBitmap, and it is stretched to fill the button
+            // The arrow is Themed_ComboBox_ArrowBitmap, and it is stretched to fill the button
             // rectangle.
-            Bitmap arrow = new Bitmap(typeof(BaseRenderer), "combobox.png");
-            arrow.MakeTransparent();
+            Bitmap arrow = Themed_ComboBox_ArrowBitmap;
             g.DrawImage(arrow, rect);
 
             lgb.Dispose();
