@@ -144,9 +144,9 @@ namespace CustomToolStripRendererControls
       [TypeConverter(typeof(ExpandableObjectConverter))]
       public BaseRenderer CustomRendererData 
       {
-        // The cast throws InvalidCastException when the active renderer is the Professional or
+        // Returns null when the active renderer is the Professional or
         // System one, since neither derives from BaseRenderer.
-        get{return (BaseRenderer)ToolStripManager.Renderer;}
+        get{return ToolStripManager.Renderer as BaseRenderer;}
       }
       //---------------------------------------------CustomRender-PropertyController--
     }
