@@ -48,5 +48,14 @@ namespace CustomToolStripRendererControls
             }
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                ToolStripManager.RendererChanged -= ToolStripManager_RendererChanged;
+            }
+            base.Dispose(disposing);
+        }
+
     }
 }
