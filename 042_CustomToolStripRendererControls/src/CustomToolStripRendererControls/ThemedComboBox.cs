@@ -37,6 +37,15 @@ namespace CustomToolStripRendererControls
             Invalidate();
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                ToolStripManager.RendererChanged -= ToolStripManager_RendererChanged;
+            }
+            base.Dispose(disposing);
+        }
+
         void ThemedComboBox_DropDownClosed(object sender, EventArgs e)
         {
             if(Enabled)
@@ -240,6 +249,7 @@ namespace CustomToolStripRendererControls
                                 // The border handler receives the current clip bounds as its
                                 // rectangle rather than the client size.
                                 OnDrawComboBorder(this, g, ClipRegionHelper.ToRectangle(g.ClipBounds));
+                                g.Dispose();
 
                                 if (!DesignMode)
                                 {
