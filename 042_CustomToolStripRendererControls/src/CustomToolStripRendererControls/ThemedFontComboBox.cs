@@ -43,13 +43,15 @@ namespace CustomToolStripRendererControls
                     if (fnt.IsStyleAvailable(FontStyle.Regular))
                     {
                         font = new Font(fnt, 12, FontStyle.Italic, GraphicsUnit.Pixel);
-                        e.Graphics.DrawString(fnt.GetName(0), font, new SolidBrush(Color.Black), e.Bounds);
+                        e.Graphics.DrawString(fnt.GetName(0), font, Brushes.Black, e.Bounds);
+                        font.Dispose();
                     }
                     else
                     {
 
                         Font f = new System.Drawing.Font("verdana", 12, FontStyle.Italic, GraphicsUnit.Pixel);
-                        e.Graphics.DrawString(fnt.GetName(0), f, new SolidBrush(Color.Black), e.Bounds);
+                        e.Graphics.DrawString(fnt.GetName(0), f, Brushes.Black, e.Bounds);
+                        f.Dispose();
                     }
 
 
