@@ -35,6 +35,15 @@ namespace CustomToolStripRendererControls
         {
             Invalidate();
         }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                ToolStripManager.RendererChanged -= new EventHandler(ToolStripRendererEnhancedContextMenu_RendererChanged);
+            }
+            base.Dispose(disposing);
+        }
         #endregion
 
         #region "Properties"
@@ -76,10 +85,12 @@ namespace CustomToolStripRendererControls
                     {
                         if (ToolStripManager.Renderer.GetType() != typeof(ToolStripProfessionalRenderer))
                         {
-                            // The Graphics from CreateGraphics is not disposed here.
-                            Graphics g = this.CreateGraphics();
-                            g.Clear(Color.Transparent);
-                            this.OnDrawProgressBar(this, g, new Rectangle(0, 0, this.Width, this.Height));
+                            // The Graphics from CreateGraphics is disposed after drawing.
+                            using (Graphics g = this.CreateGraphics())
+                            {
+                                g.Clear(Color.Transparent);
+                                this.OnDrawProgressBar(this, g, new Rectangle(0, 0, this.Width, this.Height));
+                            }
                         }
                     }
                 }
