@@ -194,15 +194,18 @@ namespace App.Options
                 Project project = ActiveProject;
                 project.ProductVersion = Pelreza.SpeedTrace.Migration.VersionInfo.GetProductVersion();
                 bool loaded = new Pelreza.SpeedTrace.TraceAgent.Configuration.ConfigurationXPT(project).Load(path);
+                if (!loaded)
+                {
+                    return false;
+                }
                 project.Name = path;
                 LogDetailMessage(StringTable.GetString(746) + path + StringTable.GetString(793), new object[]
                 {
                 });
-                // The panel takes the project that got the new name; the selected node, if any,
-                // then takes the state rebuilt from the controls.
+                // The panel and the selected node, if any, take the project that was just loaded.
                 TargetProject = project;
                 if (SelectedNode != null)
-                    SelectedNode.TraceProject = ActiveProject;
+                    SelectedNode.TraceProject = project;
                 if (dirtyStateHandler != null)
                 {
                     // Notifies subscribers that the freshly loaded project has no unsaved changes.
