@@ -300,7 +300,10 @@ namespace Pelreza.SpeedTrace.Client.Configuration
                     {
                         // For an existing file, cancel is offered only when the call is not also
                         // asked to create.
-                        CloseWorkspace(!createWorkspace);
+                        if (!CloseWorkspace(!createWorkspace))
+                        {
+                            return _workspacePath;
+                        }
                     }
                     catch (Exception exp)
                     {
