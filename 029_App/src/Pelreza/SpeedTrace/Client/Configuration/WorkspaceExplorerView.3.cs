@@ -331,7 +331,10 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 					{
 						// Cancelling the close is only offered when opening an existing workspace
 						// without creating a new one.
-						CloseWorkspace(createWorkspace == false);
+						if (!CloseWorkspace(createWorkspace == false))
+						{
+							return _workspacePath;
+						}
 					}
 					catch (Exception ex)
 					{
