@@ -136,9 +136,11 @@ namespace App
 				return (null);
 
 			//Determines whether the document is already opened
-			if (sobjDocumentList.ContainsKey(pobjSource.GUID))
+			IProjectDocument objCached;
+			lock (sobjDocumentList)
 			{
-				return sobjDocumentList[pobjSource.GUID];
+				if (sobjDocumentList.TryGetValue(pobjSource.GUID, out objCached))
+					return objCached;
 			}
 
 			Project objProject = pobjSource.TraceProject;
@@ -176,7 +178,12 @@ namespace App
 				objDocument.ModifiedChanged += DocumentNotified;
 				objDocument.ProjectNode = pobjSource;
 			});
-			sobjDocumentList[pobjSource.GUID] = objDocument;
+			lock (sobjDocumentList)
+			{
+				if (sobjDocumentList.TryGetValue(pobjSource.GUID, out objCached))
+					return objCached;
+				sobjDocumentList[pobjSource.GUID] = objDocument;
+			}
 			return objDocument;
 		}
 		#endregion
