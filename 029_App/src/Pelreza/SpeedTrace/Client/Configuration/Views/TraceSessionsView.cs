@@ -350,8 +350,10 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
             SingleTraceSession singleSession = sender as SingleTraceSession;
 
             ProjectNode projectNode = null;
-            if (_traceSession2ProjectNode.ContainsKey(singleSession.TraceSession)) {
-                projectNode = _traceSession2ProjectNode[singleSession.TraceSession];
+            lock (_traceSession2ProjectNode) {
+                if (_traceSession2ProjectNode.ContainsKey(singleSession.TraceSession)) {
+                    projectNode = _traceSession2ProjectNode[singleSession.TraceSession];
+                }
             }
 
             if (e == TraceState.TS_INVALID) {
@@ -1109,7 +1111,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
             List<SingleSessionInfo> filteredData_ = new List<SingleSessionInfo>();
 
             foreach (TraceSession session in sessions) {
-                session.StopRecording();
+                try { session.StopRecording(); } catch { }
                 try { session.Detach(); } catch { }
             }
         }
