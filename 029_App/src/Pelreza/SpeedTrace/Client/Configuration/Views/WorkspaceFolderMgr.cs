@@ -535,7 +535,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
             {
                 WorkspaceItem newFolder = dict[folder.FolderGuid];
 
-                if (dict.ContainsKey(folder.ParentFolderGuid))
+                if (folder.ParentFolderGuid != Guid.Empty && dict.ContainsKey(folder.ParentFolderGuid))
                 {
                     WorkspaceItem parentFolder = dict[folder.ParentFolderGuid];
                     
