@@ -94,6 +94,20 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void WorkspaceSavedFromAnUntaggedFolderStillShowsItsFolders()
+        {
+            WorkspaceFolderMgr.RootPath = _dir;
+            var untagged = new HiddenWorkspaceItem { Name = "Workspace" };
+            new HiddenWorkspaceItem { Name = "Services", Guid = Guid.NewGuid() }.Parent = untagged;
+            string workspace = Path.Combine(_dir, "untagged.workspace");
+
+            new WorkspaceFolderMgr().Save(untagged, workspace);
+            WorkspaceFolderMgr reopened = new XmlFileStore<WorkspaceFolderMgr>(new WorkspaceFolderMgr(), workspace, null).LoadOrCreate();
+
+            Assert.Contains("Services", reopened.GetRoot().Children.Select(folder => folder.Name));
+        }
+
+        [Fact]
         public void TraceDocumentShowsAProjectAndSavesItsSettings()
         {
             var settings = new ConfigurationXPT().Project;
