@@ -170,6 +170,13 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void ATraceOfThisReleaseWithABuildNumberIsNotTakenForANewerOne()
+        {
+            var output = new V13.TraceOutput { ProductVersion = VersionInfo.VersionWithoutBuild + ".5" };
+            Assert.True(VersionInfo.DoVersionCheck(output) >= 0);
+        }
+
+        [Fact]
         public void ProfileFiltersOfVersions11And12AreUpgraded()
         {
             foreach (string version in new[] { "1.1", "1.2" })
