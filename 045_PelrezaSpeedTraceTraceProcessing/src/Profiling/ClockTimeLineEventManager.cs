@@ -985,6 +985,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
                 Thread.Sleep(50);
             }
             _working = false;
+            Close();
             queue = null;
         }
     }
