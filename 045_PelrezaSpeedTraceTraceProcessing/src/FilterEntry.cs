@@ -60,9 +60,9 @@ namespace Pelreza.SpeedTrace.TraceProcessing
 		/// </summary>
 		public static double ParseAutoUnitString(string v)
 		{
-			// A value with no recognised suffix keeps factor 0, so any plain number parses to 0
-			// seconds rather than failing.
-			double factor = 0;
+			// A value with no recognised suffix keeps factor 1, so a plain number is taken as
+			// seconds.
+			double factor = 1;
 			v = v.TrimEnd();
 			// Order matters: "ns", "μs" and "ms" all end in "s", so the bare seconds branch has to
 			// be tested last.
