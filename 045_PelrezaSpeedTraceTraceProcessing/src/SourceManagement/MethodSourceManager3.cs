@@ -79,9 +79,12 @@ namespace Pelreza.SpeedTrace.TraceProcessing.SourceManagement
         }
 
         static Dictionary<string, MethodSourceManager3> _sourceManagers = new Dictionary<string, MethodSourceManager3>();
+        static readonly object _syncRoot = new object();
 
         public static void ReleaseAllResources()
         {
+            lock (_syncRoot)
+            {
             try
             {
                 foreach (var mgr in _sourceManagers.Values)
@@ -108,6 +111,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.SourceManagement
             {
                 Trace.WriteLine(ex.ToString());
             }
+            }
         }
 
         private void Release()
@@ -121,7 +125,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing.SourceManagement
 
         public static void Dispose()
         {
-            _sourceManagers.Clear();
+            lock (_syncRoot)
+            {
+                _sourceManagers.Clear();
+            }
         }
 
         public static MethodSourceManager3 Create(string modulePath, bool reloadPDB, SourceNotFoundDelegate PDBNotFoundHandler)
@@ -130,6 +137,8 @@ namespace Pelreza.SpeedTrace.TraceProcessing.SourceManagement
                 return null;
             if (!File.Exists(modulePath))
                 return null;
+            lock (_syncRoot)
+            {
             MethodSourceManager3 manager = null;
             if (!reloadPDB)
             {
@@ -149,6 +158,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.SourceManagement
             }
             _sourceManagers[modulePath] = manager;
             return manager;
+            }
         }
 
         public static MethodSource GetMethodSource(string moduleName, uint token)
@@ -159,6 +169,8 @@ namespace Pelreza.SpeedTrace.TraceProcessing.SourceManagement
 
         public static MethodSource GetMethodSource(string moduleName, uint token, int offset)
         {
+            lock (_syncRoot)
+            {
             if (!_sourceManagers.ContainsKey(moduleName))
                 return null;
             MethodSourceManager3 sourcemanager = _sourceManagers[moduleName];
@@ -211,6 +223,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.SourceManagement
                 if (_sourceFilterTimer != null)
                     _sourceFilterTimer.Dispose();
                 _sourceFilterTimer = new Timer(SOurceFilterTimerCallback, null, 5000, 0);
+            }
             }
         }
 
