@@ -107,6 +107,15 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void ADurationBoundWithoutAUnitIsReadAsSeconds()
+        {
+            // The auto unit (0) reads each bound's own suffix; a plain number is seconds.
+            var range = FilterEntry.RangeTotalTime.Parse("2;5 ms", 0);
+            Assert.Equal(2.0, range.Minimum, 9);
+            Assert.Equal(0.005, range.Maximum, 9);
+        }
+
+        [Fact]
         public void TheHotListRowStaysLastWithItsOwnThresholdThroughTheFilterList()
         {
             var user = new ProfileFilterEntry { FunctionPattern = "*Work*", Included = true };
