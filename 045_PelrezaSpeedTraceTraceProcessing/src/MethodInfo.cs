@@ -329,7 +329,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         {
             // Bit 1 is the namespace flag and bit 0 the signature flag, so namespace without
             // signature gives index 2 and both give index 3. mTable_SignatureToID is only created
-            // inside Add, so Add must have run before any lookup here.
+            // inside Add or AddToMethodTable, so one of them must have run before any lookup here.
             int Index = ((isNameSpaceIncluded ? 1 : 0) << 1) + (isSignatureIncluded ? 1 : 0);
             Dictionary<string, uint> dictionary = mTable_SignatureToID[Index];
             uint result;
@@ -503,6 +503,14 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                 // When the same display text is already registered, the new entry takes the first
                 // id as its MethodId. Both ids stay in mTable_IdToInfo, and the lookup keeps
                 // pointing at the first id.
+                if (mTable_SignatureToID == null)
+                {
+                    mTable_SignatureToID = new Dictionary<string, uint>[4];
+                    for (int i = 0; i < mTable_SignatureToID.Length; i++)
+                    {
+                        mTable_SignatureToID[i] = new Dictionary<string, uint>();
+                    }
+                }
                 uint existingId = GetIDByName(text);
                 if (existingId != 0)
                 {
@@ -591,10 +599,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                 var info = GetInfo((uint)method.ID);
 
                 // if the method represents a user trace entry (internal'd mehtod),
-                // stop without saving
+                // skip it: the user trace entries are appended from the table below
                 if (info != null && info.IsResolvedUserTrace)
                 {
-                    return;
+                    continue;
                 }
 
                 index++;
