@@ -22,7 +22,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing.SourceManagement
             {
                 // Lines are split on '\n' alone, so a "\r\n" file leaves '\r' at the end of each
                 // line.
-                string[] lines = this.Source.Split('\n');
+                string source = this.Source;
+                if (source == null)
+                    return null;
+                string[] lines = source.Split('\n');
                 string decompileContent = null;
 
                 // AllLines holds 1-based line numbers; out-of-range entries are skipped. Returns
