@@ -680,7 +680,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
       {
         offset = (offset + remainingBytesFromCache) % myStreamLength;
         byte[] buff = new byte[readLength];
-        SetCache(offset, readLength, ref buff, depth + 1);
+        ReadCacheReverse(offset, readLength, ref buff, depth + 1);
         for (int k = 0; k < readLength; k++)
         {
           buffer[remainingBytesFromCache + k] = buff[k];
@@ -1010,7 +1010,6 @@ namespace Pelreza.SpeedTrace.TraceProcessing
           if (FormatOfTrace < TraceFormat.CommonFormat3)
           {
             myThreadId += relThread;
-            myThreadId = relThread;
           }
           else
           {
