@@ -30,7 +30,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             }
         }
         /// <summary>
-        /// RelativeTimeMS is in milliseconds but is passed to AddTicks, which counts 100 ns ticks.
+        /// RelativeTimeMS is in milliseconds and is converted to the 100 ns ticks AddTicks counts.
         /// The time is measured from midnight of the current local date.
         /// </summary>
         public DateTime AbsoluteStartTime
@@ -38,7 +38,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             get
             {
                 DateTime td = DateTime.Today;
-                return td.AddTicks((long)this.RelativeTimeMS);
+                return td.AddTicks((long)(this.RelativeTimeMS * TimeSpan.TicksPerMillisecond));
             }
         }
         public double RelativeTimeMS
