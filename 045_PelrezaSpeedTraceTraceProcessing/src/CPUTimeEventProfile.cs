@@ -16,7 +16,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             get
             {
                 DateTime td = DateTime.Today;
-                return td.AddTicks((long)this.RelativeTimeMS);
+                return td.AddTicks((long)(this.RelativeTimeMS * TimeSpan.TicksPerMillisecond));
             }
         }
 
