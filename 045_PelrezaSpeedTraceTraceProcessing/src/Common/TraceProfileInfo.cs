@@ -164,7 +164,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Common
 		/// <summary>
 		/// The new instance is built with a null path, so it gets no save point managers of its
 		/// own. Tables, filters, roots and comment ranges are shared by reference, while
-		/// StaticProfileInfo is copied shallowly. Clone throws if ProfilerOverheadTimes is null,
+		/// StaticProfileInfo is copied shallowly. ProfilerOverheadTimes is copied only when set,
 		/// because its setter reads the value. Thread2Info, the layer definition and the GC entries
 		/// are not copied.
 		/// </summary>
@@ -182,7 +182,8 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Common
 			ret.RelativeTraceStartTime = RelativeTraceStartTime;
 			ret.RelativeTraceEndTime = RelativeTraceEndTime;
 
-			ret.ProfilerOverheadTimes = ProfilerOverheadTimes;
+			if (ProfilerOverheadTimes != null)
+				ret.ProfilerOverheadTimes = ProfilerOverheadTimes;
 
 			ret.ourTraceRoot = ourTraceRoot;
 
