@@ -212,26 +212,24 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
                     ownTime -= val2;
                     b.BlockInfo.TempSum[b.ThreadID] = civ;
 
-                    long div = ownTime / civ;
-                    long rest = ownTime % civ;
                     long newPos2 = 0;
-                    for (int v = 1; v <= div; v++)
+                    // Each earlier interval takes what its thread sum leaves free, up to civ.
+                    for (int v = 1; ownTime > 0; v++)
                     {
                         newPos2 = b.BlockInfo.EndTimeStampForBlockStart - v * civ;
+                        BlockInfo _spillBlock = null;
+                        long spillSum = 0;
+                        if (_blockInformationTable2.TryGetValue(newPos2, out _spillBlock))
+                            spillSum = _spillBlock.TempSum[b.ThreadID];
+                        long spill = Math.Min(ownTime, civ - spillSum);
+                        if (spill <= 0)
+                            continue;
                         // Spilled copies have NumberOfCalls 0, so calls are counted only once, in
                         // the original interval.
-                        BlockInfoClockInfoEntry newCopy = CreateNewItem(tpi, _blockInformationTable2, b, newPos2, civ);
-                        newCopy.BlockInfo.TempSum[b.ThreadID] = civ;
+                        BlockInfoClockInfoEntry newCopy = CreateNewItem(tpi, _blockInformationTable2, b, newPos2, spill);
+                        newCopy.BlockInfo.TempSum[b.ThreadID] = spillSum + spill;
                         retValue.Add(newCopy);
-                    }
-
-                    // The remainder lands one interval further back than the last full one.
-                    if (rest > 0)
-                    {
-                        newPos2 = b.BlockInfo.EndTimeStampForBlockStart - (div + 1) * civ;
-                        BlockInfoClockInfoEntry newCopy = CreateNewItem(tpi, _blockInformationTable2, b, newPos2, rest);
-                        newCopy.BlockInfo.TempSum[b.ThreadID] += rest;
-                        retValue.Add(newCopy);
+                        ownTime -= spill;
                     }
                 }
                 else
