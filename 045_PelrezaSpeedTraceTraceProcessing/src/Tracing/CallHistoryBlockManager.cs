@@ -581,11 +581,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 					}
 					else
 					{
-						// blocks is indexed by blocksCount although the loop runs over
-						// syncPointBlocks; the two lists can differ in length and order.
-						if (blocks[blocksCount] < forwardBlockEnd)
+						// The range stops at the next sync point block if that is sooner.
+						if (syncPointBlocks[blocksCount] < forwardBlockEnd)
 						{
-							forwardBlockEnd = blocks[blocksCount];
+							forwardBlockEnd = syncPointBlocks[blocksCount];
 						}
 						forwardList.TraceTill = forwardBlockEnd / 4;
 					}
