@@ -40,7 +40,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
             // column and flips the direction sign.
             myDescendingComparer = new TraceNodeComparer();
             myDescendingComparer.SortColumn = myComparer.SortColumn;
-            myDescendingComparer.SortDirection = -1 * myDescendingComparer.SortDirection;
+            myDescendingComparer.SortDirection = -1 * myComparer.SortDirection;
 		}
 		
 		public TraceNode CurrentObject 
@@ -129,8 +129,8 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 
 
         /// <summary>
-        /// Used when the stack holds no pending siblings. The current node is found in its parent's
-        /// sorted list with BinarySearch, which needs the list sorted by the same comparer.
+        /// Used when the stack holds no pending siblings. The current node itself is found in its
+        /// parent's list, sorted by the comparer when it has a sort column.
         /// </summary>
         private TraceNode MoveNext2()
         {          
@@ -146,10 +146,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 
             do
             {
-                ind = list.BinarySearch(myNode, myComparer);
+                ind = list.IndexOf(myNode);
 
-                // With a negative (not found) index, ind + 1 can be zero or negative; the range
-                // enumerator then starts at that index.
+                // A node that is not found gives -1, so the range enumerator then starts at the
+                // first sibling.
                 if ((list.Count > ind + 1))
                 {
 
@@ -293,7 +293,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
                 list.Sort(myDescendingComparer);
 
             int ind = -1;
-            ind = list.BinarySearch(myNode, myDescendingComparer);
+            ind = list.IndexOf(myNode);
             
             if ((list.Count > ind + 1))
             {
