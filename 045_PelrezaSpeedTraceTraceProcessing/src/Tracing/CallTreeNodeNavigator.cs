@@ -23,11 +23,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 			this.comp = comparer;
 
 			this.comp = comparer;
-			// The reverse comparer copies the sort column, but its direction is taken from its own
-			// default, not from comp.
+			// The reverse comparer copies the sort column and flips comp's direction.
 			this.reverseComp = new CallTreeNodeComparer();
 			this.reverseComp.SortColumn = comp.SortColumn;
-			this.reverseComp.SortDirection = -1 * reverseComp.SortDirection;
+			this.reverseComp.SortDirection = -1 * comp.SortDirection;
 		}
 		public CallTreeNode CurrentObject { get => ic; set => ic = value; }
 
@@ -81,8 +80,8 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 		}
 		/// <summary>
 		/// Reached when the enumerator stack is empty, for example after CurrentObject was set
-		/// directly. It climbs toward the root and finds the next sibling by binary search, which
-		/// needs the list sorted with the same comparer.
+		/// directly. It climbs toward the root and finds the next sibling after the current node
+		/// itself in the list, sorted with the comparer when it has a sort column.
 		/// </summary>
 		private CallTreeNode SecondRound()
 		{
@@ -94,7 +93,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 			int idx = -1;
 			do
 			{
-				idx = items.BinarySearch(ic, comp);
+				idx = items.IndexOf(ic);
 				if (items.Count > idx + 1)
 				{
 					var remaining = items.GetRange(idx + 1, items.Count - (idx + 1));
