@@ -526,6 +526,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 // Runs on every exit path so the callback is set back to CanRowMatch after the
                 // expansion.
                 traceTree.ExpandProgress -= IsRowFiltered;
+                traceTree.ExpandProgress -= CanRowMatch;
                 traceTree.ExpandProgress += CanRowMatch;
             }
         }
