@@ -401,10 +401,13 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				{
 					bool dummy = false;
 					// This is integer division, so the average is truncated. For example, 1,000
-					// ticks over 3 calls gives 333.
-					string time = FormMain.GetTimeSpanValueByTicks(rec.GetTotal(ref dummy)/rec.RawData.Calls,
-						ourClockSpeed, scale);
-					args.CellData.Value = time;
+					// ticks over 3 calls gives 333. A record with no calls leaves the cell empty.
+					if (rec.RawData.Calls > 0)
+					{
+						string time = FormMain.GetTimeSpanValueByTicks(rec.GetTotal(ref dummy)/rec.RawData.Calls,
+							ourClockSpeed, scale);
+						args.CellData.Value = time;
+					}
 				}
 				else if (args.Column == stdDevColumn)
 				{
@@ -433,15 +436,19 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				else if (args.Column == exceptionColumn)
 				{
 					bool dummy = false;
-					// Average own time per call, also truncated by integer division.
-					string time = FormMain.GetTimeSpanValueByTicks(rec.GetOwn(ref dummy) / rec.RawData.Calls, ourClockSpeed, scale);
-					if (collectiveRecord != null)
+					// Average own time per call, also truncated by integer division; no calls leave
+					// the cell empty.
+					if (rec.RawData.Calls > 0)
 					{
-						FormMain.SetReferenceComparisonForeColor(args, time);
-					}
-					else
-					{
-						args.CellData.Value = time;
+						string time = FormMain.GetTimeSpanValueByTicks(rec.GetOwn(ref dummy) / rec.RawData.Calls, ourClockSpeed, scale);
+						if (collectiveRecord != null)
+						{
+							FormMain.SetReferenceComparisonForeColor(args, time);
+						}
+						else
+						{
+							args.CellData.Value = time;
+						}
 					}
 				}
 				else if (args.Column == functionNameColumn)
