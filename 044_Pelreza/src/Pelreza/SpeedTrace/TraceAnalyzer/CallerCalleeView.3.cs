@@ -140,8 +140,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		{
 			object tag = e.Item.Tag;
 			CallTreeNode clicked = tag as CallTreeNode;
-			// Tags that are not CallTreeNodes are tree items and are selected directly; a
-			// CallTreeNode outside tree or search mode selects nothing.
+			// Tags that are not CallTreeNodes are tree items and are selected directly, as is a
+			// CallTreeNode outside tree or search mode.
 			if ( clicked == null )
 			{
 				calleeTree.SelectedItem = tag;
@@ -169,6 +169,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					}
 				}
 				while ( enumerator.MoveNext () );
+			}
+			else
+			{
+				calleeTree.SelectedItem = tag;
 			}
 		}
 
