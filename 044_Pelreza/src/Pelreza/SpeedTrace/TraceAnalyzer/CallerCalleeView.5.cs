@@ -23,11 +23,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		/// </summary>
 		private void ShowSearchForm()
 		{
-			// When the callee tree has focus, the filter is told to use the current selection.
-			if (calleeTree.Focused)
-			{
-				activeFilter.UseCurrentSelection(true);
-			}
+			// The filter uses the current selection only while the callee tree has focus.
+			activeFilter.UseCurrentSelection(calleeTree.Focused);
 
 			activeFilter.TextToSearchFor = searchArgs._searchstring;
 
