@@ -470,7 +470,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
 		private void OnSimulateOptimizationClick(object sender, System.EventArgs e)
 		{
-			CallTreeNode origNode = selectedEntry.Node;
+			CallTreeNode origNode = selectedEntry?.Node;
 			if (origNode == null) return;
 
 			// The dialog works on the clone instead of origNode, and the copy's ID is set to 0.
