@@ -104,6 +104,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             {
                 // Runs on every path and puts ShouldShowRowAt back as the expand progress handler.
                 treeView.ExpandProgress -= ShouldShowRow;
+                treeView.ExpandProgress -= ShouldShowRowAt;
                 treeView.ExpandProgress += ShouldShowRowAt;
             }
         }
