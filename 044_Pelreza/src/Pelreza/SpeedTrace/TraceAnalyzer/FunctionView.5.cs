@@ -180,10 +180,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 if (!doEverything)
                     functionList.ItemList = oldItemList;
 
-                // Once a search window exists, the view only regroups, expands the visible root
-                // and returns. The sorting, filter loading and usermark loading below run only on
-                // the path that creates the search window.
-                if (searchWindow != null)
+                // Once a search window exists, a filter-only update only regroups, expands the
+                // visible root and returns. The sorting, filter loading and usermark loading below
+                // run on every full load (doEverything).
+                if (searchWindow != null && !doEverything)
                 {
                     groupingManager = new GroupingManager(treeView, bookmarks);
 
@@ -252,8 +252,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 // OnGetChildren gives it only the visible root and, when visible, the hidden root.
                 selectedNode = new CallTreeNode() { TraceProfilerInfo = groupingManager.AllVisibleRoot.TraceProfilerInfo };
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                FormMain.HandleException(ex);
             }
         }
 
