@@ -343,9 +343,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing)
+			if (disposing && components != null)
 			{
-				return;
+				components.Dispose();
 			}
 			base.Dispose(disposing);
 		}
