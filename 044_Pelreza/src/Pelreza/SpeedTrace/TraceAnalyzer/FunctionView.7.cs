@@ -681,11 +681,13 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         {
             try
             {
-                // Mark all the current selected methods as bookmarked.
+                // Mark all the current selected methods as bookmarked; a method already in the
+                // list is not added again.
                 foreach (CallTreeNode node in this.treeView.SelectedItems)
                 {
                     node.IsBookMarked = true;
-                    int index = bookmarks.Add(node);
+                    if (!bookmarks.Contains(node))
+                        bookmarks.Add(node);
                 }
                 bookmarks.Sort(nodeComparer);
                 treeView.UpdateRows();
