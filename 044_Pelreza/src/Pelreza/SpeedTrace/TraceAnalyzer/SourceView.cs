@@ -1700,7 +1700,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		{
 			if (disposing)
 			{
-				return;
+				if (components != null)
+					components.Dispose();
+				toolTip.Dispose();
 			}
 			base.Dispose(disposing);
 		}
