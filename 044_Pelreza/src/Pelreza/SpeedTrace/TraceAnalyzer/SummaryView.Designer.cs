@@ -133,7 +133,6 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             this.viewsMenuItem.Name = StringPool.GetString(86163);
             this.viewsMenuItem.Size = new Size(198, 22);
             this.viewsMenuItem.Text = StringPool.GetString(86242);
-            this.viewsMenuItem.Click += this.OnCallHistoryClick;
             this.functionViewMenuItem.Image = (Image)Pelreza.SpeedTracePro.TraceAnalyzer.Properties.Resources.Function;
             this.functionViewMenuItem.Name = StringPool.GetString(86293);
             this.functionViewMenuItem.Size = new Size(239, 22);
@@ -153,6 +152,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             this.historyAvailableMenuItem.Name = StringPool.GetString(86537);
             this.historyAvailableMenuItem.Size = new Size(239, 22);
             this.historyAvailableMenuItem.Text = StringPool.GetString(96763);
+            this.historyAvailableMenuItem.Click += this.OnCallHistoryClick;
             this.viewsSeparator.Name = StringPool.GetString(2034);
             this.viewsSeparator.Size = new Size(195, 6);
             this.callHistoryMenuItem.Image = (Image)Pelreza.SpeedTracePro.TraceAnalyzer.Properties.Resources.ViewSourceCode;
