@@ -113,7 +113,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 								sb.Append(string.Format(cellData.Format, ovalue));
 							}
 
-							if (i < treeView.Columns.Count - 1) sb.Append("\t");
+							if (i < treeView.Columns.Count - 1 || row.Item is TraceNode) sb.Append("\t");
 						}
 					}
 
