@@ -515,6 +515,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer {
 			// With helpButton checked, moving goes through sibling rows under the same parent row.
 			// Otherwise it follows the node's own PrevNode and NextNode links.
 			if ((helpButton.Checked)) {
+				if (traceTree.SelectedRow == null) return;
 				int newIndex = traceTree.SelectedRow.ChildIndex - 1;
 				Row parentRow = traceTree.SelectedRow.ParentRow;
 				if (0 <= newIndex) {
@@ -534,6 +535,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer {
 
 		private void OnNextNodeClicked(object sender, EventArgs e) {
 			if ((helpButton.Checked)) {
+				if (traceTree.SelectedRow == null) return;
 				int newIndex = traceTree.SelectedRow.ChildIndex + 1;
 				Row parentRow = traceTree.SelectedRow.ParentRow;
 				if (0 <= newIndex & parentRow.NumChildren > newIndex) {
