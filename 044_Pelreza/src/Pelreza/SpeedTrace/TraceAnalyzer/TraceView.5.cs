@@ -235,14 +235,14 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				{
 					// Arguments are shown only when argument access is enabled for the first
 					// target process of the first target computer.
-					if (MainClass.TraceOutput.Project.TargetComputer[0].TargetProcess[0].CallbackAPI.CallbackAPIParameters.AccessArguments.Enabled)
+					if (MainClass.TraceOutput.Project.TargetComputer[0].TargetProcess[0].CallbackAPI.CallbackAPIParameters.AccessArguments?.Enabled == true)
 					{
 						e.CellData.Value = oTraceNode.FunctionArgumentsAsText;
 					}
 				}
 				else if (object.ReferenceEquals(e.Column, this.averageColumn))
 				{
-					if (MainClass.TraceOutput.Project.TargetComputer[0].TargetProcess[0].CallbackAPI.CallbackAPIParameters.AccessReturnValue.Enabled)
+					if (MainClass.TraceOutput.Project.TargetComputer[0].TargetProcess[0].CallbackAPI.CallbackAPIParameters.AccessReturnValue?.Enabled == true)
 					{
 						e.CellData.Value = oTraceNode.FunctionResultAsText;
 					}
