@@ -310,7 +310,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					{
 						// Odd-numbered sections get one dark-gray style for both even and odd
 						// rows, so alternate shading is dropped there.
-						e.CellData.OddStyle = childRowBinding.CellBindings[e.Column].Style;
+						e.CellData.OddStyle = new Style(childRowBinding.CellBindings[e.Column].Style);
 						e.CellData.OddStyle.BackColor = Color.DarkGray;
 						e.CellData.EvenStyle = e.CellData.OddStyle;
 					}
