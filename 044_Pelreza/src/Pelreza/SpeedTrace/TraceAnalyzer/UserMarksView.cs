@@ -832,7 +832,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					double[] doubleValues = monitorValueList[staticsKey];
 					int[] counts = monitorcount[staticsKey];
 					for (int j = 0; j < ResetTime.Length; j++)
-						doubleValues[j] = doubleValues[j] / counts[j];
+						doubleValues[j] = counts[j] == 0 ? 0 : doubleValues[j] / counts[j];
 				}
 			}
 			items = new List<string>(monitorValueList.Keys);
