@@ -72,8 +72,8 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
 			return (o as FolderSubstitutionEntry).Destination;
 		}
 		/// <summary>
-		/// Lowercases every path, even when no pair applies. Each pair replaces every match
-		/// anywhere in the path, in list order, so a later pair also sees the output of earlier
+		/// Lowercases every path, even when no pair applies. Each pair replaces a whole leading
+		/// folder of the path, in list order, so a later pair also sees the output of earlier
 		/// ones. Example: "C:\Src\a.cs" with pair "c:\src" to "d:\code" gives "d:\code\a.cs".
 		/// </summary>
 		public string TranslatePath(string toTranslate)
@@ -85,11 +85,12 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
 			}
 			foreach (FolderSubstitutionEntry fse in FolderSubstitutionEntries)
 			{
-				// A new row's empty Source makes Replace throw. The catch skips that pair and goes
-				// on with the rest.
+				// A new row's empty Source is skipped.
 				try
 				{
-					toTranslate = toTranslate.Replace(fse.Source.ToLower(),fse.Destination.ToLower());
+					string source = fse.Source.ToLower();
+					if (source.Length > 0 && (toTranslate == source || toTranslate.StartsWith(source + Path.DirectorySeparatorChar, StringComparison.Ordinal)))
+						toTranslate = fse.Destination.ToLower() + toTranslate.Substring(source.Length);
 				}
 				catch
 				{
