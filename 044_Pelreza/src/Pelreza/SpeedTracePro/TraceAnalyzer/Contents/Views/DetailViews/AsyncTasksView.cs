@@ -865,7 +865,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews
         #region AsyncEntry connection to TPI
 
         /// <summary>
-        /// A range equal to the previous one skips the output switch and only refilters. Otherwise
+        /// A range and path equal to the previous ones only refilter. Otherwise
         /// the range is remembered and, for a different profiler path, the matching combo item is
         /// selected. That selection reloads the entries through SelectedIndexChanged before the
         /// filtering below. Returns null with no output selected, and an empty list when the path
@@ -877,7 +877,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews
             if( TracePath == null ) { return null; }
             if( m_LastFilterStart == startTime )
             {
-                if( m_LastFilterEnd == endTime )
+                if( m_LastFilterEnd == endTime && TracePath == profilerPath )
                 {
                     return getFilteredEntries( m_asyncTaskEntries, startTime, endTime );
                 }
