@@ -303,7 +303,7 @@ public class CpuUsageDetailsView : DockContent, IAnalysisView
             this.cpuTimeEventComparer.SortColumn = this.cpuUsageHistoryVirtualTree.SortColumn.Name.TrimStart('_');
 
             // Ungrouped mode is a flat list. Only the root level gets children, and only events
-            // with a rule above 0 are listed.
+            // with a rule above 0 that pass the thread and text filters are listed.
             if ((this.cbGroupPerThread.Checked == false) && (this.cbGroupPerNamespace.Checked == false))
             {
                 if (e.Row.Level != 0)
@@ -315,9 +315,15 @@ public class CpuUsageDetailsView : DockContent, IAnalysisView
                     return;
 
                 ArrayList introOutroLessChildren = new ArrayList();
+                string text = "*" + filterTextBox.Text.ToLower() + "*";
+                bool filter = !String.IsNullOrEmpty(text.Trim('*')) && !applyFilterButton.Checked;
 
                 foreach (CPUTimeEvent cpuEvent in filteredEvents)
                 {
+                    if (this.context.IsThreadFiltered(cpuEvent.threadID))
+                        continue;
+                    if (filter && !Utility.IsMatch(text, cpuEvent.Name.ToLower()))
+                        continue;
                     if (HasRule(cpuEvent))
                     {
                         introOutroLessChildren.Add(cpuEvent);
