@@ -211,7 +211,7 @@ public class LayerBreakDownDetailsView : DockContent, IAnalysisView
     List<BlockInfoClockInfoEntry> entries)
   {
     string pattern = StringPool.GetString(19326) + this.filterTextBox.Text.ToLower() + StringPool.GetString(19326);
-    if (string.IsNullOrEmpty(pattern.Trim(new char[1]{ '*' })))
+    if (string.IsNullOrEmpty(pattern.Trim(new char[1]{ '*' })) || this.highlightOnlyButton.Checked)
       return entries;
     List<BlockInfoClockInfoEntry> blockInfoClockInfoEntryList = new List<BlockInfoClockInfoEntry>();
     foreach (BlockInfoClockInfoEntry entry in entries)
