@@ -656,9 +656,9 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             if (CurrentTracePath == null)
                 return null;
             
-            // A repeated range skips the trace switch and the tree update, and only reselects from
+            // A repeated range of the same trace skips the tree update, and only reselects from
             // the loaded events.
-            if (lastStartNS == startRelativeTimeNS && lastEndNS == endRelativeTimeNS)
+            if (lastStartNS == startRelativeTimeNS && lastEndNS == endRelativeTimeNS && tracePath == this.CurrentTracePath)
                 return SelectSocketRecordsInRange(eventList, startRelativeTimeNS, endRelativeTimeNS);
             
             lastStartNS = startRelativeTimeNS;
@@ -951,6 +951,8 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             {
                 foreach (NetworkEvent evt in evts)
                 {
+                    if (evt.Data == null)
+                        continue;
                     writer.Write(evt.Data, 0, evt.Data.Length);
                 }
             }
@@ -979,8 +981,8 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
                 {
                     writer.Write(buffer, 0, buffer.Length);
                 }
+                DialogResult result = MessageBox.Show(this, "Wrote payload into file\n" + dialog.FileName + StringPool.GetString(25219), "Saving payload", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
-            DialogResult result = MessageBox.Show(this, "Wrote payload into file\n" + dialog.FileName + StringPool.GetString(25219), "Saving payload", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         /// <summary>
