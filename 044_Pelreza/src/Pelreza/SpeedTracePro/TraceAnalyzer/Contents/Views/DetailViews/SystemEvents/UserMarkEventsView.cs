@@ -912,8 +912,9 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
 						try
 						{
 							string providerType = entry.ProviderType;
-							ReadRecords(SelectedTracePath + StringPool.GetString(30818) + providerType + StringPool.GetString(30835));
+							List<TraceRecord> scopedRecords = ReadRecords(SelectedTracePath + StringPool.GetString(30818) + providerType + StringPool.GetString(30835));
 							List<TraceRecord> providerRecords = ReadRecords(SelectedTracePath + StringPool.GetString(30818) + providerType);
+							records.AddRange(scopedRecords);
 							records.AddRange(providerRecords);
 						}
 						catch
