@@ -633,11 +633,11 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
 			{
 				return null;
 			}
-			// The same range as the last call only rebuilds the list and leaves the tree
+			// The same range and output as the last call only rebuild the list and leave the tree
 			// untouched. Both fields start at 0, so a first request for 0..0 takes this path.
 			if (m_startTime == startTime)
 			{
-				if (m_endTime == endTime)
+				if (m_endTime == endTime && TraceOutputTracePath == tracePath)
 				{
 					return GetTemplateInfoInTime(eventData, startTime, endTime);
 				}
