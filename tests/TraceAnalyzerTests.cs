@@ -113,5 +113,18 @@ namespace SpeedTrace.Tests
                 host.Close();
             }
         }
+
+        [Fact]
+        public void TheSourceViewsFolderSubstitutionRewritesOnlyAWholeLeadingFolder()
+        {
+            // A mapping of <dir>/src to <dir>/code: a file below src moves, a file in the sibling folder srcold stays.
+            string from = Path.Combine(_dir, "src"), to = Path.Combine(_dir, "code");
+            using (var substitution = new Pelreza.SpeedTracePro.TraceAnalyzer.Common.FolderSubstitution())
+            {
+                substitution.AddItem(new Pelreza.SpeedTracePro.TraceAnalyzer.Common.FolderSubstitutionEntry { Source = from, Destination = to });
+                Assert.Equal(Path.Combine(to, "a.cs"), substitution.TranslatePath(Path.Combine(from, "a.cs")));
+                Assert.Equal(Path.Combine(_dir, "srcold", "a.cs"), substitution.TranslatePath(Path.Combine(_dir, "srcold", "a.cs")));
+            }
+        }
     }
 }
