@@ -393,7 +393,8 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
 					FormMain.ShowNamespaces, FormMain.ShowSignatures);
 			}
 			base.PaintSelectedTextBackground(graphics, bounds, style);
-			base.CellData.Value = ctn;
+			if (ctn != null)
+				base.CellData.Value = ctn;
 
 		}
 
