@@ -25,6 +25,9 @@ namespace IconExtractorExample
 		static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes,
 		ref ShFileInfo psfi, uint cbfileInfo, uint uFlags);
 
+		[System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "DestroyIcon")]
+		static extern bool DestroyIcon(IntPtr hIcon);
+
 		static uint SHGFI_ICON = 0x000000100;     // get icon
 		static uint SHGFI_LARGEICON = 0x000000000; // get large icon
 		/// <summary>
@@ -55,9 +58,10 @@ namespace IconExtractorExample
 				(uint)Marshal.SizeOf(shinfo), SHGFI_ICON | SHGFI_SMALLICON);
 			}
 
-			// Wraps the native icon handle that the shell wrote into hIcon.
+			// Copies the native icon handle that the shell wrote into hIcon, then frees it.
 			Icon icon = (Icon)
-			System.Drawing.Icon.FromHandle(shinfo.hIcon);
+			System.Drawing.Icon.FromHandle(shinfo.hIcon).Clone();
+			DestroyIcon(shinfo.hIcon);
 
 			return icon;
 
