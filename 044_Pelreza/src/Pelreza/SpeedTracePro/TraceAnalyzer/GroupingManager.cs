@@ -468,9 +468,16 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer
 			string fullNamespace, bool generateActualNode, bool hierarchialize, bool aggregateIdenticalFunctions,
 			bool InsertActualNode)
 		{
-			// Group nodes are reused through mNamespaces, keyed by the exact string passed in. The
-			// cache is cleared per target, so each thread gets its own group nodes.
-			CallTreeNode foundNode = mNamespaces[fullNamespace];
+			// Group nodes are reused through mNamespaces, keyed by the string passed in, extended
+			// while the cached node belongs to another parent. The cache is cleared per target, so
+			// each thread gets its own group nodes.
+			string key = fullNamespace;
+			CallTreeNode foundNode = mNamespaces[key];
+			while(foundNode != null && foundNode.Parent != parent)
+			{
+				key += "/";
+				foundNode = mNamespaces[key];
+			}
 			if(foundNode == null)
 			{
 				foundNode = new NamespaceSummaryNode();
@@ -485,7 +492,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer
 					foundNode.RawData.ThreadID = 0;
 				}
 				foundNode.RawData.MethodId = methodid;
-				mNamespaces[fullNamespace] = foundNode;
+				mNamespaces[key] = foundNode;
 				//add foundNode as a child to parent
 				foundNode.Parent = parent;
 				foundNode.TraceProfilerInfo = sourceNode.TraceProfilerInfo;
