@@ -201,9 +201,9 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer
 			// that range.
 			hintThresholdUpDown.Value = SpeedTraceConfiguration.DisplayRecordingFilterOptimizationHintThreshold;
 
-			// A null setting keeps whatever array the static field already holds. The tree is then
-			// bound to that same array.
-			pieChartColors = GetPieChartColorsFromString(SpeedTraceConfiguration.PieChartColors);
+			// A null setting keeps whatever array the static field already holds, or the defaults
+			// when it holds none. The tree is then bound to that same array.
+			pieChartColors = GetPieChartColorsFromString(SpeedTraceConfiguration.PieChartColors) ?? MakeRainbow();
 			virtualTreeEx1.DataSource = pieChartColors;
 		}
 
@@ -234,7 +234,8 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer
 				SpeedTraceConfiguration.TraceShowFunctionArgumentsReturnValues= this.cbShowFunctionArgumentsReturnValues.Checked;
 				SpeedTraceConfiguration.TraceAllowDataSorting				= this.cbTraceAllowDataSorting.Checked;
 				SpeedTraceConfiguration.TraceEnableAutoFSLShift				= this.cbTraceEnableAutoFSLShift.Checked;
-				SpeedTraceConfiguration.DefaultDurationUnit					= this.cbDefaultDurationUnit.SelectedItem.ToString();
+				if (this.cbDefaultDurationUnit.SelectedItem != null)
+					SpeedTraceConfiguration.DefaultDurationUnit				= this.cbDefaultDurationUnit.SelectedItem.ToString();
 				// When no item is selected, SelectedItem is null and the exception is swallowed,
 				// which leaves the stored value unchanged.
 				try { SpeedTraceConfiguration.DefaultClockWallTime			= this.cbDefaultClockWallTime.SelectedItem.ToString();} catch {}
