@@ -65,7 +65,12 @@ namespace Localization
                     {
                         int num4 = record.DataLength;
                         byte[] array = new byte[record.DataLength];
-                        reader.Read(array, 0, record.DataLength);
+                        // A file still being written can end inside the payload; the record is
+                        // then incomplete and dropped.
+                        if (reader.Read(array, 0, record.DataLength) != record.DataLength)
+                        {
+                            return null;
+                        }
                         record.Data = array;
                         // ASCII decoding turns every byte above 0x7F into '?'.
                         record.DataString = Encoding.ASCII.GetString(array, 0, num4);
