@@ -91,7 +91,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             {
                 isEndReached = false;
             }
-            return mySelectedNodes[IndexLastRead];
+            return IndexLastRead < 0 ? null : mySelectedNodes[IndexLastRead];
 		}
 
         public void SetIndexLastRead(int index, ref bool isStartReached, ref bool isEndReached)
@@ -193,7 +193,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			{
 				isEndReached = false;
 			}
-			return myBuffer[IndexLastRead];
+			return IndexLastRead < 0 ? null : myBuffer[IndexLastRead];
 		}
 
         public void SetIndexLastRead(int index, ref bool isStartReached, ref bool isEndReached)
