@@ -131,7 +131,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			
 			else isEndReached = false;
 
-			return this.Buffer[this.IndexLastRead];
+			return this.IndexLastRead < 0 ? null : this.Buffer[this.IndexLastRead];
 		}
 
 		/// <summary>
