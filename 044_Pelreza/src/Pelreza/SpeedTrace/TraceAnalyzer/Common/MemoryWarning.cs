@@ -324,7 +324,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer.Common
         private void checkBoxDisable_CheckedChanged(object sender, EventArgs e)
         {
             if (!checkBoxDisable.Checked)
-                buttonContinue.Enabled = true;
+                CheckRequiredMemory();
             else
                 CheckRequiredMemory();
         }
