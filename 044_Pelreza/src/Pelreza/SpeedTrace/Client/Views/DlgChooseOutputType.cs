@@ -252,7 +252,7 @@ namespace Pelreza.SpeedTrace.Client.Views
 			// 
 			// licenseActivationHelpButton
 			// 
-			this.licenseActivationHelpButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.licenseActivationHelpButton.DialogResult = System.Windows.Forms.DialogResult.None;
 			this.licenseActivationHelpButton.Location = new System.Drawing.Point(215, 152);
 			this.licenseActivationHelpButton.Name = StringPool.GetString(8462);
 			this.licenseActivationHelpButton.Size = new System.Drawing.Size(75, 23);
