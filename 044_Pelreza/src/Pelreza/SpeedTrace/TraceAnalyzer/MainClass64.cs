@@ -443,12 +443,13 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                         else if (tmp.StartsWith("-tracemessagestart="))
                         {
                             // The value comes from the raw argument, so its case is kept; most
-                            // other options read the lower-cased copy.
-                            MethodInfo.TraceMessageStartTag = arg.Replace("-tracemessagestart=", "");
+                            // other options read the lower-cased copy. The option is cut off by its
+                            // length, so any spelling of it is removed.
+                            MethodInfo.TraceMessageStartTag = arg.Substring("-tracemessagestart=".Length);
                         }
                         else if (tmp.StartsWith("-tracemessageend="))
                         {
-                            MethodInfo.TraceMessageEndTag = arg.Replace("-tracemessageend=", "");
+                            MethodInfo.TraceMessageEndTag = arg.Substring("-tracemessageend=".Length);
                         }
                         else if (tmp.Equals("-showfilter"))
                         {
@@ -472,7 +473,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                         }
                         else if (tmp.StartsWith(@"-ins="))
                         {
-                            Instance = arg.Replace(@"-ins=", "");
+                            Instance = arg.Substring(@"-ins=".Length);
                         }
                         else if (tmp.StartsWith(@"-loadlayers="))
                         {
