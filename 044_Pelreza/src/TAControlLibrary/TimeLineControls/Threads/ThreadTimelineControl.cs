@@ -1625,6 +1625,8 @@ namespace TAControlLibrary.TimeLineControls.Threads
         private void toolStripMenuItemShowComments_Click(object sender, EventArgs e)
         {
             WinChartViewer chartViewer = lastChart;
+            if (chartViewer == null)
+                return;
             bool removed = false;
             // Each range at the point is edited in turn. Editing stops at the first dialog not
             // closed with OK, and the view is redrawn if any edit was confirmed.
@@ -1699,9 +1701,9 @@ namespace TAControlLibrary.TimeLineControls.Threads
             {
                 return;
             }
-            // Saves the chart of the row last under the pointer. Nothing is written if there is
+            // Saves the chart of the row last under the pointer, or the main chart if there is
             // none.
-            lastChart?.Chart?.makeChart(saveFileDialog.FileName);
+            (lastChart ?? winViewPortControl?.Viewer)?.Chart?.makeChart(saveFileDialog.FileName);
         }
 
         private void toolStripButtonForThreadTimeLine_Click(object sender, EventArgs e)
