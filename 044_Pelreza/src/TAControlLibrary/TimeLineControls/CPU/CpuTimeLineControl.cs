@@ -300,8 +300,13 @@ namespace TAControlLibrary.TimeLineControls.CPU
             if (!this.Visible)
                 this.Visible = true;
             winChartViewer1.setFullRange("x", a, b);
-            winChartViewer1.ViewPortLeft = this.StartTimeMs / fDateRange;
-            winChartViewer1.ViewPortWidth = DurationMs / fDateRange;
+            // StartTimeMs and DurationMs start at -1; until a view port is set they are no valid
+            // fractions.
+            if (StartTimeMs >= 0 && DurationMs >= 0)
+            {
+                winChartViewer1.ViewPortLeft = this.StartTimeMs / fDateRange;
+                winChartViewer1.ViewPortWidth = DurationMs / fDateRange;
+            }
             // A zero duration falls back to showing the whole range.
             if (winChartViewer1.ViewPortWidth == 0) winChartViewer1.ViewPortWidth = 1;
             EventHandler a2 = delegate { winChartViewer1.updateViewPort(true, true); };
@@ -311,11 +316,11 @@ namespace TAControlLibrary.TimeLineControls.CPU
 
         public void DrawChart()
         {
-            // The chart is built on a thread-pool thread. Only setting the viewer goes through
-            // Utility.SafeInvoke.
+            // The request is queued on a thread-pool thread, and the chart is built on the UI
+            // thread through Utility.SafeInvoke.
             bool b2 = ThreadPool.QueueUserWorkItem(delegate(object param)
             {
-                updateChart(winChartViewer1);
+                Utility.SafeInvoke(this, delegate(object state) { updateChart(winChartViewer1); });
             });
         }
 
@@ -1136,6 +1141,8 @@ namespace TAControlLibrary.TimeLineControls.CPU
                         return;
 
                     XYChart chart = winChartViewer1.Chart as XYChart;
+                    if (chart == null)
+                        return;
 
                     double pickedTime = chart.xAxis().getMinValue() +
                         (Convert.ToDouble(pickedX) / Convert.ToDouble((plotArea.Width))) *
