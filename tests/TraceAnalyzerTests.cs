@@ -126,5 +126,39 @@ namespace SpeedTrace.Tests
                 Assert.Equal(Path.Combine(_dir, "srcold", "a.cs"), substitution.TranslatePath(Path.Combine(_dir, "srcold", "a.cs")));
             }
         }
+
+        [Fact]
+        public void StepForwardInAnEmptyHistoryGivesNoEntry()
+        {
+            bool atEnd = false;
+            Assert.Null(new BufferCallStackSelectedNodes<CallTreeNode>().NavigateForward(ref atEnd));
+            Assert.Null(new BufferCallerCalleeSelectedNodes().NavigateForward(ref atEnd));
+            Assert.Null(new BufferTraceViewSelectedNodes().NavigateForward(ref atEnd));
+            Assert.True(atEnd);
+        }
+
+        [Fact]
+        public void TheOutputTypeQuestionStaysOpenWhenItsHelpIsOpened()
+        {
+            using (var dialog = new Pelreza.SpeedTrace.Client.Views.DlgChooseOutputType(null))
+            {
+                dialog.Show();
+                Field<Button>(dialog, "licenseActivationHelpButton").PerformClick();
+                Assert.Equal(DialogResult.None, dialog.DialogResult);
+            }
+        }
+
+        [Fact]
+        public void AnSslRecordWhosePayloadIsCutOffIsNotRead()
+        {
+            // The 52-byte header of an SSL buffer record announcing 10 payload bytes, of which only 4 were written.
+            var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            writer.Write(0u); writer.Write(1000L); writer.Write(0); writer.Write(0u); writer.Write(10);
+            writer.Write(5L); writer.Write(0u); writer.Write(10); writer.Write(0); writer.Write(7L);
+            writer.Write(new byte[] { 1, 2, 3, 4 });
+            stream.Position = 0;
+            Assert.Null(Localization.SslTraceRecord.Read(new BinaryReader(stream)));
+        }
     }
 }
