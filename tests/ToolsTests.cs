@@ -98,8 +98,8 @@ namespace SpeedTrace.Tests
             Assert.Equal(0, code);
             string[] lines = output.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal("Method Token:" + token + " \t AssemblyPath: " + Exe, lines[0]);
-            Assert.Contains("/MetaDataTokenTest/Program.ListFactory/CreateList/System.Int32 arg1~ ", lines[1]);
-            Assert.Contains("/" + token + "/", lines[1]);
+            Assert.StartsWith("MetaDataTokenTest/Program.ListFactory/CreateList/System.Int32 arg1~ ", lines[1]);
+            Assert.Contains("/" + token.ToString("x") + "/", lines[1]);
         }
 
         [Fact]
