@@ -142,22 +142,30 @@ namespace SpeedTrace.Tests
             throw new TimeoutException("the agent reported no " + state + " within " + Programs.Bound.TotalSeconds + " s");
         }
 
+        /// <summary>Sends the project for this process and waits until the agent reports it attached.</summary>
+        private static BlockingCollection<UDP_RSState> Attach(AgentCommunicator com, Func<string, string> project)
+        {
+            var states = new BlockingCollection<UDP_RSState>();
+            com.AddMessageListener(typeof(UDP_RSState), (c, info) =>
+            {
+                states.Add((UDP_RSState)info._objectReceived);
+                info._beginInvoke_delegate(new UDP_Ack());
+            });
+            int pid = Process.GetCurrentProcess().Id;
+            string reply = (string)Send(com, new StringClass { content = project(ProjectXml("tests_" + pid)) });
+            Assert.StartsWith(Msg.s_ConfigOK + "$", reply);
+            com.SessionId = reply.Split('$')[1];
+            Assert.Equal((uint)pid, WaitFor(states, Msg.EnumState.SERVER_STATE_ATTACHED).ProcessID);
+            return states;
+        }
+
         [Fact]
         public void SessionAttachesRecordsStopsSavesItsTraceAndDetaches()
         {
-            var states = new BlockingCollection<UDP_RSState>();
             using (var com = agent.Connect())
             {
-                com.AddMessageListener(typeof(UDP_RSState), (c, info) =>
-                {
-                    states.Add((UDP_RSState)info._objectReceived);
-                    info._beginInvoke_delegate(new UDP_Ack());
-                });
+                var states = Attach(com, xml => xml);
                 int pid = Process.GetCurrentProcess().Id;
-                string reply = (string)Send(com, new StringClass { content = ProjectXml("tests_" + pid) });
-                Assert.StartsWith(Msg.s_ConfigOK + "$", reply);
-                com.SessionId = reply.Split('$')[1];
-                Assert.Equal((uint)pid, WaitFor(states, Msg.EnumState.SERVER_STATE_ATTACHED).ProcessID);
 
                 Assert.IsType<UDP_Ack>(Send(com, com.CreateMsgTypeMessage(Msg.s_Start, 0)));
                 WaitFor(states, Msg.EnumState.SERVER_STATE_RECORDING);
@@ -168,6 +176,17 @@ namespace SpeedTrace.Tests
                 Assert.Contains(pid.ToString(), File.ReadLines(traceFile).First());
                 Assert.True(File.ReadLines(traceFile).Count() > 4, "no samples in " + traceFile);
 
+                Assert.IsType<UDP_Ack>(Send(com, com.CreateMsgTypeMessage(Msg.s_ClearConfig, 0)));
+                WaitFor(states, Msg.EnumState.SERVER_STATE_DETACHED);
+            }
+        }
+
+        [Fact]
+        public void AProjectWithoutSystemEventsAttaches()
+        {
+            using (var com = agent.Connect())
+            {
+                var states = Attach(com, xml => xml.Replace("<SystemEvents />", ""));
                 Assert.IsType<UDP_Ack>(Send(com, com.CreateMsgTypeMessage(Msg.s_ClearConfig, 0)));
                 WaitFor(states, Msg.EnumState.SERVER_STATE_DETACHED);
             }
