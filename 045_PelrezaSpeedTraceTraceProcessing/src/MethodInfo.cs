@@ -138,18 +138,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                     // depends on numberOfHits.
                     if (!mTable_IdToInfo.ContainsKey(id))
                     {
-                        #region Initialize mTable_SignatureToID
-                        // The cache is a 1D array of dictionaries; 1 Dictionary entry for each display attribute
-
-                        if (mTable_SignatureToID == null)
-                        {
-                            mTable_SignatureToID = new Dictionary<string, uint>[4];
-                            for (int i = 0; i < mTable_SignatureToID.Length; i++)
-                            {
-                                mTable_SignatureToID[i] = new Dictionary<string, uint>();
-                            }
-                        }
-                        #endregion
+                        InitializeSignatureTable();
 
 
 
@@ -315,6 +304,21 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             className = string.Join(".", classNames, 0, classNames.Length - 1);
             return className;
         }
+
+        #region Initialize mTable_SignatureToID
+        // The cache is a 1D array of dictionaries; 1 Dictionary entry for each display attribute
+        private void InitializeSignatureTable()
+        {
+            if (mTable_SignatureToID == null)
+            {
+                mTable_SignatureToID = new Dictionary<string, uint>[4];
+                for (int i = 0; i < mTable_SignatureToID.Length; i++)
+                {
+                    mTable_SignatureToID[i] = new Dictionary<string, uint>();
+                }
+            }
+        }
+        #endregion
 
         /// <summary>
         /// Retrieve the method ID based on the method signature from the lookup cache.
@@ -503,14 +507,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                 // When the same display text is already registered, the new entry takes the first
                 // id as its MethodId. Both ids stay in mTable_IdToInfo, and the lookup keeps
                 // pointing at the first id.
-                if (mTable_SignatureToID == null)
-                {
-                    mTable_SignatureToID = new Dictionary<string, uint>[4];
-                    for (int i = 0; i < mTable_SignatureToID.Length; i++)
-                    {
-                        mTable_SignatureToID[i] = new Dictionary<string, uint>();
-                    }
-                }
+                InitializeSignatureTable();
                 uint existingId = GetIDByName(text);
                 if (existingId != 0)
                 {
