@@ -260,12 +260,14 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         {
             // 256 is WM_KEYDOWN. Shortcut keys are passed to OnKeyDown before normal command
             // handling, so the context menu shortcuts work even when the key is a command key.
+            m_keyDownRaised = false;
             if (msg.Msg == 256)
             {
                 KeyEventArgs ke = new KeyEventArgs(keys);
                 this.OnKeyDown(ke);
                 if (ke.Handled)
                     return true;
+                m_keyDownRaised = true;
             }
             // 
             return base.ProcessCmdKey(ref msg, keys);
@@ -273,6 +275,12 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         //
         protected override void OnKeyDown(KeyEventArgs e)
         {
+            // The key was already passed to OnKeyDown from ProcessCmdKey.
+            if (m_keyDownRaised)
+            {
+                m_keyDownRaised = false;
+                return;
+            }
             base.OnKeyDown(e);
             //
             if (this.ContextMenuStrip == null)
@@ -1042,14 +1050,6 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                         else
                         {
                             textValue = sValue.ToString();
-                            //
-                            textValue = textValue.Replace(@"\rtf1\ansi\deff0\fs18", "");
-                            highLightText = highLightText.Replace(@"\rtf1\ansi\deff0\fs18", "");
-                            //
-                            textValue = textValue.Replace(@"\par", "");
-                            textValue = textValue.Replace(@"\b", "");
-                            highLightText = highLightText.Replace(@"\par", "");
-                            highLightText = highLightText.Replace(@"\b", "");
                         }
                         // 
                         // Now, find highlight text strings within the textValue string and assign highlight formating, while keeping the origial format
@@ -1094,7 +1094,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                                             }
                                         }
                                         //
-                                        newRtfString += rTextValue2; // Attach the last match end to the end of the textValue
+                                        newRtfString += cellData.IsRichTextFormat ? rTextValue2 : escapeRtf(rTextValue2); // Attach the last match end to the end of the textValue
                                     }
                                     break; // Get out
                                 }
@@ -1108,7 +1108,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                                     }
                                 }
 
-                                newRtfString += tTextValue1; // This is the part of the string before the match that is newly added
+                                newRtfString += cellData.IsRichTextFormat ? tTextValue1 : escapeRtf(tTextValue1); // This is the part of the string before the match that is newly added
                                 // 
                                 if (textValue.Length >= startIndex + highLightTextLength)
                                 {
@@ -1120,7 +1120,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                                     {
                                         textToReplace = textToReplace.Substring(1);
                                     }
-                                    newRtfString += @"{\highlight1 " + textToReplace + "}";
+                                    newRtfString += @"{\highlight1 " + (cellData.IsRichTextFormat ? textToReplace : escapeRtf(textToReplace)) + "}";
                                 }
                                 restartIndex = startIndex + highLightTextLength;
                                 //
@@ -1432,6 +1432,11 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
         }
         //
+        private static string escapeRtf(string text)
+        {
+            return text.Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}");
+        }
+        //
         private object RemoveRtfFromFatal(string sValue)
         {
             //
@@ -1583,7 +1588,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			//
 			ContextMenuResetToDefaults = createContextMenuItem(contextMenuStrip, "MenuResetToDefaults", "Reset To Default Width",
 																								null, addToContainer);
-			this.ContextMenuResetToDefaults.Click += ContextMenuResetToDefaultsClick;
+			this.ContextMenuResetToDefaults.Click += (s, ev) => ContextMenuResetToDefaultsClick?.Invoke(s, ev);
 			this.ContextMenuResetToDefaults.Enabled = this.ContextMenuResetToDefaultsEnabled;
 			// 
 			return contextMenuStrip;
@@ -2211,6 +2216,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		private readonly int expandChildNodesLevel = 10;
 		//
 		private bool m_changingHeight = false;
+		//
+		private bool m_keyDownRaised = false;
 		//
         [DebuggerHidden]
 		void base_OnLayout(LayoutEventArgs e)
