@@ -52,13 +52,14 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
             RangeOwnDivTotal editedRange = value as RangeOwnDivTotal;
             if (editedRange == null)
             {
-                if (value is String)
+                if (value is String || value == null)
                 {
-                    // A string value is parsed into a range with a 0.01 factor.
-                    editedRange = RangeOwnDivTotal.Parse(value as String, 0.01);
+                    // A string value, or no value as an empty string, is parsed into a range
+                    // with a 0.01 factor.
+                    editedRange = RangeOwnDivTotal.Parse(value as String ?? "", 0.01);
                 }
             }
-            // If the value is neither a range nor a string, the dialog opens without initial
+            // If the value is neither a range, a string nor null, the dialog opens without initial
             // bounds.
             if (editedRange != null)
             {
@@ -83,10 +84,9 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
             }
 
             // Execute browser
-            if (browser.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if (browser.ShowDialog() == System.Windows.Forms.DialogResult.OK && editedRange != null)
             {
-                // Dereferences editedRange, so OK after a value that was neither a range nor a
-                // parsable string throws.
+                // Written back only when a range, a parsable string or no value was given.
                 editedRange.Minimum = Convert.ToDouble(browser.Minimum);
                 editedRange.Maximum = Convert.ToDouble(browser.Maximum);
                 // Returns the range object itself, edited in place rather than copied.
@@ -142,9 +142,9 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
             RangeTotalTime editedRange = value as RangeTotalTime;
             if (editedRange == null)
             {
-                if (value is String)
+                if (value is String || value == null)
                 {
-                    editedRange = RangeTotalTime.Parse(value as String, defaultViewUnit);
+                    editedRange = RangeTotalTime.Parse(value as String ?? "", defaultViewUnit);
                 }
             }
             if (editedRange != null)
@@ -309,9 +309,9 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
             RangeCallNumber editedRange = value as RangeCallNumber;
             if (editedRange == null)
             {
-                if (value is String)
+                if (value is String || value == null)
                 {
-                    editedRange = RangeCallNumber.Parse(value as String);
+                    editedRange = RangeCallNumber.Parse(value as String ?? "");
                 }
             }
             if (editedRange != null)
@@ -337,8 +337,8 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
             // Execute browser
             if (browser.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                // Dereferences editedRange, so OK after a value that was neither a range nor a
-                // parsable string throws.
+                // Dereferences editedRange, so OK after a value that was neither a range, a
+                // string nor null throws.
                 editedRange.Minimum = Convert.ToInt64(browser.Minimum);
                 editedRange.Maximum = Convert.ToInt64(browser.Maximum);
                 value = editedRange;
@@ -393,10 +393,10 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
             RangeAbsoluteTime editedRange = value as RangeAbsoluteTime;
             if (editedRange == null)
             {
-                if (value is String)
+                if (value is String || value == null)
                 {
                     // The string is parsed against the absolute limits of the constructor range.
-                    editedRange = RangeAbsoluteTime.Parse(value as String, (DateTime)range.Minimum, (DateTime)range.Maximum);
+                    editedRange = RangeAbsoluteTime.Parse(value as String ?? "", (DateTime)range.Minimum, (DateTime)range.Maximum);
                 }
             }
             if (editedRange != null)
