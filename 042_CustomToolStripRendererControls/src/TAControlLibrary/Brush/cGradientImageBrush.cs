@@ -40,6 +40,7 @@ namespace TAControlLibrary.Brush
                 // Zero or negative width or height makes this throw, and the catch then returns
                 // the fallback image.
                 Image oImage = new Bitmap(rectangle.Width, rectangle.Height);
+                rectangle = new Rectangle(Point.Empty, rectangle.Size);
 
                 using (Graphics oGraphics = Graphics.FromImage(oImage))
                     using (LinearGradientBrush oBrush = new LinearGradientBrush(rectangle, colStart, colEnd,
