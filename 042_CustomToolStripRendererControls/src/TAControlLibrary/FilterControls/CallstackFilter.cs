@@ -800,8 +800,9 @@ namespace TAControlLibrary.FilterControls
             double totalticks = (double)stop - (double)start;
             if ( TraceProfilersInfo.InfoMain != null )
             {
+                stop = TraceProfilersInfo.InfoMain.RelativeTraceEndTime;
                 start = TraceProfilersInfo.InfoMain.RelativeTraceStartTime;
-                totalticks /= (double)TraceProfilersInfo.InfoMain.ourClockSpeedLong;
+                totalticks = ( (double)stop - (double)start ) / (double)TraceProfilersInfo.InfoMain.ourClockSpeedLong;
             }
             var totalRange = new FilterEntry.RangeTotalTime()
             {
@@ -1657,9 +1658,8 @@ namespace TAControlLibrary.FilterControls
                 {
                     // deriving attributes
                     readOnlyItem.Included = !processedItem.Included;
-                    // Excluded is taken from the default row built on the previous pass
-                    // (readOnlyItemValue), not from the Included value just set above.
-                    readOnlyItem.Excluded = !this.readOnlyItemValue.Included;
+                    // Excluded is the opposite of the Included value just set above.
+                    readOnlyItem.Excluded = !readOnlyItem.Included;
                 }                
                 else
                 {
