@@ -1042,7 +1042,8 @@ namespace TAControlLibrary.FilterControls
 			}
 
 			// The old entries are cleared before the file is read. A file that fails to parse
-			// leaves the list empty or only partly loaded.
+			// restores the previous entries.
+			List<FilterEntry> previousEntries = new List<FilterEntry>(filterEntries);
 			try
 			{
 				// Remove the old items..
@@ -1083,6 +1084,9 @@ namespace TAControlLibrary.FilterControls
 			}
 			catch (System.Exception e)
 			{
+				filterEntries.Clear();
+				filterEntries.AddRange(previousEntries);
+				RefreshTree();
 				HandleException(e);
 				// inform the user
 				DialogResult dr2 = SimpleApiOriginal.ErrorMessageBox(StringTable.GetString(7147), StringTable.GetString(7220));
@@ -1569,6 +1573,7 @@ namespace TAControlLibrary.FilterControls
 			this.applyButton.Name = StringTable.GetString(7790);
 			this.applyButton.Size = new System.Drawing.Size(95, 28);
 			this.applyButton.Text = StringTable.GetString(3885);
+			this.applyButton.Click += new System.EventHandler(this.OnApplyClick);
 			// 
 			// filterTree
 			// 
