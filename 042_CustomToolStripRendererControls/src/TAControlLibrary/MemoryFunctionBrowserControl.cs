@@ -336,10 +336,9 @@ namespace TAControlLibrary
             // The function row takes the full hit count, while the root, namespace and class rows
             // get it truncated to int.
             virtualTreeExRoot.NumberOfHits += info.NumberOfHits;
-            // Trace data is counted twice at the function row, while the namespace and class rows
-            // above it add it once, so a function's figure is higher than its share of its
-            // parent's.
-            virtualTreeExRoot.DataTraceLen += info.DataTraceLen * 2;
+            // Trace data is counted once at the function row, as at the namespace and class rows
+            // above it, so a function's figure is its share of its parent's.
+            virtualTreeExRoot.DataTraceLen += info.DataTraceLen;
 
         }
 
