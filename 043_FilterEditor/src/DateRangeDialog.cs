@@ -35,7 +35,8 @@ namespace FilterEditor
             {
                 // A disabled start no longer constrains the end, so the end may go back down to
                 // the outer limit.
-                this.endDateTimePicker.MinDate = (DateTime)this.MinimumLimit;
+                this.endDateTimePicker.MinDate =
+                    new DateTime(Math.Max(((DateTime)this.MinimumLimit).Ticks, DateTimePicker.MinimumDateTime.Ticks));
             }
             else
             {
@@ -52,7 +53,8 @@ namespace FilterEditor
             this.endDateTimePicker.Enabled = this.endEnabledCheckBox.Checked;
             if (!this.endDateTimePicker.Enabled)
             {
-                this.startDateTimePicker.MaxDate = (DateTime)this.MaximumLimit;
+                this.startDateTimePicker.MaxDate =
+                    new DateTime(Math.Min(((DateTime)this.MaximumLimit).Ticks, DateTimePicker.MaximumDateTime.Ticks));
             }
             else
             {
@@ -82,10 +84,11 @@ namespace FilterEditor
                     value = this.MaximumLimit;
                 }
 
-                this.startDateTimePicker.Value = (DateTime)value;
+                this.startDateTimePicker.Value = new DateTime(Math.Min(this.startDateTimePicker.MaxDate.Ticks,
+                    Math.Max(this.startDateTimePicker.MinDate.Ticks, ((DateTime)value).Ticks)));
                 // A start at or below the outer minimum reads as "no start bound", so the picker
                 // is switched off and the getter returns DateTime.MinValue.
-                if (this.startDateTimePicker.Value <= (DateTime)this.MinimumLimit)
+                if ((DateTime)value <= (DateTime)this.MinimumLimit)
                 {
                     this.startDateTimePicker.Enabled = false;
                 }
@@ -115,10 +118,11 @@ namespace FilterEditor
                     value = this.MinimumLimit;
                 }
 
-                this.endDateTimePicker.Value = (DateTime)value;
+                this.endDateTimePicker.Value = new DateTime(Math.Min(this.endDateTimePicker.MaxDate.Ticks,
+                    Math.Max(this.endDateTimePicker.MinDate.Ticks, ((DateTime)value).Ticks)));
                 // An end at or above the outer maximum reads as "no end bound". The getter then
                 // returns DateTime.MaxValue.
-                if (this.endDateTimePicker.Value >= (DateTime)this.MaximumLimit)
+                if ((DateTime)value >= (DateTime)this.MaximumLimit)
                 {
                     this.endDateTimePicker.Enabled = false;
                 }
