@@ -259,8 +259,8 @@ namespace FilterEditor
 			}
 			node = functionNode;
 			node.Size += function.CallCount;
-			// A function node counts DataTraceLen twice, while its ancestors count it once.
-			node.FileCount += 2L * function.DataTraceLen;
+			// A function node counts DataTraceLen once, like its ancestors.
+			node.FileCount += function.DataTraceLen;
 		}
 		void OnSortColumnChanged(object sender, System.EventArgs e)
 		{
