@@ -626,13 +626,10 @@ namespace FilterEditor
                 }
 
 
-                // The reselect runs on a worker thread. selectFilterEntry marshals back to the
-                // tree with Invoke, which blocks that worker, not the UI thread, until the tree
-                // has been resorted and refreshed. This lets the current edit finish before the
-                // rows are rebuilt.
-                System.Threading.Thread t = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(this.selectFilterEntry));
-
-                t.Start(filterEntry);
+                // The reselect is posted to the tree with BeginInvoke, so it runs on the UI
+                // thread once the current handler returns. This lets the current edit finish
+                // before the rows are rebuilt.
+                this.contextTree.BeginInvoke(new FilterEntryHandler(this.selectFilterEntry), new object[] { filterEntry });
             }
             catch (ArgumentException exc)
             {
