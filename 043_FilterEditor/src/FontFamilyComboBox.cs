@@ -37,21 +37,25 @@ namespace FilterEditor
 
 					FontFamily family = (FontFamily)this.Items[e.Index];
 
-					// A family without a regular style falls back to a fixed face, so items are
+					// A family without an italic style falls back to a fixed face, so items are
 					// still drawn by name.
-					if (family.IsStyleAvailable(FontStyle.Regular))
+					if (family.IsStyleAvailable(FontStyle.Italic))
 					{
-						System.Drawing.Font font = new System.Drawing.Font(family, 12f, FontStyle.Italic, GraphicsUnit.Pixel);
-
-						e.Graphics.DrawString(family.GetName(0), font, new System.Drawing.SolidBrush(System.Drawing.Color.Black), e.Bounds);
+						using (System.Drawing.Font font = new System.Drawing.Font(family, 12f, FontStyle.Italic, GraphicsUnit.Pixel))
+						using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(System.Drawing.Color.Black))
+						{
+							e.Graphics.DrawString(family.GetName(0), font, brush, e.Bounds);
+						}
 
 						return;
 					}
 
 					// The fallback face name comes from the string pool, entry 588.
-					System.Drawing.Font fallbackFont = new System.Drawing.Font(StringPool.ReadString(588), 12f, FontStyle.Italic, GraphicsUnit.Pixel);
-
-					e.Graphics.DrawString(family.GetName(0), fallbackFont, new System.Drawing.SolidBrush(System.Drawing.Color.Black), e.Bounds);
+					using (System.Drawing.Font fallbackFont = new System.Drawing.Font(StringPool.ReadString(588), 12f, FontStyle.Italic, GraphicsUnit.Pixel))
+					using (System.Drawing.SolidBrush fallbackBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black))
+					{
+						e.Graphics.DrawString(family.GetName(0), fallbackFont, fallbackBrush, e.Bounds);
+					}
 				}
 			}
 		}
