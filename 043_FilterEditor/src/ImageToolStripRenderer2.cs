@@ -85,8 +85,10 @@ namespace FilterEditor
 			// strip uncovered.
 			if (backgroundImage.Height < e.AffectedBounds.Height | backgroundImage.Width < e.AffectedBounds.Width)
 			{
-				// The first copy made before this line is not disposed when it is replaced here.
-				bitmap = new Bitmap(bitmap, new Size(bitmap.Width * 2, bitmap.Height * 2));
+				// The first copy made before this line is disposed once it has been replaced here.
+				Bitmap original = bitmap;
+				bitmap = new Bitmap(original, new Size(original.Width * 2, original.Height * 2));
+				original.Dispose();
 			}
 			// Drawn at the origin without tiling or stretching, so any area beyond the bitmap
 			// keeps whatever was painted underneath.
@@ -120,7 +122,9 @@ namespace FilterEditor
 			Bitmap bitmap = new Bitmap(backgroundImage);
 			if (backgroundImage.Height < e.ToolStripPanel.Bounds.Height | backgroundImage.Width < e.ToolStripPanel.Bounds.Width)
 			{
-				bitmap = new Bitmap(bitmap, new Size(bitmap.Width * 2, bitmap.Height * 2));
+				Bitmap original = bitmap;
+				bitmap = new Bitmap(original, new Size(original.Width * 2, original.Height * 2));
+				original.Dispose();
 			}
 			e.Graphics.DrawImage(bitmap, 0, 0);
 			bitmap.Dispose();
