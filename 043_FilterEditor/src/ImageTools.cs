@@ -15,7 +15,7 @@ namespace FilterEditor {
         public FilterEntryPriorityComparer() { }
 
         public int Compare(FilterEntry x, FilterEntry y)
-        { return x.Priority - y.Priority; }
+        { return x.Priority.CompareTo(y.Priority); }
     }
 
     public class UnprioritizedFilterEntry : FilterEntry
@@ -93,9 +93,9 @@ namespace FilterEditor {
                 A1 image = new A2(bounds.Width, bounds.Height);
                 using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(image))
                 {
-                    using (A6 brush = new A6(bounds,
+                    using (A6 brush = new A6(new A7(0, 0, bounds.Width, bounds.Height),
                         startColor, endColor, System.Drawing.Drawing2D.LinearGradientMode.Vertical))
-                    { graphics.FillRectangle(brush, bounds); }
+                    { graphics.FillRectangle(brush, new A7(0, 0, bounds.Width, bounds.Height)); }
                 }
                 return image;
             }
