@@ -22,6 +22,8 @@ namespace FilterEditor
 			totalCount = capacity;
 			InitializeComponent();
 			TotalCount = capacity;
+			secondPercentUpDown.ValueChanged -= new EventHandler(secondPercentUpDown_ValueChanged);
+			firstPercentUpDown.ValueChanged -= new EventHandler(firstPercentUpDown_ValueChanged);
 			secondPercentUpDown.ValueChanged += new EventHandler(secondPercentUpDown_ValueChanged);
 			firstPercentUpDown.ValueChanged += new EventHandler(firstPercentUpDown_ValueChanged);
 			rangeSlider.Minimum = 0;
