@@ -189,7 +189,7 @@ namespace FilterEditor
 
 			Execute = 4,
 
-			ReadWrite = Write | Execute
+			ReadWrite = Read | Write
 		}
 	}
 }
