@@ -30,7 +30,7 @@ namespace FilterEditor
 			MaximumLimit = 100;
 
 			minimumUpDown.Minimum = maximumUpDown.Minimum = Convert.ToDecimal(minimumLimit);
-			maximumUpDown.Minimum = maximumUpDown.Maximum = Convert.ToDecimal(maximumLimit);
+			minimumUpDown.Maximum = maximumUpDown.Maximum = Convert.ToDecimal(maximumLimit);
 		}
 
 		private void MinimumCheckBox_CheckedChanged(object sender, EventArgs e)
