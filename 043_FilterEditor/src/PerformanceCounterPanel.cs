@@ -91,6 +91,9 @@ namespace FilterEditor
 
             this.toolStripMain.RenderMode = System.Windows.Forms.ToolStripRenderMode.Professional;
 
+            treeLog.GetChildren -= new GetChildrenHandler(treeLog_GetChildren);
+            treeLog.GetCellData -= new GetCellDataHandler(treeLog_GetCellData);
+            treeLog.SetCellValue -= new SetCellValueHandler(treeLog_SetCellValue);
             treeLog.GetChildren += new GetChildrenHandler(treeLog_GetChildren);
             treeLog.GetCellData += new GetCellDataHandler(treeLog_GetCellData);
             treeLog.SetCellValue += new SetCellValueHandler(treeLog_SetCellValue);
