@@ -92,9 +92,9 @@ namespace FilterEditor
 				}
 				else
 				{
-					// Rounds the spinner to a whole number before comparing, so the three decimal
-					// places shown are dropped; a disabled bound reads as -1.
-					return (object)Math.Max((double)MinimumBound, Convert.ToInt64(leftValue.Value));
+					// Keeps the decimal places shown in the spinner when comparing; a disabled
+					// bound reads as -1.
+					return (object)Math.Max((double)MinimumBound, Convert.ToDouble(leftValue.Value));
 				}
 			}
 			set
@@ -135,9 +135,9 @@ namespace FilterEditor
 				}
 				else
 				{
-					// Rounds the spinner to a whole number and caps it at MaximumBound; a disabled
+					// Keeps the spinner's decimal places and caps it at MaximumBound; a disabled
 					// bound reads as -1.
-					return (object)Math.Min((double)MaximumBound, Convert.ToInt64(rightValue.Value));
+					return (object)Math.Min((double)MaximumBound, Convert.ToDouble(rightValue.Value));
 				}
 			}
 			set
