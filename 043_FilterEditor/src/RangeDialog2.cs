@@ -91,9 +91,8 @@ namespace FilterEditor
                 //if the minimum box is disabled, return -1 for unlimited
                 if(!this.numericMinimum.Enabled)
                 {
-                    // -1 is returned as a boxed int, not a long, so callers unboxing it as long
-                    // will throw.
-                    return -1;
+                    // -1 is returned as a boxed long, so callers can unbox it as long.
+                    return -1L;
                 }
 
                 // Value is a decimal, so it is converted back to long and kept at or above the
@@ -145,7 +144,7 @@ namespace FilterEditor
                 //if the maximum box is disabled, return -1 for unlimited
                 if(!this.numericMaximum.Enabled)
                 {
-                    return -1;
+                    return -1L;
                 }
 
                 // Kept at or below the absolute limit and returned as a long.
