@@ -130,8 +130,8 @@ namespace FilterEditor
 		[DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Content)]
 		[TypeConverter(typeof(ExpandableObjectConverter))]
 		public GradientToolStripRenderer ActiveRenderer {
-			// Throws InvalidCastException while the professional or system renderer is active.
-			get { return (GradientToolStripRenderer)ToolStripManager.Renderer; }
+			// Returns null while the professional or system renderer is active.
+			get { return ToolStripManager.Renderer as GradientToolStripRenderer; }
 		}
 	}
 
