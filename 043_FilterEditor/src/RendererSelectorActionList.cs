@@ -40,7 +40,8 @@ namespace FilterEditor
 
 		public void AddTabPage()
 		{
-			TabPage tabPage = new TabPage();
+			IDesignerHost host = GetService(typeof(IDesignerHost)) as IDesignerHost;
+			TabPage tabPage = host != null ? (TabPage)host.CreateComponent(typeof(TabPage)) : new TabPage();
 			tabPage.UseVisualStyleBackColor = true;
 			tabControl.TabPages.Add(tabPage);
 		}
@@ -57,7 +58,7 @@ namespace FilterEditor
 		public void ToggleShowBorders()
 		{
 			// Invalidate forces a repaint, so the border change shows at once in the designer.
-			tabControl.IsActive = !tabControl.IsActive;
+			GetPropertyByName("IsActive").SetValue(tabControl, !tabControl.IsActive);
 			tabControl.Invalidate();
 		}
 	}
