@@ -243,24 +243,24 @@ namespace FilterEditor {
                 // maximum. With Width 257, trackWidth is 227, so a centre at 15 gives 0 and a
                 // centre at 242 gives 100 when maximum is 100. The result is clamped so it never
                 // drops below Minimum.
-                return Math.Max((int)((minThumb.Left + minThumb.Width / 2 - 15) * 100 / trackWidth * 100d / maximum), Minimum);
+                return Math.Max((int)((minThumb.Left + minThumb.Width / 2 - 15) * 100 / trackWidth * maximum / 100d), Minimum);
             }
             set {
-                // Inverse of the getter. value * maximum / 100 is integer division and truncates.
+                // Inverse of the getter: value * 100d / maximum is the percent of the track.
                 // For value 50, maximum 100 and trackWidth 227: 50 * 227 / 100 + 15 - 5 = 123.5,
                 // so Left becomes 123. trackWidth is 0 until the first OnSizeChanged, so setting
                 // this earlier puts the thumb at the left tick.
-                double v = (value * maximum / 100) * (trackWidth / 100d) + 15 - (minThumb.Width / 2);
+                double v = (value * 100d / maximum) * (trackWidth / 100d) + 15 - (minThumb.Width / 2);
                 minThumb.Left = (int)v;
             }
         }
         public int SelectedMaximum {
             get {
                 // Same mapping as SelectedMinimum, but clamped so it never exceeds Maximum.
-                return Math.Min((int)((maxThumb.Left + maxThumb.Width / 2 - 15) * 100 / trackWidth * 100d / maximum), Maximum);
+                return Math.Min((int)((maxThumb.Left + maxThumb.Width / 2 - 15) * 100 / trackWidth * maximum / 100d), Maximum);
             }
             set {
-                double v = (value * maximum / 100) * (trackWidth / 100d) + 15 - (maxThumb.Width / 2);
+                double v = (value * 100d / maximum) * (trackWidth / 100d) + 15 - (maxThumb.Width / 2);
                 maxThumb.Left = (int)v;
             }
         }
