@@ -12,8 +12,8 @@ namespace FilterEditor
 		public ThemedCheckBox() : base()
 		{
 			this.BackColor = System.Drawing.Color.Transparent;
-			// The handler is attached to a static event and never removed, so the event keeps
-			// every instance reachable.
+			// The handler is attached to a static event, so it is removed again when the
+			// check box is disposed.
 			ToolStripManager.RendererChanged += new EventHandler(OnRendererChanged);
 		}
 
@@ -29,6 +29,15 @@ namespace FilterEditor
 			{
 				ForeColor = System.Drawing.Color.Black;
 			}
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				ToolStripManager.RendererChanged -= new EventHandler(OnRendererChanged);
+			}
+			base.Dispose(disposing);
 		}
 
 		public bool IsActive {
