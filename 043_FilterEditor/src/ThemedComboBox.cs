@@ -35,6 +35,15 @@ namespace FilterEditor
 			ToolStripManager.RendererChanged += new System.EventHandler(this.HandleRendererChanged);
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				ToolStripManager.RendererChanged -= new System.EventHandler(this.HandleRendererChanged);
+			}
+			base.Dispose(disposing);
+		}
+
 		// Event handlers
 		private void HandleRendererChanged(object sender, System.EventArgs e)
 		{
@@ -204,6 +213,7 @@ namespace FilterEditor
 									this.RaiseOverlayPaint(this, g, buttonRect);
 								}
 								this.RaiseBackgroundPaint(this, g, ColorBlend.ToRectangle(g.ClipBounds));
+								g.Dispose();
 								if (!this.DesignMode)
 								{
 									// 792 is sent to the control's own handle after painting;
