@@ -761,9 +761,9 @@ namespace ThemedControls
                                         }
                                     }
                                     endTag += startString;
-                                    // A hit that reaches the very end of source is not emitted as
-                                    // a highlight group.
-                                    if (source.Length > lengthOfStart + lengthOfHighlight)
+                                    // A hit that reaches the very end of source is emitted as a
+                                    // highlight group too.
+                                    if (source.Length >= lengthOfStart + lengthOfHighlight)
                                     {
                                         string highlightString = source.Substring(lengthOfStart, lengthOfHighlight);
                                         string badString = "{label class=\"l_u6e\">";
