@@ -78,6 +78,7 @@ namespace FilterEditor
 							// The slider is handed the whole client area, from (0, 0) to the
 							// control's width and height.
 							this.RaiseBarPaint(this, g, new Rectangle(0, 0, this.Width, this.Height));
+							g.Dispose();
 						}
 					}
 				}
