@@ -3,6 +3,7 @@ namespace FilterEditor
 	using System;
 	using System.ComponentModel;
 	using System.Drawing;
+	using System.Runtime.InteropServices;
 	using System.Windows.Forms;
 
 	/// <summary>
@@ -14,6 +15,9 @@ namespace FilterEditor
 	{
 		// Fields
 		private bool isActive = true;
+
+		[DllImport("user32.dll")]
+		private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
 
 		// Methods
 		public ThemedTabControl()
@@ -53,7 +57,10 @@ namespace FilterEditor
 				{
 					// The window DC covers the whole control, so tab headers can be drawn over the
 					// native ones.
-					Graphics g = Graphics.FromHdc(NativeMethods.GetWindowDC(this.Handle));
+					IntPtr hdc = NativeMethods.GetWindowDC(this.Handle);
+					Graphics g = Graphics.FromHdc(hdc);
+					try
+					{
 
 					NativeMethods.CursorPosition cursor = new NativeMethods.CursorPosition();
 
@@ -99,6 +106,12 @@ namespace FilterEditor
 							// no tab is custom drawn.
 							page.ForeColor = System.Drawing.Color.Black;
 						}
+					}
+					}
+					finally
+					{
+						g.Dispose();
+						ReleaseDC(this.Handle, hdc);
 					}
 				}
 			}
