@@ -412,6 +412,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			// With a single call, n - 1 would be zero, so both deviations are set to 0 directly.
 			if (list.Count == 1)
 			{
+				_avgTotal = (double)total;
+				_avgOwn = (double)own;
 				_sigmaTotal = 0.0;
 				_sigmaOwn = 0.0;
 			}
