@@ -124,7 +124,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					switch (this.toolStripComboBoxAggregationType.Text.ToLower())
 					{
 						case "min":
-							viewPortKeyValues = m.aggregate(viewPortKeyValues, 1);
+							viewPortKeyValues = m.aggregate(viewPortKeyValues, Chart.AggregateMin);
 							break;
 
 						case "max":
@@ -132,6 +132,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 							break;
 
 						default:
+							viewPortKeyValues = m.aggregate(viewPortKeyValues, 1);
 							break;
 					}
 					viewPortMLine[thread] = viewPortKeyValues;
@@ -599,7 +600,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					switch (this.toolStripComboBoxAggregationType.Text.ToLower())
 					{
 						case "min":
-							seriesData = m.aggregate(seriesData, 1);
+							seriesData = m.aggregate(seriesData, Chart.AggregateMin);
 							break;
 
 						case "max":
@@ -607,6 +608,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 							break;
 
 						default:
+							seriesData = m.aggregate(seriesData, 1);
 							break;
 					}
 				}
@@ -635,7 +637,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					if (this._thread2SeriesOwnTime.ContainsKey(thread))
 					{
 
-						double[] seriesOwnData = this._thread2SeriesOwnTime[thread];
+						double[] seriesOwnData = new List<double>(this._thread2SeriesOwnTime[thread]).ToArray();
+						if (m != null)
+							seriesOwnData = m.aggregate(seriesOwnData, 1);
 						string a = "Own: " + methodName ;
 						if (thread.ThreadId != 0) a += "   " + string.Format("(Thread: {0})", thread.ThreadId);
 
