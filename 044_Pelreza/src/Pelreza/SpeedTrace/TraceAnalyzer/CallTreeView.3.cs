@@ -1189,7 +1189,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             // 
             this.editMenuItem.Image = global::Pelreza.SpeedTracePro.TraceAnalyzer.Properties.Resources.CallStackView;
             this.editMenuItem.Name = StringPool.GetString(102089);
-            this.editMenuItem.ShortcutKeys = System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.M;
+            this.editMenuItem.ShortcutKeys = System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.A;
             this.editMenuItem.Size = new System.Drawing.Size(288, 22);
             this.editMenuItem.Text = StringPool.GetString(86484);
             this.editMenuItem.Click += new System.EventHandler(this.OnShowAllCallstacksClick);
