@@ -184,9 +184,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		{
 			try
 			{
-				// With this setting, each column gets a fixed direction whenever it becomes the
-				// sort column, whatever the user chose.
-				if (SpeedTraceConfiguration.ProfileFixDataSortDirection)
+				// With this setting, each column gets a fixed direction whenever the user makes it
+				// the sort column, whatever the user chose.
+				if (SpeedTraceConfiguration.ProfileFixDataSortDirection && sender != null)
 				{
 					var sortColumn = calleeTree.SortColumn;
 					if (sortColumn == callsColumn2)
@@ -238,7 +238,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		{
 			try
 			{
-				if (SpeedTraceConfiguration.ProfileFixDataSortDirection)
+				if (SpeedTraceConfiguration.ProfileFixDataSortDirection && sender != null)
 				{
 					var sortColumn = parentTree.SortColumn;
 					if (sortColumn == methodNameColumn)
