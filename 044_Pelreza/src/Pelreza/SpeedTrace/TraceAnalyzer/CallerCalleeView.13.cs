@@ -600,7 +600,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             {
                 #region build search cache info
 
-                searchstring = e._searchstring;
+                searchstring = e._matchWholeWorldSearch
+                    ? e._searchstring
+                    : TraceView.WrapWithWildcards(e._searchstring);
                 caseSensitive = e._caseSensitive;
                 matchWholeWorldSearch = e._matchWholeWorldSearch;
                 useAutoFSL = e._useAutoFSL;
