@@ -212,7 +212,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         {
             while (true)
             {
-                if (lastRow.ChildItems.Count <= 0) return lastRow;
+                if (lastRow.ChildItems == null || lastRow.ChildItems.Count <= 0) return lastRow;
                 lastRow = lastRow.ChildRowByIndex(lastRow.ChildItems.Count - 1);
             }
         }
@@ -241,7 +241,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
         private Row GetLastDescendantRecursive(Row currentRow)
         {
-            if (currentRow.ChildItems.Count > 0)
+            if (currentRow.ChildItems != null && currentRow.ChildItems.Count > 0)
             {
                 Row lastRow = currentRow.ChildRowByIndex(currentRow.ChildItems.Count - 1);
                 return GetLastDescendantRecursive(lastRow);
