@@ -212,7 +212,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		{
 			if (disposing)
 			{
-				return;
+				if (components != null)
+				{
+					components.Dispose();
+				}
 			}
 
 			base.Dispose( disposing );
