@@ -48,6 +48,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       currentThreadId = b;
       bool e = false;
       CallerCalleeList m = CalculateCallerCallee(a, ref e);
+      if (m == null)
+      {
+        return;
+      }
       CallTreeNode.ShowProgress = false;
       ProgressInfo o = new ProgressInfo
       {
