@@ -78,6 +78,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 SaveColumnState(gcColumn2);
                 SaveColumnState(depthColumn);
                 SaveColumnState(endColumn);
+                columnsHidden = true;
                 namespaceColumn.Active = false;
                 averageOwnTimeColumn.Active = false;
                 callerNameColumn2.Active = false;
@@ -104,6 +105,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             {
                 // Only columns that were saved earlier change; the others keep their current
                 // state.
+                columnsHidden = false;
                 RestoreColumnState(idleColumn);
                 RestoreColumnState(addressColumn);
                 RestoreColumnState(callCountColumn2);
@@ -156,11 +158,14 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
         }
 
+        private bool columnsHidden;
+
         private void SaveColumnState(Column column)
         {
             // Saves are keyed by column name, so a later save for the same name overwrites the
             // earlier one.
-            columnVisibility[column.Name] = column.Active;
+            if (!columnsHidden)
+                columnVisibility[column.Name] = column.Active;
         }
 
         private void RestoreColumnState(Column column)
