@@ -1241,6 +1241,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			this.callerTree.Columns.Add(this.cpuCallerColumn);
 			this.callerTree.Columns.Add(this.weightDeltaColumn);
 			this.callerTree.ContextMenuStrip = this.calleeContextMenu;
+			this.callerTree.Editors.Add(this.callerCellEditor);
 			this.callerTree.Editors.Add(this.calleeCellEditor);
 			this.callerTree.Enabled = true;
 			this.callerTree.Location = new System.Drawing.Point(0, 292);
