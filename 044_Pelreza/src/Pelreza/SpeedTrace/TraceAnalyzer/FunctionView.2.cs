@@ -674,7 +674,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             // Starts another instance of this same assembly with a send-cmd argument carrying the
             // method ID and the current file name; the new process is not waited on.
             ProcessStartInfo start = new ProcessStartInfo(GetType().Assembly.Location,
-                string.Format("send-cmd 4111 {0} {1}", methodID, MainClass.FileName));
+                string.Format("send-cmd 4111 {0} \"{1}\"", methodID, MainClass.FileName));
             // Applied to the start info before Process.Start so it takes effect for the new
             // process.
             Utility.DisableProfiling(start);
