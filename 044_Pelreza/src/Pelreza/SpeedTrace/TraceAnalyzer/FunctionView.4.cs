@@ -694,7 +694,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             this.expandAllMenuItem.Name = "clearBookmarksToolStripMenuItem";
             this.expandAllMenuItem.Size = new System.Drawing.Size(227, 22);
             this.expandAllMenuItem.Text = "Clear Markers";
-            this.expandAllMenuItem.CheckStateChanged += new System.EventHandler(this.OnClearBookmarksClick);
+            this.expandAllMenuItem.Click += new System.EventHandler(this.OnClearBookmarksClick);
             this.expandAllMenuItem.Click += new System.EventHandler(this.OnRefreshFromMenuClicked);
             // 
             // eighthSeparator
