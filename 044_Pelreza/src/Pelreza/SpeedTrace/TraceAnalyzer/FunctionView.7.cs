@@ -249,6 +249,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             string text = e._searchstring;
             if (e._matchWholeWorldSearch == false)
                 text = TraceView.WrapWithWildcards(text);
+            e._searchstring = text;
 
             bool result = RunSearch(e) > 0;
             if (result)
