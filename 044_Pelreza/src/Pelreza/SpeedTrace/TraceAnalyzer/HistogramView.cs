@@ -445,14 +445,14 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 {
                     if (this.tsListTypes != null)
                     {
-                        if (this.tsListTypes.SelectedText != null)
+                        if (this.tsListTypes.Text != null)
                         {
-                            if (this.tsListTypes.SelectedText == StringPool.GetString(69689))
+                            if (this.tsListTypes.Text == StringPool.GetString(69689))
                             {
                                 return StringPool.GetString(69689);
                             }
 
-                            if (this.tsListTypes.SelectedText == StringPool.GetString(69668))
+                            if (this.tsListTypes.Text == StringPool.GetString(69668))
                             {
                                 return StringPool.GetString(69668);
                             }
@@ -474,7 +474,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         {
             if (disposing)
             {
-                return;
+                if (this.components != null)
+                {
+                    this.components.Dispose();
+                }
             }
 
             base.Dispose(disposing);
@@ -1438,6 +1441,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
             if (count == 1)
             {
+                this._avgNanos = avg;
                 this._deviation = 0.0;
             }
             else
@@ -1466,10 +1470,11 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 this._deviation = Math.Sqrt(sqSum / (count - 1));
             }
 
-            // Bar width is an eighth of the deviation, so it is in TotalTime units, like the
+            // Bar width is an eighth of the deviation (or the average, at least 1, when the
+            // deviation is zero), so it is in TotalTime units, like the
             // average and deviation. Example: deviation 8000 gives bars 1000 wide. The filter
             // checks above compare nanoseconds from GetNanos instead.
-            this._histogramBarWidth = this._deviation / 8.0;
+            this._histogramBarWidth = this._deviation > 0 ? this._deviation / 8.0 : Math.Max(avg, 1.0);
             if (this._allCalls < 10000)
             {
                 if (this.tsListTypes.Text == StringPool.GetString(69668))
@@ -1711,7 +1716,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
         protected virtual void toolStripButtonApplyFilter_Click(object sender, EventArgs e)
         {
-            this.ShowHistory(this.allData, this.tsListTypes.SelectedText);
+            this.ShowHistory(this.allData, this.tsListTypes.Text);
             this.RefreshTimings();
         }
 
