@@ -536,13 +536,13 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 // if already in memory load trace analyzer
                 if (mFormMain != null)
                 {
+                    // While a load is in progress a second request is refused with -1.
+                    if (mIsApplicationRunning)
+                    {
+                        return -1;
+                    }
                     try
                     {
-                        // While a load is in progress a second request is refused with -1.
-                        if (mIsApplicationRunning)
-                        {
-                            return -1;
-                        }
                         mIsApplicationRunning = true;
                         FormMain.LoadOutput(FileName);
                     }
@@ -634,8 +634,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 mFormMain.TopMost = false;
                 Application.Run(mFormMain);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                mIsApplicationRunning = false;
+                FormMain.HandleException(e);
             }
         }
 
