@@ -188,7 +188,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         if (searchWindow != null)
           return;
 
-        searchWindow = new SearchWindow(this, analyzedData.FunctionsAllThreads,
+        searchWindow = new SearchWindow(this, this.CallTreeFunctions,
             StringPool.GetString(109154));
         searchWindow.SetFilter(false);
         searchWindow.ActivateLinking(false);
