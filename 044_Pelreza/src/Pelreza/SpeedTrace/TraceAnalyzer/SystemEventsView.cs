@@ -1872,10 +1872,17 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 return;
             if (overviewTimes == null) {
                 // When zoomed, the whole trace is fetched and bucketed with the viewport set to
-                // full width for the moment. The Fill calls overwrite seriesData and the stored
-                // event lists with full-trace data. The viewport fields are then set back
-                // directly, without updateViewPort.
+                // full width for the moment. The Fill calls put full-trace data in seriesData,
+                // which is copied for the overview before the zoomed series, buckets and event
+                // lists are put back. The viewport fields are set back directly, without
+                // updateViewPort.
+                Dictionary<string, double[]> sourceSeries = seriesData;
                 if (chartViewer.ViewPortLeft > 0d || chartViewer.ViewPortWidth < 1d) {
+                    Dictionary<string, double[]> zoomedSeries = new Dictionary<string, double[]>(seriesData);
+                    List<IoTraceEvent> zoomedIo = ioEvents;
+                    List<NetworkEvent> zoomedNetwork = networkEvents;
+                    List<RegistryTraceEvent> zoomedRegistry = registryEvents;
+                    List<TraceEvent> zoomedMessages = messageEvents;
                     double traceStart = TraceStartOffset;
                     double traceLength = 1d * totalDuration;
                     FormMain.SessionState state = FormMain.Instance.GetSessionState(CurrentTracePath, ToTicks(traceStart), ToTicks(traceStart + traceLength));
@@ -1892,6 +1899,15 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                     FillMessageSeries(state.MessageEvents);
                     chartViewer.ViewPortWidth = width;
                     chartViewer.ViewPortLeft = left;
+                    sourceSeries = new Dictionary<string, double[]>(seriesData);
+                    seriesData.Clear();
+                    foreach (KeyValuePair<string, double[]> pair in zoomedSeries)
+                        seriesData[pair.Key] = pair.Value;
+                    ioEvents = zoomedIo;
+                    networkEvents = zoomedNetwork;
+                    registryEvents = zoomedRegistry;
+                    messageEvents = zoomedMessages;
+                    bucketOrigin = BuildBuckets(ticksPerMs);
                 }
                 else {
                     overviewTimes = bucketTimes;
@@ -1900,7 +1916,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 // arrays themselves are shared, which holds because the Fill methods replace
                 // arrays rather than change them.
                 overviewSeries = new Dictionary<string, double[]>();
-                foreach (KeyValuePair<string, double[]> pair in seriesData)
+                foreach (KeyValuePair<string, double[]> pair in sourceSeries)
                     overviewSeries[pair.Key] = pair.Value;
             }
             XYChart overview = new XYChart(plotWidth + 80, viewPort.Height, 15790335, 0, 1);
@@ -2532,8 +2548,16 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         }
 
         protected override void Dispose(bool disposing) {
-            if (disposing)
-                return;
+            if (disposing) {
+                if (components != null)
+                    components.Dispose();
+                if (toolTipTimer != null)
+                    toolTipTimer.Dispose();
+                if (resizeTimer != null)
+                    resizeTimer.Dispose();
+                if (commentToolTip != null)
+                    commentToolTip.Dispose();
+            }
             base.Dispose(disposing);
         }
 
