@@ -104,7 +104,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         {
             String match = e._searchstring;
             if (!e._matchWholeWorldSearch)
+            {
                 match = WrapWithWildcards(match);
+                e._searchstring = match;
+            }
             
             
             
@@ -361,7 +364,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                         // Not matched yet - check function parameters
                         if( !match && currentNode.FunctionArgumentsAsText != null)
                         {
-                            itemString = currentNode.FunctionArgumentsAsText.ToLower();
+                            itemString = e._caseSensitive ? currentNode.FunctionArgumentsAsText : currentNode.FunctionArgumentsAsText.ToLower();
                             match = Utility.IsMatch(search, itemString);
                         }
                         if( !match )
@@ -369,7 +372,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                             // Not matched yet - check function results
                             if( currentNode.FunctionResultAsText != null )
                             {
-                                itemString = currentNode.FunctionResultAsText.ToLower();
+                                itemString = e._caseSensitive ? currentNode.FunctionResultAsText : currentNode.FunctionResultAsText.ToLower();
                                 match = Utility.IsMatch(search, itemString);
                             }
                         }
@@ -567,7 +570,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                         // Not matched yet - check function parameters
                         if( !match && currentNode.FunctionArgumentsAsText != null)
                         {
-                            itemString = currentNode.FunctionArgumentsAsText.ToLower();
+                            itemString = e._caseSensitive ? currentNode.FunctionArgumentsAsText : currentNode.FunctionArgumentsAsText.ToLower();
                             match = Utility.IsMatch(search, itemString);
                         }
                         if( !match )
@@ -575,7 +578,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                             // Not matched yet - check function results
                             if( currentNode.FunctionResultAsText != null )
                             {
-                                itemString = currentNode.FunctionResultAsText.ToLower();
+                                itemString = e._caseSensitive ? currentNode.FunctionResultAsText : currentNode.FunctionResultAsText.ToLower();
                                 match = Utility.IsMatch(search, itemString);
                             }
                         }
