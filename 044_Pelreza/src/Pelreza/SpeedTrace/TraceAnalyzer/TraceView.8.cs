@@ -501,11 +501,12 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
 			for (Row rowPrev = GetPreviousRow(rowCurrent); rowPrev != null; rowPrev = GetPreviousRow(rowPrev))
 			{
-				// Reaching a row with a null item ends the search with false.
-				if (rowPrev.Item == null)
+				// Rows with a null item are skipped, except children of a return-value group.
+				if (rowPrev.Item == null &&
+				    (rowPrev.ParentRow == null || !(rowPrev.ParentRow.Item is VirtualTraceEntryReturnValueInfo)))
 				{
 					findPreviousMenuItem.Enabled = true;
-					return false;
+					continue;
 				}
 
 				string rowValue = string.Empty;
