@@ -941,6 +941,11 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			}
 			catch (Exception)
 			{
+				mViewer.ViewPortChanged -= new ChartDirector.WinViewPortEventHandler(mViewer_ViewPortChanged);
+				mViewer.ViewPortChanged += new ChartDirector.WinViewPortEventHandler(mViewer_ViewPortChanged);
+				mScrollBar.ResumeLayout();
+				mViewer.ResumeLayout();
+				ResumeLayout();
 			}
 		}
 
@@ -2159,7 +2164,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			System.Drawing.Image image = chart.makeImage();
 			Action<object> updateUI = (state) =>
 			{
-				mViewer.Image = image;
+				viewPort.Image = image;
 				viewPort.Chart = chart;
 				viewPort.Viewer = mViewer;
 			};
