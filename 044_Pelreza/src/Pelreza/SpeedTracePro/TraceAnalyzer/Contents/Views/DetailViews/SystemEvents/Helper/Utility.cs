@@ -216,11 +216,12 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
                 // Letters with no mapping return 0 and are skipped.
                 if (op != 0)
                 {
-                    // The first drive letter from A to Z whose target occurs anywhere in the path
-                    // wins, and every occurrence is replaced.
-                    if (devicePath.Contains(result.ToString()))
+                    // The first drive letter from A to Z whose target is a whole leading path
+                    // component wins, and that leading target is replaced.
+                    var target = result.ToString();
+                    if (devicePath.StartsWith(target + "\\", StringComparison.Ordinal) || devicePath.Equals(target, StringComparison.Ordinal))
                     {
-                        return devicePath.Replace(result.ToString(), path);
+                        return path + devicePath.Substring(target.Length);
                     }
                 }
             }
