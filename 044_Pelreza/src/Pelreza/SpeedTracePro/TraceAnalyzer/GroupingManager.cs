@@ -128,6 +128,20 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer
 					// are summed from this flat list.
 					mcalltreeRootInput = targetRoot as CallTreeNode;
 				}
+				else
+				{
+					CallTreeNode threadInput = new CallTreeNode();
+					foreach(CallTreeNode node in nodes)
+					{
+						if(node.IsVisible)
+						{
+							threadInput.AddChild(new ClonedLinkedCallTreeNode(node));
+						}
+					}
+					mcalltreeRootInput = threadInput;
+					fillThreadNodesVisible();
+					(targetRoot as CallTreeNode).UpdateBranchInfo(false);
+				}
 
 				if(groupByNameSpace)
 				{
