@@ -711,12 +711,12 @@ namespace TAControlLibrary.TimeLineControls.Threads
             double[] values = timestamps;
             if (values.Length >= width)
             {
-                ArrayMath m = new ArrayMath(this.timestamps);
+                ArrayMath m = new ArrayMath(timestamps);
                 // selectRegularSpacing turns m into a classifier that marks every n-th sample, and
                 // aggregate groups the timestamps by it, keeping the first of each group. With
                 // 10000 timestamps and width 800, n = 10000 / (800 / 2) = 25, so about 400 points
                 // are drawn.
-                ArrayMath ms = m.selectRegularSpacing(this.timestamps.Length / (width / imageReplaceCount));
+                ArrayMath ms = m.selectRegularSpacing(timestamps.Length / (width / imageReplaceCount));
                 values = m.aggregate(timestamps, Chart.AggregateFirst);
             }
             dataControl.setXData(values);
@@ -783,10 +783,10 @@ namespace TAControlLibrary.TimeLineControls.Threads
             values = timestamps;
             if (values.Length >= imageWidth)
             {
-                m = new ArrayMath(this.timestamps);
+                m = new ArrayMath(timestamps);
                 // The same classifier m is used for the data series below, so the averaged values
                 // stay aligned with the first timestamp of each group.
-                ArrayMath mp = m.selectRegularSpacing(this.timestamps.Length / (imageWidth / imageReplaceCount));
+                ArrayMath mp = m.selectRegularSpacing(timestamps.Length / (imageWidth / imageReplaceCount));
                 values = m.aggregate(timestamps, Chart.AggregateFirst);
             }
             if (dataSeries != null)
@@ -905,7 +905,7 @@ namespace TAControlLibrary.TimeLineControls.Threads
                         double currentSeconds = Math.Floor(ticks[i]);
                         double t = Math.Round(ticks[i], 3);
                         double fraction = t - currentSeconds;
-                        string microSecs = String.Format("{0:uuuuuu}", fraction * 1000);
+                        string microSecs = String.Format("{0:000000}", fraction * 1000);
                         // When the formatted fraction comes out as all zeros, the tick is treated
                         // as the start of the next whole second.
                         if (microSecs == "000000")
@@ -1213,8 +1213,7 @@ namespace TAControlLibrary.TimeLineControls.Threads
 
         private void ViewPortControl_ViewPortChanged(object sender, WinViewPortEventArgs e)
         {
-            // The flag is cleared on entry and set again only for the length of this handler.
-            viewportChanging = false;
+            // The flag is set only for the length of this handler.
             if (viewportChanging)
             {
                 return;
@@ -1222,6 +1221,7 @@ namespace TAControlLibrary.TimeLineControls.Threads
             viewportChanging = true;
             if (!this.Visible)
             {
+                viewportChanging = false;
                 return;
             }
             // In sync mode the viewport change is handed on as a comment request: doComment takes
