@@ -219,7 +219,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Common
 				}
 			}
 
-			return (c > 0);
+			return (c > 0 && !opennd);
 		}
 
 		/// <summary>
