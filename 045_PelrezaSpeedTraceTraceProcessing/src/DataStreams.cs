@@ -668,7 +668,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         public unsafe Int64 GetStartCPUTime()
         {
             UInt32* lu32_Buffer = Buffer;
-            // GetStartCPUTime, GetEndTime and GetStartTime all read words 7 and 8.
+            // The start CPU time is words 7 and 8, low word first.
             return ((long)(*(lu32_Buffer + 7))) + ((long)(*(lu32_Buffer + 8)) << 32);
         }
 
@@ -679,7 +679,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         public unsafe Int64 GetEndTime()
         {
             UInt32* lu32_Buffer = Buffer;
-            return ((long)(*(lu32_Buffer + 7))) + ((long)(*(lu32_Buffer + 8)) << 32);
+            return ((long)(*(lu32_Buffer + 1))) + ((long)(*(lu32_Buffer + 2)) << 32);
         }
 
         /// <summary>
@@ -688,7 +688,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         public unsafe Int64 GetStartTime()
         {
             UInt32* lu32_Buffer = Buffer;
-            return ((long)(*(lu32_Buffer + 7))) + ((long)(*(lu32_Buffer + 8)) << 32);
+            return ((long)(*(lu32_Buffer + 3))) + ((long)(*(lu32_Buffer + 4)) << 32);
         }
 
         public override bool isAutoSaveResumeEx2
