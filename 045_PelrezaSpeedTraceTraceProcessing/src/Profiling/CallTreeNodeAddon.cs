@@ -247,7 +247,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
         public bool Enqueue(T item)
         {
             int newTail = (_head + 1) % _queueSize;
-            if (newTail == _tail)
+            if (newTail == (_tail + _queueSize) % _queueSize)
                 return false;// "Full queue";
             _head = (_head + 1) % _queueSize;
             _myData[_head] = item;
@@ -272,7 +272,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
             for (int i = 0; i < refunds.Count; i++)
             {
                 int newHead = (_head + 1) % _queueSize;
-                if (newHead == _tail)
+                if (newHead == (_tail + _queueSize) % _queueSize)
                     break;// "Full queue";
                 _myData[newHead] = refunds[i];
                 _head = newHead;
