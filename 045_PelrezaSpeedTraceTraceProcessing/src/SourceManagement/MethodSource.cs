@@ -59,8 +59,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing.SourceManagement
 
                 try
                 {
-                    StreamReader sr = new StreamReader(SourceFileName);
-                    _source = sr.ReadToEnd();
+                    using (StreamReader sr = new StreamReader(SourceFileName))
+                    {
+                        _source = sr.ReadToEnd();
+                    }
                 }
                 catch (Exception ex)
                 {
