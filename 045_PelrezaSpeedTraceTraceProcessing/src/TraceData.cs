@@ -235,7 +235,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
 			processor.CpuEventManager.Close();
 			processor.ClockTimeEventManager.Close();
 			processor.AsyncEventManager.Dispose();
-			// On cancel, the CPU and clock side files hold only part of the trace. Leaving them
+			// On cancel, the CPU, clock and written async side files hold only part of the trace. Leaving them
 			// would make the next run open them read-only because they already exist. A failed
 			// delete is ignored.
 			if (pAnalyzedData.WasCancelled)
@@ -250,6 +250,14 @@ namespace Pelreza.SpeedTrace.TraceProcessing
 					File.Delete(clockEventsFullPath);
 				}
 				catch {}
+				if (!processor.AsyncEventManager.ReadOnly)
+				{
+					try
+					{
+						File.Delete(asyncTasksFullPath);
+					}
+					catch {}
+				}
 			}
 
 			return pAnalyzedData;
