@@ -59,6 +59,11 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 		/// </summary>
 		public void UpdateBlockInfo(long offset)
 		{
+			if (!IsActive)
+			{
+				return;
+			}
+
 			if (Common.TraceProfilersInfo.InfoMain == null)
 			{
 				throw new ArgumentException("Profiling Info is Not set");
