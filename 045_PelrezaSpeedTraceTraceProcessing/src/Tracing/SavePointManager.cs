@@ -118,7 +118,8 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 		public virtual void Reset()
 		{
 			localEntry.Clear();
-
+			_suspendIndexManager = null;
+			currentThreadId = 0;
 		}
 
 		private static bool isEndReached(BinaryReader a) => a.BaseStream.Position >= a.BaseStream.Length - 1;
