@@ -98,13 +98,21 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
             this.stackFile.Write(d | 13);
             this.stackFile.Write((long)b.rawTimeStamp); // write the time, since time value is long, it should occupy 2 ints 
             this.stackFile.Write(d);//again for reading backward
-            this.stackFile.Write(e.Keys.Count);
+            int threadCount = 0;
+            foreach (uint tid in e.Keys)
+            {
+                if (e[tid].CallTreeCallStack != null)
+                    threadCount++;
+            }
+            this.stackFile.Write(threadCount);
 
             this.stackFile.Write(b.rawTimeStamp);
             this.stackFile.Write(0);
             foreach (uint tid in e.Keys)
             {
                 Stack stackItems = e[tid].CallTreeCallStack;
+                if (stackItems == null)
+                    continue;
                 // Each thread block is its length, its id, and then its method ids. The +2 counts
                 // the length and id words themselves.
                 this.stackFile.Write(stackItems.Count + 2);
@@ -135,7 +143,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
         }
 
         /// <summary>
-        /// Threads whose stack is null are skipped here but still written in _writeStack, so the
+        /// Threads whose stack is null are skipped here and in _writeStack, so the
         /// two loops must agree for d to be right.
         /// </summary>
         private int _getStackLength(HashtableEx<uint,ThreadInfo> e)
