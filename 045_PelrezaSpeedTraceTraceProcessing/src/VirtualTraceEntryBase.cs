@@ -244,7 +244,9 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     {
       BufferLength32 = integers.Length;
       // make enough trace buffer space for this item
+      ReleaseOwnedBuffer();
       IntPtr mem = Marshal.AllocCoTaskMem(integers.Length * sizeof(UInt32));
+      m_OwnedBuffer = mem;
       Buffer = (UInt32*)mem.ToPointer();
       // copy the buffer contents 
       int x = 0;
@@ -258,7 +260,9 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     protected virtual unsafe void Init8Managed(byte[] bytes)
     {
        BufferLength32 = bytes.Length/4;
+       ReleaseOwnedBuffer();
        IntPtr mem = Marshal.AllocCoTaskMem(bytes.Length);
+       m_OwnedBuffer = mem;
        Buffer = (UInt32 *)mem.ToPointer();
        int length = Math.Min(BufferLength32, bytes.Length/4);
         for (int i=0;i < length;i++)
@@ -298,6 +302,22 @@ namespace Pelreza.SpeedTrace.TraceProcessing
     public int    m_TraceBufferLength     = 0; // length in 32 Bit items
     // reference to the trace buffer. This is the data that makes up the entry
     public unsafe uint* m_TraceBuffer         = null;
+    // unmanaged memory allocated by this entry, released when the entry is reinitialised or collected
+    private IntPtr m_OwnedBuffer = IntPtr.Zero;
+
+    private void ReleaseOwnedBuffer()
+    {
+      if (m_OwnedBuffer != IntPtr.Zero)
+      {
+        Marshal.FreeCoTaskMem(m_OwnedBuffer);
+        m_OwnedBuffer = IntPtr.Zero;
+      }
+    }
+
+    ~VirtualTraceEntryBase()
+    {
+      ReleaseOwnedBuffer();
+    }
     
 #endregion
   }
