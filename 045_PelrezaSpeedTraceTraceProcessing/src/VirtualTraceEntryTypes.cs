@@ -216,6 +216,8 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         {
             Marshal.FreeCoTaskMem(new IntPtr(StaticBuffer));
         }
+        m_TraceBufferArgument = null;
+        m_TraceBufferArgumentLength = 0;
     }
     public unsafe static uint* StaticBuffer
     { 
@@ -454,7 +456,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                 else if (dtype == 25)
                 {
                     arrValues.Add(BitConverter.ToInt64(dataValues, posDataTypeStart));
-                    posDataTypeStart += 4;
+                    posDataTypeStart += 8;
                 }
                 else if (dtype == 254)
                 {
