@@ -19,6 +19,13 @@ namespace CustomToolStripRendererControls
             ToolStripManager.RendererChanged += new EventHandler(ToolStripRendererEnhancedContextMenu_RendererChanged);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                ToolStripManager.RendererChanged -= new EventHandler(ToolStripRendererEnhancedContextMenu_RendererChanged);
+            base.Dispose(disposing);
+        }
+
         #region Properties
         public bool IsRendered
         {
