@@ -131,7 +131,7 @@ namespace App.Resources
             if (leaf != null)
             {
                 NumberOfHits = included ? leaf.Info.NumberOfHits : 0;
-                DataTraceLen = included ? leaf.Info.DataTraceLen * 2 : 0;
+                DataTraceLen = included ? leaf.Info.DataTraceLen : 0;
                 return;
             }
             long hits = 0, data = 0;
@@ -139,8 +139,7 @@ namespace App.Resources
             {
                 child.Recount(child.Usage >= 0 ? child.Usage == 1 : included);
                 hits += child.NumberOfHits;
-                var childLeaf = child as TAControlLibrary.FunctionLeafNode;
-                data += childLeaf != null ? (child.DataTraceLen / 2) : child.DataTraceLen;
+                data += child.DataTraceLen;
             }
             NumberOfHits = hits;
             DataTraceLen = data;
