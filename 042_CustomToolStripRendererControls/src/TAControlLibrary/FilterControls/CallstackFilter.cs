@@ -1330,11 +1330,12 @@ namespace TAControlLibrary.FilterControls
         }
 
         /// <summary>
-        /// The current rules are cleared before the file is read, so a file that fails to convert
-        /// leaves the list empty or partly filled.
+        /// The current rules are cleared before the file is read; a file that fails to convert
+        /// restores them.
         /// </summary>
         public void loadFilter( string fileName )
         {
+            var previousFilters = new System.Collections.Generic.List<ProfileFilterEntry>( callstackFilters );
             try
             {
                 if ( !System.IO.File.Exists( fileName ) )
@@ -1421,6 +1422,9 @@ namespace TAControlLibrary.FilterControls
             }
             catch ( System.Exception ex )
             {
+                callstackFilters.Clear();
+                callstackFilters.AddRange( previousFilters );
+                refreshRows();
                 logException( ex );
                 DialogResult result = SimpleApiOriginal.ErrorMessageBox( StringTable.GetString( 7323 ), StringTable.GetString( 7220 ) );
             }
