@@ -3,6 +3,8 @@ using System.Windows.Forms;
 using System;
 using App.Configuration;
 using CustomToolStripRendererControls;
+using Pelreza.SpeedTrace.TraceProcessing;
+using Pelreza.SpeedTracePro.TraceAnalyzer.Common;
 using Pelreza.SpeedTracePro.TraceAnalyzer.Common.Browser;
 using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
@@ -104,6 +106,34 @@ namespace SpeedTrace.Tests
                 Assert.Equal(999L, Convert.ToInt64(calls.Maximum));
                 calls.Maximum = 5000L;
                 Assert.Equal(-1L, Convert.ToInt64(calls.Maximum));
+            }
+        }
+
+        [Fact]
+        public void PercentageEditorOnAnEmptyValueGivesTheRangeChosen()
+        {
+            var editor = new PercentageRangeTypeEditor(new FilterEntry.RangeOwnDivTotal { Minimum = 0, Maximum = 100 });
+            using (var timer = new Timer { Interval = 50 })
+            {
+                // Chooses 25 % to 80 % in the editor's dialog and accepts.
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form open in Application.OpenForms)
+                    {
+                        var browser = open as MinMaxBrowserForPercentage;
+                        if (browser == null || !browser.Visible)
+                            continue;
+                        timer.Stop();
+                        browser.Minimum = 0.25;
+                        browser.Maximum = 0.8;
+                        browser.DialogResult = DialogResult.OK;
+                        return;
+                    }
+                };
+                timer.Start();
+                var range = Assert.IsType<FilterEntry.RangeOwnDivTotal>(editor.EditValue(null, null, null));
+                Assert.Equal(25.0, range.Minimum);
+                Assert.Equal(80.0, range.Maximum);
             }
         }
 
