@@ -84,6 +84,23 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void DisposedRadioButtonNoLongerFollowsTheRenderer()
+        {
+            ToolStripRenderer before = ToolStripManager.Renderer;
+            try
+            {
+                var button = new ThemedRadioButton { ForeColor = Color.Green };
+                button.Dispose();
+                ToolStripManager.Renderer = new ColorIce();
+                Assert.Equal(Color.Green, button.ForeColor);
+            }
+            finally
+            {
+                ToolStripManager.Renderer = before;
+            }
+        }
+
+        [Fact]
         public void RangeBrowsersTurnBoundsAtTheLimitsOffAndReadThemAsMinusOne()
         {
             // The percentage browser takes fractions and answers percentages.
