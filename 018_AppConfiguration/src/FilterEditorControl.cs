@@ -12,7 +12,6 @@ namespace App.Configuration
     using System.ComponentModel;
     using System.Drawing;
     using System.IO;
-    using System.Threading;
     using System.Windows.Forms;
     using System.Xml.Serialization;
 
@@ -701,8 +700,8 @@ namespace App.Configuration
         /// <summary>
         /// Applies an edited cell value. A placeholder row is swapped for a real entry carrying the
         /// same values before the edit is applied, so the placeholder never holds user data.
-        /// Afterwards the tree is refreshed on a worker thread, which marshals back to the UI
-        /// thread through RefreshCallback.
+        /// Afterwards the tree refresh is posted to the UI thread with BeginInvoke, so it runs once
+        /// this handler returns.
         /// </summary>
         private void OnSetCellValue(object sender, Infralution.Controls.VirtualTree.SetCellValueEventArgs e)
         {
@@ -866,14 +865,13 @@ namespace App.Configuration
                 }
                 // The selection path is the parent (if any) followed by the item, matching the
                 // shape FindRow expects for one- and two-level rows.
-                Thread thread = new Thread(new ParameterizedThreadStart(this.RefreshAsync));
                 ArrayList list = new ArrayList();
                 if (item.Parent != null)
                 {
                     list.Add(item.Parent);
                 }
                 list.Add(item);
-                thread.Start(list);
+                this.filterTree.BeginInvoke(new PathHandler(this.RefreshAsync), new object[] { list });
             }
             catch (Exception)
             {
@@ -1433,8 +1431,8 @@ namespace App.Configuration
         }
 
         /// <summary>
-        /// Runs on a worker thread. UpdateSummaryEntry touches Entries here before the refresh is
-        /// invoked onto the UI thread.
+        /// Runs on the UI thread, posted there by OnSetCellValue. UpdateSummaryEntry touches Entries
+        /// here before the refresh.
         /// </summary>
         private void RefreshAsync(object selection)
         {
