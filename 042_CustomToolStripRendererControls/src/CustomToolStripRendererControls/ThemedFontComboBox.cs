@@ -38,9 +38,9 @@ namespace CustomToolStripRendererControls
                     FontFamily fnt = (FontFamily)Items[e.Index];
 
                     Font font;
-                    // Families without a regular style fall back to Verdana so every entry still
+                    // Families without an italic style fall back to Verdana so every entry still
                     // draws; the family's own font is drawn in italic at 12 pixels.
-                    if (fnt.IsStyleAvailable(FontStyle.Regular))
+                    if (fnt.IsStyleAvailable(FontStyle.Italic))
                     {
                         font = new Font(fnt, 12, FontStyle.Italic, GraphicsUnit.Pixel);
                         e.Graphics.DrawString(fnt.GetName(0), font, Brushes.Black, e.Bounds);
