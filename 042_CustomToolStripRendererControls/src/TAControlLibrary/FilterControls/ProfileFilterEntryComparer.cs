@@ -15,8 +15,7 @@ namespace TAControlLibrary.FilterControls
 
         public int Compare(ProfileFilterEntry x, ProfileFilterEntry y)
         {
-            // Subtraction can overflow when priorities have opposite signs and large magnitudes.
-            return (x.Priority - y.Priority);
+            return x.Priority.CompareTo(y.Priority);
         }
     }
 }
