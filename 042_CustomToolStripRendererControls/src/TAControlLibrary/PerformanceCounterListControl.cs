@@ -67,8 +67,7 @@ namespace TAControlLibrary
                 // Takes the caller's list by reference, with no copy. Later adds, deletes and
                 // clears go straight into that list.
                 m_itemList = value;
-                // Each call subscribes the tree handlers again. Setting ItemList twice runs
-                // GetChildren, GetCellData and SetCellValue twice for every event.
+                // Each call subscribes the tree handlers anew, once each.
                 UpdateHandlers();
             }
         }
@@ -117,6 +116,9 @@ namespace TAControlLibrary
             picture1.GripHandle_HandleType = ToolStripGripHandleType.none;
 
             this.toolStrip1.RenderMode = ToolStripRenderMode.Professional;
+            this.virtualTree.GetChildren -= this.virtualTree_GetChildren;
+            this.virtualTree.GetCellData -= this.virtualTree_GetCellData;
+            this.virtualTree.SetCellValue -= this.virtualTree_SetCellValue;
             this.virtualTree.GetChildren +=
                 new Infralution.Controls.VirtualTree.GetChildrenHandler(this.virtualTree_GetChildren);
 
