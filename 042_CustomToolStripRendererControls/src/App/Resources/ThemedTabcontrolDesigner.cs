@@ -100,7 +100,8 @@ namespace App.Resources
 
         public void AddTabPage()
         {
-            TabPage tp = new TabPage();
+            IDesignerHost host = GetService(typeof(IDesignerHost)) as IDesignerHost;
+            TabPage tp = host != null ? (TabPage)host.CreateComponent(typeof(TabPage)) : new TabPage();
             // New pages use the visual style background so they match the tab control's theme.
             tp.UseVisualStyleBackColor = true;
             
@@ -120,7 +121,7 @@ namespace App.Resources
         public void ToggleRendering()
         {
             // Invalidate forces a repaint so the designer shows the change straight away.
-            _control.IsRendered = !_control.IsRendered;
+            GetPropertyByName("IsRendered").SetValue(_control, !_control.IsRendered);
             _control.Invalidate();
         }
     }
