@@ -56,7 +56,10 @@ namespace CustomToolStripRendererControls
                 if ((m.Msg == 0x000F))
                 {
                     //Create Temporary Graphics to Draw the Tabs
-                    Graphics g = Graphics.FromHdc(NativeMethods.GetWindowDC(this.Handle));
+                    IntPtr hdc = NativeMethods.GetWindowDC(this.Handle);
+                    Graphics g = Graphics.FromHdc(hdc);
+                    try
+                    {
 
                     //Get Cursor Position
                     NativeMethods.Point2 pos = new NativeMethods.Point2();
@@ -109,6 +112,12 @@ namespace CustomToolStripRendererControls
                             // custom drawn.
                             tabpage.ForeColor = Color.Black;
                         }
+                    }
+                    }
+                    finally
+                    {
+                        g.Dispose();
+                        NativeMethods.ReleaseDC(this.Handle, hdc);
                     }
                 }
             }
