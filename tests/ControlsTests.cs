@@ -170,5 +170,20 @@ namespace SpeedTrace.Tests
             picker.ValueRequested -= owner;
             Assert.Null(picker.EditValue(null, null, "Old.*"));
         }
+
+        [Fact]
+        public void AfterARecountAFunctionRowCountsItsTraceDataOnceLikeItsParent()
+        {
+            // A tick in the memory function browser recounts the rows from the root.
+            var info = new Pelreza.SpeedTrace.Engine.MemberFunctionInfo("Run", true, 3, 500, 10);
+            var root = new App.Resources.CellItem("All", "All", App.Resources.CellItem.CellKind.Root, true);
+            var leaf = new TAControlLibrary.FunctionLeafNode("Run", "Run", App.Resources.CellItem.CellKind.Function, info);
+            root.Children.Add(leaf);
+            leaf.Parent = root;
+
+            root.InfoChanged();
+            Assert.Equal(500L, root.DataTraceLen);
+            Assert.Equal(500L, leaf.DataTraceLen);
+        }
     }
 }
