@@ -327,7 +327,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			}
 			else
 			{
-				CallTreeNode ctn = selectedEntry._allLevels;
+				CallTreeNode ctn = selectedEntry?._allLevels;
 				ShowAllChildren(ctn);
 			}
 		}
@@ -479,13 +479,16 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
 			SimulateMethodOptimization optimizeDialog = new SimulateMethodOptimization(newNode, analyzedData);
 
-			if (lastFocusedTree == parentTree)
+			if (lastFocusedTree == parentTree && parentTree.SelectedRow != null)
 			{
 				if (parentTree.SelectedRow.Level == 0)
 				{
 					MethodProfile callerProfile = GetSelectedMethodProfile();
-					string pre1 = Pelreza.SpeedTrace.TraceProcessing.Common.TraceProfilersInfo.InfoMain.MethodTable.GetName(callerProfile.MethodId, FormMain.ShowNamespaces, FormMain.ShowSignatures);
-					optimizeDialog.PreSelectedCallStack = "*/" + pre1 + "/" + origNode.FullName;
+					if (callerProfile != null)
+					{
+						string pre1 = Pelreza.SpeedTrace.TraceProcessing.Common.TraceProfilersInfo.InfoMain.MethodTable.GetName(callerProfile.MethodId, FormMain.ShowNamespaces, FormMain.ShowSignatures);
+						optimizeDialog.PreSelectedCallStack = "*/" + pre1 + "/" + origNode.FullName;
+					}
 				}
 				else
 				{
