@@ -324,7 +324,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer.Common
         private void checkBoxDisable_CheckedChanged(object sender, EventArgs e)
         {
             if (!checkBoxDisable.Checked)
+            {
+                buttonContinue.Enabled = false;
                 CheckRequiredMemory();
+            }
             else
                 CheckRequiredMemory();
         }
