@@ -454,6 +454,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             {
                 components.Dispose();
             }
+            if (disposing) _sizeTimer.Dispose();
             base.Dispose(disposing);
 		}
     }
