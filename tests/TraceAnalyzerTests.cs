@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -135,6 +136,18 @@ namespace SpeedTrace.Tests
             Assert.Null(new BufferCallerCalleeSelectedNodes().NavigateForward(ref atEnd));
             Assert.Null(new BufferTraceViewSelectedNodes().NavigateForward(ref atEnd));
             Assert.True(atEnd);
+        }
+
+        [Fact]
+        public void ABackwardCallerCalleeSearchWithNoSelectionStartsAtTheLastLeaf()
+        {
+            // MarkPrevious with no selected row starts from the deepest last row; a leaf row has no child list.
+            using (var tree = new VirtualTree { DataSource = new ArrayList { "a", "b" } })
+            {
+                var last = (Row)typeof(CallerCalleeView).GetMethod("GetLastDescendantRow", BindingFlags.NonPublic | BindingFlags.Static)
+                    .Invoke(null, new object[] { tree.RootRow });
+                Assert.Equal("b", last.Item);
+            }
         }
 
         [Fact]
