@@ -157,6 +157,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         {
             callTreeEnumerator = null;
             bookmarks.Clear();
+            nodeComments.Clear();
             nodeComparer = new CallTreeNodeComparer();
             functionList = null;
             callstackFilter.ItemList = new List<ProfileFilterEntry>();
