@@ -566,6 +566,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				foreach (Object selectedNode in this.traceTree.SelectedItems)
 				{
 					TraceNode oTraceNode = selectedNode as TraceNode;
+					if (oTraceNode == null)
+						continue;
 					// A blank line is added unless this node's parent is the previously listed
 					// node. This includes the first node when it has a parent.
 					if (oTraceNode.Parent != treenode)
