@@ -325,6 +325,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             // inside longer names.
             if (e._matchWholeWorldSearch == false)
                 searchch = TraceView.WrapWithWildcards(searchch);
+            e._searchstring = searchch;
 
             bool bMarkSucceeded = CountMatches(e) > 0 ? true : false;
 
