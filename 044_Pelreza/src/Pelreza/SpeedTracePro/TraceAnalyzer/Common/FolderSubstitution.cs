@@ -85,11 +85,11 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
 			}
 			foreach (FolderSubstitutionEntry fse in FolderSubstitutionEntries)
 			{
-				// A new row's empty Source is skipped.
+				// A new row's empty Source or Destination is skipped.
 				try
 				{
 					string source = fse.Source.ToLower();
-					if (source.Length > 0 && (toTranslate == source || toTranslate.StartsWith(source + Path.DirectorySeparatorChar, StringComparison.Ordinal)))
+					if (source.Length > 0 && fse.Destination.Length > 0 && (toTranslate == source || toTranslate.StartsWith(source + Path.DirectorySeparatorChar, StringComparison.Ordinal)))
 						toTranslate = fse.Destination.ToLower() + toTranslate.Substring(source.Length);
 				}
 				catch
@@ -190,7 +190,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
 
 		private void toolStripButtonAddFolder_Click(object sender, EventArgs e)
 		{
-			// Blank pair, which TranslatePath skips until a source is entered.
+			// Blank pair, which TranslatePath skips until both folders are entered.
 			FolderSubstitutionEntry fse = new FolderSubstitutionEntry();
 			int i = myFolders.Add(fse);
 			fse.Destination = "";
