@@ -490,12 +490,14 @@ public class LayerBreakDownDetailsView : DockContent, IAnalysisView
   {
     // Converts the block's tick stamp to milliseconds and centres a window of Civ milliseconds on
     // it. With ClockSpeed 2,000,000, a stamp of 5,000,000 and Civ 100, the position is 2500 ms,
-    // the range is 2450 to 2550 ms, and with unitMultiplicator 1 the text shows 2.45 and 2.55.
+    // the range is 2450 to 2550 ms, and with unitMultiplicator 1 the text shows 2.45 and 2.55;
+    // 0 (no unit chosen yet) counts as 1.
     double startPositionInMs = (double) ((BlockInfoClockInfoEntry) value).BlockInfo.EndTimeStampForBlockStart / (this.context.ClockSpeed / 1000.0);
     double civ = (double) this.context.Civ;
     double rangeStart = startPositionInMs - civ / 2.0;
     double rangeEnd = startPositionInMs + civ / 2.0;
-    return string.Format(StringPool.GetString(31399), rangeStart / 1000.0 / this.unitMultiplicator, rangeEnd / 1000.0 / this.unitMultiplicator);
+    double multiplicator = this.unitMultiplicator == 0.0 ? 1.0 : this.unitMultiplicator;
+    return string.Format(StringPool.GetString(31399), rangeStart / 1000.0 / multiplicator, rangeEnd / 1000.0 / multiplicator);
   }
 
   /// <summary>
