@@ -258,13 +258,14 @@ namespace TraceViewer
 
                 if (length != 0)
                 {
-                    // The first letter whose device path appears anywhere in the path wins, and
-                    // every occurrence is replaced, so "\device\harddiskvolume1\abc.txt" with C:
-                    // mapped to "\device\harddiskvolume1" gives "C:\abc.txt". Unmatched paths are
-                    // returned unchanged.
-                    if (path.Contains(lpTargetPath.ToString()))
+                    // The first letter whose device path is a whole leading path component wins,
+                    // and that leading part is replaced, so "\device\harddiskvolume1\abc.txt" with
+                    // C: mapped to "\device\harddiskvolume1" gives "C:\abc.txt". Unmatched paths
+                    // are returned unchanged.
+                    string target = lpTargetPath.ToString();
+                    if (path.StartsWith(target + "\\", StringComparison.Ordinal) || path.Equals(target, StringComparison.Ordinal))
                     {
-                        var ret = path.Replace(lpTargetPath.ToString(), driveName);
+                        var ret = driveName + path.Substring(target.Length);
                         return ret;
                     }
                 }
