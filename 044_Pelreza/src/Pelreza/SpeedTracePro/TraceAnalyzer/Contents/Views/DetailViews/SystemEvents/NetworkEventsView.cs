@@ -872,7 +872,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
                 return;
             for (int i = 0; i < toolStripComboBoxTraces.Items.Count; ++i)
             {
-                if ((object)(toolStripComboBoxTraces.Items[i] as TraceOutputEx) == (object)traceOutPut)
+                if ((object)(toolStripComboBoxTraces.Items[i] as TraceOutputEx)?.TraceOutput == (object)traceOutPut)
                 {
                     toolStripComboBoxTraces.SelectedIndex = i;
                     return;
