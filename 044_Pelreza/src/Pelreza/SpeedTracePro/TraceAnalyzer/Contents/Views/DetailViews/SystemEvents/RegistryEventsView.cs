@@ -822,6 +822,10 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
 
 		private void OpenRegEditMenuItem_Click(object sender, EventArgs e)
 		{
+			if (!(virtualTreeEx1.SelectedItem is RegistryTraceEvent))
+			{
+				return;
+			}
 			string rp = (virtualTreeEx1.SelectedItem as RegistryTraceEvent).RegPath;
 			try
 			{
@@ -914,7 +918,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
 			int iIndex;
 			for (iIndex = 0; iIndex < traceOutputComboBox.Items.Count; iIndex++)
 			{
-				if ((traceOutputComboBox.Items[iIndex] as TraceOutputEx) == output)
+				if ((traceOutputComboBox.Items[iIndex] as TraceOutputEx)?.TraceOutput == output)
 				{
 					bFound = true;
 					break;
