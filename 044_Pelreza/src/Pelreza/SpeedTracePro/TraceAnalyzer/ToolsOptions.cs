@@ -1468,6 +1468,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer
 			this.cbRecordingGenerationFilterType.Size = new System.Drawing.Size(160, 24);
 			this.cbRecordingGenerationFilterType.TabIndex = 22;
 			this.toolTip.SetToolTip(this.cbRecordingGenerationFilterType, ResourceStrings.GetString(StringPool.GetString(14683)));
+			this.cbRecordingGenerationFilterType.SelectedIndexChanged += new System.EventHandler(this.cbRecordingGenerationFilterType_SelectedIndexChanged);
 			// 
 			// lFilterGenerationType
 			// 
