@@ -129,6 +129,20 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void AFolderPairWithoutItsDestinationYetLeavesPathsAlone()
+        {
+            // A row added with the add button and given its source folder, its destination not yet entered.
+            string from = Path.Combine(_dir, "src");
+            using (var substitution = new Pelreza.SpeedTracePro.TraceAnalyzer.Common.FolderSubstitution())
+            {
+                Field<ToolStripButton>(substitution, "toolStripButtonAddFolder").PerformClick();
+                var row = (Pelreza.SpeedTracePro.TraceAnalyzer.Common.FolderSubstitutionEntry)Field<System.Collections.ArrayList>(substitution, "myFolders")[0];
+                row.Source = from;
+                Assert.Equal(Path.Combine(from, "a.cs"), substitution.TranslatePath(Path.Combine(from, "a.cs")));
+            }
+        }
+
+        [Fact]
         public void StepForwardInAnEmptyHistoryGivesNoEntry()
         {
             bool atEnd = false;
