@@ -186,7 +186,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                         {
                             if (info.Namespace.StartsWith("Pelreza.SpeedTrace.Instrumentation"))
                             {
-                                if (info.FunctionName.StartsWith("MemberFunctionTraceMessage"))
+                                if (info.FunctionName.StartsWith("MemberFunctionTraceMessage") && !info.FunctionName.StartsWith("MemberFunctionTraceMessageEnd") && !info.FunctionName.StartsWith("MemberFunctionTraceMessage2Key"))
                                 {
                                     sUserTraceMessagesEnabled = true;
                                     info.IsInternalTraceStartMethod = true;
@@ -199,7 +199,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                                     info.InternalPrimaryKeyCount = 1;
                                     info.IsSpeedTraceInternalTraceMethod = true;
                                 }
-                                else if (info.FunctionName.StartsWith("MemberFunctionTraceMessage2Key"))
+                                else if (info.FunctionName.StartsWith("MemberFunctionTraceMessage2Key") && !info.FunctionName.StartsWith("MemberFunctionTraceMessage2KeyEnd"))
                                 {
                                     sUserTraceMessagesEnabled = true;
                                     info.IsInternalTraceStartMethod = true;
