@@ -263,6 +263,15 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void AUserTraceMessageEndMethodIsAnEndMethodNotAStart()
+        {
+            var table = new Pelreza.SpeedTrace.TraceProcessing.MethodInfo();
+            table.Add(1, "Pelreza.SpeedTrace.Instrumentation/Tracer/MemberFunctionTraceMessageEnd/string/void/6000001", true, 1, 0, 0);
+            Assert.True(table.GetInfo(1).IsInternalTraceEndMethod);
+            Assert.False(table.GetInfo(1).IsInternalTraceStartMethod);
+        }
+
+        [Fact]
         public void TheLoaderRefusesWithoutALicence()
         {
             string path = TraceMaker.Sample().Write(_dir, "licence.speedtrace");
