@@ -272,6 +272,23 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void AnArgumentAfterAnInt64ArgumentIsReadAfterItsEightBytes()
+        {
+            // An argument entry (tag 9, 5 words): type codes 25 (Int64) and 8 (Int32), the 0 that
+            // ends them, then the values.
+            var bytes = new byte[1024];
+            BitConverter.GetBytes((4u << 8) | 9).CopyTo(bytes, 0);
+            bytes[4] = 25;
+            bytes[5] = 8;
+            BitConverter.GetBytes(5000000000L).CopyTo(bytes, 7);
+            BitConverter.GetBytes(7).CopyTo(bytes, 15);
+
+            var entry = (VirtualTraceEntryArgumentInfo)VirtualTraceEntryBase.CreateTraceEntry(bytes);
+
+            Assert.Equal(new object[] { 5000000000L, 7 }, entry.DecodeStream(256, VirtualTraceEntryList.TraceFormat.CommonFormat3));
+        }
+
+        [Fact]
         public void TheLoaderRefusesWithoutALicence()
         {
             string path = TraceMaker.Sample().Write(_dir, "licence.speedtrace");
