@@ -212,23 +212,30 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         }
 
         /// <summary>
-        /// Collects into results the nodes of the branch whose name holds the text; maxCount below
-        /// zero collects all. True when any was found.
+        /// Collects into results the nodes of the branch whose name matches the wildcard pattern
+        /// (the views wrap it in '*' to find it inside names); maxCount below zero collects all.
+        /// True when any was found.
         /// </summary>
         public bool SearchCallstack(string text, bool caseSensitive, int maxCount, ref Enumerator<CallTreeNode> results)
         {
             if (results == null)
                 results = new Enumerator<CallTreeNode>();
-            StringComparison comparison = caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
             foreach (CallTreeNode node in new EnumerableOf(GetDepthFirstEnumerator()))
             {
                 if (maxCount >= 0 && results.Count >= maxCount)
                     break;
                 string name = node.Name;
-                if (!string.IsNullOrEmpty(text) && name != null && name.IndexOf(text, comparison) >= 0)
+                if (!string.IsNullOrEmpty(text) && name != null && Matches(text, name, caseSensitive))
                     results.Add(node);
             }
             return results.Count > 0;
+        }
+
+        /// <summary>Whether the name matches the wildcard pattern, as FunctionList.SearchFunction matches.</summary>
+        internal static bool Matches(string pattern, string name, bool caseSensitive)
+        {
+            return caseSensitive ? Pelreza.Common.Utility.IsMatch(pattern, name)
+                : Pelreza.Common.Utility.IsMatch(pattern.ToLowerInvariant(), name.ToLowerInvariant());
         }
 
         public bool SearchCallstack(SearchEventArgs e, int maxCount, ref Enumerator<CallTreeNode> results)

@@ -171,12 +171,11 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             return nodes.Find(n => n.IDEnd == id);
         }
 
-        /// <summary>Collects into results the nodes of the branch whose name holds the searched text.</summary>
+        /// <summary>Collects into results the nodes of the branch whose name matches the searched wildcard pattern.</summary>
         public bool SearchCallstack(SearchEventArgs e, int maxCount, ref Enumerator<TraceNode> results)
         {
             if (results == null)
                 results = new Enumerator<TraceNode>();
-            StringComparison comparison = e._caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
             List<TraceNode> nodes = new List<TraceNode>();
             CollectDepthFirst(nodes, false);
             foreach (TraceNode node in nodes)
@@ -184,7 +183,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                 if (maxCount >= 0 && results.Count >= maxCount)
                     break;
                 string name = node.Name;
-                if (!string.IsNullOrEmpty(e._searchstring) && name != null && name.IndexOf(e._searchstring, comparison) >= 0)
+                if (!string.IsNullOrEmpty(e._searchstring) && name != null && CallTreeNode.Matches(e._searchstring, name, e._caseSensitive))
                     results.Add(node);
             }
             return results.Count > 0;
