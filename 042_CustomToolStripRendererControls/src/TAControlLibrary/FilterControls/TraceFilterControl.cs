@@ -776,10 +776,9 @@ namespace TAControlLibrary.FilterControls
 					bool completed = filterTree.CompleteEdit();
 				}
 
-				// The tree update runs on a new thread. UpdateTree reaches the tree through
-				// Invoke, which marshals RebuildRows onto the control's thread.
-				Thread t = new Thread(UpdateTree);
-				t.Start(fe);
+				// The tree update is posted to the tree's thread with BeginInvoke, so it runs
+				// once this handler returns.
+				filterTree.BeginInvoke(new DelegateNewRowUpdateTrace(UpdateTree), new object[] { fe });
 
 			}
 			catch (System.ArgumentException arge)
