@@ -1037,10 +1037,9 @@ namespace TAControlLibrary.FilterControls
                 // a row that is about to move.
                 if ( treeList.EditRow != null )
                     treeList.CompleteEdit(); 
-                // The refresh starts on a worker thread. startAsync marshals the row update back
-                // through treeList.Invoke.
-                System.Threading.Thread updateThread = new System.Threading.Thread( new System.Threading.ParameterizedThreadStart( startAsync ) );
-                updateThread.Start( item );
+                // The refresh is posted to the tree's thread with BeginInvoke, so it runs once this
+                // handler returns.
+                treeList.BeginInvoke( new DelegateNewRowUpdate( startAsync ), new object[]{ item } );
             }
             catch ( System.ArgumentException ex )
             {
