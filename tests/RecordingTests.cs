@@ -285,8 +285,9 @@ namespace SpeedTrace.Tests
             Directory.CreateDirectory(folder);
             int port = WriteConfiguration(folder);
             File.WriteAllText(Path.Combine(folder, "launch.txt"), "launch agent /\n");
-            // not through Programs.Run, which reads to the end of an output the agent keeps open
-            using (Process controller = Start(folder, "mono", "\"" + Path.Combine(Programs.OutDir, "TraceController.exe") + "\" launch.txt"))
+            // not through Programs.Run, which reads to the end of an output the agent keeps open; the controller
+            // and the agent it starts write to the runner's own output, as a pipe that no one reads can stop the agent
+            using (Process controller = Start(folder, "mono", "\"" + Path.Combine(Programs.OutDir, "TraceController.exe") + "\" launch.txt", info => { info.RedirectStandardOutput = false; info.RedirectStandardError = false; }))
                 Assert.True(controller.WaitForExit((int)Programs.Bound.TotalMilliseconds), "TraceController did not end after launch agent");
             using (AgentCommunicator com = WaitForAgent(port, "the agent that launch agent started"))
             {
