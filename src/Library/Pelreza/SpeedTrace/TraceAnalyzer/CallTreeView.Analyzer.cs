@@ -181,12 +181,16 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
         #region Search (ISearchCaller)
 
-        /// <summary>The calls of the tree whose method name matches the search.</summary>
+        /// <summary>
+        /// The calls of the tree whose method name matches the search; without whole-word matching
+        /// the text is wrapped in wildcards, as the other views do, so it is found inside names.
+        /// </summary>
         private List<CallTreeNode> FindInstancesForToolStrip(SearchEventArgs e, bool visibleOnly)
         {
             List<CallTreeNode> found = new List<CallTreeNode>();
             Enumerator<CallTreeNode> results = null;
-            if (analysisData?.CallTree != null && analysisData.CallTree.SearchCallstack(e, -1, ref results))
+            string pattern = e._matchWholeWorldSearch ? e._searchstring : TraceView.WrapWithWildcards(e._searchstring);
+            if (analysisData?.CallTree != null && analysisData.CallTree.SearchCallstack(pattern, e._caseSensitive, -1, ref results))
                 foreach (CallTreeNode node in results)
                     if (!visibleOnly || node.IsVisible)
                         found.Add(node);
