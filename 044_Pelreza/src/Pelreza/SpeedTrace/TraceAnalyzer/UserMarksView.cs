@@ -2765,8 +2765,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		}
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing)
-				return;
+			if (disposing && components != null)
+				components.Dispose();
 			base.Dispose(disposing);
 		}
 		private void mnuPointer_Click(object sender, System.EventArgs e)
