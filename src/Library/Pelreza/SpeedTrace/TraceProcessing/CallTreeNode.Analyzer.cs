@@ -231,11 +231,11 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             return results.Count > 0;
         }
 
-        /// <summary>Whether the name matches the wildcard pattern, as FunctionList.SearchFunction matches.</summary>
+        /// <summary>Whether the name matches the wildcard pattern; a null name matches nothing.</summary>
         internal static bool Matches(string pattern, string name, bool caseSensitive)
         {
             return caseSensitive ? Pelreza.Common.Utility.IsMatch(pattern, name)
-                : Pelreza.Common.Utility.IsMatch(pattern.ToLowerInvariant(), name.ToLowerInvariant());
+                : Pelreza.Common.Utility.IsMatch(pattern.ToLowerInvariant(), name?.ToLowerInvariant());
         }
 
         public bool SearchCallstack(SearchEventArgs e, int maxCount, ref Enumerator<CallTreeNode> results)

@@ -14,15 +14,12 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         /// </summary>
         public bool SearchFunction(string pattern, bool caseSensitive, int maxResults, ref Enumerator<CallTreeNode> result)
         {
-            if (!caseSensitive)
-                pattern = pattern.ToLowerInvariant();
             bool found = false;
             foreach (CallTreeNode function in Children)
             {
                 if (maxResults >= 0 && result.Count >= maxResults)
                     break;
-                string name = caseSensitive ? function.Name : function.Name?.ToLowerInvariant();
-                if (Pelreza.Common.Utility.IsMatch(pattern, name))
+                if (CallTreeNode.Matches(pattern, function.Name, caseSensitive))
                 {
                     result.Add(function);
                     found = true;
