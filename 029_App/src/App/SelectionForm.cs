@@ -1,158 +1,360 @@
-using System;
-using System.Windows.Forms;
+namespace App {
+    using System;
+    
+    public partial class SelectionForm {
+        
+        private SelectionForm.SelectionModel selectionModel;
 
-namespace App
-{
-    /// <summary>
-    /// A dialog for selecting the workspace, projects and outputs shown in a tree
-    /// </summary>
-    public partial class SelectionForm : Form
-    {
-        /// <summary>
-        /// Releases the designer-created components only on an explicit dispose; the finalizer path
-        /// skips them because they may already be collected.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                if (components != null)
-                {
-                    components.Dispose();
+        private WorkspaceItem selectedNode;
+
+        private bool enableCancel;
+
+        private System.ComponentModel.IContainer components;
+
+        private SelectionTree virtualTree1;
+
+        private System.Windows.Forms.Button btnOK;
+
+        private System.Windows.Forms.Button btnNo;
+
+        private System.Windows.Forms.Button btnCancel;
+
+        private Infralution.Controls.VirtualTree.Column m_mainColumn;
+
+        private Infralution.Controls.VirtualTree.Column column2;
+
+        private Infralution.Controls.VirtualTree.Column column3;
+
+        private Infralution.Controls.VirtualTree.CellEditor textBoxEdit1;
+
+        private System.Windows.Forms.CheckBox checkBox1 = new System.Windows.Forms.CheckBox();
+        
+        public SelectionForm() {
+            this.checkBox1.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.InitializeComponent();
+            this.virtualTree1.GetChildren += new Infralution.Controls.VirtualTree.GetChildrenHandler(this.virtualTree1_GetChildren);
+            this.virtualTree1.GetCellData += new Infralution.Controls.VirtualTree.GetCellDataHandler(this.virtualTree1_GetCellData);
+            this.virtualTree1.SetCellValue += new Infralution.Controls.VirtualTree.SetCellValueHandler(this.virtualTree1_SetCellValue);
+            this.textBoxEdit1.Control = this.checkBox1;
+            this.selectionModel = new SelectionForm.SelectionModel();
+            this.virtualTree1.ShowRootRow = false;
+            this.virtualTree1.DataSource = this.selectionModel;
+            this.virtualTree1.UpdateRows();
+            this.Load += new System.EventHandler(this.SelectionForm_Load);
+        }
+        
+        private void SelectionForm_Load(object sender, System.EventArgs e) {
+            this.btnCancel.Enabled = this.EnableCancel;
+        }
+        
+        private void virtualTree1_GetChildren(object sender, Infralution.Controls.VirtualTree.GetChildrenEventArgs e) {
+            WorkspaceItem item = e.Row.Item as WorkspaceItem;
+            e.Children = item.Children;
+        }
+        
+        private void virtualTree1_GetCellData(object sender, Infralution.Controls.VirtualTree.GetCellDataEventArgs e) {
+            int level = e.Row.Level;
+           virtualTree1_GetIndentedCellData(sender, e);
+        }
+        
+        private void virtualTree1_GetIndentedCellData(object sender, Infralution.Controls.VirtualTree.GetCellDataEventArgs e) {
+            WorkspaceItem item = e.Row.Item as WorkspaceItem;
+            string columnName = e.Column.Name;
+            if (columnName == "Name..") {
+                e.CellData.Value = item.Name;
+            }
+            else if (columnName == "Column..") {
+                if (e.Row.Item is PlaceholderNode) {
+                    e.CellData.Value = ImageResources.project;
+                }
+                else if (e.Row.Item is HiddenWorkspaceItem) {
+                    e.CellData.Value = ImageResources.solution;
+                }
+                else if (e.Row.Item is ArchiveNode) {
+                    e.CellData.Value = ImageResources.Output;
+                }
+                e.CellData.ShowText = false;
+                e.CellData.ShowPreview = true;
+                e.CellData.DrawPreviewBorder = false;
+            }
+            else if (columnName == "Output..") {
+                if ((item.CheckState == 1)) {
+                    e.CellData.Value = System.Windows.Forms.CheckState.Checked;
+                }
+                else if ((item.CheckState == 0)) {
+                    e.CellData.Value = System.Windows.Forms.CheckState.Unchecked;
+                }
+                else {
+                    e.CellData.Value = System.Windows.Forms.CheckState.Indeterminate;
+                    e.CellData.EvenStyle = new Infralution.Controls.Style(e.CellData.EvenStyle);
+                    e.CellData.EvenStyle.BackColor = System.Drawing.Color.LightGray;
+                    e.CellData.OddStyle = new Infralution.Controls.Style(e.CellData.OddStyle);
+                    e.CellData.OddStyle.BackColor = System.Drawing.Color.LightGray;
                 }
             }
-            // The base call must run in both paths so the form's own handle is released.
-            base.Dispose(disposing);
         }
-
-        #region Windows Form Designer generated code
-
-        /// <summary>
-        /// Required method for Designer support - do no modify
-        /// the contents of this method with the code editor.
-        /// </summary>
-        private void InitializeComponent()
-        {
-            this.virtualTree1 = new SelectionTree();
-            this.column3 = new Infralution.Controls.VirtualTree.Column();
-            this.textBoxEdit1 = new Infralution.Controls.VirtualTree.CellEditor();
-            this.m_mainColumn = new Infralution.Controls.VirtualTree.Column();
-            this.column2 = new Infralution.Controls.VirtualTree.Column();
-            this.btnOK = new System.Windows.Forms.Button();
-            this.btnNo = new System.Windows.Forms.Button();
-            this.btnCancel = new System.Windows.Forms.Button();
-            ((System.ComponentModel.ISupportInitialize)(this.virtualTree1)).BeginInit();
-            this.SuspendLayout();
-            // 
-            // virtualTree1
-            // 
-            this.virtualTree1.AllowAutoScrollMainColumn = false;
-            this.virtualTree1.AllowDrop = true;
-            this.virtualTree1.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
-            | System.Windows.Forms.AnchorStyles.Left)
-            | System.Windows.Forms.AnchorStyles.Right)));
-            this.virtualTree1.ColumnCustomizeFormTitle = "Column Customization";
-            this.virtualTree1.Columns.Add(this.column3);
-            this.virtualTree1.Columns.Add(this.m_mainColumn);
-            this.virtualTree1.Columns.Add(this.column2);
-            this.virtualTree1.Editors.Add(this.textBoxEdit1);
-            this.virtualTree1.GridLines = true;
-            this.virtualTree1.Location = new System.Drawing.Point(0, 0);
-            this.virtualTree1.MainColumn = this.m_mainColumn;
-            this.virtualTree1.MouseDragScrollSpeed = 0;
-            this.virtualTree1.Name = "virtualTree1";
-            this.virtualTree1.PrefixColumn = this.column2;
-            this.virtualTree1.RowEvenStyleBackup = null;
-            this.virtualTree1.RowOddStyleBackup = null;
-            this.virtualTree1.RowSelectedUnfocusedStyle.BackColor = System.Drawing.Color.DimGray;
-            this.virtualTree1.RowSelectedUnfocusedStyle.ForeColor = System.Drawing.SystemColors.ControlLightLight;
-            this.virtualTree1.RowStyle.BackColor = System.Drawing.Color.White;
-            this.virtualTree1.Size = new System.Drawing.Size(463, 196);
-            this.virtualTree1.StyleTemplate = Infralution.Controls.VirtualTree.StyleTemplate.Style2;
-            this.virtualTree1.TabIndex = 0;
-            // 
-            // column3
-            // 
-            this.column3.Caption = "Type";
-            this.column3.CellEditor = this.textBoxEdit1;
-            this.column3.CellStyle.HorzAlignment = System.Drawing.StringAlignment.Far;
-            this.column3.Name = "Output..";
-            this.column3.Width = 40;
-            // 
-            // textBoxEdit1
-            // 
-            this.textBoxEdit1.Control = null;
-            this.textBoxEdit1.DisplayMode = Infralution.Controls.VirtualTree.CellEditorDisplayMode.Always;
-            // 
-            // m_mainColumn
-            // 
-            this.m_mainColumn.Caption = null;
-            this.m_mainColumn.Name = "Name..";
-            this.m_mainColumn.Sortable = false;
-            this.m_mainColumn.Width = 500;
-            // 
-            // column2
-            // 
-            this.column2.Caption = null;
-            this.column2.MinWidth = 20;
-            this.column2.Name = "Column..";
-            this.column2.Width = 20;
-            // 
-            // btnOK
-            // 
-            this.btnOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnOK.Location = new System.Drawing.Point(206, 204);
-            this.btnOK.Name = "btnOK";
-            this.btnOK.Size = new System.Drawing.Size(75, 23);
-            this.btnOK.TabIndex = 0;
-            this.btnOK.Text = "OK";
-            this.btnOK.UseVisualStyleBackColor = true;
-            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
-            // 
-            // btnNo
-            // 
-            this.btnNo.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnNo.Location = new System.Drawing.Point(287, 204);
-            this.btnNo.Name = StringResources.DecodeString(42913);
-            this.btnNo.Size = new System.Drawing.Size(75, 23);
-            this.btnNo.TabIndex = 1;
-            this.btnNo.Text = StringResources.DecodeString(42942);
-            this.btnNo.UseVisualStyleBackColor = true;
-            this.btnNo.Click += new System.EventHandler(this.btnNo_Click);
-            // 
-            // btnCancel
-            // 
-            this.btnCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.btnCancel.Location = new System.Drawing.Point(380, 204);
-            this.btnCancel.Name = StringResources.DecodeString(17828);
-            this.btnCancel.Size = new System.Drawing.Size(75, 23);
-            this.btnCancel.TabIndex = 2;
-            this.btnCancel.Text = StringResources.DecodeString(40679);
-            this.btnCancel.UseVisualStyleBackColor = true;
-            this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
-            // 
-            // SelectionForm
-            // 
-            this.AcceptButton = this.btnOK;
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.CancelButton = this.btnCancel;
-            this.ClientSize = new System.Drawing.Size(466, 233);
-            this.Controls.Add(this.btnCancel);
-            this.Controls.Add(this.btnNo);
-            this.Controls.Add(this.btnOK);
-            this.Controls.Add(this.virtualTree1);
-            this.Name = "UnpWindow";
-            this.ShowIcon = false;
-            this.ShowInTaskbar = false;
-            this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Show;
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-            this.Text = "Unprocessed Measurement Points Messages";
-            ((System.ComponentModel.ISupportInitialize)(this.virtualTree1)).EndInit();
-            this.ResumeLayout(false);
-
+        
+        private void virtualTree1_SetCellValue(object sender, Infralution.Controls.VirtualTree.SetCellValueEventArgs e) {
+            // If the the row being edited is different to the row reported in the
+            // CellValueChanged event then the user has clicked on another node.  In this 
+            // case we don't respond to the changed event as we will be doing a refresh
+            // and the proper value in the grid will be shown
+            if ((this.virtualTree1.EditRow == e.Row)) {
+                WorkspaceItem item = e.Row.Item as WorkspaceItem;
+                if ((e.NewValue != null)) {
+                    item.CheckState = ((System.Convert.ToInt32(e.NewValue) == 1) ? 1 : 0);
+                }
+                bool bf = System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(this.RefreshTree));
+            }
         }
-        #endregion
+        
+        private void RefreshTree(object state) {
+            this.virtualTree1.Invoke(new System.EventHandler(this.UpdateTreeRows));
+        }
+        
+        private void UpdateTreeRows(object sender, System.EventArgs e) {
+            this.virtualTree1.UpdateRows();
+        }
+        
+        private void btnOK_Click(object sender, System.EventArgs e) {
+            // Return what the user has selected
+            System.Collections.Generic.List<WorkspaceItem> projects = this.SelectedProjects;
+            System.Collections.Generic.List<WorkspaceItem> outputs = this.SelectedOutputs;
+            this.DialogResult = System.Windows.Forms.DialogResult.Yes;
+            this.Close();
+        }
+        
+        public bool IsWorkspaceSelected {
+            get {
+                if ((this.selectionModel.WorkspaceNode == null)) {
+                    return false;
+                }
+                return (this.selectionModel.WorkspaceNode.CheckState == 1);
+            }
+        }
+        
+        public System.Collections.Generic.List<WorkspaceItem> SelectedOutputs {
+            get {
+                System.Collections.Generic.List<WorkspaceItem> result = new System.Collections.Generic.List<WorkspaceItem>();
+                if ((this.selectionModel.OutputsNode == null)) {
+                    return result;
+                }
+                foreach (WorkspaceItem child in this.selectionModel.OutputsNode.Children) {
+                    if ((child.CheckState == 1)) {
+                        result.Add(child);
+                    }
+                }
+                return result;
+            }
+        }
+        
+        public System.Collections.Generic.List<WorkspaceItem> UnselectedOutputs {
+            get {
+                System.Collections.Generic.List<WorkspaceItem> result = new System.Collections.Generic.List<WorkspaceItem>();
+                if ((this.selectionModel.OutputsNode == null)) {
+                    return result;
+                }
+                foreach (WorkspaceItem child in this.selectionModel.OutputsNode.Children) {
+                    if ((child.CheckState == 0)) {
+                        result.Add(child);
+                    }
+                }
+                return result;
+            }
+        }
+        
+        public System.Collections.Generic.List<WorkspaceItem> SelectedProjects {
+            get {
+                System.Collections.Generic.List<WorkspaceItem> result = new System.Collections.Generic.List<WorkspaceItem>();
+                if ((this.selectionModel.ProjectsNode == null)) {
+                    return result;
+                }
+                foreach (WorkspaceItem child in this.selectionModel.ProjectsNode.Children) {
+                    if ((child.CheckState == 1)) {
+                        result.Add(child);
+                    }
+                }
+                return result;
+            }
+        }
+        
+        private void btnNo_Click(object sender, System.EventArgs e) {
+            this.DialogResult = System.Windows.Forms.DialogResult.No;
+            this.Close();
+        }
+        
+        private void btnCancel_Click(object sender, System.EventArgs e) {
+            this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.Close();
+        }
+        
+        public WorkspaceItem SelectedNode {
+            get {
+                return this.selectedNode;
+            }
+        }
+        
+        public bool EnableCancel {
+            get {
+                return this.enableCancel;
+            }
+            set {
+                this.enableCancel = value;
+            }
+        }
+        
+        internal void LoadTree(WorkspaceItem rootItem, string settingName) {
+            if (this.selectionModel.BuildNodes(rootItem, settingName)) {
+                this.selectedNode = this.selectionModel;
+                this.virtualTree1.DataSource = this.selectedNode;
+                this.virtualTree1.UpdateRows();
+            }
+            else {
+                this.selectedNode = null;
+            }
+        }
+    }
+    
+    public partial class SelectionForm {
+        
+        /// Definition of the tree structure
+        public class SelectionModel : WorkspaceItem {
+            
+            private PlaceholderNode projectsNode;
+
+            private ArchiveNode outputsNode;
+
+            private HiddenWorkspaceItem workspaceNode;
+            
+            public SelectionModel() {
+            }
+            
+            public bool BuildNodes(WorkspaceItem rootItem, string settingName) {
+                // Storing in List and Adding below to temp The Output nodes
+                // so that projects can come between the workspace and output node.
+                System.Collections.Generic.List<ArchiveNode> outputs = new System.Collections.Generic.List<ArchiveNode>();
+                // Getting into the List output files checked
+                this.CollectOutputs(rootItem, outputs);
+                // List of Project nodes displayed below the workspace node
+                System.Collections.Generic.List<ProjectNode> projects = new System.Collections.Generic.List<ProjectNode>();
+                // Getting into the List project nodes checked
+                this.CollectProjects(rootItem, projects);
+                bool result = false;
+                if (rootItem.IsModified || outputs.Count > 0) {
+                    // Workspace node is added now.
+                    this.AddWorkspaceNode(rootItem.Parent, settingName);
+                    result = true;
+                }
+                if (projects.Count > 0) {
+                    this.AddProjectsNode(projects);
+                    result = true;
+                }
+                if (outputs.Count > 0) {
+                    this.AddOutputsNode(outputs);
+                    result = true;
+                }
+                return result;
+            }
+            
+            private void CollectProjects(WorkspaceItem node, System.Collections.Generic.List<ProjectNode> list) {
+                if (node is ProjectNode) {
+                    ProjectNode project = (node as ProjectNode);
+                    if (list.Contains(project)) {
+                        return;
+                    }
+                    if ((project.ProjectModified == true)) {
+                        list.Add(project);
+                    }
+                }
+                foreach (WorkspaceItem child in node.Children) {
+                    this.CollectProjects(child, list);
+                }
+                return;
+            }
+            
+            private void CollectOutputs(WorkspaceItem node, System.Collections.Generic.List<ArchiveNode> list) {
+                if (node is ArchiveNode) {
+                    ArchiveNode output = (node as ArchiveNode);
+                    if (list.Contains(output)) {
+                        return;
+                    }
+                    if ((output.IsExcluded == false)) {
+                        list.Add(output);
+                    }
+                }
+                foreach (WorkspaceItem child in node.Children) {
+                    this.CollectOutputs(child, list);
+                }
+                return;
+            }
+            
+            private void AddWorkspaceNode(WorkspaceItem rootItem, string settingName) {
+                this.WorkspaceNode = new HiddenWorkspaceItem();
+                this.WorkspaceNode.Name = ((("Setting:" + settingName) 
+                            + "Workspace"));
+                this.Children.Add(this.WorkspaceNode);
+                this.WorkspaceNode.CheckState = 1;
+            }
+            
+            private void AddProjectsNode(System.Collections.Generic.List<ProjectNode> projects) {
+                this.ProjectsNode = new PlaceholderNode();
+                if ((projects.Count == 1)) {
+                    this.ProjectsNode.Name = string.Format("{0} Project", projects.Count);
+                }
+                else {
+                    this.ProjectsNode.Name = string.Format("{0} Projects", projects.Count);
+                }
+                this.Children.Add(this.ProjectsNode);
+                foreach (ProjectNode item in projects) {
+                    PlaceholderNode p = new PlaceholderNode();
+                    p.Guid = item.Guid;
+                    p.Name = item.Name;
+                    p.FullPath = item.FullPath;
+                    p.Parent = this.ProjectsNode;
+                }
+                this.ProjectsNode.CheckState = 1;
+            }
+            
+            private void AddOutputsNode(System.Collections.Generic.List<ArchiveNode> outputs) {
+                this.OutputsNode = new ArchiveNode();
+                this.OutputsNode.Name = string.Format("{0} Outputs", outputs.Count);
+                this.Children.Add(this.OutputsNode);
+                foreach (ArchiveNode item in outputs) {
+                    ArchiveNode p = new ArchiveNode();
+                    p.Name = item.Name;
+                    p.Guid = item.Guid;
+                    p.FullPath = item.FullPath;
+                    p.Parent = this.OutputsNode;
+                }
+                this.OutputsNode.CheckState = 1;
+            }
+            
+            public PlaceholderNode ProjectsNode {
+                get {
+                    return this.projectsNode;
+                }
+                set {
+                    this.projectsNode = value;
+                }
+            }
+            
+            public ArchiveNode OutputsNode {
+                get {
+                    return this.outputsNode;
+                }
+                set {
+                    this.outputsNode = value;
+                }
+            }
+            
+            public HiddenWorkspaceItem WorkspaceNode {
+                get {
+                    return this.workspaceNode;
+                }
+                set {
+                    this.workspaceNode = value;
+                }
+            }
+        }
     }
 }
