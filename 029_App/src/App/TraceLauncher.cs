@@ -46,15 +46,15 @@ namespace App
 
         internal static void ExportTrace(ArchiveNode trace)
         {
-            string text1 = trace.Directory2;
-            text1 = Path.Combine(text1, StringResources.DecodeString(54913));
+            string exportFolder = trace.Directory2;
+            exportFolder = Path.Combine(exportFolder, StringResources.DecodeString(54913));
             // A failure to create the default export folder is ignored, and the dialog still opens
             // with that path.
             try
             {
-                if (!Directory.Exists(text1))
+                if (!Directory.Exists(exportFolder))
                 {
-                    Directory.CreateDirectory(text1);
+                    Directory.CreateDirectory(exportFolder);
                 }
             }
             catch
@@ -62,10 +62,10 @@ namespace App
             }
             // The dialog offers the trace's default export folder, and exporting happens only when
             // the user confirms with OK.
-            ProjectLocationDialog dialog1 = new ProjectLocationDialog(text1, trace.FullPath);
-            if (dialog1.ShowDialog() == DialogResult.OK)
+            ProjectLocationDialog dialog = new ProjectLocationDialog(exportFolder, trace.FullPath);
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
-                PathUtility.Export(trace.FullPath, dialog1.ProjectFilePath, dialog1.IsOptionChecked);
+                PathUtility.Export(trace.FullPath, dialog.ProjectFilePath, dialog.IsOptionChecked);
             }
         }
 
@@ -101,15 +101,15 @@ namespace App
         {
             get
             {
-                string text1 = Path.Combine(TraceLauncher.AnalyzerDirectory, TraceLauncher.AnalyzerExecutableName + StringResources.DecodeString(1260));
+                string path = Path.Combine(TraceLauncher.AnalyzerDirectory, TraceLauncher.AnalyzerExecutableName + StringResources.DecodeString(1260));
                 // If the configured executable is missing, the path falls back to the default
                 // analyzer name. The returned path is not checked again, so it may still not
                 // exist.
-                if (!File.Exists(text1))
+                if (!File.Exists(path))
                 {
-                    text1 = Path.Combine(TraceLauncher.AnalyzerDirectory, TraceLauncher.DefaultAnalyzerName + StringResources.DecodeString(1260));
+                    path = Path.Combine(TraceLauncher.AnalyzerDirectory, TraceLauncher.DefaultAnalyzerName + StringResources.DecodeString(1260));
                 }
-                return text1;
+                return path;
             }
         }
 
@@ -143,23 +143,23 @@ namespace App
         {
             get
             {
-                string text1 = StringResources.DecodeString(89414);
-                string text2 = StringResources.DecodeString(89487);
-                int num1 = SpeedTraceConfiguration.TraceAnalyzerType;
+                string alternateAnalyzerName = StringResources.DecodeString(89414);
+                string defaultAnalyzerName = StringResources.DecodeString(89487);
+                int analyzerType = SpeedTraceConfiguration.TraceAnalyzerType;
                 // Type 0 means automatic. It upgrades to type 2 only if that executable is present
                 // in the analyzer directory.
-                if (num1 == 0)
+                if (analyzerType == 0)
                 {
-                    if (File.Exists(Path.Combine(TraceLauncher.AnalyzerDirectory, text1)))
+                    if (File.Exists(Path.Combine(TraceLauncher.AnalyzerDirectory, alternateAnalyzerName)))
                     {
-                        num1 = 2;
+                        analyzerType = 2;
                     }
                 }
-                if (num1 == 2)
+                if (analyzerType == 2)
                 {
-                    return text1;
+                    return alternateAnalyzerName;
                 }
-                return text2;
+                return defaultAnalyzerName;
             }
         }
 
@@ -190,15 +190,15 @@ namespace App
 
 		internal static void ReconcileTraceFiles(ArchiveNode trace)
 		{
-			string text1 = ResolveExtension(trace);
-			string text2 = ResolveExtension(TraceLauncher.currentTrace);
+			string extension = ResolveExtension(trace);
+			string currentExtension = ResolveExtension(TraceLauncher.currentTrace);
 			// Two traces are only compared when both resolve to the same kind. Otherwise the call
 			// silently does nothing.
-			if (text1 != text2)
+			if (extension != currentExtension)
 			{
 				return;
 			}
-			if (text1 == StringResources.DecodeString(52862))
+			if (extension == StringResources.DecodeString(52862))
 			{
 				TraceLauncher.OpenRtaSession(trace, TraceLauncher.currentTrace);
 			}
@@ -291,11 +291,11 @@ namespace App
 			{
 				return TraceLauncher.StartAnalyzer(fullPath, interactive, transparent, false, title, profile);
 			}
-			catch (Exception exception1)
+			catch (Exception exception)
 			{
-				ProjectNode configuration1 = trace.Project2.Project2 as ProjectNode;
-				string text1 = StringResources.DecodeString(89665) + fullPath + StringResources.DecodeString(89712) + exception1.Message;
-				MainForm.MessageView.AddEvent(StringResources.DecodeString(4225), EventType.E_UnknownError, configuration1, null, text1);
+				ProjectNode project = trace.Project2.Project2 as ProjectNode;
+				string message = StringResources.DecodeString(89665) + fullPath + StringResources.DecodeString(89712) + exception.Message;
+				MainForm.MessageView.AddEvent(StringResources.DecodeString(4225), EventType.E_UnknownError, project, null, message);
 			}
 			return null;
 		}
@@ -513,8 +513,8 @@ namespace App
 			TraceLauncher.LaunchDialogInstance.Mode = LaunchDialog.LaunchMode.Analyze;
 			bool requiresCopy = trace.RequiresCopy;
 			string fullPath = trace.FullPath;
-			string text2 = fullPath + StringResources.DecodeString(89921);
-			if (File.Exists(text2))
+			string settingsFilePath = fullPath + StringResources.DecodeString(89921);
+			if (File.Exists(settingsFilePath))
 			{
 				TraceLauncher.LaunchDialogInstance.SettingsFileExists = true;
 			}
