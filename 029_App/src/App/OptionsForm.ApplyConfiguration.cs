@@ -404,11 +404,11 @@ namespace App
                 string defaultInitialDir = SpeedTraceConfiguration.SamplesDir;
                 exeFileDialog.InitialDirectory = defaultInitialDir;
 
-                string text2 = ProjectFilePath;
+                string projectFilePath = ProjectFilePath;
                 string startingDirLocation;
                 try
                 {
-                    startingDirLocation = PathHelper.GetDirectoryName(text2);
+                    startingDirLocation = PathHelper.GetDirectoryName(projectFilePath);
                     if (Directory.Exists(startingDirLocation))
                         exeFileDialog.InitialDirectory = startingDirLocation;
                 }

@@ -125,13 +125,13 @@ internal sealed partial class OptionsForm : IProjectDocument, IShutdownPolicy
                 ListEntry[] listEntry = filter.List.ListEntry;
                 foreach (ListEntry entry in listEntry)
                 {
-                    FilterEntry obj = new FilterEntry(FilterEntryKind.Standard)
+                    FilterEntry filterEntry = new FilterEntry(FilterEntryKind.Standard)
                     {
                         Pattern = entry.Value,
                         IsIncluded = entry.Included,
                         IsExcluded = entry.Excluded
                     };
-                    arrayList.Add(obj);
+                    arrayList.Add(filterEntry);
                 }
             }
             ((FilterEditor)memoryPanel).FilterChanged += new FilterChangedHandler(BrowseForValue);
@@ -182,14 +182,14 @@ internal sealed partial class OptionsForm : IProjectDocument, IShutdownPolicy
                 {
                     // The group is reduced modulo 256 to fit a byte. For example, 257 becomes 1. A
                     // negative group leaves a negative remainder, and Convert.ToByte throws on it.
-                    FilterEntry obj2 = new FilterEntry(FilterEntryKind.Blackbox)
+                    FilterEntry filterEntry = new FilterEntry(FilterEntryKind.Blackbox)
                     {
                         Pattern = blackboxEntry.Value,
                         IsIncluded = blackboxEntry.Included,
                         IsExcluded = blackboxEntry.Excluded,
                         Group = Convert.ToByte(blackboxEntry.Group % 256)
                     };
-                    arrayList.Add(obj2);
+                    arrayList.Add(filterEntry);
                 }
             }
             ((FilterEditor)timelinePanel).FilterChanged += new FilterChangedHandler(BrowseForValue);
@@ -201,13 +201,13 @@ internal sealed partial class OptionsForm : IProjectDocument, IShutdownPolicy
                 ListEntry[] listEntry = process.DataTraceFilter.List.ListEntry;
                 foreach (ListEntry entry in listEntry)
                 {
-                    FilterEntry obj3 = new FilterEntry(FilterEntryKind.Standard)
+                    FilterEntry filterEntry = new FilterEntry(FilterEntryKind.Standard)
                     {
                         Pattern = entry.Value,
                         IsIncluded = entry.Included,
                         IsExcluded = entry.Excluded
                     };
-                    arrayList.Add(obj3);
+                    arrayList.Add(filterEntry);
                 }
             }
             ((FilterEditor)gdiPanel).FilterChanged += new FilterChangedHandler(BrowseForValue);
@@ -220,17 +220,17 @@ internal sealed partial class OptionsForm : IProjectDocument, IShutdownPolicy
                 list.Enabled = true;
                 PerformanceCounterEntry[] performanceCounterEntry = list.PerformanceCounterEntry;
                 // A list that exists but has a null PerformanceCounterEntry array throws here.
-                PerformanceCounterEntry[] array = new PerformanceCounterEntry[performanceCounterEntry.Length];
-                int num = 0;
+                PerformanceCounterEntry[] counterCopies = new PerformanceCounterEntry[performanceCounterEntry.Length];
+                int index = 0;
                 foreach (PerformanceCounterEntry counterEntry in performanceCounterEntry)
                 {
                     PerformanceCounterEntry copy = new PerformanceCounterEntry();
-                    array[num] = copy;
+                    counterCopies[index] = copy;
                     copy.IsEnabled = counterEntry.IsEnabled;
                     copy.Path = counterEntry.Path;
-                    num++;
+                    index++;
                 }
-                virtualTree.Counters = new System.Collections.Generic.List<PerformanceCounterEntry>(array);
+                virtualTree.Counters = new System.Collections.Generic.List<PerformanceCounterEntry>(counterCopies);
             }
             // The provider list comes from a clone of the project, so edits made in the timeline
             // view stay off the loaded project's entries. The clone copies only the array
@@ -246,10 +246,10 @@ internal sealed partial class OptionsForm : IProjectDocument, IShutdownPolicy
                     {
                         UserMarksDataProviderEntry = userMarksList.UserMarksDataProviderEntry
                     };
-                    UserMarksDataProviderEntry[] array2 = userMarksList.UserMarksDataProviderEntry;
+                    UserMarksDataProviderEntry[] providerEntries = userMarksList.UserMarksDataProviderEntry;
                     // A null or empty provider array leaves the view's current ProviderList in
                     // place.
-                    if (array2 != null && array2.Length != 0)
+                    if (providerEntries != null && providerEntries.Length != 0)
                     {
                         timelineView.ProviderList = providerList;
                     }
@@ -265,13 +265,13 @@ internal sealed partial class OptionsForm : IProjectDocument, IShutdownPolicy
                 ListEntry[] listEntry = process.CPUTraceFilter.List.ListEntry;
                 foreach (ListEntry cpuEntry in listEntry)
                 {
-                    FilterEntry obj4 = new FilterEntry(FilterEntryKind.Standard)
+                    FilterEntry filterEntry = new FilterEntry(FilterEntryKind.Standard)
                     {
                         Pattern = cpuEntry.Value,
                         IsIncluded = cpuEntry.Included,
                         IsExcluded = cpuEntry.Excluded
                     };
-                    arrayList.Add(obj4);
+                    arrayList.Add(filterEntry);
                 }
             }
             ((FilterEditor)handlePanel).FilterChanged += new FilterChangedHandler(BrowseForValue);
@@ -284,13 +284,13 @@ internal sealed partial class OptionsForm : IProjectDocument, IShutdownPolicy
                 ListEntry[] listEntry = process.ThreadFilter.List.ListEntry;
                 foreach (ListEntry threadEntry in listEntry)
                 {
-                    FilterEntry obj5 = new FilterEntry(FilterEntryKind.Standard)
+                    FilterEntry filterEntry = new FilterEntry(FilterEntryKind.Standard)
                     {
                         Pattern = threadEntry.Value,
                         IsIncluded = threadEntry.Included,
                         IsExcluded = threadEntry.Excluded
                     };
-                    arrayList.Add(obj5);
+                    arrayList.Add(filterEntry);
                 }
             }
             ((FilterEditor)overviewPanel).SetEntries(arrayList);
