@@ -431,12 +431,12 @@ namespace App
             {
                 // Free space is divided down to megabytes the same way as the limit, so the two
                 // can be subtracted directly.
-                decimal num = (DiskspaceChecker.GetFreeDiskSpace(this.outputDirTextBox.Text) / 1024M) / 1024M;
+                decimal freeMegabytes = (DiskspaceChecker.GetFreeDiskSpace(this.outputDirTextBox.Text) / 1024M) / 1024M;
                 // The label shows the space left above the limit, which is negative once the drive
                 // is below it: 2,048 free with a limit of 500 shows "1,548".
-                double num2 = ((double)num) - ((double)this.freeSpaceLimitUpDown.Value);
+                double spaceAboveLimit = ((double)freeMegabytes) - ((double)this.freeSpaceLimitUpDown.Value);
                 // "n0" rounds to whole numbers and uses the current culture's group separator.
-                this.freeSpaceValueLabel.Text = num2.ToString("n0");
+                this.freeSpaceValueLabel.Text = spaceAboveLimit.ToString("n0");
             }
             catch
             {

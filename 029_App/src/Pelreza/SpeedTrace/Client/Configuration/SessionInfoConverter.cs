@@ -22,9 +22,9 @@ namespace Pelreza.SpeedTrace.Client.Configuration
                     // same instance per machine and PID.
                     if (_pid2SingleSessionInfo.ContainsKey(key))
                     {
-                        var item2 = _pid2SingleSessionInfo[key];
-                        item2.SetContent(item);
-                        item = item2;
+                        var existing = _pid2SingleSessionInfo[key];
+                        existing.SetContent(item);
+                        item = existing;
                     }
                     else
                     {
