@@ -1639,11 +1639,11 @@ namespace App.Configuration
         {
             TraceFilter filter = FilterConverter.CreateDefaultTraceFilter();
             filter.TraceFilterEntry = new TraceFilterTraceFilterEntry[this.VisibleItems.Count];
-            int num = 0;
+            int entryIndex = 0;
             foreach (FilterEntry2 item in this.VisibleItems)
             {
                 TraceFilterTraceFilterEntry entry = new TraceFilterTraceFilterEntry();
-                filter.TraceFilterEntry[num] = entry;
+                filter.TraceFilterEntry[entryIndex] = entry;
                 entry.Included = item.IsIncluded;
                 entry.Excluded = item.IsExcluded;
                 SplitPattern(item.FunctionPattern, ref entry);
@@ -1669,7 +1669,7 @@ namespace App.Configuration
                 entry.RangeTotalTime.Minimum = time2.Minimum;
                 entry.RangeTotalTime.Maximum = time2.Maximum;
                 entry.Thread = ulong.MaxValue;
-                num++;
+                entryIndex++;
             }
             // An empty visible list deletes an existing file instead of writing an empty filter.
             // Saving nothing therefore leaves no file behind rather than one that loads as empty.
@@ -1715,11 +1715,11 @@ namespace App.Configuration
         {
             ProfileFilter filter = ProfileFilterConverter.CreateDefaultProfileFilter();
             filter.ProfileFilterEntry = new ProfileFilterProfileFilterEntry[this.VisibleItems.Count];
-            int num = 0;
+            int entryIndex = 0;
             foreach (FilterEntry2 item in this.VisibleItems)
             {
                 ProfileFilterProfileFilterEntry entry = new ProfileFilterProfileFilterEntry();
-                filter.ProfileFilterEntry[num] = entry;
+                filter.ProfileFilterEntry[entryIndex] = entry;
                 entry.Included = item.IsIncluded;
                 entry.Excluded = item.IsExcluded;
                 entry.FunctionPattern = item.FunctionPattern;
@@ -1762,7 +1762,7 @@ namespace App.Configuration
                 entry.RangeSUMTotalTime.Minimum = time2.Minimum;
                 entry.RangeSUMTotalTime.Maximum = time2.Maximum;
                 entry.Thread = ulong.MaxValue;
-                num++;
+                entryIndex++;
             }
             return filter;
         }

@@ -195,9 +195,9 @@ namespace App.Configuration {
             // entries that match.
             if (0 == e.Row.Level) {
                 List<LayerGroup> list = new List<LayerGroup>(layerGroups.Values);
-                ArrayList list2 = new ArrayList(list.FindAll(IsGroupVisible).ToArray());
-                list2.Sort(sorter);
-                e.Children = list2;
+                ArrayList visibleGroups = new ArrayList(list.FindAll(IsGroupVisible).ToArray());
+                visibleGroups.Sort(sorter);
+                e.Children = visibleGroups;
             } else if (1 == e.Row.Level) {
                 LayerGroup group = e.Row.Item as LayerGroup;
                 if (null != group) {
@@ -269,12 +269,12 @@ namespace App.Configuration {
         public override ArrayList VisibleItems {
             get {
                 ArrayList list = new ArrayList();
-                List<LayerGroup> list2 = new List<LayerGroup>(layerGroups.Values);
-                ArrayList list3 = new ArrayList(list2.FindAll(delegate(LayerGroup item) {
+                List<LayerGroup> groups = new List<LayerGroup>(layerGroups.Values);
+                ArrayList nonEmptyGroups = new ArrayList(groups.FindAll(delegate(LayerGroup item) {
                     return item.Children.Count > 0;
                 }).ToArray());
-                list3.Sort(sorter);
-                foreach (LayerGroup group in list3) {
+                nonEmptyGroups.Sort(sorter);
+                foreach (LayerGroup group in nonEmptyGroups) {
                     list.AddRange(group.Children);
                 }
                 return list;
