@@ -46,7 +46,7 @@ namespace App
 
         internal static void ExportTrace(ArchiveNode trace)
         {
-            string exportFolder = trace.Directory2;
+            string exportFolder = trace.FolderPath;
             exportFolder = Path.Combine(exportFolder, StringResources.DecodeString(54913));
             // A failure to create the default export folder is ignored, and the dialog still opens
             // with that path.
@@ -293,7 +293,7 @@ namespace App
 			}
 			catch (Exception exception)
 			{
-				ProjectNode project = trace.Project2.Project2 as ProjectNode;
+				ProjectNode project = trace.OwnerProject.OwnerProject;
 				string message = StringResources.DecodeString(89665) + fullPath + StringResources.DecodeString(89712) + exception.Message;
 				MainForm.MessageView.AddEvent(StringResources.DecodeString(4225), EventType.E_UnknownError, project, null, message);
 			}
@@ -364,7 +364,7 @@ namespace App
 			// since GetProcessesByName expects that form.
 			string fileName = Path.GetFileNameWithoutExtension(SpeedTraceConfiguration.RTAPath);
 			Process[] runningProcesses = Process.GetProcessesByName(fileName);
-			Guid projectId = trace.Project2.Project2.Id;
+			Guid projectId = trace.OwnerProject.OwnerProject.Id;
 			ProcessStartInfo startInfo = new ProcessStartInfo()
 			{
 				FileName = SpeedTraceConfiguration.RTAPath
@@ -381,7 +381,7 @@ namespace App
 				{
 					comparePath += StringResources.DecodeString(52862);
 				}
-				Guid compareProjectId = compareTrace.Project2.Project2.Id;
+				Guid compareProjectId = compareTrace.OwnerProject.OwnerProject.Id;
 				// The comparison trace is appended after any demo argument, and its path and
 				// project id use the same separator pattern as the main trace.
 				string[] strings = new string[5]

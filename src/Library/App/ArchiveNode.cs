@@ -48,8 +48,8 @@ namespace App
             get { return IsPersistent; }
             set
             {
-                if (value && !IsPersistent && Project2 != null)
-                    Project2.AddPersistentArchive(this);
+                if (value && !IsPersistent && OwnerProject != null)
+                    OwnerProject.AddPersistentArchive(this);
                 IsPersistent = value || IsPersistent;
             }
         }
@@ -70,17 +70,17 @@ namespace App
         /// <summary>True when the analyzer must open a copy (the trace is not in a folder of its own project).</summary>
         public bool RequiresCopy
         {
-            get { return Project2 == null; }
+            get { return OwnerProject == null; }
         }
 
         /// <summary>The project that recorded the trace (its folder's parent).</summary>
-        public ProjectNode Project2
+        public ProjectNode OwnerProject
         {
             get { return Parent == null ? null : Parent.Parent as ProjectNode; }
         }
 
         /// <summary>The folder of the trace file.</summary>
-        public string Directory2
+        public string FolderPath
         {
             get { return Path.GetDirectoryName(FullPath); }
         }

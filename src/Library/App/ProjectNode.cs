@@ -81,7 +81,7 @@ namespace App
         }
 
         /// <summary>The project itself, for the code that walks from a trace to its project.</summary>
-        public ProjectNode Project2
+        public ProjectNode OwnerProject
         {
             get { return this; }
         }
