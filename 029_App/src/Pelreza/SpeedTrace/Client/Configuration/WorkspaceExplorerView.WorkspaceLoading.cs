@@ -383,20 +383,20 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 
 				MainForm.Instance.Text = Path.GetFileName(fullPath) + "   -   " + VersionInfo.ProductNameAndVersion;
 				_workspacePath = fullPath;
-				WorkspaceItem root1 = _workspaceFolderMgr.GetRoot();
+				WorkspaceItem workspaceRoot = _workspaceFolderMgr.GetRoot();
 				// An empty folder list means a fresh or reset workspace; a hidden root and a real
 				// root at level 1 are built, and loose projects are gathered under it.
 				if (_workspaceFolderMgr.FolderList.Count == 0)
 				{
 					// create an empty workspace with an empty root
-					root1 = new HiddenWorkspaceItem { Guid = Guid.NewGuid() };
-					HiddenWorkspaceItem realRoot = new HiddenWorkspaceItem { Guid = Guid.NewGuid(), Parent = root1 };
-					myTree.DataSource = root1;
+					workspaceRoot = new HiddenWorkspaceItem { Guid = Guid.NewGuid() };
+					HiddenWorkspaceItem realRoot = new HiddenWorkspaceItem { Guid = Guid.NewGuid(), Parent = workspaceRoot };
+					myTree.DataSource = workspaceRoot;
 					AddLostProjects();
 				}
 
 				// set the new root to the tree
-				SetDataSource(root1);
+				SetDataSource(workspaceRoot);
 
 				if (updateUi)
 				{
@@ -503,14 +503,14 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 			if (prj != null)
 			{
 				// find the Row for the project that has been added
-				Row row1 = myTree.FindRow(prj.Ancestors);
+				Row projectRow = myTree.FindRow(prj.Ancestors);
 
-				if (row1 != null)
+				if (projectRow != null)
 				{
 					// select it
-					row1.ExpandAncestors();
-					myTree.SelectedRow = row1;
-					row1.EnsureVisible();
+					projectRow.ExpandAncestors();
+					myTree.SelectedRow = projectRow;
+					projectRow.EnsureVisible();
 				}
 			}
 
@@ -600,13 +600,13 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 					{
 						ProjectNode prj = AddProject(MainForm.ProjectToLoad, null);
 
-						Row row1 = myTree.FindRow(prj.Ancestors);
+						Row projectRow = myTree.FindRow(prj.Ancestors);
 
-						if (row1 != null)
+						if (projectRow != null)
 						{
-							row1.ExpandAncestors();
-							myTree.SelectedRow = row1;
-							row1.EnsureVisible();
+							projectRow.ExpandAncestors();
+							myTree.SelectedRow = projectRow;
+							projectRow.EnsureVisible();
 						}
 					}
 					catch (Exception exc)
