@@ -1665,9 +1665,9 @@ namespace App.Configuration
                 RangeCallNumber number = new RangeCallNumber();
                 entry.RangeCallNumber.Minimum = number.Minimum;
                 entry.RangeCallNumber.Maximum = number.Maximum;
-                Pelreza.SpeedTrace.TraceProcessing.FilterEntry.RangeTotalTime time2 = new Pelreza.SpeedTrace.TraceProcessing.FilterEntry.RangeTotalTime();
-                entry.RangeTotalTime.Minimum = time2.Minimum;
-                entry.RangeTotalTime.Maximum = time2.Maximum;
+                Pelreza.SpeedTrace.TraceProcessing.FilterEntry.RangeTotalTime defaultRange = new Pelreza.SpeedTrace.TraceProcessing.FilterEntry.RangeTotalTime();
+                entry.RangeTotalTime.Minimum = defaultRange.Minimum;
+                entry.RangeTotalTime.Maximum = defaultRange.Maximum;
                 entry.Thread = ulong.MaxValue;
                 entryIndex++;
             }
@@ -1758,9 +1758,9 @@ namespace App.Configuration
                 Pelreza.SpeedTrace.TraceProcessing.ProfileFilterEntry.RangeOwnTime time = new Pelreza.SpeedTrace.TraceProcessing.ProfileFilterEntry.RangeOwnTime();
                 entry.RangeSUMOwnTime.Minimum = time.Minimum;
                 entry.RangeSUMOwnTime.Maximum = time.Maximum;
-                Pelreza.SpeedTrace.TraceProcessing.ProfileFilterEntry.RangeTotalTime time2 = new Pelreza.SpeedTrace.TraceProcessing.ProfileFilterEntry.RangeTotalTime();
-                entry.RangeSUMTotalTime.Minimum = time2.Minimum;
-                entry.RangeSUMTotalTime.Maximum = time2.Maximum;
+                Pelreza.SpeedTrace.TraceProcessing.ProfileFilterEntry.RangeTotalTime defaultRange = new Pelreza.SpeedTrace.TraceProcessing.ProfileFilterEntry.RangeTotalTime();
+                entry.RangeSUMTotalTime.Minimum = defaultRange.Minimum;
+                entry.RangeSUMTotalTime.Maximum = defaultRange.Maximum;
                 entry.Thread = ulong.MaxValue;
                 entryIndex++;
             }
