@@ -40,44 +40,44 @@ namespace App
 
                 ProjectTargetComputerTargetProcess[] targetProcess = configuration.Project.TargetComputer[0].TargetProcess;
                 // Likewise, only the first target process is configured.
-                ProjectTargetComputerTargetProcess ProjectTargetComputerTargetProcess = targetProcess[0];
+                ProjectTargetComputerTargetProcess process = targetProcess[0];
 
-                ProjectTargetComputerTargetProcess.Name = nameTextBox.Text;
-                ProjectTargetComputerTargetProcess.Enabled = defaultCheckBox.Checked;
-                ProjectTargetComputerTargetProcess.StartArgumentsEnabled = enableSamplingCheckBox.Checked;
+                process.Name = nameTextBox.Text;
+                process.Enabled = defaultCheckBox.Checked;
+                process.StartArgumentsEnabled = enableSamplingCheckBox.Checked;
 
 
 
-                if (ProjectTargetComputerTargetProcess.TraceBuffer == null)
+                if (process.TraceBuffer == null)
                 {
-                    ProjectTargetComputerTargetProcess.TraceBuffer = new ProjectTargetComputerTargetProcessTraceBuffer();
+                    process.TraceBuffer = new ProjectTargetComputerTargetProcessTraceBuffer();
                 }
-                ProjectTargetComputerTargetProcessTraceBuffer ProjectTargetComputerTargetProcessTraceBuffer = ProjectTargetComputerTargetProcess.TraceBuffer;
+                ProjectTargetComputerTargetProcessTraceBuffer traceBuffer = process.TraceBuffer;
                 // The buffer kind is stored through its underlying value, 1 when checked and 0
                 // otherwise.
-                ProjectTargetComputerTargetProcessTraceBuffer.Kind = (ProjectTargetComputerTargetProcessTraceBufferKind)(this.alertPopupCheckBox.Checked ? 1 : 0);
-                ProjectTargetComputerTargetProcessTraceBuffer.AutoSaveToDiskSpecified = true;
-                ProjectTargetComputerTargetProcessTraceBuffer.AutoSaveToDisk =fullModeRadioButton.Checked;
-                ProjectTargetComputerTargetProcessTraceBuffer.AutoSaveMaxSizeSpecified = true;
+                traceBuffer.Kind = (ProjectTargetComputerTargetProcessTraceBufferKind)(this.alertPopupCheckBox.Checked ? 1 : 0);
+                traceBuffer.AutoSaveToDiskSpecified = true;
+                traceBuffer.AutoSaveToDisk =fullModeRadioButton.Checked;
+                traceBuffer.AutoSaveMaxSizeSpecified = true;
                 // Converts the numeric from MB to bytes. Casting to long before multiplying keeps
                 // the product in 64 bits, and the decimal cast truncates fractions. For example
                 // 512 gives 536,870,912.
-                ProjectTargetComputerTargetProcessTraceBuffer.AutoSaveMaxSize = (long)maxDepthNumeric.Value * 1024L * 1024L;
-                ProjectTargetComputerTargetProcessTraceBuffer.AutoSaveCacheSizeSpecified = true;
+                traceBuffer.AutoSaveMaxSize = (long)maxDepthNumeric.Value * 1024L * 1024L;
+                traceBuffer.AutoSaveCacheSizeSpecified = true;
                 // Same MB-to-bytes conversion as the max size. This value also becomes the buffer
                 // Limit when alertOnErrorCheckBox is checked.
-                ProjectTargetComputerTargetProcessTraceBuffer.AutoSaveCacheSize = (long)maxEntriesNumeric.Value * 1024L * 1024L;
-                ProjectTargetComputerTargetProcessTraceBuffer.OutputStorageDirectoryEnabled = includeStackTracesCheckBox.Checked;
-                ProjectTargetComputerTargetProcessTraceBuffer.OutputStorageDirectory = userNameTextBox.Text;
-                ProjectTargetComputerTargetProcessTraceBuffer.OutputStorageDirectoryEnabledSpecified = true;
-                ProjectTargetComputerTargetProcessTraceBuffer.AutoSaveMaxNumberOfFilesSpecified = true;
-                ProjectTargetComputerTargetProcessTraceBuffer.AutoSaveMaxNumberOfFiles = (long)portNumeric.Value;
+                traceBuffer.AutoSaveCacheSize = (long)maxEntriesNumeric.Value * 1024L * 1024L;
+                traceBuffer.OutputStorageDirectoryEnabled = includeStackTracesCheckBox.Checked;
+                traceBuffer.OutputStorageDirectory = userNameTextBox.Text;
+                traceBuffer.OutputStorageDirectoryEnabledSpecified = true;
+                traceBuffer.AutoSaveMaxNumberOfFilesSpecified = true;
+                traceBuffer.AutoSaveMaxNumberOfFiles = (long)portNumeric.Value;
                 long traceBufferSize = Convert.ToInt64(this.sampleRateNumeric.Value);
                 // The requested size is passed through MemoryLimits.AlignBufferSize in MB, then
                 // scaled to bytes by 1,048,576. traceBufferSize itself stays unaligned.
                 long realTraceBufferSize = 1024L * 1024L * (long)MemoryLimits.AlignBufferSize((decimal)traceBufferSize);
 
-                ProjectTargetComputerTargetProcessTraceBuffer.Limit = realTraceBufferSize;
+                traceBuffer.Limit = realTraceBufferSize;
 
 
 
@@ -88,8 +88,8 @@ namespace App
                 // same checkbox also drives GetCrashedProcesses further down.
                 if(alertOnErrorCheckBox.Checked)
                 {
-                    ProjectTargetComputerTargetProcessTraceBuffer.Limit = ProjectTargetComputerTargetProcessTraceBuffer.AutoSaveCacheSize;
-                    ProjectTargetComputerTargetProcessTraceBuffer.AutoSaveToDisk = true;
+                    traceBuffer.Limit = traceBuffer.AutoSaveCacheSize;
+                    traceBuffer.AutoSaveToDisk = true;
                 }
 
                 long minBufferSize = 1024L * 1024L;
@@ -99,219 +99,219 @@ namespace App
                 }
 
 
-                if (ProjectTargetComputerTargetProcess.ThreadTracing == null)
+                if (process.ThreadTracing == null)
                 {
-                    ProjectTargetComputerTargetProcess.ThreadTracing = new ProjectTargetComputerTargetProcessThreadTracing();
+                    process.ThreadTracing = new ProjectTargetComputerTargetProcessThreadTracing();
                 }
-                ProjectTargetComputerTargetProcessThreadTracing ProjectTargetComputerTargetProcessThreadTracing = ProjectTargetComputerTargetProcess.ThreadTracing;
+                ProjectTargetComputerTargetProcessThreadTracing threadTracing = process.ThreadTracing;
                 if (verboseLoggingCheckBox.Checked)
                 {
-                    ProjectTargetComputerTargetProcessThreadTracing.Kind = ProjectTargetComputerTargetProcessThreadTracingKind.inclusive;
+                    threadTracing.Kind = ProjectTargetComputerTargetProcessThreadTracingKind.inclusive;
                 }
                 else
                 {
                     // Three-way mapping: verbose gives inclusive. Otherwise timestamps give
                     // exclusive, and neither gives complete.
-                    ProjectTargetComputerTargetProcessThreadTracing.Kind = showTimestampsCheckBox.Checked ? ProjectTargetComputerTargetProcessThreadTracingKind.exclusive : ProjectTargetComputerTargetProcessThreadTracingKind.complete;
+                    threadTracing.Kind = showTimestampsCheckBox.Checked ? ProjectTargetComputerTargetProcessThreadTracingKind.exclusive : ProjectTargetComputerTargetProcessThreadTracingKind.complete;
                 }
 
 
-                if (ProjectTargetComputerTargetProcess.Filter == null)
+                if (process.Filter == null)
                 {
-                    ProjectTargetComputerTargetProcess.Filter = new ProjectTargetComputerTargetProcessFilter();
+                    process.Filter = new ProjectTargetComputerTargetProcessFilter();
                 }
 
-                ProjectTargetComputerTargetProcessFilter ProjectTargetComputerTargetProcessFilter = ProjectTargetComputerTargetProcess.Filter
+                ProjectTargetComputerTargetProcessFilter filter = process.Filter
                 ;
-                if (ProjectTargetComputerTargetProcessFilter.List == null)
+                if (filter.List == null)
                 {
-                    ProjectTargetComputerTargetProcessFilter.List = new ProjectTargetComputerTargetProcessFilterList();
+                    filter.List = new ProjectTargetComputerTargetProcessFilterList();
                 }
-                ProjectTargetComputerTargetProcessFilter.List.Enabled = routeEnabledCheckBox.Checked;
-                ProjectTargetComputerTargetProcessFilter.List.IncludeExceptions = dailyRotationCheckBox.Checked;
-                ProjectTargetComputerTargetProcessFilter.List.IncludeExceptionsSpecified = true;
+                filter.List.Enabled = routeEnabledCheckBox.Checked;
+                filter.List.IncludeExceptions = dailyRotationCheckBox.Checked;
+                filter.List.IncludeExceptionsSpecified = true;
 
 
                 // The stored flag is the inverse of the checkbox.
-                ProjectTargetComputerTargetProcessFilter.TraceSystemInternals = !strikeoutCheckBox.Checked;
-                ProjectTargetComputerTargetProcessFilter.TraceSystemInternalsSpecified = true;
+                filter.TraceSystemInternals = !strikeoutCheckBox.Checked;
+                filter.TraceSystemInternalsSpecified = true;
 
 
                 // Each FilterEditor's entries are copied into a fresh ArrayList. An entry that is
                 // not a FilterEntry becomes null through the `as` cast, and reading its Value then
                 // throws, which the outer catch reports.
-                ArrayList items0 = new ArrayList();
-                items0.AddRange(((FilterEditor)primaryColorSpinner).Entries);
+                ArrayList filterEntries = new ArrayList();
+                filterEntries.AddRange(((FilterEditor)primaryColorSpinner).Entries);
                 // The ListEntry array is rebuilt on every apply, so earlier entries are discarded.
                 // An empty editor yields a zero-length array, never null.
-                ProjectTargetComputerTargetProcessFilter.List.ListEntry = new ListEntry[items0.Count];
+                filter.List.ListEntry = new ListEntry[filterEntries.Count];
 
 
-                for (int i = 0; i < items0.Count; i++)
+                for (int i = 0; i < filterEntries.Count; i++)
                 {
-                    FilterEntry item = items0[i] as FilterEntry;
+                    FilterEntry item = filterEntries[i] as FilterEntry;
                     ListEntry ce = new ListEntry()
                     {
                         Value = item.Value,
                         Included = item.IsIncluded,
                         Excluded = item.IsExcluded,
                     };
-                    ProjectTargetComputerTargetProcessFilter.List.ListEntry[i] = ce;
+                    filter.List.ListEntry[i] = ce;
 
                 }
 
 
-                if (ProjectTargetComputerTargetProcess.DataTraceFilter == null)
+                if (process.DataTraceFilter == null)
                 {
-                    ProjectTargetComputerTargetProcess.DataTraceFilter = new ProjectTargetComputerTargetProcessDataTraceFilter();
+                    process.DataTraceFilter = new ProjectTargetComputerTargetProcessDataTraceFilter();
                 }
 
-                ProjectTargetComputerTargetProcessDataTraceFilter ProjectTargetComputerTargetProcessDataTraceFilter = ProjectTargetComputerTargetProcess.DataTraceFilter;
-                if (ProjectTargetComputerTargetProcessDataTraceFilter.List == null)
+                ProjectTargetComputerTargetProcessDataTraceFilter dataTraceFilter = process.DataTraceFilter;
+                if (dataTraceFilter.List == null)
                 {
-                    ProjectTargetComputerTargetProcessDataTraceFilter.List = new ProjectTargetComputerTargetProcessDataTraceFilterList();
+                    dataTraceFilter.List = new ProjectTargetComputerTargetProcessDataTraceFilterList();
                 }
-                ProjectTargetComputerTargetProcessDataTraceFilter.List.Enabled = routeRewriteAnchoredCheckBox.Checked;
+                dataTraceFilter.List.Enabled = routeRewriteAnchoredCheckBox.Checked;
                 // routeRewriteAnchoredCheckBox drives both this list's Enabled flag and
                 // CallbackAPIParameters.AccessArguments.Enabled, so changing the control affects
                 // both.
-                ProjectTargetComputerTargetProcessDataTraceFilter.List.IncludeExceptionsSpecified = true;
-                ProjectTargetComputerTargetProcessDataTraceFilter.List.IncludeExceptions = logRequestsCheckBox.Checked;
+                dataTraceFilter.List.IncludeExceptionsSpecified = true;
+                dataTraceFilter.List.IncludeExceptions = logRequestsCheckBox.Checked;
 
 
-                items0 = new ArrayList();
-                items0.AddRange(((FilterEditor)secondaryColorSpinner).Entries);
-                ProjectTargetComputerTargetProcessDataTraceFilter.List.ListEntry = new ListEntry[items0.Count];
+                filterEntries = new ArrayList();
+                filterEntries.AddRange(((FilterEditor)secondaryColorSpinner).Entries);
+                dataTraceFilter.List.ListEntry = new ListEntry[filterEntries.Count];
 
 
-                for (int i = 0; i < items0.Count; i++)
+                for (int i = 0; i < filterEntries.Count; i++)
                 {
-                    FilterEntry item = items0[i] as FilterEntry;
+                    FilterEntry item = filterEntries[i] as FilterEntry;
                     ListEntry ce = new ListEntry()
                     {
                         Value = item.Value,
                         Included = item.IsIncluded,
                         Excluded = item.IsExcluded,
                     };
-                    ProjectTargetComputerTargetProcessDataTraceFilter.List.ListEntry[i] = ce;
+                    dataTraceFilter.List.ListEntry[i] = ce;
                 }
 
 
 
-                if (ProjectTargetComputerTargetProcess.CPUTraceFilter == null)
+                if (process.CPUTraceFilter == null)
                 {
-                    ProjectTargetComputerTargetProcess.CPUTraceFilter = new ProjectTargetComputerTargetProcessCPUTraceFilter();
+                    process.CPUTraceFilter = new ProjectTargetComputerTargetProcessCPUTraceFilter();
                 }
 
-                ProjectTargetComputerTargetProcessCPUTraceFilter ProjectTargetComputerTargetProcessCPUTraceFilter = ProjectTargetComputerTargetProcess.CPUTraceFilter;
-                if (ProjectTargetComputerTargetProcessCPUTraceFilter.List == null)
+                ProjectTargetComputerTargetProcessCPUTraceFilter cpuTraceFilter = process.CPUTraceFilter;
+                if (cpuTraceFilter.List == null)
                 {
-                    ProjectTargetComputerTargetProcessCPUTraceFilter.List = new ProjectTargetComputerTargetProcessCPUTraceFilterList();
+                    cpuTraceFilter.List = new ProjectTargetComputerTargetProcessCPUTraceFilterList();
                 }
 
                 // showThreadIdsCheckBox is shared with RecordCPUTimes.Enabled further down.
-                ProjectTargetComputerTargetProcessCPUTraceFilter.List.Enabled = this.showThreadIdsCheckBox.Checked;
+                cpuTraceFilter.List.Enabled = this.showThreadIdsCheckBox.Checked;
 
-                items0 = new ArrayList();
-                items0.AddRange(((FilterEditor)accentColorSpinner).Entries);
-                ProjectTargetComputerTargetProcessCPUTraceFilter.List.ListEntry = new ListEntry[items0.Count];
-                for (int i = 0; i < items0.Count; i++)
+                filterEntries = new ArrayList();
+                filterEntries.AddRange(((FilterEditor)accentColorSpinner).Entries);
+                cpuTraceFilter.List.ListEntry = new ListEntry[filterEntries.Count];
+                for (int i = 0; i < filterEntries.Count; i++)
                 {
-                    FilterEntry item = items0[i] as FilterEntry;
+                    FilterEntry item = filterEntries[i] as FilterEntry;
                     ListEntry ce = new ListEntry()
                     {
                         Value = item.Value,
                         Included = item.IsIncluded,
                         Excluded = item.IsExcluded,
                     };
-                    ProjectTargetComputerTargetProcessCPUTraceFilter.List.ListEntry[i] = ce;
+                    cpuTraceFilter.List.ListEntry[i] = ce;
                 }
 
 
 
 
-                if (ProjectTargetComputerTargetProcess.Advanced == null)
+                if (process.Advanced == null)
                 {
-                    ProjectTargetComputerTargetProcess.Advanced = new ProjectTargetComputerTargetProcessAdvanced();
+                    process.Advanced = new ProjectTargetComputerTargetProcessAdvanced();
                 }
-                if (ProjectTargetComputerTargetProcess.Advanced.SystemEvents == null)
+                if (process.Advanced.SystemEvents == null)
                 {
-                    ProjectTargetComputerTargetProcess.Advanced.SystemEvents = new ProjectTargetComputerTargetProcessAdvancedSystemEvents();
+                    process.Advanced.SystemEvents = new ProjectTargetComputerTargetProcessAdvancedSystemEvents();
                 }
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.RecordAsyncOperations = (int)(this.profileAutoSaveCheckBox.Checked == true ? ProjectTargetComputerTargetProcessAdvancedSystemEventsIORecordingMode.all : ProjectTargetComputerTargetProcessAdvancedSystemEventsIORecordingMode.asyncWithDispatch);
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.RecordAsyncOperationsSpecified = true;
+                process.Advanced.SystemEvents.RecordAsyncOperations = (int)(this.profileAutoSaveCheckBox.Checked == true ? ProjectTargetComputerTargetProcessAdvancedSystemEventsIORecordingMode.all : ProjectTargetComputerTargetProcessAdvancedSystemEventsIORecordingMode.asyncWithDispatch);
+                process.Advanced.SystemEvents.RecordAsyncOperationsSpecified = true;
 
                 {
-                    ProjectTargetComputerTargetProcess.Advanced.SystemEvents.RecordFileIOSpecified = true;
-                    ProjectTargetComputerTargetProcess.Advanced.SystemEvents.RecordFileIO = showHiddenCheckBox.Checked;
-                }
-
-                {
-                    ProjectTargetComputerTargetProcess.Advanced.SystemEvents.RecordNetworkSpecified = true;
-                    ProjectTargetComputerTargetProcess.Advanced.SystemEvents.RecordNetwork = compactRowsCheckBox.Checked;
+                    process.Advanced.SystemEvents.RecordFileIOSpecified = true;
+                    process.Advanced.SystemEvents.RecordFileIO = showHiddenCheckBox.Checked;
                 }
 
                 {
-                    ProjectTargetComputerTargetProcess.Advanced.SystemEvents.RecordRegistrySpecified = true;
-                    ProjectTargetComputerTargetProcess.Advanced.SystemEvents.RecordRegistry = useDarkThemeCheckBox.Checked;
+                    process.Advanced.SystemEvents.RecordNetworkSpecified = true;
+                    process.Advanced.SystemEvents.RecordNetwork = compactRowsCheckBox.Checked;
                 }
 
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.RecordDebugOutputSpecified = true;
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.RecordDebugOutput = expandAllCheckBox.Checked;
+                {
+                    process.Advanced.SystemEvents.RecordRegistrySpecified = true;
+                    process.Advanced.SystemEvents.RecordRegistry = useDarkThemeCheckBox.Checked;
+                }
 
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.CaptureFileIOWithDataSpecified = true;
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.CaptureNetworkWithDataSpecified = true;
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.CaptureRegistryWithDataSpecified = true;
+                process.Advanced.SystemEvents.RecordDebugOutputSpecified = true;
+                process.Advanced.SystemEvents.RecordDebugOutput = expandAllCheckBox.Checked;
 
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.CaptureFileIOWithData = this.mappingCaseSensitiveCheckBox.Checked;
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.CaptureNetworkWithData = mappingInvertCheckBox.Checked;
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.CaptureRegistryWithData = mappingRegexCheckBox.Checked;
+                process.Advanced.SystemEvents.CaptureFileIOWithDataSpecified = true;
+                process.Advanced.SystemEvents.CaptureNetworkWithDataSpecified = true;
+                process.Advanced.SystemEvents.CaptureRegistryWithDataSpecified = true;
+
+                process.Advanced.SystemEvents.CaptureFileIOWithData = this.mappingCaseSensitiveCheckBox.Checked;
+                process.Advanced.SystemEvents.CaptureNetworkWithData = mappingInvertCheckBox.Checked;
+                process.Advanced.SystemEvents.CaptureRegistryWithData = mappingRegexCheckBox.Checked;
                 // The (int) casts truncate any fractional part of the numeric values.
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.FileIODataLimit = (int)mappingHeightNumeric.Value;
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.NetworkDataLimit = (int)mappingWidthNumeric.Value;
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.RegistryDataLimit = (int)mappingOffsetNumeric.Value;
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.FileIODataLimitSpecified = true;
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.RegistryDataLimitSpecified = true;
-                ProjectTargetComputerTargetProcess.Advanced.SystemEvents.NetworkDataLimitSpecified = true;
+                process.Advanced.SystemEvents.FileIODataLimit = (int)mappingHeightNumeric.Value;
+                process.Advanced.SystemEvents.NetworkDataLimit = (int)mappingWidthNumeric.Value;
+                process.Advanced.SystemEvents.RegistryDataLimit = (int)mappingOffsetNumeric.Value;
+                process.Advanced.SystemEvents.FileIODataLimitSpecified = true;
+                process.Advanced.SystemEvents.RegistryDataLimitSpecified = true;
+                process.Advanced.SystemEvents.NetworkDataLimitSpecified = true;
 
 
-                if (ProjectTargetComputerTargetProcess.ThreadFilter == null)
+                if (process.ThreadFilter == null)
                 {
-                    ProjectTargetComputerTargetProcess.ThreadFilter = new ProjectTargetComputerTargetProcessThreadFilter();
+                    process.ThreadFilter = new ProjectTargetComputerTargetProcessThreadFilter();
                 }
 
-                ProjectTargetComputerTargetProcessThreadFilter ProjectTargetComputerTargetProcessThreadFilter = ProjectTargetComputerTargetProcess.ThreadFilter;
-                if (ProjectTargetComputerTargetProcessThreadFilter.List == null)
+                ProjectTargetComputerTargetProcessThreadFilter threadFilter = process.ThreadFilter;
+                if (threadFilter.List == null)
                 {
-                    ProjectTargetComputerTargetProcessThreadFilter.List = new ProjectTargetComputerTargetProcessThreadFilterList();
+                    threadFilter.List = new ProjectTargetComputerTargetProcessThreadFilterList();
                 }
-                ProjectTargetComputerTargetProcessThreadFilter.List.Enabled = minimizeToTrayCheckBox.Checked;
+                threadFilter.List.Enabled = minimizeToTrayCheckBox.Checked;
 
-                items0 = new ArrayList();
-                items0.AddRange(((FilterEditor)severityTable).Entries);
+                filterEntries = new ArrayList();
+                filterEntries.AddRange(((FilterEditor)severityTable).Entries);
 
-                ProjectTargetComputerTargetProcessThreadFilter.List.ListEntry = new ListEntry[items0.Count];
+                threadFilter.List.ListEntry = new ListEntry[filterEntries.Count];
 
 
-                for (int i = 0; i < items0.Count; i++)
+                for (int i = 0; i < filterEntries.Count; i++)
                 {
-                    FilterEntry item = items0[i] as FilterEntry;
+                    FilterEntry item = filterEntries[i] as FilterEntry;
                     ListEntry ce = new ListEntry()
                     {
                         Value = item.Value,
                         Included = item.IsIncluded,
                         Excluded = item.IsExcluded,
                     };
-                    ProjectTargetComputerTargetProcessThreadFilter.List.ListEntry[i] = ce;
+                    threadFilter.List.ListEntry[i] = ce;
                 }
 
 
-                items0 = new ArrayList();
-                items0.AddRange(((FilterEditor)fontSetting).Entries);
+                filterEntries = new ArrayList();
+                filterEntries.AddRange(((FilterEditor)fontSetting).Entries);
                 // Unlike the other filters, BlackboxFilter is always replaced with a new object,
                 // so FocusMyCode and any earlier list settings exist only if they are written
                 // below. The entry array is sized to the editor's entry count.
-                ProjectTargetComputerTargetProcess.BlackboxFilter = new ProjectTargetComputerTargetProcessBlackboxFilter() { List = new ProjectTargetComputerTargetProcessBlackboxFilterList { ListEntry = new Pelreza.SpeedTrace.Migration.TraceOutputV1_3.ListEntry[items0.Count] } };
+                process.BlackboxFilter = new ProjectTargetComputerTargetProcessBlackboxFilter() { List = new ProjectTargetComputerTargetProcessBlackboxFilterList { ListEntry = new Pelreza.SpeedTrace.Migration.TraceOutputV1_3.ListEntry[filterEntries.Count] } };
 
                 try
                 {
@@ -319,15 +319,15 @@ namespace App
                     // above. The value equals strikeoutCheckBox.Checked, because the flag stores
                     // the inverted checkbox. The surrounding catch swallows any exception from
                     // these three assignments, and the loop continues.
-                    ProjectTargetComputerTargetProcess.BlackboxFilter.List.Enabled = !ProjectTargetComputerTargetProcess.Filter.TraceSystemInternals;
+                    process.BlackboxFilter.List.Enabled = !process.Filter.TraceSystemInternals;
 
-                    ProjectTargetComputerTargetProcess.BlackboxFilter.List.IncludeExceptions = captureArgumentsCheckBox.Checked;
-                    ProjectTargetComputerTargetProcess.BlackboxFilter.List.IncludeExceptionsSpecified = true;
+                    process.BlackboxFilter.List.IncludeExceptions = captureArgumentsCheckBox.Checked;
+                    process.BlackboxFilter.List.IncludeExceptionsSpecified = true;
                 }
                 catch { }
-                for (int i = 0; i < items0.Count; i++)
+                for (int i = 0; i < filterEntries.Count; i++)
                 {
-                    FilterEntry item = items0[i] as FilterEntry;
+                    FilterEntry item = filterEntries[i] as FilterEntry;
                     ListEntry ce = new ListEntry()
                     {
                         Value = item.Value,
@@ -336,51 +336,51 @@ namespace App
                         Group = (int)item.Group,
                         GroupSpecified = true
                     };
-                    ProjectTargetComputerTargetProcess.BlackboxFilter.List.ListEntry[i] = ce;
+                    process.BlackboxFilter.List.ListEntry[i] = ce;
                 }
 
-                ProjectTargetComputerTargetProcess.BlackboxFilter.FocusMyCodeEnabledSpecified = true;
-                ProjectTargetComputerTargetProcess.BlackboxFilter.FocusMyCodeEnabled = profileCustomRadioButton.Checked;
-                ProjectTargetComputerTargetProcess.BlackboxFilter.FocusMyCode = profileDescriptionTextBox.Text;
+                process.BlackboxFilter.FocusMyCodeEnabledSpecified = true;
+                process.BlackboxFilter.FocusMyCodeEnabled = profileCustomRadioButton.Checked;
+                process.BlackboxFilter.FocusMyCode = profileDescriptionTextBox.Text;
 
 
-                if (ProjectTargetComputerTargetProcess.PerformanceCounter == null)
+                if (process.PerformanceCounter == null)
                 {
-                    ProjectTargetComputerTargetProcess.PerformanceCounter = new ProjectTargetComputerTargetProcessPerformanceCounter();
+                    process.PerformanceCounter = new ProjectTargetComputerTargetProcessPerformanceCounter();
                 }
 
-                ProjectTargetComputerTargetProcessPerformanceCounter ProjectTargetComputerTargetProcessPerformanceCounter = ProjectTargetComputerTargetProcess.PerformanceCounter;
+                ProjectTargetComputerTargetProcessPerformanceCounter performanceCounter = process.PerformanceCounter;
                 // The counter array is sized to the current Counters count, and cEntry fills it in
                 // enumeration order.
-                ProjectTargetComputerTargetProcessPerformanceCounter.List = new ProjectTargetComputerTargetProcessPerformanceCounterList { PerformanceCounterEntry = new PerformanceCounterEntry[columnsViewModel.Counters.Count] };
+                performanceCounter.List = new ProjectTargetComputerTargetProcessPerformanceCounterList { PerformanceCounterEntry = new PerformanceCounterEntry[columnsViewModel.Counters.Count] };
 
 
                 int cEntry = 0;
                 foreach (var e in columnsViewModel.Counters)
                 {
                     var entry = new PerformanceCounterEntry();
-                    ProjectTargetComputerTargetProcessPerformanceCounter.List.PerformanceCounterEntry[cEntry] = entry;
+                    performanceCounter.List.PerformanceCounterEntry[cEntry] = entry;
                     entry.IsEnabled = e.IsEnabled;
                     entry.Path = e.Path;
 
                     cEntry++;
                 }
 
-                ProjectTargetComputerTargetProcessPerformanceCounter.List.Enabled = true;
-                ProjectTargetComputerTargetProcessPerformanceCounter.List.RefreshRate = (double)mappingPriorityNumeric.Value;
+                performanceCounter.List.Enabled = true;
+                performanceCounter.List.RefreshRate = (double)mappingPriorityNumeric.Value;
 
 
-                if (ProjectTargetComputerTargetProcess.UserMarksDataProvider == null)
+                if (process.UserMarksDataProvider == null)
                 {
-                    ProjectTargetComputerTargetProcess.UserMarksDataProvider = new ProjectTargetComputerTargetProcessUserMarksDataProvider();
+                    process.UserMarksDataProvider = new ProjectTargetComputerTargetProcessUserMarksDataProvider();
                 }
 
-                ProjectTargetComputerTargetProcessUserMarksDataProvider ProjectTargetComputerTargetProcessUserMarksDataProvider = ProjectTargetComputerTargetProcess.UserMarksDataProvider;
+                ProjectTargetComputerTargetProcessUserMarksDataProvider userMarksDataProvider = process.UserMarksDataProvider;
                 // The list is replaced, so its entries come only from ProviderSource.UserMarks and
                 // not from the form. Enabled is still taken from the form.
-                ProjectTargetComputerTargetProcessUserMarksDataProvider.List = new ProjectTargetComputerTargetProcessUserMarksDataProviderList { UserMarksDataProviderEntry = new UserMarksDataProviderEntry[0] };
-                ProjectTargetComputerTargetProcessUserMarksDataProvider.List.Enabled = mappingEnabledCheckBox.Checked;
-                ProjectTargetComputerTargetProcessUserMarksDataProvider.List.UserMarksDataProviderEntry = ((ProjectTargetComputerTargetProcessUserMarksDataProviderList)ProjectCloner.Clone<ProjectTargetComputerTargetProcessUserMarksDataProviderList>(ProviderSource.UserMarks)).UserMarksDataProviderEntry;
+                userMarksDataProvider.List = new ProjectTargetComputerTargetProcessUserMarksDataProviderList { UserMarksDataProviderEntry = new UserMarksDataProviderEntry[0] };
+                userMarksDataProvider.List.Enabled = mappingEnabledCheckBox.Checked;
+                userMarksDataProvider.List.UserMarksDataProviderEntry = ((ProjectTargetComputerTargetProcessUserMarksDataProviderList)ProjectCloner.Clone<ProjectTargetComputerTargetProcessUserMarksDataProviderList>(ProviderSource.UserMarks)).UserMarksDataProviderEntry;
 
 
 
@@ -389,324 +389,322 @@ namespace App
 
                 // Each level of the trigger tree is created when missing so the deep assignments
                 // below never meet a null parent.
-                if (ProjectTargetComputerTargetProcess.Trigger == null)
+                if (process.Trigger == null)
                 {
-                    ProjectTargetComputerTargetProcess.Trigger = new ProjectTargetComputerTargetProcessTrigger();
+                    process.Trigger = new ProjectTargetComputerTargetProcessTrigger();
                 }
 
-                ProjectTargetComputerTargetProcessTrigger ProjectTargetComputerTargetProcessTrigger = ProjectTargetComputerTargetProcess.Trigger;
-                if (ProjectTargetComputerTargetProcessTrigger.Start == null)
+                ProjectTargetComputerTargetProcessTrigger trigger = process.Trigger;
+                if (trigger.Start == null)
                 {
-                    ProjectTargetComputerTargetProcessTrigger.Start = new ProjectTargetComputerTargetProcessTriggerStart();
-                }
-
-
-                if (ProjectTargetComputerTargetProcessTrigger.Start.Arming == null)
-                {
-                    ProjectTargetComputerTargetProcessTrigger.Start.Arming = new ProjectTargetComputerTargetProcessTriggerStartArming();
-                }
-                ProjectTargetComputerTargetProcessTrigger.Start.Arming.Immediate = hintOptionEnabledCheckBox.Checked;
-
-
-                if (ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased == null)
-                {
-                    ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased = new ProjectTargetComputerTargetProcessTriggerStartArmingMethodBased();
-                }
-
-                ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.Enabled = hintShowCheckBox.Checked;
-
-                if (ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent == null)
-                {
-                    ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent = new ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEvent();
+                    trigger.Start = new ProjectTargetComputerTargetProcessTriggerStart();
                 }
 
 
-                if (ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack == null)
+                if (trigger.Start.Arming == null)
                 {
-                    ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack = new Callstack();
+                    trigger.Start.Arming = new ProjectTargetComputerTargetProcessTriggerStartArming();
+                }
+                trigger.Start.Arming.Immediate = hintOptionEnabledCheckBox.Checked;
+
+
+                if (trigger.Start.Arming.MethodBased == null)
+                {
+                    trigger.Start.Arming.MethodBased = new ProjectTargetComputerTargetProcessTriggerStartArmingMethodBased();
                 }
 
-                if (ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack.Method == null)
-                {
-                    ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack.Method = new CallstackMethod();
-                }
-                ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack.Method.Name = serviceUrlTextBox.Text;
+                trigger.Start.Arming.MethodBased.Enabled = hintShowCheckBox.Checked;
 
-                if (ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack.ParentMethod == null)
+                if (trigger.Start.Arming.MethodBased.CallstackStartEvent == null)
                 {
-                    ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack.ParentMethod = new CallstackParentMethod();
-                }
-                ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack.ParentMethod.Name = serviceNameTextBox.Text;
-                ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack.ParentMethod.Enabled = serviceEnabledCheckBox.Checked;
-
-                if (ProjectTargetComputerTargetProcessTrigger.Start.WakeupTime == null)
-                {
-                    ProjectTargetComputerTargetProcessTrigger.Start.WakeupTime = new ProjectTargetComputerTargetProcessTriggerStartWakeupTime();
+                    trigger.Start.Arming.MethodBased.CallstackStartEvent = new ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEvent();
                 }
 
-                ProjectTargetComputerTargetProcessTrigger.Start.WakeupTime.Value = Convert.ToDouble(serviceRetriesNumeric.Value);
+
+                if (trigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack == null)
+                {
+                    trigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack = new Callstack();
+                }
+
+                if (trigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack.Method == null)
+                {
+                    trigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack.Method = new CallstackMethod();
+                }
+                trigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack.Method.Name = serviceUrlTextBox.Text;
+
+                if (trigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack.ParentMethod == null)
+                {
+                    trigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack.ParentMethod = new CallstackParentMethod();
+                }
+                trigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack.ParentMethod.Name = serviceNameTextBox.Text;
+                trigger.Start.Arming.MethodBased.CallstackStartEvent.Callstack.ParentMethod.Enabled = serviceEnabledCheckBox.Checked;
+
+                if (trigger.Start.WakeupTime == null)
+                {
+                    trigger.Start.WakeupTime = new ProjectTargetComputerTargetProcessTriggerStartWakeupTime();
+                }
+
+                trigger.Start.WakeupTime.Value = Convert.ToDouble(serviceRetriesNumeric.Value);
                 // The unit is parsed from the combo box text by ParseDelayUnit. The same parser is
                 // used for the start delay and the stop delay.
-                ProjectTargetComputerTargetProcessTrigger.Start.WakeupTime.Unit = ParseDelayUnit(serviceProtocolComboBox.Text);
+                trigger.Start.WakeupTime.Unit = ParseDelayUnit(serviceProtocolComboBox.Text);
 
-                ProjectTargetComputerTargetProcessTrigger.Start.WakeupTime.CPUThresholdSpecified = true;
-                ProjectTargetComputerTargetProcessTrigger.Start.WakeupTime.CPUThreshold = Convert.ToDouble(limitNumeric.Value);
+                trigger.Start.WakeupTime.CPUThresholdSpecified = true;
+                trigger.Start.WakeupTime.CPUThreshold = Convert.ToDouble(limitNumeric.Value);
 
 
-                if (ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent.RecordingStartDelay == null)
+                if (trigger.Start.Arming.MethodBased.CallstackStartEvent.RecordingStartDelay == null)
                 {
-                    ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent.RecordingStartDelay = new ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelay();
+                    trigger.Start.Arming.MethodBased.CallstackStartEvent.RecordingStartDelay = new ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelay();
                 }
-                ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent.RecordingStartDelay.Value = Convert.ToDouble(serviceTimeoutNumeric.Value);
-                ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent.RecordingStartDelay.Unit = ParseDelayUnit(serviceTypeComboBox.Text);
+                trigger.Start.Arming.MethodBased.CallstackStartEvent.RecordingStartDelay.Value = Convert.ToDouble(serviceTimeoutNumeric.Value);
+                trigger.Start.Arming.MethodBased.CallstackStartEvent.RecordingStartDelay.Unit = ParseDelayUnit(serviceTypeComboBox.Text);
                 // Convert.ToInt32 on a decimal rounds to the nearest value, ties to even, while
                 // the (int) casts used for the data limits truncate.
-                ProjectTargetComputerTargetProcessTrigger.Start.Arming.MethodBased.CallstackStartEvent.NumberOfCalls = Convert.ToInt32(serviceIntervalNumeric.Value);
+                trigger.Start.Arming.MethodBased.CallstackStartEvent.NumberOfCalls = Convert.ToInt32(serviceIntervalNumeric.Value);
 
 
 
 
-                if (ProjectTargetComputerTargetProcessTrigger.Stop == null)
+                if (trigger.Stop == null)
                 {
-                    ProjectTargetComputerTargetProcessTrigger.Stop = new ProjectTargetComputerTargetProcessTriggerStop();
+                    trigger.Stop = new ProjectTargetComputerTargetProcessTriggerStop();
                 }
 
-                if (ProjectTargetComputerTargetProcessTrigger.Stop.Disarming == null)
+                if (trigger.Stop.Disarming == null)
                 {
-                    ProjectTargetComputerTargetProcessTrigger.Stop.Disarming = new ProjectTargetComputerTargetProcessTriggerStopDisarming();
+                    trigger.Stop.Disarming = new ProjectTargetComputerTargetProcessTriggerStopDisarming();
                 }
                 // Stop disarming has its own enable flag, independent of the start arming flags.
-                ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.Enabled = this.hintDelayCheckBox.Checked;
+                trigger.Stop.Disarming.Enabled = this.hintDelayCheckBox.Checked;
 
 
 
-                if (ProjectTargetComputerTargetProcessTrigger.Stop.RecordingStopDelay == null)
+                if (trigger.Stop.RecordingStopDelay == null)
                 {
-                    ProjectTargetComputerTargetProcessTrigger.Stop.RecordingStopDelay = new ProjectTargetComputerTargetProcessTriggerStopRecordingStopDelay();
+                    trigger.Stop.RecordingStopDelay = new ProjectTargetComputerTargetProcessTriggerStopRecordingStopDelay();
                 }
-                ProjectTargetComputerTargetProcessTrigger.Stop.RecordingStopDelay.Value = Convert.ToDouble(iisTimeoutNumeric.Value);
-                ProjectTargetComputerTargetProcessTrigger.Stop.RecordingStopDelay.Unit = ParseDelayUnit(iisBindingComboBox.Text);
-                ProjectTargetComputerTargetProcessTrigger.Stop.RecordingStopDelay.Enabled = iisEnabledCheckBox.Checked;
+                trigger.Stop.RecordingStopDelay.Value = Convert.ToDouble(iisTimeoutNumeric.Value);
+                trigger.Stop.RecordingStopDelay.Unit = ParseDelayUnit(iisBindingComboBox.Text);
+                trigger.Stop.RecordingStopDelay.Enabled = iisEnabledCheckBox.Checked;
 
 
-                ProjectTargetComputerTargetProcessTrigger.Stop.RecordingStopDelay.CPUThresholdSpecified = true;
-                ProjectTargetComputerTargetProcessTrigger.Stop.RecordingStopDelay.CPUThreshold = Convert.ToDouble(thresholdNumeric.Value);
+                trigger.Stop.RecordingStopDelay.CPUThresholdSpecified = true;
+                trigger.Stop.RecordingStopDelay.CPUThreshold = Convert.ToDouble(thresholdNumeric.Value);
 
 
-                if (ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased == null)
+                if (trigger.Stop.Disarming.MethodBased == null)
                 {
-                    ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased = new ProjectTargetComputerTargetProcessTriggerStopDisarmingMethodBased();
-                }
-
-                if (ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent == null)
-                {
-                    ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent = new ProjectTargetComputerTargetProcessTriggerStopDisarmingMethodBasedCallstackStopEvent();
+                    trigger.Stop.Disarming.MethodBased = new ProjectTargetComputerTargetProcessTriggerStopDisarmingMethodBased();
                 }
 
-                if (ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack == null)
+                if (trigger.Stop.Disarming.MethodBased.CallstackStopEvent == null)
                 {
-                    ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack = new Callstack();
+                    trigger.Stop.Disarming.MethodBased.CallstackStopEvent = new ProjectTargetComputerTargetProcessTriggerStopDisarmingMethodBasedCallstackStopEvent();
                 }
 
-                if (ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack.Method == null)
+                if (trigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack == null)
                 {
-                    ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack.Method = new CallstackMethod();
-                }
-                ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack.Method.Name = iisPhysicalPathTextBox.Text;
-
-
-                if (ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack.ParentMethod == null)
-                {
-                    ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack.ParentMethod = new CallstackParentMethod();
-                }
-                ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack.ParentMethod.Name = iisAppPoolTextBox.Text;
-                ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack.ParentMethod.Enabled = iisAutoStartCheckBox.Checked;
-                ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent.NumberOfReturns = Convert.ToInt32(iisPortNumeric.Value);
-
-
-                if (ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent.PostRecordingStopOperation == null)
-                {
-                    ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent.PostRecordingStopOperation = new ProjectTargetComputerTargetProcessTriggerStopDisarmingMethodBasedCallstackStopEventPostRecordingStopOperation();
+                    trigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack = new Callstack();
                 }
 
-
-                if (ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent.PostRecordingStopOperation.ReactivateStartTrigger == null)
+                if (trigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack.Method == null)
                 {
-                    ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent.PostRecordingStopOperation.ReactivateStartTrigger = new ProjectTargetComputerTargetProcessTriggerStopDisarmingMethodBasedCallstackStopEventPostRecordingStopOperationReactivateStartTrigger();
+                    trigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack.Method = new CallstackMethod();
                 }
-                ProjectTargetComputerTargetProcessTrigger.Stop.Disarming.MethodBased.CallstackStopEvent.PostRecordingStopOperation.ReactivateStartTrigger.IsCyclic = iisSecureCheckBox.Checked;
+                trigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack.Method.Name = iisPhysicalPathTextBox.Text;
+
+
+                if (trigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack.ParentMethod == null)
+                {
+                    trigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack.ParentMethod = new CallstackParentMethod();
+                }
+                trigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack.ParentMethod.Name = iisAppPoolTextBox.Text;
+                trigger.Stop.Disarming.MethodBased.CallstackStopEvent.Callstack.ParentMethod.Enabled = iisAutoStartCheckBox.Checked;
+                trigger.Stop.Disarming.MethodBased.CallstackStopEvent.NumberOfReturns = Convert.ToInt32(iisPortNumeric.Value);
+
+
+                if (trigger.Stop.Disarming.MethodBased.CallstackStopEvent.PostRecordingStopOperation == null)
+                {
+                    trigger.Stop.Disarming.MethodBased.CallstackStopEvent.PostRecordingStopOperation = new ProjectTargetComputerTargetProcessTriggerStopDisarmingMethodBasedCallstackStopEventPostRecordingStopOperation();
+                }
+
+
+                if (trigger.Stop.Disarming.MethodBased.CallstackStopEvent.PostRecordingStopOperation.ReactivateStartTrigger == null)
+                {
+                    trigger.Stop.Disarming.MethodBased.CallstackStopEvent.PostRecordingStopOperation.ReactivateStartTrigger = new ProjectTargetComputerTargetProcessTriggerStopDisarmingMethodBasedCallstackStopEventPostRecordingStopOperationReactivateStartTrigger();
+                }
+                trigger.Stop.Disarming.MethodBased.CallstackStopEvent.PostRecordingStopOperation.ReactivateStartTrigger.IsCyclic = iisSecureCheckBox.Checked;
 
 
 
                 // ExtraLines is only created when missing. No values are written to it here.
-                if (ProjectTargetComputerTargetProcess.ExtraLines == null)
+                if (process.ExtraLines == null)
                 {
-                    ProjectTargetComputerTargetProcess.ExtraLines = new ProjectTargetComputerTargetProcessExtraLines();
+                    process.ExtraLines = new ProjectTargetComputerTargetProcessExtraLines();
                 }
 
 
-                if (ProjectTargetComputerTargetProcess.StartCommand == null)
+                if (process.StartCommand == null)
                 {
-                    ProjectTargetComputerTargetProcess.StartCommand = new ProjectTargetComputerTargetProcessStartCommand();
+                    process.StartCommand = new ProjectTargetComputerTargetProcessStartCommand();
                 }
-                ProjectTargetComputerTargetProcessStartCommand ProjectTargetComputerTargetProcessStartCommand = ProjectTargetComputerTargetProcess.StartCommand;
+                ProjectTargetComputerTargetProcessStartCommand startCommand = process.StartCommand;
                 // Location comes from the filePath field, not from a text box on the form.
-                ProjectTargetComputerTargetProcessStartCommand.Location = filePath;
-                ProjectTargetComputerTargetProcessStartCommand.WorkingDirectory = directoryTextBox.Text;
-                ProjectTargetComputerTargetProcessStartCommand.Arguments = storagePathTextBox.Text;
+                startCommand.Location = filePath;
+                startCommand.WorkingDirectory = directoryTextBox.Text;
+                startCommand.Arguments = storagePathTextBox.Text;
 
 
                 // StartArguments sits on the process and is separate from StartCommand.Arguments.
                 // StartArgumentsEnabled above controls it.
-                ProjectTargetComputerTargetProcess.StartArguments = fontNameTextBox.Text;
-                ProjectTargetComputerTargetProcess.ApplicationPoolFilter = hostTextBox.Text;
+                process.StartArguments = fontNameTextBox.Text;
+                process.ApplicationPoolFilter = hostTextBox.Text;
 
-
-                var x = ProjectTargetComputerTargetProcess;
 
                 // The invariant culture keeps the decimal point fixed, so 1.5 is written as "1.5"
                 // on every locale and never as "1,5".
-                x.Count = toolStripCountNumeric.Value.ToString(CultureInfo.InvariantCulture);
-                ProjectTargetComputerTargetProcessStartCommand.StartFromDesktopSpecified = true;
-                ProjectTargetComputerTargetProcessStartCommand.StartFromDesktop = attachRadioButton.Checked;
+                process.Count = toolStripCountNumeric.Value.ToString(CultureInfo.InvariantCulture);
+                startCommand.StartFromDesktopSpecified = true;
+                startCommand.StartFromDesktop = attachRadioButton.Checked;
 
-                if (ProjectTargetComputerTargetProcess.CallbackAPI == null)
+                if (process.CallbackAPI == null)
                 {
-                    ProjectTargetComputerTargetProcess.CallbackAPI = new ProjectTargetComputerTargetProcessCallbackAPI();
+                    process.CallbackAPI = new ProjectTargetComputerTargetProcessCallbackAPI();
                 }
 
-                ProjectTargetComputerTargetProcessCallbackAPI ProjectTargetComputerTargetProcessCallbackAPI = ProjectTargetComputerTargetProcess.CallbackAPI;
-                if (ProjectTargetComputerTargetProcessCallbackAPI.DllToBeCalled == null)
+                ProjectTargetComputerTargetProcessCallbackAPI callbackApi = process.CallbackAPI;
+                if (callbackApi.DllToBeCalled == null)
                 {
-                    ProjectTargetComputerTargetProcessCallbackAPI.DllToBeCalled = new ProjectTargetComputerTargetProcessCallbackAPIDllToBeCalled();
+                    callbackApi.DllToBeCalled = new ProjectTargetComputerTargetProcessCallbackAPIDllToBeCalled();
                 }
-                ProjectTargetComputerTargetProcessCallbackAPI.DllToBeCalled.DllName = routeHeaderValueTextBox.Text;
+                callbackApi.DllToBeCalled.DllName = routeHeaderValueTextBox.Text;
 
-                if (ProjectTargetComputerTargetProcessCallbackAPI.TriggerFunctionCallbacks == null)
+                if (callbackApi.TriggerFunctionCallbacks == null)
                 {
-                    ProjectTargetComputerTargetProcessCallbackAPI.TriggerFunctionCallbacks = new ProjectTargetComputerTargetProcessCallbackAPITriggerFunctionCallbacks();
-                }
-
-                if (ProjectTargetComputerTargetProcessCallbackAPI.TriggerFunctionCallbacks.StartTriggerCallback == null)
-                {
-                    ProjectTargetComputerTargetProcessCallbackAPI.TriggerFunctionCallbacks.StartTriggerCallback = new ProjectTargetComputerTargetProcessCallbackAPITriggerFunctionCallbacksStartTriggerCallback();
-                }
-                ProjectTargetComputerTargetProcessCallbackAPI.TriggerFunctionCallbacks.StartTriggerCallback.Enabled = routeQueryRequiredCheckBox.Checked;
-
-
-                if (ProjectTargetComputerTargetProcessCallbackAPI.TriggerFunctionCallbacks.StartTriggerCallback.Function == null)
-                {
-                    ProjectTargetComputerTargetProcessCallbackAPI.TriggerFunctionCallbacks.StartTriggerCallback.Function = new ProjectTargetComputerTargetProcessCallbackAPITriggerFunctionCallbacksStartTriggerCallbackFunction();
-                }
-                ProjectTargetComputerTargetProcessCallbackAPI.TriggerFunctionCallbacks.StartTriggerCallback.Function.Name = routeQueryNameTextBox.Text;
-
-
-                if (ProjectTargetComputerTargetProcessCallbackAPI.TriggerFunctionCallbacks.StopTriggerCallback == null)
-                {
-                    ProjectTargetComputerTargetProcessCallbackAPI.TriggerFunctionCallbacks.StopTriggerCallback = new ProjectTargetComputerTargetProcessCallbackAPITriggerFunctionCallbacksStopTriggerCallback();
-                }
-                ProjectTargetComputerTargetProcessCallbackAPI.TriggerFunctionCallbacks.StopTriggerCallback.Enabled = routeQueryEnabledCheckBox.Checked;
-
-
-                if (ProjectTargetComputerTargetProcessCallbackAPI.TriggerFunctionCallbacks.StopTriggerCallback.Function == null)
-                {
-                    ProjectTargetComputerTargetProcessCallbackAPI.TriggerFunctionCallbacks.StopTriggerCallback.Function = new ProjectTargetComputerTargetProcessCallbackAPITriggerFunctionCallbacksStopTriggerCallbackFunction();
-                }
-                ProjectTargetComputerTargetProcessCallbackAPI.TriggerFunctionCallbacks.StopTriggerCallback.Function.Name = routeQueryValueTextBox.Text;
-
-
-
-                if (ProjectTargetComputerTargetProcessCallbackAPI.EnterLeaveCallbacks == null)
-                {
-                    ProjectTargetComputerTargetProcessCallbackAPI.EnterLeaveCallbacks = new ProjectTargetComputerTargetProcessCallbackAPIEnterLeaveCallbacks();
+                    callbackApi.TriggerFunctionCallbacks = new ProjectTargetComputerTargetProcessCallbackAPITriggerFunctionCallbacks();
                 }
 
-                if (ProjectTargetComputerTargetProcessCallbackAPI.EnterLeaveCallbacks.MethodEnterCallback == null)
+                if (callbackApi.TriggerFunctionCallbacks.StartTriggerCallback == null)
                 {
-                    ProjectTargetComputerTargetProcessCallbackAPI.EnterLeaveCallbacks.MethodEnterCallback = new ProjectTargetComputerTargetProcessCallbackAPIEnterLeaveCallbacksMethodEnterCallback();
+                    callbackApi.TriggerFunctionCallbacks.StartTriggerCallback = new ProjectTargetComputerTargetProcessCallbackAPITriggerFunctionCallbacksStartTriggerCallback();
                 }
-                ProjectTargetComputerTargetProcessCallbackAPI.EnterLeaveCallbacks.MethodEnterCallback.Enabled = routeTargetSecureCheckBox.Checked;
+                callbackApi.TriggerFunctionCallbacks.StartTriggerCallback.Enabled = routeQueryRequiredCheckBox.Checked;
 
-                if (ProjectTargetComputerTargetProcessCallbackAPI.EnterLeaveCallbacks.MethodEnterCallback.Function == null)
+
+                if (callbackApi.TriggerFunctionCallbacks.StartTriggerCallback.Function == null)
                 {
-                    ProjectTargetComputerTargetProcessCallbackAPI.EnterLeaveCallbacks.MethodEnterCallback.Function = new ProjectTargetComputerTargetProcessCallbackAPIEnterLeaveCallbacksMethodEnterCallbackFunction();
+                    callbackApi.TriggerFunctionCallbacks.StartTriggerCallback.Function = new ProjectTargetComputerTargetProcessCallbackAPITriggerFunctionCallbacksStartTriggerCallbackFunction();
                 }
+                callbackApi.TriggerFunctionCallbacks.StartTriggerCallback.Function.Name = routeQueryNameTextBox.Text;
 
-                ProjectTargetComputerTargetProcessCallbackAPI.EnterLeaveCallbacks.MethodEnterCallback.Function.Name = routeTargetHostTextBox.Text;
 
-
-                if (ProjectTargetComputerTargetProcessCallbackAPI.EnterLeaveCallbacks.MethodLeaveCallback == null)
+                if (callbackApi.TriggerFunctionCallbacks.StopTriggerCallback == null)
                 {
-                    ProjectTargetComputerTargetProcessCallbackAPI.EnterLeaveCallbacks.MethodLeaveCallback = new ProjectTargetComputerTargetProcessCallbackAPIEnterLeaveCallbacksMethodLeaveCallback();
+                    callbackApi.TriggerFunctionCallbacks.StopTriggerCallback = new ProjectTargetComputerTargetProcessCallbackAPITriggerFunctionCallbacksStopTriggerCallback();
                 }
-                ProjectTargetComputerTargetProcessCallbackAPI.EnterLeaveCallbacks.MethodLeaveCallback.Enabled = routeTargetEnabledCheckBox.Checked;
+                callbackApi.TriggerFunctionCallbacks.StopTriggerCallback.Enabled = routeQueryEnabledCheckBox.Checked;
 
 
-                if (ProjectTargetComputerTargetProcessCallbackAPI.EnterLeaveCallbacks.MethodLeaveCallback.Function == null)
+                if (callbackApi.TriggerFunctionCallbacks.StopTriggerCallback.Function == null)
                 {
-                    ProjectTargetComputerTargetProcessCallbackAPI.EnterLeaveCallbacks.MethodLeaveCallback.Function = new ProjectTargetComputerTargetProcessCallbackAPIEnterLeaveCallbacksMethodLeaveCallbackFunction();
+                    callbackApi.TriggerFunctionCallbacks.StopTriggerCallback.Function = new ProjectTargetComputerTargetProcessCallbackAPITriggerFunctionCallbacksStopTriggerCallbackFunction();
                 }
+                callbackApi.TriggerFunctionCallbacks.StopTriggerCallback.Function.Name = routeQueryValueTextBox.Text;
 
-                ProjectTargetComputerTargetProcessCallbackAPI.EnterLeaveCallbacks.MethodLeaveCallback.Function.Name = routeTargetTextBox.Text;
 
 
-                if (ProjectTargetComputerTargetProcessCallbackAPI.TraceFunctionCallbacks == null)
+                if (callbackApi.EnterLeaveCallbacks == null)
                 {
-                    ProjectTargetComputerTargetProcessCallbackAPI.TraceFunctionCallbacks = new ProjectTargetComputerTargetProcessCallbackAPITraceFunctionCallbacks();
-                }
-
-                if (ProjectTargetComputerTargetProcessCallbackAPI.TraceFunctionCallbacks.StartTraceCallback == null)
-                {
-                    ProjectTargetComputerTargetProcessCallbackAPI.TraceFunctionCallbacks.StartTraceCallback = new ProjectTargetComputerTargetProcessCallbackAPITraceFunctionCallbacksStartTraceCallback();
-                }
-                ProjectTargetComputerTargetProcessCallbackAPI.TraceFunctionCallbacks.StartTraceCallback.Enabled = routeMatchCheckBox.Checked;
-
-                if (ProjectTargetComputerTargetProcessCallbackAPI.TraceFunctionCallbacks.StartTraceCallback.Function == null)
-                {
-                    ProjectTargetComputerTargetProcessCallbackAPI.TraceFunctionCallbacks.StartTraceCallback.Function = new ProjectTargetComputerTargetProcessCallbackAPITraceFunctionCallbacksStartTraceCallbackFunction();
+                    callbackApi.EnterLeaveCallbacks = new ProjectTargetComputerTargetProcessCallbackAPIEnterLeaveCallbacks();
                 }
 
-                ProjectTargetComputerTargetProcessCallbackAPI.TraceFunctionCallbacks.StartTraceCallback.Function.Name = routePathTextBox.Text;
-
-
-                if (ProjectTargetComputerTargetProcessCallbackAPI.TraceFunctionCallbacks.StopTraceCallback == null)
+                if (callbackApi.EnterLeaveCallbacks.MethodEnterCallback == null)
                 {
-                    ProjectTargetComputerTargetProcessCallbackAPI.TraceFunctionCallbacks.StopTraceCallback = new ProjectTargetComputerTargetProcessCallbackAPITraceFunctionCallbacksStopTraceCallback();
+                    callbackApi.EnterLeaveCallbacks.MethodEnterCallback = new ProjectTargetComputerTargetProcessCallbackAPIEnterLeaveCallbacksMethodEnterCallback();
                 }
-                ProjectTargetComputerTargetProcessCallbackAPI.TraceFunctionCallbacks.StopTraceCallback.Enabled = routeActiveCheckBox.Checked;
+                callbackApi.EnterLeaveCallbacks.MethodEnterCallback.Enabled = routeTargetSecureCheckBox.Checked;
 
-
-                if (ProjectTargetComputerTargetProcessCallbackAPI.TraceFunctionCallbacks.StopTraceCallback.Function == null)
+                if (callbackApi.EnterLeaveCallbacks.MethodEnterCallback.Function == null)
                 {
-                    ProjectTargetComputerTargetProcessCallbackAPI.TraceFunctionCallbacks.StopTraceCallback.Function = new ProjectTargetComputerTargetProcessCallbackAPITraceFunctionCallbacksStopTraceCallbackFunction();
+                    callbackApi.EnterLeaveCallbacks.MethodEnterCallback.Function = new ProjectTargetComputerTargetProcessCallbackAPIEnterLeaveCallbacksMethodEnterCallbackFunction();
                 }
 
-                ProjectTargetComputerTargetProcessCallbackAPI.TraceFunctionCallbacks.StopTraceCallback.Function.Name = routeNameTextBox.Text;
+                callbackApi.EnterLeaveCallbacks.MethodEnterCallback.Function.Name = routeTargetHostTextBox.Text;
 
 
-                if (ProjectTargetComputerTargetProcessCallbackAPI.CallbackAPIParameters == null)
+                if (callbackApi.EnterLeaveCallbacks.MethodLeaveCallback == null)
                 {
-                    ProjectTargetComputerTargetProcessCallbackAPI.CallbackAPIParameters = new ProjectTargetComputerTargetProcessCallbackAPICallbackAPIParameters();
+                    callbackApi.EnterLeaveCallbacks.MethodLeaveCallback = new ProjectTargetComputerTargetProcessCallbackAPIEnterLeaveCallbacksMethodLeaveCallback();
+                }
+                callbackApi.EnterLeaveCallbacks.MethodLeaveCallback.Enabled = routeTargetEnabledCheckBox.Checked;
+
+
+                if (callbackApi.EnterLeaveCallbacks.MethodLeaveCallback.Function == null)
+                {
+                    callbackApi.EnterLeaveCallbacks.MethodLeaveCallback.Function = new ProjectTargetComputerTargetProcessCallbackAPIEnterLeaveCallbacksMethodLeaveCallbackFunction();
                 }
 
-                if (ProjectTargetComputerTargetProcessCallbackAPI.CallbackAPIParameters.AccessArguments == null)
+                callbackApi.EnterLeaveCallbacks.MethodLeaveCallback.Function.Name = routeTargetTextBox.Text;
+
+
+                if (callbackApi.TraceFunctionCallbacks == null)
                 {
-                    ProjectTargetComputerTargetProcessCallbackAPI.CallbackAPIParameters.AccessArguments = new ProjectTargetComputerTargetProcessCallbackAPICallbackAPIParametersAccessArguments();
+                    callbackApi.TraceFunctionCallbacks = new ProjectTargetComputerTargetProcessCallbackAPITraceFunctionCallbacks();
+                }
+
+                if (callbackApi.TraceFunctionCallbacks.StartTraceCallback == null)
+                {
+                    callbackApi.TraceFunctionCallbacks.StartTraceCallback = new ProjectTargetComputerTargetProcessCallbackAPITraceFunctionCallbacksStartTraceCallback();
+                }
+                callbackApi.TraceFunctionCallbacks.StartTraceCallback.Enabled = routeMatchCheckBox.Checked;
+
+                if (callbackApi.TraceFunctionCallbacks.StartTraceCallback.Function == null)
+                {
+                    callbackApi.TraceFunctionCallbacks.StartTraceCallback.Function = new ProjectTargetComputerTargetProcessCallbackAPITraceFunctionCallbacksStartTraceCallbackFunction();
+                }
+
+                callbackApi.TraceFunctionCallbacks.StartTraceCallback.Function.Name = routePathTextBox.Text;
+
+
+                if (callbackApi.TraceFunctionCallbacks.StopTraceCallback == null)
+                {
+                    callbackApi.TraceFunctionCallbacks.StopTraceCallback = new ProjectTargetComputerTargetProcessCallbackAPITraceFunctionCallbacksStopTraceCallback();
+                }
+                callbackApi.TraceFunctionCallbacks.StopTraceCallback.Enabled = routeActiveCheckBox.Checked;
+
+
+                if (callbackApi.TraceFunctionCallbacks.StopTraceCallback.Function == null)
+                {
+                    callbackApi.TraceFunctionCallbacks.StopTraceCallback.Function = new ProjectTargetComputerTargetProcessCallbackAPITraceFunctionCallbacksStopTraceCallbackFunction();
+                }
+
+                callbackApi.TraceFunctionCallbacks.StopTraceCallback.Function.Name = routeNameTextBox.Text;
+
+
+                if (callbackApi.CallbackAPIParameters == null)
+                {
+                    callbackApi.CallbackAPIParameters = new ProjectTargetComputerTargetProcessCallbackAPICallbackAPIParameters();
+                }
+
+                if (callbackApi.CallbackAPIParameters.AccessArguments == null)
+                {
+                    callbackApi.CallbackAPIParameters.AccessArguments = new ProjectTargetComputerTargetProcessCallbackAPICallbackAPIParametersAccessArguments();
                 }
                 // Same control as DataTraceFilter.List.Enabled above.
-                ProjectTargetComputerTargetProcessCallbackAPI.CallbackAPIParameters.AccessArguments.Enabled = routeRewriteAnchoredCheckBox.Checked;
+                callbackApi.CallbackAPIParameters.AccessArguments.Enabled = routeRewriteAnchoredCheckBox.Checked;
 
 
 
-                if (ProjectTargetComputerTargetProcessCallbackAPI.CallbackAPIParameters.AccessReturnValue == null)
+                if (callbackApi.CallbackAPIParameters.AccessReturnValue == null)
                 {
-                    ProjectTargetComputerTargetProcessCallbackAPI.CallbackAPIParameters.AccessReturnValue = new ProjectTargetComputerTargetProcessCallbackAPICallbackAPIParametersAccessReturnValue();
+                    callbackApi.CallbackAPIParameters.AccessReturnValue = new ProjectTargetComputerTargetProcessCallbackAPICallbackAPIParametersAccessReturnValue();
                 }
-                ProjectTargetComputerTargetProcessCallbackAPI.CallbackAPIParameters.AccessReturnValue.Enabled = routeRewriteEnabledCheckBox.Checked;
+                callbackApi.CallbackAPIParameters.AccessReturnValue.Enabled = routeRewriteEnabledCheckBox.Checked;
 
-                if (ProjectTargetComputerTargetProcessCallbackAPI.CallbackAPIParameters.MaxTraceStringLength == null)
+                if (callbackApi.CallbackAPIParameters.MaxTraceStringLength == null)
                 {
-                    ProjectTargetComputerTargetProcessCallbackAPI.CallbackAPIParameters.MaxTraceStringLength = new ProjectTargetComputerTargetProcessCallbackAPICallbackAPIParametersMaxTraceStringLength();
+                    callbackApi.CallbackAPIParameters.MaxTraceStringLength = new ProjectTargetComputerTargetProcessCallbackAPICallbackAPIParametersMaxTraceStringLength();
                 }
                 {
                     long v;
@@ -719,133 +717,133 @@ namespace App
                     {
                         v = 256;
                     }
-                    ProjectTargetComputerTargetProcessCallbackAPI.CallbackAPIParameters.MaxTraceStringLength.Value = v;
+                    callbackApi.CallbackAPIParameters.MaxTraceStringLength.Value = v;
 
 
-                    if (ProjectTargetComputerTargetProcess.Advanced == null)
+                    if (process.Advanced == null)
                     {
-                        ProjectTargetComputerTargetProcess.Advanced = new ProjectTargetComputerTargetProcessAdvanced();
+                        process.Advanced = new ProjectTargetComputerTargetProcessAdvanced();
                     }
 
-                    if (ProjectTargetComputerTargetProcess.Advanced.FilterPermanent == null)
+                    if (process.Advanced.FilterPermanent == null)
                     {
-                        ProjectTargetComputerTargetProcess.Advanced.FilterPermanent = new ProjectTargetComputerTargetProcessAdvancedFilterPermanent();
+                        process.Advanced.FilterPermanent = new ProjectTargetComputerTargetProcessAdvancedFilterPermanent();
                     }
-                    ProjectTargetComputerTargetProcess.Advanced.FilterPermanent.IncludeTinyMethodsSpecified = true;
-                    ProjectTargetComputerTargetProcess.Advanced.FilterPermanent.IncludeTinyMethods = confirmDeleteCheckBox.Checked;
+                    process.Advanced.FilterPermanent.IncludeTinyMethodsSpecified = true;
+                    process.Advanced.FilterPermanent.IncludeTinyMethods = confirmDeleteCheckBox.Checked;
 
-                    if (ProjectTargetComputerTargetProcess.Advanced.AccessSnapshots == null)
+                    if (process.Advanced.AccessSnapshots == null)
                     {
-                        ProjectTargetComputerTargetProcess.Advanced.AccessSnapshots = new ProjectTargetComputerTargetProcessAdvancedAccessSnapshots();
-                    }
-
-                    if (ProjectTargetComputerTargetProcess.Advanced.EnableJITCompilation == null)
-                    {
-                        ProjectTargetComputerTargetProcess.Advanced.EnableJITCompilation = new ProjectTargetComputerTargetProcessAdvancedEnableJITCompilation();
+                        process.Advanced.AccessSnapshots = new ProjectTargetComputerTargetProcessAdvancedAccessSnapshots();
                     }
 
-                    if (ProjectTargetComputerTargetProcess.Advanced.TraceUnmanagedCode == null)
+                    if (process.Advanced.EnableJITCompilation == null)
                     {
-                        ProjectTargetComputerTargetProcess.Advanced.TraceUnmanagedCode = new ProjectTargetComputerTargetProcessAdvancedTraceUnmanagedCode();
+                        process.Advanced.EnableJITCompilation = new ProjectTargetComputerTargetProcessAdvancedEnableJITCompilation();
                     }
 
-                    if (ProjectTargetComputerTargetProcess.Advanced.DisableInlining == null)
+                    if (process.Advanced.TraceUnmanagedCode == null)
                     {
-                        ProjectTargetComputerTargetProcess.Advanced.DisableInlining = new ProjectTargetComputerTargetProcessAdvancedDisableInlining();
+                        process.Advanced.TraceUnmanagedCode = new ProjectTargetComputerTargetProcessAdvancedTraceUnmanagedCode();
                     }
 
-                    if (ProjectTargetComputerTargetProcess.Advanced.RestrictToOneCpu == null)
+                    if (process.Advanced.DisableInlining == null)
                     {
-                        ProjectTargetComputerTargetProcess.Advanced.RestrictToOneCpu = new ProjectTargetComputerTargetProcessAdvancedRestrictToOneCpu();
+                        process.Advanced.DisableInlining = new ProjectTargetComputerTargetProcessAdvancedDisableInlining();
                     }
 
-                    if (ProjectTargetComputerTargetProcess.Advanced.DisableThreadMonitoring == null)
+                    if (process.Advanced.RestrictToOneCpu == null)
                     {
-                        ProjectTargetComputerTargetProcess.Advanced.DisableThreadMonitoring = new ProjectTargetComputerTargetProcessAdvancedDisableThreadMonitoring();
+                        process.Advanced.RestrictToOneCpu = new ProjectTargetComputerTargetProcessAdvancedRestrictToOneCpu();
                     }
-                    if (ProjectTargetComputerTargetProcess.Advanced.ThreadSuspendMonitoring == null)
+
+                    if (process.Advanced.DisableThreadMonitoring == null)
                     {
-                        ProjectTargetComputerTargetProcess.Advanced.ThreadSuspendMonitoring = new ProjectTargetComputerTargetProcessAdvancedThreadSuspendMonitoring();
+                        process.Advanced.DisableThreadMonitoring = new ProjectTargetComputerTargetProcessAdvancedDisableThreadMonitoring();
+                    }
+                    if (process.Advanced.ThreadSuspendMonitoring == null)
+                    {
+                        process.Advanced.ThreadSuspendMonitoring = new ProjectTargetComputerTargetProcessAdvancedThreadSuspendMonitoring();
                     }
 
                     // The Specified flag is set here, but Enabled is assigned later, after all the
                     // Advanced sub-objects exist.
-                    ProjectTargetComputerTargetProcess.Advanced.ThreadSuspendMonitoring.EnabledSpecified = true;
+                    process.Advanced.ThreadSuspendMonitoring.EnabledSpecified = true;
 
 
-                    if (ProjectTargetComputerTargetProcess.Advanced.UseCallbackReturnValue == null)
+                    if (process.Advanced.UseCallbackReturnValue == null)
                     {
-                        ProjectTargetComputerTargetProcess.Advanced.UseCallbackReturnValue = new ProjectTargetComputerTargetProcessAdvancedUseCallbackReturnValue();
+                        process.Advanced.UseCallbackReturnValue = new ProjectTargetComputerTargetProcessAdvancedUseCallbackReturnValue();
                     }
 
-                    if (ProjectTargetComputerTargetProcess.Advanced.ShowInternalInformation == null)
+                    if (process.Advanced.ShowInternalInformation == null)
                     {
-                        ProjectTargetComputerTargetProcess.Advanced.ShowInternalInformation = new ProjectTargetComputerTargetProcessAdvancedShowInternalInformation();
+                        process.Advanced.ShowInternalInformation = new ProjectTargetComputerTargetProcessAdvancedShowInternalInformation();
                     }
-                    ProjectTargetComputerTargetProcess.Advanced.ShowInternalInformation.ShowFunctionMapperOverheadSpecified = true;
-                    ProjectTargetComputerTargetProcess.Advanced.ShowInternalInformation.ShowFunctionMapperOverhead = encryptCredentialsCheckBox.Checked;
+                    process.Advanced.ShowInternalInformation.ShowFunctionMapperOverheadSpecified = true;
+                    process.Advanced.ShowInternalInformation.ShowFunctionMapperOverhead = encryptCredentialsCheckBox.Checked;
 
-                    ProjectTargetComputerTargetProcess.Advanced.FilterPermanent.Enabled = compressOutputCheckBox.Checked;
-                    ProjectTargetComputerTargetProcess.Advanced.AccessSnapshots.Enabled = alertOnWarningCheckBox.Checked;
-                    ProjectTargetComputerTargetProcess.Advanced.EnableJITCompilation.Enabled = confirmCheckBox.Checked;
-                    ProjectTargetComputerTargetProcess.Advanced.TraceUnmanagedCode.Enabled = captureReturnValuesCheckBox.Checked;
-                    ProjectTargetComputerTargetProcess.Advanced.DisableInlining.Enabled = routeAuthEnabledCheckBox.Checked;
+                    process.Advanced.FilterPermanent.Enabled = compressOutputCheckBox.Checked;
+                    process.Advanced.AccessSnapshots.Enabled = alertOnWarningCheckBox.Checked;
+                    process.Advanced.EnableJITCompilation.Enabled = confirmCheckBox.Checked;
+                    process.Advanced.TraceUnmanagedCode.Enabled = captureReturnValuesCheckBox.Checked;
+                    process.Advanced.DisableInlining.Enabled = routeAuthEnabledCheckBox.Checked;
 
 
-                    if (ProjectTargetComputerTargetProcess.Advanced.UsePreInstrumentedAssemblies == null)
+                    if (process.Advanced.UsePreInstrumentedAssemblies == null)
                     {
-                        ProjectTargetComputerTargetProcess.Advanced.UsePreInstrumentedAssemblies = new ProjectTargetComputerTargetProcessAdvancedUsePreInstrumentedAssemblies();
-                    }
-
-                    if (ProjectTargetComputerTargetProcess.Advanced.GeneratePreInstrumentedAssemblies == null)
-                    {
-                        ProjectTargetComputerTargetProcess.Advanced.GeneratePreInstrumentedAssemblies = new ProjectTargetComputerTargetProcessAdvancedGeneratePreInstrumentedAssemblies();
+                        process.Advanced.UsePreInstrumentedAssemblies = new ProjectTargetComputerTargetProcessAdvancedUsePreInstrumentedAssemblies();
                     }
 
-                    ProjectTargetComputerTargetProcess.Advanced.UsePreInstrumentedAssemblies.Enabled = alertSoundCheckBox.Checked;
+                    if (process.Advanced.GeneratePreInstrumentedAssemblies == null)
+                    {
+                        process.Advanced.GeneratePreInstrumentedAssemblies = new ProjectTargetComputerTargetProcessAdvancedGeneratePreInstrumentedAssemblies();
+                    }
 
-                    ProjectTargetComputerTargetProcess.Advanced.GeneratePreInstrumentedAssemblies.Enabled = alertEmailCheckBox.Checked;
+                    process.Advanced.UsePreInstrumentedAssemblies.Enabled = alertSoundCheckBox.Checked;
+
+                    process.Advanced.GeneratePreInstrumentedAssemblies.Enabled = alertEmailCheckBox.Checked;
 
 
-                    ProjectTargetComputerTargetProcess.Advanced.RestrictToOneCpu.Enabled = showProcessNamesCheckBox.Checked;
+                    process.Advanced.RestrictToOneCpu.Enabled = showProcessNamesCheckBox.Checked;
                     // The affinity is a bit mask with the single bit selected by the numeric. For
                     // example 3 gives 2^3 = 8, which is binary 1000. Math.Pow returns a double,
                     // and the cast to int truncates it.
-                    ProjectTargetComputerTargetProcess.Advanced.RestrictToOneCpu.Affinity = (int)Math.Pow(2, (double)this.retryDelayNumeric.Value);
+                    process.Advanced.RestrictToOneCpu.Affinity = (int)Math.Pow(2, (double)this.retryDelayNumeric.Value);
                     // The group-by checkbox overrides the computed mask with 0. This has to stay
                     // after the Math.Pow assignment, or the override would be overwritten.
-                    if (groupByServiceCheckBox.Checked) { ProjectTargetComputerTargetProcess.Advanced.RestrictToOneCpu.Affinity = 0; }
+                    if (groupByServiceCheckBox.Checked) { process.Advanced.RestrictToOneCpu.Affinity = 0; }
 
-                    ProjectTargetComputerTargetProcess.Advanced.ThreadSuspendMonitoring.Enabled = enableTracingCheckBox.Checked;
-                    if (ProjectTargetComputerTargetProcess.Advanced.TraceGCDetails == null)
+                    process.Advanced.ThreadSuspendMonitoring.Enabled = enableTracingCheckBox.Checked;
+                    if (process.Advanced.TraceGCDetails == null)
                     {
-                        ProjectTargetComputerTargetProcess.Advanced.TraceGCDetails = new ProjectTargetComputerTargetProcessAdvancedTraceGCDetails();
+                        process.Advanced.TraceGCDetails = new ProjectTargetComputerTargetProcessAdvancedTraceGCDetails();
                     }
-                    ProjectTargetComputerTargetProcess.Advanced.TraceGCDetails.Enabled = autoRefreshCheckBox.Checked;
-                    ProjectTargetComputerTargetProcess.Advanced.DisableThreadMonitoring.Enabled = logResponsesCheckBox.Checked;
-                    ProjectTargetComputerTargetProcess.Advanced.UseCallbackReturnValue.Enabled = captureExceptionsCheckBox.Checked;
+                    process.Advanced.TraceGCDetails.Enabled = autoRefreshCheckBox.Checked;
+                    process.Advanced.DisableThreadMonitoring.Enabled = logResponsesCheckBox.Checked;
+                    process.Advanced.UseCallbackReturnValue.Enabled = captureExceptionsCheckBox.Checked;
 
                     // The multiplication is done in decimal, and Convert.ToInt64 then rounds to
                     // the nearest whole number, ties to even. For example 1.5 MB gives 1,572,864
                     // bytes.
-                    ProjectTargetComputerTargetProcess.Advanced.GlobalMemorySize = Convert.ToInt64(flushIntervalNumeric.Value * 1024 * 1024);
+                    process.Advanced.GlobalMemorySize = Convert.ToInt64(flushIntervalNumeric.Value * 1024 * 1024);
 
-                    ProjectTargetComputerTargetProcess.Advanced.GetCrashedProcesses = new ProjectTargetComputerTargetProcessAdvancedGetCrashedProcesses { Enabled = alertOnErrorCheckBox.Checked, EnabledSpecified = true };
+                    process.Advanced.GetCrashedProcesses = new ProjectTargetComputerTargetProcessAdvancedGetCrashedProcesses { Enabled = alertOnErrorCheckBox.Checked, EnabledSpecified = true };
 
 
-                    ProjectTargetComputerTargetProcess.Advanced.UserTrace = new ProjectTargetComputerTargetProcessAdvancedUserTrace { Enabled = showTooltipsCheckBox.Checked, EnabledSpecified = true };
+                    process.Advanced.UserTrace = new ProjectTargetComputerTargetProcessAdvancedUserTrace { Enabled = showTooltipsCheckBox.Checked, EnabledSpecified = true };
 
                     // Replaces WriteSyncPoints with a new object. This is why the interval is
                     // copied back from CurrentProject below.
-                    ProjectTargetComputerTargetProcess.Advanced.WriteSyncPoints = new ProjectTargetComputerTargetProcessAdvancedWriteSyncPoints { Enabled = captureSqlCheckBox.Checked, EnabledSpecified = true };
+                    process.Advanced.WriteSyncPoints = new ProjectTargetComputerTargetProcessAdvancedWriteSyncPoints { Enabled = captureSqlCheckBox.Checked, EnabledSpecified = true };
 
 
                     // The threshold goes through a cast to long first, so a fraction is dropped:
                     // 2.7 becomes 2.0. Enabled comes from showThreadIdsCheckBox, the same control
                     // that enables the CPU trace filter list.
-                    ProjectTargetComputerTargetProcess.Advanced.RecordCPUTimes = new ProjectTargetComputerTargetProcessAdvancedRecordCPUTimes { Enabled = this.showThreadIdsCheckBox.Checked, TypeSpecified = true, Type = (int)(summaryOptionRadioButton.Checked ? ProjectTargetComputerTargetProcessAdvancedRecordCPUTimesType.@class : ProjectTargetComputerTargetProcessAdvancedRecordCPUTimesType.method), EnabledSpecified = true, Threshold = (double)(long)bufferCountNumeric.Value, ThresholdSpecified = true };
+                    process.Advanced.RecordCPUTimes = new ProjectTargetComputerTargetProcessAdvancedRecordCPUTimes { Enabled = this.showThreadIdsCheckBox.Checked, TypeSpecified = true, Type = (int)(summaryOptionRadioButton.Checked ? ProjectTargetComputerTargetProcessAdvancedRecordCPUTimesType.@class : ProjectTargetComputerTargetProcessAdvancedRecordCPUTimesType.method), EnabledSpecified = true, Threshold = (double)(long)bufferCountNumeric.Value, ThresholdSpecified = true };
 
-                    ProjectTargetComputerTargetProcess.Advanced.WriteSyncPoints.SyncPointIntervalInBytesSpecified = true;
+                    process.Advanced.WriteSyncPoints.SyncPointIntervalInBytesSpecified = true;
                     // SyncPointIntervalInBytes is not taken from the form. It is carried over from
                     // CurrentProject's first target process. A null anywhere on that path, or an
                     // empty array, throws inside the try and is swallowed, which leaves the value
@@ -853,7 +851,7 @@ namespace App
                     try
                     {
                         if(this.CurrentProject != null)
-                        ProjectTargetComputerTargetProcess.Advanced.WriteSyncPoints.SyncPointIntervalInBytes = this.CurrentProject.TargetComputer[0].TargetProcess[0].Advanced.WriteSyncPoints.SyncPointIntervalInBytes;
+                        process.Advanced.WriteSyncPoints.SyncPointIntervalInBytes = this.CurrentProject.TargetComputer[0].TargetProcess[0].Advanced.WriteSyncPoints.SyncPointIntervalInBytes;
                     }
                     catch {
 
@@ -865,11 +863,11 @@ namespace App
                     // inside the text are kept.
                     if (quoteArguments)
                     {
-                        ProjectTargetComputerTargetProcessStartCommand.Arguments = ProjectTargetComputerTargetProcessStartCommand.Arguments.Trim(' ');
-                        ProjectTargetComputerTargetProcessStartCommand.Arguments = ProjectTargetComputerTargetProcessStartCommand.Arguments.Trim('"');
-                        ProjectTargetComputerTargetProcessStartCommand.Arguments = ProjectTargetComputerTargetProcessStartCommand.Arguments.Trim(' ');
+                        startCommand.Arguments = startCommand.Arguments.Trim(' ');
+                        startCommand.Arguments = startCommand.Arguments.Trim('"');
+                        startCommand.Arguments = startCommand.Arguments.Trim(' ');
 
-                        ProjectTargetComputerTargetProcessStartCommand.Arguments = "\"" + ProjectTargetComputerTargetProcessStartCommand.Arguments + "\"";
+                        startCommand.Arguments = "\"" + startCommand.Arguments + "\"";
                     }
                 }
 
