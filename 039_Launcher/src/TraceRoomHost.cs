@@ -229,13 +229,13 @@ namespace Launcher
 
             const char QuotationChar = '\"';
 
-            System.Diagnostics.ProcessStartInfo ProcessStartInfo = new System.Diagnostics.ProcessStartInfo()
+            System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo()
             {
                 FileName = QuotationChar + ToolPath + QuotationChar,
                 Arguments = QuotationChar + arguments.Trim(QuotationChar) + QuotationChar
             };
 
-            Process process = System.Diagnostics.Process.Start(ProcessStartInfo);
+            Process process = System.Diagnostics.Process.Start(startInfo);
 
             process.WaitForExit();
 
