@@ -119,7 +119,7 @@ namespace App
             }
             set
             {
-                SpeedTraceConfiguration.SetRegistryObject("TraceFileHeader", (object)value);
+                SpeedTraceConfiguration.SetRegistryObject("TraceFileHeader", value);
             }
         }
 
@@ -131,7 +131,7 @@ namespace App
             }
             set
             {
-                SpeedTraceConfiguration.SetRegistryObject("TraceFileHeaderThreadId", (object)value);
+                SpeedTraceConfiguration.SetRegistryObject("TraceFileHeaderThreadId", value);
             }
         }
 
@@ -171,7 +171,7 @@ namespace App
             }
             set
             {
-                SpeedTraceConfiguration.SetRegistryObject("TraceFileHeaderCategory", (object)value);
+                SpeedTraceConfiguration.SetRegistryObject("TraceFileHeaderCategory", value);
             }
         }
 
@@ -188,7 +188,7 @@ namespace App
             }
             set
             {
-                SpeedTraceConfiguration.SetRegistryObject("TraceFileHeaderUserInformation", (object)value);
+                SpeedTraceConfiguration.SetRegistryObject("TraceFileHeaderUserInformation", value);
             }
         }
 
@@ -213,7 +213,7 @@ namespace App
             }
             set
             {
-                SpeedTraceConfiguration.SetRegistryObject("TraceFileHeaderLevel", (object)value);
+                SpeedTraceConfiguration.SetRegistryObject("TraceFileHeaderLevel", value);
             }
         }
 
