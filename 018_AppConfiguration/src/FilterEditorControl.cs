@@ -1746,7 +1746,7 @@ namespace App.Configuration
                 // Excluded entries are always written with group 0, whatever group they held in
                 // the editor. This mirrors the load path, which also forces group 0 for excluded
                 // entries.
-                entry.Group = (long) item.Group;
+                entry.Group = item.Group;
                 if (entry.Excluded)
                 {
                     entry.Group = 0L;
