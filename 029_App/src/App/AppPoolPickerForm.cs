@@ -66,8 +66,7 @@ namespace App
         {
             get
             {
-                AppPoolEntity app = MainTree.SelectedItem as AppPoolEntity;
-                return app;
+                return MainTree.SelectedItem as AppPoolEntity;
             }
         }
         /// <summary>

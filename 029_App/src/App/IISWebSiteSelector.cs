@@ -58,8 +58,7 @@ namespace Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector
         {
             get
             {
-                var selectedItem = this.virtualTree1.SelectedItem as IPTraceRemoteObject.WebSiteEntity;
-                return selectedItem;
+                return this.virtualTree1.SelectedItem as IPTraceRemoteObject.WebSiteEntity;
             }
 
         }
@@ -72,8 +71,7 @@ namespace Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector
                 if (selected == null) return null;
                 var computerName = this.TargetComputerName;
                 if (computerName == "localhost") computerName = System.Net.Dns.GetHostEntry(System.Net.Dns.GetHostName()).HostName;
-                var result = selected.Protocol + "://" + computerName + ":" + selected.Port + selected.Path;
-                return result;
+                return selected.Protocol + "://" + computerName + ":" + selected.Port + selected.Path;
             }
 
         }

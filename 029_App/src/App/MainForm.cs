@@ -296,8 +296,7 @@ namespace App
 		{
 			get
 			{
-				string path = Path.Combine(SpeedTraceConfiguration.DataRoot, StringResources.DecodeString(43725));
-				return path;
+				return Path.Combine(SpeedTraceConfiguration.DataRoot, StringResources.DecodeString(43725));
 			}
 		}
 

@@ -196,8 +196,7 @@ namespace App
                 config = new ConfigurationXPT();
             }
 
-            var p = config.Project;
-            return p;
+            return config.Project;
         }
     }
 }

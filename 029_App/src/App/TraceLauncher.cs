@@ -347,8 +347,7 @@ namespace App
 				WorkingDirectory = AppDir
 			};
 			PathHelper.ConfigureStartInfo(startInfo);
-			Process process = Process.Start(startInfo);
-			return process;
+			return Process.Start(startInfo);
 		}
 
 		internal static Process OpenRtaSession(ArchiveNode trace, ArchiveNode compareTrace = null)

@@ -180,8 +180,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         {
             string extension = Path.GetExtension(p);
             string name = Path.GetFileNameWithoutExtension(p);
-            string cloneName = name + Resources.mpformPelreza_SpeedTrace_Client__ClonedAt + DateTime.Now.ToString(DateTime.Now.ToString(Resources.mpformPelreza_SpeedTrace_Client__YearFormat)) + extension;
-            return cloneName;
+            return name + Resources.mpformPelreza_SpeedTrace_Client__ClonedAt + DateTime.Now.ToString(DateTime.Now.ToString(Resources.mpformPelreza_SpeedTrace_Client__YearFormat)) + extension;
         }
 
         private void showProjectToolStripMenuItem_Click(object sender, EventArgs e)

@@ -41,8 +41,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             try
             {
                 var json = File.ReadAllText(lsFile);
-                var json2 = JsonConvert.DeserializeObject<LaunchSettingsFile>(json);
-                return json2;
+                return JsonConvert.DeserializeObject<LaunchSettingsFile>(json);
             }
             catch (Exception)
             {

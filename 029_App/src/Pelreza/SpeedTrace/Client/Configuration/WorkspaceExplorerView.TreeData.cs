@@ -556,8 +556,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 				// '|' and '>' in the command are turned into spaces before it goes into the
 				// tooltip.
 				cmd = cmd?.Replace("|", " ")?.Replace(">", " ");
-				string result = "Name: " + archiveNode.Name + "\nMonitored process is: " + archiveNode.tooltTipOutputMonitoredProcessName + "\nWith the command: " + cmd;
-				return result;
+				return "Name: " + archiveNode.Name + "\nMonitored process is: " + archiveNode.tooltTipOutputMonitoredProcessName + "\nWith the command: " + cmd;
 			}
 			catch
 			{

@@ -248,8 +248,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             PpvRequest request = new PpvRequest();
             request.project = project;
             PathHelper.DialogArgs args = new PathHelper.DialogArgs(request.CreateProjectView);
-            IProjectDocument ppv = PathHelper.ShowPopUpView(args, this) as IProjectDocument;
-            return ppv;
+            return PathHelper.ShowPopUpView(args, this) as IProjectDocument;
         }
 
         #endregion
