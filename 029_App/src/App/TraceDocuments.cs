@@ -245,16 +245,16 @@ namespace App
 			{
 				// Counters stay 0 when nobody handles StatisticsRequested. With several handlers,
 				// each receives the values left by the one before it.
-				int nCount1 = 0;
-				int nCount2 = 0;
-				int nCount3 = 0;
+				int nStopped = 0;
+				int nStarted = 0;
+				int nStopping = 0;
 				SessionCountHandler objHandler = StatisticsRequested;
 				if (objHandler != null)
 				{
-					objHandler(objGuid, ref nCount1, ref nCount2, ref nCount3);
+					objHandler(objGuid, ref nStopped, ref nStarted, ref nStopping);
 				}
 				IProjectDocument objDocument = sobjDocumentList[objGuid];
-				objDocument.UpdateStatistics(nCount1, nCount2, nCount3);
+				objDocument.UpdateStatistics(nStopped, nStarted, nStopping);
 			}
 		}
 
