@@ -59,8 +59,8 @@ namespace Pelreza.SpeedTrace.Client.Configuration
             try
             {
                 var form = this.FindForm();
-                var b1 = WindowHelper.ShowWindowNative(form.Handle);
-                var b2 = WindowHelper.ShowWindowNative(this.Handle);
+                WindowHelper.ShowWindowNative(form.Handle);
+                WindowHelper.ShowWindowNative(this.Handle);
             }
             catch 
             {
