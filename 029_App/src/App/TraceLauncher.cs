@@ -128,7 +128,7 @@ namespace App
                 }
                 // Type 2 selects the alternate directory. Both directories are initialised from
                 // the same AppDir on first use, so at present they hold the same value.
-                if (SpeedTraceConfiguration.TraceAnalyzerType == 2)
+                if (SpeedTraceConfiguration.TraceAnalyzerType == ANALYZER_TYPE.RTA)
                 {
                     return TraceLauncher.alternateAnalyzerDirectory;
                 }
@@ -143,21 +143,21 @@ namespace App
         {
             get
             {
-                string alternateAnalyzerName = StringResources.DecodeString(89414);
+                string rtaAnalyzerName = StringResources.DecodeString(89414);
                 string defaultAnalyzerName = StringResources.DecodeString(89487);
                 int analyzerType = SpeedTraceConfiguration.TraceAnalyzerType;
                 // Type 0 means automatic. It upgrades to type 2 only if that executable is present
                 // in the analyzer directory.
-                if (analyzerType == 0)
+                if (analyzerType == ANALYZER_TYPE.AUTO)
                 {
-                    if (File.Exists(Path.Combine(TraceLauncher.AnalyzerDirectory, alternateAnalyzerName)))
+                    if (File.Exists(Path.Combine(TraceLauncher.AnalyzerDirectory, rtaAnalyzerName)))
                     {
-                        analyzerType = 2;
+                        analyzerType = ANALYZER_TYPE.RTA;
                     }
                 }
-                if (analyzerType == 2)
+                if (analyzerType == ANALYZER_TYPE.RTA)
                 {
-                    return alternateAnalyzerName;
+                    return rtaAnalyzerName;
                 }
                 return defaultAnalyzerName;
             }
