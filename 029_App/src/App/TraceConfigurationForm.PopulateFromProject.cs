@@ -68,9 +68,9 @@ namespace App
 
                 // This writes back into the project object, not only into the UI. It raises an
                 // autosave cache below 1 MB (1,048,576 bytes) to exactly 1 MB.
-                if (traceBuffer.AutoSaveCacheSize < 1048576)
+                if (traceBuffer.AutoSaveCacheSize < MegabyteInBytes)
                 {
-                    traceBuffer.AutoSaveCacheSize = 1048576;
+                    traceBuffer.AutoSaveCacheSize = MegabyteInBytes;
                 }
                 portNumeric.Value = traceBuffer.AutoSaveMaxNumberOfFilesSpecified ? (decimal) traceBuffer.AutoSaveMaxNumberOfFiles : 1;
                 // Byte counts are turned into megabytes as decimals, so fractions remain. For
@@ -582,7 +582,7 @@ namespace App
                 confirmCheckBox.Checked = process.Advanced.EnableJITCompilation.Enabled;
                 // Integer division gives whole megabytes. For example, 3,145,728 bytes gives 3,
                 // and anything under 1 MB shows 0.
-                flushIntervalNumeric.Value = new decimal(process.Advanced.GlobalMemorySize/1048576);
+                flushIntervalNumeric.Value = new decimal(process.Advanced.GlobalMemorySize/MegabyteInBytes);
                 if (process.Advanced.WriteSyncPoints != null)
                 {
                     captureSqlCheckBox.Checked = process.Advanced.WriteSyncPoints.Enabled;

@@ -350,7 +350,7 @@ namespace App {
 					var freeSpaceMb = freeSpace / new decimal ( MegabyteInBytes );
 					// Integer division truncates, so 1,572,864 bytes shows as 1 MB. The same
 					// applies to cacheSizeMb and limitMb.
-					var maxSizeMb = traceBuffer.AutoSaveMaxSize / 1048576L;
+					var maxSizeMb = traceBuffer.AutoSaveMaxSize / MegabyteInBytes;
 					var totalSizeMb = ( decimal ) maxSizeMb * portNumeric.Value;
 					var diskError = StringResources.DecodeString ( 21504 ) + traceBuffer.OutputStorageDirectory + StringResources.DecodeString ( 21585 ) + totalSizeMb.ToString ( StringResources.DecodeString ( 21454 ) ) + StringResources.DecodeString ( 21864 ) + freeSpaceMb.ToString ( StringResources.DecodeString ( 21454 ) ) + StringResources.DecodeString ( 21903 );
 					mainTabControl.SelectedTab = routeAuthTab;
@@ -362,7 +362,7 @@ namespace App {
 					var maxMemory = new decimal ( MegabyteInBytes ) * MemoryLimits.GetAvailableMegabytes ();
 					if ( ( decimal ) traceBuffer.AutoSaveCacheSize > maxMemory ) {
 						var maxMemoryMb = maxMemory / new decimal ( MegabyteInBytes );
-						var cacheSizeMb = traceBuffer.AutoSaveCacheSize / 1048576L;
+						var cacheSizeMb = traceBuffer.AutoSaveCacheSize / MegabyteInBytes;
 						var cacheError = StringResources.DecodeString ( 22059 ) + cacheSizeMb.ToString ( StringResources.DecodeString ( 21454 ) ) + StringResources.DecodeString ( 22184 ) + maxMemoryMb.ToString ( StringResources.DecodeString ( 21454 ) );
 						mainTabControl.SelectedTab = routeAuthTab;
 						validationErrorProvider.SetError ( ( global::System.Windows.Forms.Control ) maxEntriesNumeric , cacheError );
@@ -377,7 +377,7 @@ namespace App {
 				// memory and also in free disk space. Memory is checked first, so a limit that is
 				// too large for memory fails before the disk is queried.
 				var maxMemory = new decimal ( MegabyteInBytes ) * MemoryLimits.GetAvailableMegabytes ();
-				var limitMb = traceBuffer.Limit / 1048576L;
+				var limitMb = traceBuffer.Limit / MegabyteInBytes;
 				decimal freeSpace;
 				if ( ( decimal ) traceBuffer.Limit > maxMemory ) {
 					var maxMemoryMb = maxMemory / new decimal ( MegabyteInBytes );
