@@ -83,7 +83,7 @@ namespace App.Dialogs
             {
                 string sYes = Msg.s_Yes;
 
-                c6381d2298a8bb24c92f85687e76d13e5 = DateTime.Now;
+                lastAliveTime = DateTime.Now;
 
                 session.SendDatagram(sYes);
 
@@ -112,7 +112,7 @@ namespace App.Dialogs
                 session.SendDatagram(new UDP_Ack());
                 System.Threading.Thread.CurrentThread.Priority = System.Threading.ThreadPriority.Normal;
 
-                c94059acde62068f37b8a4249d0ca410e = _ConfigName;
+                configName = _ConfigName;
 
                 WriteTrace(LocalizedText.Get(13391) + _ConfigName);
             }
@@ -397,7 +397,7 @@ namespace App.Dialogs
         private void FetchLines(TraceSession processInfoTotal, ClientLink.Channel session)
         {
             Project project = processInfoTotal?.Project;
-            UDP_LinesAndBlockSize linesAndBlockSize = new UDP_LinesAndBlockSize { BlockSize = cf1e18ba67c4ba70dfb60b7287cada099 };
+            UDP_LinesAndBlockSize linesAndBlockSize = new UDP_LinesAndBlockSize { BlockSize = blockSize };
             Collector collector = processInfoTotal?.Collector;
             if (collector != null)
             {

@@ -31,9 +31,9 @@ namespace App.Dialogs
 
         // the last "alive" of a client, the last configuration name a client gave, and the block
         // size of data transfers
-        private DateTime c6381d2298a8bb24c92f85687e76d13e5;
-        private string c94059acde62068f37b8a4249d0ca410e;
-        private uint cf1e18ba67c4ba70dfb60b7287cada099 = 10;
+        private DateTime lastAliveTime;
+        private string configName;
+        private uint blockSize = 10;
 
         private readonly ClientLink link;
         private readonly TraceConnector connector = new TraceConnector();
@@ -272,7 +272,7 @@ namespace App.Dialogs
 
         private void RequestConfigName(TraceSession processInfoTotal, ClientLink.Channel session)
         {
-            session.SendDatagram(c94059acde62068f37b8a4249d0ca410e ?? "");
+            session.SendDatagram(configName ?? "");
         }
 
         /// <summary>
