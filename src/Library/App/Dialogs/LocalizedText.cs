@@ -12,7 +12,7 @@ namespace App.Dialogs
             return string.Empty;
         }
 
-        internal static string cfae0353700ac778a8355ee0553b25cd6(int id)
+        internal static string GetString(int id)
         {
             return Get(id);
         }
