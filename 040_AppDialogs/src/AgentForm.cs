@@ -42,7 +42,7 @@ namespace App.Dialogs
                         if( long.TryParse(prmWithoutId, out pid) ) {
                             processInfoTotal = ProcessRegistry.Find(pid);
                         } else {
-                            processInfoTotal = ca9e6ce929b488c53d18264f0267b516b.Find(prmWithoutId);
+                            processInfoTotal = SessionManager.Find(prmWithoutId);
                         }
                     }
                 }
@@ -346,7 +346,7 @@ namespace App.Dialogs
             int activeCount = 0;
             int pendingCount = 0;
 
-            List<TraceSession> activeSessions = ca9e6ce929b488c53d18264f0267b516b.GetActiveSessions();
+            List<TraceSession> activeSessions = SessionManager.GetActiveSessions();
             foreach (var active in activeSessions)
             {
                 if (active.Key == processInfoTotal.Key)
@@ -355,7 +355,7 @@ namespace App.Dialogs
                 }
             }
 
-            List<TraceSession> pendingSessions = ca9e6ce929b488c53d18264f0267b516b.GetPendingSessions();
+            List<TraceSession> pendingSessions = SessionManager.GetPendingSessions();
             foreach (var pending in pendingSessions)
             {
                 if (pending.Key == processInfoTotal.Key)
@@ -371,7 +371,7 @@ namespace App.Dialogs
 
         private void SendRegistrySummary(TraceSession processInfoTotal, ClientLink.Channel session)
         {
-            string summary = ca9e6ce929b488c53d18264f0267b516b.GetSummary();
+            string summary = SessionManager.GetSummary();
             session.SendDatagram(summary);
         }
 

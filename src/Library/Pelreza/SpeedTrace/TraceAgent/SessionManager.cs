@@ -9,7 +9,7 @@ namespace Pelreza.SpeedTrace.TraceAgent
     /// The agent's sessions by name and by state: active ones trace a process, pending ones
     /// still wait for theirs.
     /// </summary>
-    public static class ca9e6ce929b488c53d18264f0267b516b
+    public static class SessionManager
     {
         /// <summary>
         /// The session with that test-automation session name or session id.
