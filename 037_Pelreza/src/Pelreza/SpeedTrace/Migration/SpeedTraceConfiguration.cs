@@ -79,8 +79,7 @@ namespace Pelreza.SpeedTrace.Migration
             {
                 // Fixed per-user folder under local application data, independent of the product
                 // version. It is not created here.
-                string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Elbebex\\RTAProfiler");
-                return dir;
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Elbebex\\RTAProfiler");
             }
 
         }
@@ -595,8 +594,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return true;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -616,8 +614,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return true;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -640,8 +637,7 @@ namespace Pelreza.SpeedTrace.Migration
 				// The decimal was stored as text through ToString and is parsed back here. Both
 				// steps use the current culture, so the value round-trips only while that culture
 				// stays the same. The double and long getters below behave the same way.
-				decimal result = Convert.ToDecimal(registryObject);
-				return result;
+				return Convert.ToDecimal(registryObject);
 			}
 			set
 			{
@@ -661,8 +657,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return false;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -682,8 +677,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return null;
 				}
-				string result = Convert.ToString(registryObject);
-				return result;
+				return Convert.ToString(registryObject);
 			}
 			set
 			{
@@ -704,8 +698,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return false;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -726,8 +719,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return true;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -748,8 +740,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return true;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -769,8 +760,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return true;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -790,8 +780,7 @@ namespace Pelreza.SpeedTrace.Migration
                 {
                     return true;
                 }
-                bool result = Convert.ToBoolean(registryObject);
-                return result;
+                return Convert.ToBoolean(registryObject);
             }
             set
             {
@@ -812,8 +801,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return false;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -834,8 +822,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return true;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -856,8 +843,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return false;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -877,8 +863,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return true;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -900,8 +885,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return true;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -934,8 +918,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return false;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -962,8 +945,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return false;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -984,8 +966,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return 0;
 				}
-				int result = Convert.ToInt32(registryObject);
-				return result;
+				return Convert.ToInt32(registryObject);
 			}
 			set
 			{
@@ -1006,8 +987,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return 1;
 				}
-				int result = Convert.ToInt32(registryObject);
-				return result;
+				return Convert.ToInt32(registryObject);
 			}
 			set
 			{
@@ -1027,8 +1007,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return true;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -1049,8 +1028,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return true;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -1070,8 +1048,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return false;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -1092,8 +1069,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return false;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -1110,8 +1086,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return 1;
 				}
-				double result = Convert.ToDouble(registryObject);
-				return result;
+				return Convert.ToDouble(registryObject);
 			}
 			set
 			{
@@ -1128,8 +1103,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return 0;
 				}
-				double result = Convert.ToDouble(registryObject);
-				return result;
+				return Convert.ToDouble(registryObject);
 			}
 			set
 			{
@@ -1149,8 +1123,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return 50L;
 				}
-				long result = Convert.ToInt64(registryObject);
-				return result;
+				return Convert.ToInt64(registryObject);
 			}
 			set
 			{
@@ -1171,8 +1144,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return false;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -1193,8 +1165,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return true;
 				}
-				bool result = Convert.ToBoolean(registryObject);
-				return result;
+				return Convert.ToBoolean(registryObject);
 			}
 			set
 			{
@@ -1269,8 +1240,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return 0.009999999776482582;
 				}
-				double result = Convert.ToDouble(registryObject);
-				return result;
+				return Convert.ToDouble(registryObject);
 			}
 			set
 			{
@@ -1291,8 +1261,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return 0.1;
 				}
-				double result = Convert.ToDouble(registryObject);
-				return result;
+				return Convert.ToDouble(registryObject);
 			}
 			set
 			{
@@ -1313,8 +1282,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return 1E-06;
 				}
-				double result = Convert.ToDouble(registryObject);
-				return result;
+				return Convert.ToDouble(registryObject);
 			}
 			set
 			{
@@ -1334,8 +1302,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return 31457280L;
 				}
-				long result = Convert.ToInt64(registryObject);
-				return result;
+				return Convert.ToInt64(registryObject);
 			}
 			set
 			{
@@ -1357,8 +1324,7 @@ namespace Pelreza.SpeedTrace.Migration
 				{
 					return 1073741824L;
 				}
-				long result = Convert.ToInt64(registryObject);
-				return result;
+				return Convert.ToInt64(registryObject);
 			}
 			set
 			{
@@ -1443,8 +1409,7 @@ namespace Pelreza.SpeedTrace.Migration
                 {
                     return 9999;
                 }
-                int result = Convert.ToInt32(registryObject);
-                return result;
+                return Convert.ToInt32(registryObject);
             }
             set
             {
