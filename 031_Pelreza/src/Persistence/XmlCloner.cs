@@ -34,8 +34,7 @@ namespace Persistence
             XmlSerializer serializer = new XmlSerializer(source.GetType());
             serializer.Serialize(stream, source);
             stream.Position = 0;
-            object result = serializer.Deserialize(stream);
-            return result;
+            return serializer.Deserialize(stream);
         }
         public static T CloneAs<T>(T source) where T : class
         {
@@ -44,8 +43,7 @@ namespace Persistence
             serializer.Serialize(stream, source);
             stream.Position = 0;
             // Returns null if the deserialized object is not a T.
-            T result = serializer.Deserialize(stream) as T;
-            return result;
+            return serializer.Deserialize(stream) as T;
         }
     }
     public class XmlGuidReader
@@ -62,8 +60,7 @@ namespace Persistence
                 bool elementFound = reader.Read();
                 found = reader.MoveToAttribute(PackedStringTable.ReadPackedString(9249));
                 // Throws if the attribute is missing or its value is not a valid GUID.
-                System.Guid result = new System.Guid(reader.Value);
-                return result;
+                return new System.Guid(reader.Value);
             }
         }
         public static System.Guid ReadGuidWithFallback(string path)
@@ -81,8 +78,7 @@ namespace Persistence
                     bool nextFound = reader.Read();
                     bool attributeFound = reader.MoveToAttribute(PackedStringTable.ReadPackedString(9249));
                 }
-                System.Guid result = new System.Guid(reader.Value);
-                return result;
+                return new System.Guid(reader.Value);
             }
         }
     }

@@ -145,8 +145,7 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
 			{
 				// The newer project format is tried first. Any failure falls through to the legacy
 				// path below, except NotImplementedException, which propagates.
-				var aConfig = FromProject(ProjectConverter.LoadProject(aFilePath));
-				return aConfig;
+				return FromProject(ProjectConverter.LoadProject(aFilePath));
 
 			}
 			catch(NotImplementedException ex)
