@@ -637,8 +637,7 @@ namespace ProcessMonitoring
                 {
                     end += "@" + GetHashCode().ToString();
                 }
-                string result = System.IO.Path.Combine(place, end);
-                return result;
+                return System.IO.Path.Combine(place, end);
                 
             }
         }
@@ -724,8 +723,7 @@ namespace ProcessMonitoring
                 // ".jtr" is always added; Configuration then adds ".bin" on top of it for
                 // AutoSaveFileName.
                 result += ".jtr";
-                string result2 = System.IO.Path.Combine(basepath, result);
-                return result2;
+                return System.IO.Path.Combine(basepath, result);
              }
         }
 

@@ -107,8 +107,7 @@ namespace Pelreza.SpeedTrace.Recording
 
 			// ProcessID is narrowed to int. GetProcessById throws when no process has that ID, and
 			// the getter catches it.
-			Process process = Process.GetProcessById( (int) ProcessID );		
-			return process;		
+			return Process.GetProcessById( (int) ProcessID );
 		}	
 
 		/// <summary>

@@ -445,8 +445,7 @@ namespace Pelreza.Common.DataProvider
             // domain and cannot be unloaded.
             _dataProviderAppDomain = new CDataProviderAppDomain();
             _dataProviderAppDomain.LoadDataProvider(p);
-            IDataProvider provider = _dataProviderAppDomain.DataProvider(p);
-            return provider;
+            return _dataProviderAppDomain.DataProvider(p);
         }
         private class CDataProviderAppDomain
         {

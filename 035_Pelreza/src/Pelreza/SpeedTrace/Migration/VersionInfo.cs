@@ -95,8 +95,7 @@ namespace Pelreza.SpeedTrace.Migration
     {
       string[] v = productVersion.Split(new char[] { '.' });
 
-      int totalInt = (Convert.ToInt32(v[0]) * 100 + Convert.ToInt32(v[1])) * 100 + Convert.ToInt32(v[2]);
-      return totalInt;
+      return (Convert.ToInt32(v[0]) * 100 + Convert.ToInt32(v[1])) * 100 + Convert.ToInt32(v[2]);
     }
 
     public static string GetProductVersion()

@@ -240,8 +240,7 @@ namespace Pelreza.SpeedTrace.Engine
             // example "100663297", instead of throwing.
             if( methodBase == null )
             {
-                MemberFunctionInfo alt = new MemberFunctionInfo() {FunctionName = iMetaToken.ToString()};
-                return alt;
+                return new MemberFunctionInfo() {FunctionName = iMetaToken.ToString()};
             }
 
             // Get the full name
