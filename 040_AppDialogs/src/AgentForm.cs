@@ -122,8 +122,7 @@ namespace App.Dialogs
             }
             else if( cmd == Msg.s_GetComputerName )
             {
-                string name = System.Environment.MachineName;
-                session.SendDatagram(name);
+                session.SendDatagram(System.Environment.MachineName);
                 System.Threading.Thread.CurrentThread.Priority = System.Threading.ThreadPriority.Normal;
             }
             else if( cmd == Msg.s_YouThere )
@@ -364,15 +363,13 @@ namespace App.Dialogs
                 }
             }
 
-            string info = string.Format(LocalizedText.Get(14410), processInfoTotal.Key, processInfoTotal.ArrivalTime, processCount, activeCount, pendingCount);
-            sb.AppendLine(info);
+            sb.AppendLine(string.Format(LocalizedText.Get(14410), processInfoTotal.Key, processInfoTotal.ArrivalTime, processCount, activeCount, pendingCount));
             session.SendDatagram(sb.ToString());
         }
 
         private void SendRegistrySummary(TraceSession processInfoTotal, ClientLink.Channel session)
         {
-            string summary = SessionManager.GetSummary();
-            session.SendDatagram(summary);
+            session.SendDatagram(SessionManager.GetSummary());
         }
 
         private void SendLineCount(TraceSession processInfoTotal, ClientLink.Channel session)
@@ -405,7 +402,7 @@ namespace App.Dialogs
                 linesAndBlockSize.NMethodInfoLines = collector.GetMethodCount();
                 if (!project.TargetComputer[0].TargetProcess[0].TraceBuffer.AutoSaveToDisk)
                 {
-                    linesAndBlockSize.NTraceDataLines = (long)(collector.GetTraceCount() * 4u / 6u);
+                    linesAndBlockSize.NTraceDataLines = collector.GetTraceCount() * 4u / 6u;
                 }
                 else
                 {
