@@ -214,41 +214,41 @@ namespace ProcessMonitoring
 			this.CurrentIndex = 0;
 			try {
 				using (StreamReader streamReader = new StreamReader(filename)) {
-				string text;
-				while ((text = streamReader.ReadLine()) != null) { 
-					if (string.IsNullOrEmpty(text)) {
+				string line;
+				while ((line = streamReader.ReadLine()) != null) { 
+					if (string.IsNullOrEmpty(line)) {
 						break;
 					}
 					// Only the first two '=' pieces are used, so a line with no '=' throws and
 					// ends the load.
-					string[] array = text.Split(new char[]{'='});
-					string text2 = array[0];
-					string text3 = array[1];
-					string[] array2 = text3.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-					if (text2 == "Time") {
+					string[] parts = line.Split(new char[]{'='});
+					string name = parts[0];
+					string valueText = parts[1];
+					string[] valueTexts = valueText.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+					if (name == "Time") {
 						lock (this.TimeStamps) {
 							this.TimeStamps.Clear();
-							string[] array3 = array2;
-							for (int i = 0; i < array3.Length; i++){
-								string s = array3[i];
-								long num = long.Parse(s);
-								DateTime item = new DateTime(num);
+							string[] tickTexts = valueTexts;
+							for (int i = 0; i < tickTexts.Length; i++){
+								string s = tickTexts[i];
+								long ticks = long.Parse(s);
+								DateTime item = new DateTime(ticks);
 								this.TimeStamps.Add(item);
 								// Only nonzero ticks count toward CurrentIndex, so the all-zero
 								// padding left by Reset is not counted as samples.
-								if (num != 0L) {
+								if (ticks != 0L) {
 									this.CurrentIndex++;
 								}
 							}
 						}
-					} else if (!(text2 == "CurrentIndex")) {
-						if (!(text2 == "END")) {
+					} else if (!(name == "CurrentIndex")) {
+						if (!(name == "END")) {
 							// Each named line replaces its series with a new list holding exactly
 							// the values in the file, with no padding up to BufferSize.
-							List<double> value = this.Series[text2] = new List<double>();
+							List<double> value = this.Series[name] = new List<double>();
 						    value.Clear();
-                            for (int i = 0; i < array2.Length; i++) { 
-                                string s2 = array2[i];
+                            for (int i = 0; i < valueTexts.Length; i++) { 
+                                string s2 = valueTexts[i];
 								double item2 = double.Parse(s2, CultureInfo.InvariantCulture);
 								value.Add(item2);
 							}
@@ -356,25 +356,25 @@ namespace ProcessMonitoring
 		/// none match.
 		/// </summary>
 		public static string FindInstanceName(string categoryname, int pid) {
-			string text = categoryname;
+			string category = categoryname;
 			Process processById = Process.GetProcessById(pid);
-			string text2 = processById.ProcessName.ToLower();
-			PerformanceCounterCategory performanceCounterCategory = new PerformanceCounterCategory(text);
-			foreach (string text3 in performanceCounterCategory.GetInstanceNames()){
-				string text4 = text3.ToLower();
-				if (!text4.StartsWith(text2) && !text2.Equals(text4)){
+			string processName = processById.ProcessName.ToLower();
+			PerformanceCounterCategory performanceCounterCategory = new PerformanceCounterCategory(category);
+			foreach (string instanceName in performanceCounterCategory.GetInstanceNames()){
+				string lowerInstanceName = instanceName.ToLower();
+				if (!lowerInstanceName.StartsWith(processName) && !processName.Equals(lowerInstanceName)){
 					continue;
 				}
 				try{
-					string text5 = "Id Process";
+					string idCounterName = "Id Process";
 					// The "Process" category spells the counter "Id Process", while other
 					// categories use "ID Process".
-					if (text.ToLower() != "process"){
-						text5 = "ID Process";
+					if (category.ToLower() != "process"){
+						idCounterName = "ID Process";
 					}
-					using (PerformanceCounter performanceCounter = new PerformanceCounter(performanceCounterCategory.CategoryName, text5, text3)){
+					using (PerformanceCounter performanceCounter = new PerformanceCounter(performanceCounterCategory.CategoryName, idCounterName, instanceName)){
 						if ((int)performanceCounter.RawValue == pid){
-							return text3;
+							return instanceName;
 						}
 					}
 				}
