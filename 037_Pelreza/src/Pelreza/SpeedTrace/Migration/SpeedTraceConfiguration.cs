@@ -424,12 +424,12 @@ namespace Pelreza.SpeedTrace.Migration
 				}
 				// The default has no trailing separator and is not stored. Creation errors here
 				// propagate without a dialog.
-				string text = Path.Combine(DataRoot, "config");
-				if (!Directory.Exists(text))
+				string configDir = Path.Combine(DataRoot, "config");
+				if (!Directory.Exists(configDir))
 				{
-					DirectoryInfo dirInfo = Directory.CreateDirectory(text);
+					DirectoryInfo dirInfo = Directory.CreateDirectory(configDir);
 				}
-				return text;
+				return configDir;
 			}
 			set
 			{
@@ -455,9 +455,9 @@ namespace Pelreza.SpeedTrace.Migration
                 {
                     return false;
                 }
-                string text = "Pelreza.SpeedTrace.Migration.Configuration.exe";
-                string text2 = Path.Combine(path, text);
-                if (!File.Exists(text2))
+                string exeName = "Pelreza.SpeedTrace.Migration.Configuration.exe";
+                string exePath = Path.Combine(path, exeName);
+                if (!File.Exists(exePath))
                 {
                     return false;
                 }
