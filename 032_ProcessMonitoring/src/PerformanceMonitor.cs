@@ -336,7 +336,7 @@ namespace ProcessMonitoring
 			if (this.instanceNames.TryGetValue(categoryName, out cachedInstanceName)){
                 if (cachedInstanceName.ProcessId == pid)
 				{
-					if ((DateTime.Now - cachedInstanceName.LastUpdated).TotalMilliseconds < (double)this.InstanceNameUpdateRate) {
+					if ((DateTime.Now - cachedInstanceName.LastUpdated).TotalMilliseconds < this.InstanceNameUpdateRate) {
 						return cachedInstanceName.InstanceName;
 					}
 				}
