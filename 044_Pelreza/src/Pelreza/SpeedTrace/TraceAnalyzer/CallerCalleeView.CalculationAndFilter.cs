@@ -324,7 +324,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             // level.
             list2.Add(selectedEntry.Node);
           }
-          MainClass.FormMain.c16c85df7d64cd00de4d23015291fa4d8(list, list2);
+          MainClass.FormMain.ShowCallstackHistories(list, list2);
           return;
         }
         List<string> list3 = new List<string>();
@@ -340,7 +340,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             list4.Add(callTreeNode);
           }
         }
-        MainClass.FormMain.c16c85df7d64cd00de4d23015291fa4d8(list3, list4);
+        MainClass.FormMain.ShowCallstackHistories(list3, list4);
       }
     }
 

@@ -159,7 +159,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         }
 
         /// <summary>Shows the call stack histories of the nodes, under the names given.</summary>
-        public void c16c85df7d64cd00de4d23015291fa4d8(List<string> names, List<CallTreeNode> nodes)
+        public void ShowCallstackHistories(List<string> names, List<CallTreeNode> nodes)
         {
             ShowContent(m_callstackHistoryView);
             m_callstackHistoryView.ShowFilteredFileHistory(names, nodes);
