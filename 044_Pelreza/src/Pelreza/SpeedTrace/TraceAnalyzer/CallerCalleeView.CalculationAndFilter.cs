@@ -449,7 +449,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       // Changed eliminate items take a separate path and skip the SetFilter call below.
       if (callstackFilter.HaveElminateItemsChanged)
       {
-        FormMain.c298d286b0b0aaeb1be9a72dc25d4503f(callstackFilter.ItemList, analyzedData);
+        FormMain.ApplyEliminateItems(callstackFilter.ItemList, analyzedData);
         UpdateTabText();
         return;
       }
@@ -492,7 +492,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         CallerCalleeList.SetFilter(callstackFilter.ItemList);
         // When this check fails, nothing below runs, so branches, results, tab text and rows stay
         // as they were.
-        if (!FormMain.c16eb1195a31b37a2e12c76124042a784<ProfileFilterEntry>(CallerCalleeList.Filter))
+        if (!FormMain.CheckFilter<ProfileFilterEntry>(CallerCalleeList.Filter))
         {
           return;
         }

@@ -555,11 +555,6 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             return CheckFilter(filter);
         }
 
-        public static bool c16eb1195a31b37a2e12c76124042a784<T>(FilterList<T> filter) where T : IFilterEntry
-        {
-            return CheckFilter(filter);
-        }
-
         /// <summary>Hides the functions that the entries exclude in every list of the data, and shows the others again.</summary>
         public static void ApplyEliminateItems(List<ProfileFilterEntry> entries, AnalyzedData data)
         {
@@ -578,11 +573,6 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                     node.IsVisible = !IsExcluded(filter, node);
                 }
             }
-        }
-
-        public static void c298d286b0b0aaeb1be9a72dc25d4503f(List<ProfileFilterEntry> entries, AnalyzedData data)
-        {
-            ApplyEliminateItems(entries, data);
         }
 
         private static bool IsExcluded(FilterList<ProfileFilterEntry> filter, CallTreeNode node)
