@@ -19,7 +19,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 {
   public partial class CallerCalleeView : DockContent, IAnalysisView, ISearchCaller
   {
-    internal void PopulateCallerCallee(List<CallTreeNode> a, uint b, uint c)
+    internal void PopulateCallerCallee(List<CallTreeNode> nodes, uint threadId, uint methodId)
     {
       callTreeButton.Checked = true;
       flatHierarchyButton.Enabled = false;
@@ -31,7 +31,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       parentTree.SortColumn.SortDirection = calleeTree.SortColumn.SortDirection;
       // A thread id of 0 selects all threads. Returning here keeps the previous cachedNodes and
       // thread, but the toolbar and sort settings above are already applied.
-      if (b == 0u)
+      if (threadId == 0u)
       {
         if (analyzedData.CallTreeAllThreads == null)
         {
@@ -42,46 +42,46 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       {
         return;
       }
-      cachedNodes = a;
+      cachedNodes = nodes;
       // currentThreadId must be set before CalculateCallerCallee, which reads it to choose between
       // the all-threads tree and the per-thread tree.
-      currentThreadId = b;
-      bool e = false;
-      CallerCalleeList m = CalculateCallerCallee(a, ref e);
-      if (m == null)
+      currentThreadId = threadId;
+      bool usedFlatHierarchyRetry = false;
+      CallerCalleeList callerCalleeList = CalculateCallerCallee(nodes, ref usedFlatHierarchyRetry);
+      if (callerCalleeList == null)
       {
         return;
       }
       CallTreeNode.ShowProgress = false;
-      ProgressInfo o = new ProgressInfo
+      ProgressInfo progressInfo = new ProgressInfo
       {
-        Text = string.Format(StringPool.GetString(81519), a.Count)
+        Text = string.Format(StringPool.GetString(81519), nodes.Count)
       };
-      progressCallback?.Invoke(this, o);
-      int p = a.Count;
-      int r = 0;
+      progressCallback?.Invoke(this, progressInfo);
+      int nodeCount = nodes.Count;
+      int mergedCount = 0;
       // The progress step is about 1% of the nodes, at least 1. Example: 250 nodes report every 2
       // merges, and 40 nodes report every merge.
-      int t = Math.Max(1, a.Count / 100);
-      CallerCalleeList v = new CallerCalleeList();
-      foreach (CallTreeNode x in a)
+      int progressStep = Math.Max(1, nodes.Count / 100);
+      CallerCalleeList merged = new CallerCalleeList();
+      foreach (CallTreeNode node in nodes)
       {
-        ThreadMethod aj = new ThreadMethod(x.RawData.ThreadID, x.RawData.MethodId);
-        CallerCalleeEntry ak = m[aj];
+        ThreadMethod key = new ThreadMethod(node.RawData.ThreadID, node.RawData.MethodId);
+        CallerCalleeEntry entry = callerCalleeList[key];
         // Nodes without an entry or not visible are neither merged nor counted toward progress.
-        if (ak != null && x.IsVisible)
+        if (entry != null && node.IsVisible)
         {
-          v.Merge(ak, b, c);
-          r++;
+          merged.Merge(entry, threadId, methodId);
+          mergedCount++;
           // Cancellation is checked only at progress points. A cancel stops merging but the
           // partial result is still applied below.
-          if (r % t == 0)
+          if (mergedCount % progressStep == 0)
           {
-            double al = (double)r / (double)p;
+            double progress = (double)mergedCount / (double)nodeCount;
             if (progressCallback != null)
             {
-              o.Progress = al;
-              progressCallback.Invoke(this, o);
+              progressInfo.Progress = progress;
+              progressCallback.Invoke(this, progressInfo);
             }
             if (wasCanceled != null && wasCanceled(this))
             {
@@ -90,116 +90,116 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
           }
         }
       }
-      ApplyMethodProfile(a, v, b, c);
-      ApplyCallerCalleeResult(b, c, e, v);
+      ApplyMethodProfile(nodes, merged, threadId, methodId);
+      ApplyCallerCalleeResult(threadId, methodId, usedFlatHierarchyRetry, merged);
       CallTreeNode.ShowProgress = true;
       progressCallback?.Invoke(this, ProgressInfo.Complete);
     }
 
-    private void ApplyMethodProfile(List<CallTreeNode> a, CallerCalleeList b, uint c, uint e)
+    private void ApplyMethodProfile(List<CallTreeNode> nodes, CallerCalleeList merged, uint threadId, uint methodId)
     {
-      long m = 0L;
-      long o = 0L;
-      Dictionary<uint, bool> p = new Dictionary<uint, bool>();
-      foreach (CallTreeNode x in a)
+      long hiddenOwnTime = 0L;
+      long hiddenCpuTime = 0L;
+      Dictionary<uint, bool> visibleMethodIds = new Dictionary<uint, bool>();
+      foreach (CallTreeNode node in nodes)
       {
-        if (x.IsVisible)
+        if (node.IsVisible)
         {
-          p[x.RawData.MethodId] = true;
+          visibleMethodIds[node.RawData.MethodId] = true;
         }
       }
-      List<CallTreeNode> r = new List<CallTreeNode>();
-      CollectMatchingNodes(analyzedData.CallTreeAllThreads, p, ref r);
-      SumNodeTimes(r, ref m, ref o);
-      MethodProfile t = new MethodProfile
+      List<CallTreeNode> matchedNodes = new List<CallTreeNode>();
+      CollectMatchingNodes(analyzedData.CallTreeAllThreads, visibleMethodIds, ref matchedNodes);
+      SumNodeTimes(matchedNodes, ref hiddenOwnTime, ref hiddenCpuTime);
+      MethodProfile profile = new MethodProfile
       {
-        ThreadID = c,
-        MethodId = e
+        ThreadID = threadId,
+        MethodId = methodId
       };
-      foreach (CallTreeNode y in r)
+      foreach (CallTreeNode matchedNode in matchedNodes)
       {
-        if (y.IsVisible)
+        if (matchedNode.IsVisible)
         {
-          t.Add(y.RawData);
+          profile.Add(matchedNode.RawData);
         }
       }
       // Hidden and weakly visible time found under the matched nodes is taken out of the merged
       // profile. Only visible matched nodes were added to it.
-      t.MethodTime_Value -= m;
-      t.TotalCPUTime -= o;
-      b.SetMethodProfile(t);
+      profile.MethodTime_Value -= hiddenOwnTime;
+      profile.TotalCPUTime -= hiddenCpuTime;
+      merged.SetMethodProfile(profile);
     }
 
     /// <summary>
-    /// The two ref parameters are filled crosswise: b receives own time and c receives CPU time.
-    /// With ApplyMethodProfile's call, m ends up as own time and o as CPU time, matching the two
+    /// The two ref parameters are filled crosswise: ownTime receives own time and cpuTime receives CPU time.
+    /// With ApplyMethodProfile's call, hiddenOwnTime ends up as own time and hiddenCpuTime as CPU time, matching the two
     /// subtractions there.
     /// </summary>
-    private void SumNodeTimes(List<CallTreeNode> a, ref long b, ref long c)
+    private void SumNodeTimes(List<CallTreeNode> nodes, ref long ownTime, ref long cpuTime)
     {
-      foreach (CallTreeNode m in a)
+      foreach (CallTreeNode node in nodes)
       {
-        long o = 0L;
-        long p = 0L;
-        AccumulateNodeTimes(m, ref o, ref p);
-        c += o;
-        b += p;
+        long nodeCpuTime = 0L;
+        long nodeOwnTime = 0L;
+        AccumulateNodeTimes(node, ref nodeCpuTime, ref nodeOwnTime);
+        cpuTime += nodeCpuTime;
+        ownTime += nodeOwnTime;
       }
     }
 
     /// <summary>
     /// Counts the node's own times only when it is hidden or weakly visible, but recurses through
     /// visible children only. Example: a hidden node with own time 10 and a hidden visible-child
-    /// with own time 4 add 14 to c.
+    /// with own time 4 add 14 to ownTime.
     /// </summary>
-    private void AccumulateNodeTimes(CallTreeNode a, ref long b, ref long c)
+    private void AccumulateNodeTimes(CallTreeNode node, ref long cpuTime, ref long ownTime)
     {
-      if (!a.IsVisible || a.IsWeakVisible)
+      if (!node.IsVisible || node.IsWeakVisible)
       {
-        b += a.OwnCPUTime;
-        c += a.RawData.OwnTime_Value;
+        cpuTime += node.OwnCPUTime;
+        ownTime += node.RawData.OwnTime_Value;
       }
-      foreach (CallTreeNode m in a.VisibleChildren)
+      foreach (CallTreeNode child in node.VisibleChildren)
       {
-        AccumulateNodeTimes(m, ref b, ref c);
+        AccumulateNodeTimes(child, ref cpuTime, ref ownTime);
       }
     }
 
-    private void CollectMatchingNodes(CallTreeNode a, Dictionary<uint, bool> b, ref List<CallTreeNode> c)
+    private void CollectMatchingNodes(CallTreeNode node, Dictionary<uint, bool> methodIds, ref List<CallTreeNode> matches)
     {
       // The search stops at the first node whose method is in the set, so nested calls of the same
       // method below it are never collected twice.
-      if (b.ContainsKey(a.RawData.MethodId))
+      if (methodIds.ContainsKey(node.RawData.MethodId))
       {
-        c.Add(a);
+        matches.Add(node);
         return;
       }
       // Children are walked only when ChildrenHash is set.
-      if (a.ChildrenHash != null)
+      if (node.ChildrenHash != null)
       {
-        foreach (CallTreeNode m in a.Children)
+        foreach (CallTreeNode child in node.Children)
         {
-          CollectMatchingNodes(m, b, ref c);
+          CollectMatchingNodes(child, methodIds, ref matches);
         }
       }
     }
 
-    private CallerCalleeList CalculateCallerCallee(List<CallTreeNode> a, ref bool b)
+    private CallerCalleeList CalculateCallerCallee(List<CallTreeNode> nodes, ref bool usedFlatHierarchyRetry)
     {
-      b = false;
-      uint c = currentThreadId;
-      CallerCalleeList e = null;
+      usedFlatHierarchyRetry = false;
+      uint threadId = currentThreadId;
+      CallerCalleeList callerCalleeList = null;
       try
       {
-        if (c == 0u)
+        if (threadId == 0u)
         {
-          int m = 0;
-          e = analyzedData.CallTreeAllThreads.CalculateCallerCalleeList(ref m, true, true, a);
+          int id = 0;
+          callerCalleeList = analyzedData.CallTreeAllThreads.CalculateCallerCalleeList(ref id, true, true, nodes);
         }
         else
         {
-          int o = 0;
-          e = analyzedData.CallTree.CalculateCallerCalleeList(ref o, false, true, a);
+          int id = 0;
+          callerCalleeList = analyzedData.CallTree.CalculateCallerCalleeList(ref id, false, true, nodes);
         }
       }
       catch (OutOfMemoryException)
@@ -212,20 +212,20 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
           progressCallback?.Invoke(this, ProgressInfo.Complete);
           if (!CallerCalleeList.UseFlatHierarchy)
           {
-            DialogResult p = MessageBox.Show(this, StringPool.GetString(81085), StringPool.GetString(81241), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            MessageBox.Show(this, StringPool.GetString(81085), StringPool.GetString(81241), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             CallerCalleeList.UseFlatHierarchy = true;
-            if (c == 0u)
+            if (threadId == 0u)
             {
-              int r = 0;
-              e = analyzedData.CallTreeAllThreads.CalculateCallerCalleeList(ref r, true, false, a);
+              int id = 0;
+              callerCalleeList = analyzedData.CallTreeAllThreads.CalculateCallerCalleeList(ref id, true, false, nodes);
             }
             else
             {
-              int t = 0;
-              e = analyzedData.CallTree.CalculateCallerCalleeList(ref t, false, false, a);
+              int id = 0;
+              callerCalleeList = analyzedData.CallTree.CalculateCallerCalleeList(ref id, false, false, nodes);
             }
             // Tells the caller the result came from the flat-hierarchy retry.
-            b = true;
+            usedFlatHierarchyRetry = true;
           }
           else
           {
@@ -235,28 +235,28 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         catch (OutOfMemoryException)
         {
           progressCallback?.Invoke(this, ProgressInfo.Complete);
-          DialogResult v = SimpleApiOriginal.ErrorMessageBox(StringPool.GetString(81310), StringPool.GetString(81373));
+          SimpleApiOriginal.ErrorMessageBox(StringPool.GetString(81310), StringPool.GetString(81373));
         }
         catch (Exception)
         {
           progressCallback?.Invoke(this, ProgressInfo.Complete);
-          DialogResult x = SimpleApiOriginal.ErrorMessageBox(StringPool.GetString(81438), StringPool.GetString(81373));
+          SimpleApiOriginal.ErrorMessageBox(StringPool.GetString(81438), StringPool.GetString(81373));
         }
       }
       catch (Exception)
       {
         progressCallback?.Invoke(this, ProgressInfo.Complete);
-        DialogResult y = SimpleApiOriginal.ErrorMessageBox(StringPool.GetString(81438), StringPool.GetString(81373));
+        SimpleApiOriginal.ErrorMessageBox(StringPool.GetString(81438), StringPool.GetString(81373));
       }
       // Stays null when every attempt failed. An error box has then already been shown and
       // progress completed.
-      return e;
+      return callerCalleeList;
     }
 
-    private void OnCellEditorInitialized(object a, CellEditorInitializeEventArgs b)
+    private void OnCellEditorInitialized(object sender, CellEditorInitializeEventArgs e)
     {
-      b.Control.Enter += new EventHandler(OnEditorEntered);
-      UniversalEditBox universalEditBox = b.Control as UniversalEditBox;
+      e.Control.Enter += new EventHandler(OnEditorEntered);
+      UniversalEditBox universalEditBox = e.Control as UniversalEditBox;
       // Removing a handler that is not attached does nothing. This loop drops up to five earlier
       // subscriptions so that the add below leaves only one.
       for (int i = 0; i < 5; i++)
@@ -272,12 +272,12 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       }
     }
 
-    private void HookEditorEnter(object a, CellEditorInitializeEventArgs b)
+    private void HookEditorEnter(object sender, CellEditorInitializeEventArgs e)
     {
-      b.Control.Enter += new EventHandler(OnEditorEntered);
+      e.Control.Enter += new EventHandler(OnEditorEntered);
     }
 
-    private void OnEditorEntered(object a, EventArgs b)
+    private void OnEditorEntered(object sender, EventArgs e)
     {
       if (selectedEntry != null && selectedEntry.Node != null)
       {
@@ -285,7 +285,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       }
     }
 
-    private void OnShowCallHistory(object a, EventArgs b)
+    private void OnShowCallHistory(object sender, EventArgs e)
     {
       if (lastFocusedTree == callerTree)
       {
@@ -301,8 +301,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       {
         if (lastFocusedTree == parentTree)
         {
-          List<string> list = new List<string>();
-          List<CallTreeNode> list2 = new List<CallTreeNode>();
+          List<string> names = new List<string>();
+          List<CallTreeNode> nodes = new List<CallTreeNode>();
           foreach (Row row in parentTree.SelectedRows)
           {
             string text = null;
@@ -311,40 +311,40 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             // show their path.
             if (row.Level == 0)
             {
-              MethodProfile methodProfile2 = GetMethodProfileFromItem(item);
-              MemberFunctionInfo info2 = TraceProfilersInfo.InfoMain.MethodTable.GetInfo(methodProfile2.MethodId);
-              text = StringPool.GetString(35158) + info2.AsDisplayText + StringPool.GetString(35163);
+              MethodProfile rowProfile = GetMethodProfileFromItem(item);
+              MemberFunctionInfo rowInfo = TraceProfilersInfo.InfoMain.MethodTable.GetInfo(rowProfile.MethodId);
+              text = StringPool.GetString(35158) + rowInfo.AsDisplayText + StringPool.GetString(35163);
             }
             else
             {
               text = BuildRowPath(row).ToString();
             }
-            list.Add(text);
+            names.Add(text);
             // Every selected row is paired with the same selected entry's node, whatever its
             // level.
-            list2.Add(selectedEntry.Node);
+            nodes.Add(selectedEntry.Node);
           }
-          MainClass.FormMain.ShowCallstackHistories(list, list2);
+          MainClass.FormMain.ShowCallstackHistories(names, nodes);
           return;
         }
-        List<string> list3 = new List<string>();
-        List<CallTreeNode> list4 = new List<CallTreeNode>();
+        List<string> calleeNames = new List<string>();
+        List<CallTreeNode> calleeNodes = new List<CallTreeNode>();
         foreach (object obj in calleeTree.SelectedItems)
         {
           // Selected items that are not CallTreeNode instances are skipped.
           CallTreeNode callTreeNode = obj as CallTreeNode;
           if (callTreeNode != null)
           {
-            string item2 = StringPool.GetString(35158) + selectedEntry.Node.Name + StringPool.GetString(35163) + callTreeNode.ParentPath;
-            list3.Add(item2);
-            list4.Add(callTreeNode);
+            string name = StringPool.GetString(35158) + selectedEntry.Node.Name + StringPool.GetString(35163) + callTreeNode.ParentPath;
+            calleeNames.Add(name);
+            calleeNodes.Add(callTreeNode);
           }
         }
-        MainClass.FormMain.ShowCallstackHistories(list3, list4);
+        MainClass.FormMain.ShowCallstackHistories(calleeNames, calleeNodes);
       }
     }
 
-    private void OnLoadLayout(object a, EventArgs b)
+    private void OnLoadLayout(object sender, EventArgs e)
     {
       if (!FormMain.Instance.c64b6b1f438c0bd9a8b3d2f1396d075b4())
       {
@@ -364,10 +364,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       }
     }
 
-    private void OnNavigateBackClick(object a, EventArgs b)
+    private void OnNavigateBackClick(object sender, EventArgs e)
     {
-      bool flag = false;
-      CallerCalleeEntry callerCalleeEntry = selectedNodesBuffer.NavigateBackward(ref flag);
+      bool isStartReached = false;
+      CallerCalleeEntry callerCalleeEntry = selectedNodesBuffer.NavigateBackward(ref isStartReached);
       if (callerCalleeEntry != null)
       {
         isRebuilding = true;
@@ -375,15 +375,15 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         ShowMethod(selectedEntry.Node.RawData.ThreadID, selectedEntry.Node.RawData.MethodId);
         collapseAllButton.Enabled = true;
       }
-      // The buffer reports through flag whether back navigation remains. A successful back step
+      // The buffer reports through isStartReached whether back navigation remains. A successful back step
       // makes collapseAllButton, which acts as the forward control here, usable again.
-      backButton.Enabled = !flag;
+      backButton.Enabled = !isStartReached;
     }
 
-    private void OnNavigateForwardClick(object a, EventArgs b)
+    private void OnNavigateForwardClick(object sender, EventArgs e)
     {
-      bool flag = false;
-      CallerCalleeEntry callerCalleeEntry = selectedNodesBuffer.NavigateForward(ref flag);
+      bool isEndReached = false;
+      CallerCalleeEntry callerCalleeEntry = selectedNodesBuffer.NavigateForward(ref isEndReached);
       if (callerCalleeEntry != null)
       {
         isRebuilding = true;
@@ -391,16 +391,16 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         ShowMethod(selectedEntry.Node.RawData.ThreadID, selectedEntry.Node.RawData.MethodId);
         backButton.Enabled = true;
       }
-      // Mirrors the back handler: the flag decides collapseAllButton, and a successful forward
+      // Mirrors the back handler: isEndReached decides collapseAllButton, and a successful forward
       // step re-enables backButton.
-      collapseAllButton.Enabled = !flag;
+      collapseAllButton.Enabled = !isEndReached;
     }
 
-    private void OnHistoryItemClicked(object a, ToolStripItemClickedEventArgs b)
+    private void OnHistoryItemClicked(object sender, ToolStripItemClickedEventArgs e)
     {
       // The entry key is the item text up to the first ';'. An unknown key returns before any
       // state changes.
-      string methodName = b.ClickedItem.Text.Split(new char[]
+      string methodName = e.ClickedItem.Text.Split(new char[]
       {
                 ';'
       })[0];
@@ -412,34 +412,34 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       isRebuilding = true;
       selectedEntry = callerCalleeEntry;
       ShowMethod(selectedEntry.Node.RawData.ThreadID, selectedEntry.Node.RawData.MethodId);
-      bool flag = false;
-      bool flag2 = false;
+      bool isStartReached = false;
+      bool isEndReached = false;
       // The clicked item's position in the dropdown becomes the buffer's read index, and the two
       // returned flags set the back and forward buttons.
-      int indexLastRead = historyButton.DropDown.Items.IndexOf(b.ClickedItem);
-      selectedNodesBuffer.SetIndexLastRead(indexLastRead, ref flag, ref flag2);
-      backButton.Enabled = !flag;
-      collapseAllButton.Enabled = !flag2;
+      int indexLastRead = historyButton.DropDown.Items.IndexOf(e.ClickedItem);
+      selectedNodesBuffer.SetIndexLastRead(indexLastRead, ref isStartReached, ref isEndReached);
+      backButton.Enabled = !isStartReached;
+      collapseAllButton.Enabled = !isEndReached;
     }
 
-    private void OnFilterSettingsClick(object a, EventArgs b)
+    private void OnFilterSettingsClick(object sender, EventArgs e)
     {
       if (DialogResult.Cancel == applyFilterDialog.ShowDialog())
       {
         return;
       }
       // True when raised as an event with a sender, false when called directly with a null sender.
-      bool flag = a != null;
+      bool hasSender = sender != null;
       bool doIncludeSummaries = applyFilterDialog.checkBoxSummary.Checked;
       bool doIncludeCallerCallee = applyFilterDialog.checkBoxCallerCallee.Checked;
       bool doIncludeOrigin = applyFilterDialog.checkBoxOrigin.Checked;
       bool doIncludeCallStack = applyFilterDialog.checkBoxCallstacks.Checked;
       bool doIncludeHotspots = applyFilterDialog.checkBoxTrace.Checked;
       bool doIncludeCPUUsage = applyFilterDialog.checkBoxCPUUsage.Checked;
-      MainClass.FormMain.UpdateFilter(flag, true, doIncludeSummaries, doIncludeCallerCallee, doIncludeOrigin, doIncludeCallStack, doIncludeHotspots, doIncludeCPUUsage);
+      MainClass.FormMain.UpdateFilter(hasSender, true, doIncludeSummaries, doIncludeCallerCallee, doIncludeOrigin, doIncludeCallStack, doIncludeHotspots, doIncludeCPUUsage);
     }
 
-    private void OnFilterEliminateClick(object a, EventArgs b)
+    private void OnFilterEliminateClick(object sender, EventArgs e)
     {
       applyFilterDialog.SetProfileMode(callstackFilter.HaveElminateItemsChanged);
       if (DialogResult.Cancel == applyFilterDialog.ShowDialog())
@@ -469,18 +469,18 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       ApplyFilterToEntry(filter, selectedEntry);
     }
 
-    private void ApplyFilterToEntry(FilterList<ProfileFilterEntry> a, CallerCalleeEntry b)
+    private void ApplyFilterToEntry(FilterList<ProfileFilterEntry> filter, CallerCalleeEntry entry)
     {
       // Either tree may be absent. Each one present gets the filter and recomputed branch info.
       // The returned branch info is not used.
-      if (((b != null) ? b._allLevels?.ChildrenHash : null) != null)
+      if (((entry != null) ? entry._allLevels?.ChildrenHash : null) != null)
       {
-        b._allLevels.Filter = a;
-        CallTreeNode.BranchInfo branchInfo = b._allLevels.UpdateBranchInfo(false);
+        entry._allLevels.Filter = filter;
+        CallTreeNode.BranchInfo branchInfo = entry._allLevels.UpdateBranchInfo(false);
       }
       if (parentRootNode?.ChildrenHash != null)
       {
-        parentRootNode.Filter = a;
+        parentRootNode.Filter = filter;
         CallTreeNode.BranchInfo branchInfo2 = parentRootNode.UpdateBranchInfo(false);
       }
     }
@@ -545,7 +545,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       }
     }
 
-    private void OnTicksUpdate(object a, EventArgs b)
+    private void OnTicksUpdate(object sender, EventArgs e)
     {
       FormMain.UpdateTicks(fileMenuItem);
     }
@@ -560,7 +560,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       base.OnDeactivate(e);
     }
 
-    private void OnFocusChanged(object a, EventArgs b)
+    private void OnFocusChanged(object sender, EventArgs e)
     {
       // When neither tree has focus, activeTree keeps its previous value.
       if (parentTree.Focused)
@@ -575,9 +575,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
       {
         ShowSearchForm();
       }
-      catch (Exception e)
+      catch (Exception ex)
       {
-        FormMain.HandleException(e);
+        FormMain.HandleException(ex);
       }
     }
   }
