@@ -135,7 +135,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		private static bool OS64BIT = true;
 
 
-		void cbAddingUserMarks_SelectedIndexChanged(object a, System.EventArgs e)
+		void cbAddingUserMarks_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			ReDrawingCharts();
 		}
@@ -354,11 +354,11 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		/// The three chart types act as a radio group. The display range is recalculated before the
 		/// chart is redrawn.
 		/// </summary>
-		private void ChartType_Changed(object a, System.EventArgs b)
+		private void ChartType_Changed(object sender, System.EventArgs e)
 		{
 			mnuArea.Checked = lineToolStripMenuItem.Checked = mnuBar.Checked = false;
-			((System.Windows.Forms.ToolStripMenuItem)(a)).Checked = true;
-			CalculateDisplayRange(a, b);
+			((System.Windows.Forms.ToolStripMenuItem)(sender)).Checked = true;
+			CalculateDisplayRange(sender, e);
 
 			if (mViewer.Chart != null)
 			{
@@ -369,7 +369,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		}
 		/* Form eventhandlers go here */
 		#region Form Eventhandlers
-		private void UserMarksView_Activated(object a, System.EventArgs b)
+		private void UserMarksView_Activated(object sender, System.EventArgs e)
 		{
 			// A step of zero means no trace has been prepared yet, so activation selects the
 			// current one.
@@ -378,16 +378,16 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
             FormMain.Instance.ActivateUseMmarksDetails();
         }
-		private void tbTimeStep_Leave(object a, System.EventArgs b)
+		private void tbTimeStep_Leave(object sender, System.EventArgs e)
 		{
-			tbTimeStep_Validated(a, b);
+			tbTimeStep_Validated(sender, e);
 		}
 		/// <summary>
 		/// Typed values are in display units and are divided back to ms. "Auto" makes the step the
 		/// whole visible width. Any other text that does not parse cancels validation, which keeps
 		/// focus in the box.
 		/// </summary>
-		private void tbTimeStep_Validating(object a, System.ComponentModel.CancelEventArgs b)
+		private void tbTimeStep_Validating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			try
 			{
@@ -398,10 +398,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				if (tbTimeStep.Text == "Auto")
 					StopX = mMaximumRange;
 				else
-					b.Cancel = true;
+					e.Cancel = true;
 			}
 		}
-		private void tbTimeStep_Validated(object a, System.EventArgs b)
+		private void tbTimeStep_Validated(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -1986,7 +1986,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		/// The session is queried in absolute clock ticks, since the relative trace start is added
 		/// to the view start.
 		/// </summary>
-		private void cbDropDown_SelectedIndexChanged(object a, System.EventArgs b)
+		private void cbDropDown_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			UpdateTimeRange(null, null);
 			if (ValueChanged)
