@@ -265,8 +265,7 @@ namespace TraceViewer
                     string target = lpTargetPath.ToString();
                     if (path.StartsWith(target + "\\", StringComparison.Ordinal) || path.Equals(target, StringComparison.Ordinal))
                     {
-                        var ret = driveName + path.Substring(target.Length);
-                        return ret;
+                        return driveName + path.Substring(target.Length);
                     }
                 }
             }

@@ -233,8 +233,7 @@ namespace Localization
             {
                 var ptr = handle.AddrOfPinnedObject();
                 var ep = Pelreza.Common.ConversionHelper.ConvertSockAddrPtrToIPAddress(ptr);
-                var str = ep.ToString();
-                return str;
+                return ep.ToString();
             }
             catch (Exception)
             {

@@ -51,13 +51,11 @@ namespace Localization
                     throw new EndOfStreamException();
                 }
                 record.Length = reader.ReadInt32();
-                ulong num2 = (ulong)reader.ReadInt64();
-                record.Duration = (long)num2;
+                record.Duration = reader.ReadInt64();
                 record.Flags = reader.ReadUInt32();
                 record.DataLength = reader.ReadInt32();
                 record.ErrorCode = reader.ReadInt32();
-                ulong num3 = (ulong)reader.ReadInt64();
-                record.ThreadId = (long)num3;
+                record.ThreadId = reader.ReadInt64();
                 // A zero or negative length means no payload, so Data and DataString stay unset.
                 if (record.DataLength > 0)
                 {

@@ -353,8 +353,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer
 		{
 			// Each call adds a new entry, so every new group node gets its own method id.
 			var raw = new MemberFunctionInfo(template, false, 0, 0, 0);
-			var result = info.MethodTable.Create(raw);
-			return result;
+			return info.MethodTable.Create(raw);
 		}
 
 		/// <summary>

@@ -113,8 +113,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
                     return null;
 
                 // The indexer throws if the selected output is not present in the path map.
-                string traceFilePath = MainClass.TraceOutput2TracePath[SelectedTraceOutput];
-                return traceFilePath;
+                return MainClass.TraceOutput2TracePath[SelectedTraceOutput];
             }
         }
 
