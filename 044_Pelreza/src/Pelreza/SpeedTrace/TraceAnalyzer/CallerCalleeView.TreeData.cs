@@ -19,42 +19,42 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
     {
         private void OnEditBoxValueChanged(object sender, System.EventArgs e)
         {
-            UniversalEditBox ureee = null;
+            UniversalEditBox editBox = null;
             try
             {
-                ureee = sender as UniversalEditBox;
+                editBox = sender as UniversalEditBox;
                 // Removing a handler that is not subscribed does nothing. This loop drops up to
                 // five subscriptions, and finally adds exactly one back. That stops ShowMethod or
                 // RefreshCallerCallee from re-entering this handler while they change the box.
                 for (int ind = 0; ind < 5; ind++)
                 {
-                    ureee.ValueChanged -= OnEditBoxValueChanged;
+                    editBox.ValueChanged -= OnEditBoxValueChanged;
                 }
 
-                if (ureee.Value is CallerCalleeEntry)
+                if (editBox.Value is CallerCalleeEntry)
                 {
-                    CallerCalleeEntry cdaaa = ureee.Value as CallerCalleeEntry;
-                    if (cdaaa != this.selectedEntry)
+                    CallerCalleeEntry entry = editBox.Value as CallerCalleeEntry;
+                    if (entry != this.selectedEntry)
                     {
-                        this.ShowMethod(cdaaa.Node.RawData.ThreadID, cdaaa.Node.RawData.MethodId);
+                        this.ShowMethod(entry.Node.RawData.ThreadID, entry.Node.RawData.MethodId);
                     }
                 }
                 else
                 {
                     // A null value keeps the current thread, so no refresh happens below.
-                    uint dvluid = this.currentThreadId;
+                    uint threadId = this.currentThreadId;
 
-                    if (ureee.Value != null)
+                    if (editBox.Value != null)
                     {
-                        dvluid = (uint)0;
-                        CallerCalleeEntry cceon = ureee.ValueOwner as CallerCalleeEntry;
-                        if (cceon != null)
+                        threadId = (uint)0;
+                        CallerCalleeEntry ownerEntry = editBox.ValueOwner as CallerCalleeEntry;
+                        if (ownerEntry != null)
                         {
-                            dvluid = cceon.Node.RawData.ThreadID;
+                            threadId = ownerEntry.Node.RawData.ThreadID;
                         }
                         else
                         {
-                            string mStr = ureee.Value.ToString();
+                            string mStr = editBox.Value.ToString();
                             // Look up the thread by its name first
                             if (this.analyzedData.TraceProfilerInfo != null)
                             {
@@ -63,25 +63,25 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                                 // parse leaves the id at 0.
                                 foreach (var d in this.analyzedData.TraceProfilerInfo.Thread2Name)
                                 {
-                                    string dstr = d.Value;
-                                    if (mStr.ToLower() == dstr.ToLower())
+                                    string threadName = d.Value;
+                                    if (mStr.ToLower() == threadName.ToLower())
                                     {
-                                        if (!UInt32.TryParse(d.Key.ToString(), out dvluid))
+                                        if (!UInt32.TryParse(d.Key.ToString(), out threadId))
                                         {
-                                            dvluid = (uint)0;
+                                            threadId = (uint)0;
                                         }
                                     }
                                 }
                             }
                             // Otherwise the text may be the thread id itself
-                            if (dvluid == (uint)0)
+                            if (threadId == (uint)0)
                             {
                                 // A thread name takes precedence over numeric text. If a thread is
                                 // named "12" and has id 7, the result is 7. When nothing resolves,
                                 // the id stays 0.
-                                if (!UInt32.TryParse(mStr, out dvluid))
+                                if (!UInt32.TryParse(mStr, out threadId))
                                 {
-                                    dvluid = (uint)0;
+                                    threadId = (uint)0;
                                 }
                             }
                         }
@@ -89,9 +89,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
                     // Refreshes only when the resolved thread differs, so picking the same thread
                     // again costs nothing.
-                    if (dvluid != this.currentThreadId)
+                    if (threadId != this.currentThreadId)
                     {
-                        this.currentThreadId = dvluid;
+                        this.currentThreadId = threadId;
                         this.RefreshCallerCallee(true);
                     }
                 }
@@ -102,7 +102,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
             finally
             {
-                ureee.ValueChanged += OnEditBoxValueChanged;
+                editBox.ValueChanged += OnEditBoxValueChanged;
             }
         }
 
