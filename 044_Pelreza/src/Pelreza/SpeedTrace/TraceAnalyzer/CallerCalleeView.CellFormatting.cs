@@ -25,7 +25,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 	{			
 		#region Column Events
 
-		private void OnGetCellData2(object sender, Infralution.Controls.VirtualTree.GetCellDataEventArgs e)
+		private void OnCallerTreeGetCellData(object sender, Infralution.Controls.VirtualTree.GetCellDataEventArgs e)
 		{
 			try
 			{

@@ -73,16 +73,16 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                                     // does not set a value.
                                     var data = new CellData(column) {Error = "Error"};
                                     // Each tree has its own cell handler: calleeTree uses
-                                    // OnGetCellData3, parentTree uses OnGetCellData and callerTree
-                                    // uses OnGetCellData2.
+                                    // OnCalleeTreeGetCellData, parentTree uses OnParentTreeGetCellData and callerTree
+                                    // uses OnCallerTreeGetCellData.
                                     if (tree == calleeTree)
-                                        OnGetCellData3(this,
+                                        OnCalleeTreeGetCellData(this,
                                             new GetCellDataEventArgs(selectedRow, column, data));
                                     else if (tree == parentTree)
-                                        OnGetCellData(this,
+                                        OnParentTreeGetCellData(this,
                                             new GetCellDataEventArgs(selectedRow, column, data));
                                     else if (tree == callerTree)
-                                        OnGetCellData2(this,
+                                        OnCallerTreeGetCellData(this,
                                             new GetCellDataEventArgs(selectedRow, column, data));
                                     if (data.Value != null)
                                     {
@@ -164,9 +164,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                     exportWriter.BeginNewRow();
                     var data = new CellData(col) { Error = "Error" };
                     if (tree == calleeTree)
-                        OnGetCellData3(this, new GetCellDataEventArgs(selectedRow, col, data));
+                        OnCalleeTreeGetCellData(this, new GetCellDataEventArgs(selectedRow, col, data));
                     else if (tree == parentTree)
-                        OnGetCellData(this, new GetCellDataEventArgs(selectedRow, col, data));
+                        OnParentTreeGetCellData(this, new GetCellDataEventArgs(selectedRow, col, data));
                     else if (tree == callerTree)
                     {
                         // In the caller tree, the editor column's text is the method name looked
@@ -180,7 +180,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                         }
                         else
                         {
-                            OnGetCellData2(this,
+                            OnCallerTreeGetCellData(this,
                             new GetCellDataEventArgs(selectedRow, col, data));
                         }
                     }

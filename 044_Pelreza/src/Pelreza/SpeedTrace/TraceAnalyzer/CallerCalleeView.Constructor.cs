@@ -146,18 +146,18 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			this.callerTree.Enter += RememberContextSender;
 			this.callerTree.ColumnCustomizeFormTitle = StringPool.GetString(92431);
 			this.calleeTree.ShowRootRow = false;
-			this.calleeTree.GetCellData += OnGetCellData3;
+			this.calleeTree.GetCellData += OnCalleeTreeGetCellData;
 			this.calleeTree.GetChildren += OnGetChildren;
 			this.calleeTree.SortColumnChanged += OnChildSortColumnChanged;
 			this.calleeTree.Enter += RememberContextSender;
 			this.calleeTree.ColumnCustomizeFormTitle = StringPool.GetString(86852);
 			this.parentTree.GetChildren += OnTreeGetChildren;
-			this.parentTree.GetCellData += OnGetCellData;
+			this.parentTree.GetCellData += OnParentTreeGetCellData;
 			this.parentTree.SortColumnChanged += OnParentSortColumnChanged;
 			this.parentTree.Enter += RememberContextSender;
 			this.parentTree.ColumnCustomizeFormTitle = StringPool.GetString(89773);
 			this.callerTree.GetChildren += OnGetTreeChildren;
-			this.callerTree.GetCellData += OnGetCellData2;
+			this.callerTree.GetCellData += OnCallerTreeGetCellData;
 			this.callerTree.SetCellValue += OnSetCellValue;
 
 
@@ -216,7 +216,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				{
 					Interval = 100
 				};
-				waiter.PollTimer.Tick += new System.EventHandler(waiter.OnPollTickAlt);
+				waiter.PollTimer.Tick += new System.EventHandler(waiter.OnPollTick);
 				waiter.PollTimer.Start();
 			}
 		}

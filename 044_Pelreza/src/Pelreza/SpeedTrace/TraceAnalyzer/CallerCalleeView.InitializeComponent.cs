@@ -671,7 +671,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			this.reloadMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.H | System.Windows.Forms.Keys.Control)));
 			this.reloadMenuItem.Size = new System.Drawing.Size(261, 22);
 			this.reloadMenuItem.Text = "Copy selected callstack to clipboard";
-			this.reloadMenuItem.Click += new System.EventHandler(this.CopyTreeRowsAlt);
+			this.reloadMenuItem.Click += new System.EventHandler(this.CopyTreeRowsAsHtml);
 			// toolbarSeparator2
 			this.toolbarSeparator2.Name = "toolbarSeparator2";
 			this.toolbarSeparator2.Size = new System.Drawing.Size(258, 6);
@@ -688,7 +688,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 						| System.Windows.Forms.Keys.Control)));
 			this.filterByMenuItem.Size = new System.Drawing.Size(261, 22);
 			this.filterByMenuItem.Text = "Copy all callstacks to clipboard";
-			this.filterByMenuItem.Click += new System.EventHandler(this.OnCopyTreeRowsAltClicked);
+			this.filterByMenuItem.Click += new System.EventHandler(this.OnCopyTreeRowsAsHtmlClicked);
 			// contextSeparator2
 			this.contextSeparator2.Name = "contextSeparator2";
 			this.contextSeparator2.Size = new System.Drawing.Size(195, 6);

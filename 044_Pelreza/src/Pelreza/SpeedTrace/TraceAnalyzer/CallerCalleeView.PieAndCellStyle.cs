@@ -240,7 +240,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         /// node is non-null only for summary rows. It keeps the net total and method time columns
         /// empty for them.
         /// </summary>
-        private void OnGetCellData3(object sender, GetCellDataEventArgs e)
+        private void OnCalleeTreeGetCellData(object sender, GetCellDataEventArgs e)
         {
             SummaryCallTreeNode node = e.Row.Item as SummaryCallTreeNode;
 

@@ -322,7 +322,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             /// Same polling as the caller side, but waits for the child browser and applies the
             /// child sort.
             /// </summary>
-            internal void OnPollTickAlt(object sender, EventArgs e)
+            internal void OnPollTick(object sender, EventArgs e)
             {
                 if (View.Created)
                 {

@@ -450,15 +450,15 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				callerPathColumn,
 				calleePathColumn
 			};
-			CopySelectedRowsToClipboard2(treeView, list);
+			CopySelectedRowsAsTextToClipboard(treeView, list);
 		}
 
-		private void OnCopyTreeRowsAltClicked(object sender, EventArgs e)
+		private void OnCopyTreeRowsAsHtmlClicked(object sender, EventArgs e)
 		{
-			CopyTreeRowsAlt(sender, e);
+			CopyTreeRowsAsHtml(sender, e);
 		}
 
-		private void CopyTreeRowsAlt(object sender, EventArgs e)
+		private void CopyTreeRowsAsHtml(object sender, EventArgs e)
 		{
 			var treeView = lastFocusedTree as VirtualTree;
 			if (treeView == null)
@@ -474,7 +474,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			CopySelectedRowsToClipboard(treeView, list);
 		}
 
-		private void CopySelectedRowsToClipboard2(VirtualTree treeView, List<Column> listColumns)
+		private void CopySelectedRowsAsTextToClipboard(VirtualTree treeView, List<Column> listColumns)
 		{
 			try
 			{
@@ -517,15 +517,15 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 							cellData.Error = TraceAnalyzerStringsInfo.NOT_AVAILABLE;
 							if (ReferenceEquals(treeView, calleeTree))
 							{
-								OnGetCellData3(this, new GetCellDataEventArgs(item, column2, cellData));
+								OnCalleeTreeGetCellData(this, new GetCellDataEventArgs(item, column2, cellData));
 							}
 							else if (ReferenceEquals(treeView, parentTree))
 							{
-								OnGetCellData(this, new GetCellDataEventArgs(item, column2, cellData));
+								OnParentTreeGetCellData(this, new GetCellDataEventArgs(item, column2, cellData));
 							}
 							else if (ReferenceEquals(treeView, callerTree))
 							{
-								OnGetCellData2(this, new GetCellDataEventArgs(item, column2, cellData));
+								OnCallerTreeGetCellData(this, new GetCellDataEventArgs(item, column2, cellData));
 							}
 
 							var value = cellData.Value;
@@ -614,11 +614,11 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					cellData.Error = TraceAnalyzerStringsInfo.NOT_AVAILABLE;
 					if (ReferenceEquals(tree, calleeTree))
 					{
-						OnGetCellData3(this, new GetCellDataEventArgs(row, column, cellData));
+						OnCalleeTreeGetCellData(this, new GetCellDataEventArgs(row, column, cellData));
 					}
 					else if (ReferenceEquals(tree, parentTree))
 					{
-						OnGetCellData(this, new GetCellDataEventArgs(row, column, cellData));
+						OnParentTreeGetCellData(this, new GetCellDataEventArgs(row, column, cellData));
 					}
 					else if (ReferenceEquals(tree, callerTree))
 					{
@@ -631,7 +631,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 						}
 						else
 						{
-							OnGetCellData2(this, new GetCellDataEventArgs(row, column, cellData));
+							OnCallerTreeGetCellData(this, new GetCellDataEventArgs(row, column, cellData));
 						}
 					}
 

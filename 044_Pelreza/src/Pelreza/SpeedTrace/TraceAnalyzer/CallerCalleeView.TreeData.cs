@@ -420,7 +420,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             return value;
         }
 
-        private void OnGetCellData(object sender, Infralution.Controls.VirtualTree.GetCellDataEventArgs e)
+        private void OnParentTreeGetCellData(object sender, Infralution.Controls.VirtualTree.GetCellDataEventArgs e)
         {
             try
             {
