@@ -71,7 +71,7 @@ SourceURL:File://{0}
         public void AppendColoredCell(string text, Color color)
         {
             string colorCode = ColorTranslator.ToHtml(color);
-            StringBuilder dummy = m_builder.Append(string.Format(Environment.NewLine + "<td valign=\"top\" bgcolor=\"{0}\">{1}</td>" + Environment.NewLine, colorCode, text));
+            m_builder.Append(string.Format(Environment.NewLine + "<td valign=\"top\" bgcolor=\"{0}\">{1}</td>" + Environment.NewLine, colorCode, text));
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ SourceURL:File://{0}
         /// <param name="text"></param>
         /// <param name="fontColor"></param>
         /// <param name="backgroundColor"></param>
-        public void NewCell3(string text, Color fontColor, Color backgroundColor)
+        public void NewCell(string text, Color fontColor, Color backgroundColor)
         {
             string FontColorCode       = ColorTranslator.ToHtml(fontColor);
             string BackgroundColorCode = ColorTranslator.ToHtml(backgroundColor);

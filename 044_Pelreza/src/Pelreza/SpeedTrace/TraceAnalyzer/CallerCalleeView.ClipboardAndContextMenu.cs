@@ -100,7 +100,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                                         }
 
                                         var cellValue = string.Format(data.Format, data.Value);
-                                        exportWriter.NewCell3(cellValue, data.OddStyle.ForeColor,
+                                        exportWriter.NewCell(cellValue, data.OddStyle.ForeColor,
                                             data.OddStyle.BackColor);
                                     }
                                     else
@@ -191,7 +191,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                         if (data.Value != null)
                         {
                             string strValue = string.Format(data.Format, data.Value);
-                            exportWriter.NewCell3(strValue, data.OddStyle.ForeColor, data.OddStyle.BackColor);
+                            exportWriter.NewCell(strValue, data.OddStyle.ForeColor, data.OddStyle.BackColor);
                         }
                         else
                             exportWriter.NewCell(string.Empty);

@@ -294,7 +294,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 									ovalue = sb.ToString();
 								}
 								value = string.Format(cellData.Format, ovalue);
-								_Writer.NewCell3(value, cellData.OddStyle.ForeColor,
+								_Writer.NewCell(value, cellData.OddStyle.ForeColor,
 									cellData.OddStyle.BackColor);
 							}
 							else
@@ -370,7 +370,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 						_Writer.NewCell(column.Caption);
 
 						string value = string.Format(cellData.Format, ovalue);
-						_Writer.NewCell3(value, cellData.OddStyle.ForeColor,
+						_Writer.NewCell(value, cellData.OddStyle.ForeColor,
 							cellData.OddStyle.BackColor);
 					}
 
