@@ -10,7 +10,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 	/// </summary>
 	public class CallTreeNodeNavigator
 	{
-		private CallTreeNode ic;
+		private CallTreeNode currentNode;
 
 		private readonly CallTreeNodeComparer comp;
 		private readonly CallTreeNodeComparer reverseComp;
@@ -19,7 +19,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 		private readonly Stack<System.Collections.IEnumerator> reverseEnumerators = new Stack<System.Collections.IEnumerator>();
 		public CallTreeNodeNavigator(CallTreeNode t, CallTreeNodeComparer comparer)
 		{
-			this.ic = t;
+			this.currentNode = t;
 			this.comp = comparer;
 
 			this.comp = comparer;
@@ -28,13 +28,13 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 			this.reverseComp.SortColumn = comp.SortColumn;
 			this.reverseComp.SortDirection = -1 * comp.SortDirection;
 		}
-		public CallTreeNode CurrentObject { get => ic; set => ic = value; }
+		public CallTreeNode CurrentObject { get => currentNode; set => currentNode = value; }
 
 		public CallTreeNode MoveNext()
 		{
-			if (ic == null)
+			if (currentNode == null)
 				return null;
-			List<CallTreeNode> test = ic.VisibleChildren;
+			List<CallTreeNode> test = currentNode.VisibleChildren;
 			if (comp.SortColumn != null)
 				test.Sort(comp);
 			if (test.Count > 0)
@@ -44,16 +44,16 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 				// The enumerator is advanced past test[0] so that the next MoveNext on it returns
 				// the second child.
 				tmp.MoveNext();
-				ic = test[0];
-				return ic;
+				currentNode = test[0];
+				return currentNode;
 			}
 			else if (enumerators.Count >= 1)
 			{
 				IEnumerator te = enumerators.Peek();
 				if (te.MoveNext())
 				{
-					ic = te.Current as CallTreeNode;
-					return ic;
+					currentNode = te.Current as CallTreeNode;
+					return currentNode;
 				}
 				else
 				{
@@ -69,8 +69,8 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 						else
 						{
 							enumerators.Push(te);
-							ic = te.Current as CallTreeNode;
-							return ic;
+							currentNode = te.Current as CallTreeNode;
+							return currentNode;
 						}
 					}
 				}
@@ -85,21 +85,21 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 		/// </summary>
 		private CallTreeNode SecondRound()
 		{
-			if (ic.Parent == null)
+			if (currentNode.Parent == null)
 				return null;
-			List<CallTreeNode> items = ic.Parent.VisibleChildren;
+			List<CallTreeNode> items = currentNode.Parent.VisibleChildren;
 			if (comp.SortColumn != null)
 				items.Sort(comp);
 			int idx = -1;
 			do
 			{
-				idx = items.IndexOf(ic);
+				idx = items.IndexOf(currentNode);
 				if (items.Count > idx + 1)
 				{
 					var remaining = items.GetRange(idx + 1, items.Count - (idx + 1));
 					IEnumerator rem = remaining.GetEnumerator();
 					enumerators.Push(rem);
-					ic = items[idx + 1];
+					currentNode = items[idx + 1];
 					rem.MoveNext();
 					break;
 				}
@@ -107,20 +107,20 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 				{
 					// reset the search to prevent usign a leftover value later
 					idx = -1;
-					ic = ic.Parent;
+					currentNode = currentNode.Parent;
 					// The walk stops below the root: the root's own siblings are never visited.
-					if (ic == null || ic.Parent == null)
+					if (currentNode == null || currentNode.Parent == null)
 					{
-						ic = null;
+						currentNode = null;
 						return null;
 					}
-					items = ic.Parent.VisibleChildren;
+					items = currentNode.Parent.VisibleChildren;
 					if (comp.SortColumn != null)
 						items.Sort(comp);
 				}
 			} while (idx == -1);
 
-			return ic;
+			return currentNode;
 		}
 	}
 }
