@@ -58,7 +58,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 
         /// <summary>
         /// Pre-order step: first visible child if any, otherwise the next sibling found through the
-        /// stack, otherwise the next sibling of the nearest ancestor via MoveNext2. Returns null at
+        /// stack, otherwise the next sibling of the nearest ancestor via MoveNextSibling. Returns null at
         /// the end and stays null after that.
         /// </summary>
         public TraceNode MoveNext()
@@ -106,7 +106,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
                     {
                         if (stkForMoveNext.Count == 0)
                         {
-                            return MoveNext2();   //entering to parent level node navigation
+                            return MoveNextSibling();   //entering to parent level node navigation
                         }
                         e = stkForMoveNext.Pop();
                         check = e.MoveNext();
@@ -123,7 +123,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
             }
             else
             {
-                return MoveNext2();   //entering to parent level node navigation
+                return MoveNextSibling();   //entering to parent level node navigation
             }
         }
 
@@ -132,7 +132,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
         /// Used when the stack holds no pending siblings. The current node itself is found in its
         /// parent's list, sorted by the comparer when it has a sort column.
         /// </summary>
-        private TraceNode MoveNext2()
+        private TraceNode MoveNextSibling()
         {          
             if (myNode.Parent == null)
                 return null;
@@ -223,7 +223,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
                     {
                         if (stkForMovePrevious.Count == 0)
                         {
-                            myNode = MovePrevious2();
+                            myNode = MovePreviousSibling();
                             return myNode;
                         }
                         e = stkForMovePrevious.Pop();
@@ -240,7 +240,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
             }
             else
             {
-                return MovePrevious2();
+                return MovePreviousSibling();
             }
         }
 
@@ -279,10 +279,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
         }
 
         /// <summary>
-        /// Like MoveNext2 but with the descending comparer, so the element after the current node
+        /// Like MoveNextSibling but with the descending comparer, so the element after the current node
         /// in the list is its previous sibling.
         /// </summary>
-        private TraceNode MovePrevious2()
+        private TraceNode MovePreviousSibling()
         {
             if (myNode.Parent == null)
                 return null;
