@@ -15,7 +15,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 
     {
 
-        private BinaryWriter sem;
+        private BinaryWriter positionFile;
         private BinaryWriter stackFile;
 
         public uint BlockSize { get { return blockSize; } set { blockSize = value; } }
@@ -36,13 +36,13 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
                     IsActive = true;
                 }
 
-                semPath = fullPath;
+                positionPath = fullPath;
             // The file passed in gets the positions, and the ".sem" file gets the stacks.
             stackPath = fullPath + ".sem";
 
 
-                FileStream sf = new FileStream(semPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite, 1048576);
-            sem = new BinaryWriter(sf);
+                FileStream sf = new FileStream(positionPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite, 1048576);
+            positionFile = new BinaryWriter(sf);
 
                 FileStream ff = new FileStream(stackPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite, 1048576);
             stackFile = new BinaryWriter(ff);
@@ -57,7 +57,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
         private long sizeToWrite;
 
 
-        private string semPath = "";
+        private string positionPath = "";
         private string stackPath = "";
         private uint blockSize = 1024 * 1024 * 1;
         public bool Write(TraceItem lastTraceItem, TraceItem item, HashtableEx<uint,ThreadInfo> currentStacks)
@@ -82,7 +82,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
         private void _write(TraceItem a)
         {
             long sesa = 4L * a.Position;
-            sem.Write(sesa);
+            positionFile.Write(sesa);
         }
 
         private void _writeStack(TraceItem a, TraceItem b, HashtableEx<uint,ThreadInfo> e)
@@ -165,7 +165,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
         {
             if (IsActive)
             {
-                sem.Close();
+                positionFile.Close();
                 stackFile.Close();
             }
         }
@@ -180,14 +180,14 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
                 IsActive = false;
                 try
                 {
-                    sem.Close();
+                    positionFile.Close();
                     stackFile.Close();
                 }
                 catch { }
 
                 try
                 {
-                    File.Delete(semPath);
+                    File.Delete(positionPath);
                     File.Delete(stackPath);
                 }
                 catch { }
