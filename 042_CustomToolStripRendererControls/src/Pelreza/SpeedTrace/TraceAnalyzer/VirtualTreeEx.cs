@@ -216,7 +216,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                     // Setting false again still disables the tool strip, so repeated calls keep it
                     // disabled.
                     if (!value)
-                        unknownUpdateIndentParametersFunction();
+                        disableIndentToolStrip();
                     return;
                 }
                 //
@@ -224,7 +224,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 if (m_showIndentIndication)
                     updateIndentParametersFunction();
                 else
-                    unknownUpdateIndentParametersFunction();
+                    disableIndentToolStrip();
             }
         }
         
@@ -575,7 +575,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
         }
         //
-        private void unknownUpdateIndentParametersFunction()
+        private void disableIndentToolStrip()
         {
 
             this.m_toolStrip.Enabled = false;
