@@ -981,7 +981,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 bool isError = false;
                 bool isFatal = false;
                 // Cells whose Error is "ERROR" or "FATAL" lose their Format, and RTF values are
-                // turned into plain text through the RichTextBox bb.
+                // turned into plain text through the RichTextBox rtfToTextBox.
                 if (cellData.Error == "ERROR")
                 {
                     isError = true;
@@ -1446,8 +1446,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		private string RemoveRtfFromError(string sValue)
 		{
 			// 
-			bb.Rtf = sValue;
-			return bb.Text;
+			rtfToTextBox.Rtf = sValue;
+			return rtfToTextBox.Text;
 		}
 		//
 		private static void checkCellImage(Column col)
@@ -2184,7 +2184,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		/// <summary>
 		/// Used only to turn RTF into plain text for error cells.
 		/// </summary>
-		private readonly RichTextBox bb = new RichTextBox();
+		private readonly RichTextBox rtfToTextBox = new RichTextBox();
 		//
 		private object m_dataBindingManager;
 		//
