@@ -190,7 +190,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
           }
         }
       }
-      doReset1(doFullReset);
+      resetStartTime(doFullReset);
       if (_savePointManager != null)
       {
         // The save point manager takes the start time in TraceStartTime units, i.e. StartTime
@@ -203,7 +203,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
       myCurrentBufferIndex = myLastTraceIndex;
     }
 
-    private void doReset1(bool resetOffsets)
+    private void resetStartTime(bool resetOffsets)
     {
       StartTime = GetCurrentHighTimeLowTime();
     }
