@@ -59,7 +59,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             // select the the last value of a thread
             // those wont close 
             HashSet<AsyncTaskEntry> hashValues = new HashSet<AsyncTaskEntry>();
-            Dictionary<KeyT, AsyncTaskEntry> originalEvents = new Dictionary<KeyT, AsyncTaskEntry>();
+            Dictionary<TaskStartKey, AsyncTaskEntry> originalEvents = new Dictionary<TaskStartKey, AsyncTaskEntry>();
             List<AsyncTaskEntry> values = new List<AsyncTaskEntry>();
             while (true)
             {
@@ -70,7 +70,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
 
             foreach (var item in values)
             {
-                var itemKey = new KeyT {ThreadStart = item.ThreadStart, StartStamp = item.TraceNode.RawData.RelativeStartTimeStamp};
+                var itemKey = new TaskStartKey {ThreadStart = item.ThreadStart, StartStamp = item.TraceNode.RawData.RelativeStartTimeStamp};
 
                 if (item.TraceNode.RawData.RelativeEndTimeStamp == 0)
                 {
@@ -96,7 +96,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         /// Reference type with value equality so that two keys built from the same thread and start
         /// stamp find the same dictionary slot.
         /// </summary>
-        private class KeyT
+        private class TaskStartKey
         {
             public uint ThreadStart;
             public long StartStamp;
@@ -107,7 +107,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
 
             public override bool Equals(object obj)
             {
-                var k = obj as KeyT;
+                var k = obj as TaskStartKey;
                 return k != null && (this.StartStamp == k.StartStamp) && (this.ThreadStart == k.ThreadStart);
             }
         }
