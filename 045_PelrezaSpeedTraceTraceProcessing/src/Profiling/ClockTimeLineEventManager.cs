@@ -672,7 +672,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
     /// </summary>
     public class ClockTimeLineEventManager : IDisposable
     {
-        private struct ThemStruct
+        private struct QueueEntry
         {
             public TraceItem Item;
             public long DeltaOwnTime;
@@ -693,14 +693,14 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
 
         private Thread _myThread;
 
-        MyQueue<ThemStruct> queue;
+        MyQueue<QueueEntry> queue;
 
         private Dictionary<ThreadMethod, BlockInfoClockInfoEntry> _blockInformationTable = new Dictionary<ThreadMethod, BlockInfoClockInfoEntry>();
         private Dictionary<ThreadMethod, bool> _changed = new Dictionary<ThreadMethod, bool>();
 
         public ClockTimeLineEventManager(long timeFrameTicks, ClockTimeLineEventManagerType type)
         {
-            queue = new MyQueue<ThemStruct>(1000);
+            queue = new MyQueue<QueueEntry>(1000);
 
             _type = type;
             this.timeFrameTicks = timeFrameTicks;
