@@ -53,8 +53,7 @@ namespace TAControlLibrary.Brush
             catch (Exception)
             {
                 // On any failure a blank 10 by 10 bitmap is returned instead of null.
-                Image oImage = new Bitmap(10, 10);
-                return oImage;
+                return new Bitmap(10, 10);
             }
         }
     }
