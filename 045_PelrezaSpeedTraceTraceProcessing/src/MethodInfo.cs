@@ -276,8 +276,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
 
         public MemberFunctionInfo GetInfo(uint methodId)
         {
-            MemberFunctionInfo methodinfo = mTable_IdToInfo[methodId];
-            return methodinfo;
+            return mTable_IdToInfo[methodId];
         }
 
         public static string ExtractClassName(string methodCall)

@@ -47,8 +47,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             // gap.
             if (Start.RawData.RelativeStartTimeStamp > 0 && Stop.RawData.RelativeStartTimeStamp > 0)
             {
-                long gap = Stop.RawData.RelativeStartTimeStamp - Start.RawData.RelativeStartTimeStamp;
-                return gap;
+                return Stop.RawData.RelativeStartTimeStamp - Start.RawData.RelativeStartTimeStamp;
             }
 
             isComplete = false;

@@ -74,8 +74,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
 			seconds -= overflow * 3600;
 			int minutes = seconds / 60;
 			seconds -= minutes * 60;
-			string strText = String.Format("{0}:{1}:{2}.{3} hrs", overflow.ToString("00"), minutes.ToString("00"), seconds.ToString("00"), nanoseconds.ToString("000000000"));
-			return strText;
+			return String.Format("{0}:{1}:{2}.{3} hrs", overflow.ToString("00"), minutes.ToString("00"), seconds.ToString("00"), nanoseconds.ToString("000000000"));
 		}
 
 		/// <summary>
@@ -86,8 +85,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
 		{
 			double time = ((double)timeStamp)/((double)clockSpeed);
 
-			double nanoseconds = time * 1000000000.0;
-			return nanoseconds;			
+			return time * 1000000000.0;			
 		}
 
 		/// <summary>

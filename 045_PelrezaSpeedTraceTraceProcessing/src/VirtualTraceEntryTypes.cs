@@ -682,8 +682,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         signData[3] = embeddedInts[0];
 
         //encode to get the decimal value!
-        decimal d = new decimal(signData);
-        return d;
+        return new decimal(signData);
 
     }
     #endregion

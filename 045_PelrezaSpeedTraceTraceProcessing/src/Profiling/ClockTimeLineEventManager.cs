@@ -71,8 +71,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
 
         public static List<BlockInfoClockInfoEntry> GetStacksAtTime(TraceProfileInfo tpi, ClockTimeEventStreamReader reader, long time)
         {
-            List<BlockInfoClockInfoEntry> ret = BlockInfo.GetMethodAtTime(tpi, reader, time);
-            return ret;
+            return BlockInfo.GetMethodAtTime(tpi, reader, time);
         }
 
         /// <summary>
