@@ -135,7 +135,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 
 			uint tid = t.threadId;
 			// The shift by 4 matches the stored times, which were also shifted by 4 when loaded.
-			long rawt = (long)t.rawTimeStamp >> 4;
+			long rawt = t.rawTimeStamp >> 4;
 
 			GenericEnumerator<Entry> localEntry = InitializeThenGetSuspendIndexForTid(tid);
 			if (localEntry.Current == null)

@@ -96,7 +96,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
             // The length is written both before and after the header so the file can be walked
             // forwards or backwards. The low bits are or'ed with 13 as a record tag.
             this.stackFile.Write(d | 13);
-            this.stackFile.Write((long)b.rawTimeStamp); // write the time, since time value is long, it should occupy 2 ints 
+            this.stackFile.Write(b.rawTimeStamp); // write the time, since time value is long, it should occupy 2 ints 
             this.stackFile.Write(d);//again for reading backward
             int threadCount = 0;
             foreach (uint tid in e.Keys)
@@ -131,11 +131,11 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
             if (a != null)
             {
                 uint hiTime;
-                hiTime = (uint)((long)a.rawTimeStamp >> 32);
+                hiTime = (uint)(a.rawTimeStamp >> 32);
                 uint threadId = a.threadId;
 
                 this.stackFile.Write((threadId << 4) | 8u);
-                this.stackFile.Write((uint)hiTime);
+                this.stackFile.Write(hiTime);
                 this.stackFile.Write((uint)0);
                 this.stackFile.Write((uint)0);
             }
