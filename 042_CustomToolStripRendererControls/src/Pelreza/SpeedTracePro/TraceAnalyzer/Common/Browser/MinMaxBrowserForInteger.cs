@@ -131,8 +131,8 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common.Browser
 			get { return defaultAbsoluteMaximum; }
 			set {
 				defaultAbsoluteMaximum = (long) value;
-				minUpDown.Maximum = (long) defaultAbsoluteMaximum;
-				maxUpDown.Maximum = (long) defaultAbsoluteMaximum;
+				minUpDown.Maximum = defaultAbsoluteMaximum;
+				maxUpDown.Maximum = defaultAbsoluteMaximum;
 			}
 		}
 
