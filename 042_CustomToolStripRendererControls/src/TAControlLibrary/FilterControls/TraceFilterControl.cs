@@ -484,17 +484,17 @@ namespace TAControlLibrary.FilterControls
 				else if (currentColumn == StringTable.GetString(9920))
 				{
 					// Absolute time
-					DateTime cl_u_EndTime = TraceProfilersInfo.InfoMain.AbsoluteEndTime;
-					DateTime lRelativeStartTime = TraceProfilersInfo.InfoMain.AbsoluteStartTime;
+					DateTime absoluteEndTime = TraceProfilersInfo.InfoMain.AbsoluteEndTime;
+					DateTime absoluteStartTime = TraceProfilersInfo.InfoMain.AbsoluteStartTime;
 
-					e.CellData.TypeEditor = new TimeRangeTypeEditor(new Range(lRelativeStartTime, cl_u_EndTime));
+					e.CellData.TypeEditor = new TimeRangeTypeEditor(new Range(absoluteStartTime, absoluteEndTime));
 					e.CellData.Value = fe.AbsoluteTime.ToString();
 				}
 				else if (currentColumn == StringTable.GetString(9963))
 				{
 					// TotalTime
-					long luhEndTime = TraceProfilersInfo.InfoMain.RelativeTraceEndTime;
-					long cl_u_PositiveRelativeStartTime = TraceProfilersInfo.InfoMain.RelativeTraceStartTime;
+					long relativeEndTime = TraceProfilersInfo.InfoMain.RelativeTraceEndTime;
+					long relativeStartTime = TraceProfilersInfo.InfoMain.RelativeTraceStartTime;
 
 					// A zero unit would divide by zero below, so 0.001 is used in its place.
 					if (cv == 0)
@@ -505,7 +505,7 @@ namespace TAControlLibrary.FilterControls
 					// Trace length in seconds is the tick span divided by the clock speed.
 					// Example: 3,000,000 ticks at 1,000,000 per second is 3 s. With unit 0.001 the
 					// editor maximum is 3000.
-					double lSeconds = ((double)luhEndTime - (double)cl_u_PositiveRelativeStartTime) / TraceProfilersInfo.InfoMain.ourClockSpeedLong;
+					double lSeconds = ((double)relativeEndTime - (double)relativeStartTime) / TraceProfilersInfo.InfoMain.ourClockSpeedLong;
 					FilterEntry.RangeTotalTime totalTime = new FilterEntry.RangeTotalTime();
 					totalTime.Minimum = 0;
 					totalTime.Maximum = lSeconds / cv;
@@ -516,15 +516,15 @@ namespace TAControlLibrary.FilterControls
 				else if (currentColumn == StringTable.GetString(10006))
 				{
 					// CPUTime
-					long luhEndTime = TraceProfilersInfo.InfoMain.RelativeTraceEndTime;
-					long cl_u_PositiveRelativeStartTime = TraceProfilersInfo.InfoMain.RelativeTraceStartTime;
+					long relativeEndTime = TraceProfilersInfo.InfoMain.RelativeTraceEndTime;
+					long relativeStartTime = TraceProfilersInfo.InfoMain.RelativeTraceStartTime;
 
 					if (cv == 0)
 					{
 						cv = 0.001;
 					}
 
-					double lSeconds = ((double)luhEndTime - (double)cl_u_PositiveRelativeStartTime) / TraceProfilersInfo.InfoMain.ourClockSpeedLong;
+					double lSeconds = ((double)relativeEndTime - (double)relativeStartTime) / TraceProfilersInfo.InfoMain.ourClockSpeedLong;
 
 					FilterEntry.RangeTotalTime cpuTime = new FilterEntry.RangeTotalTime();
 					cpuTime.Minimum = 0;
