@@ -81,8 +81,8 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
         }
         private void _write(TraceItem a)
         {
-            long sesa = 4L * a.Position;
-            positionFile.Write(sesa);
+            long byteOffset = 4L * a.Position;
+            positionFile.Write(byteOffset);
         }
 
         private void _writeStack(TraceItem a, TraceItem b, HashtableEx<uint,ThreadInfo> e)
