@@ -207,8 +207,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
                 {
                     long newOwn = civ - totalSum;
                     b.OwnTime = newOwn;
-                    long val2 = newOwn;
-                    ownTime -= val2;
+                    ownTime -= newOwn;
                     b.BlockInfo.TempSum[b.ThreadID] = civ;
 
                     long newPos2 = 0;
