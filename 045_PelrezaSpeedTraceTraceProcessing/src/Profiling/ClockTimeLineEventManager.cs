@@ -705,8 +705,8 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
 
             // The threshold scales with the slot length. For example, a configured ratio of 1/100
             // with 1000-tick slots gives a threshold of 10 ticks.
-            double val1 = ((double)SpeedTraceConfiguration.TraceProcessingClockTimeNoiseFilterThreshold / (double)SpeedTraceConfiguration.TraceProcessionClockTimeEventCIV);
-            this.NoiseFilterThreshold = (long)(timeFrameTicks * val1 );
+            double noiseRatio = ((double)SpeedTraceConfiguration.TraceProcessingClockTimeNoiseFilterThreshold / (double)SpeedTraceConfiguration.TraceProcessionClockTimeEventCIV);
+            this.NoiseFilterThreshold = (long)(timeFrameTicks * noiseRatio );
 
             _working = true;
         }
