@@ -144,7 +144,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
         /// </summary>
         public static List<BlockInfoClockInfoEntry> GetEventsByTime(TraceProfileInfo tpi, ClockTimeEventStreamReader reader, long fromTime, long tillTime, long civ)
         {
-            Dictionary<long, BlockInfo> _blockInformationTable2 = new Dictionary<long, BlockInfo>();
+            Dictionary<long, BlockInfo> blocksByStart = new Dictionary<long, BlockInfo>();
             BinaryReader br = reader.Reader;
 
             long pos = br.BaseStream.Seek(0, SeekOrigin.Begin);
@@ -167,9 +167,9 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
 
                 foreach (long start in relevantNodes.Keys)
                 {
-                    if (!_blockInformationTable2.ContainsKey(start))
+                    if (!blocksByStart.ContainsKey(start))
                     {
-                        _blockInformationTable2[start] =  relevantNodes[start];
+                        blocksByStart[start] =  relevantNodes[start];
                     }
                 }
 
@@ -195,7 +195,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
                 BlockInfo _block = null;
                 // Re-links the entry to the block kept for its interval midpoint, so sums for the
                 // same interval accumulate on one BlockInfo.
-                if (_blockInformationTable2.TryGetValue(newPos, out _block))
+                if (blocksByStart.TryGetValue(newPos, out _block))
                     b.BlockInfo = _block;
 
                 long ownTime = b.OwnTime;
@@ -217,14 +217,14 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
                         newPos2 = b.BlockInfo.EndTimeStampForBlockStart - v * civ;
                         BlockInfo _spillBlock = null;
                         long spillSum = 0;
-                        if (_blockInformationTable2.TryGetValue(newPos2, out _spillBlock))
+                        if (blocksByStart.TryGetValue(newPos2, out _spillBlock))
                             spillSum = _spillBlock.TempSum[b.ThreadID];
                         long spill = Math.Min(ownTime, civ - spillSum);
                         if (spill <= 0)
                             continue;
                         // Spilled copies have NumberOfCalls 0, so calls are counted only once, in
                         // the original interval.
-                        BlockInfoClockInfoEntry newCopy = CreateNewItem(tpi, _blockInformationTable2, b, newPos2, spill);
+                        BlockInfoClockInfoEntry newCopy = CreateNewItem(tpi, blocksByStart, b, newPos2, spill);
                         newCopy.BlockInfo.TempSum[b.ThreadID] = spillSum + spill;
                         retValue.Add(newCopy);
                         ownTime -= spill;
@@ -248,7 +248,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
         /// Builds a copy of b with own time rest, placed in the block keyed newPos2. If no block
         /// exists there, one is created that reuses b's stream Position.
         /// </summary>
-        private static BlockInfoClockInfoEntry CreateNewItem(TraceProfileInfo tpi, Dictionary<long, BlockInfo> _blockInformationTable2, BlockInfoClockInfoEntry b, long newPos2, long rest)
+        private static BlockInfoClockInfoEntry CreateNewItem(TraceProfileInfo tpi, Dictionary<long, BlockInfo> blocksByStart, BlockInfoClockInfoEntry b, long newPos2, long rest)
         {
             BlockInfoClockInfoEntry newCopy = new BlockInfoClockInfoEntry();
             // Keeps the concrete entry type, so CallStack and NumberOfCalls are stored for the
@@ -265,7 +265,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
             newCopy.FunctionInfo = tpi.MethodTable.GetInfo(newCopy.MethodID);
 
             BlockInfo _block = null;
-            if (_blockInformationTable2.TryGetValue(newPos2, out _block))
+            if (blocksByStart.TryGetValue(newPos2, out _block))
             {
                 _block.AddBlockInfoClockInfoEntry(newCopy);
             }
@@ -276,7 +276,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
                 _block.EndTimeStampForBlockStart = newPos2;
                 _block.AddBlockInfoClockInfoEntry(newCopy);
 
-                _blockInformationTable2[newPos2] = _block;
+                blocksByStart[newPos2] = _block;
             }
             return newCopy;
         }
@@ -292,7 +292,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
             ClockTimeLineEventManagerType format = reader.FormatType;
             BinaryReader br = reader.Reader;
 
-            Dictionary<long, BlockInfo> _blockInformationTable2 = new Dictionary<long, BlockInfo>();
+            Dictionary<long, BlockInfo> blocksByStart = new Dictionary<long, BlockInfo>();
             while (!IsEndOfStream(br))
             {
                 BlockInfo blockInfo = null;
@@ -308,7 +308,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
                     if (blockEnd >= end)
                     {
                         long retVal = br.BaseStream.Seek(tmpPos, SeekOrigin.Begin);
-                        return _blockInformationTable2;
+                        return blocksByStart;
                     }
 
                     int sizeOfBlock = (blockInfo.SizeOfBlock - BlockInfo.HeaderInfoLength);
@@ -357,7 +357,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
                     // therefore collapse to one key, and the last one wins.
                     long midPos = (start + (civ / 2));
                     blockInfo.EndTimeStampForBlockStart = midPos;
-                    _blockInformationTable2[midPos] = blockInfo;
+                    blocksByStart[midPos] = blockInfo;
                 }
                 catch
                 {
@@ -365,7 +365,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
                 }
             }
 
-            return _blockInformationTable2;
+            return blocksByStart;
         }
 
         /// <summary>
