@@ -34,17 +34,17 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 		{
 			if (currentNode == null)
 				return null;
-			List<CallTreeNode> test = currentNode.VisibleChildren;
+			List<CallTreeNode> children = currentNode.VisibleChildren;
 			if (comp.SortColumn != null)
-				test.Sort(comp);
-			if (test.Count > 0)
+				children.Sort(comp);
+			if (children.Count > 0)
 			{
-				IEnumerator tmp = test.GetEnumerator(); 
-				enumerators.Push(tmp);
-				// The enumerator is advanced past test[0] so that the next MoveNext on it returns
+				IEnumerator childEnumerator = children.GetEnumerator(); 
+				enumerators.Push(childEnumerator);
+				// The enumerator is advanced past children[0] so that the next MoveNext on it returns
 				// the second child.
-				tmp.MoveNext();
-				currentNode = test[0];
+				childEnumerator.MoveNext();
+				currentNode = children[0];
 				return currentNode;
 			}
 			else if (enumerators.Count >= 1)
@@ -61,7 +61,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 					while (true)
 					{
 						if (enumerators.Count == 0)
-							return SecondRound();
+							return MoveNextSibling();
 						te = enumerators.Pop();
 						bool hasNext = te.MoveNext();
 						if (!hasNext)
@@ -76,14 +76,14 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 				}
 			}
 			else
-				return SecondRound();
+				return MoveNextSibling();
 		}
 		/// <summary>
 		/// Reached when the enumerator stack is empty, for example after CurrentObject was set
 		/// directly. It climbs toward the root and finds the next sibling after the current node
 		/// itself in the list, sorted with the comparer when it has a sort column.
 		/// </summary>
-		private CallTreeNode SecondRound()
+		private CallTreeNode MoveNextSibling()
 		{
 			if (currentNode.Parent == null)
 				return null;
