@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace Analysis
 {
-    /// <summary>The controls that InitializeComponent (AllocationStacksView.10.cs) creates and that no half declared.</summary>
+    /// <summary>The controls that InitializeComponent (AllocationStacksView.InitializeComponent.cs) creates and that no half declared.</summary>
     internal sealed partial class AllocationStacksView
     {
         private int layoutFlags;
