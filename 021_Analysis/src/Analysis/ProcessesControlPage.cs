@@ -132,7 +132,7 @@ namespace Analysis
         public override void SetZoom(double zoom)
         {
             var controls = InnerTreeControls.Where(o => o != null).ToList();
-            this.host?.CommonTools?.c5c6743ab734fac3eddb2ea1551895ade(controls, zoom);
+            this.host?.CommonTools?.ZoomTrees(controls, zoom);
         }
 
         protected override void CopyFunctionName(VirtualTreeEx tree)
@@ -153,7 +153,7 @@ namespace Analysis
 
         protected override void CopySingleRow(VirtualTreeEx tree, List<Column> columns, GetCellDataHandler cellDataHandler)
         {
-            CommonTools.c79a85e16713dac10d6e94128a3e7290c<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>(tree.SelectedRow, columns, cellDataHandler);
+            CommonTools.CopyRowToClipboard<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>(tree.SelectedRow, columns, cellDataHandler);
         }
 
         protected override void OnLoad(EventArgs e)
@@ -348,7 +348,7 @@ namespace Analysis
                         e.CellData.Value = this.GetFirstLine(text);
                         if (processInfo.Stack.Count > 0)
                         {
-                            this.host.CommonTools.c6f410b4be6117aa98250b192203c68fa(e, processInfo.Stack[0]);
+                            this.host.CommonTools.SetTooltipAndSource(e, processInfo.Stack[0]);
                         }
                         e.CellData.ToolTip = text;
                         break;
@@ -484,7 +484,7 @@ namespace Analysis
         private List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo> ParseProcessFile(string fileName)
         {
             var list = new List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>();
-            var text = this.host.CommonTools.c28806c22f1e196bf2e910c67c66f7068(fileName);
+            var text = this.host.CommonTools.ReadWholeFile(fileName);
             var array = text.Split(new char[]
             {
                 '\n'
@@ -535,32 +535,32 @@ namespace Analysis
             }
             var processInfo = new Pelreza.RuntimeAnalyzer.Forms.ProcessInfo
             {
-                InternalVersion = (int)CommonTools.c388ff03fb3e831cf3950897c8c02e627(array[0]),
-                Operation = (int)CommonTools.c388ff03fb3e831cf3950897c8c02e627(array[1]),
-                StartTime = CommonTools.c388ff03fb3e831cf3950897c8c02e627(array[2]),
-                ThreadId = CommonTools.c388ff03fb3e831cf3950897c8c02e627(array[3]),
-                Duration = CommonTools.c388ff03fb3e831cf3950897c8c02e627(array[4]),
-                StackSiteId = CommonTools.c388ff03fb3e831cf3950897c8c02e627(array[5]),
-                Result = CommonTools.c388ff03fb3e831cf3950897c8c02e627(array[6]),
+                InternalVersion = (int)CommonTools.ParseHexField(array[0]),
+                Operation = (int)CommonTools.ParseHexField(array[1]),
+                StartTime = CommonTools.ParseHexField(array[2]),
+                ThreadId = CommonTools.ParseHexField(array[3]),
+                Duration = CommonTools.ParseHexField(array[4]),
+                StackSiteId = CommonTools.ParseHexField(array[5]),
+                Result = CommonTools.ParseHexField(array[6]),
                 Username = array[7],
                 Domain = array[8],
                 Password = array[9],
-                LogonFlags = (int)CommonTools.c388ff03fb3e831cf3950897c8c02e627(array[10]),
+                LogonFlags = (int)CommonTools.ParseHexField(array[10]),
                 ApplicationName = array[11],
                 CommandLine = array[12],
-                InheritHandles = Convert.ToBoolean(CommonTools.c388ff03fb3e831cf3950897c8c02e627(array[13])),
-                CreationFlags = (int)CommonTools.c388ff03fb3e831cf3950897c8c02e627(array[14]),
+                InheritHandles = Convert.ToBoolean(CommonTools.ParseHexField(array[13])),
+                CreationFlags = (int)CommonTools.ParseHexField(array[14]),
                 Environment = array[15],
                 CurrentDirectory = array[16],
                 Desktop = array[17],
                 Title = array[18],
-                WindowX = (int)CommonTools.c388ff03fb3e831cf3950897c8c02e627(array[19]),
-                WindowY = (int)CommonTools.c0e5fdeb337ada9b259c46bb569f16c7f(array[20]),
-                WindowWidth = (int)CommonTools.c0e5fdeb337ada9b259c46bb569f16c7f(array[21]),
-                WindowHeight = (int)CommonTools.c0e5fdeb337ada9b259c46bb569f16c7f(array[22]),
-                PID = (long)CommonTools.c0e5fdeb337ada9b259c46bb569f16c7f(array[23]),
-                Handle = (long)CommonTools.c0e5fdeb337ada9b259c46bb569f16c7f(array[24]),
-                TargetProcessThreadId = (long)CommonTools.c0e5fdeb337ada9b259c46bb569f16c7f(array[25])
+                WindowX = (int)CommonTools.ParseHexField(array[19]),
+                WindowY = (int)CommonTools.HexFieldToLong(array[20]),
+                WindowWidth = (int)CommonTools.HexFieldToLong(array[21]),
+                WindowHeight = (int)CommonTools.HexFieldToLong(array[22]),
+                PID = (long)CommonTools.HexFieldToLong(array[23]),
+                Handle = (long)CommonTools.HexFieldToLong(array[24]),
+                TargetProcessThreadId = (long)CommonTools.HexFieldToLong(array[25])
             };
             // The stack site id is narrowed to uint because the site map is keyed by uint.
             var stackSiteId = (uint)processInfo.StackSiteId;
@@ -586,14 +586,14 @@ namespace Analysis
         {
             // Field 26, right after the 26 header fields, is read as the frame count; the loop
             // steps by two, so frame k sits at the pair of indices 27 + 2k and 28 + 2k.
-            var num = (int)CommonTools.c388ff03fb3e831cf3950897c8c02e627(fields[26]);
+            var num = (int)CommonTools.ParseHexField(fields[26]);
             // With firstFrame 0 and a count of 3, i takes the values 0, 2 and 4.
             for (var i = 2 * firstFrame; i < 2 * num; i += 2)
             {
                 try
                 {
                     var flag = false;
-                    var arg = CommonTools.c388ff03fb3e831cf3950897c8c02e627(fields[27 + i]);
+                    var arg = CommonTools.ParseHexField(fields[27 + i]);
                     var functionInfo = this.host.FunctionInfoMap.ContainsKey(arg) ? this.host.FunctionInfoMap[arg] : null;
                     var locatorInfo = this.host.LocatorInfoMap.ContainsKey(arg) ? this.host.LocatorInfoMap[arg] : null;
                     if (IsVisibleFrame(functionInfo, locatorInfo))
@@ -623,7 +623,7 @@ namespace Analysis
                     var text = fields[28 + i];
                     if (!string.IsNullOrEmpty(text))
                     {
-                        var num2 = CommonTools.c388ff03fb3e831cf3950897c8c02e627(text);
+                        var num2 = CommonTools.ParseHexField(text);
                         // Locators already in the shared host map are reused so every row points
                         // at the same LocatorInfo object.
                         if (this.host.LocatorInfoMap.ContainsKey(num2))
@@ -744,7 +744,7 @@ namespace Analysis
             var showOnlyManagedMethods = true;
             // showOnlyManagedMethods is passed by ref, so the callee may change it; a fresh local
             // is used each time so no change carries over.
-            var text = this.host.CommonTools.ccfc15b779d729970e85eaf84f9798928(stackInfo.Stack, stackInfo.IPStack, ref showOnlyManagedMethods);
+            var text = this.host.CommonTools.GetThreadStackText(stackInfo.Stack, stackInfo.IPStack, ref showOnlyManagedMethods);
             if (!string.IsNullOrEmpty(text))
             {
                 return text.ToLower();

@@ -149,7 +149,7 @@ namespace Analysis
         private string MeasureOverhead(bool x64)
         {
             string fileName = Path.GetTempFileName();
-            string formattedPath = CommonTools.c732e729f1de45f6e2e5d7bee420932ff(fileName);
+            string formattedPath = CommonTools.GetTrueName(fileName);
             RtaConnector.cbf65c027d5489f1a6926c6c3f48294d8("getoverhead " + formattedPath, x64, null, null, null);
             string result = File.ReadAllText(fileName);
             File.Delete(fileName);

@@ -125,7 +125,7 @@ namespace Analysis
         public override void SetZoom(double zoom)
         {
             var trees = InnerTreeControls.Where(tree => tree != null).ToList();
-            host.CommonTools.c5c6743ab734fac3eddb2ea1551895ade(trees, zoom);
+            host.CommonTools.ZoomTrees(trees, zoom);
         }
 
         protected override void CopyFunctionName(VirtualTreeEx tree)
@@ -147,7 +147,7 @@ namespace Analysis
 
         protected override void CopySingleRow(VirtualTreeEx tree, List<Column> columns, GetCellDataHandler handler)
         {
-            CommonTools.c79a85e16713dac10d6e94128a3e7290c<ThreadEvent>(tree.SelectedRow, columns, handler);
+            CommonTools.CopyRowToClipboard<ThreadEvent>(tree.SelectedRow, columns, handler);
         }
 
         void ITimelineView.SetSiteFilter(string fileName, int[] pendingCount)
@@ -191,7 +191,7 @@ namespace Analysis
             threadEventsTree.ContextMenuStrip = this.ResultActivityControlContextMenuStrip;
             threadEventsTree.CellDoubleClick += this.OnCellDoubleClick;
             toolStripContainer.ContentPanel.Controls.Add(threadEventsTree);
-            threadEventsTree.GetBinding += host.CommonTools.cdc3378a0ced708bc126c062b20deacbd;
+            threadEventsTree.GetBinding += host.CommonTools.ProvideRowBinding;
             this.SetZoom(1);
             threadEventsTree.HighlightColumns.Clear();
             threadEventsTree.HighlightColumns.Add(columnOperation.Name);
@@ -438,12 +438,12 @@ namespace Analysis
                     var vtChild = cache;
                     foreach (var locatorInfo in site.IPStack)
                     {
-                        if (CommonTools.c37af4a5f3f3d5efda93a1782e934fe00(locatorInfo.FunctionInfo?.FunctionName))
+                        if (CommonTools.IsExcludedFunction(locatorInfo.FunctionInfo?.FunctionName))
                         {
                             continue;
                         }
 
-                        if (!CommonTools.c3ae7e55840485adb027d52c3740861c7(null, locatorInfo))
+                        if (!CommonTools.IsLocatorAllowed(null, locatorInfo))
                         {
                             continue;
                         }
@@ -937,10 +937,10 @@ namespace Analysis
                                 break;
                             }
 
-                            e.CellData.Value = CommonTools.c15d9991a24fe394b8f1e3a4fe366145c(value);
+                            e.CellData.Value = CommonTools.GetFirstStackLine(value);
                             if (row.StackSite.Stack.Count > 0)
                             {
-                                host.CommonTools.c6f410b4be6117aa98250b192203c68fa(e, row.StackSite.Stack[0]);
+                                host.CommonTools.SetTooltipAndSource(e, row.StackSite.Stack[0]);
                             }
                             e.CellData.ToolTip = value;
                             break;
@@ -962,7 +962,7 @@ namespace Analysis
 
         private IStackInfo GetSelectedGroupedStack()
         {
-            var result = CommonTools.cd04d21043bd938cc62e64bac3d704e53<ThreadEventNode>(threadEventsTree, false, true);
+            var result = CommonTools.GetSelectedSite<ThreadEventNode>(threadEventsTree, false, true);
             return result;
         }
 
@@ -970,7 +970,7 @@ namespace Analysis
         {
             try
             {
-                host.CommonTools.c2a87ae4429f805065e0f582eba94681e(e);
+                host.CommonTools.ApplyDefaultCellStyle(e);
                 e.CellData.OddStyle.CompatibleTextRendering = false;
                 e.CellData.EvenStyle.CompatibleTextRendering = false;
                 var row = e.Row.Item as ThreadEventNode;
@@ -1041,12 +1041,12 @@ namespace Analysis
                                     }
                                     else
                                     {
-                                        var value = CommonTools.c135cf7d205f1563c0a0a3942b915f344(ref is64Bit, null, row.LocatorInfo, true);
+                                        var value = CommonTools.FormatLocator(ref is64Bit, null, row.LocatorInfo, true);
                                         e.CellData.Value = value;
 
                                         if (row.LocatorInfo.FunctionInfo != null)
                                         {
-                                            host.CommonTools.c6f410b4be6117aa98250b192203c68fa(e, row.LocatorInfo.FunctionInfo);
+                                            host.CommonTools.SetTooltipAndSource(e, row.LocatorInfo.FunctionInfo);
                                         }
                                     }
                                 }
@@ -1065,7 +1065,7 @@ namespace Analysis
 
         internal static void ApplyPrefixCell(GetCellDataEventArgs e)
         {
-            CommonTools.c596cd33e65ab285295bf310c012225c7(e, false);
+            CommonTools.SetPrefixCell(e, false);
         }
 
         /// <summary>
@@ -1107,8 +1107,8 @@ namespace Analysis
                         rows.Sort((a, b) =>
                         {
                             var is64Bit = false;
-                            var t1 = CommonTools.c135cf7d205f1563c0a0a3942b915f344(ref is64Bit, null, a.LocatorInfo, true);
-                            var t2 = CommonTools.c135cf7d205f1563c0a0a3942b915f344(ref is64Bit, null, b.LocatorInfo, true);
+                            var t1 = CommonTools.FormatLocator(ref is64Bit, null, a.LocatorInfo, true);
+                            var t2 = CommonTools.FormatLocator(ref is64Bit, null, b.LocatorInfo, true);
 
                             return String.Compare(t1, t2) * multi;
                         });
@@ -1834,7 +1834,7 @@ namespace Analysis
                         .Where(site => site != null)
                         .Select(site => site.SiteId)
                         .ToList();
-                    var filterText = host.CommonTools.c52dc5cfa1af61dfbd8337200bf60858a(filterTextBox);
+                    var filterText = host.CommonTools.ReadFilterText(filterTextBox);
                     highlightTimes = events
                         .Where(item => MatchesFilter(item, filterText))
                         .Where(item => item.StackSite != null && siteIds.Contains(item.StackSite.SiteId))

@@ -86,8 +86,8 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static long StringToLint(string text) => HexstringToInt64(text);
         public static long StringToLong(string text) => HexstringToInt64(text);
         public static long ParseThreadId(string text) => HexstringToInt64(text);
-        public static long c0e5fdeb337ada9b259c46bb569f16c7f(string text) => HexstringToInt64(text);
-        public static long c388ff03fb3e831cf3950897c8c02e627(string text) => HexstringToInt64(text);
+        public static long HexFieldToLong(string text) => HexstringToInt64(text);
+        public static long ParseHexField(string text) => HexstringToInt64(text);
 
         public static string ConvertToUtf8(byte[] bytes) => bytes == null ? null : Encoding.UTF8.GetString(bytes);
         public static string ConvertToUnicode(byte[] bytes) => bytes == null ? null : Encoding.Unicode.GetString(bytes);
@@ -110,7 +110,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public string GetSortedRawDataText(string path, long offset, long length) => ReadAllLinesShareOption(path, offset, length);
         public string GetTextFileContentWithRetry(string path, long offset, long length) => ReadAllLinesShareOption(path, offset, length);
         public string ReadEntireFileAsString(string path, long offset, long length) => ReadAllLinesShareOption(path, offset, length);
-        public string c28806c22f1e196bf2e910c67c66f7068(string path) => ReadAllLinesShareOption(path, 0L, 0L);
+        public string ReadWholeFile(string path) => ReadAllLinesShareOption(path, 0L, 0L);
 
         /// <summary>
         /// Reads length bytes from offset, cut back to the last whole line; length comes back as the
@@ -224,7 +224,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
             }
         }
 
-        public static string c732e729f1de45f6e2e5d7bee420932ff(string path) => TrueName(path);
+        public static string GetTrueName(string path) => TrueName(path);
 
         [DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
         private static extern int GetShortPathNameW(string longPath, StringBuilder shortPath, int bufferLength);
@@ -305,7 +305,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public string MakeAggregatedRootEventRuleText(ToolStripTextBox box) => GetFilterText(box);
         public string TrimChars(ToolStripTextBox box) => GetFilterText(box);
         public string GetTrimmedNonNull(ToolStripTextBox box) => GetFilterText(box);
-        public string c52dc5cfa1af61dfbd8337200bf60858a(ToolStripTextBox box) => GetFilterText(box);
+        public string ReadFilterText(ToolStripTextBox box) => GetFilterText(box);
         public string getFilterText(ToolStripTextBox box) => GetFilterText(box);
 
         /// <summary>No filter: empty, blank or only wildcards, so every row passes.</summary>
@@ -365,7 +365,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static bool ContainsExcludedMethodName(string functionName) => IsExcludedMethod(functionName);
         public static bool IsIgnoredFunction(string functionName) => IsExcludedMethod(functionName);
         public static bool IsModuleStoppedFunction(string functionName) => IsExcludedMethod(functionName);
-        public static bool c37af4a5f3f3d5efda93a1782e934fe00(string functionName) => IsExcludedMethod(functionName);
+        public static bool IsExcludedFunction(string functionName) => IsExcludedMethod(functionName);
 
         /// <summary>A marshalling stub between managed and native code.</summary>
         public static bool IsInterops(string functionName)
@@ -404,7 +404,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static bool LocationInfoFilter(object filter, LocatorInfo locator) => IsLocatorInfoAllowed(filter, locator);
         public static bool ShouldFilter(object filter, LocatorInfo locator) => IsLocatorInfoAllowed(filter, locator);
         public static bool TryGetLocatorInfo(object filter, LocatorInfo locator) => IsLocatorInfoAllowed(filter, locator);
-        public static bool c3ae7e55840485adb027d52c3740861c7(object filter, LocatorInfo locator) => IsLocatorInfoAllowed(filter, locator);
+        public static bool IsLocatorAllowed(object filter, LocatorInfo locator) => IsLocatorInfoAllowed(filter, locator);
 
         /// <summary>
         /// The frame's text: its function with arguments, and with source line or module where wanted;
@@ -442,7 +442,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static string GetLocatorInfoText(ref bool flag, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref flag, filter, locator, withLocation);
         public static string GetSiteAsColoredStringHierachic(ref bool flag, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref flag, filter, locator, withLocation);
         public static string GetSourceLocation(ref bool flag, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref flag, filter, locator, withLocation);
-        public static string c135cf7d205f1563c0a0a3942b915f344(ref bool flag, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref flag, filter, locator, withLocation);
+        public static string FormatLocator(ref bool flag, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref flag, filter, locator, withLocation);
 
         /// <summary>
         /// The frames of a stack as text, innermost first, one a line, up to depth frames after skip;
@@ -474,7 +474,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
             return text.ToString().TrimEnd();
         }
 
-        public string ccfc15b779d729970e85eaf84f9798928(List<FunctionInfo> stack, List<LocatorInfo> ipStack, ref bool resolved)
+        public string GetThreadStackText(List<FunctionInfo> stack, List<LocatorInfo> ipStack, ref bool resolved)
             => ThreadStackToString(stack, ipStack, ref resolved, 0, false, StackTextDepth, null);
 
         public string GetStackText(IStackInfo site, int depth, object filter = null)
@@ -509,7 +509,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static string GetLastDotNetPart(string stackText) => FormatStackText(stackText);
         public static string ShortenMethodName(string stackText) => FormatStackText(stackText);
         public static string SupportVisualAssemblyMarker(string stackText) => FormatStackText(stackText);
-        public static string c15d9991a24fe394b8f1e3a4fe366145c(string stackText) => FormatStackText(stackText);
+        public static string GetFirstStackLine(string stackText) => FormatStackText(stackText);
 
         #endregion
 
@@ -586,7 +586,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static SiteInfo GetSelectedRow<T>(object tree, bool a, bool b) => GetStackInfo<T>(tree, a, b);
         public static SiteInfo GetSelectedStackInfo<T>(object tree, bool a, bool b) => GetStackInfo<T>(tree, a, b);
         public static SiteInfo GetSiteInfoFromVirtualTreeMain<T>(object tree, bool a, bool b) => GetStackInfo<T>(tree, a, b);
-        public static SiteInfo cd04d21043bd938cc62e64bac3d704e53<T>(object tree, bool a, bool b) => GetStackInfo<T>(tree, a, b);
+        public static SiteInfo GetSelectedSite<T>(object tree, bool a, bool b) => GetStackInfo<T>(tree, a, b);
         public static SiteInfo GetSelectedStackCommon<T>(object tree, bool a, bool b, Dictionary<long, FunctionInfo> functions) => GetStackInfo<T>(tree, a, b, functions);
         public static SiteInfo getStackInfoFromVirtualTreSelection<T>(object tree, bool a, bool b, Dictionary<long, FunctionInfo> functions) => GetStackInfo<T>(tree, a, b, functions);
         public static SiteInfo Obtain_PerformanceNode_StackInfo<T>(object tree, bool a, Dictionary<long, FunctionInfo> functions) => GetStackInfo<T>(tree, a, false, functions);
@@ -651,7 +651,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static void ExportSelectedInfoToAscii<T>(Row row, List<Column> c, GetCellDataHandler h) => CopySingleRow<T>(row, c, h);
         public static void ExportSelectedRow<T>(Row row, List<Column> c, GetCellDataHandler h) => CopySingleRow<T>(row, c, h);
         public static void ExportSelectedRowInfoToAscii<T>(Row row, List<Column> c, GetCellDataHandler h) => CopySingleRow<T>(row, c, h);
-        public static void c79a85e16713dac10d6e94128a3e7290c<T>(Row row, List<Column> c, GetCellDataHandler h) => CopySingleRow<T>(row, c, h);
+        public static void CopyRowToClipboard<T>(Row row, List<Column> c, GetCellDataHandler h) => CopySingleRow<T>(row, c, h);
 
         /// <summary>Copies the row and the rows above it up to the top (the path of a stack), one a line.</summary>
         public static void CopyTreeToAscii<T>(Row row, List<Column> columns, GetCellDataHandler getCellData)
@@ -776,7 +776,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public void UpdateLinkColor(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
         public void SetTreeCellDataInfo(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
         public void Update_MultipleCaptionInfo_CellDataEventArgs(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
-        public void c6f410b4be6117aa98250b192203c68fa(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
+        public void SetTooltipAndSource(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
 
         /// <summary>The parameters part of a function's cell in the options' colour for parameters.</summary>
         public static void SetParameterCellColor(GetCellDataEventArgs e, FunctionInfo function, Options options)
@@ -833,7 +833,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public void ApplyGroupStyle(GetCellDataEventArgs e) => setBoldToolTipFont(e);
         public void Update_CompleteInfo_CellDataEventArgs(GetCellDataEventArgs e) => SetDefaultCellStyle(e);
         public void VirtualTreeCellDataHandlerPrepare(GetCellDataEventArgs e) => SetDefaultCellStyle(e);
-        public void c2a87ae4429f805065e0f582eba94681e(GetCellDataEventArgs e) => SetDefaultCellStyle(e);
+        public void ApplyDefaultCellStyle(GetCellDataEventArgs e) => SetDefaultCellStyle(e);
 
         public void setBoldToolTipFont(GetCellDataEventArgs e)
         {
@@ -865,7 +865,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static void DisplayPrefixColumn(GetCellDataEventArgs e, bool mark) => SetPrefixCellData(e, mark);
         public static void DrawColorBarAtCell(GetCellDataEventArgs e, bool mark) => SetPrefixCellData(e, mark);
         public static void SetPrefixColumnData(GetCellDataEventArgs e, bool mark) => SetPrefixCellData(e, mark);
-        public static void c596cd33e65ab285295bf310c012225c7(GetCellDataEventArgs e, bool mark) => SetPrefixCellData(e, mark);
+        public static void SetPrefixCell(GetCellDataEventArgs e, bool mark) => SetPrefixCellData(e, mark);
         public static void setPrefixCellData(GetCellDataEventArgs e, bool mark) => SetPrefixCellData(e, mark);
         public static void AssignPerformancePrefixColorToCellData(GetCellDataEventArgs e) => SetPrefixCellData(e);
         public static void ExportCellToAscii(GetCellDataEventArgs e) => SetPrefixCellData(e);
@@ -892,7 +892,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public void GetRowBinding(object sender, GetBindingEventArgs e) => OnGetBinding(sender, e);
         public void GetVirtualTreeBinding(object sender, GetBindingEventArgs e) => OnGetBinding(sender, e);
         public void VirtualTree_GetBinding(object sender, GetBindingEventArgs e) => OnGetBinding(sender, e);
-        public void cdc3378a0ced708bc126c062b20deacbd(object sender, GetBindingEventArgs e) => OnGetBinding(sender, e);
+        public void ProvideRowBinding(object sender, GetBindingEventArgs e) => OnGetBinding(sender, e);
         public void virtualTreeExStacks_GetBinding(object sender, GetBindingEventArgs e) => OnGetBinding(sender, e);
 
         public void ApplyZoom(IEnumerable<VirtualTreeEx> trees, double zoom) => SetZoom(trees, zoom);
@@ -923,7 +923,7 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public void InitSort(IEnumerable<VirtualTreeEx> trees, double zoom) => SetZoom(trees, zoom);
         public void UpdateSearchDepth(IEnumerable<VirtualTreeEx> trees, double zoom) => SetZoom(trees, zoom);
         public void VisualDebuggingComboBox_SelectedIndexChanged(IEnumerable<VirtualTreeEx> trees, double zoom) => SetZoom(trees, zoom);
-        public void c5c6743ab734fac3eddb2ea1551895ade(IEnumerable<VirtualTreeEx> trees, double zoom) => SetZoom(trees, zoom);
+        public void ZoomTrees(IEnumerable<VirtualTreeEx> trees, double zoom) => SetZoom(trees, zoom);
 
         /// <summary>New trees start at the session's zoom.</summary>
         public void ApplyColumnSettings(IEnumerable<VirtualTreeEx> trees)
