@@ -651,7 +651,7 @@ namespace Analysis
 
          if (progress != null)
          {
-            progress.c9aeadce3bf9d49f7bfe64864274c8386(1L);
+            progress.Advance(1L);
          }
 
          var sourceChildren = source.ChildList;
@@ -929,7 +929,7 @@ namespace Analysis
             clone.ReferenceNode = ReferenceNode.CloneTree(deep, wrap, null, values);
          }
 
-         progress?.c9aeadce3bf9d49f7bfe64864274c8386(1L);
+         progress?.Advance(1L);
 
          if (values != null && LocatorInfo != null)
          {
@@ -994,7 +994,7 @@ namespace Analysis
 
       private CallTreeNode2 FilterFocusedNode(CallTreeNode2 target, Stack<CallTreeNode2> stack, RtaProgressInfo progress)
       {
-         progress?.c9aeadce3bf9d49f7bfe64864274c8386(1L);
+         progress?.Advance(1L);
 
          if (target == null)
          {

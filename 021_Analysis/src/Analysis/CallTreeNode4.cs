@@ -208,7 +208,7 @@ namespace Analysis
             }
             if (x != null)
             {
-                x.c9aeadce3bf9d49f7bfe64864274c8386(1L);
+                x.Advance(1L);
             }
             if (e)
             {

@@ -53,7 +53,7 @@ namespace Analysis
                     };
                     // Fraction read so far, for example position 500 of length 1000 gives 0.5.
                     double percent = (double)binaryReader.BaseStream.Position / (double)length;
-                    progress?.cc2748d5c90e023f179c3a31220c11620(percent);
+                    progress?.SetFraction(percent);
                 }
             }
             catch (Exception)

@@ -261,7 +261,7 @@ namespace Analysis
                     index++;
                     // Progress goes from 1/n to 1. An empty list never enters the loop, so no
                     // division by zero happens.
-                    task.cc2748d5c90e023f179c3a31220c11620(index / noOfLines);
+                    task.SetFraction(index / noOfLines);
                     if (item.Operation == 127 && !showPInvoke)
                     {
                         continue;
@@ -273,7 +273,7 @@ namespace Analysis
                     }
                 }
 
-                task.c25e972c426c70f512de9c17a0951cc4e();
+                task.MarkDone();
                 e.Children = children;
             }
         }
@@ -412,7 +412,7 @@ namespace Analysis
             foreach (var item in data)
             {
                 index++;
-                task.cc2748d5c90e023f179c3a31220c11620(index / noOfLines);
+                task.SetFraction(index / noOfLines);
                 if (item.Operation == 127 && !showPInvoke)
                 {
                     continue;
@@ -473,7 +473,7 @@ namespace Analysis
                     }
                 }
             }
-            task.c25e972c426c70f512de9c17a0951cc4e();
+            task.MarkDone();
             if (this.notCapturedNode.Count > 0L)
             {
                 // The not-captured node is only added when at least one event lacks a stack.

@@ -66,11 +66,11 @@ namespace Pelreza.RuntimeAnalyzer
         public void UpdateProgress(double fraction) => Set(fraction);
         public void ReportProgress(double fraction) => Set(fraction);
         public void UpdateState(double fraction) => Set(fraction);
-        public void cc2748d5c90e023f179c3a31220c11620(double fraction) => Set(fraction);
+        public void SetFraction(double fraction) => Set(fraction);
         public void Increment(long count) => AddProgress(count);
         public void Count(long count) => AddProgress(count);
         public void Report(long count) => AddProgress(count);
-        public void c9aeadce3bf9d49f7bfe64864274c8386(long count) => AddProgress(count);
+        public void Advance(long count) => AddProgress(count);
         public void IncreaseBarPosition() => AddProgress(1);
         public void Complete() => End();
         public void Finish() => End();
@@ -87,7 +87,7 @@ namespace Pelreza.RuntimeAnalyzer
         public void ProcessCompleted() => End();
         public void Remove() => End();
         public void ReportComplete() => End();
-        public void c25e972c426c70f512de9c17a0951cc4e() => End();
+        public void MarkDone() => End();
         public void DrawProgress(double fraction) => Set(fraction);
         public void SetRatioComplete(double fraction) => Set(fraction);
     }
