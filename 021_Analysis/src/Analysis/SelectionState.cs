@@ -150,7 +150,7 @@ namespace Analysis
         {
             string fileName = Path.GetTempFileName();
             string formattedPath = CommonTools.GetTrueName(fileName);
-            RtaConnector.cbf65c027d5489f1a6926c6c3f48294d8("getoverhead " + formattedPath, x64, null, null, null);
+            RtaConnector.RunInstrumentTool("getoverhead " + formattedPath, x64, null, null, null);
             string result = File.ReadAllText(fileName);
             File.Delete(fileName);
             return result;

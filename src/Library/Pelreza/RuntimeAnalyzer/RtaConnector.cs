@@ -330,7 +330,7 @@ namespace Pelreza.RuntimeAnalyzer
             {
                 sessionKey = Guid.NewGuid().ToString("N");
             }
-            return cbf65c027d5489f1a6926c6c3f48294d8(command + " " + sessionKey, Environment.Is64BitProcess, dumpId, null, context);
+            return RunInstrumentTool(command + " " + sessionKey, Environment.Is64BitProcess, dumpId, null, context);
         }
 
         /// <summary>Clears the recorded data in every tracee.</summary>
@@ -355,7 +355,7 @@ namespace Pelreza.RuntimeAnalyzer
         /// Runs a command of the instrumentation tool (32- or 64-bit), which writes its results to the
         /// files the command names; false where the tool is missing or fails.
         /// </summary>
-        public static bool cbf65c027d5489f1a6926c6c3f48294d8(string command, bool x64, object argument1, object argument2, object argument3)
+        public static bool RunInstrumentTool(string command, bool x64, object argument1, object argument2, object argument3)
         {
             string tool = SpeedTraceConfiguration.GetBestPath(x64 ? "Pelreza.SpeedTrace.Instrument.exe" : @"x86\Pelreza.SpeedTrace.Instrument.exe");
             if (string.IsNullOrEmpty(tool) || !File.Exists(tool))
@@ -386,7 +386,7 @@ namespace Pelreza.RuntimeAnalyzer
             string resultFile = Path.GetTempFileName();
             try
             {
-                if (cbf65c027d5489f1a6926c6c3f48294d8("getsitepaths \"" + resultFile + "\" " + string.Join(",", rootIndexes), x64, null, null, context))
+                if (RunInstrumentTool("getsitepaths \"" + resultFile + "\" " + string.Join(",", rootIndexes), x64, null, null, context))
                 {
                     foreach (string line in File.ReadAllLines(resultFile))
                     {
