@@ -748,11 +748,11 @@ namespace Analysis
         {
             CallTreeReference m = e as CallTreeReference;
             object key = e.LocatorInfo;
-            if (((m != null) ? m.c8a399fc94a3dc21189f3942780790e05 : null) != null)
+            if (((m != null) ? m.ReferredNode : null) != null)
             {
-                if (((m != null) ? m.c8a399fc94a3dc21189f3942780790e05.LocatorInfo : null) != null)
+                if (((m != null) ? m.ReferredNode.LocatorInfo : null) != null)
                 {
-                    key = m.c8a399fc94a3dc21189f3942780790e05.StackInfo;
+                    key = m.ReferredNode.StackInfo;
                 }
             }
             if (key != null)
@@ -1035,17 +1035,17 @@ namespace Analysis
                 caller.ReferenceNode = e.ReferenceNode;
                 CallTreeReference item = new CallTreeReference(caller)
                 {
-                    c8a399fc94a3dc21189f3942780790e05 = e.c8a399fc94a3dc21189f3942780790e05
+                    ReferredNode = e.ReferredNode
                 };
-                CallTreeNode4 local3 = item.c8a399fc94a3dc21189f3942780790e05;
-                local3.ReferenceNode = e.c8a399fc94a3dc21189f3942780790e05?.ReferenceNode;
+                CallTreeNode4 local3 = item.ReferredNode;
+                local3.ReferenceNode = e.ReferredNode?.ReferenceNode;
                 node?.AddChild(item);
             }
             if (node != null)
             {
                 // The own wall-clock time is read from the referenced node, while CPU time and
                 // samples are read from e itself.
-                node.OwnClockTime += e.c8a399fc94a3dc21189f3942780790e05.OwnClockTime;
+                node.OwnClockTime += e.ReferredNode.OwnClockTime;
                 node.OwnCpuTime += e.OwnCpuTime;
                 node.SampleCount += e.SampleCount;
                 if (node.ReferenceNode != null)

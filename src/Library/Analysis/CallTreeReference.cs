@@ -23,6 +23,6 @@ namespace Analysis
         public CallTreeNode4 ParentContributor { get; }
 
         /// <summary>The node referred to.</summary>
-        public CallTreeNode4 c8a399fc94a3dc21189f3942780790e05 { get; set; }
+        public CallTreeNode4 ReferredNode { get; set; }
     }
 }
