@@ -126,7 +126,7 @@ namespace Analysis
         /// <summary>
         /// OnTabControlSelectedIndexChanged.
         /// </summary>
-        private void OnTabControlSelectedIndexChanged(object e, EventArgs m)
+        private void OnTabControlSelectedIndexChanged(object sender, EventArgs e)
         {
             if (customTabControl1.SelectedTab == tabPageChart)
             {
@@ -983,7 +983,7 @@ namespace Analysis
         /// <summary>
         /// OnCivTextBox_Validating.
         /// </summary>
-        private void OnCivTextBox_Validating(object e, CancelEventArgs m)
+        private void OnCivTextBox_Validating(object sender, CancelEventArgs e)
         {
             try
             {
@@ -992,43 +992,43 @@ namespace Analysis
                 var newCiv = (int)Double.Parse(toolStripTextBoxCiv.Text);
                 if (newCiv < TraceSession.Options.PerformanceProfilerInternalSnapshotRate)
                 {
-                    m.Cancel = true;
+                    e.Cancel = true;
                     return;
                 }
 
                 CIV = newCiv;
                 DrawChart(winChartViewer1);
-                m.Cancel = false;
+                e.Cancel = false;
             }
             catch
             {
-                m.Cancel = true;
+                e.Cancel = true;
             }
         }
 
         /// <summary>
         /// OnCivTextBox_Leave.
         /// </summary>
-        private void OnCivTextBox_Leave(object e, EventArgs m)
+        private void OnCivTextBox_Leave(object sender, EventArgs e)
         {
             // On Leave, validation runs again with a fresh CancelEventArgs, so any cancel result
             // here is discarded.
-            OnCivTextBox_Validating(e, new CancelEventArgs());
+            OnCivTextBox_Validating(sender, new CancelEventArgs());
         }
 
         /// <summary>
         /// OnCivTextBox_Validated.
         /// </summary>
-        private void OnCivTextBox_Validated(object e, EventArgs m)
+        private void OnCivTextBox_Validated(object sender, EventArgs e)
         {
         }
 
         /// <summary>
         /// OnPointerPB_CheckedChanged.
         /// </summary>
-        private void OnPointerPB_CheckedChanged(object e, EventArgs m)
+        private void OnPointerPB_CheckedChanged(object sender, EventArgs e)
         {
-            if (((ToolStripButton)e)?.Checked == true)
+            if (((ToolStripButton)sender)?.Checked == true)
             {
                 winChartViewer1.MouseUsage = WinChartMouseUsage.Default;
                 zoomInPB.Checked = false;
@@ -1061,9 +1061,9 @@ namespace Analysis
         /// <summary>
         /// zoomInPB_CheckedChanged.
         /// </summary>
-        private void zoomInPB_CheckedChanged(object e, EventArgs m)
+        private void zoomInPB_CheckedChanged(object sender, EventArgs e)
         {
-            if (((ToolStripButton)e)?.Checked == true)
+            if (((ToolStripButton)sender)?.Checked == true)
             {
                 winChartViewer1.MouseUsage = WinChartMouseUsage.ZoomIn;
                 pointerPB.Checked = false;
@@ -1074,9 +1074,9 @@ namespace Analysis
         /// <summary>
         /// zoomOutPB_CheckedChanged.
         /// </summary>
-        private void zoomOutPB_CheckedChanged(object e, EventArgs m)
+        private void zoomOutPB_CheckedChanged(object sender, EventArgs e)
         {
-            if (((ToolStripButton)e)?.Checked == true)
+            if (((ToolStripButton)sender)?.Checked == true)
             {
                 winChartViewer1.MouseUsage = WinChartMouseUsage.ZoomOut;
                 zoomInPB.Checked = false;
@@ -1087,7 +1087,7 @@ namespace Analysis
         /// <summary>
         /// OnToolStripComboBoxFactType_SelectedIndexChanged.
         /// </summary>
-        private void OnToolStripComboBoxFactType_SelectedIndexChanged(object e, EventArgs m)
+        private void OnToolStripComboBoxFactType_SelectedIndexChanged(object sender, EventArgs e)
         {
             DrawChart(winChartViewer1);
         }
@@ -1095,7 +1095,7 @@ namespace Analysis
         /// <summary>
         /// exportButton_Click.
         /// </summary>
-        private void exportButton_Click(object e, EventArgs m)
+        private void exportButton_Click(object sender, EventArgs e)
         {
             // save file
             var fd = new SaveFileDialog
@@ -1111,7 +1111,7 @@ namespace Analysis
         /// <summary>
         /// OnScroolBar_ValueChanged.
         /// </summary>
-        private void OnScroolBar_ValueChanged(object e, EventArgs m)
+        private void OnScroolBar_ValueChanged(object sender, EventArgs e)
         {
             if (!winChartViewer1.IsInViewPortChangedEvent)
             {

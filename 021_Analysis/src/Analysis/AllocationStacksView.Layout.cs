@@ -173,7 +173,7 @@ namespace Analysis
         }
 
         // Adjusts each panel Size after the Form Size was adjusted
-        private void LayoutPanels(object e, EventArgs m)
+        private void LayoutPanels(object sender, EventArgs e)
         {
             // Each size here is derived from the one set just before it, so reordering these lines
             // would size the tabs from stale panel sizes.

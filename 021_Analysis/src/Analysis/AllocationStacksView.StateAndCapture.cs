@@ -379,7 +379,7 @@ namespace Analysis
       this.displayDepth = 0;
     }
 
-    private void OnCaptureInstancesCheckedChanged(object e, EventArgs m)
+    private void OnCaptureInstancesCheckedChanged(object sender, EventArgs e)
     {
       if (this.captureInstancesButton.Checked)
       {
@@ -505,19 +505,19 @@ namespace Analysis
       return result;
     }
 
-    private void OnRefreshClick(object e, EventArgs m)
+    private void OnRefreshClick(object sender, EventArgs e)
     {
-      this.RefreshTypesTree(e, m);
+      this.RefreshTypesTree(sender, e);
     }
 
-    private void OnSettingsClick(object e, EventArgs m)
+    private void OnSettingsClick(object sender, EventArgs e)
     {
       this.host.ShowSettings();
     }
 
-    private void OnClearFilterClick(object e, EventArgs m)
+    private void OnClearFilterClick(object sender, EventArgs e)
     {
-      this.OnFilterTextCleared(e, m);
+      this.OnFilterTextCleared(sender, e);
     }
 
     private void OnCollapsiblePanelExpandCollapse(object

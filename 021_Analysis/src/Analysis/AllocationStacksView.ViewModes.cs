@@ -14,12 +14,12 @@ namespace Analysis
 		/// <summary>
 		/// Clearing the cached type list makes the next row update build it again.
 		/// </summary>
-		private void OnCacheInvalidated(object e, EventArgs m)
+		private void OnCacheInvalidated(object sender, EventArgs e)
 		{
 			filteredTypes = (null);
 			ProcessTree.UpdateRows();
 		}
-		private void OnFlatModeChanged(object e, EventArgs m)
+		private void OnFlatModeChanged(object sender, EventArgs e)
 		{
 			if (captureInstancesButton.Checked)
 				OnObjectListChanged(null, null);
@@ -30,7 +30,7 @@ namespace Analysis
 		/// Ignored when tree mode is already active. Otherwise the secondary container is moved
 		/// back into the details tab and the details tab is re-added if it was removed.
 		/// </summary>
-		private void OnHierarchyClicked(object e, EventArgs m)
+		private void OnHierarchyClicked(object sender, EventArgs e)
 		{
 			if (expandAllButton.Checked)
 			{
@@ -54,7 +54,7 @@ namespace Analysis
 		/// Ignored when table mode is already active; the secondary container moves out of the
 		/// details tab to fill the main panel.
 		/// </summary>
-		private void OnTableClicked(object e, EventArgs m)
+		private void OnTableClicked(object sender, EventArgs e)
 		{
 			if (collapseAllButton.Checked)
 			{

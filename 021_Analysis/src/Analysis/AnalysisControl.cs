@@ -241,7 +241,7 @@ namespace Analysis {
             ZoomIn(null, null);
         }
 
-        private void ZoomOut(object e, EventArgs m)
+        private void ZoomOut(object sender, EventArgs e)
         {
             // Each step changes zoom by 0.1 and is clamped to 0.5 at the low end. Repeated
             // floating-point steps can drift slightly, which the clamp and the N0 label hide.
@@ -251,7 +251,7 @@ namespace Analysis {
             SyncZoomTrackBar();
         }
 
-        private void ZoomIn(object e, EventArgs m) {
+        private void ZoomIn(object sender, EventArgs e) {
             // The upper clamp of 2.0 matches the top end of the slider mapping.
             PercentageZoom += 0.1;
             PercentageZoom = Math.Min(2.0, PercentageZoom);
@@ -286,7 +286,7 @@ namespace Analysis {
             this.zoomTrackBar.ValueChanged += this.OnZoomTrackChanged;
         }
 
-        private void OnZoomTrackChanged(object e, EventArgs m) {
+        private void OnZoomTrackChanged(object sender, EventArgs e) {
             // This is the inverse of SyncZoomTrackBar: 30 gives (50 + 30) / 100 = 0.8, and 75
             // gives (100 + 25 / 50 * 100) / 100 = 1.5. The slider range therefore limits zoom to
             // 0.5..2.0, the same limits the wheel applies.
@@ -332,24 +332,24 @@ namespace Analysis {
             CommonTools.ForwardCellData(e);
         }
 
-        private void HandleGetBinding(object e, Infralution.Controls.VirtualTree.GetBindingEventArgs m)
+        private void HandleGetBinding(object sender, Infralution.Controls.VirtualTree.GetBindingEventArgs e)
         {
             try
             {
                 // The binding is cleared first so that every other row, and any row that throws,
                 // falls back to the default binding.
-                m.RowBinding = null;
-                if (m.Row.Item is FunctionRowItem)
+                e.RowBinding = null;
+                if (e.Row.Item is FunctionRowItem)
                 {
-                    IList chiildItems = m.Row.ChildItems;
+                    IList chiildItems = e.Row.ChildItems;
                     if (chiildItems != null && chiildItems.Count >= 1)
                     {
                         // Rows that have children get a height scaled with zoom plus 4 pixels of
                         // padding. With a 15-pixel font at 1.5 zoom this gives 4 + 22.5 = 26.5,
                         // which is truncated to 26.
                         double height = 4 + Options.PresentationFont.Height * PercentageZoom;
-                        m.RowBinding = (Infralution.Controls.VirtualTree.RowBinding)CommonTools.LightGrayBinding;
-                        m.RowBinding.Height = (int)height;
+                        e.RowBinding = (Infralution.Controls.VirtualTree.RowBinding)CommonTools.LightGrayBinding;
+                        e.RowBinding.Height = (int)height;
                     }
                 }
             }

@@ -98,7 +98,7 @@ namespace Analysis
         /// The chart update is queued on the thread pool so that a selection change does not block
         /// the UI thread.
         /// </summary>
-        private void virtualTreeExGC_SelectionChanged(object e, System.EventArgs m)
+        private void virtualTreeExGC_SelectionChanged(object sender, System.EventArgs e)
         {
             bool ret = ThreadPool.QueueUserWorkItem(UpdateChartSelection);
         }

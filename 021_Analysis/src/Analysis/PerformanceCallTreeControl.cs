@@ -51,7 +51,7 @@ namespace Analysis
 			contributorsExpandCollapsePanel.IsExpanded = true;
 		}	
 
-		private void PerformanceCallTreeControl_SizeChanged(object e, EventArgs m)
+		private void PerformanceCallTreeControl_SizeChanged(object sender, EventArgs e)
 		{
 			// Below 300 px, the contributors pane is collapsed so that the tree keeps usable
 			// space.
@@ -1189,12 +1189,12 @@ namespace Analysis
 		}
 		#endregion Form Designer Field
 
-		private void ToolStripTextBoxPerformanceEventsFilter_TextChanged(object e, EventArgs m)
+		private void ToolStripTextBoxPerformanceEventsFilter_TextChanged(object sender, EventArgs e)
 		{
-			OnFilterTextChanged(e, m);
+			OnFilterTextChanged(sender, e);
 		}
 
-		private void ToolStripButtonPerformanceFocusApply_Click(object e, EventArgs m)
+		private void ToolStripButtonPerformanceFocusApply_Click(object sender, EventArgs e)
 		{
 			// Lowercases the mask and ensures it ends in exactly one '*'. For example, "MyApp.**"
 			// becomes "myapp.*", and empty text becomes "*".

@@ -11,12 +11,12 @@ namespace Pelreza.RuntimeAnalyzer
 {
     public partial class Options : System.Windows.Forms.Form
 	{
-        private void SelectMainTab(object e, LinkLabelLinkClickedEventArgs m)
+        private void SelectMainTab(object sender, LinkLabelLinkClickedEventArgs e)
 		{
             mainTabs.SelectedTab = displayTab;
 		}
 
-        private void AddFolderToPathList(object e, System.EventArgs m)
+        private void AddFolderToPathList(object sender, System.EventArgs e)
 		{
 			FolderBrowserDialog dialog = new FolderBrowserDialog();
             if (dialog.ShowDialog()==DialogResult.OK)
@@ -40,7 +40,7 @@ namespace Pelreza.RuntimeAnalyzer
             }
 		}
 
-        private void BrowseForSourceFolder(object e, System.EventArgs m)
+        private void BrowseForSourceFolder(object sender, System.EventArgs e)
         {
 			FolderBrowserDialog dialog = new FolderBrowserDialog();
             if (dialog.ShowDialog() == DialogResult.OK)
@@ -49,7 +49,7 @@ namespace Pelreza.RuntimeAnalyzer
             }
         }
 
-        private void BrowseForDbgHelpFile(object e, System.EventArgs m)
+        private void BrowseForDbgHelpFile(object sender, System.EventArgs e)
         {
 			OpenFileDialog dialog = new OpenFileDialog();
             string s = debugHelpDllPathTextBox.Text;
@@ -67,7 +67,7 @@ namespace Pelreza.RuntimeAnalyzer
             }
         }
 
-        private void ConfirmOptions(object e, System.EventArgs m)
+        private void ConfirmOptions(object sender, System.EventArgs e)
 		{
             // Settings are written before the output folder is checked, so they stay saved even
             // when creating the folder fails and the dialog remains open.
@@ -94,7 +94,7 @@ namespace Pelreza.RuntimeAnalyzer
 			Close();
         }
 
-        private void CancelOptions(object e, System.EventArgs m)
+        private void CancelOptions(object sender, System.EventArgs e)
 		{
 			DialogResult = DialogResult.Cancel;
             // Copies the current values into the Saved* fields when the dialog is cancelled.
@@ -105,7 +105,7 @@ namespace Pelreza.RuntimeAnalyzer
 
         }
 
-        private void BrowseForDirectory(object e, System.EventArgs m)
+        private void BrowseForDirectory(object sender, System.EventArgs e)
         {
 			FolderBrowserDialog dialog = new FolderBrowserDialog();
             if (dialog.ShowDialog() == DialogResult.OK)
@@ -115,7 +115,7 @@ namespace Pelreza.RuntimeAnalyzer
 
         }
 
-	private void UpdateCaptureControlsEnabled(object e, System.EventArgs m)
+	private void UpdateCaptureControlsEnabled(object sender, System.EventArgs e)
 	{
 		privacyLink.Enabled = CaptureNativeFunctions;
 		getModuleLoadTriggerStacksCheckBox.Enabled = getModuleLoadApisCheckBox.Checked;
@@ -132,17 +132,17 @@ namespace Pelreza.RuntimeAnalyzer
 		getGcDetailsCheckBox.Enabled = captureSqlCheck.Checked;
 	}
 
-        private void SyncNativeFunctionsEnabled(object e, System.EventArgs m)
+        private void SyncNativeFunctionsEnabled(object sender, System.EventArgs e)
         {
             getModuleLoadTriggerStacksCheckBox.Enabled=getModuleLoadApisCheckBox.Checked;
         }
 
-        private void SyncSecondaryCaptureEnabled(object e, System.EventArgs m)
+        private void SyncSecondaryCaptureEnabled(object sender, System.EventArgs e)
         {
             exportCsvCheck.Enabled=exportXmlCheck.Checked;
         }
 
-        private void UpdateNumericStateFromCheckboxes(object e, System.EventArgs m)
+        private void UpdateNumericStateFromCheckboxes(object sender, System.EventArgs e)
         {
             colorRowsCheck.Enabled = getSocketApisCheckBox.Checked;  
             alertOnSlowCheck.Enabled = getSocketApisCheckBox.Checked;
@@ -150,27 +150,27 @@ namespace Pelreza.RuntimeAnalyzer
                  alertOnSlowCheck.Checked;
         }
 
-        private void SyncMemoryOptionEnabled(object e, System.EventArgs m)
+        private void SyncMemoryOptionEnabled(object sender, System.EventArgs e)
         {
             getDebugTriggerStacksCheckBox.Enabled=exportJsonCheck.Checked;
         }
 
-        private void SyncSystemSubOptionEnabled(object e, System.EventArgs m)
+        private void SyncSystemSubOptionEnabled(object sender, System.EventArgs e)
         {
             getWindowTriggerStacksCheckBox.Enabled=getWindowApisCheckBox.Checked; 
         }
 
-        private void SyncPerformanceSubOptionEnabled(object e, System.EventArgs m)
+        private void SyncPerformanceSubOptionEnabled(object sender, System.EventArgs e)
         {
             getJitEventsTriggerStacksCheckBox.Enabled=getJitEventsCheckBox.Checked;
         }
 
-        private void SyncExceptionsSubOptionEnabled(object e, System.EventArgs m)
+        private void SyncExceptionsSubOptionEnabled(object sender, System.EventArgs e)
         {
 			autoScrollCheck.Enabled=compactViewCheck.Checked;
         }
 
-        private void UpdateTreeLabelState(object e, System.EventArgs m)
+        private void UpdateTreeLabelState(object sender, System.EventArgs e)
         {
             getNativeMemoryTriggerStacksCheckBox.Enabled=memoryRadio.Checked;  
             System.Windows.Forms.Label t1label=heightLabel;
@@ -185,7 +185,7 @@ namespace Pelreza.RuntimeAnalyzer
 
         }
 
-        private void SyncTreeLabelEnabled(object e, System.EventArgs m)
+        private void SyncTreeLabelEnabled(object sender, System.EventArgs e)
         {
             heightLabel.Enabled=getNativeMemoryTriggerStacksCheckBox.Checked;
             getNativeMemoryTriggerStacksLowerLimitNumeric.Enabled=heightLabel.Enabled;
@@ -194,7 +194,7 @@ namespace Pelreza.RuntimeAnalyzer
 
         }
 
-        private void UpdateStackOptionsEnabled(object e, System.EventArgs m)
+        private void UpdateStackOptionsEnabled(object sender, System.EventArgs e)
         {
             exportCsvCheck.Enabled = exportXmlCheck.Checked;
             getIoIncludeDataCheckBox.Enabled = exportXmlCheck.Checked;
@@ -202,14 +202,14 @@ namespace Pelreza.RuntimeAnalyzer
             getIoDataLimitNumeric.Enabled = (exportXmlCheck.Checked && getIoIncludeDataCheckBox.Checked);           
         }
 
-        private void UpdateNumericEnabledIfBothChecked(object e, System.EventArgs m)
+        private void UpdateNumericEnabledIfBothChecked(object sender, System.EventArgs e)
         {
             colorRowsCheck.Enabled = getSocketApisCheckBox.Checked;
             alertOnSlowCheck.Enabled = getSocketApisCheckBox.Checked;
             getSocketsDataLimitNumeric.Enabled = (getSocketApisCheckBox.Checked && alertOnSlowCheck.Checked);          
         }
 
-        private void UpdateSecondaryNumericEnabled(object e, System.EventArgs m)
+        private void UpdateSecondaryNumericEnabled(object sender, System.EventArgs e)
         {
             alertOnErrorCheck.Enabled = alertOnLeakCheck.Checked;
             getRegistryIncludeDataCheckBox.Enabled = alertOnLeakCheck.Checked;
@@ -217,18 +217,18 @@ namespace Pelreza.RuntimeAnalyzer
                  getRegistryIncludeDataCheckBox.Checked;
         }
 
-        private void SyncPrimaryNumericEnabled(object e, System.EventArgs m)
+        private void SyncPrimaryNumericEnabled(object sender, System.EventArgs e)
         {
             // The chained assignment gives the numeric field and the label the same state.
             getSocketsDataLimitNumeric.Enabled = timeoutLabel.Enabled = alertOnSlowCheck.Checked;
         }
 
-        private void SyncStackOptionEnabled(object e, System.EventArgs m)
+        private void SyncStackOptionEnabled(object sender, System.EventArgs e)
         {
             getIoDataLimitNumeric.Enabled = threadLabel.Enabled = getIoIncludeDataCheckBox.Checked;
         }
 
-        private void UpdateSecondaryLabelState(object e, System.EventArgs m)
+        private void UpdateSecondaryLabelState(object sender, System.EventArgs e)
         {
             NumericUpDown c1 = getRegistryDataLimitNumeric;
             Label c2 = maxItemsLabel;          
@@ -240,29 +240,29 @@ namespace Pelreza.RuntimeAnalyzer
 
         }
 
-        private void SyncGcOptionEnabled(object e, System.EventArgs m)
+        private void SyncGcOptionEnabled(object sender, System.EventArgs e)
         {
             captureHttpCheck.Enabled=captureFileCheck.Checked;
 
         }
 
-        private void SyncGcDetailsEnabled(object e, System.EventArgs m)
+        private void SyncGcDetailsEnabled(object sender, System.EventArgs e)
         {
             getGcEventsTriggerStacksCheckBox.Enabled=captureSqlCheck.Checked;  
         }
 
-        private void SyncTriggerStackEnabled(object e, System.EventArgs m)
+        private void SyncTriggerStackEnabled(object sender, System.EventArgs e)
         {
             intervalTextBox.Enabled=topmostCheck.Checked;
         }
 
-        private void SyncLocksAndJitEnabled(object e, System.EventArgs m)
+        private void SyncLocksAndJitEnabled(object sender, System.EventArgs e)
         {
             getGcEventsTriggerStacksCheckBox.Enabled=captureSqlCheck.Checked;
             getGcDetailsCheckBox.Enabled=captureSqlCheck.Checked;             
         }
 
-        private void UpdateSocketOptionsEnabled(object e, System.EventArgs m)
+        private void UpdateSocketOptionsEnabled(object sender, System.EventArgs e)
         {
             getLockTriggerStacksCheckBox.Enabled=getLockApisCheckBox.Checked;
             getLockDurationLowerLimitNumeric.Enabled=intervalLabel.Enabled=getLockApisCheckBox.Checked;
@@ -270,7 +270,7 @@ namespace Pelreza.RuntimeAnalyzer
 
         }
 
-        private void SaveNativeFunctionSelection(object e, System.EventArgs m)
+        private void SaveNativeFunctionSelection(object sender, System.EventArgs e)
         {
 
             // Stored as the combo's index written as a string, not as the item text.
@@ -280,7 +280,7 @@ namespace Pelreza.RuntimeAnalyzer
 
         }
 
-        private void SwitchToPerformanceMode(object e, System.EventArgs m)
+        private void SwitchToPerformanceMode(object sender, System.EventArgs e)
         {
             // This handler fires for both checking and unchecking, so only the radio that became
             // checked sets up the layout. UpdateTreeLabelState still runs in either case.
@@ -316,7 +316,7 @@ namespace Pelreza.RuntimeAnalyzer
             UpdateTreeLabelState(null,null);
         }
 
-        private void SwitchToSystemMode(object e, System.EventArgs m)
+        private void SwitchToSystemMode(object sender, System.EventArgs e)
         {
             if (systemEventsRadioButton.Checked)
             {
@@ -346,7 +346,7 @@ namespace Pelreza.RuntimeAnalyzer
             UpdateTreeLabelState(null, null);
         }
 
-        private void SwitchToMemoryMode(object e, System.EventArgs m)
+        private void SwitchToMemoryMode(object sender, System.EventArgs e)
         {
             if (memoryRadio.Checked)
             {
@@ -378,7 +378,7 @@ namespace Pelreza.RuntimeAnalyzer
             UpdateTreeLabelState(null, null);
         }
 
-        private void SwitchToExceptionsMode(object e, System.EventArgs m)
+        private void SwitchToExceptionsMode(object sender, System.EventArgs e)
         {
             if (sortDescRadio.Checked)
             {
@@ -448,7 +448,7 @@ namespace Pelreza.RuntimeAnalyzer
             }
         }
 
-        private void SaveSettingsAs(object e, System.EventArgs m)
+        private void SaveSettingsAs(object sender, System.EventArgs e)
         {
             SaveFileDialog m_dlg = new SaveFileDialog();
             m_dlg.InitialDirectory = PathUtils.LocalDir;
