@@ -70,9 +70,9 @@ namespace Analysis
 				context.progress.SetProgress((double)processed / (double)total);
 			}
 
-			internal bool IsNotExcluded(ISimpleNode e)
+			internal bool IsNotExcluded(ISimpleNode node)
 			{
-				return !excluded.Contains(e.ObjectAddress);
+				return !excluded.Contains(node.ObjectAddress);
 			}
 		}
 
@@ -92,14 +92,14 @@ namespace Analysis
 
 			public AllocationStacksView Owner;
 
-			internal void CollectNode(ISimpleNode e)
+			internal void CollectNode(ISimpleNode node)
 			{
 				Interlocked.Increment(ref processed);
 				AllocationSiteRef site = null;
 				ObjectNodeMap table = Owner.allocationData.rootSummary;
 				if (table != null)
 				{
-					bool found = table.TryGetValue((long)e.ObjectAddress, out site);
+					bool found = table.TryGetValue((long)node.ObjectAddress, out site);
 				}
 				// The same inclusive window rule as FilterSnapshotEntry; nodes without a recorded
 				// site are kept.
@@ -122,7 +122,7 @@ namespace Analysis
 					DateTime timestamp = Owner.host.UserEventMarksProvider.GetTimeStampByTickCount(site.TickCount);
 					timestamps.Add(timestamp);
 				}
-				nodes.Add(e);
+				nodes.Add(node);
 				// Nodes rejected by the window return before this line, so progress moves only for
 				// kept nodes, although processed counts every node.
 				progress.SetProgress((double)processed / total);
@@ -181,10 +181,10 @@ namespace Analysis
 			/// <summary>
 			/// Keeps only the pending nodes whose full path equals the root site's path.
 			/// </summary>
-			internal void ProcessRootSite(IRootSiteStat e)
+			internal void ProcessRootSite(IRootSiteStat stat)
 			{
 				List<ISimpleNode> list = new List<ISimpleNode>();
-				List<ISimpleNode> sitePath = Owner.analysisSession.GetRootSite(e.SiteId).TypeRefPath;
+				List<ISimpleNode> sitePath = Owner.analysisSession.GetRootSite(stat.SiteId).TypeRefPath;
 				for (int num = 0; num < pendingNodes.Count; num++)
 				{
 					ISimpleNode simpleNode = pendingNodes[num];

@@ -22,7 +22,7 @@ namespace Analysis
     ITimelineView,
     IDisposable
   {
-    private void SortTypeStatistics(List<TypeStatistics> e)
+    private void SortTypeStatistics(List<TypeStatistics> statistics)
     {
       // All comparers share this one instance, so the direction set below applies to whichever
       // column is chosen.
@@ -36,91 +36,91 @@ namespace Analysis
       switch (ProcessTree.SortColumn.Name)
       {
         case "columnManagedObjectsNumberOfBadDictionaryDistribution":
-          e.Sort(m.CompareWarnings);
+          statistics.Sort(m.CompareWarnings);
           return;
         case "columnManagedObjectsNumberOfEventHandlerDirectRooted":
-          e.Sort(m.CompareEventHandlerRoots);
+          statistics.Sort(m.CompareEventHandlerRoots);
           return;
         case "columnManagedObjectsType":
-          e.Sort(m.CompareTypeNames);
+          statistics.Sort(m.CompareTypeNames);
           return;
         // Size, count and retained sorts also switch on a matching secondary column; the other
         // cases leave column activation untouched.
         case "columnManagedObjectsSize":
-          e.Sort(m.CompareTotalSize);
+          statistics.Sort(m.CompareTotalSize);
           gcRootsColumn.Active = true;
           return;
         case "columnManagedObjectsDeltaSize":
-          e.Sort(m.CompareLiveSize);
+          statistics.Sort(m.CompareLiveSize);
           gcRootsColumn.Active = true;
           return;
         case "columnManagedObjectsRetainSize":
-          e.Sort(m.CompareRetainedSize);
+          statistics.Sort(m.CompareRetainedSize);
           stackColumn.Active = true;
           return;
         case "columnManagedObjectsDeltaRetainSize":
-          e.Sort(m.CompareAllocatedSize);
+          statistics.Sort(m.CompareAllocatedSize);
           stackColumn.Active = true;
           return;
         case "columnManagedObjectsMinSize":
-          e.Sort(m.CompareMinSize);
+          statistics.Sort(m.CompareMinSize);
           return;
         case "columnManagedObjectsMaxSize":
-          e.Sort(m.CompareMaxSize);
+          statistics.Sort(m.CompareMaxSize);
           return;
         case "columnManagedObjectsLOHSize":
-          e.Sort(m.CompareLohSize);
+          statistics.Sort(m.CompareLohSize);
           return;
         case "columnManagedObjectsDeltaLOHSize":
-          e.Sort(m.CompareGcSize);
+          statistics.Sort(m.CompareGcSize);
           return;
         case "columnManagedObjectsCount":
-          e.Sort(m.CompareCount);
+          statistics.Sort(m.CompareCount);
           gcRootsSizeColumn.Active = true;
           return;
         case "columnManagedObjectsDeltaCount":
-          e.Sort(m.CompareLiveCount);
+          statistics.Sort(m.CompareLiveCount);
           gcRootsSizeColumn.Active = true;
           return;
         case "columnManagedObjectsRetainCount":
-          e.Sort(m.CompareRetainedCount);
+          statistics.Sort(m.CompareRetainedCount);
           stackSizeColumn.Active = true;
           return;
         case "columnManagedObjectsDeltaRetainCount":
-          e.Sort(m.CompareRetainedCountCopy);
+          statistics.Sort(m.CompareRetainedCountCopy);
           stackSizeColumn.Active = true;
           return;
         case "columnManagedObjectsDisposeCounts":
-          e.Sort(m.CompareDisposeCounts);
+          statistics.Sort(m.CompareDisposeCounts);
           return;
         case "columnManagedObjectsDisposeLeaks":
-          e.Sort(m.CompareDisposesLeaks);
+          statistics.Sort(m.CompareDisposesLeaks);
           return;
         case "columnManagedObjectsGen2Size":
-          e.Sort(m.CompareGen2Size);
+          statistics.Sort(m.CompareGen2Size);
           stackSizeColumn.Active = true;
           return;
         case "columnManagedObjectsGen1Size":
-          e.Sort(m.CompareGen1Size);
+          statistics.Sort(m.CompareGen1Size);
           return;
         case "columnManagedObjectsGen0Size":
-          e.Sort(m.CompareGen0Size);
+          statistics.Sort(m.CompareGen0Size);
           return;
         case "columnManagedObjectsLOHCount":
-          e.Sort(m.CompareLohCount);
+          statistics.Sort(m.CompareLohCount);
           return;
         case "columnManagedObjectsDeltaLOHCount":
-          e.Sort(m.CompareGcCount);
+          statistics.Sort(m.CompareGcCount);
           return;
         case "columnManagedObjectsGen2Count":
-          e.Sort(m.CompareGen2Count);
+          statistics.Sort(m.CompareGen2Count);
           stackSizeColumn.Active = true;
           return;
         case "columnManagedObjectsGen1Count":
-          e.Sort(m.CompareGen1Count);
+          statistics.Sort(m.CompareGen1Count);
           return;
         case "columnManagedObjectsGen0Count":
-          e.Sort(m.CompareGen0Count);
+          statistics.Sort(m.CompareGen0Count);
           return;
       }
     }
@@ -130,9 +130,9 @@ namespace Analysis
     /// rebuilds its own, and only then are the two merged, so both lists reflect current data
     /// before rows are refreshed.
     /// </summary>
-    internal void SetCompareView(AllocationStacksView e)
+    internal void SetCompareView(AllocationStacksView view)
     {
-      this.parentView = e;
+      this.parentView = view;
       this.filteredTypes = null;
       this.baselineInfo = null;
       this.BuildFilteredTypes();
@@ -154,7 +154,7 @@ namespace Analysis
     /// types become new empty rows carrying just the baseline, so a type that vanished still shows
     /// up with its old numbers.
     /// </summary>
-    private void MergeBaselineTypes(List<TypeStatistics> e)
+    private void MergeBaselineTypes(List<TypeStatistics> baseline)
     {
       Dictionary<string, TypeStatistics> dictionary =
         new Dictionary<string, TypeStatistics>();
@@ -166,7 +166,7 @@ namespace Analysis
       }
 
       List<TypeStatistics> list = new List<TypeStatistics>();
-      foreach (TypeStatistics baselineStats in e)
+      foreach (TypeStatistics baselineStats in baseline)
       {
         TypeStatistics existing;
         if (dictionary.TryGetValue(baselineStats.TypeName, out existing))
@@ -188,19 +188,19 @@ namespace Analysis
       this.filteredTypes.AddRange(list);
     }
 
-    internal void ApplyOptions(Options e)
+    internal void ApplyOptions(Options options)
     {
-      this.UpdateLayoutForOptions(e);
+      this.UpdateLayoutForOptions(options);
       ToolStripContentPanel contentPanel = this.toolStripContainerManagedObjectTypeContributors.ContentPanel;
-      this.captureInstancesButton.Checked = e.CaptureManagedObjectInstances;
+      this.captureInstancesButton.Checked = options.CaptureManagedObjectInstances;
       // The two early returns skip the panel swap when the content panel already holds the tree
       // for the requested mode, avoiding a redundant reload of the selection.
-      if (e.CaptureManagedObjectInstances && contentPanel.Controls.Contains(this.ThreadTree))
+      if (options.CaptureManagedObjectInstances && contentPanel.Controls.Contains(this.ThreadTree))
       {
         return;
       }
 
-      if (!e.CaptureManagedObjectInstances && contentPanel.Controls.Contains(this.ModuleTree))
+      if (!options.CaptureManagedObjectInstances && contentPanel.Controls.Contains(this.ModuleTree))
       {
         return;
       }
@@ -208,7 +208,7 @@ namespace Analysis
       // Layout is suspended while views are reordered so the panel repaints once after Resume
       // instead of per change.
       ControlUtilities.Suspend(contentPanel);
-      if (e.CaptureManagedObjectInstances)
+      if (options.CaptureManagedObjectInstances)
       {
         this.panelReferencedByInstances.BringToFront();
         this.panelReferencedByRoots.SendToBack();
@@ -252,11 +252,11 @@ namespace Analysis
       this.ProcessTree.EndInit();
     }
 
-    private void UpdateLayoutForOptions(Options e)
+    private void UpdateLayoutForOptions(Options options)
     {
       // Packs the two capture flags into a bit value (roots 2, stacks 4); e.g. both on gives 6,
       // and an unchanged value skips the relayout.
-      int num = (e.CaptureGcRoots ? 2 : 0) + (e.CaptureManagedAllocationStacks ? 4 : 0);
+      int num = (options.CaptureGcRoots ? 2 : 0) + (options.CaptureManagedAllocationStacks ? 4 : 0);
       if (num == this.layoutFlags)
       {
         return;
@@ -272,7 +272,7 @@ namespace Analysis
         this.collapsedHeight = contentPanel.Height / 2;
       }
 
-      if (e.CaptureGcRoots)
+      if (options.CaptureGcRoots)
       {
         this.collapsiblePanel.IsExpanded = true;
       }
@@ -284,19 +284,19 @@ namespace Analysis
       ControlUtilities.Resume(contentPanel);
     }
 
-    private void ResetSummaryTree(HeapSnapshot e)
+    private void ResetSummaryTree(HeapSnapshot snapshot)
     {
       this.SummaryTree.SelectedItem = null;
       this.SummaryTree.DataSource = new List<AllocationSite>();
     }
 
-    private void LoadAllocationData(HeapSnapshot e)
+    private void LoadAllocationData(HeapSnapshot snapshot)
     {
       this.baselineInfo = null;
       this.filteredTypes = null;
-      this.allocationData = e;
+      this.allocationData = snapshot;
       this.ProcessTree.SelectedItem = null;
-      this.ProcessTree.DataSource = e.classStats;
+      this.ProcessTree.DataSource = snapshot.classStats;
     }
 
     private void ClearTrees()

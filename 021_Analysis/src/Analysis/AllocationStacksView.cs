@@ -348,9 +348,9 @@ namespace Analysis
 		/// <summary>
 		/// Resolves the node's StackId to its list of functions through the host's function map.
 		/// </summary>
-		private List<FunctionInfo> GetFunctionInfos(ObjectDetailsNode e)
+		private List<FunctionInfo> GetFunctionInfos(ObjectDetailsNode node)
 		{
-			var stackAsFiList = allocationData.GetAllocationStack(e.Id,
+			var stackAsFiList = allocationData.GetAllocationStack(node.Id,
 				host.FunctionInfoMap);
 			return stackAsFiList;
 		}

@@ -32,9 +32,9 @@ namespace Analysis
 
 		private System.Windows.Forms.ComboBox comboBoxEnd;
 
-		public AllocationTimeFilterForm(IAnalysisContext e)
+		public AllocationTimeFilterForm(IAnalysisContext context)
 		{
-			AnalyzerSession = e;
+			AnalyzerSession = context;
 			InitializeComponent();
 			// Selecting index 0 fires OnTypeSelectedIndexChanged before SetTimeRange can run, so
 			// OnLoad calls it again with the values set by then.

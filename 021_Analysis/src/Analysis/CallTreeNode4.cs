@@ -733,9 +733,9 @@ namespace Analysis
             });
         }
 
-        public void AddChild(IParentTreeNode e)
+        public void AddChild(IParentTreeNode child)
         {
-            this.AttachChild(e);
+            this.AttachChild(child);
         }
 
         /// <summary>
@@ -744,10 +744,10 @@ namespace Analysis
         /// stack. A duplicate key folds the child's times into the existing node, except for a
         /// FunctionRowItem, which is dropped.
         /// </summary>
-        internal void AttachChild(IParentTreeNode e)
+        internal void AttachChild(IParentTreeNode child)
         {
-            CallTreeReference m = e as CallTreeReference;
-            object key = e.LocatorInfo;
+            CallTreeReference m = child as CallTreeReference;
+            object key = child.LocatorInfo;
             if (((m != null) ? m.ReferredNode : null) != null)
             {
                 if (((m != null) ? m.ReferredNode.LocatorInfo : null) != null)
@@ -759,18 +759,18 @@ namespace Analysis
             {
                 if (!this.LocatorInfo2ChildNodes.ContainsKey(key))
                 {
-                    this.LocatorInfo2ChildNodes[key] = e;
+                    this.LocatorInfo2ChildNodes[key] = child;
                 }
                 else
                 {
-                    if (!(e is FunctionRowItem))
+                    if (!(child is FunctionRowItem))
                     {
                         CallTreeNode4 local2 = this.LocatorInfo2ChildNodes[key] as CallTreeNode4;
                         if (local2 == null)
                         {
                             return;
                         }
-                        local2.AccumulateFrom(e as CallTreeNode4, false);
+                        local2.AccumulateFrom(child as CallTreeNode4, false);
                     }
                 }
             }
@@ -993,7 +993,7 @@ namespace Analysis
         /// function creates the summary node. Later references are wrapped in a caller node with
         /// LocatorInfo(0, "0"), and the summary's thread id drops to 0 once threads differ.
         /// </summary>
-        public void Accept(CallTreeReference e)
+        public void Accept(CallTreeReference reference)
         {
             CallTreeNode4 node = null;
             bool flag = false;
@@ -1001,7 +1001,7 @@ namespace Analysis
             {
                 KeyValuePair<object, IParentTreeNode> keyValuePair = pair;
                 LocatorInfo key = keyValuePair.Key as LocatorInfo;
-                if ((e.LocatorInfo != null) && ((key != null) && key.FunctionInfo.EqualsTo(e.LocatorInfo.FunctionInfo)))
+                if ((reference.LocatorInfo != null) && ((key != null) && key.FunctionInfo.EqualsTo(reference.LocatorInfo.FunctionInfo)))
                 {
                     flag = true;
                     node = keyValuePair.Value as ThreadSummaryNode;
@@ -1012,49 +1012,49 @@ namespace Analysis
             {
                 node = new ThreadSummaryNode
                 {
-                    LocatorInfo = e.LocatorInfo,
-                    ThreadId = e.ThreadId
+                    LocatorInfo = reference.LocatorInfo,
+                    ThreadId = reference.ThreadId
                 };
                 this.AddChild(node);
-                node.AddChild(e);
+                node.AddChild(reference);
             }
             else
             {
-                if ((node != null) && (e.ThreadId != node.ThreadId))
+                if ((node != null) && (reference.ThreadId != node.ThreadId))
                 {
                     node.ThreadId = 0L;
                 }
                 CallTreeNode4 caller = new CallTreeNode4
                 {
-                    LocatorInfo = new LocatorInfo(0L, "0") { FunctionInfo = e.LocatorInfo.FunctionInfo },
-                    OwnClockTime = e.OwnClockTime,
-                    OwnCpuTime = e.OwnCpuTime,
-                    SampleCount = e.SampleCount,
-                    ThreadId = e.ThreadId
+                    LocatorInfo = new LocatorInfo(0L, "0") { FunctionInfo = reference.LocatorInfo.FunctionInfo },
+                    OwnClockTime = reference.OwnClockTime,
+                    OwnCpuTime = reference.OwnCpuTime,
+                    SampleCount = reference.SampleCount,
+                    ThreadId = reference.ThreadId
                 };
-                caller.ReferenceNode = e.ReferenceNode;
+                caller.ReferenceNode = reference.ReferenceNode;
                 CallTreeReference item = new CallTreeReference(caller)
                 {
-                    ReferredNode = e.ReferredNode
+                    ReferredNode = reference.ReferredNode
                 };
                 CallTreeNode4 local3 = item.ReferredNode;
-                local3.ReferenceNode = e.ReferredNode?.ReferenceNode;
+                local3.ReferenceNode = reference.ReferredNode?.ReferenceNode;
                 node?.AddChild(item);
             }
             if (node != null)
             {
                 // The own wall-clock time is read from the referenced node, while CPU time and
                 // samples are read from e itself.
-                node.OwnClockTime += e.ReferredNode.OwnClockTime;
-                node.OwnCpuTime += e.OwnCpuTime;
-                node.SampleCount += e.SampleCount;
+                node.OwnClockTime += reference.ReferredNode.OwnClockTime;
+                node.OwnCpuTime += reference.OwnCpuTime;
+                node.SampleCount += reference.SampleCount;
                 if (node.ReferenceNode != null)
                 {
-                    if (e.ReferenceNode != null)
+                    if (reference.ReferenceNode != null)
                     {
-                        node.ReferenceNode.OwnClockTime += e.ReferenceNode.OwnClockTime;
-                        node.ReferenceNode.OwnCpuTime += e.ReferenceNode.OwnCpuTime;
-                        node.ReferenceNode.SampleCount += e.ReferenceNode.SampleCount;
+                        node.ReferenceNode.OwnClockTime += reference.ReferenceNode.OwnClockTime;
+                        node.ReferenceNode.OwnCpuTime += reference.ReferenceNode.OwnCpuTime;
+                        node.ReferenceNode.SampleCount += reference.ReferenceNode.SampleCount;
                     }
                 }
             }
@@ -1232,9 +1232,9 @@ namespace Analysis
         /// This sets the parent without registering with it, so the parent's child map is left
         /// unchanged.
         /// </summary>
-        internal void SetParentNode(CallTreeNode4 e)
+        internal void SetParentNode(CallTreeNode4 parent)
         {
-            this.parent = e;
+            this.parent = parent;
         }
 
         public CallTreeNode4 Identity(CallTreeNode4 e)

@@ -50,12 +50,12 @@ namespace Analysis
         public IParentTreeNode Parent { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
         public List<IParentTreeNode> Children => throw new NotSupportedException();
 
-        public void AddChild(IParentTreeNode e)
+        public void AddChild(IParentTreeNode child)
         {
             throw new NotSupportedException();
         }
 
-        public void Accept(CallTreeReference e)
+        public void Accept(CallTreeReference reference)
         {
             throw new NotSupportedException();
         }

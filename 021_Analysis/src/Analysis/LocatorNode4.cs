@@ -67,12 +67,12 @@ namespace Analysis
 
 
 
-        public void AddChild(IParentTreeNode e)
+        public void AddChild(IParentTreeNode child)
         {
             throw new System.NotSupportedException();
         }
 
-        public void Accept(CallTreeReference e)
+        public void Accept(CallTreeReference reference)
         {
             throw new System.NotSupportedException();
         }

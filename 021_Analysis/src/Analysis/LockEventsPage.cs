@@ -95,7 +95,7 @@ namespace Analysis
             host.CommonTools.AdjustReferenceWidthToWindowSize(vteList, columnReferenceWidth);
         }
 
-        protected override void CopyFunctionName(VirtualTreeEx e)
+        protected override void CopyFunctionName(VirtualTreeEx tree)
         {
             IStackInfo lastStackInfo = GetCurrentStackInfo();
             if (lastStackInfo == null)

@@ -53,56 +53,56 @@ namespace Analysis
 
 		internal string Category { get; private set; }
 
-		public void Merge(MemoryRegion2 e)
+		public void Merge(MemoryRegion2 region)
 		{
-			regions.Add(e);
+			regions.Add(region);
 		   
 			// A zero allocation base does not overwrite one already taken from an earlier region.
-			if (e.AllocationBase != 0)
+			if (region.AllocationBase != 0)
 			{
-				AllocationBase = e.AllocationBase;
+				AllocationBase = region.AllocationBase;
 			}
-			if (e.Heap != null) { Heap = e.Heap; }
+			if (region.Heap != null) { Heap = region.Heap; }
 
-			if (e.ClrHeap != null) { ClrHeap = e.ClrHeap; }
-			if (e.ThreadInfo != null) { ThreadInfo = e.ThreadInfo; }
-			if (e.Category != null)
+			if (region.ClrHeap != null) { ClrHeap = region.ClrHeap; }
+			if (region.ThreadInfo != null) { ThreadInfo = region.ThreadInfo; }
+			if (region.Category != null)
 			{
 				// The first non-empty category wins; later ones are ignored.
 				if (string.IsNullOrEmpty(Category))
 				{
-					Category = e.Category;
+					Category = region.Category;
 				}
 			}
-			RegionSize += e.RegionSize;
+			RegionSize += region.RegionSize;
 			// Flags are ORed, so the group shows every bit seen in any member rather than one
 			// region's value.
-			Protect |= e.Protect;
-			State |= e.State;
-			Type |= e.Type;
-			AllocationProtect |= e.AllocationProtect;
+			Protect |= region.Protect;
+			State |= region.State;
+			Type |= region.Type;
+			AllocationProtect |= region.AllocationProtect;
 
-			IsShared |= e.IsShared;
-			ShareCount += e.ShareCount;
+			IsShared |= region.IsShared;
+			ShareCount += region.ShareCount;
 
-			IsImageType |= e.IsImageType;
-			IsMappedFileType |= e.IsMappedFileType;
+			IsImageType |= region.IsImageType;
+			IsMappedFileType |= region.IsMappedFileType;
 
 			// Taken from each region's own rule, so reserved or shared parts add nothing.
-			PrivateSize += e.PrivateSize;
+			PrivateSize += region.PrivateSize;
 			if (string.IsNullOrEmpty(FullPath))
 			{
-				FullPath = e.FullPath;
+				FullPath = region.FullPath;
 			}
 			else
 			{
 				// Distinct paths are appended with a space; a path already contained as a
 				// substring is skipped, so repeats across regions show once.
-				if(e.FullPath != null)
+				if(region.FullPath != null)
 				{
-					if(FullPath.Contains(e.FullPath)==false)
+					if(FullPath.Contains(region.FullPath)==false)
 					{
-						FullPath += " " + e.FullPath;
+						FullPath += " " + region.FullPath;
 					}
 				}
 			}

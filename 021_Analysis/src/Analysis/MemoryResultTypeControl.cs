@@ -148,28 +148,28 @@ namespace Analysis
                 tabControlResults.SelectedTab = value;
             }
         } }
-        public void ApplyOptions(Pelreza.RuntimeAnalyzer.Options e)
+        public void ApplyOptions(Pelreza.RuntimeAnalyzer.Options options)
         {
             if(currentOptions == null)
             {
                 // On the very first call the options object passed in is mutated so managed
                 // instance capture starts off; later calls leave the caller's value untouched.
-                e.CaptureManagedObjectInstances = false;
+                options.CaptureManagedObjectInstances = false;
             }
                
             // A repeated call with equal options returns early, so tabs are not rebuilt and the
             // managed heap view is not reset when nothing changed.
-            if(currentOptions != null && currentOptions.Equals(e))
+            if(currentOptions != null && currentOptions.Equals(options))
             {
                 return;
             }
 
             // Keep a deep clone rather than the caller's reference, so later edits to that object
             // still compare as a change on the next call.
-            currentOptions = e.Clone(true);
+            currentOptions = options.Clone(true);
 
             allocationStacksView.ResetState();
-            allocationStacksView.ApplyOptions(e);
+            allocationStacksView.ApplyOptions(options);
             
             SetZoom(host.PercentageZoom);
 
@@ -185,16 +185,16 @@ namespace Analysis
             // in ShowTabPage always take the add path here.
             tabControlResults.TabPages.Clear();
             
-            ShowTabPage(e.CaptureHeapDetailsFlag, tabPageMemoryOverview);
-            ShowTabPage(e.CaptureMemoryTriggerStacks, tabPageWin32Allocations);
+            ShowTabPage(options.CaptureHeapDetailsFlag, tabPageMemoryOverview);
+            ShowTabPage(options.CaptureMemoryTriggerStacks, tabPageWin32Allocations);
             // Managed heap, threads, exceptions and modules are always shown regardless of capture
             // flags.
             ShowTabPage(true, tabPageManagedObjects);
-            ShowTabPage(e.CaptureGdi32APIs, tabPageGdiObjects);
-            ShowTabPage(e.CaptureMemoryGC, tabPageGC);
-            ShowTabPage(e.CaptureMemoryIo, tabPageFileIO);
-            ShowTabPage(e.CaptureMemorySockets, tabPageNetwork);
-            ShowTabPage(e.CaptureMemoryDebugOutput, tabPageDebugOutput);
+            ShowTabPage(options.CaptureGdi32APIs, tabPageGdiObjects);
+            ShowTabPage(options.CaptureMemoryGC, tabPageGC);
+            ShowTabPage(options.CaptureMemoryIo, tabPageFileIO);
+            ShowTabPage(options.CaptureMemorySockets, tabPageNetwork);
+            ShowTabPage(options.CaptureMemoryDebugOutput, tabPageDebugOutput);
             ShowTabPage(true, tabPageActiveThreads);
             ShowTabPage(true, tabPageExceptions);
             ShowTabPage(true, tabPageModules);
@@ -295,10 +295,10 @@ namespace Analysis
         {
         }
 
-        public void Synchronize(IAnalyzerView2 e)
+        public void Synchronize(IAnalyzerView2 view)
         {
             // Both sides must be this type; any other view type throws an invalid cast.
-            var other = (MemoryResultTypeControl)e;
+            var other = (MemoryResultTypeControl)view;
 
             allocationStacksView.SetCompareView(other
                 .allocationStacksView);

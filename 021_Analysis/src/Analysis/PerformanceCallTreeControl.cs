@@ -370,7 +370,7 @@ namespace Analysis
 			TraceSession.CommonTools?.ApplyZoom(controlsOwnUpdate, resolution);
 		}
 
-		protected override void CopySelectedItem(VirtualTreeEx e)
+		protected override void CopySelectedItem(VirtualTreeEx tree)
 		{
 			IStackInfo stackInfo = GetSelectedStackInfo();
 

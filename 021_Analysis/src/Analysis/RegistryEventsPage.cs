@@ -124,7 +124,7 @@ namespace Analysis
 			host.CommonTools.ChangeCellHeight(vList, e);
 		}
 
-		protected override void CopyFunctionName(VirtualTreeEx e)
+		protected override void CopyFunctionName(VirtualTreeEx tree)
 		{
 			var siteInfo = GetSelectedSiteInfo();
 			if (siteInfo == null)
@@ -1071,9 +1071,9 @@ namespace Analysis
 			virtualTree.EndInit();
 		}
 
-		private void AssignDataSource(List<RegistryEvent> e)
+		private void AssignDataSource(List<RegistryEvent> events)
 		{
-			virtualTree.DataSource = e;
+			virtualTree.DataSource = events;
 		}
 
 		/// <summary>

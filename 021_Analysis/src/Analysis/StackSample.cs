@@ -22,12 +22,12 @@ namespace Analysis
             /// Only counts and times are added; StackSite, Operation and ThreadId stay those of
             /// this instance.
             /// </summary>
-            internal void Merge(StackSample e) {
-                SampleCount += e.SampleCount;
-                this.mergeCount += e.mergeCount;
+            internal void Merge(StackSample other) {
+                SampleCount += other.SampleCount;
+                this.mergeCount += other.mergeCount;
 
-                this.ClockTime += e.ClockTime;
-                this.CPUTime += e.CPUTime;
+                this.ClockTime += other.ClockTime;
+                this.CPUTime += other.CPUTime;
             }
         }
 }

@@ -183,47 +183,47 @@ namespace Analysis
         /// Adds another type's totals into this one, which acts as a running sum. Entries named
         /// "Free" are skipped so free heap space is not counted.
         /// </summary>
-        public void Accumulate(TypeStatistics e) {
-            if (e.TypeName == "Free") return;
+        public void Accumulate(TypeStatistics other) {
+            if (other.TypeName == "Free") return;
 
-            TotalSize = TotalSize + e.TotalSize;
-            Gen0Size = Gen0Size + e.Gen0Size;
-            Gen1Size = Gen1Size + e.Gen1Size;
-            Gen2Size = Gen2Size + e.Gen2Size;
-            Gen3Size = Gen3Size + e.Gen3Size;
-            Gen0Count = Gen0Count + e.Gen0Count;
-            Gen1Count = Gen1Count + e.Gen1Count;
-            Gen2Count = Gen2Count + e.Gen2Count;
-            Gen3Count = Gen3Count + e.Gen3Count;
+            TotalSize = TotalSize + other.TotalSize;
+            Gen0Size = Gen0Size + other.Gen0Size;
+            Gen1Size = Gen1Size + other.Gen1Size;
+            Gen2Size = Gen2Size + other.Gen2Size;
+            Gen3Size = Gen3Size + other.Gen3Size;
+            Gen0Count = Gen0Count + other.Gen0Count;
+            Gen1Count = Gen1Count + other.Gen1Count;
+            Gen2Count = Gen2Count + other.Gen2Count;
+            Gen3Count = Gen3Count + other.Gen3Count;
 
-            DisposeCounts = DisposeCounts + e.DisposeCounts;
-            DisposesLeaks = DisposesLeaks + e.DisposesLeaks;
+            DisposeCounts = DisposeCounts + other.DisposeCounts;
+            DisposesLeaks = DisposesLeaks + other.DisposesLeaks;
 
-            EventHandlerDirectedRootedCount = EventHandlerDirectedRootedCount + e.EventHandlerDirectedRootedCount;
-            NumberOfPerformanceWarnings = NumberOfPerformanceWarnings + e.NumberOfPerformanceWarnings;
+            EventHandlerDirectedRootedCount = EventHandlerDirectedRootedCount + other.EventHandlerDirectedRootedCount;
+            NumberOfPerformanceWarnings = NumberOfPerformanceWarnings + other.NumberOfPerformanceWarnings;
 
-            Count = Count + e.Count;
+            Count = Count + other.Count;
             // A nonzero generation 3 count is taken as the large object heap figure in place of
             // LohCount; only when it is zero is LohCount added.
-            if (e.Gen3Count != 0) // .Net 4.5
+            if (other.Gen3Count != 0) // .Net 4.5
             {
-                LohCount = LohCount + (int)e.Gen3Count;
+                LohCount = LohCount + (int)other.Gen3Count;
             }
             else
             {
-                LohCount = LohCount + e.LohCount;
+                LohCount = LohCount + other.LohCount;
             }
             // The same choice for size: Gen3Size is used when nonzero, otherwise LohSize.
-            if (e.Gen3Size != 0) // .Net 4.5
+            if (other.Gen3Size != 0) // .Net 4.5
             {
-                LohSize = LohSize + e.Gen3Size;
+                LohSize = LohSize + other.Gen3Size;
             }
             else
             {
-                LohSize = LohSize + e.LohSize;
+                LohSize = LohSize + other.LohSize;
             }
             // Keeps the smallest MinSize and largest MaxSize seen across all accumulated entries.
-            UpdateMinMax(e);
+            UpdateMinMax(other);
         }
 
         void UpdateMinMax(TypeStatistics e)

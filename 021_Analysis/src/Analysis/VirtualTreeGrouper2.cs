@@ -14,9 +14,9 @@ namespace Analysis
   /// </summary>
   internal sealed class VirtualTreeGrouper2
   {
-    public VirtualTreeGrouper2(VirtualTree e)
+    public VirtualTreeGrouper2(VirtualTree tree)
     {
-      this.tree = e;
+      this.tree = tree;
       VirtualTreeGrouper2.CreateAllVisibleRowsNode(out this.allVisibleRowsNode);
     }
 
@@ -154,15 +154,15 @@ namespace Analysis
     /// Builds the class key from namespace and class name, falling back to placeholders when either
     /// is empty; for example, a missing namespace with class Foo gives "no_namespace.Foo".
     /// </summary>
-    private static string GetClassKey(ThreadNodeWrapper e)
+    private static string GetClassKey(ThreadNodeWrapper wrapper)
     {
-      string text = e.LocatorInfo?.FunctionInfo?.Namespace;
+      string text = wrapper.LocatorInfo?.FunctionInfo?.Namespace;
       if (string.IsNullOrEmpty(text))
       {
         text = "no_namespace";
       }
       text += ".";
-      string text2 = e.LocatorInfo?.FunctionInfo?.ClassName;
+      string text2 = wrapper.LocatorInfo?.FunctionInfo?.ClassName;
       if (string.IsNullOrEmpty(text2))
       {
         text2 = "no_classname";

@@ -87,32 +87,32 @@ namespace Pelreza.RuntimeAnalyzer.Forms {
         /// Copies field by field. StackSite is assigned by reference, so afterwards both records
         /// expose the same Stack and IPStack lists through it.
         /// </summary>
-        internal void CopyFrom(ProcessInfo e) {
-            this.Operation = e.Operation;
-            this.ThreadId = e.ThreadId;
-            this.Duration = e.Duration;
-            this.StackSiteId = e.StackSiteId;
-            this.StackSite = e.StackSite;
-            this.Username = e.Username;
-            this.Password = e.Password;
-            this.Domain = e.Domain;
-            this.Password = e.Password;
-            this.LogonFlags = e.LogonFlags;
-            this.ApplicationName = e.ApplicationName;
-            this.CommandLine = e.CommandLine;
-            this.InheritHandles = e.InheritHandles;
-            this.CreationFlags = e.CreationFlags;
-            this.Environment = e.Environment;
-            this.CurrentDirectory = e.CurrentDirectory;
-            this.Desktop = e.Desktop;
-            this.Title = e.Title;
-            this.WindowX = e.WindowX;
-            this.WindowY = e.WindowY;
-            this.WindowWidth = e.WindowWidth;
-            this.WindowHeight = e.WindowHeight;
-            this.PID = e.PID;
-            this.Handle = e.Handle;
-            this.TargetProcessThreadId = e.TargetProcessThreadId;
+        internal void CopyFrom(ProcessInfo other) {
+            this.Operation = other.Operation;
+            this.ThreadId = other.ThreadId;
+            this.Duration = other.Duration;
+            this.StackSiteId = other.StackSiteId;
+            this.StackSite = other.StackSite;
+            this.Username = other.Username;
+            this.Password = other.Password;
+            this.Domain = other.Domain;
+            this.Password = other.Password;
+            this.LogonFlags = other.LogonFlags;
+            this.ApplicationName = other.ApplicationName;
+            this.CommandLine = other.CommandLine;
+            this.InheritHandles = other.InheritHandles;
+            this.CreationFlags = other.CreationFlags;
+            this.Environment = other.Environment;
+            this.CurrentDirectory = other.CurrentDirectory;
+            this.Desktop = other.Desktop;
+            this.Title = other.Title;
+            this.WindowX = other.WindowX;
+            this.WindowY = other.WindowY;
+            this.WindowWidth = other.WindowWidth;
+            this.WindowHeight = other.WindowHeight;
+            this.PID = other.PID;
+            this.Handle = other.Handle;
+            this.TargetProcessThreadId = other.TargetProcessThreadId;
         }
     }
 }

@@ -101,32 +101,32 @@ namespace Pelreza.RuntimeAnalyzer.Forms {
         /// Stack and IPStack are assigned by reference, so the two records then share the same
         /// lists. A change made through one is visible through the other.
         /// </summary>
-        internal void CopyFrom(ThreadInfo e) {
-            Stack = e.Stack;
-            IPStack = e.IPStack;
-            CpuTime = e.CpuTime;
-            ThreadName = e.ThreadName;
-            StackBase = e.StackBase;
-            StackLimit = e.StackLimit;
-            StackDeallocationBase = e.StackDeallocationBase;
-            AffinityMask = e.AffinityMask;
-            BasePriority = e.BasePriority;
-            ClonedThread = e.ClonedThread;
-            CountOfOwnedCriticalSections = e.CountOfOwnedCriticalSections;
-            CsrClientThread = e.CsrClientThread;
-            CurrentLocale = e.CurrentLocale;
-            CurrentTransactionHandle = e.CurrentTransactionHandle;
-            DeallocationStack = e.DeallocationStack;
-            DisableUserStackWalk = e.DisableUserStackWalk;
-            EnvironmentPointer = e.EnvironmentPointer;
-            ExceptionCode = e.ExceptionCode;
-            ExitStatus = e.ExitStatus;
-            IsImpersonating = e.IsImpersonating;
-            LastErrorValue = e.LastErrorValue;
-            LastStatusValue = e.LastStatusValue;
-            LockCount = e.LockCount;
-            Priority = e.Priority;
-            SessionAware = e.SessionAware;
+        internal void CopyFrom(ThreadInfo other) {
+            Stack = other.Stack;
+            IPStack = other.IPStack;
+            CpuTime = other.CpuTime;
+            ThreadName = other.ThreadName;
+            StackBase = other.StackBase;
+            StackLimit = other.StackLimit;
+            StackDeallocationBase = other.StackDeallocationBase;
+            AffinityMask = other.AffinityMask;
+            BasePriority = other.BasePriority;
+            ClonedThread = other.ClonedThread;
+            CountOfOwnedCriticalSections = other.CountOfOwnedCriticalSections;
+            CsrClientThread = other.CsrClientThread;
+            CurrentLocale = other.CurrentLocale;
+            CurrentTransactionHandle = other.CurrentTransactionHandle;
+            DeallocationStack = other.DeallocationStack;
+            DisableUserStackWalk = other.DisableUserStackWalk;
+            EnvironmentPointer = other.EnvironmentPointer;
+            ExceptionCode = other.ExceptionCode;
+            ExitStatus = other.ExitStatus;
+            IsImpersonating = other.IsImpersonating;
+            LastErrorValue = other.LastErrorValue;
+            LastStatusValue = other.LastStatusValue;
+            LockCount = other.LockCount;
+            Priority = other.Priority;
+            SessionAware = other.SessionAware;
         }
     }
 }
