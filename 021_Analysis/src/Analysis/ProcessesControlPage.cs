@@ -558,9 +558,9 @@ namespace Analysis
                 WindowY = (int)CommonTools.HexFieldToLong(array[20]),
                 WindowWidth = (int)CommonTools.HexFieldToLong(array[21]),
                 WindowHeight = (int)CommonTools.HexFieldToLong(array[22]),
-                PID = (long)CommonTools.HexFieldToLong(array[23]),
-                Handle = (long)CommonTools.HexFieldToLong(array[24]),
-                TargetProcessThreadId = (long)CommonTools.HexFieldToLong(array[25])
+                PID = CommonTools.HexFieldToLong(array[23]),
+                Handle = CommonTools.HexFieldToLong(array[24]),
+                TargetProcessThreadId = CommonTools.HexFieldToLong(array[25])
             };
             // The stack site id is narrowed to uint because the site map is keyed by uint.
             var stackSiteId = (uint)processInfo.StackSiteId;
