@@ -610,8 +610,7 @@ namespace Analysis
         private Infralution.Controls.StyleDelta GetIncreaseDelta()
         {
             // Red marks growth throughout this view.
-            var positiveStyle = CreateStyleDelta(System.Drawing.Color.Red);
-            return positiveStyle;
+            return CreateStyleDelta(System.Drawing.Color.Red);
         }
 
         /// <summary>

@@ -1047,8 +1047,7 @@ namespace Analysis
 			FileEventRecord ioEvent = this.virtualTreeExIOEvents.SelectedItem as FileEventRecord;
 			if (!this.toolStripButtonFileIOGroupByStack.Checked)
 			{
-				IStackInfo stack = ioEvent?.StackSite;
-				return stack;
+				return ioEvent?.StackSite;
 			}
 			return this.GetGroupedStackInfo();
 		}

@@ -139,8 +139,7 @@ namespace Analysis
 
             if (this.toolStripButtonGCGroupByStack.Checked == false)
             {
-                IStackInfo ret = gcData?.StackSite;
-                return ret;
+                return gcData?.StackSite;
             }
             else
             {
@@ -548,31 +547,27 @@ namespace Analysis
                     case "columnGCTime":
                         gcData.Sort(delegate (GcEvent a, GcEvent b)
                         {
-                            int ret = sortSign * Math.Sign(a.RelativeTime - b.RelativeTime);
-                            return ret;
+                            return sortSign * Math.Sign(a.RelativeTime - b.RelativeTime);
                         });
                         break;
 
                     case "columnGCDuration":
                         gcData.Sort(delegate (GcEvent a, GcEvent b)
                         {
-                            int ret = sortSign * Math.Sign(a.Duration - b.Duration);
-                            return ret;
+                            return sortSign * Math.Sign(a.Duration - b.Duration);
                         });
                         break;
 
                     case "columnGCInducedCount":
                         gcData.Sort(delegate (GcEvent a, GcEvent b)
                         {
-                            int ret = sortSign * Math.Sign(a.Induced - b.Induced);
-                            return ret;
+                            return sortSign * Math.Sign(a.Induced - b.Induced);
                         });
                         break;
                     case "columnGCGenerations":
                         gcData.Sort(delegate (GcEvent a, GcEvent b)
                         {
-                            int ret = sortSign * string.Compare(a.GenerationsText, b.GenerationsText);
-                            return ret;
+                            return sortSign * string.Compare(a.GenerationsText, b.GenerationsText);
                         });
                         break;
                     case "columnGCStack":
@@ -600,8 +595,7 @@ namespace Analysis
                             if (a.StackSite != null) a_stackSiteId = a.StackSite.SiteId;
                             if (b.StackSite != null) b_stackSiteId = b.StackSite.SiteId;
 
-                            int ret = sortSign * Math.Sign((int)a_stackSiteId - (int)b_stackSiteId);
-                            return ret;
+                            return sortSign * Math.Sign((int)a_stackSiteId - (int)b_stackSiteId);
                         });
                         break;
                     case "columnGCThreadId":
@@ -638,8 +632,7 @@ namespace Analysis
                             }
                             else
                             {
-                                int ret = sortSign * Math.Sign(ti_a.Rank - ti_b.Rank);
-                                return ret;
+                                return sortSign * Math.Sign(ti_a.Rank - ti_b.Rank);
                             }
                         });
                         break;
@@ -666,8 +659,7 @@ namespace Analysis
                 case "columnGCCount":
                     stackDataList.Sort(delegate (LocatorNode2 a, LocatorNode2 b)
                     {
-                        int ret = sortSign * Math.Sign(a.StartTicks - b.StartTicks);
-                        return ret;
+                        return sortSign * Math.Sign(a.StartTicks - b.StartTicks);
                     });
                     break;
                 case "columnGCInducedCount":
@@ -681,8 +673,7 @@ namespace Analysis
                 case "columnGCDuration":
                     stackDataList.Sort(delegate (LocatorNode2 a, LocatorNode2 b)
                     {
-                        int ret = sortSign * Math.Sign(a.EndTicks - b.EndTicks);
-                        return ret;
+                        return sortSign * Math.Sign(a.EndTicks - b.EndTicks);
                     });
                     break;
                 case "columnGCStack":
@@ -691,8 +682,7 @@ namespace Analysis
                         bool replaceLocatorText = false;
                         string al = CommonTools.GetLocatorDetails(ref replaceLocatorText, null, a.LocatorInfo, true);
                         string bl = CommonTools.GetLocatorDetails(ref replaceLocatorText, null, b.LocatorInfo, true);
-                        int ret = sortSign * string.Compare(al, bl);
-                        return ret;
+                        return sortSign * string.Compare(al, bl);
                     });
                     break;
             }

@@ -1662,8 +1662,7 @@ namespace Analysis
       if (gzipMessageContent.Length == 0)
         return new byte[0];
 
-      byte[] messageContent = ReadGzipStream(gzipMessageContent);
-      return messageContent;
+      return ReadGzipStream(gzipMessageContent);
     }
 
     /// <summary>

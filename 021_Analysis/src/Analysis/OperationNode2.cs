@@ -24,8 +24,7 @@ namespace Analysis
             {
                 // Builds a throwaway NetworkEvent only to reuse its code-to-name mapping for this
                 // node's operation code.
-                string s = new NetworkEvent { Operation = this.Operation }.OperationString;
-                return s;
+                return new NetworkEvent { Operation = this.Operation }.OperationString;
             }
         }
         public string FlagNames

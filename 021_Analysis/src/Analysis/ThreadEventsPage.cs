@@ -962,8 +962,7 @@ namespace Analysis
 
         private IStackInfo GetSelectedGroupedStack()
         {
-            var result = CommonTools.GetSelectedSite<ThreadEventNode>(threadEventsTree, false, true);
-            return result;
+            return CommonTools.GetSelectedSite<ThreadEventNode>(threadEventsTree, false, true);
         }
 
         private void OnGetGroupedCellData(object sender, GetCellDataEventArgs e)

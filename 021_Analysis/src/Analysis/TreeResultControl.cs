@@ -917,8 +917,7 @@ namespace Analysis
 
         private static string GetInstrumentationLogPath()
         {
-            var result = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + "\\rta_instrument.txt";
-            return result;
+            return System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + "\\rta_instrument.txt";
         }
 
         private void ToolStripMenuItemTreeSelectAll_Click(object sender, EventArgs m)

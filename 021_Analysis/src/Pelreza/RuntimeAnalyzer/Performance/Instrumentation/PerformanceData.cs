@@ -13,8 +13,7 @@ namespace Pelreza.RuntimeAnalyzer.Performance.Instrumentation
 		public override string ToString()
 		{
 		    double divisor = 2.4e+06;
-		    string text = string.Format("{0} Total: {1}, Own: {2}", NumberOfCalls, (ClockTotalTime / divisor).ToString("N0"), (ClockOwnTime / divisor).ToString("N0"));
-		    return text;
+		    return string.Format("{0} Total: {1}, Own: {2}", NumberOfCalls, (ClockTotalTime / divisor).ToString("N0"), (ClockOwnTime / divisor).ToString("N0"));
 		}
 		public override bool Equals(object obj)
 		{
