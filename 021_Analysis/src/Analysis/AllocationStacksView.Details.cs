@@ -127,7 +127,7 @@ namespace Analysis
 			markTimes.AddRange(state.timestamps);
 		}
 
-		private void OnGetChildren2(object sender, GetChildrenEventArgs args)
+		private void OnThreadTreeGetChildren(object sender, GetChildrenEventArgs args)
 		{
 			// The list is flat: only the root row gets children, and object rows never expand.
 			if (args.Row.Level >= 1)
@@ -156,7 +156,7 @@ namespace Analysis
 			args.Children = list;
 		}
 
-		private void OnGetCellData2(object sender, GetCellDataEventArgs args)
+		private void OnThreadTreeCellData(object sender, GetCellDataEventArgs args)
 		{
 			if (!(args.Row.Item is ISimpleNode simpleNode))
 			{

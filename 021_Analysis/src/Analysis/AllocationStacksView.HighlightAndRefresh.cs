@@ -87,7 +87,7 @@ namespace Analysis
         /// </summary>
         protected override Color SelectionColor => Color.FromArgb(0, Color.Green);
 
-        private void OnGetChildren3(object sender, GetChildrenEventArgs e)
+        private void OnModuleTreeGetChildren(object sender, GetChildrenEventArgs e)
         {
             var me = this;
 

@@ -89,7 +89,7 @@ namespace Analysis
             }
 
             ProcessTree.ShowRootRow = false;
-            ProcessTree.GetChildren += OnGetChildren4;
+            ProcessTree.GetChildren += OnProcessTreeGetChildren;
             ProcessTree.CellDataHandler = OnGetCellData;
             ProcessTree.SelectionChanged += RestartSearchTimer;
             ProcessTree.Dock = DockStyle.Fill;
@@ -107,8 +107,8 @@ namespace Analysis
             // With the root row hidden, the negative offset pulls the top-level rows left to use
             // the indent space.
             ThreadTree.IndentOffset = -20;
-            ThreadTree.GetChildren += OnGetChildren2;
-            ThreadTree.CellDataHandler = OnGetCellData2;
+            ThreadTree.GetChildren += OnThreadTreeGetChildren;
+            ThreadTree.CellDataHandler = OnThreadTreeCellData;
             ThreadTree.SelectionChanged += RestartRefreshTimer;
             ThreadTree.Dock = DockStyle.Fill;
             ThreadTree.SortColumn = ThreadMainColumn;
@@ -117,9 +117,9 @@ namespace Analysis
             ThreadTree.ContextMenuStrip = ResultActivityControlContextMenuStrip;
 
             ModuleTree.ShowRootRow = false;
-            ModuleTree.GetChildren += OnGetChildren3;
+            ModuleTree.GetChildren += OnModuleTreeGetChildren;
             ModuleTree.CellDataHandler = GetRootCellData;
-            ModuleTree.SelectionChanged += RestartRefreshTimer2;
+            ModuleTree.SelectionChanged += RestartModuleRefreshTimer;
             ModuleTree.Dock = DockStyle.Fill;
             ModuleTree.SortColumn = ModuleSortColumn;
             ModuleTree.Visible = true;

@@ -226,7 +226,7 @@ namespace Analysis
             }
         }
 
-        private void RestartRefreshTimer2(object sender, EventArgs args)
+        private void RestartModuleRefreshTimer(object sender, EventArgs args)
         {
             // Replaces the timer instead of restarting it, so a pending interval is dropped and
             // the 250 ms wait starts again from this event.

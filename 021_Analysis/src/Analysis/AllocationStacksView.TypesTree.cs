@@ -130,7 +130,7 @@ namespace Analysis
         /// Supplies tree children: level 0 gets a single "&lt;All&gt;" summary row, and level 1
         /// gets the filtered type list.
         /// </summary>
-        void OnGetChildren4(object sender, GetChildrenEventArgs e)
+        void OnProcessTreeGetChildren(object sender, GetChildrenEventArgs e)
         {
             ChildrenContext context = new ChildrenContext();
             context.owner = this;

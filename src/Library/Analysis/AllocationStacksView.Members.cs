@@ -63,7 +63,7 @@ namespace Analysis
             host?.RebuildCaches();
         }
 
-        /// <summary>The root sites sort themselves when their rows are asked for (OnGetChildren3).</summary>
+        /// <summary>The root sites sort themselves when their rows are asked for (OnModuleTreeGetChildren).</summary>
         private void OnModuleSortColumnChanged(object sender, EventArgs e)
         {
             ModuleTree.UpdateRows();
@@ -92,7 +92,7 @@ namespace Analysis
             }
         }
 
-        // The per-object values the details list sorts by (SortNodes), read as OnGetCellData2 reads them: the
+        // The per-object values the details list sorts by (SortNodes), read as OnThreadTreeCellData reads them: the
         // snapshot's allocation record of the object, its event-handler roots and dictionary spread.
 
         private AllocationSiteRef AllocationOf(ISimpleNode node)
