@@ -352,7 +352,7 @@ namespace Analysis {
         if (!lIAmOnATimer) {
           Application.DoEvents();
         }
-        Thread.Sleep(50);
+        Thread.Sleep(UiHelper.UISleepCheckRate);
       }
       return true;
     }

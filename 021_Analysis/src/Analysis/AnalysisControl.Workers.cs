@@ -25,7 +25,7 @@ namespace Analysis {
                     // waited for. Shutdown also ends the wait.
                     while (PendingCounter[0] > 0 && !File.Exists(CurrentName)) {
                         if (Owner.IsShuttingDown) break;
-                        Thread.Sleep(50);
+                        Thread.Sleep(UiHelper.UISleepCheckRate);
                     }
 
                     long lastLength = 0L;

@@ -58,7 +58,7 @@ namespace Analysis
 		        {
 		            Application.DoEvents();
 		        }
-		        Thread.Sleep(50);
+		        Thread.Sleep(UiHelper.UISleepCheckRate);
 		    }
 		    callees = job.Callees;
 		    callers = job.Callers;

@@ -169,7 +169,7 @@ namespace Analysis
 
                 // Polls every 50 ms, so the result arrives up to 50 ms after the work has
                 // finished.
-                System.Threading.Thread.Sleep(50);
+                System.Threading.Thread.Sleep(UiHelper.UISleepCheckRate);
             }
 
             calleeList = calleeNodes;

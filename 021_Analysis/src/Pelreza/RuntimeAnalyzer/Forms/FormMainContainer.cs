@@ -2193,7 +2193,7 @@ namespace Pelreza.RuntimeAnalyzer.Forms
                     Application.DoEvents();
                 }
 
-                Thread.Sleep(50);
+                Thread.Sleep(UiHelper.UISleepCheckRate);
             }
 
             foreach (ITimelineControl tc in evaluatedFlags)
@@ -2293,7 +2293,7 @@ namespace Pelreza.RuntimeAnalyzer.Forms
                     Application.DoEvents();
                 }
 
-                Thread.Sleep(50);
+                Thread.Sleep(UiHelper.UISleepCheckRate);
             }
 
             foreach (RtaSessionContent job in jobList)
