@@ -26,101 +26,101 @@ namespace Analysis
     {
       // All comparers share this one instance, so the direction set below applies to whichever
       // column is chosen.
-      var  m = new SiteStatComparer();
+      var  comparer = new SiteStatComparer();
 
       // SortDirection value 0 sorts ascending (direction 1); any other value flips every
       // comparison by multiplying with -1.
-      m.direction = (int)ProcessTree.SortColumn.SortDirection == 0 ? 1 : -1;
+      comparer.direction = (int)ProcessTree.SortColumn.SortDirection == 0 ? 1 : -1;
 
       // A name that matches no case leaves the list in its current order and activates no column.
       switch (ProcessTree.SortColumn.Name)
       {
         case "columnManagedObjectsNumberOfBadDictionaryDistribution":
-          statistics.Sort(m.CompareWarnings);
+          statistics.Sort(comparer.CompareWarnings);
           return;
         case "columnManagedObjectsNumberOfEventHandlerDirectRooted":
-          statistics.Sort(m.CompareEventHandlerRoots);
+          statistics.Sort(comparer.CompareEventHandlerRoots);
           return;
         case "columnManagedObjectsType":
-          statistics.Sort(m.CompareTypeNames);
+          statistics.Sort(comparer.CompareTypeNames);
           return;
         // Size, count and retained sorts also switch on a matching secondary column; the other
         // cases leave column activation untouched.
         case "columnManagedObjectsSize":
-          statistics.Sort(m.CompareTotalSize);
+          statistics.Sort(comparer.CompareTotalSize);
           gcRootsColumn.Active = true;
           return;
         case "columnManagedObjectsDeltaSize":
-          statistics.Sort(m.CompareLiveSize);
+          statistics.Sort(comparer.CompareLiveSize);
           gcRootsColumn.Active = true;
           return;
         case "columnManagedObjectsRetainSize":
-          statistics.Sort(m.CompareRetainedSize);
+          statistics.Sort(comparer.CompareRetainedSize);
           stackColumn.Active = true;
           return;
         case "columnManagedObjectsDeltaRetainSize":
-          statistics.Sort(m.CompareAllocatedSize);
+          statistics.Sort(comparer.CompareAllocatedSize);
           stackColumn.Active = true;
           return;
         case "columnManagedObjectsMinSize":
-          statistics.Sort(m.CompareMinSize);
+          statistics.Sort(comparer.CompareMinSize);
           return;
         case "columnManagedObjectsMaxSize":
-          statistics.Sort(m.CompareMaxSize);
+          statistics.Sort(comparer.CompareMaxSize);
           return;
         case "columnManagedObjectsLOHSize":
-          statistics.Sort(m.CompareLohSize);
+          statistics.Sort(comparer.CompareLohSize);
           return;
         case "columnManagedObjectsDeltaLOHSize":
-          statistics.Sort(m.CompareGcSize);
+          statistics.Sort(comparer.CompareGcSize);
           return;
         case "columnManagedObjectsCount":
-          statistics.Sort(m.CompareCount);
+          statistics.Sort(comparer.CompareCount);
           gcRootsSizeColumn.Active = true;
           return;
         case "columnManagedObjectsDeltaCount":
-          statistics.Sort(m.CompareLiveCount);
+          statistics.Sort(comparer.CompareLiveCount);
           gcRootsSizeColumn.Active = true;
           return;
         case "columnManagedObjectsRetainCount":
-          statistics.Sort(m.CompareRetainedCount);
+          statistics.Sort(comparer.CompareRetainedCount);
           stackSizeColumn.Active = true;
           return;
         case "columnManagedObjectsDeltaRetainCount":
-          statistics.Sort(m.CompareRetainedCountCopy);
+          statistics.Sort(comparer.CompareRetainedCountCopy);
           stackSizeColumn.Active = true;
           return;
         case "columnManagedObjectsDisposeCounts":
-          statistics.Sort(m.CompareDisposeCounts);
+          statistics.Sort(comparer.CompareDisposeCounts);
           return;
         case "columnManagedObjectsDisposeLeaks":
-          statistics.Sort(m.CompareDisposesLeaks);
+          statistics.Sort(comparer.CompareDisposesLeaks);
           return;
         case "columnManagedObjectsGen2Size":
-          statistics.Sort(m.CompareGen2Size);
+          statistics.Sort(comparer.CompareGen2Size);
           stackSizeColumn.Active = true;
           return;
         case "columnManagedObjectsGen1Size":
-          statistics.Sort(m.CompareGen1Size);
+          statistics.Sort(comparer.CompareGen1Size);
           return;
         case "columnManagedObjectsGen0Size":
-          statistics.Sort(m.CompareGen0Size);
+          statistics.Sort(comparer.CompareGen0Size);
           return;
         case "columnManagedObjectsLOHCount":
-          statistics.Sort(m.CompareLohCount);
+          statistics.Sort(comparer.CompareLohCount);
           return;
         case "columnManagedObjectsDeltaLOHCount":
-          statistics.Sort(m.CompareGcCount);
+          statistics.Sort(comparer.CompareGcCount);
           return;
         case "columnManagedObjectsGen2Count":
-          statistics.Sort(m.CompareGen2Count);
+          statistics.Sort(comparer.CompareGen2Count);
           stackSizeColumn.Active = true;
           return;
         case "columnManagedObjectsGen1Count":
-          statistics.Sort(m.CompareGen1Count);
+          statistics.Sort(comparer.CompareGen1Count);
           return;
         case "columnManagedObjectsGen0Count":
-          statistics.Sort(m.CompareGen0Count);
+          statistics.Sort(comparer.CompareGen0Count);
           return;
       }
     }

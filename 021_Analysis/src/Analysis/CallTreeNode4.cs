@@ -56,7 +56,7 @@ namespace Analysis
             return new CallTreeNode4 { LocatorInfo2ChildNodes = new Dictionary<object, IParentTreeNode>() };
         }
 
-        public bool ContainsFunctionMatch(string e, bool m, string p)
+        public bool ContainsFunctionMatch(string pattern, bool recursive, string p)
         {
             FunctionInfo functionInfo = null;
             IStackInfo ipinfo = this.StackInfo;
@@ -65,13 +65,13 @@ namespace Analysis
                 if (ipinfo.IPStack.Count > 0)
                 {
                     functionInfo = ipinfo.IPStack[0]?.FunctionInfo;
-                    if (Utility.IsMatch(e, (functionInfo.MethodNameWithoutArgs != null) ? functionInfo.MethodNameWithoutArgs.ToLower() : null))
+                    if (Utility.IsMatch(pattern, (functionInfo.MethodNameWithoutArgs != null) ? functionInfo.MethodNameWithoutArgs.ToLower() : null))
                     {
                         return true;
                     }
                 }
             }
-            if (!m)
+            if (!recursive)
             {
                 return false;
             }
@@ -91,7 +91,7 @@ namespace Analysis
                     }
                     if (((functionInfo == null) || !this.IsNoMatch(p, functionInfo)) || ((info3 == null) || !this.IsNoMatch(p, info3)))
                     {
-                        if (item.ContainsFunctionMatch(e, m, p))
+                        if (item.ContainsFunctionMatch(pattern, recursive, p))
                         {
                             return true;
                         }
@@ -101,10 +101,10 @@ namespace Analysis
             return false;
         }
 
-        private bool IsNoMatch(string e, FunctionInfo m)
+        private bool IsNoMatch(string pattern, FunctionInfo function)
         {
-            string text = e;
-            string methodNameWithoutArgs = m.MethodNameWithoutArgs;
+            string text = pattern;
+            string methodNameWithoutArgs = function.MethodNameWithoutArgs;
             string p = (methodNameWithoutArgs == null) ? null : methodNameWithoutArgs.ToLower();
             return !Utility.IsMatch(text, p);
         }
@@ -746,13 +746,13 @@ namespace Analysis
         /// </summary>
         internal void AttachChild(IParentTreeNode child)
         {
-            CallTreeReference m = child as CallTreeReference;
+            CallTreeReference reference = child as CallTreeReference;
             object key = child.LocatorInfo;
-            if (((m != null) ? m.ReferredNode : null) != null)
+            if (((reference != null) ? reference.ReferredNode : null) != null)
             {
-                if (((m != null) ? m.ReferredNode.LocatorInfo : null) != null)
+                if (((reference != null) ? reference.ReferredNode.LocatorInfo : null) != null)
                 {
-                    key = m.ReferredNode.StackInfo;
+                    key = reference.ReferredNode.StackInfo;
                 }
             }
             if (key != null)
@@ -765,12 +765,12 @@ namespace Analysis
                 {
                     if (!(child is FunctionRowItem))
                     {
-                        CallTreeNode4 local2 = this.LocatorInfo2ChildNodes[key] as CallTreeNode4;
-                        if (local2 == null)
+                        CallTreeNode4 existingNode = this.LocatorInfo2ChildNodes[key] as CallTreeNode4;
+                        if (existingNode == null)
                         {
                             return;
                         }
-                        local2.AccumulateFrom(child as CallTreeNode4, false);
+                        existingNode.AccumulateFrom(child as CallTreeNode4, false);
                     }
                 }
             }
@@ -836,7 +836,7 @@ namespace Analysis
         /// Existing reference links are cleared first. The other tree is then deep-copied and
         /// attached under matching keys. The thread ids in the copy are cleared unless x maps them.
         /// </summary>
-        public void BuildReferenceTree(CallTreeNode4 e, ThreadMatcher m, bool p = false, bool s = false, bool v = true, bool x = true)
+        public void BuildReferenceTree(CallTreeNode4 e, ThreadMatcher threadMatcher, bool p = false, bool s = false, bool v = true, bool x = true)
         {
             this.ResetReferences();
             CallTreeNode4 target = e.CopyNode(true, false, null, v, !x, null);
@@ -846,21 +846,21 @@ namespace Analysis
                 while (enumerator.MoveNext())
                 {
                     CallTreeNode4 item = enumerator.Current;
-                    this.AddReferenceNode(item, m, p, s, v, x);
+                    this.AddReferenceNode(item, threadMatcher, p, s, v, x);
                 }
             }
         }
 
-        private void AddReferenceNode(CallTreeNode4 e, ThreadMatcher m, bool p = false, bool s = false, bool v = true, bool x = true)
+        private void AddReferenceNode(CallTreeNode4 e, ThreadMatcher threadMatcher, bool p = false, bool s = false, bool v = true, bool x = true)
         {
             e.IsReferenceNode = true;
             IParentTreeNode db = null;
             long threadId = 0L;
             if (x)
             {
-                threadId = m.MapThreadId(e.ThreadId);
+                threadId = threadMatcher.MapThreadId(e.ThreadId);
             }
-            LocatorInfo locatorInfo = m.MapLocator(e?.LocatorInfo);
+            LocatorInfo locatorInfo = threadMatcher.MapLocator(e?.LocatorInfo);
             // The key type has to agree with the key used by MergeNodeCore for the same v. If it
             // does not, the reference nodes do not match the existing children.
             object key = !v ? ((object)new ThreadFunctionInfo(threadId, locatorInfo?.FunctionInfo)) : ((object)new ThreadLocatorInfo(threadId, locatorInfo));
@@ -886,7 +886,7 @@ namespace Analysis
                             while (enumerator.MoveNext())
                             {
                                 CallTreeNode4 current = enumerator.Current;
-                                existing.AddReferenceNode(current, m, p, s, v, x);
+                                existing.AddReferenceNode(current, threadMatcher, p, s, v, x);
                             }
                         }
                     }

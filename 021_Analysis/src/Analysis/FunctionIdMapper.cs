@@ -42,12 +42,12 @@ internal sealed class FunctionIdMapper
 	private Dictionary<long, long> BuildIdMap()
 	{
 		Dictionary<long, long> dictionary = new Dictionary<long, long>();
-		HashSet<long> e = new HashSet<long>();
-		CollectParentIds(targetRoot, ref e);
-		HashSet<long> m = new HashSet<long>();
-		CollectParentIds(sourceRoot, ref m);
+		HashSet<long> targetParentIds = new HashSet<long>();
+		CollectParentIds(targetRoot, ref targetParentIds);
+		HashSet<long> sourceParentIds = new HashSet<long>();
+		CollectParentIds(sourceRoot, ref sourceParentIds);
 		Dictionary<string, long> dictionary2 = new Dictionary<string, long>();
-		foreach (long item in e.ToList())
+		foreach (long item in targetParentIds.ToList())
 		{
 			if (targetContext.FunctionInfoMap.TryGetValue(item, out var value))
 			{
@@ -59,7 +59,7 @@ internal sealed class FunctionIdMapper
 				}
 			}
 		}
-		foreach (long item2 in m.ToList())
+		foreach (long item2 in sourceParentIds.ToList())
 		{
 			if (!sourceContext.FunctionInfoMap.TryGetValue(item2, out var value2))
 			{
