@@ -99,19 +99,19 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					// "A.B.Run(int x)" splits into "A.B.Run" and "int x)", the last dotted part is
 					// "Run", and the label becomes "Run (int x)".
 					string text = callerCalleeEntry.Name;
-					string[] array = text.Split('(');
-					string[] array2 = array[0].Split('.');
-					int upperBound = array2.GetUpperBound(0);
-					text = array2[upperBound];
+					string[] nameAndParameters = text.Split('(');
+					string[] nameParts = nameAndParameters[0].Split('.');
+					int upperBound = nameParts.GetUpperBound(0);
+					text = nameParts[upperBound];
 					// The module label is shown whole rather than cut at its last dot.
 					if (TraceAnalyzerStringsInfo.MODULE_LABEL == callerCalleeEntry.Name)
 					{
 						text = callerCalleeEntry.Name;
 					}
 
-					if (array.GetUpperBound(0) > 0)
+					if (nameAndParameters.GetUpperBound(0) > 0)
 					{
-						text = text + " (" + array[1];
+						text = text + " (" + nameAndParameters[1];
 					}
 
 					// The item text starts with the id, which is also the key into entriesByName.
@@ -159,18 +159,18 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
 		private void OnChildMethodInvoked(object sender, EventArgs e)
 		{
-			var obj = sender as CallTreeNode;
-			MethodProfile obj2;
+			var callTreeNode = sender as CallTreeNode;
+			MethodProfile rawProfile;
 			if (!(sender is CallTreeNode))
 			{
-				obj2 = null;
+				rawProfile = null;
 			}
 			else
 			{
-				obj2 = obj.RawData;
+				rawProfile = callTreeNode.RawData;
 			}
 
-			var methodProfile = obj2;
+			var methodProfile = rawProfile;
 			if (methodProfile == null)
 			{
 				return;
@@ -487,25 +487,25 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				}
 
 				var text = "";
-				var num = 0;
-				while (num < treeView.Columns.Count)
+				var columnIndex = 0;
+				while (columnIndex < treeView.Columns.Count)
 				{
-					var column = treeView.Columns[num];
+					var column = treeView.Columns[columnIndex];
 					// The path columns are left out of the multi-row copy.
-					if (column.Active && !listColumns.Contains(column) && num < treeView.Columns.Count - 1)
+					if (column.Active && !listColumns.Contains(column) && columnIndex < treeView.Columns.Count - 1)
 					{
 						text += column.Caption;
 						text += TraceAnalyzerStringsInfo.SEMICOLON;
 					}
 
-					num++;
+					columnIndex++;
 				}
 
 				text += Environment.NewLine;
-				var num2 = 0;
-				while (num2 < treeView.SelectedRows.Count)
+				var rowIndex = 0;
+				while (rowIndex < treeView.SelectedRows.Count)
 				{
-					var item = treeView.SelectedRows[num2];
+					var item = treeView.SelectedRows[rowIndex];
 					for (var i = 0; i < treeView.Columns.Count; i++)
 					{
 						var column2 = treeView.Columns[i];
@@ -541,7 +541,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 						}
 					}
 
-					if (num2 < treeView.SelectedRows.Count - 1)
+					if (rowIndex < treeView.SelectedRows.Count - 1)
 					{
 						text += Environment.NewLine;
 					}
@@ -550,14 +550,14 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					// Progress and cancel are checked about every hundredth row, and only for more
 					// than 10 rows. With 250 rows the step is 2, so rows 0, 2, 4 and so on are
 					// checked. Under 200 rows, every row is checked.
-					var num3 = Math.Max(1, count / 100);
-					if (num2 % num3 == 0 && count > 10)
+					var progressStep = Math.Max(1, count / 100);
+					if (rowIndex % progressStep == 0 && count > 10)
 					{
 						if (progressCallback != null)
 						{
 							var progressInfo = new ProgressInfo();
-							progressInfo.Progress = (double)num2 / (double)count;
-							progressInfo.Text = string.Format("Copying data to clipboard.\nProcessing row {0} of {1}.", num2, count);
+							progressInfo.Progress = (double)rowIndex / (double)count;
+							progressInfo.Text = string.Format("Copying data to clipboard.\nProcessing row {0} of {1}.", rowIndex, count);
 							progressCallback(this, progressInfo);
 						}
 
@@ -568,7 +568,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 						}
 					}
 
-					num2++;
+					rowIndex++;
 				}
 
 				if (text.Length > 0)
@@ -592,10 +592,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		{
 			var text = "";
 			var tree = row.Tree;
-			var num = 0;
+			var columnIndex = 0;
 			while (true)
 			{
-				if (num >= tree.Columns.Count)
+				if (columnIndex >= tree.Columns.Count)
 				{
 					if (text.Length > 0)
 					{
@@ -605,7 +605,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					break;
 				}
 
-				var column = tree.Columns[num];
+				var column = tree.Columns[columnIndex];
 				// Unlike the multi-row path, every active column is included here, the path
 				// columns too.
 				if (column.Active)
@@ -642,13 +642,13 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 						text += string.Format(cellData.Format, cellData.Value);
 					}
 
-					if (num < tree.Columns.Count - 1)
+					if (columnIndex < tree.Columns.Count - 1)
 					{
 						text += Environment.NewLine;
 					}
 				}
 
-				num++;
+				columnIndex++;
 			}
 		}
 	}
