@@ -87,16 +87,16 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 if (entry._allLevels == null) return;
                 if (entry._allLevels.ChildrenHash == null) return;
 
-                ArrayList array = new ArrayList();
+                ArrayList children = new ArrayList();
                 if (callTreeButton.Checked || calleeSearchButton.Checked)
                 {
                     IList result = GetSummaryChildren(e);
-                    array = new ArrayList(result);
+                    children = new ArrayList(result);
                     // The pie chart is fed only from first-level summary children. Levels 0 and 1
                     // are expanded automatically.
                     if (e.Row.Level == 1)
                     {
-                        PopulatePieChart(entry, array);
+                        PopulatePieChart(entry, children);
                     }
                     e.Children = result;
                     if (e.Row.Level <= 1)
@@ -106,12 +106,12 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 {
                     // Assigned before branching, so a child row without a children hash gets an
                     // empty list rather than none.
-                    e.Children = array;
+                    e.Children = children;
                     if (e.Row.ParentRow == null)
                     {
                         foreach (CallTreeNode n in entry._allLevels.VisibleChildren)
                         {
-                            array.Add(n.RawData);
+                            children.Add(n.RawData);
                         }
 
                         // The pie chart gets the raw method profiles, sorted in descending order
@@ -119,8 +119,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                         MethodProfileComparer methodComparer = new MethodProfileComparer();
                         methodComparer.SortColumn = TrimMethodSignature(nodeComparer.SortColumn);
                         methodComparer.SortDirection = -1;
-                        array.Sort(methodComparer);
-                        PopulatePieChart(entry, array);
+                        children.Sort(methodComparer);
+                        PopulatePieChart(entry, children);
                         // This sorts the entry's own list in place, so its stored order changes to
                         // match the tree.
                         List<CallTreeNode> similiarList = entry._allLevels.VisibleChildren;
@@ -135,9 +135,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                         {
                             // A copy is sorted here, so the node's visible children keep their
                             // order.
-                            array = new ArrayList(callTreeNode.VisibleChildren);
-                            array.Sort(nodeComparer);
-                            e.Children = array;
+                            children = new ArrayList(callTreeNode.VisibleChildren);
+                            children.Sort(nodeComparer);
+                            e.Children = children;
                         }
                         UpdateEmptyState(e);
                     }
@@ -174,7 +174,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         /// Sorts the items in descending order by the tree's sort column, so the largest items take
         /// the first colours.
         /// </summary>
-        private void PopulatePieChart(CallerCalleeEntry entry, ArrayList array)
+        private void PopulatePieChart(CallerCalleeEntry entry, ArrayList items)
         {
             if (callTreeButton.Checked || calleeSearchButton.Checked)
             {
@@ -183,14 +183,14 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 CallTreeNodeComparer nodeSorter = new CallTreeNodeComparer();
                 nodeSorter.SortColumn = "Entry." + TrimMethodSignature(nodeComparer.SortColumn);
                 nodeSorter.SortDirection = -1;
-                array.Sort(nodeSorter);
+                items.Sort(nodeSorter);
             }
             else
             {
                 MethodProfileComparer comparer = new MethodProfileComparer();
                 comparer.SortColumn = TrimMethodSignature(nodeComparer.SortColumn);
                 comparer.SortDirection = -1;
-                array.Sort(comparer);
+                items.Sort(comparer);
             }
 
             calleePieChart.Items.Clear();
@@ -200,7 +200,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             string sortColumnName = TrimMethodSignature(((Infralution.Controls.VirtualTree.VirtualTree)calleeTree).SortColumn.Name);
 
             int i = 0;
-            foreach (object o in array)
+            foreach (object o in items)
             {
                 MethodProfile mp = o as MethodProfile;
                 CallTreeNode node = o as CallTreeNode;
@@ -246,28 +246,28 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
             try
             {
-                CallTreeNode node1 = e.Row.Item as CallTreeNode;
-                if (node1 == null)
+                CallTreeNode callTreeNode = e.Row.Item as CallTreeNode;
+                if (callTreeNode == null)
                     return;
 
                 // With no call stack filter entries, no row is shown as weakly visible.
                 if (callstackFilter.ItemList.Count == 0)
-                    node1.IsWeakVisible = false;
+                    callTreeNode.IsWeakVisible = false;
 
                 // Suspend events leave the own time column blank.
-                if (node1.IsSuspendEvent)
+                if (callTreeNode.IsSuspendEvent)
                 {
                     if (e.Column == ownTimeColumn)
                         return;
                 }
 
-                MethodProfile mp = node1.RawData;
+                MethodProfile mp = callTreeNode.RawData;
 
                 if (e.Column == callsColumn2)
                 {
-                    FormMain.SetRichFormatText(e, node1);
-                    e.CellData.Value = node1.Name;
-                    int rule = node1.Rule;
+                    FormMain.SetRichFormatText(e, callTreeNode);
+                    e.CellData.Value = callTreeNode.Name;
+                    int rule = callTreeNode.Rule;
 
                     // Rule numbers are 1-based, and 0 means no rule matched.
                     if (rule != 0)
@@ -299,23 +299,23 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 }
                 else if (e.Column == nodeColumn)
                 {
-                    string timeStr = FormMain.GetTraceInfo(node1.RawData.ThreadID);
+                    string timeStr = FormMain.GetTraceInfo(callTreeNode.RawData.ThreadID);
                     e.CellData.Value = timeStr;
                     FormMain.SetTraceInfoStyle(e);
                 }
                 else if (e.Column == exclusiveColumn)
                 {
                     if (TraceProfilersInfo.InfoMain.MethodTable != null)
-                        e.CellData.Value = TraceProfilersInfo.InfoMain.MethodTable.GetInfo(node1.RawData.MethodId).Namespace;
+                        e.CellData.Value = TraceProfilersInfo.InfoMain.MethodTable.GetInfo(callTreeNode.RawData.MethodId).Namespace;
                 }
                 else if (e.Column == iconColumn)
                 {
-                    SetNodeIcon(e, node1);
+                    SetNodeIcon(e, callTreeNode);
                 }
                 else if (e.Column == classColumn)
                 {
                     if (TraceProfilersInfo.InfoMain.MethodTable != null)
-                        e.CellData.Value = TraceProfilersInfo.InfoMain.MethodTable.GetInfo(node1.RawData.MethodId).ClassName;
+                        e.CellData.Value = TraceProfilersInfo.InfoMain.MethodTable.GetInfo(callTreeNode.RawData.MethodId).ClassName;
                 }
                 else if (e.Column == callsColumn)
                 {
@@ -339,12 +339,12 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 else if (e.Column == addressColumn && node == null)
                 {
                     bool somehowMeasured = false;
-                    string s = FormMain.GetTimeSpanValueByTicks(node1.GetTotalNetto(ref somehowMeasured), ClockSpeed, percentThreshold);
+                    string s = FormMain.GetTimeSpanValueByTicks(callTreeNode.GetTotalNetto(ref somehowMeasured), ClockSpeed, percentThreshold);
                     e.CellData.Value = s;
                 }
                 // Weakly visible rows are greyed and return here. The timing columns below stay
                 // empty, and caption, compare and reference formatting are skipped.
-                if (node1.IsWeakVisible)
+                if (callTreeNode.IsWeakVisible)
                 {
                     Style evenStyle = new Style(e.CellData.EvenStyle);
                     Style oddStyle = new Style(e.CellData.OddStyle);
@@ -370,22 +370,22 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                     }
                     else if (e.Column == ownCpuTimeColumn)
                     {
-                        string s = FormMain.GetTimeSpanValueByTicks(node1.OwnCPUTime, ClockSpeed, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks(callTreeNode.OwnCPUTime, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
                     }
                     else if (e.Column == frameColumn)
                     {
-                        string s = FormMain.GetTimeSpanValueByTicks(node1.TotalCPUTime, ClockSpeed, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks(callTreeNode.TotalCPUTime, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
                     }
                     else if (e.Column == cpuTimeColumn2)
                     {
-                        string s = FormMain.GetTimeSpanValueByTicks(node1.OwnWaitingTime, ClockSpeed, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks(callTreeNode.OwnWaitingTime, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
                     }
                     else if (e.Column == cpuTimeColumn)
                     {
-                        string s = FormMain.GetTimeSpanValueByTicks(node1.TotalWaitingTime, ClockSpeed, percentThreshold);
+                        string s = FormMain.GetTimeSpanValueByTicks(callTreeNode.TotalWaitingTime, ClockSpeed, percentThreshold);
                         e.CellData.Value = s;
                     }
                     else if (e.Column == averageOwnTimeColumn)

@@ -247,19 +247,19 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
 		private static void FormatEliminationCell ( GetCellDataEventArgs args, MethodProfile profile, long timeBase, double timeScale )
 		{
-			Style s1 = new Style ( args.CellData.EvenStyle );
-			Style s2 = new Style ( args.CellData.OddStyle );
-			s1.ForeColor = Color.Red;
-			s2.ForeColor = Color.Red;
+			Style redEvenStyle = new Style ( args.CellData.EvenStyle );
+			Style redOddStyle = new Style ( args.CellData.OddStyle );
+			redEvenStyle.ForeColor = Color.Red;
+			redOddStyle.ForeColor = Color.Red;
 
-			Style s3 = new Style ( args.CellData.EvenStyle );
-			Style s4 = new Style ( args.CellData.OddStyle );
-			s3.ForeColor = Color.Green;
-			s4.ForeColor = Color.Green;
+			Style greenEvenStyle = new Style ( args.CellData.EvenStyle );
+			Style greenOddStyle = new Style ( args.CellData.OddStyle );
+			greenEvenStyle.ForeColor = Color.Green;
+			greenOddStyle.ForeColor = Color.Green;
 
-			string s = TrimMethodSignature ( args.Column.Name );
+			string columnName = TrimMethodSignature ( args.Column.Name );
 
-			if ( s == Localization.StringPool.GetString(80896) )
+			if ( columnName == Localization.StringPool.GetString(80896) )
 			{
 				// Negated, so a positive value is shown in red, zero with the neutral format, and
 				// a negative one in green.
@@ -268,8 +268,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				if ( value > 0 )
 				{
 					args.CellData.Format = Localization.StringPool.GetString(80925);
-					args.CellData.EvenStyle = s1;
-					args.CellData.OddStyle = s2;
+					args.CellData.EvenStyle = redEvenStyle;
+					args.CellData.OddStyle = redOddStyle;
 				}
 				else if ( value == 0 )
 				{
@@ -278,21 +278,21 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				else
 				{
 					args.CellData.Format = Localization.StringPool.GetString(77770);
-					args.CellData.EvenStyle = s3;
-					args.CellData.OddStyle = s4;
+					args.CellData.EvenStyle = greenEvenStyle;
+					args.CellData.OddStyle = greenOddStyle;
 				}
 
 				args.CellData.Value = FormMain.GetTimeSpanValueByTicks ( value, timeBase, timeScale );
 			}
-			else if ( s == Localization.StringPool.GetString(80943) )
+			else if ( columnName == Localization.StringPool.GetString(80943) )
 			{
 				long value = -(long) profile.EliminationTime;
 				
 				if ( value > 0 )
 				{
 					args.CellData.Format = Localization.StringPool.GetString(80925);
-					args.CellData.EvenStyle = s1;
-					args.CellData.OddStyle = s2;
+					args.CellData.EvenStyle = redEvenStyle;
+					args.CellData.OddStyle = redOddStyle;
 				}
 				else if ( value == 0 )
 				{
@@ -301,8 +301,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				else
 				{
 					args.CellData.Format = Localization.StringPool.GetString(77770);
-					args.CellData.EvenStyle = s3;
-					args.CellData.OddStyle = s4;
+					args.CellData.EvenStyle = greenEvenStyle;
+					args.CellData.OddStyle = greenOddStyle;
 				}
 
 				// Elimination as a percentage of method time; EliminationTime 250 with

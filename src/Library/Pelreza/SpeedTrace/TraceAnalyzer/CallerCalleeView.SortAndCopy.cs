@@ -36,9 +36,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				{
 					while (enumerator.MoveNext())
 					{
-						KeyValuePair<MethodProfile, int> allParents2 = enumerator.Current;
+						KeyValuePair<MethodProfile, int> parentEntry = enumerator.Current;
 						var parentNode = new CallTreeNode();
-						parentNode.RawData = allParents2.Key;
+						parentNode.RawData = parentEntry.Key;
 						parentNode.Parent = parentRootNode;
 						parentNode.IsVisible = true;
 					}
@@ -212,20 +212,20 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				nodeComparer.SortDirection = ((calleeTree.SortColumn.SortDirection != ListSortDirection.Descending) ? 1 : (-1));
 				var attribute = TrimAfterMarker(calleeTree.SortColumn.Caption);
 				childBrowser.DocumentText = BuildHtmlPage(attribute);
-				var sortColumn2 = TrimMethodSignature(calleeTree.SortColumn.Name);
+				var sortColumnName = TrimMethodSignature(calleeTree.SortColumn.Name);
 				calleeTree.UpdateRows();
 				// The check is what ends the back-and-forth between the two trees. ApplyParentSort
 				// calls OnParentSortColumnChanged, which calls back here only while the two sort
 				// states still differ.
 				if (SortStateDiffers(parentTree, calleeTree))
 				{
-					ApplyParentSort(sortColumn2, calleeTree.SortColumn.SortDirection);
+					ApplyParentSort(sortColumnName, calleeTree.SortColumn.SortDirection);
 				}
 
 			}
-			catch (Exception e2)
+			catch (Exception ex)
 			{
-				FormMain.HandleException(e2);
+				FormMain.HandleException(ex);
 			}
 		}
 
@@ -267,36 +267,36 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				nodeComparer.SortDirection = ((parentTree.SortColumn.SortDirection != ListSortDirection.Descending) ? 1 : (-1));
 				var attribute = TrimAfterMarker(parentTree.SortColumn.Caption);
 				parentBrowser.DocumentText = BuildHtmlPage(attribute);
-				var sortColumn2 = TrimMethodSignature(parentTree.SortColumn.Name);
+				var sortColumnName = TrimMethodSignature(parentTree.SortColumn.Name);
 				parentTree.UpdateRows();
 				if (SortStateDiffers(calleeTree, parentTree))
 				{
-					ApplyChildSort(sortColumn2, parentTree.SortColumn.SortDirection);
+					ApplyChildSort(sortColumnName, parentTree.SortColumn.SortDirection);
 				}
 
 			}
-			catch (Exception e2)
+			catch (Exception ex)
 			{
-				FormMain.HandleException(e2);
+				FormMain.HandleException(ex);
 			}
 		}
 
 
 		private static bool SortStateDiffers(VirtualTreeEx treeOld, VirtualTreeEx treeNew)
 		{
-			var sortDirection = treeOld.SortColumn?.SortDirection;
-			var sortDirection2 = treeNew.SortColumn?.SortDirection;
+			var oldDirection = treeOld.SortColumn?.SortDirection;
+			var newDirection = treeNew.SortColumn?.SortDirection;
 			// The states differ if the directions differ or only one tree has a sort column.
-			if (!(sortDirection.GetValueOrDefault() == sortDirection2.GetValueOrDefault() & (sortDirection != null) == (sortDirection2 != null)))
+			if (!(oldDirection.GetValueOrDefault() == newDirection.GetValueOrDefault() & (oldDirection != null) == (newDirection != null)))
 			{
 				return true;
 			}
 
 			// Names are compared after TrimMethodSignature, so columns whose names differ only in
 			// the trimmed part count as equal.
-			var sortColumn = TrimMethodSignature(treeOld.SortColumn.Name);
-			var sortColumn2 = TrimMethodSignature(treeNew.SortColumn.Name);
-			return sortColumn != sortColumn2;
+			var oldSortColumn = TrimMethodSignature(treeOld.SortColumn.Name);
+			var newSortColumn = TrimMethodSignature(treeNew.SortColumn.Name);
+			return oldSortColumn != newSortColumn;
 		}
 
 		private void ApplyChildSort(string columnName, ListSortDirection direction)
@@ -343,11 +343,11 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			var enumerator = tree.Columns.GetEnumerator();
 			while (enumerator.MoveNext())
 			{
-				var column2 = (Column)enumerator.Current;
+				var candidate = (Column)enumerator.Current;
 				// The last matching column wins. If none matches, the sort column stays as it was.
-				if (TrimMethodSignature(column2.Name) == TrimMethodSignature(name))
+				if (TrimMethodSignature(candidate.Name) == TrimMethodSignature(name))
 				{
-					column = column2;
+					column = candidate;
 				}
 			}
 
@@ -408,9 +408,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					Clipboard.SetText(TraceProfilersInfo.InfoMain.MethodTable.GetName(methodProfile.MethodId));
 				}
 			}
-			catch (Exception e2)
+			catch (Exception ex)
 			{
-				FormMain.HandleException(e2);
+				FormMain.HandleException(ex);
 			}
 		}
 
@@ -508,24 +508,24 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					var item = treeView.SelectedRows[rowIndex];
 					for (var i = 0; i < treeView.Columns.Count; i++)
 					{
-						var column2 = treeView.Columns[i];
-						if (column2.Active && !listColumns.Contains(column2))
+						var cellColumn = treeView.Columns[i];
+						if (cellColumn.Active && !listColumns.Contains(cellColumn))
 						{
-							var cellData = new CellData(column2);
+							var cellData = new CellData(cellColumn);
 							// The error text is preset, so a column the cell-data handler does not
 							// fill keeps it.
 							cellData.Error = TraceAnalyzerStringsInfo.NOT_AVAILABLE;
 							if (ReferenceEquals(treeView, calleeTree))
 							{
-								OnCalleeTreeGetCellData(this, new GetCellDataEventArgs(item, column2, cellData));
+								OnCalleeTreeGetCellData(this, new GetCellDataEventArgs(item, cellColumn, cellData));
 							}
 							else if (ReferenceEquals(treeView, parentTree))
 							{
-								OnParentTreeGetCellData(this, new GetCellDataEventArgs(item, column2, cellData));
+								OnParentTreeGetCellData(this, new GetCellDataEventArgs(item, cellColumn, cellData));
 							}
 							else if (ReferenceEquals(treeView, callerTree))
 							{
-								OnCallerTreeGetCellData(this, new GetCellDataEventArgs(item, column2, cellData));
+								OnCallerTreeGetCellData(this, new GetCellDataEventArgs(item, cellColumn, cellData));
 							}
 
 							var value = cellData.Value;

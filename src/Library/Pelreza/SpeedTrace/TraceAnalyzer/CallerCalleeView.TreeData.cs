@@ -153,10 +153,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                     // FillPieChart sorts this list by descending chart value first, so colours
                     // follow rank. It is then re-sorted by nodeComparer for the tree, so this
                     // order of steps matters.
-                    ArrayList cc1 = new ArrayList(this.parentRootNode.VisibleChildren);
-                    this.FillPieChart(entry, cc1);
-                    cc1.Sort(this.nodeComparer);
-                    e.Children = cc1;
+                    ArrayList children = new ArrayList(this.parentRootNode.VisibleChildren);
+                    this.FillPieChart(entry, children);
+                    children.Sort(this.nodeComparer);
+                    e.Children = children;
 
                     this.UpdateButtonState(e);
                 }
