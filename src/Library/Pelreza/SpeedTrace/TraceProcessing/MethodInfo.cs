@@ -334,9 +334,9 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             // signature gives index 2 and both give index 3. mTable_SignatureToID is only created
             // inside Add or AddToMethodTable, so one of them must have run before any lookup here.
             int Index = ((isNameSpaceIncluded ? 1 : 0) << 1) + (isSignatureIncluded ? 1 : 0);
-            Dictionary<string, uint> dictionary = mTable_SignatureToID[Index];
+            Dictionary<string, uint> idsByName = mTable_SignatureToID[Index];
             uint result;
-            dictionary.TryGetValue(name, out result);
+            idsByName.TryGetValue(name, out result);
             return result;
         }
 
