@@ -690,20 +690,20 @@ public class LayerBreakDownDetailsView : DockContent, IAnalysisView
   /// </summary>
   private void OnGroupBy2Changed(object sender, EventArgs e)
   {
-    string text1 = this.groupBy2ComboBox.Text;
+    string level2Choice = this.groupBy2ComboBox.Text;
     LayerBreakDownDetailsView.FillGroupByItems(this.groupBy3ComboBox);
-    if (text1 != null && text1 != StringPool.GetString(31418))
+    if (level2Choice != null && level2Choice != StringPool.GetString(31418))
     {
-      if (this.groupBy3ComboBox.Text == text1)
+      if (this.groupBy3ComboBox.Text == level2Choice)
         this.groupBy3ComboBox.SelectedItem = StringPool.GetString(31418);
-      this.groupBy3ComboBox.Items.Remove(text1);
+      this.groupBy3ComboBox.Items.Remove(level2Choice);
     }
-    string text2 = this.groupBy1ComboBox.Text;
-    if (text2 == null)
+    string level1Choice = this.groupBy1ComboBox.Text;
+    if (level1Choice == null)
       return;
-    if (text2 == StringPool.GetString(31418))
+    if (level1Choice == StringPool.GetString(31418))
       return;
-    this.groupBy3ComboBox.Items.Remove(text2);
+    this.groupBy3ComboBox.Items.Remove(level1Choice);
   }
 
   private static void FillGroupByItems(ToolStripComboBox comboBox)
@@ -742,8 +742,8 @@ public class LayerBreakDownDetailsView : DockContent, IAnalysisView
   /// </summary>
   private void OnGetBinding(object sender, GetBindingEventArgs e)
   {
-    object obj = e.Row?.Item;
-    switch (obj)
+    object rowItem = e.Row?.Item;
+    switch (rowItem)
     {
       case CPUTimeSummaryNode _:
         e.RowBinding = this.summaryRowBinding;
@@ -835,12 +835,12 @@ public class LayerBreakDownDetailsView : DockContent, IAnalysisView
   {
     // The source view is only updated for a single selected raw entry. Aggregation rows give no
     // call tree node. Nothing happens until SetOutputData has supplied analyzedData.
-    bool flag = this.SelectedCallTreeNode != null;
+    bool canShowSource = this.SelectedCallTreeNode != null;
     if (this.tree.SelectedItem == null || this.tree.SelectedItems.Count != 1)
-      flag = false;
+      canShowSource = false;
     if (this.analyzedData == null)
       return;
-    if (!flag)
+    if (!canShowSource)
       return;
     this.BeginShowSource(null);
   }
@@ -992,9 +992,9 @@ public class LayerBreakDownDetailsView : DockContent, IAnalysisView
   /// </summary>
   private string StripUnit(string caption)
   {
-    int num = caption.IndexOf(StringPool.GetString(31557), StringComparison.Ordinal);
-    if (num > 0)
-      caption = caption.Substring(0, num);
+    int unitIndex = caption.IndexOf(StringPool.GetString(31557), StringComparison.Ordinal);
+    if (unitIndex > 0)
+      caption = caption.Substring(0, unitIndex);
     return caption.TrimEnd();
   }
 
