@@ -51,39 +51,39 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			// other case gathers history across all contexts with data.
 			if ( node != null && node.RawData.ThreadID != 0u )
 			{
-				ArrayList arrayList = new ArrayList();
+				ArrayList nodeHistory = new ArrayList();
 				foreach ( CallTreeNode item in selectedNodes )
 				{
 					ArrayList range = tree[item];
-					arrayList.AddRange(range);
+					nodeHistory.AddRange(range);
 				}
-				ShowHistory(arrayList);
+				ShowHistory(nodeHistory);
 				return;
 			}
-			ArrayList arrayList2 = new ArrayList();
+			ArrayList allHistory = new ArrayList();
 			try
 			{
 				foreach ( DataRow row in Data.Threads.Rows )
 				{
-					uint num = (uint)row[TraceViewer.StringTable.ReadString(15796)];
-					foreach ( CallTreeNode item2 in selectedNodes )
+					uint threadId = (uint)row[TraceViewer.StringTable.ReadString(15796)];
+					foreach ( CallTreeNode selectedNode in selectedNodes )
 					{
-						uint context = item2.RawData.ThreadID;
+						uint context = selectedNode.RawData.ThreadID;
 						// The lookup key includes the context, so each node is temporarily
 						// retargeted to this context and restored on the next line; a node left
 						// with the wrong context would break later lookups.
-						item2.RawData.ThreadID = num;
-						ArrayList arrayList3 = tree[item2];
-						if ( arrayList3 != null )
+						selectedNode.RawData.ThreadID = threadId;
+						ArrayList contextHistory = tree[selectedNode];
+						if ( contextHistory != null )
 						{
-							arrayList2.AddRange(arrayList3);
+							allHistory.AddRange(contextHistory);
 						}
-						item2.RawData.ThreadID = context;
+						selectedNode.RawData.ThreadID = context;
 					}
 				}
 			}
 			catch {}
-			ShowHistory(arrayList2);
+			ShowHistory(allHistory);
 		}
 
 		internal void ShowFilteredFileHistory(List<string> aVFFolderList, List<CallTreeNode> selectedNodes)
