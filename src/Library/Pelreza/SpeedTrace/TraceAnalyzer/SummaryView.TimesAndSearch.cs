@@ -45,8 +45,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
             else if (e.Column == ValueColumn)
             {
-                string str3 = FormMain.GetTimeSpanValueByTicks(ctnode.OwnCPUTime, ClockSpeed, TimeBase);
-                e.CellData.Value = str3;
+                string timeText = FormMain.GetTimeSpanValueByTicks(ctnode.OwnCPUTime, ClockSpeed, TimeBase);
+                e.CellData.Value = timeText;
             }
             else if (e.Column == PercentColumn)
             {
@@ -82,8 +82,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
             else if (e.Column == ValueColumn)
             {
-               string str5 = FormMain.GetTimeSpanValueByTicks(ctnode.TotalCPUTime, ClockSpeed, TimeBase);
-                e.CellData.Value = str5;
+               string timeText = FormMain.GetTimeSpanValueByTicks(ctnode.TotalCPUTime, ClockSpeed, TimeBase);
+                e.CellData.Value = timeText;
             }
             else if (e.Column == PercentColumn)
             {
@@ -116,8 +116,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
             else if (e.Column == ValueColumn)
             {
-                string str2 = FormMain.GetTimeSpanValueByTicks(ctnode.OwnWaitingTime, ClockSpeed, TimeBase);
-                e.CellData.Value = str2;
+                string timeText = FormMain.GetTimeSpanValueByTicks(ctnode.OwnWaitingTime, ClockSpeed, TimeBase);
+                e.CellData.Value = timeText;
             }
             else if (e.Column == PercentColumn)
             {
@@ -151,8 +151,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
             else if (e.Column == ValueColumn)
             {
-                string str4 = FormMain.GetTimeSpanValueByTicks(ctnode.TotalWaitingTime, ClockSpeed, TimeBase);
-                e.CellData.Value = str4;
+                string timeText = FormMain.GetTimeSpanValueByTicks(ctnode.TotalWaitingTime, ClockSpeed, TimeBase);
+                e.CellData.Value = timeText;
             }
             else if (e.Column == PercentColumn)
             {
