@@ -37,14 +37,14 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			int i = 0;
 			while (i < bookmarks.Count)
 			{
-				CallTreeNode obj = bookmarks[i] as CallTreeNode;
-				if (obj.RawData.MethodId == node.RawData.MethodId)
+				CallTreeNode bookmark = bookmarks[i] as CallTreeNode;
+				if (bookmark.RawData.MethodId == node.RawData.MethodId)
 				{
-					if (obj.RawData.ThreadID == node.RawData.ThreadID)
+					if (bookmark.RawData.ThreadID == node.RawData.ThreadID)
 					{
 						return i;
 					}
-					if (obj.RawData.ThreadID == 0)
+					if (bookmark.RawData.ThreadID == 0)
 					{
 						return i;
 					}
@@ -485,11 +485,11 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
 		private void UpdateTabTitle()
 		{
-			CallTreeNode obj = GetCurrentFunctionList();
+			CallTreeNode functionList = GetCurrentFunctionList();
 			int key = 0;
-			if (obj?.Filter != null)
+			if (functionList?.Filter != null)
 			{
-				key = obj.Filter.ActiveCount;
+				key = functionList.Filter.ActiveCount;
 			}
 			// No filter, or one with no active entries, gives the plain title; otherwise the title
 			// includes the current time.
