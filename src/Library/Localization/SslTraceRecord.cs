@@ -39,8 +39,8 @@ namespace Localization
             {
                 // This leading value is unused but must be consumed so the later fields line up.
                 reader.ReadUInt32();
-                ulong num = (ulong)reader.ReadInt64();
-                record.Time = (long)num;
+                ulong rawTime = (ulong)reader.ReadInt64();
+                record.Time = (long)rawTime;
                 record.Operation = (long)reader.ReadInt32();
                 record.SSLBufferType = reader.ReadUInt32();
                 // Any nonzero operation whose Summary equals the fallback text rejects the record
@@ -61,17 +61,17 @@ namespace Localization
                 {
                     try
                     {
-                        int num4 = record.DataLength;
-                        byte[] array = new byte[record.DataLength];
+                        int dataLength = record.DataLength;
+                        byte[] payload = new byte[record.DataLength];
                         // A file still being written can end inside the payload; the record is
                         // then incomplete and dropped.
-                        if (reader.Read(array, 0, record.DataLength) != record.DataLength)
+                        if (reader.Read(payload, 0, record.DataLength) != record.DataLength)
                         {
                             return null;
                         }
-                        record.Data = array;
+                        record.Data = payload;
                         // ASCII decoding turns every byte above 0x7F into '?'.
-                        record.DataString = Encoding.ASCII.GetString(array, 0, num4);
+                        record.DataString = Encoding.ASCII.GetString(payload, 0, dataLength);
                     }
                     catch
                     {
