@@ -201,19 +201,19 @@ namespace TAControlLibrary.FilterControls
 
         private int calculateIncludeExcludeItemCount()
         {
-            int num = 0;
+            int itemCount = 0;
 
             int i = 0;
             while (i < callstackFilters.Count)
             {
                 if (callstackFilters[i].Included)
-                    ++num;
+                    ++itemCount;
                 else if (callstackFilters[i].Excluded)
-                    ++num;
+                    ++itemCount;
                 ++i;
             }
 
-            return num;
+            return itemCount;
         }
 
         /// <summary>
