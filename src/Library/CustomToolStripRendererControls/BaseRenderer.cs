@@ -153,7 +153,7 @@ namespace CustomToolStripRendererControls
                 // carry the layered style before SetLayeredWindowAttributes has any effect. This
                 // runs on every item paint, so the style is OR-ed in rather than replaced.
                 int bitnr = NativeMethods.GetWindowLongA(e.ToolStrip.Handle, -0x14);
-                int value1 = NativeMethods.SetWindowLongA(e.ToolStrip.Handle, -0x14, bitnr | 0x80000);
+                int previousExStyle = NativeMethods.SetWindowLongA(e.ToolStrip.Handle, -0x14, bitnr | 0x80000);
                 // Flag 2 is LWA_ALPHA, so Menu_Transparency is the whole-window alpha from 0
                 // (invisible) to 255 (opaque); the colour-key argument 0 is ignored under that
                 // flag. The default 200 leaves the menu about 78% opaque.
