@@ -80,14 +80,14 @@ namespace Localization
         /// </summary>
         public static string GetOperationName(long operation)
         {
-            long num = operation - 1L;
+            long operationIndex = operation - 1L;
             string result;
             // This check keeps large codes away from the uint cast. Without it, code 4294967297
             // would wrap to case 0. Codes of 0 or below pass the check, but the cast turns them
             // into large values that match no case.
-            if (num <= 24L)
+            if (operationIndex <= 24L)
             {
-                switch ((uint)num)
+                switch ((uint)operationIndex)
                 {
                     case 0u:
                         result = StringPool.GetString(5490);

@@ -128,8 +128,8 @@ namespace Localization
 			int keyLength = reader.ReadInt32();
 
 			// Get Key Value String
-			byte[] b1 = reader.ReadBytes(2 * keyLength);
-			string keyValueString = System.Text.Encoding.Unicode.GetString(b1).TrimEnd('\0');
+			byte[] keyBytes = reader.ReadBytes(2 * keyLength);
+			string keyValueString = System.Text.Encoding.Unicode.GetString(keyBytes).TrimEnd('\0');
 			_keyValues[keyValueId] = keyValueString;
 		}
 
