@@ -35,16 +35,16 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		{
 			get
 			{
-				float num = (float)FormMain.Instance.PercentageZoom;
+				float zoom = (float)FormMain.Instance.PercentageZoom;
 				// The font is rebuilt only when the zoom differs from the one it was made for, so
 				// reads at one zoom share one instance.
-				if (boldFont != null && cachedZoom == num)
+				if (boldFont != null && cachedZoom == zoom)
 				{
 					return boldFont;
 				}
 				// A 9-point base scales with zoom, e.g. zoom 1.5 gives 13.5 points.
-				boldFont = new Font(StringPool.GetString(148), 9f * num, FontStyle.Bold);
-				cachedZoom = num;
+				boldFont = new Font(StringPool.GetString(148), 9f * zoom, FontStyle.Bold);
+				cachedZoom = zoom;
 				return boldFont;
 			}
 		}
