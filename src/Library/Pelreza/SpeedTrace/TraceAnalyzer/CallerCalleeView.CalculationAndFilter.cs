@@ -329,10 +329,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         }
         List<string> calleeNames = new List<string>();
         List<CallTreeNode> calleeNodes = new List<CallTreeNode>();
-        foreach (object obj in calleeTree.SelectedItems)
+        foreach (object selectedItem in calleeTree.SelectedItems)
         {
           // Selected items that are not CallTreeNode instances are skipped.
-          CallTreeNode callTreeNode = obj as CallTreeNode;
+          CallTreeNode callTreeNode = selectedItem as CallTreeNode;
           if (callTreeNode != null)
           {
             string name = StringPool.GetString(35158) + selectedEntry.Node.Name + StringPool.GetString(35163) + callTreeNode.ParentPath;
