@@ -523,7 +523,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         }
         #endregion
 
-        private void OnGetChildren(Object obj, GetChildrenEventArgs e)
+        private void OnGetChildren(Object sender, GetChildrenEventArgs e)
         {
             try
             {
