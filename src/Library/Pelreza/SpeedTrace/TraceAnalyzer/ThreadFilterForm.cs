@@ -361,8 +361,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				// untouched.
 				if(e.Column.Name == "plListColumn")
 				{
-				   bool flag = Convert.ToBoolean(e.NewValue);
-				   m_threadId2Usage[threadId] = flag;
+				   bool isUsed = Convert.ToBoolean(e.NewValue);
+				   m_threadId2Usage[threadId] = isUsed;
 
 				}
 			}
