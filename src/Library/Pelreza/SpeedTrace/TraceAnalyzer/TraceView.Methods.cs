@@ -321,7 +321,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             }
         }
 
-        private void ScheduleSourceViewUpdate(object obj)
+        private void ScheduleSourceViewUpdate(object state)
         {
             if (!this.Created) return;
 
@@ -497,10 +497,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         {
             if (info.ExpandAncestors)
             {
-                ArrayList array = this.GetPathForNode(info);
-                if (info.IsVisible && array != null)
+                ArrayList path = this.GetPathForNode(info);
+                if (info.IsVisible && path != null)
                 {
-                    Row row = this.traceTree.FindRow(array);
+                    Row row = this.traceTree.FindRow(path);
                     if (row != null)
                     {
                         row.ExpandAncestors();
