@@ -67,10 +67,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing
             // overwritten on the next access and seen by every holder.
             get
             {
-                ProgressInfo item1 = _myComplete;
-                item1.Progress = 1.0f;
-                item1.Text = "Done";
-                return item1;
+                ProgressInfo complete = _myComplete;
+                complete.Progress = 1.0f;
+                complete.Text = "Done";
+                return complete;
             }
         }
 
