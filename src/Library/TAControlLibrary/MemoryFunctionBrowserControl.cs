@@ -86,11 +86,11 @@ namespace TAControlLibrary
                 do
                 {
                     assumed = handle;
-                    EventHandler value2 = (EventHandler)Delegate.Combine(assumed, value);
+                    EventHandler combined = (EventHandler)Delegate.Combine(assumed, value);
                     // Lock-free add: combine with the snapshot, then publish only if no other
                     // thread replaced the field meanwhile; otherwise retry with the value
                     // CompareExchange returned.
-                    handle = Interlocked.CompareExchange(ref checkChangeHandler, value2, assumed);
+                    handle = Interlocked.CompareExchange(ref checkChangeHandler, combined, assumed);
                 }
                 while ((object)handle != assumed);
             }
@@ -101,10 +101,10 @@ namespace TAControlLibrary
                 do
                 {
                     assumed = handle;
-                    EventHandler value2 = (EventHandler)Delegate.Remove(assumed, value);
+                    EventHandler remaining = (EventHandler)Delegate.Remove(assumed, value);
                     // Same retry loop as add, so a concurrent add or remove is never lost;
                     // removing a handler that was never added leaves the list as it was.
-                    handle = Interlocked.CompareExchange(ref checkChangeHandler, value2, assumed);
+                    handle = Interlocked.CompareExchange(ref checkChangeHandler, remaining, assumed);
                 }
                 while ((object)handle != assumed);
             }
