@@ -318,7 +318,7 @@ namespace TAControlLibrary.TimeLineControls.CPU
         {
             // The request is queued on a thread-pool thread, and the chart is built on the UI
             // thread through Utility.SafeInvoke.
-            bool b2 = ThreadPool.QueueUserWorkItem(delegate(object param)
+            bool queued = ThreadPool.QueueUserWorkItem(delegate(object param)
             {
                 Utility.SafeInvoke(this, delegate(object state) { updateChart(winChartViewer1); });
             });
