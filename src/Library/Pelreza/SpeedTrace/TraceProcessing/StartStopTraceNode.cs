@@ -77,27 +77,27 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         /// </summary>
         public int Compare(object x, object y)
         {
-            StartStopTraceNode c1 = (StartStopTraceNode)x;
-            StartStopTraceNode c2 = (StartStopTraceNode)y;
+            StartStopTraceNode leftNode = (StartStopTraceNode)x;
+            StartStopTraceNode rightNode = (StartStopTraceNode)y;
             switch (SortColumn)
             {
                 case "Execution ID":
                     {
                         // A pair without a Start is keyed by its Stop node. This lets half pairs
                         // sit among full pairs by execution id instead of being grouped apart.
-                        if (c1.Start == null)
+                        if (leftNode.Start == null)
                         {
-                            if (c2.Start == null)
+                            if (rightNode.Start == null)
                             {
-                                if (c1.Stop.IDStart < c2.Stop.IDStart)
+                                if (leftNode.Stop.IDStart < rightNode.Stop.IDStart)
                                     return -SortDirection;
-                                else if (c1.Stop.IDStart == c2.Stop.IDStart)
+                                else if (leftNode.Stop.IDStart == rightNode.Stop.IDStart)
                                 {
                                     // Same IDStart: the start timestamp decides, and it flips with
                                     // SortDirection like the id.
-                                    if (c1.Stop.RawData.RelativeStartTimeStamp < c2.Stop.RawData.RelativeStartTimeStamp)
+                                    if (leftNode.Stop.RawData.RelativeStartTimeStamp < rightNode.Stop.RawData.RelativeStartTimeStamp)
                                         return -SortDirection;
-                                    if (c1.Stop.RawData.RelativeStartTimeStamp == c2.Stop.RawData.RelativeStartTimeStamp)
+                                    if (leftNode.Stop.RawData.RelativeStartTimeStamp == rightNode.Stop.RawData.RelativeStartTimeStamp)
                                         return 0;
                                     return SortDirection;
                                 }
@@ -105,15 +105,15 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                                     return SortDirection;
                             }
 
-                            // Mixed case: c1 is keyed by its Stop and c2 by its Start, so the two
+                            // Mixed case: leftNode is keyed by its Stop and rightNode by its Start, so the two
                             // halves are compared on the same fields.
-                            if (c1.Stop.IDStart < c2.Start.IDStart)
+                            if (leftNode.Stop.IDStart < rightNode.Start.IDStart)
                                 return -SortDirection;
-                            else if (c1.Stop.IDStart == c2.Start.IDStart)
+                            else if (leftNode.Stop.IDStart == rightNode.Start.IDStart)
                             {
-                                if (c1.Stop.RawData.RelativeStartTimeStamp < c2.Start.RawData.RelativeStartTimeStamp)
+                                if (leftNode.Stop.RawData.RelativeStartTimeStamp < rightNode.Start.RawData.RelativeStartTimeStamp)
                                     return -SortDirection;
-                                if (c1.Stop.RawData.RelativeStartTimeStamp == c2.Start.RawData.RelativeStartTimeStamp)
+                                if (leftNode.Stop.RawData.RelativeStartTimeStamp == rightNode.Start.RawData.RelativeStartTimeStamp)
                                     return 0;
                                 return SortDirection;
                             }
@@ -121,15 +121,15 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                                 return SortDirection;
                         }
 
-                        if (c2.Start == null)
+                        if (rightNode.Start == null)
                         {
-                            if (c1.Start.IDStart < c2.Stop.IDStart)
+                            if (leftNode.Start.IDStart < rightNode.Stop.IDStart)
                                 return -SortDirection;
-                            else if (c1.Start.IDStart == c2.Stop.IDStart)
+                            else if (leftNode.Start.IDStart == rightNode.Stop.IDStart)
                             {
-                                if (c1.Start.RawData.RelativeStartTimeStamp < c2.Stop.RawData.RelativeStartTimeStamp)
+                                if (leftNode.Start.RawData.RelativeStartTimeStamp < rightNode.Stop.RawData.RelativeStartTimeStamp)
                                     return -SortDirection;
-                                if (c1.Start.RawData.RelativeStartTimeStamp == c2.Stop.RawData.RelativeStartTimeStamp)
+                                if (leftNode.Start.RawData.RelativeStartTimeStamp == rightNode.Stop.RawData.RelativeStartTimeStamp)
                                     return 0;
                                 return SortDirection;
                             }
@@ -137,13 +137,13 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                                 return SortDirection;
                         }
 
-                        if (c1.Start.IDStart < c2.Start.IDStart)
+                        if (leftNode.Start.IDStart < rightNode.Start.IDStart)
                             return -SortDirection;
-                        else if (c1.Start.IDStart == c2.Start.IDStart)
+                        else if (leftNode.Start.IDStart == rightNode.Start.IDStart)
                         {
-                            if (c1.Start.RawData.RelativeStartTimeStamp < c2.Start.RawData.RelativeStartTimeStamp)
+                            if (leftNode.Start.RawData.RelativeStartTimeStamp < rightNode.Start.RawData.RelativeStartTimeStamp)
                                 return -SortDirection;
-                            if (c1.Start.RawData.RelativeStartTimeStamp == c2.Start.RawData.RelativeStartTimeStamp)
+                            if (leftNode.Start.RawData.RelativeStartTimeStamp == rightNode.Start.RawData.RelativeStartTimeStamp)
                                 return 0;
                             return SortDirection;
                         }
@@ -161,26 +161,26 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                         long leftIDStart = 0;
                         long rightIDStart = 0;
 
-                        if (c1.Start == null)
+                        if (leftNode.Start == null)
                         {
-                            leftTime = c1.Stop.RawData.RelativeEndTimeStamp;
-                            leftIDStart = c1.Stop.IDStart;
+                            leftTime = leftNode.Stop.RawData.RelativeEndTimeStamp;
+                            leftIDStart = leftNode.Stop.IDStart;
                         }
                         else
                         {
-                            leftTime = c1.Start.RawData.RelativeEndTimeStamp;
-                            leftIDStart = c1.Start.IDStart;
+                            leftTime = leftNode.Start.RawData.RelativeEndTimeStamp;
+                            leftIDStart = leftNode.Start.IDStart;
                         }
 
-                        if (c2.Start == null)
+                        if (rightNode.Start == null)
                         {
-                            rightTime = c2.Stop.RawData.RelativeEndTimeStamp;
-                            rightIDStart = c2.Stop.IDStart;
+                            rightTime = rightNode.Stop.RawData.RelativeEndTimeStamp;
+                            rightIDStart = rightNode.Stop.IDStart;
                         }
                         else
                         {
-                            rightTime = c2.Start.RawData.RelativeEndTimeStamp;
-                            rightIDStart = c2.Start.IDStart;
+                            rightTime = rightNode.Start.RawData.RelativeEndTimeStamp;
+                            rightIDStart = rightNode.Start.IDStart;
                         }
 
                         if (leftTime < rightTime)
@@ -204,16 +204,16 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                 // string.Compare.
                 case "Name":
                     {
-                        string left = c1.Start.Name;
-                        string right = c2.Start.Name;
+                        string left = leftNode.Start.Name;
+                        string right = rightNode.Start.Name;
                         // string.Compare here is culture-sensitive and case-aware under the
                         // current culture.
                         int res = string.Compare(left, right) * SortDirection;
                         if (res == 0)
                         {
-                            if (c1.Start.IDStart < c2.Start.IDStart)
+                            if (leftNode.Start.IDStart < rightNode.Start.IDStart)
                                 return -1;
-                            else if (c1.Start.IDStart == c2.Start.IDStart)
+                            else if (leftNode.Start.IDStart == rightNode.Start.IDStart)
                                 return 0;
                             return 1;
                         }
@@ -231,24 +231,24 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                         long leftId = 0;
                         long rightId = 0;
 
-                        if (c1.Start != null)
+                        if (leftNode.Start != null)
                         {
-                            leftString = c1.Start.FunctionArgumentsAsText;
-                            leftId = c1.Start.IDStart;
+                            leftString = leftNode.Start.FunctionArgumentsAsText;
+                            leftId = leftNode.Start.IDStart;
                         }
                         else
                         {
-                            leftId = c1.Stop.IDStart;
+                            leftId = leftNode.Stop.IDStart;
                         }
 
-                        if (c2.Start != null)
+                        if (rightNode.Start != null)
                         {
-                            rightString = c2.Start.FunctionArgumentsAsText;
-                            rightId = c2.Start.IDStart;
+                            rightString = rightNode.Start.FunctionArgumentsAsText;
+                            rightId = rightNode.Start.IDStart;
                         }
                         else
                         {
-                            rightId = c2.Stop.IDStart;
+                            rightId = rightNode.Stop.IDStart;
                         }
 
                         // Multiplying the string.Compare result by SortDirection reverses text
@@ -276,24 +276,24 @@ namespace Pelreza.SpeedTrace.TraceProcessing
 
                         // Same scheme as the arguments column: a missing Start means empty text,
                         // with the id taken from Stop.
-                        if (c1.Start != null)
+                        if (leftNode.Start != null)
                         {
-                            leftString = c1.Start.FunctionResultAsText;
-                            leftId = c1.Start.IDStart;
+                            leftString = leftNode.Start.FunctionResultAsText;
+                            leftId = leftNode.Start.IDStart;
                         }
                         else
                         {
-                            leftId = c1.Stop.IDStart;
+                            leftId = leftNode.Stop.IDStart;
                         }
 
-                        if (c2.Start != null)
+                        if (rightNode.Start != null)
                         {
-                            rightString = c2.Start.FunctionResultAsText;
-                            rightId = c2.Start.IDStart;
+                            rightString = rightNode.Start.FunctionResultAsText;
+                            rightId = rightNode.Start.IDStart;
                         }
                         else
                         {
-                            rightId = c2.Stop.IDStart;
+                            rightId = rightNode.Stop.IDStart;
                         }
 
                         int res = string.Compare(leftString, rightString) * SortDirection;
@@ -312,13 +312,13 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                 // Equal thread ids are ordered by IDStart ascending.
                 case "ThreadID":
                     {
-                        if (c1.Start.RawData.ThreadID < c2.Start.RawData.ThreadID)
+                        if (leftNode.Start.RawData.ThreadID < rightNode.Start.RawData.ThreadID)
                             return -SortDirection;
-                        else if (c1.Start.RawData.ThreadID == c2.Start.RawData.ThreadID)
+                        else if (leftNode.Start.RawData.ThreadID == rightNode.Start.RawData.ThreadID)
                         {
-                            if (c1.Start.IDStart < c2.Start.IDStart)
+                            if (leftNode.Start.IDStart < rightNode.Start.IDStart)
                                 return -1;
-                            if (c1.Start.IDStart == c2.Start.IDStart)
+                            if (leftNode.Start.IDStart == rightNode.Start.IDStart)
                                 return 0;
                             return 1;
                         }
@@ -330,17 +330,17 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                 // preferred, and a pair without a Stop is keyed by its Start.
                 case "StopExecutionId":
                     {
-                        if (c1.Stop == null)
+                        if (leftNode.Stop == null)
                         {
-                            if (c2.Stop == null)
+                            if (rightNode.Stop == null)
                             {
-                                if (c1.Start.IDStart < c2.Start.IDStart)
+                                if (leftNode.Start.IDStart < rightNode.Start.IDStart)
                                     return -SortDirection;
-                                else if (c1.Start.IDStart == c2.Start.IDStart)
+                                else if (leftNode.Start.IDStart == rightNode.Start.IDStart)
                                 {
-                                    if (c1.Start.RawData.RelativeStartTimeStamp < c2.Start.RawData.RelativeStartTimeStamp)
+                                    if (leftNode.Start.RawData.RelativeStartTimeStamp < rightNode.Start.RawData.RelativeStartTimeStamp)
                                         return -SortDirection;
-                                    if (c1.Start.RawData.RelativeStartTimeStamp == c2.Start.RawData.RelativeStartTimeStamp)
+                                    if (leftNode.Start.RawData.RelativeStartTimeStamp == rightNode.Start.RawData.RelativeStartTimeStamp)
                                         return 0;
                                     return SortDirection;
                                 }
@@ -348,15 +348,15 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                                     return SortDirection;
                             }
 
-                            // c1 has only a Start and c2 has a Stop, so c1's Start is compared
-                            // against c2's Stop.
-                            if (c1.Start.IDStart < c2.Stop.IDStart)
+                            // leftNode has only a Start and rightNode has a Stop, so leftNode's Start is compared
+                            // against rightNode's Stop.
+                            if (leftNode.Start.IDStart < rightNode.Stop.IDStart)
                                 return -SortDirection;
-                            else if (c1.Start.IDStart == c2.Stop.IDStart)
+                            else if (leftNode.Start.IDStart == rightNode.Stop.IDStart)
                             {
-                                if (c1.Start.RawData.RelativeStartTimeStamp < c2.Stop.RawData.RelativeStartTimeStamp)
+                                if (leftNode.Start.RawData.RelativeStartTimeStamp < rightNode.Stop.RawData.RelativeStartTimeStamp)
                                     return -SortDirection;
-                                if (c1.Start.RawData.RelativeStartTimeStamp == c2.Stop.RawData.RelativeStartTimeStamp)
+                                if (leftNode.Start.RawData.RelativeStartTimeStamp == rightNode.Stop.RawData.RelativeStartTimeStamp)
                                     return 0;
                                 return SortDirection;
                             }
@@ -364,15 +364,15 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                                 return SortDirection;
                         }
 
-                        if (c2.Stop == null)
+                        if (rightNode.Stop == null)
                         {
-                            if (c1.Stop.IDStart < c2.Start.IDStart)
+                            if (leftNode.Stop.IDStart < rightNode.Start.IDStart)
                                 return -SortDirection;
-                            else if (c1.Stop.IDStart == c2.Start.IDStart)
+                            else if (leftNode.Stop.IDStart == rightNode.Start.IDStart)
                             {
-                                if (c1.Stop.RawData.RelativeStartTimeStamp < c2.Start.RawData.RelativeStartTimeStamp)
+                                if (leftNode.Stop.RawData.RelativeStartTimeStamp < rightNode.Start.RawData.RelativeStartTimeStamp)
                                     return -SortDirection;
-                                if (c1.Stop.RawData.RelativeStartTimeStamp == c2.Start.RawData.RelativeStartTimeStamp)
+                                if (leftNode.Stop.RawData.RelativeStartTimeStamp == rightNode.Start.RawData.RelativeStartTimeStamp)
                                     return 0;
                                 return SortDirection;
                             }
@@ -380,13 +380,13 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                                 return SortDirection;
                         }
 
-                        if (c1.Stop.IDStart < c2.Stop.IDStart)
+                        if (leftNode.Stop.IDStart < rightNode.Stop.IDStart)
                             return -SortDirection;
-                        else if (c1.Stop.IDStart == c2.Stop.IDStart)
+                        else if (leftNode.Stop.IDStart == rightNode.Stop.IDStart)
                         {
-                            if (c1.Stop.RawData.RelativeStartTimeStamp < c2.Stop.RawData.RelativeStartTimeStamp)
+                            if (leftNode.Stop.RawData.RelativeStartTimeStamp < rightNode.Stop.RawData.RelativeStartTimeStamp)
                                 return -SortDirection;
-                            if (c1.Stop.RawData.RelativeStartTimeStamp == c2.Stop.RawData.RelativeStartTimeStamp)
+                            if (leftNode.Stop.RawData.RelativeStartTimeStamp == rightNode.Stop.RawData.RelativeStartTimeStamp)
                                 return 0;
                             return SortDirection;
                         }
@@ -403,26 +403,26 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                         long leftIDStart = 0;
                         long rightIDStart = 0;
 
-                        if (c1.Stop == null)
+                        if (leftNode.Stop == null)
                         {
-                            leftTime = c1.Start.RawData.RelativeEndTimeStamp;
-                            leftIDStart = c1.Start.IDStart;
+                            leftTime = leftNode.Start.RawData.RelativeEndTimeStamp;
+                            leftIDStart = leftNode.Start.IDStart;
                         }
                         else
                         {
-                            leftTime = c1.Stop.RawData.RelativeEndTimeStamp;
-                            leftIDStart = c1.Stop.IDStart;
+                            leftTime = leftNode.Stop.RawData.RelativeEndTimeStamp;
+                            leftIDStart = leftNode.Stop.IDStart;
                         }
 
-                        if (c2.Stop == null)
+                        if (rightNode.Stop == null)
                         {
-                            rightTime = c2.Start.RawData.RelativeEndTimeStamp;
-                            rightIDStart = c2.Start.IDStart;
+                            rightTime = rightNode.Start.RawData.RelativeEndTimeStamp;
+                            rightIDStart = rightNode.Start.IDStart;
                         }
                         else
                         {
-                            rightTime = c2.Stop.RawData.RelativeEndTimeStamp;
-                            rightIDStart = c2.Stop.IDStart;
+                            rightTime = rightNode.Stop.RawData.RelativeEndTimeStamp;
+                            rightIDStart = rightNode.Stop.IDStart;
                         }
 
                         if (leftTime < rightTime)
@@ -441,14 +441,14 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                 // Reads Stop on both pairs, so every pair sorted by this column needs a Stop.
                 case "Name2":
                     {
-                        string left = c1.Stop.Name;
-                        string right = c2.Stop.Name;
+                        string left = leftNode.Stop.Name;
+                        string right = rightNode.Stop.Name;
                         int res = string.Compare(left, right) * SortDirection;
                         if (res == 0)
                         {
-                            if (c1.Stop.IDStart < c2.Stop.IDStart)
+                            if (leftNode.Stop.IDStart < rightNode.Stop.IDStart)
                                 return -1;
-                            else if (c1.Stop.IDStart == c2.Stop.IDStart)
+                            else if (leftNode.Stop.IDStart == rightNode.Stop.IDStart)
                                 return 0;
                             return 1;
                         }
@@ -466,24 +466,24 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                         long leftId = 0;
                         long rightId = 0;
 
-                        if (c1.Stop != null)
+                        if (leftNode.Stop != null)
                         {
-                            leftString = c1.Stop.FunctionArgumentsAsText;
-                            leftId = c1.Stop.IDStart;
+                            leftString = leftNode.Stop.FunctionArgumentsAsText;
+                            leftId = leftNode.Stop.IDStart;
                         }
                         else
                         {
-                            leftId = c1.Start.IDStart;
+                            leftId = leftNode.Start.IDStart;
                         }
 
-                        if (c2.Stop != null)
+                        if (rightNode.Stop != null)
                         {
-                            rightString = c2.Stop.FunctionArgumentsAsText;
-                            rightId = c2.Stop.IDStart;
+                            rightString = rightNode.Stop.FunctionArgumentsAsText;
+                            rightId = rightNode.Stop.IDStart;
                         }
                         else
                         {
-                            rightId = c2.Start.IDStart;
+                            rightId = rightNode.Start.IDStart;
                         }
 
                         int res = string.Compare(leftString, rightString) * SortDirection;
@@ -509,24 +509,24 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                         long leftId = 0;
                         long rightId = 0;
 
-                        if (c1.Stop != null)
+                        if (leftNode.Stop != null)
                         {
-                            leftString = c1.Stop.FunctionResultAsText;
-                            leftId = c1.Stop.IDStart;
+                            leftString = leftNode.Stop.FunctionResultAsText;
+                            leftId = leftNode.Stop.IDStart;
                         }
                         else
                         {
-                            leftId = c1.Start.IDStart;
+                            leftId = leftNode.Start.IDStart;
                         }
 
-                        if (c2.Stop != null)
+                        if (rightNode.Stop != null)
                         {
-                            rightString = c2.Stop.FunctionResultAsText;
-                            rightId = c2.Stop.IDStart;
+                            rightString = rightNode.Stop.FunctionResultAsText;
+                            rightId = rightNode.Stop.IDStart;
                         }
                         else
                         {
-                            rightId = c2.Start.IDStart;
+                            rightId = rightNode.Start.IDStart;
                         }
 
                         int res = string.Compare(leftString, rightString) * SortDirection;
@@ -545,13 +545,13 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                 // Thread ties use the Stop IDStart in ascending order.
                 case "ThreadID2":
                     {
-                        if (c1.Stop.RawData.ThreadID < c2.Stop.RawData.ThreadID)
+                        if (leftNode.Stop.RawData.ThreadID < rightNode.Stop.RawData.ThreadID)
                             return -SortDirection;
-                        else if (c1.Stop.RawData.ThreadID == c2.Stop.RawData.ThreadID)
+                        else if (leftNode.Stop.RawData.ThreadID == rightNode.Stop.RawData.ThreadID)
                         {
-                            if (c1.Stop.IDStart < c2.Stop.IDStart)
+                            if (leftNode.Stop.IDStart < rightNode.Stop.IDStart)
                                 return -1;
-                            if (c1.Stop.IDStart == c2.Stop.IDStart)
+                            if (leftNode.Stop.IDStart == rightNode.Stop.IDStart)
                                 return 0;
                             return 1;
                         }
@@ -563,8 +563,8 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                         bool leftComplete = false;
                         bool rightComplete = false;
 
-                        long leftGap = c1.GetGap(ref leftComplete);
-                        long rightGap = c2.GetGap(ref rightComplete);
+                        long leftGap = leftNode.GetGap(ref leftComplete);
+                        long rightGap = rightNode.GetGap(ref rightComplete);
 
                         // Complete pairs are ordered by gap. A pair counts as complete only when
                         // both halves exist and both start timestamps are above zero. Equal gaps
@@ -576,9 +576,9 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                                 return -SortDirection;
                             else if (leftGap == rightGap)
                             {
-                                if (c1.Start.IDStart < c2.Start.IDStart)
+                                if (leftNode.Start.IDStart < rightNode.Start.IDStart)
                                     return -1;
-                                else if (c1.Start.IDStart == c2.Start.IDStart)
+                                else if (leftNode.Start.IDStart == rightNode.Start.IDStart)
                                     return 0;
                                 return 1;
                             }
@@ -598,17 +598,17 @@ namespace Pelreza.SpeedTrace.TraceProcessing
 
                         // Both pairs are incomplete here, so they fall back to the same ordering
                         // as "Execution ID": the Start half when present, otherwise the Stop half.
-                        if (c1.Start == null)
+                        if (leftNode.Start == null)
                         {
-                            if (c2.Start == null)
+                            if (rightNode.Start == null)
                             {
-                                if (c1.Stop.IDStart < c2.Stop.IDStart)
+                                if (leftNode.Stop.IDStart < rightNode.Stop.IDStart)
                                     return -SortDirection;
-                                else if (c1.Stop.IDStart == c2.Stop.IDStart)
+                                else if (leftNode.Stop.IDStart == rightNode.Stop.IDStart)
                                 {
-                                    if (c1.Stop.RawData.RelativeStartTimeStamp < c2.Stop.RawData.RelativeStartTimeStamp)
+                                    if (leftNode.Stop.RawData.RelativeStartTimeStamp < rightNode.Stop.RawData.RelativeStartTimeStamp)
                                         return -SortDirection;
-                                    if (c1.Stop.RawData.RelativeStartTimeStamp == c2.Stop.RawData.RelativeStartTimeStamp)
+                                    if (leftNode.Stop.RawData.RelativeStartTimeStamp == rightNode.Stop.RawData.RelativeStartTimeStamp)
                                         return 0;
                                     return SortDirection;
                                 }
@@ -616,13 +616,13 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                                     return SortDirection;
                             }
 
-                            if (c1.Stop.IDStart < c2.Start.IDStart)
+                            if (leftNode.Stop.IDStart < rightNode.Start.IDStart)
                                 return -SortDirection;
-                            else if (c1.Stop.IDStart == c2.Start.IDStart)
+                            else if (leftNode.Stop.IDStart == rightNode.Start.IDStart)
                             {
-                                if (c1.Stop.RawData.RelativeStartTimeStamp < c2.Start.RawData.RelativeStartTimeStamp)
+                                if (leftNode.Stop.RawData.RelativeStartTimeStamp < rightNode.Start.RawData.RelativeStartTimeStamp)
                                     return -SortDirection;
-                                if (c1.Stop.RawData.RelativeStartTimeStamp == c2.Start.RawData.RelativeStartTimeStamp)
+                                if (leftNode.Stop.RawData.RelativeStartTimeStamp == rightNode.Start.RawData.RelativeStartTimeStamp)
                                     return 0;
                                 return SortDirection;
                             }
@@ -630,15 +630,15 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                                 return SortDirection;
                         }
 
-                        if (c2.Start == null)
+                        if (rightNode.Start == null)
                         {
-                            if (c1.Start.IDStart < c2.Stop.IDStart)
+                            if (leftNode.Start.IDStart < rightNode.Stop.IDStart)
                                 return -SortDirection;
-                            else if (c1.Start.IDStart == c2.Stop.IDStart)
+                            else if (leftNode.Start.IDStart == rightNode.Stop.IDStart)
                             {
-                                if (c1.Start.RawData.RelativeStartTimeStamp < c2.Stop.RawData.RelativeStartTimeStamp)
+                                if (leftNode.Start.RawData.RelativeStartTimeStamp < rightNode.Stop.RawData.RelativeStartTimeStamp)
                                     return -SortDirection;
-                                if (c1.Start.RawData.RelativeStartTimeStamp == c2.Stop.RawData.RelativeStartTimeStamp)
+                                if (leftNode.Start.RawData.RelativeStartTimeStamp == rightNode.Stop.RawData.RelativeStartTimeStamp)
                                     return 0;
                                 return SortDirection;
                             }
@@ -646,13 +646,13 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                                 return SortDirection;
                         }
 
-                        if (c1.Start.IDStart < c2.Start.IDStart)
+                        if (leftNode.Start.IDStart < rightNode.Start.IDStart)
                             return -SortDirection;
-                        else if (c1.Start.IDStart == c2.Start.IDStart)
+                        else if (leftNode.Start.IDStart == rightNode.Start.IDStart)
                         {
-                            if (c1.Start.RawData.RelativeStartTimeStamp < c2.Start.RawData.RelativeStartTimeStamp)
+                            if (leftNode.Start.RawData.RelativeStartTimeStamp < rightNode.Start.RawData.RelativeStartTimeStamp)
                                 return -SortDirection;
-                            if (c1.Start.RawData.RelativeStartTimeStamp == c2.Start.RawData.RelativeStartTimeStamp)
+                            if (leftNode.Start.RawData.RelativeStartTimeStamp == rightNode.Start.RawData.RelativeStartTimeStamp)
                                 return 0;
                             return SortDirection;
                         }
