@@ -395,10 +395,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 }
                 base.OnParentChanged(e);
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
                 // 
-                Trace.WriteLine(e1);
+                Trace.WriteLine(ex);
             }
         }
         //
@@ -421,10 +421,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 }
                 base.OnSizeChanged(e);
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
                 // 
-                Trace.WriteLine(e1);
+                Trace.WriteLine(ex);
             }
         }
         //
@@ -853,9 +853,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                     this.ResumeSelectionUpdates();
                     this.OnSelectionChanged();
                 }
-                catch (Exception e1)
+                catch (Exception ex)
                 {
-                    Trace.WriteLine(e1);
+                    Trace.WriteLine(ex);
                 }
             }
         }
@@ -924,9 +924,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                     action(null);
                 }
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                Trace.WriteLine(e1);
+                Trace.WriteLine(ex);
             }
         }
         //
