@@ -210,21 +210,21 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
                     ownTime -= newOwn;
                     b.BlockInfo.TempSum[b.ThreadID] = civ;
 
-                    long newPos2 = 0;
+                    long spillPos = 0;
                     // Each earlier interval takes what its thread sum leaves free, up to civ.
                     for (int v = 1; ownTime > 0; v++)
                     {
-                        newPos2 = b.BlockInfo.EndTimeStampForBlockStart - v * civ;
+                        spillPos = b.BlockInfo.EndTimeStampForBlockStart - v * civ;
                         BlockInfo _spillBlock = null;
                         long spillSum = 0;
-                        if (blocksByStart.TryGetValue(newPos2, out _spillBlock))
+                        if (blocksByStart.TryGetValue(spillPos, out _spillBlock))
                             spillSum = _spillBlock.TempSum[b.ThreadID];
                         long spill = Math.Min(ownTime, civ - spillSum);
                         if (spill <= 0)
                             continue;
                         // Spilled copies have NumberOfCalls 0, so calls are counted only once, in
                         // the original interval.
-                        BlockInfoClockInfoEntry newCopy = CreateNewItem(tpi, blocksByStart, b, newPos2, spill);
+                        BlockInfoClockInfoEntry newCopy = CreateNewItem(tpi, blocksByStart, b, spillPos, spill);
                         newCopy.BlockInfo.TempSum[b.ThreadID] = spillSum + spill;
                         retValue.Add(newCopy);
                         ownTime -= spill;
@@ -245,10 +245,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
 
 
         /// <summary>
-        /// Builds a copy of b with own time rest, placed in the block keyed newPos2. If no block
+        /// Builds a copy of b with own time rest, placed in the block keyed blockStart. If no block
         /// exists there, one is created that reuses b's stream Position.
         /// </summary>
-        private static BlockInfoClockInfoEntry CreateNewItem(TraceProfileInfo tpi, Dictionary<long, BlockInfo> blocksByStart, BlockInfoClockInfoEntry b, long newPos2, long rest)
+        private static BlockInfoClockInfoEntry CreateNewItem(TraceProfileInfo tpi, Dictionary<long, BlockInfo> blocksByStart, BlockInfoClockInfoEntry b, long blockStart, long rest)
         {
             BlockInfoClockInfoEntry newCopy = new BlockInfoClockInfoEntry();
             // Keeps the concrete entry type, so CallStack and NumberOfCalls are stored for the
@@ -265,7 +265,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
             newCopy.FunctionInfo = tpi.MethodTable.GetInfo(newCopy.MethodID);
 
             BlockInfo _block = null;
-            if (blocksByStart.TryGetValue(newPos2, out _block))
+            if (blocksByStart.TryGetValue(blockStart, out _block))
             {
                 _block.AddBlockInfoClockInfoEntry(newCopy);
             }
@@ -273,10 +273,10 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
             {
                 _block = new BlockInfo();
                 _block.Position = b.BlockInfo.Position;
-                _block.EndTimeStampForBlockStart = newPos2;
+                _block.EndTimeStampForBlockStart = blockStart;
                 _block.AddBlockInfoClockInfoEntry(newCopy);
 
-                blocksByStart[newPos2] = _block;
+                blocksByStart[blockStart] = _block;
             }
             return newCopy;
         }
@@ -459,8 +459,8 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
                 BlockInfoClockInfoEntry stackStart = startStackDic[k];
                 BlockInfoClockInfoEntry bic = stackStart;
 
-                BlockInfoClockInfoEntry part2 = null;
-                if (noNodeArchive.TryGetValue(k, out part2))
+                BlockInfoClockInfoEntry archivedEntry = null;
+                if (noNodeArchive.TryGetValue(k, out archivedEntry))
                 {
                     // The difference goes into a fresh object, so the snapshot instance that stays
                     // in the archive keeps its cumulative values.
@@ -475,13 +475,13 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Profiling
                     bic.ThreadID = stackStart.ThreadID;
                     bic.BlockInfo = stackStart.BlockInfo;
 
-                    bic.Frequency = stackStart.Frequency - part2.Frequency;
-                    bic.OwnTime = stackStart.OwnTime - part2.OwnTime;
+                    bic.Frequency = stackStart.Frequency - archivedEntry.Frequency;
+                    bic.OwnTime = stackStart.OwnTime - archivedEntry.OwnTime;
                     // If the call count went down, the difference is not applied and the new entry
                     // keeps its default.
-                    if (stackStart.NumberOfCalls >= part2.NumberOfCalls)
+                    if (stackStart.NumberOfCalls >= archivedEntry.NumberOfCalls)
                     {
-                        bic.NumberOfCalls = stackStart.NumberOfCalls - part2.NumberOfCalls;
+                        bic.NumberOfCalls = stackStart.NumberOfCalls - archivedEntry.NumberOfCalls;
                     }
                     // Entries with negative own time, or with no new calls since the archived
                     // snapshot, are dropped.
