@@ -779,17 +779,17 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 // When FocusMyCode is enabled it is checked instead of the filter list.
                 if (filterObj.FocusMyCodeEnabled)
                 {
-                    foreach (string function2 in filterObj.FocusMyCode.Split(new[] {';'}, StringSplitOptions.RemoveEmptyEntries))
+                    foreach (string focusFunction in filterObj.FocusMyCode.Split(new[] {';'}, StringSplitOptions.RemoveEmptyEntries))
                     {
-                        string normalizedFunction2 = function2;
+                        string normalizedFocusFunction = focusFunction;
                         // An entry that does not end in ')' gets '*' appended before matching. For
                         // example, "A.B" is tried as "A.B*", while "A.B(int)" is matched as
                         // written. An exact string match is also accepted.
-                        if (!normalizedFunction2.EndsWith(")"))
+                        if (!normalizedFocusFunction.EndsWith(")"))
                         {
-                            normalizedFunction2 += "*";
+                            normalizedFocusFunction += "*";
                         }
-                        if (function2 == function || Utility.IsMatch(normalizedFunction2, function))
+                        if (focusFunction == function || Utility.IsMatch(normalizedFocusFunction, function))
                         {
                             found = true;
                             break;
@@ -835,14 +835,14 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
             var functions = FocusWith.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             bool found2 = false;
-            foreach (var function2 in functions)
+            foreach (var focusFunction in functions)
             {
-                string normalizedFunction2 = function2;
-                if (!normalizedFunction2.EndsWith(")"))
+                string normalizedFocusFunction = focusFunction;
+                if (!normalizedFocusFunction.EndsWith(")"))
                 {
-                    normalizedFunction2 += "*";
+                    normalizedFocusFunction += "*";
                 }
-                if (function2 == function || Utility.IsMatch(normalizedFunction2, function))
+                if (focusFunction == function || Utility.IsMatch(normalizedFocusFunction, function))
                 {
                     found2 = true;
                     break;
