@@ -555,11 +555,11 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 						cdd.EvenStyle = eo;
 						args.CellData.OddStyle = oo;
 					}
-					CellData cd0 = args.CellData;
+					CellData cellData = args.CellData;
 					// This is the percentage change against the reference. For example, 12 calls
 					// now against 8 gives 4 / 8 * 100 = 50. The division is done in double, so a
 					// zero reference count gives infinity or NaN rather than an exception.
-					cd0.Value = dif/(double) rec.RawData.RawDataReference.Calls*100;
+					cellData.Value = dif/(double) rec.RawData.RawDataReference.Calls*100;
 				}
 				else if (args.Column == compareColumn)
 				{
@@ -586,8 +586,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 						cdd = args.CellData;
 						cdd.OddStyle = oo;
 					}
-					CellData cd0 = args.CellData;
-					cd0.Value = FormMain.GetTimeSpanValueByTicks(dif,
+					CellData cellData = args.CellData;
+					cellData.Value = FormMain.GetTimeSpanValueByTicks(dif,
 																 ourClockSpeed,
 																 scale);
 				}
@@ -616,8 +616,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 						cdd = args.CellData;
 						cdd.OddStyle = oo;
 					}
-					CellData cd0 = args.CellData;
-					cd0.Value = dif/(double) rec.RawData.RawDataReference.OwnTime*100;
+					CellData cellData = args.CellData;
+					cellData.Value = dif/(double) rec.RawData.RawDataReference.OwnTime*100;
 				}
 				else if (args.Column == minTimeColumn)
 				{
@@ -644,8 +644,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 						cdd = args.CellData;
 						cdd.OddStyle = oo;
 					}
-					CellData cd0 = args.CellData;
-					cd0.Value = FormMain.GetTimeSpanValueByTicks(dif, ourClockSpeed,
+					CellData cellData = args.CellData;
+					cellData.Value = FormMain.GetTimeSpanValueByTicks(dif, ourClockSpeed,
 						scale);
 				}
 				else if (args.Column == maxTimeColumn2)
@@ -673,8 +673,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 						cdd = args.CellData;
 						cdd.OddStyle = oo;
 					}
-					CellData cd0 = args.CellData;
-					cd0.Value = dif/(double) rec.RawData.RawDataReference.MethodTime*100;
+					CellData cellData = args.CellData;
+					cellData.Value = dif/(double) rec.RawData.RawDataReference.MethodTime*100;
 				}
 				#endregion
 			}
@@ -697,10 +697,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				}
 				if (rec.RawData.Calls == 0)
 				{
-					CellData cd1 = args.CellData;
-					cd1.EvenStyle = eo;
-					cd1 = args.CellData;
-					cd1.OddStyle = oo;
+					CellData cellData = args.CellData;
+					cellData.EvenStyle = eo;
+					cellData = args.CellData;
+					cellData.OddStyle = oo;
 				}
 			}
 		}

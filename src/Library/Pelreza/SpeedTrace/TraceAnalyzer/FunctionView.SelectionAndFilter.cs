@@ -410,13 +410,13 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 			}
 			else
 			{
-				bool checked2 = MyDlgApplyFilter.checkBoxSummary.Checked;
-				bool checked3 = MyDlgApplyFilter.checkBoxOrigin.Checked;
-				bool checked4 = MyDlgApplyFilter.checkBoxCallerCallee.Checked;
-				bool checked5 = MyDlgApplyFilter.checkBoxCallstacks.Checked;
-				bool checked6 = MyDlgApplyFilter.checkBoxTrace.Checked;
-				bool checked7 = MyDlgApplyFilter.checkBoxCPUUsage.Checked;
-				FormMain.Instance.SetFilter(callstackFilter.ItemList, checked2, checked3, checked4, checked5, checked6, checked7);
+				bool summaryChecked = MyDlgApplyFilter.checkBoxSummary.Checked;
+				bool originChecked = MyDlgApplyFilter.checkBoxOrigin.Checked;
+				bool callerCalleeChecked = MyDlgApplyFilter.checkBoxCallerCallee.Checked;
+				bool callstacksChecked = MyDlgApplyFilter.checkBoxCallstacks.Checked;
+				bool traceChecked = MyDlgApplyFilter.checkBoxTrace.Checked;
+				bool cpuUsageChecked = MyDlgApplyFilter.checkBoxCPUUsage.Checked;
+				FormMain.Instance.SetFilter(callstackFilter.ItemList, summaryChecked, originChecked, callerCalleeChecked, callstacksChecked, traceChecked, cpuUsageChecked);
 			}
 		}
 
