@@ -457,9 +457,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 {
                     // Captured before analysisData is replaced. LoadUiUpdate later re-marks the
                     // first node with this name in the new tree.
-                    var c1 = callstackTree.SelectedItem as CallTreeNode;
+                    var selectedCallTreeNode = callstackTree.SelectedItem as CallTreeNode;
 
-                    lastFilterText = c1 == null ? null : c1.FullName;
+                    lastFilterText = selectedCallTreeNode == null ? null : selectedCallTreeNode.FullName;
                 }
 
                 analysisData = data;
