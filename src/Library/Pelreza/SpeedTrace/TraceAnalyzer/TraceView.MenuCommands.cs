@@ -378,14 +378,14 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
         private void OnSearchClick(object sender, EventArgs e)
         {
-            SearchEventArgs e2 = new SearchEventArgs
+            SearchEventArgs searchArgs = new SearchEventArgs
             {
                 _caseSensitive = true,
                 _matchWholeWorldSearch = true,
                 _useAutoFSL = true,
                 _searchstring = StringPool.GetString(104253)
             };
-            bool success = this.FindAll(e2);
+            bool success = this.FindAll(searchArgs);
         }
 
         public void addSelectionToExcludeToolStripMenuItem_Click(object sender, EventArgs e)
