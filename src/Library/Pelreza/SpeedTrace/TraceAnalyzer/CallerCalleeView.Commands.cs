@@ -486,8 +486,8 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 					MethodProfile callerProfile = GetSelectedMethodProfile();
 					if (callerProfile != null)
 					{
-						string pre1 = Pelreza.SpeedTrace.TraceProcessing.Common.TraceProfilersInfo.InfoMain.MethodTable.GetName(callerProfile.MethodId, FormMain.ShowNamespaces, FormMain.ShowSignatures);
-						optimizeDialog.PreSelectedCallStack = "*/" + pre1 + "/" + origNode.FullName;
+						string callerName = Pelreza.SpeedTrace.TraceProcessing.Common.TraceProfilersInfo.InfoMain.MethodTable.GetName(callerProfile.MethodId, FormMain.ShowNamespaces, FormMain.ShowSignatures);
+						optimizeDialog.PreSelectedCallStack = "*/" + callerName + "/" + origNode.FullName;
 					}
 				}
 				else
