@@ -309,9 +309,9 @@ namespace TAControlLibrary.TimeLineControls.CPU
             }
             // A zero duration falls back to showing the whole range.
             if (winChartViewer1.ViewPortWidth == 0) winChartViewer1.ViewPortWidth = 1;
-            EventHandler a2 = delegate { winChartViewer1.updateViewPort(true, true); };
+            EventHandler updateViewPort = delegate { winChartViewer1.updateViewPort(true, true); };
             // Control.Invoke runs updateViewPort on the UI thread and blocks until it is done.
-            object a3 = this.Invoke(a2);
+            object a3 = this.Invoke(updateViewPort);
         }
 
         public void DrawChart()
