@@ -200,11 +200,11 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
                 return new ArrayList();
 
             ArrayList nodes = new ArrayList();
-            foreach (MethodProfile uprof2 in parents.Values)
+            foreach (MethodProfile parentProfile in parents.Values)
             {
                 // Translate to CallTreeNodes so that we can iterate over the Parents of those
                 CallTreeNode subctn = new CallTreeNode();
-                subctn.RawData = uprof2;
+                subctn.RawData = parentProfile;
                 // A row holding a bare MethodProfile has no TraceProfilerInfo to pass on.
                 subctn.TraceProfilerInfo = (ctn != null) ? ctn.TraceProfilerInfo : null;
 
