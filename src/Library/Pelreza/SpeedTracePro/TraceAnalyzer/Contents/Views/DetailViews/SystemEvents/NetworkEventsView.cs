@@ -389,14 +389,14 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
             double closestValue = double.MaxValue;
 	        // Scans the whole event list of the current trace, not only the rows shown. On equal
 	        // distance the earlier event in the list wins, and an empty list clears the selection.
-	        foreach (var e1 in eventList)
+	        foreach (var networkEvent in eventList)
 	        {
-	            var time = (((double)(e1.Time - CurrentTPICache.TraceStartTime)) / (CurrentTPICache.ourClockSpeedLong / 1000d));
+	            var time = (((double)(networkEvent.Time - CurrentTPICache.TraceStartTime)) / (CurrentTPICache.ourClockSpeedLong / 1000d));
 	            var distance = Math.Abs(time - timeToSelect);
 	            if (distance < closestValue)
 	            {
 	                closestValue = distance;
-	                element = e1;
+	                element = networkEvent;
 	            }
 	        }
 
