@@ -63,31 +63,31 @@ namespace Analysis
 
         private Dictionary<long, long> BuildThreadMap()
         {
-            Dictionary<long, long> dictionary = new Dictionary<long, long>();
+            Dictionary<long, long> threadMap = new Dictionary<long, long>();
             Dictionary<long, ThreadData> compareThreads = new Dictionary<long, ThreadData>();
             Dictionary<long, ThreadData> referenceThreads = new Dictionary<long, ThreadData>();
             this.CollectThreadData(compareThreads, referenceThreads);
-            List<long> list = new List<long>(referenceThreads.Keys);
-            List<long> list2 = new List<long>(compareThreads.Keys);
+            List<long> referenceIds = new List<long>(referenceThreads.Keys);
+            List<long> compareIds = new List<long>(compareThreads.Keys);
             // Rows are reference threads and columns are compare threads, in the key order of the
             // two dictionaries. Every later pass relies on that same order. A cell left null by a
             // failure below is skipped during assignment.
-            ThreadDataDifference[,] array = new ThreadDataDifference[referenceThreads.Keys.Count, compareThreads.Keys.Count];
+            ThreadDataDifference[,] differences = new ThreadDataDifference[referenceThreads.Keys.Count, compareThreads.Keys.Count];
             // A failure while filling the matrix is swallowed, and the cells not yet filled stay
             // null. The start-order pass and the assignment still run on whatever was filled.
             try
             {
-                for (int i = 0; i < array.GetLength(0); i++)
+                for (int i = 0; i < differences.GetLength(0); i++)
                 {
-                    long threadId = list[i];
+                    long threadId = referenceIds[i];
                     ThreadData threadData = referenceThreads[threadId];
                     threadData.ThreadName = this.referenceContext.GetFunctionNameById(threadId);
-                    for (int j = 0; j < array.GetLength(1); j++)
+                    for (int j = 0; j < differences.GetLength(1); j++)
                     {
-                        long threadId2 = list2[j];
-                        ThreadData other = compareThreads[threadId2];
-                        other.ThreadName = this.compareContext.GetFunctionNameById(threadId2);
-                        array[i, j] = threadData.Diff(other);
+                        long compareThreadId = compareIds[j];
+                        ThreadData other = compareThreads[compareThreadId];
+                        other.ThreadName = this.compareContext.GetFunctionNameById(compareThreadId);
+                        differences[i, j] = threadData.Diff(other);
                     }
                 }
             }
@@ -96,7 +96,7 @@ namespace Analysis
             }
             try
             {
-                this.ApplyStartOrderDistance(compareThreads, referenceThreads, array);
+                this.ApplyStartOrderDistance(compareThreads, referenceThreads, differences);
             }
             catch
             {
@@ -105,27 +105,27 @@ namespace Analysis
             {
                 // Walks along the smaller dimension as the outer loop. Both branches produce a
                 // compare-to-reference map.
-                if (array.GetLength(0) <= array.GetLength(1))
+                if (differences.GetLength(0) <= differences.GetLength(1))
                 {
-                    dictionary = AssignByRows(compareThreads, referenceThreads, array);
+                    threadMap = AssignByRows(compareThreads, referenceThreads, differences);
                 }
                 else
                 {
-                    dictionary = AssignByColumns(compareThreads, referenceThreads, array);
+                    threadMap = AssignByColumns(compareThreads, referenceThreads, differences);
                 }
-                return dictionary;
+                return threadMap;
             }
             catch
             {
                 Trace.WriteLine("RTA: cannot assign threads due to normal rule, falling back to default assignment");
-                int num3 = Math.Min(this.referenceContext.ThreadList.Count, this.compareContext.ThreadList.Count);
-                for (int k = 0; k < num3; k++)
+                int threadCount = Math.Min(this.referenceContext.ThreadList.Count, this.compareContext.ThreadList.Count);
+                for (int k = 0; k < threadCount; k++)
                 {
-                    long threadId3 = this.referenceContext.ThreadList[k].ThreadId;
-                    long threadId4 = this.compareContext.ThreadList[k].ThreadId;
-                    dictionary[threadId4] = threadId3;
+                    long referenceThreadId = this.referenceContext.ThreadList[k].ThreadId;
+                    long compareThreadId = this.compareContext.ThreadList[k].ThreadId;
+                    threadMap[compareThreadId] = referenceThreadId;
                 }
-                return dictionary;
+                return threadMap;
             }
             finally
             {
@@ -135,19 +135,19 @@ namespace Analysis
                 // points back to its own id. The thread is also appended to the reference
                 // context's ReferenceThreadList.
                 int count = this.compareContext.ThreadList.Count;
-                List<ThreadInfo> list3 = new List<ThreadInfo>();
+                List<ThreadInfo> unpairedThreads = new List<ThreadInfo>();
                 for (int l = 0; l < count; l++)
                 {
                     ThreadInfo threadInfo = this.compareContext.ThreadList[l];
-                    long threadId5 = threadInfo.ThreadId;
-                    long num;
-                    if (!dictionary.TryGetValue(threadId5, out num))
+                    long threadId = threadInfo.ThreadId;
+                    long referenceThreadId;
+                    if (!threadMap.TryGetValue(threadId, out referenceThreadId))
                     {
-                        list3.Add(threadInfo);
-                        dictionary[threadId5 + 200000000L] = threadId5;
+                        unpairedThreads.Add(threadInfo);
+                        threadMap[threadId + 200000000L] = threadId;
                     }
                 }
-                list3.ForEach(delegate (ThreadInfo thread)
+                unpairedThreads.ForEach(delegate (ThreadInfo thread)
                 {
                     this.referenceContext.ReferenceThreadList.Add(thread);
                 });
@@ -162,45 +162,45 @@ namespace Analysis
         /// </summary>
         private static Dictionary<long, long> AssignByRows(Dictionary<long, ThreadData> compareThreads, Dictionary<long, ThreadData> referenceThreads, ThreadDataDifference[,] differences)
         {
-            Dictionary<long, long> dictionary = new Dictionary<long, long>();
-            List<TimingSample> list = new List<TimingSample>();
-            List<long> list2 = new List<long>(referenceThreads.Keys);
-            List<long> list3 = new List<long>(compareThreads.Keys);
+            Dictionary<long, long> threadMap = new Dictionary<long, long>();
+            List<TimingSample> candidates = new List<TimingSample>();
+            List<long> referenceIds = new List<long>(referenceThreads.Keys);
+            List<long> compareIds = new List<long>(compareThreads.Keys);
             for (int i = 0; i < differences.GetLength(0); i++)
             {
-                long id = list2[i];
+                long referenceId = referenceIds[i];
                 for (int j = 0; j < differences.GetLength(1); j++)
                 {
-                    long id2 = list3[j];
+                    long compareId = compareIds[j];
                     ThreadDataDifference threadDataDifference = differences[i, j];
                     if (threadDataDifference != null)
                     {
-                        list.Add(new TimingSample(threadDataDifference.EvaluatedWeight, id, id2));
+                        candidates.Add(new TimingSample(threadDataDifference.EvaluatedWeight, referenceId, compareId));
                     }
                 }
             }
             // Ascending weight, so the most similar pairs are claimed first. With equal weights,
             // which pair wins depends on the order the candidates were added in.
-            list.Sort((TimingSample left, TimingSample right) => Math.Sign(left.Duration - right.Duration));
-            HashSet<long> hashSet = new HashSet<long>();
-            HashSet<long> hashSet2 = new HashSet<long>();
-            Dictionary<long, long> dictionary2 = new Dictionary<long, long>();
-            for (int k = 0; k < list.Count; k++)
+            candidates.Sort((TimingSample left, TimingSample right) => Math.Sign(left.Duration - right.Duration));
+            HashSet<long> usedCompareIds = new HashSet<long>();
+            HashSet<long> usedReferenceIds = new HashSet<long>();
+            Dictionary<long, long> referenceToCompare = new Dictionary<long, long>();
+            for (int k = 0; k < candidates.Count; k++)
             {
-                TimingSample sample = list[k];
-                if (!hashSet.Contains(sample.Samples) && !hashSet2.Contains(sample.Invocations))
+                TimingSample sample = candidates[k];
+                if (!usedCompareIds.Contains(sample.Samples) && !usedReferenceIds.Contains(sample.Invocations))
                 {
-                    dictionary2[sample.Invocations] = sample.Samples;
-                    bool flag = hashSet.Add(sample.Samples);
-                    bool flag2 = hashSet2.Add(sample.Invocations);
+                    referenceToCompare[sample.Invocations] = sample.Samples;
+                    bool compareAdded = usedCompareIds.Add(sample.Samples);
+                    bool referenceAdded = usedReferenceIds.Add(sample.Invocations);
                 }
             }
-            foreach (long num in dictionary2.Keys)
+            foreach (long referenceId in referenceToCompare.Keys)
             {
-                long num2 = dictionary2[num];
-                dictionary[num2] = num;
+                long compareId = referenceToCompare[referenceId];
+                threadMap[compareId] = referenceId;
             }
-            return dictionary;
+            return threadMap;
         }
 
         /// <summary>
@@ -210,43 +210,43 @@ namespace Analysis
         /// </summary>
         private static Dictionary<long, long> AssignByColumns(Dictionary<long, ThreadData> compareThreads, Dictionary<long, ThreadData> referenceThreads, ThreadDataDifference[,] differences)
         {
-            Dictionary<long, long> dictionary = new Dictionary<long, long>();
-            List<long> list = new List<long>(referenceThreads.Keys);
-            List<long> list2 = new List<long>(compareThreads.Keys);
-            List<TimingSample> list3 = new List<TimingSample>();
+            Dictionary<long, long> threadMap = new Dictionary<long, long>();
+            List<long> referenceIds = new List<long>(referenceThreads.Keys);
+            List<long> compareIds = new List<long>(compareThreads.Keys);
+            List<TimingSample> candidates = new List<TimingSample>();
             for (int i = 0; i < differences.GetLength(1); i++)
             {
-                long id = list2[i];
+                long compareId = compareIds[i];
                 for (int j = 0; j < differences.GetLength(0); j++)
                 {
-                    long id2 = list[j];
+                    long referenceId = referenceIds[j];
                     ThreadDataDifference threadDataDifference = differences[j, i];
                     if (threadDataDifference != null)
                     {
-                        list3.Add(new TimingSample(threadDataDifference.EvaluatedWeight, id2, id));
+                        candidates.Add(new TimingSample(threadDataDifference.EvaluatedWeight, referenceId, compareId));
                     }
                 }
             }
-            list3.Sort((TimingSample left, TimingSample right) => Math.Sign(left.Duration - right.Duration));
-            Dictionary<long, long> dictionary2 = new Dictionary<long, long>();
-            HashSet<long> hashSet = new HashSet<long>();
-            HashSet<long> hashSet2 = new HashSet<long>();
-            for (int k = 0; k < list3.Count; k++)
+            candidates.Sort((TimingSample left, TimingSample right) => Math.Sign(left.Duration - right.Duration));
+            Dictionary<long, long> compareToReference = new Dictionary<long, long>();
+            HashSet<long> usedCompareIds = new HashSet<long>();
+            HashSet<long> usedReferenceIds = new HashSet<long>();
+            for (int k = 0; k < candidates.Count; k++)
             {
-                TimingSample sample = list3[k];
-                if (!hashSet.Contains(sample.Samples) && !hashSet2.Contains(sample.Invocations))
+                TimingSample sample = candidates[k];
+                if (!usedCompareIds.Contains(sample.Samples) && !usedReferenceIds.Contains(sample.Invocations))
                 {
-                    dictionary2[sample.Samples] = sample.Invocations;
-                    bool flag = hashSet.Add(sample.Samples);
-                    bool flag2 = hashSet2.Add(sample.Invocations);
+                    compareToReference[sample.Samples] = sample.Invocations;
+                    bool compareAdded = usedCompareIds.Add(sample.Samples);
+                    bool referenceAdded = usedReferenceIds.Add(sample.Invocations);
                 }
             }
-            foreach (long num in dictionary2.Keys)
+            foreach (long compareId in compareToReference.Keys)
             {
-                long num2 = dictionary2[num];
-                dictionary[num] = num2;
+                long referenceId = compareToReference[compareId];
+                threadMap[compareId] = referenceId;
             }
-            return dictionary;
+            return threadMap;
         }
 
         /// <summary>
@@ -257,45 +257,45 @@ namespace Analysis
         /// </summary>
         private void ApplyStartOrderDistance(Dictionary<long, ThreadData> compareThreads, Dictionary<long, ThreadData> referenceThreads, ThreadDataDifference[,] differences)
         {
-            int count = this.referenceContext.ThreadList.Count;
-            int count2 = this.compareContext.ThreadList.Count;
-            List<long> list = new List<long>(referenceThreads.Keys);
-            List<long> list2 = new List<long>(compareThreads.Keys);
+            int referenceThreadCount = this.referenceContext.ThreadList.Count;
+            int compareThreadCount = this.compareContext.ThreadList.Count;
+            List<long> referenceIds = new List<long>(referenceThreads.Keys);
+            List<long> compareIds = new List<long>(compareThreads.Keys);
             // Ranks come from RelativeStartTime, not from the order of the matrix keys.
-            List<ThreadInfo> list3 = this.referenceContext.ThreadList.OrderBy((ThreadInfo thread) => thread.RelativeStartTime).ToList();
-            List<ThreadInfo> list4 = this.compareContext.ThreadList.OrderBy((ThreadInfo thread) => thread.RelativeStartTime).ToList();
-            if (count == count2)
+            List<ThreadInfo> referenceByStart = this.referenceContext.ThreadList.OrderBy((ThreadInfo thread) => thread.RelativeStartTime).ToList();
+            List<ThreadInfo> compareByStart = this.compareContext.ThreadList.OrderBy((ThreadInfo thread) => thread.RelativeStartTime).ToList();
+            if (referenceThreadCount == compareThreadCount)
             {
                 for (int i = 0; i < differences.GetLength(0); i++)
                 {
-                    long num = list[i];
-                    int num2 = 0;
-                    for (int j = 0; j < count; j++)
+                    long referenceId = referenceIds[i];
+                    int referenceRank = 0;
+                    for (int j = 0; j < referenceThreadCount; j++)
                     {
-                        long threadId = list3[j].ThreadId;
-                        if (num == threadId)
+                        long threadId = referenceByStart[j].ThreadId;
+                        if (referenceId == threadId)
                         {
-                            num2 = j + 1;
+                            referenceRank = j + 1;
                             break;
                         }
                     }
                     for (int k = 0; k < differences.GetLength(1); k++)
                     {
-                        long num3 = list2[k];
-                        int num4 = 0;
-                        for (int l = 0; l < count2; l++)
+                        long compareId = compareIds[k];
+                        int compareRank = 0;
+                        for (int l = 0; l < compareThreadCount; l++)
                         {
-                            long threadId2 = list4[l].ThreadId;
-                            if (num3 == threadId2)
+                            long threadId = compareByStart[l].ThreadId;
+                            if (compareId == threadId)
                             {
-                                num4 = l + 1;
+                                compareRank = l + 1;
                                 break;
                             }
                         }
                         ThreadDataDifference threadDataDifference = differences[i, k];
                         if (threadDataDifference != null)
                         {
-                            threadDataDifference.StartTime = Math.Abs(num2 - num4);
+                            threadDataDifference.StartTime = Math.Abs(referenceRank - compareRank);
                         }
                     }
                 }
@@ -328,7 +328,7 @@ namespace Analysis
                 }
                 else
                 {
-                    string item = child.LocatorInfo.FunctionInfo.FullQualifiedMethodName;
+                    string methodName = child.LocatorInfo.FunctionInfo.FullQualifiedMethodName;
                     long threadId = child.ThreadId;
                     if (threadId != 0L)
                     {
@@ -339,7 +339,7 @@ namespace Analysis
                             // Methods keeps distinct names, while NumberOfMethods grows on every
                             // node, so repeated methods are counted again. Both counters start at
                             // 1 for a new thread.
-                            threadData.Methods.Add(item);
+                            threadData.Methods.Add(methodName);
                             threadData.NumberOfCalls += num;
                             threadData.NumberOfMethods += 1L;
                             // The value is written back into the dictionary after it is updated.
@@ -352,7 +352,7 @@ namespace Analysis
                                 NumberOfCalls = num,
                                 NumberOfMethods = num
                             };
-                            bool flag = threadData.Methods.Add(item);
+                            bool added = threadData.Methods.Add(methodName);
                             threads[threadId] = threadData;
                         }
                     }
@@ -368,12 +368,12 @@ namespace Analysis
         /// </summary>
         private Dictionary<LocatorInfo, LocatorInfo> BuildLocatorMap()
         {
-            Dictionary<LocatorInfo, LocatorInfo> dictionary = new Dictionary<LocatorInfo, LocatorInfo>();
+            Dictionary<LocatorInfo, LocatorInfo> locatorPairs = new Dictionary<LocatorInfo, LocatorInfo>();
             HashSet<LocatorInfo> referenceLocators = new HashSet<LocatorInfo>();
             this.CollectLocators(this.referenceRoot, ref referenceLocators);
             HashSet<LocatorInfo> compareLocators = new HashSet<LocatorInfo>();
             this.CollectLocators(this.compareRoot, ref compareLocators);
-            Dictionary<string, List<LocatorInfo>> dictionary2 = new Dictionary<string, List<LocatorInfo>>();
+            Dictionary<string, List<LocatorInfo>> referenceByMethod = new Dictionary<string, List<LocatorInfo>>();
             foreach (LocatorInfo locatorInfo in referenceLocators.ToList<LocatorInfo>())
             {
                 FunctionInfo functionInfo = locatorInfo.FunctionInfo;
@@ -384,13 +384,13 @@ namespace Analysis
                 {
                     continue;
                 }
-                List<LocatorInfo> list;
-                if (!dictionary2.TryGetValue(key, out list))
+                List<LocatorInfo> sameMethodLocators;
+                if (!referenceByMethod.TryGetValue(key, out sameMethodLocators))
                 {
-                    list = new List<LocatorInfo>();
-                    dictionary2[key] = list;
+                    sameMethodLocators = new List<LocatorInfo>();
+                    referenceByMethod[key] = sameMethodLocators;
                 }
-                list.Add(locatorInfo);
+                sameMethodLocators.Add(locatorInfo);
             }
             using (List<LocatorInfo>.Enumerator enumerator = compareLocators.ToList<LocatorInfo>().GetEnumerator())
             {
@@ -401,26 +401,26 @@ namespace Analysis
                     // them unchanged.
                     if (locator.FunctionInfo != null)
                     {
-                        List<LocatorInfo> list2;
-                        if (!dictionary2.TryGetValue(locator.FunctionInfo.FullQualifiedMethodName, out list2))
+                        List<LocatorInfo> candidates;
+                        if (!referenceByMethod.TryGetValue(locator.FunctionInfo.FullQualifiedMethodName, out candidates))
                         {
-                            dictionary[locator] = locator;
+                            locatorPairs[locator] = locator;
                         }
                         else
                         {
-                            LocatorInfo locatorInfo2 = list2.FirstOrDefault((LocatorInfo candidate) => candidate.ILOffset == locator.ILOffset);
-                            if (locatorInfo2 == null)
+                            LocatorInfo match = candidates.FirstOrDefault((LocatorInfo candidate) => candidate.ILOffset == locator.ILOffset);
+                            if (match == null)
                             {
                                 // The fallback depends on collection order, which comes from a
                                 // HashSet and so is not a defined order.
-                                locatorInfo2 = list2.FirstOrDefault<LocatorInfo>();
+                                match = candidates.FirstOrDefault<LocatorInfo>();
                             }
-                            dictionary[locator] = locatorInfo2;
+                            locatorPairs[locator] = match;
                         }
                     }
                 }
             }
-            return dictionary;
+            return locatorPairs;
         }
 
         /// <summary>
@@ -437,7 +437,7 @@ namespace Analysis
             {
                 if (child.LocatorInfo != null)
                 {
-                    bool flag = locators.Add(child.LocatorInfo);
+                    bool added = locators.Add(child.LocatorInfo);
                 }
                 this.CollectLocators(child, ref locators);
             }
