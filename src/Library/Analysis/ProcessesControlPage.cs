@@ -131,7 +131,7 @@ namespace Analysis
 
         public override void SetZoom(double zoom)
         {
-            var controls = InnerTreeControls.Where(o => o != null).ToList();
+            var controls = InnerTreeControls.Where(tree => tree != null).ToList();
             this.host?.CommonTools?.ZoomTrees(controls, zoom);
         }
 
@@ -342,15 +342,15 @@ namespace Analysis
 
                         // Stack text is limited to 40 frames; the cell shows its first line and
                         // the tooltip shows all of it.
-                        var text = this.host.CommonTools.GetStackText(processInfo.StackSite, 40);
-                        if (string.IsNullOrEmpty(text))
+                        var stackText = this.host.CommonTools.GetStackText(processInfo.StackSite, 40);
+                        if (string.IsNullOrEmpty(stackText))
                             break;
-                        e.CellData.Value = this.GetFirstLine(text);
+                        e.CellData.Value = this.GetFirstLine(stackText);
                         if (processInfo.Stack.Count > 0)
                         {
                             this.host.CommonTools.SetTooltipAndSource(e, processInfo.Stack[0]);
                         }
-                        e.CellData.ToolTip = text;
+                        e.CellData.ToolTip = stackText;
                         break;
 
                     default:
@@ -483,31 +483,31 @@ namespace Analysis
 
         private List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo> ParseProcessFile(string fileName)
         {
-            var list = new List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>();
-            var text = this.host.CommonTools.ReadWholeFile(fileName);
-            var array = text.Split(new char[]
+            var processes = new List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>();
+            var fileText = this.host.CommonTools.ReadWholeFile(fileName);
+            var lines = fileText.Split(new char[]
             {
                 '\n'
             });
-            var array2 = array;
-            foreach (var value in array2)
+            var linesToParse = lines;
+            foreach (var line in linesToParse)
             {
-                if (!string.IsNullOrEmpty(value))
+                if (!string.IsNullOrEmpty(line))
                 {
                     try
                     {
                         // Each record line is one tab-separated event; trailing CR and NUL and a
                         // leading U+FFF5 are stripped first so the fields split cleanly and the
                         // first field parses.
-                        var array3 = value.TrimEnd('\r').TrimEnd('\0').TrimStart('\uFFF5').Split('\t');
+                        var fields = line.TrimEnd('\r').TrimEnd('\0').TrimStart('\uFFF5').Split('\t');
                         // Lines with fewer than 27 fields are dropped silently, so a truncated or
                         // partial line never reaches ParseProcessInfo.
-                        if (array3.Length >= 27)
+                        if (fields.Length >= 27)
                         {
                             try
                             {
-                                var item = this.ParseProcessInfo(array3, 0);
-                                list.Add(item);
+                                var processInfo = this.ParseProcessInfo(fields, 0);
+                                processes.Add(processInfo);
                             }
                             catch
                             {
@@ -521,59 +521,59 @@ namespace Analysis
             }
             // The list comes back newest start first; this order holds only until
             // OnSortColumnChanged re-sorts it by the active column.
-            return list.OrderByDescending(o => o.StartTime).ToList();
+            return processes.OrderByDescending(process => process.StartTime).ToList();
         }
 
         private Pelreza.RuntimeAnalyzer.Forms.ProcessInfo ParseProcessInfo(string[] fields, int firstFrame)
         {
-            var array = fields;
+            var recordFields = fields;
             // This guard is looser than the 27-field check in ParseProcessFile, so through that
             // caller it never fires; a null return would still be added to the list.
-            if (array.Length < 26)
+            if (recordFields.Length < 26)
             {
                 return null;
             }
             var processInfo = new Pelreza.RuntimeAnalyzer.Forms.ProcessInfo
             {
-                InternalVersion = (int)CommonTools.ParseHexField(array[0]),
-                Operation = (int)CommonTools.ParseHexField(array[1]),
-                StartTime = CommonTools.ParseHexField(array[2]),
-                ThreadId = CommonTools.ParseHexField(array[3]),
-                Duration = CommonTools.ParseHexField(array[4]),
-                StackSiteId = CommonTools.ParseHexField(array[5]),
-                Result = CommonTools.ParseHexField(array[6]),
-                Username = array[7],
-                Domain = array[8],
-                Password = array[9],
-                LogonFlags = (int)CommonTools.ParseHexField(array[10]),
-                ApplicationName = array[11],
-                CommandLine = array[12],
-                InheritHandles = Convert.ToBoolean(CommonTools.ParseHexField(array[13])),
-                CreationFlags = (int)CommonTools.ParseHexField(array[14]),
-                Environment = array[15],
-                CurrentDirectory = array[16],
-                Desktop = array[17],
-                Title = array[18],
-                WindowX = (int)CommonTools.ParseHexField(array[19]),
-                WindowY = (int)CommonTools.HexFieldToLong(array[20]),
-                WindowWidth = (int)CommonTools.HexFieldToLong(array[21]),
-                WindowHeight = (int)CommonTools.HexFieldToLong(array[22]),
-                PID = CommonTools.HexFieldToLong(array[23]),
-                Handle = CommonTools.HexFieldToLong(array[24]),
-                TargetProcessThreadId = CommonTools.HexFieldToLong(array[25])
+                InternalVersion = (int)CommonTools.ParseHexField(recordFields[0]),
+                Operation = (int)CommonTools.ParseHexField(recordFields[1]),
+                StartTime = CommonTools.ParseHexField(recordFields[2]),
+                ThreadId = CommonTools.ParseHexField(recordFields[3]),
+                Duration = CommonTools.ParseHexField(recordFields[4]),
+                StackSiteId = CommonTools.ParseHexField(recordFields[5]),
+                Result = CommonTools.ParseHexField(recordFields[6]),
+                Username = recordFields[7],
+                Domain = recordFields[8],
+                Password = recordFields[9],
+                LogonFlags = (int)CommonTools.ParseHexField(recordFields[10]),
+                ApplicationName = recordFields[11],
+                CommandLine = recordFields[12],
+                InheritHandles = Convert.ToBoolean(CommonTools.ParseHexField(recordFields[13])),
+                CreationFlags = (int)CommonTools.ParseHexField(recordFields[14]),
+                Environment = recordFields[15],
+                CurrentDirectory = recordFields[16],
+                Desktop = recordFields[17],
+                Title = recordFields[18],
+                WindowX = (int)CommonTools.ParseHexField(recordFields[19]),
+                WindowY = (int)CommonTools.HexFieldToLong(recordFields[20]),
+                WindowWidth = (int)CommonTools.HexFieldToLong(recordFields[21]),
+                WindowHeight = (int)CommonTools.HexFieldToLong(recordFields[22]),
+                PID = CommonTools.HexFieldToLong(recordFields[23]),
+                Handle = CommonTools.HexFieldToLong(recordFields[24]),
+                TargetProcessThreadId = CommonTools.HexFieldToLong(recordFields[25])
             };
             // The stack site id is narrowed to uint because the site map is keyed by uint.
             var stackSiteId = (uint)processInfo.StackSiteId;
             // A known id maps to its shared SiteInfo; id 0 means no stack and gives null; any
             // other unknown id gets a bare SiteInfo carrying only the id.
             processInfo.StackSite = this.host.StackSiteId2SiteInfo.ContainsKey(stackSiteId) ? this.host.StackSiteId2SiteInfo[stackSiteId] : stackSiteId == 0 ? null : new SiteInfo() { SiteId = stackSiteId };
-            if (array.Length >= 5)
+            if (recordFields.Length >= 5)
             {
                 try
                 {
                     // Stack parsing runs in its own try so a bad frame leaves the process row with
                     // whatever header fields and frames were already read.
-                    this.ParseStack(array, firstFrame, processInfo);
+                    this.ParseStack(recordFields, firstFrame, processInfo);
                 }
                 catch
                 {
@@ -586,19 +586,19 @@ namespace Analysis
         {
             // Field 26, right after the 26 header fields, is read as the frame count; the loop
             // steps by two, so frame k sits at the pair of indices 27 + 2k and 28 + 2k.
-            var num = (int)CommonTools.ParseHexField(fields[26]);
+            var frameCount = (int)CommonTools.ParseHexField(fields[26]);
             // With firstFrame 0 and a count of 3, i takes the values 0, 2 and 4.
-            for (var i = 2 * firstFrame; i < 2 * num; i += 2)
+            for (var i = 2 * firstFrame; i < 2 * frameCount; i += 2)
             {
                 try
                 {
-                    var flag = false;
-                    var arg = CommonTools.ParseHexField(fields[27 + i]);
-                    var functionInfo = this.host.FunctionInfoMap.ContainsKey(arg) ? this.host.FunctionInfoMap[arg] : null;
-                    var locatorInfo = this.host.LocatorInfoMap.ContainsKey(arg) ? this.host.LocatorInfoMap[arg] : null;
+                    var isVisible = false;
+                    var frameId = CommonTools.ParseHexField(fields[27 + i]);
+                    var functionInfo = this.host.FunctionInfoMap.ContainsKey(frameId) ? this.host.FunctionInfoMap[frameId] : null;
+                    var locatorInfo = this.host.LocatorInfoMap.ContainsKey(frameId) ? this.host.LocatorInfoMap[frameId] : null;
                     if (IsVisibleFrame(functionInfo, locatorInfo))
                     {
-                        flag = true;
+                        isVisible = true;
                         if (!string.IsNullOrEmpty(functionInfo?.MethodNameWithoutArgs))
                         {
                             processInfo.Stack.Add(functionInfo);
@@ -608,39 +608,39 @@ namespace Analysis
                     {
                         // An internal frame also skips the next pair unless fewer than two pairs
                         // remain; with a count of 5, i = 4 jumps to 6 but i = 6 does not jump.
-                        if (i < 2 * num - 4)
+                        if (i < 2 * frameCount - 4)
                         {
                             i += 2;
                         }
                         continue;
                     }
                     // Frames that are neither visible nor internal add nothing to either stack.
-                    if (!flag)
+                    if (!isVisible)
                     {
                         continue;
                     }
                     // The locator for a frame comes from field 28 + i; with i = 4 that is field 32.
-                    var text = fields[28 + i];
-                    if (!string.IsNullOrEmpty(text))
+                    var locatorField = fields[28 + i];
+                    if (!string.IsNullOrEmpty(locatorField))
                     {
-                        var num2 = CommonTools.ParseHexField(text);
+                        var locatorId = CommonTools.ParseHexField(locatorField);
                         // Locators already in the shared host map are reused so every row points
                         // at the same LocatorInfo object.
-                        if (this.host.LocatorInfoMap.ContainsKey(num2))
+                        if (this.host.LocatorInfoMap.ContainsKey(locatorId))
                         {
-                            var item = this.host.LocatorInfoMap[num2];
-                            processInfo.IPStack.Add(item);
+                            var knownLocator = this.host.LocatorInfoMap[locatorId];
+                            processInfo.IPStack.Add(knownLocator);
                         }
                         else
                         {
                             // An unknown locator is added to the host map, so later rows and later
                             // loads find it there instead of creating another one.
-                            var locatorInfo2 = new LocatorInfo(num2, "0");
-                            this.host.LocatorInfoMap[num2] = locatorInfo2;
-                            processInfo.IPStack.Add(locatorInfo2);
+                            var newLocator = new LocatorInfo(locatorId, "0");
+                            this.host.LocatorInfoMap[locatorId] = newLocator;
+                            processInfo.IPStack.Add(newLocator);
                             // The new locator is tied to the function found for this frame, which
                             // may be null.
-                            locatorInfo2.FunctionInfo = functionInfo;
+                            newLocator.FunctionInfo = functionInfo;
                         }
                     }
                 }
@@ -681,10 +681,10 @@ namespace Analysis
                 {
                     return;
                 }
-                var list = new List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>();
+                var processesCopy = new List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>();
                 // A copy is filtered so ApplyFilter never changes Processes itself.
-                list.AddRange(processInfo);
-                e.Children = this.ApplyFilter(list);
+                processesCopy.AddRange(processInfo);
+                e.Children = this.ApplyFilter(processesCopy);
             }
         }
 
@@ -734,8 +734,8 @@ namespace Analysis
                 }
                 // Stack text is built last and only when no plain text field matched, because
                 // building it costs the most.
-                var text = this.GetStackSearchText(process);
-                return Utility.IsMatch(pattern, text);
+                var stackText = this.GetStackSearchText(process);
+                return Utility.IsMatch(pattern, stackText);
             }));
         }
 
@@ -744,10 +744,10 @@ namespace Analysis
             var showOnlyManagedMethods = true;
             // showOnlyManagedMethods is passed by ref, so the callee may change it; a fresh local
             // is used each time so no change carries over.
-            var text = this.host.CommonTools.GetThreadStackText(stackInfo.Stack, stackInfo.IPStack, ref showOnlyManagedMethods);
-            if (!string.IsNullOrEmpty(text))
+            var stackText = this.host.CommonTools.GetThreadStackText(stackInfo.Stack, stackInfo.IPStack, ref showOnlyManagedMethods);
+            if (!string.IsNullOrEmpty(stackText))
             {
-                return text.ToLower();
+                return stackText.ToLower();
             }
             return string.Empty;
         }
@@ -815,11 +815,11 @@ namespace Analysis
         {
             try
             {
-                var list2 = this.LoadProcesses(fileName);
+                var processes = this.LoadProcesses(fileName);
                 // Processes is replaced before the status message, so an empty or missing file
                 // still clears the old rows.
-                this.Processes = list2;
-                if (list2.Count > 0)
+                this.Processes = processes;
+                if (processes.Count > 0)
                 {
                     this.host.ShowStatusMessage(fileName, true);
                 }
@@ -829,7 +829,7 @@ namespace Analysis
             }
             // pending[0] counts loads still running; it is decremented even when loading throws,
             // so a caller waiting for zero is not left hanging.
-            var num = Interlocked.Decrement(ref pending[0]);
+            var remainingLoads = Interlocked.Decrement(ref pending[0]);
         }
 
         private void ShowData()
@@ -855,8 +855,8 @@ namespace Analysis
 
         private void ResetDataSource(IEnumerable<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo> processes)
         {
-            var list = new List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>();
-            this.virtualTreeProcesses.DataSource = list;
+            var emptyProcesses = new List<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>();
+            this.virtualTreeProcesses.DataSource = emptyProcesses;
         }
 
         internal IStackInfo GetSelectedStack()
