@@ -53,13 +53,13 @@ namespace Analysis
     }
 
     /// <summary>
-    /// Argument e is the list of top-level rows; m groups by thread, p by namespace, s merges rows
-    /// into headers rather than attaching them, and v is passed through. A null list leaves the
-    /// tree untouched.
+    /// Argument nodes is the list of top-level rows; splitByThread groups by thread, groupByNamespace
+    /// by namespace, groupByClass by class, and mergeEqual merges rows into headers rather than
+    /// attaching them. A null list leaves the tree untouched.
     /// </summary>
-    public void ApplyGrouping(List<CallTreeNode2> e, bool m, bool p, bool s, bool v)
+    public void ApplyGrouping(List<CallTreeNode2> nodes, bool splitByThread, bool groupByNamespace, bool groupByClass, bool mergeEqual)
     {
-      if (e == null)
+      if (nodes == null)
       {
         return;
       }
@@ -80,16 +80,16 @@ namespace Analysis
       try
       {
         this.groupingRoot = rootNode;
-        if (m)
+        if (splitByThread)
         {
-          this.GroupByThread(e, m, p, s, v);
+          this.GroupByThread(nodes, splitByThread, groupByNamespace, groupByClass, mergeEqual);
         }
         else
         {
-          this.GroupWithoutThreads(e, p, s, v, rootNode);
-          if (p)
+          this.GroupWithoutThreads(nodes, groupByNamespace, groupByClass, mergeEqual, rootNode);
+          if (groupByNamespace)
           {
-            this.GroupByNamespace(rootNode, m, s, v, true);
+            this.GroupByNamespace(rootNode, splitByThread, groupByClass, mergeEqual, true);
           }
         }
         this.FinishGrouping();
@@ -103,12 +103,12 @@ namespace Analysis
     }
 
     /// <summary>
-    /// Walks a thread's rows and hangs each under thread header v, under a class header, or
+    /// Walks a thread's rows and hangs each under thread header target, under a class header, or
     /// recurses into rows that have no locator.
     /// </summary>
-    private void GroupThreadChildren(List<CallTreeNode2> e, bool m, bool p, bool s, ThreadTreeNode v)
+    private void GroupThreadChildren(List<CallTreeNode2> nodes, bool groupByNamespace, bool groupByClass, bool mergeEqual, ThreadTreeNode target)
     {
-      using (List<CallTreeNode2>.Enumerator enumerator = e.GetEnumerator())
+      using (List<CallTreeNode2>.Enumerator enumerator = nodes.GetEnumerator())
       {
         while (enumerator.MoveNext())
         {
@@ -125,26 +125,26 @@ namespace Analysis
           {
             node.LocatorInfo = LocatorInfo.NativeCode;
           }
-          ThreadNodeWrapper node2 = new ThreadNodeWrapper(node, true);
-          if (!m && p)
+          ThreadNodeWrapper wrapper = new ThreadNodeWrapper(node, true);
+          if (!groupByNamespace && groupByClass)
           {
-            string classKey = VirtualTreeGrouper2.GetClassKey(node2);
-            this.GetClassNode(v, node2, classKey, true, true, s, true).Parent = v;
+            string classKey = VirtualTreeGrouper2.GetClassKey(wrapper);
+            this.GetClassNode(target, wrapper, classKey, true, true, mergeEqual, true).Parent = target;
           }
-          else if (!m)
+          else if (!groupByNamespace)
           {
-            if (node2.LocatorInfo != null)
+            if (wrapper.LocatorInfo != null)
             {
-              VirtualTreeGrouper2.AttachNode(s, v, node2);
+              VirtualTreeGrouper2.AttachNode(mergeEqual, target, wrapper);
             }
             else
             {
-              this.GroupThreadChildren(node.Children, m, p, s, v);
+              this.GroupThreadChildren(node.Children, groupByNamespace, groupByClass, mergeEqual, target);
             }
           }
           else
           {
-            node2.Parent = v;
+            wrapper.Parent = target;
           }
         }
       }
@@ -156,33 +156,33 @@ namespace Analysis
     /// </summary>
     private static string GetClassKey(ThreadNodeWrapper wrapper)
     {
-      string text = wrapper.LocatorInfo?.FunctionInfo?.Namespace;
-      if (string.IsNullOrEmpty(text))
+      string key = wrapper.LocatorInfo?.FunctionInfo?.Namespace;
+      if (string.IsNullOrEmpty(key))
       {
-        text = "no_namespace";
+        key = "no_namespace";
       }
-      text += ".";
-      string text2 = wrapper.LocatorInfo?.FunctionInfo?.ClassName;
-      if (string.IsNullOrEmpty(text2))
+      key += ".";
+      string className = wrapper.LocatorInfo?.FunctionInfo?.ClassName;
+      if (string.IsNullOrEmpty(className))
       {
-        text2 = "no_classname";
+        className = "no_classname";
       }
-      text += text2;
-      return text;
+      key += className;
+      return key;
     }
 
     /// <summary>
-    /// Groups the top-level rows straight under v with no thread headers, reporting one progress
+    /// Groups the top-level rows straight under target with no thread headers, reporting one progress
     /// step per row.
     /// </summary>
-    private void GroupWithoutThreads(List<CallTreeNode2> e, bool m, bool p, bool s, ThreadTreeNode v)
+    private void GroupWithoutThreads(List<CallTreeNode2> nodes, bool groupByNamespace, bool groupByClass, bool mergeEqual, ThreadTreeNode target)
     {
-      int num = 0;
+      int rowCount = 0;
       RtaProgressInfo rtaProgressInfo = this.Context.UpdateProgressStart("Threadless Grouping");
-      rtaProgressInfo.TotalCount = e.Count;
+      rtaProgressInfo.TotalCount = nodes.Count;
       try
       {
-        using (List<CallTreeNode2>.Enumerator enumerator = e.GetEnumerator())
+        using (List<CallTreeNode2>.Enumerator enumerator = nodes.GetEnumerator())
         {
           while (enumerator.MoveNext())
           {
@@ -191,24 +191,24 @@ namespace Analysis
             {
               throw new OperationCanceledException();
             }
-            num++;
+            rowCount++;
             ThreadNodeWrapper wrapper = new ThreadNodeWrapper(node, true);
-            if (!m && p)
+            if (!groupByNamespace && groupByClass)
             {
               string classKey = VirtualTreeGrouper2.GetClassKey(wrapper);
-              CallTreeNode2 classNode = this.GetClassNode(v, wrapper, classKey, true, true, s, true);
+              CallTreeNode2 classNode = this.GetClassNode(target, wrapper, classKey, true, true, mergeEqual, true);
             }
-            else if (!m)
+            else if (!groupByNamespace)
             {
-              VirtualTreeGrouper2.AttachNode(s, v, wrapper);
+              VirtualTreeGrouper2.AttachNode(mergeEqual, target, wrapper);
             }
             else
             {
-              if (v.Children == null)
+              if (target.Children == null)
               {
-                v.Children = new List<CallTreeNode2>();
+                target.Children = new List<CallTreeNode2>();
               }
-              v.Children.Add(wrapper);
+              target.Children.Add(wrapper);
             }
             rtaProgressInfo.Increment(1L);
           }
@@ -221,19 +221,19 @@ namespace Analysis
     }
 
     /// <summary>
-    /// When e is set, p is merged into m; otherwise p is attached under m, but only if it has a
-    /// locator, so rows without one are dropped.
+    /// When merge is set, node is merged into target; otherwise node is attached under target, but
+    /// only if it has a locator, so rows without one are dropped.
     /// </summary>
-    private static void AttachNode(bool e, CallTreeNode2 m, ThreadNodeWrapper p)
+    private static void AttachNode(bool merge, CallTreeNode2 target, ThreadNodeWrapper node)
     {
-      if (e)
+      if (merge)
       {
-        m.Merge(p);
+        target.Merge(node);
         return;
       }
-      if (p.LocatorInfo != null)
+      if (node.LocatorInfo != null)
       {
-        p.Parent = m;
+        node.Parent = target;
       }
     }
 
@@ -241,11 +241,11 @@ namespace Analysis
     /// Builds one header per row's ThreadId under the shared root, merges the row's totals into it,
     /// then groups that row's children beneath it.
     /// </summary>
-    private void GroupByThread(List<CallTreeNode2> e, bool m, bool p, bool s, bool v)
+    private void GroupByThread(List<CallTreeNode2> nodes, bool splitByThread, bool groupByNamespace, bool groupByClass, bool mergeEqual)
     {
       // The table is shared by all rows, so rows with the same thread id reuse one header.
-      HashtableEx<long, CallTreeNode2> hashtableEx = new HashtableEx<long, CallTreeNode2>();
-      using (List<CallTreeNode2>.Enumerator enumerator = e.GetEnumerator())
+      HashtableEx<long, CallTreeNode2> threadNodes = new HashtableEx<long, CallTreeNode2>();
+      using (List<CallTreeNode2>.Enumerator enumerator = nodes.GetEnumerator())
       {
         while (enumerator.MoveNext())
         {
@@ -254,8 +254,8 @@ namespace Analysis
           {
             throw new OperationCanceledException();
           }
-          object obj = hashtableEx[node.ThreadId];
-          ThreadTreeNode threadNode = ((obj != null) ? obj : null) as ThreadTreeNode;
+          object entry = threadNodes[node.ThreadId];
+          ThreadTreeNode threadNode = ((entry != null) ? entry : null) as ThreadTreeNode;
           if (threadNode == null)
           {
             string functionName = string.Format("<Thread {0}>", node.ThreadId);
@@ -274,7 +274,7 @@ namespace Analysis
               LocatorInfo = new LocatorInfo(functionInfo.FunctionId, "0")
             };
             threadNode.LocatorInfo.FunctionInfo = functionInfo;
-            hashtableEx[node.ThreadId] = threadNode;
+            threadNodes[node.ThreadId] = threadNode;
           }
           // The header is attached to the shared root only once, so repeated merges do not
           // re-parent it.
@@ -287,47 +287,47 @@ namespace Analysis
           {
             node.CloneTree(false, false, null, null).Parent = threadNode;
             this.groupNodes.Clear();
-            this.GroupThreadChildren(new List<CallTreeNode2> { node }, p, s, v, threadNode);
+            this.GroupThreadChildren(new List<CallTreeNode2> { node }, groupByNamespace, groupByClass, mergeEqual, threadNode);
           }
           else
           {
             // Class and namespace keys are cleared for each thread so that headers from one thread
             // are never reused under another.
             this.groupNodes.Clear();
-            this.GroupThreadChildren(node.Children, p, s, v, threadNode);
+            this.GroupThreadChildren(node.Children, groupByNamespace, groupByClass, mergeEqual, threadNode);
           }
-          if (p)
+          if (groupByNamespace)
           {
-            this.GroupByNamespace(threadNode, m, s, v, true);
+            this.GroupByNamespace(threadNode, splitByThread, groupByClass, mergeEqual, true);
           }
         }
       }
     }
 
     /// <summary>
-    /// Detaches e's children and re-inserts them beneath a chain of namespace headers, one per
+    /// Detaches parent's children and re-inserts them beneath a chain of namespace headers, one per
     /// namespace part. Rows with no locator are not re-added.
     /// </summary>
-    private void GroupByNamespace(CallTreeNode2 e, bool m, bool p, bool s, bool v)
+    private void GroupByNamespace(CallTreeNode2 parent, bool splitByThread, bool groupByClass, bool mergeEqual, bool reserved)
     {
       if (this.TokenSource.IsCancellationRequested)
       {
         throw new OperationCanceledException();
       }
-      if (e.Children == null)
+      if (parent.Children == null)
       {
         return;
       }
       // A copy is taken before Children is cleared so the loop does not enumerate a list it is
       // changing.
-      List<CallTreeNode2> list = new List<CallTreeNode2>(e.Children);
-      e.Children.Clear();
+      List<CallTreeNode2> children = new List<CallTreeNode2>(parent.Children);
+      parent.Children.Clear();
       this.groupNodes.Clear();
       RtaProgressInfo rtaProgressInfo = this.Context.UpdateProgressStart("Applying Namespace Grouping");
       try
       {
-        rtaProgressInfo.TotalCount = list.Count;
-        using (List<CallTreeNode2>.Enumerator enumerator = list.GetEnumerator())
+        rtaProgressInfo.TotalCount = children.Count;
+        using (List<CallTreeNode2>.Enumerator enumerator = children.GetEnumerator())
         {
           while (enumerator.MoveNext())
           {
@@ -336,33 +336,33 @@ namespace Analysis
             {
               throw new OperationCanceledException();
             }
-            string[] array = null;
+            string[] parts = null;
             if (node.LocatorInfo != null)
             {
               if (node.LocatorInfo.FunctionInfo != null)
               {
-                array = node.LocatorInfo.FunctionInfo.NamespaceParts;
+                parts = node.LocatorInfo.FunctionInfo.NamespaceParts;
               }
               else
               {
                 // A function with no FunctionInfo is filed under one "unknown" namespace level.
-                array = new string[] { "unknown" };
+                parts = new string[] { "unknown" };
               }
-              CallTreeNode2 parent = e;
-              for (int i = 0; i < array.Length; i++)
+              CallTreeNode2 current = parent;
+              for (int i = 0; i < parts.Length; i++)
               {
-                string text = array[i];
-                bool flag = i == array.Length - 1;
-                bool flag2 = p;
+                string part = parts[i];
+                bool isLast = i == parts.Length - 1;
+                bool byClass = groupByClass;
                 // Only the last namespace part receives the row itself, and only when no class
                 // header will be added below it.
-                parent = this.GetNamespaceNode(parent, node, text, !flag2 && flag, m, s, v);
-                if (flag && flag2)
+                current = this.GetNamespaceNode(current, node, part, !byClass && isLast, splitByThread, mergeEqual, reserved);
+                if (isLast && byClass)
                 {
                   // If a namespace part is null, this key has empty segments, e.g. ".Foo", so it
                   // differs from the keys GetClassKey builds.
-                  string text2 = node.LocatorInfo?.FunctionInfo?.Namespace + "." + node.LocatorInfo?.FunctionInfo?.ClassName;
-                  this.GetClassNode(parent, node, text2, true, m, s, v);
+                  string key = node.LocatorInfo?.FunctionInfo?.Namespace + "." + node.LocatorInfo?.FunctionInfo?.ClassName;
+                  this.GetClassNode(current, node, key, true, splitByThread, mergeEqual, reserved);
                 }
               }
               rtaProgressInfo.Increment(1L);
@@ -377,31 +377,31 @@ namespace Analysis
     }
 
     /// <summary>
-    /// Returns the header for namespace part p, creating it under e on first use, and adds m's
-    /// totals into it each time it is called.
+    /// Returns the header for namespace part name, creating it under parent on first use, and adds
+    /// node's totals into it each time it is called.
     /// </summary>
-    private CallTreeNode2 GetNamespaceNode(CallTreeNode2 e, CallTreeNode2 m, string p, bool s, bool v, bool x, bool y)
+    private CallTreeNode2 GetNamespaceNode(CallTreeNode2 parent, CallTreeNode2 node, string name, bool addLeaf, bool unusedFlag, bool mergeEqual, bool reserved)
     {
       // Keys combine the parent's id with the part, so equal part names under different parents
       // resolve to different headers.
-      string key = e.LocatorInfo?.FunctionInfo?.FunctionId + ":" + p;
+      string key = parent.LocatorInfo?.FunctionInfo?.FunctionId + ":" + name;
       CallTreeNode2 groupNode = this.groupNodes[key];
       if (groupNode == null)
       {
         groupNode = new ReferenceNodeStub();
-        FunctionInfo functionInfo = VirtualTreeGrouper2.CreateFunctionInfo("<" + p + ">");
+        FunctionInfo functionInfo = VirtualTreeGrouper2.CreateFunctionInfo("<" + name + ">");
         groupNode.LocatorInfo = new LocatorInfo(functionInfo.FunctionId, "0")
         {
           FunctionInfo = functionInfo
         };
         this.groupNodes[key] = groupNode;
-        groupNode.Parent = e;
+        groupNode.Parent = parent;
       }
-      groupNode.Merge(m, false, false, false, null, null);
-      if (s)
+      groupNode.Merge(node, false, false, false, null, null);
+      if (addLeaf)
       {
-        ThreadNodeWrapper wrapper = new ThreadNodeWrapper(m, true);
-        VirtualTreeGrouper2.AttachNode(x, groupNode, wrapper);
+        ThreadNodeWrapper wrapper = new ThreadNodeWrapper(node, true);
+        VirtualTreeGrouper2.AttachNode(mergeEqual, groupNode, wrapper);
       }
       return groupNode;
     }
@@ -410,30 +410,30 @@ namespace Analysis
     /// Same as GetNamespaceNode, but for a class key; a row without a locator takes the new
     /// header's locator.
     /// </summary>
-    private CallTreeNode2 GetClassNode(CallTreeNode2 e, CallTreeNode2 m, string p, bool s, bool v, bool x, bool y)
+    private CallTreeNode2 GetClassNode(CallTreeNode2 parent, CallTreeNode2 node, string name, bool addLeaf, bool unusedFlag, bool mergeEqual, bool reserved)
     {
-      CallTreeNode2 groupNode = this.groupNodes[p];
+      CallTreeNode2 groupNode = this.groupNodes[name];
       if (groupNode == null)
       {
         groupNode = new SourceNodeStub();
-        FunctionInfo functionInfo = VirtualTreeGrouper2.CreateFunctionInfo("<" + p + ">");
+        FunctionInfo functionInfo = VirtualTreeGrouper2.CreateFunctionInfo("<" + name + ">");
         LocatorInfo locatorInfo = new LocatorInfo(functionInfo.FunctionId, "0")
         {
           FunctionInfo = functionInfo
         };
         groupNode.LocatorInfo = locatorInfo;
-        groupNode.Parent = e;
-        this.groupNodes[p] = groupNode;
-        if (m.LocatorInfo == null)
+        groupNode.Parent = parent;
+        this.groupNodes[name] = groupNode;
+        if (node.LocatorInfo == null)
         {
-          m.LocatorInfo = locatorInfo;
+          node.LocatorInfo = locatorInfo;
         }
       }
-      groupNode.Merge(m, false, false, false, null, null);
-      if (s)
+      groupNode.Merge(node, false, false, false, null, null);
+      if (addLeaf)
       {
-        ThreadNodeWrapper wrapper = new ThreadNodeWrapper(m, true);
-        VirtualTreeGrouper2.AttachNode(x, groupNode, wrapper);
+        ThreadNodeWrapper wrapper = new ThreadNodeWrapper(node, true);
+        VirtualTreeGrouper2.AttachNode(mergeEqual, groupNode, wrapper);
       }
       return groupNode;
     }
@@ -448,11 +448,11 @@ namespace Analysis
       this.groupingRoot.MergeLeavesInto(ref this.allVisibleRowsNode);
     }
 
-    private static void CreateAllVisibleRowsNode(out SpareNodeStub e)
+    private static void CreateAllVisibleRowsNode(out SpareNodeStub root)
     {
-      e = new SpareNodeStub();
+      root = new SpareNodeStub();
       FunctionInfo functionInfo = VirtualTreeGrouper2.CreateFunctionInfo("<All Visible Rows>");
-      e.LocatorInfo = new LocatorInfo(functionInfo.FunctionId, "0")
+      root.LocatorInfo = new LocatorInfo(functionInfo.FunctionId, "0")
       {
         FunctionInfo = functionInfo
       };
@@ -462,10 +462,10 @@ namespace Analysis
     /// Every synthetic header gets a fresh id from a shared counter; Interlocked keeps ids distinct
     /// when called from more than one thread.
     /// </summary>
-    private static FunctionInfo CreateFunctionInfo(string e)
+    private static FunctionInfo CreateFunctionInfo(string name)
     {
-      long m = Interlocked.Increment(ref VirtualTreeGrouper2.nextFunctionId);
-      return new FunctionInfo(new MemberFunctionInfo(e, false, 0L, 0L, 0))
+      long incrementedId = Interlocked.Increment(ref VirtualTreeGrouper2.nextFunctionId);
+      return new FunctionInfo(new MemberFunctionInfo(name, false, 0L, 0L, 0))
       {
         FunctionId = VirtualTreeGrouper2.nextFunctionId
       };
