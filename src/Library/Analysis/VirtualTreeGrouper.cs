@@ -295,7 +295,7 @@ namespace Analysis
 			}
 		}
 
-		CallTreeNode GetNamespaceNode(CallTreeNode parent, CallTreeNode node, string name, bool addLeaf, bool flag, bool mergeEqual, bool reserved)
+		CallTreeNode GetNamespaceNode(CallTreeNode parent, CallTreeNode node, string name, bool addLeaf, bool unusedFlag, bool mergeEqual, bool reserved)
 		{
 			var key = parent.LocatorInfo.FunctionInfo.FunctionId + "." + name;
 			var groupNode = groupNodes[key];
@@ -321,7 +321,7 @@ namespace Analysis
 
 			return groupNode;
 		}
-		CallTreeNode GetClassNode(CallTreeNode parent, CallTreeNode node, string name, bool addLeaf, bool flag, bool mergeEqual, bool reserved)
+		CallTreeNode GetClassNode(CallTreeNode parent, CallTreeNode node, string name, bool addLeaf, bool unusedFlag, bool mergeEqual, bool reserved)
 		{
 			var groupNode = groupNodes[name];
 			if (groupNode == null)
