@@ -58,7 +58,7 @@ namespace Analysis
         /// </summary>
         public static Dictionary<long, ObjectDetailsNode> ReadRecords(FileStream stream)
         {
-            Dictionary<long, ObjectDetailsNode> dictionary = new Dictionary<long, ObjectDetailsNode>();
+            Dictionary<long, ObjectDetailsNode> recordsById = new Dictionary<long, ObjectDetailsNode>();
             try
             {
                 BinaryReader binaryReader = new BinaryReader(stream);
@@ -81,13 +81,13 @@ namespace Analysis
                         FunctionId = binaryReader.ReadInt64(),
                         ParentId = binaryReader.ReadInt32()
                     };
-                    dictionary[(long)node.Id] = node;
+                    recordsById[(long)node.Id] = node;
                 }
             }
             catch (Exception)
             {
             }
-            return dictionary;
+            return recordsById;
         }
 
         /// <summary>
@@ -97,20 +97,20 @@ namespace Analysis
         /// </summary>
         public Stack<long> BuildFocusStack(Dictionary<long, ObjectDetailsNode> nodes, Dictionary<long, Pelreza.RuntimeAnalyzer.FunctionInfo> functions, Dictionary<string, Pelreza.RuntimeAnalyzer.FunctionInfo> functionsByName)
         {
-            List<long> list = new List<long>();
+            List<long> functionIds = new List<long>();
             ObjectDetailsNode node = this;
             do
             {
                 if (functions.TryGetValue(node.FunctionId, out FunctionInfo functionInfo))
                 {
-                    if (functionsByName.TryGetValue(functionInfo.FullQualifiedMethodName, out FunctionInfo functionInfo2))
+                    if (functionsByName.TryGetValue(functionInfo.FullQualifiedMethodName, out FunctionInfo namedFunction))
                     {
-                        functionInfo = functionInfo2;
-                        list.Add(functionInfo.FunctionId);
+                        functionInfo = namedFunction;
+                        functionIds.Add(functionInfo.FunctionId);
                     }
                     else
                     {
-                        list.Add(node.FunctionId);
+                        functionIds.Add(node.FunctionId);
                     }
                 }
                 if (!nodes.TryGetValue((long)node.ParentId, out node))
@@ -121,42 +121,42 @@ namespace Analysis
             while (node != null);
             // Ids added through functionsByName may be absent from functions, so they get a
             // placeholder FunctionInfo built from the id and "///".
-            List<FunctionInfo> list2 = new List<FunctionInfo>();
-            foreach (long functionId in list)
+            List<FunctionInfo> frameFunctions = new List<FunctionInfo>();
+            foreach (long functionId in functionIds)
             {
-                if (!functions.TryGetValue(functionId, out FunctionInfo functionInfo3))
+                if (!functions.TryGetValue(functionId, out FunctionInfo frameFunction))
                 {
-                    functionInfo3 = new FunctionInfo(functionId.ToString() + "///");
+                    frameFunction = new FunctionInfo(functionId.ToString() + "///");
                 }
-                else if (functionsByName.TryGetValue(functionInfo3.FullQualifiedMethodName, out FunctionInfo functionInfo4))
+                else if (functionsByName.TryGetValue(frameFunction.FullQualifiedMethodName, out FunctionInfo namedFunction))
                 {
-                    functionInfo3 = functionInfo4;
+                    frameFunction = namedFunction;
                 }
-                list2.Add(functionInfo3);
+                frameFunctions.Add(frameFunction);
             }
             FunctionInfo previous = null;
-            List<long> list3 = new List<long>();
+            List<long> focusedIds = new List<long>();
             // index runs from the outermost caller toward this node. A frame is kept if it matches
             // the focus filter, or if its direct caller matches.
-            for (int index = list2.Count - 1; index >= 0; index--)
+            for (int index = frameFunctions.Count - 1; index >= 0; index--)
             {
-                FunctionInfo current = list2[index];
+                FunctionInfo current = frameFunctions[index];
                 if (current != null)
                 {
                     if (current.IsMatchingFocusFilter)
                     {
-                        list3.Add(list[index]);
+                        focusedIds.Add(functionIds[index]);
                     }
                     else if (previous != null && previous.IsMatchingFocusFilter)
                     {
-                        list3.Add(list[index]);
+                        focusedIds.Add(functionIds[index]);
                     }
                     previous = current;
                 }
             }
-            // list3 runs outermost first. Stack pushes in that order, so the frame nearest this
+            // focusedIds runs outermost first. Stack pushes in that order, so the frame nearest this
             // node pops first.
-            return new Stack<long>(list3);
+            return new Stack<long>(focusedIds);
         }
     }
 }
