@@ -41,32 +41,32 @@ namespace Analysis
 		{
 			add
 			{
-				PropertyChangedEventHandler propertyChangedEventHandler = this.propertyChanged;
-				PropertyChangedEventHandler propertyChangedEventHandler2;
+				PropertyChangedEventHandler currentHandlers = this.propertyChanged;
+				PropertyChangedEventHandler expectedHandlers;
 				do
 				{
-					propertyChangedEventHandler2 = propertyChangedEventHandler;
-					PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(propertyChangedEventHandler2, value);
+					expectedHandlers = currentHandlers;
+					PropertyChangedEventHandler newHandlers = (PropertyChangedEventHandler)Delegate.Combine(expectedHandlers, value);
 					// Lock-free add: retry until no other thread has swapped the delegate list
 					// between the read and the exchange, so concurrent subscriptions are never
 					// lost.
-					propertyChangedEventHandler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, value2, propertyChangedEventHandler2);
+					currentHandlers = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, newHandlers, expectedHandlers);
 				}
-				while (propertyChangedEventHandler != propertyChangedEventHandler2);
+				while (currentHandlers != expectedHandlers);
 			}
 			remove
 			{
-				PropertyChangedEventHandler propertyChangedEventHandler = this.propertyChanged;
-				PropertyChangedEventHandler propertyChangedEventHandler2;
+				PropertyChangedEventHandler currentHandlers = this.propertyChanged;
+				PropertyChangedEventHandler expectedHandlers;
 				do
 				{
-					propertyChangedEventHandler2 = propertyChangedEventHandler;
-					PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(propertyChangedEventHandler2, value);
+					expectedHandlers = currentHandlers;
+					PropertyChangedEventHandler newHandlers = (PropertyChangedEventHandler)Delegate.Remove(expectedHandlers, value);
 					// Same retry loop as add, so a concurrent add or remove cannot overwrite this
 					// removal.
-					propertyChangedEventHandler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, value2, propertyChangedEventHandler2);
+					currentHandlers = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, newHandlers, expectedHandlers);
 				}
-				while (propertyChangedEventHandler != propertyChangedEventHandler2);
+				while (currentHandlers != expectedHandlers);
 			}
 		}
 
@@ -141,11 +141,11 @@ namespace Analysis
 			{
 				return 0L;
 			}
-			int num = 0;
+			int nodeCount = 0;
 			// Counts the given node and all of its descendants by depth-first recursion; the total
 			// is kept in an int and widened to long on return.
-			this.CountNodesRecursive(node, ref num);
-			return (long)num;
+			this.CountNodesRecursive(node, ref nodeCount);
+			return (long)nodeCount;
 		}
 
 		private void CountNodesRecursive(CallTreeNode2 node, ref int count)
