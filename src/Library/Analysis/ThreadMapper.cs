@@ -79,8 +79,8 @@ namespace Analysis
             Dictionary<long, ThreadData> ReferenceThreadData = new Dictionary<long, ThreadData>();
             Dictionary<long, ThreadData> CompareThreadData = new Dictionary<long, ThreadData>();
             dictionaryFiller(CompareThreadData, ReferenceThreadData);
-            List<long> x = new List<long>(ReferenceThreadData.Keys);
-            List<long> y = new List<long>(CompareThreadData.Keys);
+            List<long> referenceIds = new List<long>(ReferenceThreadData.Keys);
+            List<long> compareIds = new List<long>(CompareThreadData.Keys);
 
             // Row and column order follow the key order of the two dictionaries. The later steps
             // rebuild key lists from the same dictionaries and rely on that order staying the
@@ -90,14 +90,14 @@ namespace Analysis
             {
                 for (int i = 0; i < diff.GetLength(0); i++)
                 {
-                    long key = x[i];
+                    long key = referenceIds[i];
                     ThreadData first = ReferenceThreadData[key];
                     first.ThreadName = this.referenceContext.GetFunctionNameById(key);
                     for (int j = 0; j < diff.GetLength(1); j++)
                     {
-                        long key2 = y[j];
-                        ThreadData second = CompareThreadData[key2];
-                        second.ThreadName = this.compareContext.GetFunctionNameById(key2);
+                        long compareKey = compareIds[j];
+                        ThreadData second = CompareThreadData[compareKey];
+                        second.ThreadName = this.compareContext.GetFunctionNameById(compareKey);
                         diff[i, j] = first.Diff(second);
                     }
                 }
@@ -207,8 +207,8 @@ namespace Analysis
                     if (!assignedCompareThreads.Contains(secondId))
                     {
                         dualAssignment[secondId] = firstId;
-                        var add1 = assignedSourceThreads.Add(firstId);
-                        var add2 = assignedCompareThreads.Add(secondId);
+                        var sourceAdded = assignedSourceThreads.Add(firstId);
+                        var compareAdded = assignedCompareThreads.Add(secondId);
                     }
                 }
             }
@@ -267,8 +267,8 @@ namespace Analysis
                     if (!assignedCompareThreads.Contains(secondId))
                     {
                         dualAssignment[firstId] = secondId;
-                        var add1 = assignedSourceThreads.Add(firstId);
-                        var add2 = assignedCompareThreads.Add(secondId);
+                        var sourceAdded = assignedSourceThreads.Add(firstId);
+                        var compareAdded = assignedCompareThreads.Add(secondId);
                     }
                 }
             }
@@ -448,7 +448,7 @@ namespace Analysis
         /// <summary>
         /// Collects every distinct locator in the subtree. The root itself is not included.
         /// </summary>
-        private void assignLocatorSetRecursively(TNode item, ref HashSet<LocatorInfo> dictionary)
+        private void assignLocatorSetRecursively(TNode item, ref HashSet<LocatorInfo> locators)
         {
             if (item == null || item.Children2 == null)
                 return;
@@ -457,10 +457,10 @@ namespace Analysis
             {
                 if (itemChild.LocatorInfo != null)
                 {
-                    if (!dictionary.Contains(itemChild.LocatorInfo))
-                        dictionary.Add(itemChild.LocatorInfo);
+                    if (!locators.Contains(itemChild.LocatorInfo))
+                        locators.Add(itemChild.LocatorInfo);
                 }
-                assignLocatorSetRecursively(itemChild, ref dictionary);
+                assignLocatorSetRecursively(itemChild, ref locators);
             }
         }
 
