@@ -92,15 +92,15 @@ namespace Analysis
         {
             // Both tasks start before waiting, so the two measurements run at the same time. If
             // either faults, WaitAll throws and no file is written.
-            Task<string> task = this.MeasureX86Async();
-            Task<string> task2 = this.MeasureX64Async();
+            Task<string> x86Task = this.MeasureX86Async();
+            Task<string> x64Task = this.MeasureX64Async();
             Task.WaitAll(new Task[]
             {
-                task,
-                task2
+                x86Task,
+                x64Task
             });
-            this.OverheadX86 = task.Result;
-            this.OverheadX64 = task2.Result;
+            this.OverheadX86 = x86Task.Result;
+            this.OverheadX64 = x64Task.Result;
             File.WriteAllText(SelectionState.overheadsFile, this.OverheadX86 + "\t" + this.OverheadX64);
         }
 
@@ -170,19 +170,19 @@ namespace Analysis
         /// </summary>
         internal static SelectionState Parse(string text)
         {
-            string[] array = text.Split(new char[]
+            string[] fields = text.Split(new char[]
             {
                 '\t'
             });
-            string overheadX86 = array[0];
+            string overheadX86 = fields[0];
             if (string.IsNullOrWhiteSpace(overheadX86))
             {
                 overheadX86 = "2000";
             }
             string overheadX64 = overheadX86;
-            if (array.Length > 1)
+            if (fields.Length > 1)
             {
-                overheadX64 = array[1];
+                overheadX64 = fields[1];
             }
             return new SelectionState
             {
