@@ -70,24 +70,24 @@ namespace Analysis
 		/// "ReadWrite Guard". Only the low 15 bits are tested, so higher bits are dropped, and zero
 		/// gives an empty string.
 		/// </summary>
-		public static string FormatProtect(int e)
+		public static string FormatProtect(int mask)
 		{
-			List<string> o = new List<string>();
+			List<string> names = new List<string>();
 
 			for (int i = 0; i < 15; i++)
 			{
-				int t = 1 << i;
-				if ((e & t) != 0)
+				int bit = 1 << i;
+				if ((mask & bit) != 0)
 				{
-					o.Add(GetProtectName(t));
+					names.Add(GetProtectName(bit));
 				}
 			}
 
-			return string.Join(" ",o.ToArray());
+			return string.Join(" ",names.ToArray());
 		}
-		static string GetProtectName(int e)
+		static string GetProtectName(int bit)
 		{
-			switch (e)
+			switch (bit)
 			{
 				case 0x01: return "NoAccess";
 				case 0x02: return "ReadOnly";
@@ -101,60 +101,60 @@ namespace Analysis
 				case 0x200: return "NoCache";
 				case 0x400: return "WriteCombine";
 				// An unknown bit shows as its decimal value, so 0x800 gives "? (2048)".
-				default: return string.Format("? ({0})", e);
+				default: return string.Format("? ({0})", bit);
 			}
 		}
 
-		public static string FormatState(int e)
+		public static string FormatState(int mask)
 		{
-			List<string> o = new List<string>();
+			List<string> names = new List<string>();
 
 			// All 32 bits are tested here, unlike FormatProtect, so any unknown state bit still
 			// shows as "? (n)".
 			for (int i = 0; i < 32; i++)
 			{
-				int t = 1 << i;
-				if ((e & t) != 0)
+				int bit = 1 << i;
+				if ((mask & bit) != 0)
 				{
-					o.Add(GetStateName(t));
+					names.Add(GetStateName(bit));
 				}
 			}
-			return string.Join(" ", o.ToArray());
+			return string.Join(" ", names.ToArray());
 		}
-		static string GetStateName(int e)
+		static string GetStateName(int bit)
 		{
-			switch (e)
+			switch (bit)
 			{
 				case 0x1000: return "Commit";
 				case 0x2000: return "Reserve";
 				case 0x10000: return "Free";
-				default: return string.Format("? ({0})", e);
+				default: return string.Format("? ({0})", bit);
 			}
 		}
 
-		public static string FormatType(int e)
+		public static string FormatType(int mask)
 		{
-			List<string> o = new List<string>();
+			List<string> names = new List<string>();
 
 			for (int i = 0; i < 32; i++)
 			{
-				int t = 1 << i;
-				if ((e & t) != 0)
+				int bit = 1 << i;
+				if ((mask & bit) != 0)
 				{
-					o.Add(GetTypeName(t));
+					names.Add(GetTypeName(bit));
 				}
 			}
 
-			return string.Join(" ", o.ToArray());
+			return string.Join(" ", names.ToArray());
 		}
-		static string GetTypeName(int e)
+		static string GetTypeName(int bit)
 		{
-			switch (e)
+			switch (bit)
 			{
 				case 0x20000: return "Private";
 				case 0x40000: return "Mapped";
 				case 0x1000000: return "Image";
-				default: return string.Format("? ({0})", e);
+				default: return string.Format("? ({0})", bit);
 			}
 		}
 
