@@ -24,23 +24,23 @@ namespace Analysis
         private System.Windows.Forms.TabPage tabPageModules;
         private System.Windows.Forms.TabPage tabPageGC;
 
-        internal MemoryResultTypeControl(IAnalysisContext e = null): base(e)
+        internal MemoryResultTypeControl(IAnalysisContext context = null): base(context)
         {
             InitializeComponent();
             
-            memoryOverviewPanel = new MemoryOverviewPanel(e)
+            memoryOverviewPanel = new MemoryOverviewPanel(context)
             {
                 Dock = System.Windows.Forms.DockStyle.Fill
             };
-            allocationStacksView = new AllocationStacksView(e)
+            allocationStacksView = new AllocationStacksView(context)
             {
                 Dock = System.Windows.Forms.DockStyle.Fill
             };
-            win32AllocationsPage = new Win32AllocationsControlPage(e)
+            win32AllocationsPage = new Win32AllocationsControlPage(context)
             {
                 Dock = System.Windows.Forms.DockStyle.Fill
             };
-            gdiObjectsPage = new GdiObjectsPage(e)
+            gdiObjectsPage = new GdiObjectsPage(context)
             {
                 Dock = System.Windows.Forms.DockStyle.Fill
             };
@@ -100,7 +100,7 @@ namespace Analysis
 
             // Without a context there are no options to apply, so every designer tab stays
             // visible.
-            if(e != null)
+            if(context != null)
             {
                 ApplyOptions(host.Options);
             }
@@ -209,56 +209,56 @@ namespace Analysis
             }
         }
 
-        private void ShowTabPage(bool e, System.Windows.Forms.TabPage m)
+        private void ShowTabPage(bool visible, System.Windows.Forms.TabPage page)
         {
-            if (e)
+            if (visible)
             {
-                if (!tabControlResults.TabPages.Contains(m))
+                if (!tabControlResults.TabPages.Contains(page))
                 {
-                    tabControlResults.TabPages.Add(m);
+                    tabControlResults.TabPages.Add(page);
                 }
             }
             else
             {
-                if (tabControlResults.TabPages.Contains(m))
+                if (tabControlResults.TabPages.Contains(page))
                 {
-                    tabControlResults.TabPages.Remove(m);
+                    tabControlResults.TabPages.Remove(page);
                 }
             }
         }
 
-        public override void SetSiteFilter(string e, int[] m)
+        public override void SetSiteFilter(string fileName, int[] pending)
         {
             // The counter in the first array slot is raised by the number of inner views before
             // any of them is called, so it never drops below the number of views still to report.
             // Example: with three base views and eight here, it grows by eleven at once.
-            System.Threading.Interlocked.Add(ref m[0], InnerControls.Count);
+            System.Threading.Interlocked.Add(ref pending[0], InnerControls.Count);
             InnerControls.ForEach(delegate (ITimelineView view)
             {
-                view.SetSiteFilter(e, m);
+                view.SetSiteFilter(fileName, pending);
             });
         }
 
-        public bool IsTracked(string e)
+        public bool IsTracked(string typeName)
         {
-            return allocationStacksView.IsTracked(e);
+            return allocationStacksView.IsTracked(typeName);
         }
 
-        public void SelectThread(long e)
+        public void SelectThread(long threadId)
         {
             tabControlResults.SelectedTab = tabPageActiveThreads;
-            ThreadView.SelectThread(e);
+            ThreadView.SelectThread(threadId);
         }
 
-        public void RemoveThread(long e)
+        public void RemoveThread(long threadId)
         {
             tabControlResults.SelectedTab = tabPageActiveThreads;
-            ThreadView.RemoveThread(e);
+            ThreadView.RemoveThread(threadId);
         }
 
-        public void OpenFile(string e)
+        public void OpenFile(string resultType)
         {
-            switch (e)
+            switch (resultType)
             {
                 case "ActiveThreads" :
                     tabControlResults.SelectedTab = tabPageActiveThreads;
@@ -278,20 +278,20 @@ namespace Analysis
             }
         }
 
-        public void SetLiveMode(bool e)
+        public void SetLiveMode(bool live)
         {
-            allocationStacksView.SetExportEnabled(e);
-            win32AllocationsPage.SetLiveButtonsEnabled(e);
-            memoryOverviewPanel.SetLiveMode(e);
+            allocationStacksView.SetExportEnabled(live);
+            win32AllocationsPage.SetLiveButtonsEnabled(live);
+            memoryOverviewPanel.SetLiveMode(live);
         }
 
-        public string FormatTime(uint e, System.DateTime m)
+        public string FormatTime(uint threadId, System.DateTime time)
         {
             // The time argument is ignored; the result depends only on the id.
-            return host.GetFunctionNameById(e);
+            return host.GetFunctionNameById(threadId);
         }
 
-        public void StartTrace(string e, string m, string p)
+        public void StartTrace(string path, string arguments, string name)
         {
         }
 
