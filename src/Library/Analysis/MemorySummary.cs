@@ -22,25 +22,25 @@ namespace Analysis
         /// <summary>
         /// Fewer than six elements throws IndexOutOfRangeException.
         /// </summary>
-        public MemorySummary(string[] e)
+        public MemorySummary(string[] fields)
         {
-            Metric0 = FromHex(e[0]);
-            Metric1 = FromHex(e[1]);
-            Metric2 = FromHex(e[2]);
-            Metric3 = FromHex(e[3]);
-            Metric4 = FromHex(e[4]);
-            Metric5 = FromHex(e[5]);
+            Metric0 = FromHex(fields[0]);
+            Metric1 = FromHex(fields[1]);
+            Metric2 = FromHex(fields[2]);
+            Metric3 = FromHex(fields[3]);
+            Metric4 = FromHex(fields[4]);
+            Metric5 = FromHex(fields[5]);
 
             // Metric6 stays 0 when the seventh field is absent.
-            if (e.Length > 6)
+            if (fields.Length > 6)
             {
-                Metric6 = FromHex(e[6]);   // キャプチャOptionがCLRメモリのみの場合は、無視して0になる
+                Metric6 = FromHex(fields[6]);   // キャプチャOptionがCLRメモリのみの場合は、無視して0になる
             }
         }
 
-        static long FromHex(string e)
+        static long FromHex(string text)
         {
-            return Utility.FromHexString(e);
+            return Utility.FromHexString(text);
         }
     }
 }
