@@ -37,10 +37,10 @@ namespace Analysis
             get
             {
                 string result = GetOperationName();
-                string str = DataString;
+                string data = DataString;
                 // Matches data ending in "gzip" plus the blank line that ends an HTTP header
                 // block, case-insensitively.
-                if (str != null && str.ToLowerInvariant().EndsWith("gzip\r\n\r\n"))
+                if (data != null && data.ToLowerInvariant().EndsWith("gzip\r\n\r\n"))
                 {
                     return "GZIP " + result;
                 }
@@ -52,10 +52,10 @@ namespace Analysis
             // Operation 1 is never treated as gzip.
             if (Operation == 1)
                 return false;
-            string str = DataString;
-            if (str == null)
+            string data = DataString;
+            if (data == null)
                 return false;
-            if (!str.ToLowerInvariant().EndsWith("gzip\r\n\r\n"))
+            if (!data.ToLowerInvariant().EndsWith("gzip\r\n\r\n"))
             {
                 return false;
             }
