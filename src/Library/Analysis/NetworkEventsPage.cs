@@ -470,15 +470,15 @@ namespace Analysis
       // Find string in all displayed properties.
       bool matching;
 
-      string sFilter1 = "*" + filter.ToLower() + "*";
+      string pattern = "*" + filter.ToLower() + "*";
 
-      if (socketInfo.OperationString != null && Utility.IsMatch(sFilter1, socketInfo.OperationString.ToLower()))
+      if (socketInfo.OperationString != null && Utility.IsMatch(pattern, socketInfo.OperationString.ToLower()))
         matching = true;
-      else if (socketInfo.RemoteAddress != null && Utility.IsMatch(sFilter1, socketInfo.RemoteAddress.ToLower()))
+      else if (socketInfo.RemoteAddress != null && Utility.IsMatch(pattern, socketInfo.RemoteAddress.ToLower()))
         matching = true;
-      else if (socketInfo.LocalAddress != null && Utility.IsMatch(sFilter1, socketInfo.LocalAddress.ToLower()))
+      else if (socketInfo.LocalAddress != null && Utility.IsMatch(pattern, socketInfo.LocalAddress.ToLower()))
         matching = true;
-      else if (socketInfo.DataString != null && Utility.IsMatch(sFilter1, socketInfo.DataString.ToLower()))
+      else if (socketInfo.DataString != null && Utility.IsMatch(pattern, socketInfo.DataString.ToLower()))
         matching = true;
       else
       {
@@ -502,8 +502,8 @@ namespace Analysis
     {
       try
       {
-        List<NetworkEvent> list = virtualTreeExSocketEvents.DataSource as List<NetworkEvent>;
-        if (list == null)
+        List<NetworkEvent> events = virtualTreeExSocketEvents.DataSource as List<NetworkEvent>;
+        if (events == null)
           return;
 
         int direction = virtualTreeExSocketEvents.SortColumn.SortDirection == ListSortDirection.Ascending ? 1 : -1;
@@ -513,43 +513,43 @@ namespace Analysis
           case "columnSocketEvents_Time":
             // Absolute and relative time come from the same Time value, so both columns sort
             // identically.
-            list.Sort((x, y) => Math.Sign(x.Time - y.Time) * direction);
+            events.Sort((x, y) => Math.Sign(x.Time - y.Time) * direction);
             break;
           case "columnThreadId":
-            list.Sort((x, y) => CompareThread(x, y, direction));
+            events.Sort((x, y) => CompareThread(x, y, direction));
             break;
           case "columnRequestId":
-            list.Sort((x, y) => CompareRequestId(x, y, direction));
+            events.Sort((x, y) => CompareRequestId(x, y, direction));
             break;
           case "columnSocketEvents_Operation":
-            list.Sort((x, y) => string.Compare(x.OperationString, y.OperationString) * direction);
+            events.Sort((x, y) => string.Compare(x.OperationString, y.OperationString) * direction);
             break;
           case "columnSocketEvents_RemoteAddress":
-            list.Sort((x, y) => string.Compare(x.RemoteAddress, y.RemoteAddress) * direction);
+            events.Sort((x, y) => string.Compare(x.RemoteAddress, y.RemoteAddress) * direction);
             break;
           case "columnSocketEvents_LocalAddress":
-            list.Sort((x, y) => string.Compare(x.LocalAddress, y.LocalAddress) * direction);
+            events.Sort((x, y) => string.Compare(x.LocalAddress, y.LocalAddress) * direction);
             break;
           case "columnSocketEvents_Length":
-            list.Sort((x, y) => Math.Sign(x.Length - y.Length) * direction);
+            events.Sort((x, y) => Math.Sign(x.Length - y.Length) * direction);
             break;
           case "columnSocketEvents_ErrorCode":
-            list.Sort((x, y) => Math.Sign(x.ErrorCode - y.ErrorCode) * direction);
+            events.Sort((x, y) => Math.Sign(x.ErrorCode - y.ErrorCode) * direction);
             break;
           case "columnSocketEvents_Duration":
-            list.Sort((x, y) => Math.Sign(x.Duration - y.Duration) * direction);
+            events.Sort((x, y) => Math.Sign(x.Duration - y.Duration) * direction);
             break;
           case "columnSocketEvents_Data":
-            list.Sort((x, y) => string.Compare(x.DataString, y.DataString) * direction);
+            events.Sort((x, y) => string.Compare(x.DataString, y.DataString) * direction);
             break;
           case "columnSocketEvents_StackID":
-            list.Sort((x, y) => CompareStackId(x, y, direction));
+            events.Sort((x, y) => CompareStackId(x, y, direction));
             break;
           case "columnSocketEvents_Stack":
-            list.Sort((x, y) => CompareStack(x, y, direction));
+            events.Sort((x, y) => CompareStack(x, y, direction));
             break;
         }
-        virtualTreeExSocketEvents.DataSource = list;
+        virtualTreeExSocketEvents.DataSource = events;
       }
       catch
       {
@@ -1716,30 +1716,30 @@ namespace Analysis
       {
         for (; ; )
         {
-          int b = inputStream.ReadByte();
-          if (b < 0)
+          int nextByte = inputStream.ReadByte();
+          if (nextByte < 0)
           {
             if (lineBuf.Length == 0)
               return null;
             break;
           }
-          else if (b == '\r')
+          else if (nextByte == '\r')
           {
             // A carriage return followed by anything other than a line feed is part of the line,
             // so both bytes are kept.
-            int b2 = inputStream.ReadByte();
-            if (b2 == '\n' || b2 < 0)
+            int followingByte = inputStream.ReadByte();
+            if (followingByte == '\n' || followingByte < 0)
               break;
-            lineBuf.WriteByte((byte)b);
-            lineBuf.WriteByte((byte)b2);
+            lineBuf.WriteByte((byte)nextByte);
+            lineBuf.WriteByte((byte)followingByte);
           }
-          else if (b == '\n')
+          else if (nextByte == '\n')
           {
             break;
           }
           else
           {
-            lineBuf.WriteByte((byte)b);
+            lineBuf.WriteByte((byte)nextByte);
           }
         }
         return System.Text.Encoding.ASCII.GetString(lineBuf.ToArray());
