@@ -180,11 +180,11 @@ namespace Analysis
                 if (m_CurrentTotalLockInfo != null)
                     return m_CurrentTotalLockInfo;
 
-                List<LockEvent> list = virtualTreeExLockEvents.DataSource as List<LockEvent>;
+                List<LockEvent> lockEvents = virtualTreeExLockEvents.DataSource as List<LockEvent>;
                 // Built lazily from the current DataSource and cached. Any code that changes the
                 // data or the filter must set m_CurrentTotalLockInfo to null, as LoadFile and
                 // Timer1_Tick do.
-                m_CurrentTotalLockInfo = BuildGroupedTree(list);
+                m_CurrentTotalLockInfo = BuildGroupedTree(lockEvents);
                 return m_CurrentTotalLockInfo;
             }
             set
@@ -695,27 +695,27 @@ namespace Analysis
                 case 32:
                 case 48:
                 case 50:
-                    long lLSRelT = CommonTools.StringToLong(data[1]);
-                    long lLSDLT = host.LoadTimeOffset;
+                    long startTicks = CommonTools.StringToLong(data[1]);
+                    long loadTimeOffset = host.LoadTimeOffset;
 
                     // Relative times are raw clock ticks minus the load offset. The absolute time
                     // is built from the raw value, so the two columns stay consistent only while
                     // LoadTimeOffset is unchanged.
-                    ret.LockStartRelativeTime = lLSRelT - lLSDLT;
+                    ret.LockStartRelativeTime = startTicks - loadTimeOffset;
 
-                    ret.LockStartAbsoluteTime = host.ToDateTime(lLSRelT);
+                    ret.LockStartAbsoluteTime = host.ToDateTime(startTicks);
                     ret.LockStartDuration = CommonTools.StringToLong(data[2]);
                     uint siteId = (uint)CommonTools.StringToLong(data[3]);
                     SiteInfo site = host.CommonTools.GetSiteInfo(siteId);
                     ret.LockStartStackSite = site;
                     ret.LockStartThreadId = (uint)CommonTools.StringToLong(data[4]);
-                    ret.LockEndRelativeTime = CommonTools.StringToLong(data[5]) - lLSDLT;
-                    uint siteId2 = (uint)CommonTools.StringToLong(data[6]);
+                    ret.LockEndRelativeTime = CommonTools.StringToLong(data[5]) - loadTimeOffset;
+                    uint endSiteId = (uint)CommonTools.StringToLong(data[6]);
                     ret.LockEndThreadId = (uint)CommonTools.StringToLong(data[7]);
                     ret.LockHandle = CommonTools.StringToLong(data[8]);
                     if (data.Length >= 10)
                         ret.LockName = data[9];
-                    SiteInfo siteEnd = host.CommonTools.GetSiteInfo(siteId2);//(lockee)
+                    SiteInfo siteEnd = host.CommonTools.GetSiteInfo(endSiteId);//(lockee)
                     ret.LockEndStackSite = siteEnd;
                     break;
 
@@ -764,8 +764,8 @@ namespace Analysis
             {
                 // The root row gets one child, the total node shown as "<All>". Its children are
                 // the stack tree sorted by the current column.
-                List<ProfileNode> tList2 = new List<ProfileNode>() { CurrentTotalLockInfo };
-                e.Children = tList2;
+                List<ProfileNode> totalNodes = new List<ProfileNode>() { CurrentTotalLockInfo };
+                e.Children = totalNodes;
                 return;
             }
             else if (e.Row.Level == 1)
@@ -819,8 +819,8 @@ namespace Analysis
                     case "columnLockRelativeTime":
                         // Ticks are converted to milliseconds, for example 25,000 ticks at
                         // 10,000,000 ticks/s gives 2.50.
-                        var d3 = li.LockStartRelativeTime / (double)host.ClockSpeed * 1000;
-                        e.CellData.Value = d3;
+                        var startMs = li.LockStartRelativeTime / (double)host.ClockSpeed * 1000;
+                        e.CellData.Value = startMs;
                         e.CellData.Format = "{0:N2}";
                         break;
 
@@ -847,17 +847,17 @@ namespace Analysis
                         break;
 
                     case "columnLockDuration":
-                        var d2 = li.Duration / (double)host.ClockSpeed * 1000;
-                        e.CellData.Value = d2;
+                        var durationMs = li.Duration / (double)host.ClockSpeed * 1000;
+                        e.CellData.Value = durationMs;
                         e.CellData.Format = "{0:N2}";
                         break;
 
                     case "columnLockStackSiteID":
                         // The start stack is preferred; the end stack is used only when no start
                         // stack was captured.
-                        SiteInfo si3 = li.LockStartStackSite ?? li.LockEndStackSite;
-                        if (si3 != null)
-                            e.CellData.Value = si3.SiteId;
+                        SiteInfo stackSite = li.LockStartStackSite ?? li.LockEndStackSite;
+                        if (stackSite != null)
+                            e.CellData.Value = stackSite.SiteId;
                         break;
 
                     case "columnLockStackSite":
@@ -900,8 +900,8 @@ namespace Analysis
                         break;
 
                     case "columnLockDuration":
-                        var d2 = raii.Duration / (double)host.ClockSpeed * 1000;
-                        e.CellData.Value = d2;
+                        var durationMs = raii.Duration / (double)host.ClockSpeed * 1000;
+                        e.CellData.Value = durationMs;
                         e.CellData.Format = "{0:N2}";
                         break;
 
@@ -937,8 +937,8 @@ namespace Analysis
         {
             try
             {
-                List<LockEvent> tList2 = virtualTreeExLockEvents.DataSource as List<LockEvent>;
-                if (tList2 == null)
+                List<LockEvent> events = virtualTreeExLockEvents.DataSource as List<LockEvent>;
+                if (events == null)
                     return;
 
                 int sortSign = virtualTreeExLockEvents.SortColumn.SortDirection == ListSortDirection.Ascending ? 1 : -1;
@@ -946,7 +946,7 @@ namespace Analysis
                 switch (virtualTreeExLockEvents.SortColumn.Name)
                 {
                     case "columnLockNativeThreadId":
-                        tList2.Sort((a, b) =>
+                        events.Sort((a, b) =>
                         {
                             // The uint difference is cast to int before taking its sign, so ids
                             // that differ by more than int.MaxValue can compare the wrong way.
@@ -959,14 +959,14 @@ namespace Analysis
                         break;
 
                     case "columnLockThreadId":
-                        tList2.Sort((a, b) =>
+                        events.Sort((a, b) =>
                         {
-                            string tStr1 = host.FormatTimestamp(a.LockStartThreadId, a.LockStartAbsoluteTime);
-                            string tStr2 = host.FormatTimestamp(b.LockStartThreadId, b.LockStartAbsoluteTime);
-                            if (tStr1 == tStr2)
+                            string threadNameA = host.FormatTimestamp(a.LockStartThreadId, a.LockStartAbsoluteTime);
+                            string threadNameB = host.FormatTimestamp(b.LockStartThreadId, b.LockStartAbsoluteTime);
+                            if (threadNameA == threadNameB)
                                 return Math.Sign(a.LockStartRelativeTime - b.LockStartRelativeTime);
                             else
-                                return string.Compare(tStr1, tStr2) * sortSign;
+                                return string.Compare(threadNameA, threadNameB) * sortSign;
                         });
                         break;
 
@@ -974,43 +974,43 @@ namespace Analysis
                     case "columnLockRelativeTime":
                         // The absolute and relative columns share one comparison, since both
                         // derive from the same start tick.
-                        tList2.Sort((a, b) => Math.Sign(a.LockStartRelativeTime - b.LockStartRelativeTime) * sortSign);
+                        events.Sort((a, b) => Math.Sign(a.LockStartRelativeTime - b.LockStartRelativeTime) * sortSign);
                         break;
 
                     case "columnLockName":
-                        tList2.Sort((a, b) => string.Compare(a.LockName, b.LockName) * sortSign);
+                        events.Sort((a, b) => string.Compare(a.LockName, b.LockName) * sortSign);
                         break;
 
                     case "columnLockOperation":
-                        tList2.Sort((a, b) => string.Compare(a.OperationName, b.OperationName) * sortSign);
+                        events.Sort((a, b) => string.Compare(a.OperationName, b.OperationName) * sortSign);
                         break;
 
                     case "columnLockHandle":
-                        tList2.Sort((a, b) => Math.Sign(a.LockHandle - b.LockHandle) * sortSign);
+                        events.Sort((a, b) => Math.Sign(a.LockHandle - b.LockHandle) * sortSign);
                         break;
 
                     case "columnLockDuration":
-                        tList2.Sort((a, b) => Math.Sign(a.Duration - b.Duration) * sortSign);
+                        events.Sort((a, b) => Math.Sign(a.Duration - b.Duration) * sortSign);
                         break;
 
                     case "columnLockStackSite":
-                        tList2.Sort((a, b) =>
+                        events.Sort((a, b) =>
                         {
-                            string tStr1 = string.Empty;
-                            string tStr2 = string.Empty;
+                            string methodA = string.Empty;
+                            string methodB = string.Empty;
                             if (a != null)
                             {
-                                var lcount = a.StackSite?.IPStack?.Count;
-                                if (lcount > 0)
-                                    tStr1 = a.StackSite.IPStack[0].FunctionInfo?.FullQualifiedMethodName ?? string.Empty;
+                                var frameCount = a.StackSite?.IPStack?.Count;
+                                if (frameCount > 0)
+                                    methodA = a.StackSite.IPStack[0].FunctionInfo?.FullQualifiedMethodName ?? string.Empty;
                             }
                             if (b != null)
                             {
-                                var lcount = b.StackSite?.IPStack?.Count;
-                                if (lcount > 0)
-                                    tStr2 = b.StackSite.IPStack[0].FunctionInfo?.FullQualifiedMethodName ?? string.Empty;
+                                var frameCount = b.StackSite?.IPStack?.Count;
+                                if (frameCount > 0)
+                                    methodB = b.StackSite.IPStack[0].FunctionInfo?.FullQualifiedMethodName ?? string.Empty;
                             }
-                            int ll = string.Compare(tStr1, tStr2);
+                            int ll = string.Compare(methodA, methodB);
                             if (ll == 0)
                                 return Math.Sign(a.LockStartRelativeTime - b.LockStartRelativeTime);
                             else
@@ -1019,10 +1019,10 @@ namespace Analysis
                         break;
 
                     case "columnLockStackSiteID":
-                        tList2.Sort((a0, b0) =>
+                        events.Sort((eventA, eventB) =>
                         {
-                            SiteInfo a = a0.LockStartStackSite ?? a0.LockEndStackSite;
-                            SiteInfo b = b0.LockStartStackSite ?? b0.LockEndStackSite;
+                            SiteInfo a = eventA.LockStartStackSite ?? eventA.LockEndStackSite;
+                            SiteInfo b = eventB.LockStartStackSite ?? eventB.LockEndStackSite;
                             int ia = 0;
                             int ib = 0;
                             if (a != null)
@@ -1035,7 +1035,7 @@ namespace Analysis
                 }
 
                 // Re-assigning the sorted list makes the tree re-query its rows.
-                virtualTreeExLockEvents.DataSource = tList2;
+                virtualTreeExLockEvents.DataSource = events;
             }
             catch
             { }
@@ -1066,9 +1066,9 @@ namespace Analysis
                     bool tMangCtrl = false;
                     list.Sort((a, b) =>
                     {
-                        string tStr1 = CommonTools.GetSiteAsColoredStringHierachic(ref tMangCtrl, null, a.LocatorInfo, true);
-                        string tStr2 = CommonTools.GetSiteAsColoredStringHierachic(ref tMangCtrl, null, b.LocatorInfo, true);
-                        return string.Compare(tStr1, tStr2) * sortSign;
+                        string siteA = CommonTools.GetSiteAsColoredStringHierachic(ref tMangCtrl, null, a.LocatorInfo, true);
+                        string siteB = CommonTools.GetSiteAsColoredStringHierachic(ref tMangCtrl, null, b.LocatorInfo, true);
+                        return string.Compare(siteA, siteB) * sortSign;
                     });
                     break;
             }
@@ -1091,10 +1091,10 @@ namespace Analysis
 
             // The stack text, operation text and hex handle are each matched in lower case, so the
             // filter is effectively case-insensitive when Utility.IsMatch compares ordinally.
-            string str = host.CommonTools.GetStackText(entry.StackSite, 40, null).ToLower();
+            string stackText = host.CommonTools.GetStackText(entry.StackSite, 40, null).ToLower();
             if (entry.OperationName != null && Pelreza.Common.Utility.IsMatch(tFilter, entry.OperationName.ToLower()))
                 return true;
-            else if (Pelreza.Common.Utility.IsMatch(tFilter, str))
+            else if (Pelreza.Common.Utility.IsMatch(tFilter, stackText))
                 return true;
             else if (Pelreza.Common.Utility.IsMatch(tFilter, entry.LockHandle.ToString("x8").ToLower()))
                 return true;
