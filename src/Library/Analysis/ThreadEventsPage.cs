@@ -725,19 +725,19 @@ namespace Analysis
                         {
                             items.Sort((a, b) =>
                             {
-                                var a1 = 0;
-                                var b1 = 0;
+                                var siteIdA = 0;
+                                var siteIdB = 0;
                                 if (a.StackSite != null)
                                 {
                                     // Site ids are truncated to int. Events with no stack site
                                     // sort as id 0.
-                                    a1 = (int) a.StackSite.SiteId;
+                                    siteIdA = (int) a.StackSite.SiteId;
                                 }
                                 if (b.StackSite != null)
                                 {
-                                    b1 = (int) b.StackSite.SiteId;
+                                    siteIdB = (int) b.StackSite.SiteId;
                                 }
-                                return Math.Sign(a1 - b1) * multi;
+                                return Math.Sign(siteIdA - siteIdB) * multi;
                             });
                             break;
                         }
@@ -745,25 +745,25 @@ namespace Analysis
                         {
                             items.Sort((a, b) =>
                             {
-                                var a1 = string.Empty;
-                                var b1 = string.Empty;
+                                var methodA = string.Empty;
+                                var methodB = string.Empty;
                                 if (a != null)
                                 {
-                                    var firstOrDefault = a.StackSite?.IPStack?.Count;
-                                    if (firstOrDefault > 0)
+                                    var frameCount = a.StackSite?.IPStack?.Count;
+                                    if (frameCount > 0)
                                     {
-                                        a1 = a.StackSite.IPStack[0].FunctionInfo?.FullQualifiedMethodName ?? string.Empty;
+                                        methodA = a.StackSite.IPStack[0].FunctionInfo?.FullQualifiedMethodName ?? string.Empty;
                                     }
                                 }
                                 if (b != null)
                                 {
-                                    var firstOrDefault1 = b.StackSite?.IPStack?.Count;
-                                    if (firstOrDefault1 > 0)
+                                    var frameCount = b.StackSite?.IPStack?.Count;
+                                    if (frameCount > 0)
                                     {
-                                        b1 = b.StackSite.IPStack[0].FunctionInfo?.FullQualifiedMethodName ?? string.Empty;
+                                        methodB = b.StackSite.IPStack[0].FunctionInfo?.FullQualifiedMethodName ?? string.Empty;
                                     }
                                 }
-                                var r = String.Compare(a1, b1);
+                                var r = String.Compare(methodA, methodB);
                                 if (r == 0)
                                 {
                                     return Math.Sign(a.RelativeTime - b.RelativeTime);
@@ -1106,10 +1106,10 @@ namespace Analysis
                         rows.Sort((a, b) =>
                         {
                             var is64Bit = false;
-                            var t1 = CommonTools.FormatLocator(ref is64Bit, null, a.LocatorInfo, true);
-                            var t2 = CommonTools.FormatLocator(ref is64Bit, null, b.LocatorInfo, true);
+                            var locatorA = CommonTools.FormatLocator(ref is64Bit, null, a.LocatorInfo, true);
+                            var locatorB = CommonTools.FormatLocator(ref is64Bit, null, b.LocatorInfo, true);
 
-                            return String.Compare(t1, t2) * multi;
+                            return String.Compare(locatorA, locatorB) * multi;
                         });
                         break;
                     }
@@ -1164,7 +1164,7 @@ namespace Analysis
             // new events replace that list.
             this.groupedRoot = null;
 
-            var dictionary = new Dictionary<long, ThreadEvent>();
+            var openThreadEvents = new Dictionary<long, ThreadEvent>();
             var eList = new List<ThreadEvent>();
             if (!File.Exists(fileName))
             {
@@ -1194,7 +1194,7 @@ namespace Analysis
                         // ticks.
                         if ((rtte.Operation & 128) > 0)
                         {
-                            dictionary[rtte.ThreadId] = rtte;
+                            openThreadEvents[rtte.ThreadId] = rtte;
                             var offset = this.host.NowTime - rtte.RelativeTime;
                             rtte.Duration = offset;
                             // createdEvents keeps every create event by thread id, so later
@@ -1206,9 +1206,9 @@ namespace Analysis
                             // A closing event with no pending create event for its thread is
                             // removed from the list and skipped, so it gets neither a stack site
                             // nor a time conversion.
-                            if (dictionary.ContainsKey(rtte.ThreadId))
+                            if (openThreadEvents.ContainsKey(rtte.ThreadId))
                             {
-                                var setAliveEvent = dictionary[rtte.ThreadId];
+                                var setAliveEvent = openThreadEvents[rtte.ThreadId];
                                 // For an operation other than 47 the closing event replaces the
                                 // create event in the list and carries the span. For 47 the create
                                 // event stays, loses its 128 bit and takes the span itself.
@@ -1238,7 +1238,7 @@ namespace Analysis
                                 }
                                 // Removing the entry means a second closing event for the same
                                 // thread id finds nothing pending and is dropped.
-                                dictionary.Remove(rtte.ThreadId);
+                                openThreadEvents.Remove(rtte.ThreadId);
                             }
                             else
                             {
