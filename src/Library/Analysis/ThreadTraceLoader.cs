@@ -28,10 +28,10 @@ namespace Analysis
                         }
                     }
 
-                    var threadTlsInfo2 =
+                    var traceRecords =
                         TraceRecord.ReadRecords(new BinaryReader(fs));
 
-                    return CallTreeNode2.BuildInstrumentedTree(threadId, instrumentationSiteNodeMap, threadTlsInfo2, coordinator);
+                    return CallTreeNode2.BuildInstrumentedTree(threadId, instrumentationSiteNodeMap, traceRecords, coordinator);
                 }
             }
             catch
@@ -56,16 +56,16 @@ namespace Analysis
                 {
                     // Requests the whole stream length; ReadBytes returns only what remains after
                     // the header.
-                    var array = br.ReadBytes((int)br.BaseStream.Length);
+                    var bytes = br.ReadBytes((int)br.BaseStream.Length);
                     // Each site record is 16 bytes: int id at 0, long function id at 4, int flags
                     // at 12.
-                    for (var i = 0; i < array.Length; i += 16)
+                    for (var i = 0; i < bytes.Length; i += 16)
                     {
                         var nodeInfo = new InstrumentationSite
                         {
-                            SiteId = BitConverter.ToInt32(array, i + 0 * 4),
-                            FunctionId = BitConverter.ToInt64(array, i + 1 * 4),
-                            Flags = BitConverter.ToInt32(array, i + 3 * 4)
+                            SiteId = BitConverter.ToInt32(bytes, i + 0 * 4),
+                            FunctionId = BitConverter.ToInt64(bytes, i + 1 * 4),
+                            Flags = BitConverter.ToInt32(bytes, i + 3 * 4)
                         };
                         // A repeated site id overwrites the earlier entry.
                         map[nodeInfo.SiteId] = nodeInfo;
@@ -90,7 +90,7 @@ namespace Analysis
 
             public static List<TraceRecord> ReadRecords(BinaryReader br)
             {
-                var list = new List<TraceRecord>();
+                var records = new List<TraceRecord>();
                 try
                 {
                     var buff = br.ReadBytes((int)br.BaseStream.Length);
@@ -105,7 +105,7 @@ namespace Analysis
                             StartTicks = BitConverter.ToInt64(buff, idx + 8),
                             EndTicks = BitConverter.ToInt64(buff, idx + 16)
                         };
-                        list.Add(rec);
+                        records.Add(rec);
                     }
                 }
                 catch
@@ -113,7 +113,7 @@ namespace Analysis
                     // Ignore
                 }
 
-                return list;
+                return records;
             }
         }
     }
