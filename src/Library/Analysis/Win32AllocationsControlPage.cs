@@ -1368,11 +1368,11 @@ namespace Analysis
       }
 
 
-      // baseDelta is the offset of the freed pointer inside the found block and tmpL3 is how much
+      // baseDelta is the offset of the freed pointer inside the found block and freedLength is how much
       // of the block can be freed from there. For a block at 0x1000 of 0x3000 bytes, freeing
-      // 0x1000 bytes at 0x2000 gives baseDelta 0x1000 and tmpL3 0x1000.
+      // 0x1000 bytes at 0x2000 gives baseDelta 0x1000 and freedLength 0x1000.
       long baseDelta = (long)(memoryPointer - entryToDelete_or_split.MemPointerAddress);
-      long tmpL3 = Math.Min(length, entryToDelete_or_split.Size - baseDelta);
+      long freedLength = Math.Min(length, entryToDelete_or_split.Size - baseDelta);
       if (baseDelta > 0)
       {
         // A free in the middle of a block splits it. The head keeps baseDelta bytes, and the tail
@@ -1384,7 +1384,7 @@ namespace Analysis
           MemoryBlock next = new MemoryBlock
           {
             Size = newLength,
-            MemPointerAddress = memoryPointer + (ulong)tmpL3,
+            MemPointerAddress = memoryPointer + (ulong)freedLength,
             opType = stackEntry.opType,
             StackSite = stackEntry.StackSite,
             Position = stackEntry.Position,
@@ -1397,10 +1397,10 @@ namespace Analysis
       }
       else
       {
-        entryToDelete_or_split.Size -= tmpL3;
+        entryToDelete_or_split.Size -= freedLength;
       }
-      length -= tmpL3;
-      result += tmpL3;
+      length -= freedLength;
+      result += freedLength;
 
       if (entryToDelete_or_split.Size == 0)
       {
@@ -1411,9 +1411,9 @@ namespace Analysis
       // that call does no further mid-block search.
       if (length > 0)
       {
-        memoryPointer += (ulong)tmpL3;
-        long tmpL2 = FindLoadedProcessesAllocationLength(memoryPointer, length, virtualDict, false);
-        result += tmpL2;
+        memoryPointer += (ulong)freedLength;
+        long remainingFreed = FindLoadedProcessesAllocationLength(memoryPointer, length, virtualDict, false);
+        result += remainingFreed;
       }
 
       return result;
