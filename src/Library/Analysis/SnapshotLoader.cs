@@ -499,17 +499,17 @@ namespace Analysis
         /// Returns bytes up to a CR LF pair with that pair removed, or null only at end of stream
         /// with nothing read. A lone CR is kept in the line together with the byte after it.
         /// </summary>
-        internal static string ReadLine(Stream s, Encoding encoding)
+        internal static string ReadLine(Stream stream, Encoding encoding)
         {
-            List<byte> lst = new List<byte>(1024);
+            List<byte> lineBytes = new List<byte>(1024);
             bool endOfStream = false;
             while (true)
             {
-                int b = s.ReadByte();
-                if (b == -1)
+                int nextByte = stream.ReadByte();
+                if (nextByte == -1)
                 {
                     //end of stream
-                    if (lst.Count == 0)
+                    if (lineBytes.Count == 0)
                     {
                         return null;
                     }
@@ -518,14 +518,14 @@ namespace Analysis
                     break;
                 }
 
-                lst.Add((byte)b);
+                lineBytes.Add((byte)nextByte);
 
-                if (b == 13 /*'\r'*/)
+                if (nextByte == 13 /*'\r'*/)
                 {
-                    int c = s.ReadByte();
+                    int followingByte = stream.ReadByte();
                     // At end of stream c is -1 and is stored as byte 255.
-                    lst.Add((byte)c);
-                    if (c == 10 /* '\n' */ )
+                    lineBytes.Add((byte)followingByte);
+                    if (followingByte == 10 /* '\n' */ )
                     {
                         break;
                     }
@@ -536,16 +536,16 @@ namespace Analysis
             // final two.
             if (!endOfStream)
             {
-                lst = lst.GetRange(0, lst.Count - 2); // remove '\r' '\n'
+                lineBytes = lineBytes.GetRange(0, lineBytes.Count - 2); // remove '\r' '\n'
             }
             // Compares by reference, so only the Encoding.ASCII instance itself takes this branch;
             // any other encoding is decoded as Unicode.
             if (encoding == Encoding.ASCII)
             {
-                return CommonTools.ConvertToUtf8(lst.ToArray()).Trim('\r', '\n', '\0');
+                return CommonTools.ConvertToUtf8(lineBytes.ToArray()).Trim('\r', '\n', '\0');
             }
 
-            return CommonTools.ConvertToUnicode(lst.ToArray()).Trim('\r', '\n', '\0');
+            return CommonTools.ConvertToUnicode(lineBytes.ToArray()).Trim('\r', '\n', '\0');
         }
 
         private bool ParseDetailRootList(string tempString, ICollection<DetailRoot> roots)
@@ -595,11 +595,11 @@ namespace Analysis
         /// <summary>
         /// Stores by group id, so a later entry with the same id replaces the earlier one.
         /// </summary>
-        internal bool ParseObjectEntry(string tempString, IDictionary<long, ObjectReferenceGroup> groups, Dictionary<int, string> names, bool flag = false)
+        internal bool ParseObjectEntry(string tempString, IDictionary<long, ObjectReferenceGroup> groups, Dictionary<int, string> names, bool readTypeReferences = false)
         {
             try
             {
-                ObjectReferenceGroup group = new ObjectReferenceGroup(tempString, names, flag);
+                ObjectReferenceGroup group = new ObjectReferenceGroup(tempString, names, readTypeReferences);
                 groups[(long)group.groupId] = group;
                 return true;
             }
@@ -680,7 +680,7 @@ namespace Analysis
             try
             {
                 ObjectAddressEntry item = new ObjectAddressEntry(tempString);
-                bool b = objects.Add(item.Address);
+                bool added = objects.Add(item.Address);
                 return true;
             }
             catch (System.IO.EndOfStreamException)
