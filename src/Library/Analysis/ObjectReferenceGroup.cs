@@ -23,9 +23,9 @@ namespace Analysis
 		public ObjectReferenceGroup(string row, Dictionary<int, string> names, bool readTypeReferences = false)
 		{
 			// Empty fields are dropped, so consecutive tabs do not shift the positions below.
-			string[] s = row.Split(new[] { '\t' }, StringSplitOptions.RemoveEmptyEntries);
-			groupId = (int)Number_cnv(s[0]);
-			int count = (int)Number_cnv(s[1]);
+			string[] fields = row.Split(new[] { '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			groupId = (int)Number_cnv(fields[0]);
+			int count = (int)Number_cnv(fields[1]);
 			// References stay null unless requested, so callers must check readTypeReferences
 			// before using the list.
 			references = readTypeReferences ? new List<TypeReferenceKey>(count/*count of IncomingReferences*/) : null;
@@ -34,8 +34,8 @@ namespace Analysis
 				{
 					// Pairs start at field 2: for count 2 the fields are 2,3 and 4,5.
 					int idx = i * 2;
-					int typeId = (int)Number_cnv(s[2 + idx]);
-					int incomingRef = (int)Number_cnv(s[3 + idx]);
+					int typeId = (int)Number_cnv(fields[2 + idx]);
+					int incomingRef = (int)Number_cnv(fields[3 + idx]);
 					TypeReferenceKey sc = new TypeReferenceKey(names);
 					sc.TypeNameId = typeId;
 					sc.IncomingRefId = incomingRef;
@@ -46,9 +46,9 @@ namespace Analysis
 		/// <summary>
 		/// Is Converter method 
 		/// </summary>
-		private static long Number_cnv(string str)
+		private static long Number_cnv(string text)
 		{
-			return Utility.FromHexString(str);
+			return Utility.FromHexString(text);
 		}
 	}
 }
