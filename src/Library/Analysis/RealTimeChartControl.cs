@@ -410,14 +410,14 @@ namespace Analysis {
                 {
                     var builder = sb.Append(series + "=");
 
-                    var array = SeriesData[series];
+                    var seriesValues = SeriesData[series];
 
-                    lock (array)
+                    lock (seriesValues)
                     {
                         for (int i = 0; i < this.CurrentIndex; i++)
                         {
-                            var item = array[i];
-                            var valueBuilder = builder.Append(string.Format(CultureInfo.InvariantCulture, "{0} ", item));
+                            var sample = seriesValues[i];
+                            var valueBuilder = builder.Append(string.Format(CultureInfo.InvariantCulture, "{0} ", sample));
                         }
                     }
 
@@ -491,9 +491,9 @@ namespace Analysis {
                         // space-separated, and marks are separated by ';'.
                         var dataloader = line.Split('=');
                         var key = dataloader[0];
-                        var stringArray = dataloader[1];
+                        var lineValues = dataloader[1];
 
-                        var arrayArray = stringArray.Split(new[]
+                        var tokens = lineValues.Split(new[]
                         {
                         ' '
                         }, System.StringSplitOptions.RemoveEmptyEntries);
@@ -505,7 +505,7 @@ namespace Analysis {
 
                                 TimeStamps.Clear();
 
-                                foreach (var item in arrayArray)
+                                foreach (var item in tokens)
                                 {
                                     long ticks = long.Parse(item);
                                     DateTime timeStamp = new DateTime(ticks);
@@ -549,7 +549,7 @@ namespace Analysis {
                         }
                         else if (key == "UserEvents" || key == "UserMarks")
                         {
-                            var walk = stringArray.Split(';');
+                            var walk = lineValues.Split(';');
 
                             foreach (var item in walk)
                             {
@@ -602,11 +602,11 @@ namespace Analysis {
                             var dataList = (this.SeriesData[key] = new List<Double>());
 
                             dataList.Clear();
-                            foreach (var item in arrayArray)
+                            foreach (var item in tokens)
                             {
 
-                                double num = double.Parse(item, CultureInfo.InvariantCulture);
-                                dataList.Add(num);
+                                double seriesValue = double.Parse(item, CultureInfo.InvariantCulture);
+                                dataList.Add(seriesValue);
                             }
                         }
 
@@ -673,15 +673,15 @@ namespace Analysis {
 
                     foreach (var items in this.SeriesData.Keys)
                     {
-                        var array = this.SeriesData[items];
+                        var seriesValues = this.SeriesData[items];
 
-                        lock (array)
+                        lock (seriesValues)
                         {
-                            array.Clear();
+                            seriesValues.Clear();
 
                             for (int i = 0; i < this.LENGTH; i++)
                             {
-                                array.Add(0.0);
+                                seriesValues.Add(0.0);
                             }
                         }
                     }
