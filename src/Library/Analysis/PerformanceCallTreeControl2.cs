@@ -538,7 +538,7 @@ namespace Analysis
                 if (children != null)
                 {
                     if (UseInstantFilter)
-                        children = children.Where(e1 => e1.IsVisible).ToList();
+                        children = children.Where(child => child.IsVisible).ToList();
 
                     SortRows(children, PerformanceVirtualTreeEx.SortColumn.Name);
                 }
@@ -552,7 +552,7 @@ namespace Analysis
                 if (children != null)
                 {
                     if (UseInstantFilter)
-                        children = (e.Row.Item as CallTreeNode2)?.Children?.Where(e1 => e1.IsVisible).ToList();
+                        children = (e.Row.Item as CallTreeNode2)?.Children?.Where(child => child.IsVisible).ToList();
 
                     SortRows(children, PerformanceVirtualTreeEx.SortColumn.Name);
                 }
@@ -627,7 +627,7 @@ namespace Analysis
                 children = byThreadRootCache?.ChildList?.ToList();
 
                 if (UseInstantFilter)
-                    children = children.Where(e1 => e1.IsVisible).ToList();
+                    children = children.Where(child => child.IsVisible).ToList();
 
                 SortRows(children, PerformanceVirtualTreeEx.SortColumn.Name);
 
@@ -639,7 +639,7 @@ namespace Analysis
 
                 if (UseInstantFilter)
                 {
-                    children = (e.Row.Item as CallTreeNode2)?.Children?.Where(e1 => e1.IsVisible).ToList();
+                    children = (e.Row.Item as CallTreeNode2)?.Children?.Where(child => child.IsVisible).ToList();
                 }
 
                 SortRows(children, PerformanceVirtualTreeEx.SortColumn.Name);
