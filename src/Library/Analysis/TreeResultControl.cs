@@ -615,7 +615,7 @@ namespace Analysis
 
                     // The ngen runs happen on a pool thread. Any exception is swallowed so that
                     // done is always set and the wait loop below ends.
-                    ThreadPool.QueueUserWorkItem(o =>
+                    ThreadPool.QueueUserWorkItem(state =>
                     {
                         try
                         {
@@ -766,7 +766,7 @@ namespace Analysis
 
                 bool done = false;
 
-                ThreadPool.QueueUserWorkItem(o =>
+                ThreadPool.QueueUserWorkItem(state =>
                 {
                     try
                     {
@@ -1044,7 +1044,7 @@ namespace Analysis
             // The search is started from a pool thread and runs on the tree's UI thread. searchtext
             // and previousRow are captured and passed by ref, so the row the search stops on is
             // written back into these locals.
-            var ok = ThreadPool.QueueUserWorkItem(oo =>
+            var ok = ThreadPool.QueueUserWorkItem(state =>
             {
                 try
                 {
