@@ -1033,7 +1033,7 @@ namespace Analysis
 			// The list is set to an empty one at once so the view has a list while loading. The
 			// loaded list replaces it when the worker finishes.
 			registryEvents = new List<RegistryEvent>();
-			ThreadPool.QueueUserWorkItem(o =>
+			ThreadPool.QueueUserWorkItem(state =>
 			{
 				try
 				{
