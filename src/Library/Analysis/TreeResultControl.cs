@@ -547,7 +547,7 @@ namespace Analysis
                     return;
 
                 long alreadyPreParedSize = 0;
-                RtaProgressInfo info2 = host.UpdateProgressStart("Installing Native Images...");
+                RtaProgressInfo progress = host.UpdateProgressStart("Installing Native Images...");
 
                 try
                 {
@@ -599,7 +599,7 @@ namespace Analysis
                                                 // here; for example, 600 done out of 500 shows 100%.
                                                 var newPercent = ((double)alreadyPreParedSize / totalSizeToNgen);
                                                 if (newPercent > 1) newPercent = 1;
-                                                info2.SetPercentage(newPercent);
+                                                progress.SetPercentage(newPercent);
                                             }
                                             catch
                                             {
@@ -640,7 +640,7 @@ namespace Analysis
                 }
                 finally
                 {
-                    info2.EndProgress();
+                    progress.EndProgress();
                 }
             }
             catch
@@ -698,7 +698,7 @@ namespace Analysis
                 }
 
                 long alreadyRemovedNgAssists = 0;
-                RtaProgressInfo info2 = host.UpdateProgressStart("Removing instrumented assemblies");
+                RtaProgressInfo progress = host.UpdateProgressStart("Removing instrumented assemblies");
 
                 host?.ProgressIndicator?.BeginWait(this);
 
@@ -752,7 +752,7 @@ namespace Analysis
                             {
                                 var newPercent = ((double)alreadyRemovedNgAssists / totalSizeToNgen);
                                 if (newPercent > 1) newPercent = 1;
-                                info2.SetPercentage(newPercent);
+                                progress.SetPercentage(newPercent);
                             }
                             catch
                             {
@@ -786,7 +786,7 @@ namespace Analysis
                     Thread.Sleep(UiHelper.UISleepCheckRate);
                 }
 
-                info2.EndProgress();
+                progress.EndProgress();
             }
             catch
             {
@@ -804,7 +804,7 @@ namespace Analysis
         /// </summary>
         private void OnPreInstrumentAssembltClicked(object sender, EventArgs m)
         {
-            RtaProgressInfo info10 = host.UpdateProgressStart("Pre-Instrumenting assemblies...");
+            RtaProgressInfo progress = host.UpdateProgressStart("Pre-Instrumenting assemblies...");
 
             try
             {
@@ -889,7 +889,7 @@ namespace Analysis
                         double percentage = ((double)alreadyPreParedSize / totalSizeToRuntimeJit);
                         if (percentage > 1)
                             percentage = 1;
-                        info10.SetPercentage(percentage);
+                        progress.SetPercentage(percentage);
                     }
                     catch
                     {
@@ -898,7 +898,7 @@ namespace Analysis
             }
             finally
             {
-                info10.EndProgress();
+                progress.EndProgress();
                 host?.ProgressIndicator?.EndWait(this);
             }
         }
