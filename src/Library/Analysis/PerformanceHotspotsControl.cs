@@ -317,7 +317,7 @@ namespace Analysis
         /// Keeps the timeline tab in step with the option. The timeline control is created only the
         /// first time the tab is added back, and an existing control is reused.
         /// </summary>
-        internal override void UpdateTimelineTab(Pelreza.RuntimeAnalyzer.Options obj)
+        internal override void UpdateTimelineTab(Pelreza.RuntimeAnalyzer.Options options)
         {
             bool containsTimeline = this.customTabControlEx1.TabPages.Contains(this.tabPageTimeline);
 
