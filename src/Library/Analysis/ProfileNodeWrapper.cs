@@ -13,9 +13,9 @@ namespace Analysis
             OriginalNode = callInfo;
             // Wrapping a wrapper points back to the innermost node, so OriginalNode never chains
             // through wrappers.
-            if (callInfo is ProfileNodeWrapper newInfo1)
+            if (callInfo is ProfileNodeWrapper wrapper)
             {
-                OriginalNode = newInfo1.OriginalNode;
+                OriginalNode = wrapper.OriginalNode;
             }
 
             // Values are copied once; later changes to the wrapped node are not reflected here.
