@@ -255,15 +255,15 @@ namespace Analysis
 
         public override string StatusText => ".drtjit";
 
-        protected override JitEvent Parse(string[] f)
+        protected override JitEvent Parse(string[] fields)
         {
-            return f.Length < 5 ? null : new JitEvent
+            return fields.Length < 5 ? null : new JitEvent
             {
-                RelativeTime = Hex(f[0]),
-                ThreadId = Hex(f[1]),
-                FunctionId = Hex(f[2]),
-                Duration = Hex(f[3]),
-                StackSiteId = (uint)Hex(f[4])
+                RelativeTime = Hex(fields[0]),
+                ThreadId = Hex(fields[1]),
+                FunctionId = Hex(fields[2]),
+                Duration = Hex(fields[3]),
+                StackSiteId = (uint)Hex(fields[4])
             };
         }
 
@@ -295,26 +295,26 @@ namespace Analysis
 
         public override string StatusText => ".drtwe";
 
-        protected override WindowEvent Parse(string[] f)
+        protected override WindowEvent Parse(string[] fields)
         {
-            if (f.Length < 9)
+            if (fields.Length < 9)
             {
                 return null;
             }
             var item = new WindowEvent
             {
-                RelativeTime = Hex(f[0]),
-                ThreadId = (uint)Hex(f[1]),
-                Operation = (uint)Hex(f[2]),
-                Handle = (uint)Hex(f[3]),
-                Parent = (uint)Hex(f[4]),
-                Duration = Hex(f[5]),
-                ClasseName = f[7],
-                WindowText = f[8]
+                RelativeTime = Hex(fields[0]),
+                ThreadId = (uint)Hex(fields[1]),
+                Operation = (uint)Hex(fields[2]),
+                Handle = (uint)Hex(fields[3]),
+                Parent = (uint)Hex(fields[4]),
+                Duration = Hex(fields[5]),
+                ClasseName = fields[7],
+                WindowText = fields[8]
             };
             lock (sites)
             {
-                sites[item] = (uint)Hex(f[6]);
+                sites[item] = (uint)Hex(fields[6]);
             }
             return item;
         }
@@ -405,20 +405,20 @@ namespace Analysis
             return before == null ? (long?)null : region.RegionSize - before.RegionSize;
         }
 
-        protected override AddressSpaceRegion Parse(string[] f)
+        protected override AddressSpaceRegion Parse(string[] fields)
         {
-            return f.Length < 10 ? null : new AddressSpaceRegion
+            return fields.Length < 10 ? null : new AddressSpaceRegion
             {
-                AllocationBase = (ulong)Hex(f[0]),
-                BaseAddress = (ulong)Hex(f[1]),
-                RegionSize = Hex(f[2]),
-                PrivateSize = Hex(f[3]),
-                Protect = (int)Hex(f[4]),
-                State = (int)Hex(f[5]),
-                Type = (int)Hex(f[6]),
-                AllocationProtect = (int)Hex(f[7]),
-                IsShared = (int)Hex(f[8]),
-                ShareCount = (int)Hex(f[9])
+                AllocationBase = (ulong)Hex(fields[0]),
+                BaseAddress = (ulong)Hex(fields[1]),
+                RegionSize = Hex(fields[2]),
+                PrivateSize = Hex(fields[3]),
+                Protect = (int)Hex(fields[4]),
+                State = (int)Hex(fields[5]),
+                Type = (int)Hex(fields[6]),
+                AllocationProtect = (int)Hex(fields[7]),
+                IsShared = (int)Hex(fields[8]),
+                ShareCount = (int)Hex(fields[9])
             };
         }
 
