@@ -488,23 +488,23 @@ namespace Pelreza.RuntimeAnalyzer
 		private void OnThresholdToggled(object sender, EventArgs e)
 		{
 			performanceGetSocketsIncludeDataCheckBox.Enabled = performanceGetSocketApisCheckBox.Checked;
-			NumericUpDown num = performanceGetSocketsDataLimitNumeric;
+			NumericUpDown limitNumeric = performanceGetSocketsDataLimitNumeric;
 			// This evaluates to true only when both boxes are checked, the same result as the
 			// strict variant below.
-			bool flag = performanceGetSocketApisCheckBox.Checked && performanceGetSocketsIncludeDataCheckBox.Checked ? performanceGetSocketApisCheckBox.Checked : false;
-			num.Enabled = flag;
+			bool enable = performanceGetSocketApisCheckBox.Checked && performanceGetSocketsIncludeDataCheckBox.Checked ? performanceGetSocketApisCheckBox.Checked : false;
+			limitNumeric.Enabled = enable;
 		}
 
 		private void OnThresholdToggledStrict(object sender, EventArgs e)
 		{
 			performanceGetSocketsIncludeDataCheckBox.Enabled = performanceGetSocketApisCheckBox.Checked;
-			NumericUpDown num = performanceGetSocketsDataLimitNumeric;
-			bool flag = false;
+			NumericUpDown limitNumeric = performanceGetSocketsDataLimitNumeric;
+			bool enable = false;
 			if (performanceGetSocketApisCheckBox.Checked && performanceGetSocketsIncludeDataCheckBox.Checked)
 			{
-				flag = performanceGetSocketApisCheckBox.Checked;
+				enable = performanceGetSocketApisCheckBox.Checked;
 			}
-			num.Enabled = flag;
+			limitNumeric.Enabled = enable;
 		}
 
 		private void OnPairToggled(object sender, EventArgs e)
@@ -519,19 +519,19 @@ namespace Pelreza.RuntimeAnalyzer
 		private void OnNumericPairToggled(object sender, EventArgs e)
 		{
 			memoryGetIoIncludeDataCheckBox.Enabled = memoryGetIoApisCheckBox.Checked;
-			NumericUpDown num = memoryGetIoDataLimitNumeric;
-			bool flag;
+			NumericUpDown limitNumeric = memoryGetIoDataLimitNumeric;
+			bool enable;
 			if (memoryGetIoApisCheckBox.Checked)
 			{
 				// The data limit is editable only when IO capture is on and data inclusion is
 				// checked.
-				flag = memoryGetIoIncludeDataCheckBox.Checked;
+				enable = memoryGetIoIncludeDataCheckBox.Checked;
 			}
 			else
 			{
-				flag = false;
+				enable = false;
 			}
-			num.Enabled = flag;
+			limitNumeric.Enabled = enable;
 		}
 
 		private void OnNumericTargetToggled(object sender, EventArgs e)
@@ -542,17 +542,17 @@ namespace Pelreza.RuntimeAnalyzer
 		private void OnNumericPairEnabled(object sender, EventArgs e)
 		{
 			memoryGetSocketsIncludeDataCheckBox.Enabled = fontAntiAliasCheck.Checked;
-			NumericUpDown num = fontSizeUpDown;
-			bool flag;
+			NumericUpDown sizeNumeric = fontSizeUpDown;
+			bool enable;
 			if (fontAntiAliasCheck.Checked && memoryGetSocketsIncludeDataCheckBox.Checked)
 			{
-				flag = fontAntiAliasCheck.Checked;
+				enable = fontAntiAliasCheck.Checked;
 			}
 			else
 			{
-				flag = false;
+				enable = false;
 			}
-			num.Enabled = flag;
+			sizeNumeric.Enabled = enable;
 		}
 
 		private void OnNumericTargetEnabled(object sender, EventArgs e)
@@ -650,35 +650,35 @@ namespace Pelreza.RuntimeAnalyzer
 
 		private void OnRadioTextBoxChanged(object sender, EventArgs e)
 		{
-			TextBox enabled = myFocusTextBox;
-			bool flag;
+			TextBox textBox = myFocusTextBox;
+			bool enable;
 			if (performanceMyFocusTypeRadioButton.Checked)
 			{
 				// The text box follows both the radio's checked and its enabled state, so
 				// disabling the focus checkbox keeps the box disabled.
-				flag = performanceMyFocusTypeRadioButton.Enabled;
+				enable = performanceMyFocusTypeRadioButton.Enabled;
 			}
 			else
 			{
-				flag = false;
+				enable = false;
 			}
-			enabled.Enabled = flag;
+			textBox.Enabled = enable;
 		}
 
 		private void OnRadioTextBoxAltChanged(object sender, EventArgs e)
 		{
-			TextBox enabled = mySimplifyTextBox;
-			bool flag;
+			TextBox textBox = mySimplifyTextBox;
+			bool enable;
 			if (scopeAllRadio.Checked)
 			{
 				// Mirrors the focus text box handler for the simplify text box.
-				flag = scopeAllRadio.Enabled;
+				enable = scopeAllRadio.Enabled;
 			}
 			else
 			{
-				flag = false;
+				enable = false;
 			}
-			enabled.Enabled = flag;
+			textBox.Enabled = enable;
 		}
 
 		private void OnNoActionLoaded(object sender, EventArgs e)

@@ -300,7 +300,7 @@ namespace Pelreza.RuntimeAnalyzer
             // whatever the instance held before the call.
             Dictionary<string, string> dictionary = settings;
             dictionary["OutputDir"] = OutputDir;
-            string str = "True";
+            string trueText = "True";
             dictionary["RestrictToOneCore"] = "False";
             dictionary["SymbolsUseMSServer"] = "False";
             dictionary["ShowTreeIndentIndication"] = "False";
@@ -309,75 +309,75 @@ namespace Pelreza.RuntimeAnalyzer
             dictionary["EnableMaxRootPathDepthLimit"] = "False";
             dictionary["MaxRootPathDepthLimit"] = "100";
             dictionary["GetModuleLoadTriggerStacks"] = "False";
-            dictionary["GetJITEventsTriggerStacks"] = str;
-            dictionary["GetIOTriggerStacks"] = str;
-            dictionary["GetSocketTriggerStacks"] = str;
+            dictionary["GetJITEventsTriggerStacks"] = trueText;
+            dictionary["GetIOTriggerStacks"] = trueText;
+            dictionary["GetSocketTriggerStacks"] = trueText;
             dictionary["GetRegistryTriggerStacks"] = "False";
-            dictionary["GetDebugTriggerStacks"] = str;
-            dictionary["GetWindowTriggerStacks"] = str;
+            dictionary["GetDebugTriggerStacks"] = trueText;
+            dictionary["GetWindowTriggerStacks"] = trueText;
             dictionary["GetNativeMemoryTriggerStacks"] = "False";
-            dictionary["GetNativeExceptionTriggerStacks"] = str;
+            dictionary["GetNativeExceptionTriggerStacks"] = trueText;
             dictionary["GetSocketsDataLimit"] = "4096";
-            dictionary["GetSocketsIncludeData"] = str;
+            dictionary["GetSocketsIncludeData"] = trueText;
             dictionary["GetRegistryDataLimit"] = "256";
-            dictionary["GetRegistryIncludeData"] = str;
+            dictionary["GetRegistryIncludeData"] = trueText;
             dictionary["GetIODataLimit"] = "256";
-            dictionary["GetIOIncludeData"] = str;
+            dictionary["GetIOIncludeData"] = trueText;
             dictionary["PerformanceType"] = "1";
             dictionary["PerformanceHotspotTimelineType"] = "1";
             dictionary["PerformanceThresholdCycles4AvgExecTimeNs"] = "10000";
             dictionary["PerformanceThresholdOptimizationWarningPercent"] = "35";
-            dictionary["PerformanceHideTinyMethods"] = str;
-            dictionary["PerformanceShowRecordingOptimizationWarning"] = str;
-            dictionary["PerformanceEnableJITInlining"] = str;
-            dictionary["PerformanceGetGCEvents"] = str;
-            dictionary["PerformanceGetJITEvents"] = str;
-            dictionary["PerformanceGetExceptionStacks"] = str;
+            dictionary["PerformanceHideTinyMethods"] = trueText;
+            dictionary["PerformanceShowRecordingOptimizationWarning"] = trueText;
+            dictionary["PerformanceEnableJITInlining"] = trueText;
+            dictionary["PerformanceGetGCEvents"] = trueText;
+            dictionary["PerformanceGetJITEvents"] = trueText;
+            dictionary["PerformanceGetExceptionStacks"] = trueText;
             dictionary["PerformanceGetIOAPIs"] = "False";
-            dictionary["PerformanceGetSocketAPIs"] = str;
-            dictionary["PerformanceGetDebugAPIs"] = str;
+            dictionary["PerformanceGetSocketAPIs"] = trueText;
+            dictionary["PerformanceGetDebugAPIs"] = trueText;
             dictionary["PerformanceGetIOTriggerStacks"] = "False";
             dictionary["PerformanceGetIODataLimit"] = "256";
-            dictionary["PerformanceGetIOIncludeData"] = str;
+            dictionary["PerformanceGetIOIncludeData"] = trueText;
             dictionary["PerformanceGetSocketTriggerStacks"] = "False";
             dictionary["PerformanceGetSocketsDataLimit"] = "4096";
-            dictionary["PerformanceGetSocketsIncludeData"] = str;
-            dictionary["PerformanceInstrumentationMyFocusEnabled"] = str;
+            dictionary["PerformanceGetSocketsIncludeData"] = trueText;
+            dictionary["PerformanceInstrumentationMyFocusEnabled"] = trueText;
             dictionary["TrackAsyncOperations"] = "False";
             // Called inside the default block because it writes the instrumentation keys straight
             // into settings, which is this same dictionary.
             ApplyInstrumentationDefaults();
             dictionary["MemoryInstrumentationMyFocusEnabled"] = "False";
             dictionary["MemoryInstrumentationMyFocus"] = string.Empty;
-            dictionary["MemoryEnableJITInlining"] = str;
-            dictionary["MemoryGetGCEvents"] = str;
+            dictionary["MemoryEnableJITInlining"] = trueText;
+            dictionary["MemoryGetGCEvents"] = trueText;
             dictionary["MemoryGetIOAPIs"] = "False";
-            dictionary["MemoryGetSocketAPIs"] = str;
-            dictionary["MemoryGetDebugAPIs"] = str;
+            dictionary["MemoryGetSocketAPIs"] = trueText;
+            dictionary["MemoryGetDebugAPIs"] = trueText;
             dictionary["MemoryGetIOTriggerStacks"] = "False";
             dictionary["MemoryGetSocketTriggerStacks"] = "False";
             dictionary["MemoryGetDebugTriggerStacks"] = "False";
             dictionary["MemoryGetIODataLimit"] = "256";
-            dictionary["MemoryGetIOIncludeData"] = str;
+            dictionary["MemoryGetIOIncludeData"] = trueText;
             dictionary["MemoryGetSocketsDataLimit"] = "4096";
-            dictionary["MemoryGetSocketsIncludeData"] = str;
-            dictionary["GetModuleLoadAPIs"] = str;
-            dictionary["GetJITEvents"] = str;
-            dictionary["GetIOAPIs"] = str;
-            dictionary["GetSocketAPIs"] = str;
-            dictionary["GetRegistryAPIs"] = str;
-            dictionary["GetDebugAPIs"] = str;
-            dictionary["GetWindowAPIs"] = str;
+            dictionary["MemoryGetSocketsIncludeData"] = trueText;
+            dictionary["GetModuleLoadAPIs"] = trueText;
+            dictionary["GetJITEvents"] = trueText;
+            dictionary["GetIOAPIs"] = trueText;
+            dictionary["GetSocketAPIs"] = trueText;
+            dictionary["GetRegistryAPIs"] = trueText;
+            dictionary["GetDebugAPIs"] = trueText;
+            dictionary["GetWindowAPIs"] = trueText;
             dictionary["GetNativeMemoryAPIs"] = "False";
             dictionary["GetNativeExceptionEvents"] = "False";
-            dictionary["GetGCEvents"] = str;
-            dictionary["GetGCEventsTriggerStacks"] = str;
+            dictionary["GetGCEvents"] = trueText;
+            dictionary["GetGCEventsTriggerStacks"] = trueText;
             dictionary["GetGCDetails"] = "False";
-            dictionary["GetHeapDetails"] = str;
-            dictionary["GetGCRoots"] = str;
+            dictionary["GetHeapDetails"] = trueText;
+            dictionary["GetGCRoots"] = trueText;
             dictionary["GetManagedObjectInstances"] = "False";
             dictionary["GetGdi32APIs"] = "False";
-            dictionary["EnableDisposeTracking"] = str;
+            dictionary["EnableDisposeTracking"] = trueText;
             dictionary["SymbolsAdditionalLocations"] = "";
             dictionary["SymbolsCachePath"] = Path.Combine(PathUtils.BaseDir, "symbols");
             dictionary["DebugHelpDllPath"] = "";
@@ -385,25 +385,25 @@ namespace Pelreza.RuntimeAnalyzer
             // directory, is the value that stays unless the file overrides it.
             dictionary["OutputDir"] = PathUtils.BaseDir;
             dictionary["ProfilerInternalSamplingRate"] = "10";
-            dictionary["EnablePerformanceTimeline"] = str;
+            dictionary["EnablePerformanceTimeline"] = trueText;
             dictionary["PerformanceInternalSnapshotRate"] = "100";
             dictionary["PerformanceProfilerFileFormat"] = "2";
             dictionary["GetNativeMemoryTriggerStacksLowerLimit"] = "512";
-            dictionary["UsePureDebugHelp"] = str;
-            dictionary["LoadSymbolsOnModuleLoad"] = str;
-            dictionary["GetThreadEvents"] = str;
-            dictionary["GetThreadEventsTriggerStacks"] = str;
+            dictionary["UsePureDebugHelp"] = trueText;
+            dictionary["LoadSymbolsOnModuleLoad"] = trueText;
+            dictionary["GetThreadEvents"] = trueText;
+            dictionary["GetThreadEventsTriggerStacks"] = trueText;
             dictionary["UseProxyServer"] = "False";
             dictionary["ProxyServer"] = "";
             dictionary["GetLockDurationLowerLimit"] = "10";
-            dictionary["PerformanceAutoShowCallContributors"] = str;
+            dictionary["PerformanceAutoShowCallContributors"] = trueText;
             if (updateFont)
             {
                 dictionary["Font"] = DefaultFontText;
             }
             dictionary["GetLockTriggerStacks"] = "False";
-            dictionary["GetManagedAllocationStacks"] = str;
-            dictionary["GetMappedImageDetails"] = str;
+            dictionary["GetManagedAllocationStacks"] = trueText;
+            dictionary["GetMappedImageDetails"] = trueText;
             dictionary["IncludeFrameworkMethods"] = "False";
             // A missing or unreadable options file is ignored, and the defaults above remain.
             try
@@ -411,21 +411,21 @@ namespace Pelreza.RuntimeAnalyzer
                 Dictionary<string, string> optionsDictionary = ReadOptionsDictionaryStatic(optionsPath);
                 foreach (string key in optionsDictionary.Keys)
                 {
-                    bool flag;
+                    bool copyFromFile;
                     // When updateFont is false, a Font value from the file is skipped, so the
                     // current font entry is kept.
                     if (key == "Font")
                     {
-                        flag = updateFont;
+                        copyFromFile = updateFont;
                     }
                     else
                     {
-                        flag = true;
+                        copyFromFile = true;
                     }
-                    if (flag)
+                    if (copyFromFile)
                     {
-                        string str2 = optionsDictionary[key];
-                        dictionary[key] = str2;
+                        string fileValue = optionsDictionary[key];
+                        dictionary[key] = fileValue;
                     }
                 }
             }
@@ -493,9 +493,9 @@ namespace Pelreza.RuntimeAnalyzer
         {
             // Passing !withUi means a clone made with withUi false creates no controls.
             Options options = new Options(applicationType, !withUi);
-            foreach (string str in settings.Keys)
+            foreach (string key in settings.Keys)
             {
-                options.settings[str] = settings[str];
+                options.settings[key] = settings[key];
             }
             options.ApplicationTypes = ApplicationTypes;
             options.AllocationOptions = AllocationOptions.Clone();
