@@ -40,14 +40,14 @@ namespace HeapAnalysis
 		public CallTreeNode GetOrAddNode(List<CallFrame> callFrames)
 		{
 			long key = ComputeFramesHash(callFrames);
-			List<CallTreeNode> value = null;
+			List<CallTreeNode> sameHashNodes = null;
 			CallTreeNode result;
 			// The outer lock serialises lookup and insertion, so two threads never create
 			// duplicate nodes for the same frames.
 			lock (nodesByHash)
 			{
-				nodesByHash.TryGetValue(key, out value);
-				if (value == null)
+				nodesByHash.TryGetValue(key, out sameHashNodes);
+				if (sameHashNodes == null)
 				{
 					CallTreeNode newNode = new CallTreeNode(Interlocked.Increment(ref nodeCounter), callFrames);
 					nodesByHash[key] = new List<CallTreeNode>
@@ -58,7 +58,7 @@ namespace HeapAnalysis
 				}
 				else
 				{
-					CallTreeNode existingNode = FindMatchingNode(callFrames, value);
+					CallTreeNode existingNode = FindMatchingNode(callFrames, sameHashNodes);
 					if (existingNode != null)
 					{
 						result = existingNode;
@@ -66,9 +66,9 @@ namespace HeapAnalysis
 					else
 					{
 						CallTreeNode newNode = new CallTreeNode(Interlocked.Increment(ref nodeCounter), callFrames);
-						lock (value)
+						lock (sameHashNodes)
 						{
-							value.Add(newNode);
+							sameHashNodes.Add(newNode);
 						}
 						result = newNode;
 					}
@@ -102,16 +102,16 @@ namespace HeapAnalysis
 			{
 				return false;
 			}
-			int num = frames.Count;
+			int comparedCount = frames.Count;
 			if (!HeapObjectBase.UseInstances)
 			{
-				num--;
+				comparedCount--;
 			}
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < comparedCount; i++)
 			{
 				CallFrame frame = frames[i];
-				CallFrame obj = other[i];
-				if (!frame.Equals(obj))
+				CallFrame otherFrame = other[i];
+				if (!frame.Equals(otherFrame))
 				{
 					return false;
 				}
@@ -129,75 +129,75 @@ namespace HeapAnalysis
 			{
 				return 0L;
 			}
-			long num = 0L;
+			long framesHash = 0L;
 			int count = HeapObjectBase.UseInstances ? callFrames.Count : callFrames.Count - 1;
 			if (count <= 1)
 			{
-				return num;
+				return framesHash;
 			}
 			// Each sampled hash fills the low 32 bits, and shifts push earlier ones up; a 64-bit
 			// long keeps only the last two samples.
-			num |= (uint)callFrames[1].GetHashCode();
+			framesHash |= (uint)callFrames[1].GetHashCode();
 			if (count == 2)
 			{
-				return num;
+				return framesHash;
 			}
-			num <<= 32;
-			num |= (uint)callFrames[2].GetHashCode();
+			framesHash <<= 32;
+			framesHash |= (uint)callFrames[2].GetHashCode();
 			if (count == 3)
 			{
-				return num;
+				return framesHash;
 			}
-			num <<= 32;
+			framesHash <<= 32;
 			if (count > 128)
 			{
-				num |= (uint)callFrames[32].GetHashCode();
-				num <<= 32;
-				num |= (uint)callFrames[128].GetHashCode();
-				return num;
+				framesHash |= (uint)callFrames[32].GetHashCode();
+				framesHash <<= 32;
+				framesHash |= (uint)callFrames[128].GetHashCode();
+				return framesHash;
 			}
 			if (count > 64)
 			{
-				num |= (uint)callFrames[32].GetHashCode();
+				framesHash |= (uint)callFrames[32].GetHashCode();
 				// Unlike the other branches, this keeps only the low 32 bits before merging frame
 				// 64 into them.
-				num = (long)(uint)num;
-				num |= (uint)callFrames[64].GetHashCode();
-				return num;
+				framesHash = (long)(uint)framesHash;
+				framesHash |= (uint)callFrames[64].GetHashCode();
+				return framesHash;
 			}
 			if (count > 32)
 			{
-				num |= (uint)callFrames[16].GetHashCode();
-				num <<= 32;
-				num |= (uint)callFrames[32].GetHashCode();
-				return num;
+				framesHash |= (uint)callFrames[16].GetHashCode();
+				framesHash <<= 32;
+				framesHash |= (uint)callFrames[32].GetHashCode();
+				return framesHash;
 			}
 			if (count > 16)
 			{
-				num |= (uint)callFrames[8].GetHashCode();
-				num <<= 32;
-				num |= (uint)callFrames[16].GetHashCode();
-				return num;
+				framesHash |= (uint)callFrames[8].GetHashCode();
+				framesHash <<= 32;
+				framesHash |= (uint)callFrames[16].GetHashCode();
+				return framesHash;
 			}
 			if (count > 8)
 			{
-				num |= (uint)callFrames[4].GetHashCode();
-				num <<= 32;
-				num |= (uint)callFrames[8].GetHashCode();
-				return num;
+				framesHash |= (uint)callFrames[4].GetHashCode();
+				framesHash <<= 32;
+				framesHash |= (uint)callFrames[8].GetHashCode();
+				return framesHash;
 			}
 			if (count == 4)
 			{
-				return num;
+				return framesHash;
 			}
-			num |= (uint)callFrames[4].GetHashCode();
+			framesHash |= (uint)callFrames[4].GetHashCode();
 			if (count == 5)
 			{
-				return num;
+				return framesHash;
 			}
-			num <<= 32;
-			num |= (uint)callFrames[5].GetHashCode();
-			return num;
+			framesHash <<= 32;
+			framesHash |= (uint)callFrames[5].GetHashCode();
+			return framesHash;
 		}
 	}
 }
