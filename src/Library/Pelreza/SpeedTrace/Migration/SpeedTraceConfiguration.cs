@@ -274,31 +274,31 @@ namespace Pelreza.SpeedTrace.Migration
         /// </summary>
         static void SetDataRoot(string value, bool all_users)
         {
-            string str = Constants.DATA_ROOT_;
+            string valueName = Constants.DATA_ROOT_;
             // Only the key name differs. Both names are written under the current user's subkey,
             // because SetRegistryString writes only to HKEY_CURRENT_USER.
             if (all_users)
             {
-                str = Constants.DATA_ROOT_ALLUSERS_;
+                valueName = Constants.DATA_ROOT_ALLUSERS_;
             }
             string _value = value;
             if (_value.EndsWith("\\") == false)
                 _value += "\\";
-            SetRegistryString(str, _value);
+            SetRegistryString(valueName, _value);
         }
 
         static string DataRootOf(bool all_users)
         {
-            string str = Constants.DATA_ROOT_;
+            string valueName = Constants.DATA_ROOT_;
             if (all_users)
             {
-                str = Constants.DATA_ROOT_ALLUSERS_;
+                valueName = Constants.DATA_ROOT_ALLUSERS_;
             }
             string result;
             // A missing or blank value falls back to local application data, or to common
             // application data for all users, plus the product name and version. This fallback is
             // not created until createDirectory runs.
-            if ((result = GetString(str)) == "" || result == null)
+            if ((result = GetString(valueName)) == "" || result == null)
             {
                 string p = System.Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 if (all_users)
@@ -1508,7 +1508,7 @@ namespace Pelreza.SpeedTrace.Migration
         public static object GetRegistryObject(string key)
         {
             string productNameAndVersion = VersionInfo.ProductNameAndVersion;
-            object obj = null;
+            object registryValue = null;
             var RegistryKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(Constants.RegistryStart + productNameAndVersion, false);
             if(RegistryKey == null)
             {
@@ -1516,7 +1516,7 @@ namespace Pelreza.SpeedTrace.Migration
             }
 
 
-            obj = RegistryKey.GetValue(key);
+            registryValue = RegistryKey.GetValue(key);
 
             // The value is fetched a second time only to test whether it is a string. Non-string
             // values keep the object read above.
@@ -1529,10 +1529,10 @@ namespace Pelreza.SpeedTrace.Migration
                     RegistryKey.Close();
                     return null;
                 }
-                obj = text;
+                registryValue = text;
             }
             RegistryKey.Close();
-            return obj;
+            return registryValue;
         }
 
 
@@ -1658,12 +1658,12 @@ namespace Pelreza.SpeedTrace.Migration
 		{
 			get
 			{
-				object obj = GetRegistryObject(Constants.ENBALE_PROFILERERROR_VALIDATION_);
-				if (obj == null)
+				object storedValue = GetRegistryObject(Constants.ENBALE_PROFILERERROR_VALIDATION_);
+				if (storedValue == null)
 				{
 					return false;
 				}
-				return Convert.ToBoolean(obj);
+				return Convert.ToBoolean(storedValue);
 			}
 			set
 			{
@@ -1679,12 +1679,12 @@ namespace Pelreza.SpeedTrace.Migration
 		{
 			get
 			{
-				object obj = GetRegistryObject(Constants.NEWPROJECTENABLESYSTEMEVENTS);
-				if (obj == null)
+				object storedValue = GetRegistryObject(Constants.NEWPROJECTENABLESYSTEMEVENTS);
+				if (storedValue == null)
 				{
 					return true;
 				}
-				return Convert.ToBoolean(obj);
+				return Convert.ToBoolean(storedValue);
 			}
 			set
 			{
@@ -1699,12 +1699,12 @@ namespace Pelreza.SpeedTrace.Migration
 		{
 			get
 			{
-				object obj = GetRegistryObject(Constants.CLOCK_TIME_EVENT_CIV);
-				if (obj == null)
+				object storedValue = GetRegistryObject(Constants.CLOCK_TIME_EVENT_CIV);
+				if (storedValue == null)
 				{
 					return 10;
 				}
-				return Convert.ToInt32(obj);
+				return Convert.ToInt32(storedValue);
 			}
 			set
 			{
@@ -1719,12 +1719,12 @@ namespace Pelreza.SpeedTrace.Migration
         {
             get
             {
-                object obj = GetRegistryObject(Constants.CLOCK_TIME_NOISE_FILTER_THRESHOLD);
-                if (obj == null)
+                object storedValue = GetRegistryObject(Constants.CLOCK_TIME_NOISE_FILTER_THRESHOLD);
+                if (storedValue == null)
                 {
                     return 0;
                 }
-                return Convert.ToInt32(obj);
+                return Convert.ToInt32(storedValue);
             }
             set
             {
@@ -1739,13 +1739,13 @@ namespace Pelreza.SpeedTrace.Migration
         {
             get
             {
-                object obj = GetRegistryObject(Constants.DEFAULT_CLOCK_TEMPLATE);
+                object storedValue = GetRegistryObject(Constants.DEFAULT_CLOCK_TEMPLATE);
                 // A blank stored string already arrives as null, so it also gets this default.
-                if (obj == null)
+                if (storedValue == null)
                 {
                     return "Processor-Cpu Time - Exclusive - Processor Cycle";
                 }
-                return Convert.ToString(obj);
+                return Convert.ToString(storedValue);
             }
             set
             {
@@ -1760,12 +1760,12 @@ namespace Pelreza.SpeedTrace.Migration
         {
             get
             {
-                object obj = GetRegistryObject(Constants.TRACE_PROCESSING_CHART_CPU_DESC);
-                if (obj == null)
+                object storedValue = GetRegistryObject(Constants.TRACE_PROCESSING_CHART_CPU_DESC);
+                if (storedValue == null)
                 {
                     return 1;
                 }
-                return Convert.ToDouble(obj);
+                return Convert.ToDouble(storedValue);
             }
             set
             {
@@ -1781,12 +1781,12 @@ namespace Pelreza.SpeedTrace.Migration
             get
             {
                 // Returns null when unset, so callers must supply their own colors.
-                object obj = GetRegistryObject(Constants.PIE_CHART_COLORS);
-                if (obj == null)
+                object storedValue = GetRegistryObject(Constants.PIE_CHART_COLORS);
+                if (storedValue == null)
                 {
                     return null;
                 }
-                return Convert.ToString(obj);
+                return Convert.ToString(storedValue);
             }
             set
             {
