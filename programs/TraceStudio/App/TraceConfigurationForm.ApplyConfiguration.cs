@@ -707,17 +707,17 @@ namespace App
                     callbackApi.CallbackAPIParameters.MaxTraceStringLength = new ProjectTargetComputerTargetProcessCallbackAPICallbackAPIParametersMaxTraceStringLength();
                 }
                 {
-                    long v;
+                    long maxLength;
                     // Parses the numeric control's Text rather than its Value, using long.TryParse
                     // with the current culture and integer style. Empty text, a fraction such as
                     // "12.5" or a group separator such as "1,000" fails to parse and falls back to
                     // 256.
-                    bool success = long.TryParse(timeoutNumeric.Text, out v);
+                    bool success = long.TryParse(timeoutNumeric.Text, out maxLength);
                     if (!success)
                     {
-                        v = 256;
+                        maxLength = 256;
                     }
-                    callbackApi.CallbackAPIParameters.MaxTraceStringLength.Value = v;
+                    callbackApi.CallbackAPIParameters.MaxTraceStringLength.Value = maxLength;
 
 
                     if (process.Advanced == null)
