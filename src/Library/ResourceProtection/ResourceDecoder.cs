@@ -264,9 +264,9 @@ namespace ResourceProtection {
             {
                 // With neither flag set, the rest of the input after the header and flag byte is
                 // returned as it is.
-                Byte[] b = new Byte[input.Length - input.Position];
-                int k2 = input.Read(b, 0, b.Length);
-                return b;
+                Byte[] remainder = new Byte[input.Length - input.Position];
+                int k2 = input.Read(remainder, 0, remainder.Length);
+                return remainder;
             }
         }
     }
