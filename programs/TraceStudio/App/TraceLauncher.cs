@@ -272,11 +272,11 @@ namespace App
 				PathHelper.ConfigureStartInfo(startInfo);
 				Process process = Process.Start(startInfo);
 			}
-			catch (Exception exception1)
+			catch (Exception exception)
 			{
-				ProjectNode configuration1 = null;
-				string text1 = StringResources.DecodeString(89665) + tracePath + StringResources.DecodeString(89712) + exception1.Message;
-				MainForm.MessageView.AddEvent(StringResources.DecodeString(4225), EventType.E_UnknownError, configuration1, null, text1);
+				ProjectNode project = null;
+				string errorText = StringResources.DecodeString(89665) + tracePath + StringResources.DecodeString(89712) + exception.Message;
+				MainForm.MessageView.AddEvent(StringResources.DecodeString(4225), EventType.E_UnknownError, project, null, errorText);
 			}
 		}
 
@@ -531,43 +531,43 @@ namespace App
 		internal static void LaunchBatchAnalyzer(List<ArchiveNode> traces)
 		{
 			string fileName = AnalyzerPath;
-			string text2 = null;
+			string arguments = null;
 			int fileCount = 0;
 			// Only enabled traces whose files exist are counted. The first takes one prefix, the
 			// second another, and every later one a third, so skipped traces do not shift the
 			// numbering.
-			foreach (ArchiveNode configuration1 in traces)
+			foreach (ArchiveNode archive in traces)
 			{
-				if (!configuration1.IsDisabled)
+				if (!archive.IsDisabled)
 				{
-					if (File.Exists(configuration1.FullPath))
+					if (File.Exists(archive.FullPath))
 					{
 						fileCount++;
 						if (fileCount == 1)
 						{
-							text2 = text2 + StringResources.DecodeString(2801) + configuration1.FullPath + StringResources.DecodeString(2801);
+							arguments = arguments + StringResources.DecodeString(2801) + archive.FullPath + StringResources.DecodeString(2801);
 							continue;
 						}
 						if (fileCount == 2)
 						{
-							text2 = text2 + StringResources.DecodeString(89938) + configuration1.FullPath + StringResources.DecodeString(2801);
+							arguments = arguments + StringResources.DecodeString(89938) + archive.FullPath + StringResources.DecodeString(2801);
 							continue;
 						}
 						if (fileCount >= 3)
 						{
-							text2 = text2 + StringResources.DecodeString(89957) + configuration1.FullPath + StringResources.DecodeString(2801);
+							arguments = arguments + StringResources.DecodeString(89957) + archive.FullPath + StringResources.DecodeString(2801);
 						}
 					}
 				}
 			}
 			// The closing argument is appended even when no trace qualified. In that case the
 			// analyzer is started with no trace paths.
-			text2 += StringResources.DecodeString(89962);
+			arguments += StringResources.DecodeString(89962);
 			if (LicenseDialog.IsDemoMode)
 			{
-				text2 += string.Format(StringResources.DecodeString(89646), DateTime.Today.Ticks << 4);
+				arguments += string.Format(StringResources.DecodeString(89646), DateTime.Today.Ticks << 4);
 			}
-			ProcessStartInfo startInfo = new ProcessStartInfo(fileName, text2)
+			ProcessStartInfo startInfo = new ProcessStartInfo(fileName, arguments)
 			{
 				WorkingDirectory = AppDir
 			};
