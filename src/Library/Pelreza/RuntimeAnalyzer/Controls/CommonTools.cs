@@ -434,15 +434,15 @@ namespace Pelreza.RuntimeAnalyzer.Controls
             return text;
         }
 
-        public static string FormatFunctionForMethodFilter(ref bool flag, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref flag, filter, locator, withLocation);
-        public static string GetCallstackText(ref bool flag, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref flag, filter, locator, withLocation);
-        public static string GetFunctionDisplayName(ref bool flag, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref flag, filter, locator, withLocation);
-        public static string GetLocatorDetails(ref bool flag, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref flag, filter, locator, withLocation);
-        public static string GetLocatorInfoName(ref bool flag, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref flag, filter, locator, withLocation);
-        public static string GetLocatorInfoText(ref bool flag, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref flag, filter, locator, withLocation);
-        public static string GetSiteAsColoredStringHierachic(ref bool flag, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref flag, filter, locator, withLocation);
-        public static string GetSourceLocation(ref bool flag, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref flag, filter, locator, withLocation);
-        public static string FormatLocator(ref bool flag, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref flag, filter, locator, withLocation);
+        public static string FormatFunctionForMethodFilter(ref bool isNative, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref isNative, filter, locator, withLocation);
+        public static string GetCallstackText(ref bool isNative, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref isNative, filter, locator, withLocation);
+        public static string GetFunctionDisplayName(ref bool isNative, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref isNative, filter, locator, withLocation);
+        public static string GetLocatorDetails(ref bool isNative, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref isNative, filter, locator, withLocation);
+        public static string GetLocatorInfoName(ref bool isNative, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref isNative, filter, locator, withLocation);
+        public static string GetLocatorInfoText(ref bool isNative, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref isNative, filter, locator, withLocation);
+        public static string GetSiteAsColoredStringHierachic(ref bool isNative, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref isNative, filter, locator, withLocation);
+        public static string GetSourceLocation(ref bool isNative, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref isNative, filter, locator, withLocation);
+        public static string FormatLocator(ref bool isNative, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref isNative, filter, locator, withLocation);
 
         /// <summary>
         /// The frames of a stack as text, innermost first, one a line, up to depth frames after skip;
@@ -581,14 +581,14 @@ namespace Pelreza.RuntimeAnalyzer.Controls
             return site.Stack.Count == 0 ? null : site;
         }
 
-        public static SiteInfo GetCaptureStack<T>(object tree, bool a, bool b) => GetStackInfo<T>(tree, a, b);
-        public static SiteInfo GetFirstSiteInfoInTree<T>(object tree, bool a, bool b) => GetStackInfo<T>(tree, a, b);
-        public static SiteInfo GetSelectedRow<T>(object tree, bool a, bool b) => GetStackInfo<T>(tree, a, b);
-        public static SiteInfo GetSelectedStackInfo<T>(object tree, bool a, bool b) => GetStackInfo<T>(tree, a, b);
-        public static SiteInfo GetSiteInfoFromVirtualTreeMain<T>(object tree, bool a, bool b) => GetStackInfo<T>(tree, a, b);
-        public static SiteInfo GetSelectedSite<T>(object tree, bool a, bool b) => GetStackInfo<T>(tree, a, b);
-        public static SiteInfo GetSelectedStackCommon<T>(object tree, bool a, bool b, Dictionary<long, FunctionInfo> functions) => GetStackInfo<T>(tree, a, b, functions);
-        public static SiteInfo getStackInfoFromVirtualTreSelection<T>(object tree, bool a, bool b, Dictionary<long, FunctionInfo> functions) => GetStackInfo<T>(tree, a, b, functions);
+        public static SiteInfo GetCaptureStack<T>(object tree, bool includeGroupRows, bool skipTopRow) => GetStackInfo<T>(tree, includeGroupRows, skipTopRow);
+        public static SiteInfo GetFirstSiteInfoInTree<T>(object tree, bool includeGroupRows, bool skipTopRow) => GetStackInfo<T>(tree, includeGroupRows, skipTopRow);
+        public static SiteInfo GetSelectedRow<T>(object tree, bool includeGroupRows, bool skipTopRow) => GetStackInfo<T>(tree, includeGroupRows, skipTopRow);
+        public static SiteInfo GetSelectedStackInfo<T>(object tree, bool includeGroupRows, bool skipTopRow) => GetStackInfo<T>(tree, includeGroupRows, skipTopRow);
+        public static SiteInfo GetSiteInfoFromVirtualTreeMain<T>(object tree, bool includeGroupRows, bool skipTopRow) => GetStackInfo<T>(tree, includeGroupRows, skipTopRow);
+        public static SiteInfo GetSelectedSite<T>(object tree, bool includeGroupRows, bool skipTopRow) => GetStackInfo<T>(tree, includeGroupRows, skipTopRow);
+        public static SiteInfo GetSelectedStackCommon<T>(object tree, bool includeGroupRows, bool skipTopRow, Dictionary<long, FunctionInfo> functions) => GetStackInfo<T>(tree, includeGroupRows, skipTopRow, functions);
+        public static SiteInfo getStackInfoFromVirtualTreSelection<T>(object tree, bool includeGroupRows, bool skipTopRow, Dictionary<long, FunctionInfo> functions) => GetStackInfo<T>(tree, includeGroupRows, skipTopRow, functions);
         public static SiteInfo Obtain_PerformanceNode_StackInfo<T>(object tree, bool a, Dictionary<long, FunctionInfo> functions) => GetStackInfo<T>(tree, a, false, functions);
 
         /// <summary>The tree whose context menu the item (or menu) belongs to.</summary>
