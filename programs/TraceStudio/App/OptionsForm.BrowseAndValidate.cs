@@ -109,29 +109,29 @@ namespace App
 				curVal = outputDirTextBox.Text;
             else
                 outputDirTextBox.Text = SpeedTraceConfiguration.OutputDir;
-			decimal val = (decimal)1.0;
+			decimal freeSpace = (decimal)1.0;
 			// The result is not kept; only the lookup is run here.
-			val = this.GetFreeSpaceGigabytes(curVal, val);
+			freeSpace = this.GetFreeSpaceGigabytes(curVal, freeSpace);
 			return true;
 		}
 		/// <summary>
 		/// Returns free space divided by 1024 twice, so a value of 5,368,709,120 gives 5120. If the
 		/// lookup throws, the passed-in default is returned unchanged.
 		/// </summary>
-		private decimal GetFreeSpaceGigabytes(string curVal, decimal val)
+		private decimal GetFreeSpaceGigabytes(string curVal, decimal freeSpace)
 		{
 			try
 			{
 				decimal gb = DiskspaceChecker.GetAvailableSpace(curVal);
-				val = gb;
-				val /= new decimal(1024);
-				val /= new decimal(1024);
+				freeSpace = gb;
+				freeSpace /= new decimal(1024);
+				freeSpace /= new decimal(1024);
 			}
 			catch
 			{
 			}
 
-			return val;
+			return freeSpace;
 		}
 		private void OnBrowseOutputDirClick (object sender, System.EventArgs e)
 		{

@@ -501,23 +501,23 @@ namespace App
 
 		private string GetRegisteredAppPath()
 		{
-			string o = string.Empty;
+			string appPath = string.Empty;
 			RegistryKey inprocServerKey = null;
 			try
 			{
 				inprocServerKey = Registry.ClassesRoot.OpenSubKey(StringResources.DecodeString(3455), false);
-				o = (inprocServerKey == null) ? null : inprocServerKey.GetValue(null).ToString().ToLower().Replace("\"", "");
-				if (o != null)
+				appPath = (inprocServerKey == null) ? null : inprocServerKey.GetValue(null).ToString().ToLower().Replace("\"", "");
+				if (appPath != null)
 				{
-					if (!o.EndsWith(StringResources.DecodeString(3502)))
+					if (!appPath.EndsWith(StringResources.DecodeString(3502)))
 					{
-						o = o.Substring(0, o.LastIndexOf(StringResources.DecodeString(1260)) + 4);
+						appPath = appPath.Substring(0, appPath.LastIndexOf(StringResources.DecodeString(1260)) + 4);
 					}
 				}
 			}
 			catch (Exception e)
 			{
-				o = String.Format("osql.ProcessErrorMsg: error type {0} which involves {1} in function: {2} ", e.GetType(), e.TargetSite, this.GetType().ToString());
+				appPath = String.Format("osql.ProcessErrorMsg: error type {0} which involves {1} in function: {2} ", e.GetType(), e.TargetSite, this.GetType().ToString());
 			}
 			finally
 			{
@@ -526,7 +526,7 @@ namespace App
 					inprocServerKey.Close();
 				}
 			}
-			return o;
+			return appPath;
 		}
 
 		private object BrowseForValue(string currentValue, ref bool hasSelection)
