@@ -176,18 +176,18 @@ namespace ProcessMonitoring
                         dateTime.Ticks));
 				}
 				stringBuilder.AppendLine();
-				foreach (string current in this.Series.Keys){
-					stringBuilder.Append(current + "=");
-					List<double> list = this.Series[current];
-					lock (list){
+				foreach (string seriesName in this.Series.Keys){
+					stringBuilder.Append(seriesName + "=");
+					List<double> samples = this.Series[seriesName];
+					lock (samples){
 						for (int j = 0; j < this.CurrentIndex; j++) {
-                            double num = list[j];
+                            double sample = samples[j];
                             // InvariantCulture keeps '.' as the decimal mark, so the
                             // space-separated values parse back the same on any locale.
                             stringBuilder.Append(string.Format(
                                 CultureInfo.InvariantCulture, 
                                 "{0} ", 
-                                num));
+                                sample));
 						}
 					}
                     stringBuilder.AppendLine();
@@ -245,12 +245,12 @@ namespace ProcessMonitoring
 						if (!(name == "END")) {
 							// Each named line replaces its series with a new list holding exactly
 							// the values in the file, with no padding up to BufferSize.
-							List<double> value = this.Series[name] = new List<double>();
-						    value.Clear();
+							List<double> seriesValues = this.Series[name] = new List<double>();
+						    seriesValues.Clear();
                             for (int i = 0; i < valueTexts.Length; i++) { 
-                                string s2 = valueTexts[i];
-								double item2 = double.Parse(s2, CultureInfo.InvariantCulture);
-								value.Add(item2);
+                                string sampleText = valueTexts[i];
+								double sample = double.Parse(sampleText, CultureInfo.InvariantCulture);
+								seriesValues.Add(sample);
 							}
 						}
 					}
@@ -298,12 +298,12 @@ namespace ProcessMonitoring
 					}
 				}
 
-				foreach (string current in this.Series.Keys){
-					List<double> list = this.Series[current];
-					lock (list){
-						list.Clear();
+				foreach (string seriesName in this.Series.Keys){
+					List<double> samples = this.Series[seriesName];
+					lock (samples){
+						samples.Clear();
 						for (int j = 0; j < this.BufferSize; j++){
-							list.Add(0.0);
+							samples.Add(0.0);
 						}
 					}
 				}
