@@ -90,7 +90,7 @@ namespace ProcessMonitoring
             try
             {
                 string p = BaseFileName + ".bin";
-                string p2 = BaseFileName + ".heap";
+                string heapFilePath = BaseFileName + ".heap";
                 try
                 {
                     string binaryPath = System.IO.Path.Combine(SpeedTraceConfiguration.AppDir, @"cockpit\bin\");
@@ -100,8 +100,8 @@ namespace ProcessMonitoring
                     {
                         if (System.IO.File.Exists(p))
                             System.IO.File.Delete(p);
-                        if (System.IO.File.Exists(p2))
-                            System.IO.File.Delete(p2);
+                        if (System.IO.File.Exists(heapFilePath))
+                            System.IO.File.Delete(heapFilePath);
                     }
    
                     // Turns "<base>.bin" into "<base>.binf", which is deleted whatever the check
@@ -391,7 +391,7 @@ namespace ProcessMonitoring
                 // non-digit there makes Convert.ToInt32 throw, and the outer catch ends the
                 // cleanup silently.
                 string idxString = fileName.Substring(19, 1);
-                int num = Convert.ToInt32(idxString);
+                int fileIndex = Convert.ToInt32(idxString);
                 // Walks sibling files by bumping the index digit (for example ...0.bin, ...1.bin,
                 // ...2.bin) until one is missing; each zero-length file met is deleted. Once the
                 // number has two digits, the name gets one character longer.
@@ -405,7 +405,7 @@ namespace ProcessMonitoring
                             System.IO.File.Delete(file);
                             // For the first file in the sequence the bare output path, without
                             // extension, is deleted as well.
-                            if (num == 0)
+                            if (fileIndex == 0)
                             {
                                 if (fi.Exists)
                                     System.IO.File.Delete(bindir);
@@ -415,13 +415,13 @@ namespace ProcessMonitoring
                     catch
                     {
                     }
-                    string str = "";
-                    num++;
+                    string nextFileName = "";
+                    fileIndex++;
                     // Swaps the single character at index 19 for the next number, so the rest of
                     // the file name stays as it was.
-                    str = fileName.Remove(19, 1);
-                    str = str.Insert(19, num.ToString());
-                    file = Path.Combine(directory, str);
+                    nextFileName = fileName.Remove(19, 1);
+                    nextFileName = nextFileName.Insert(19, fileIndex.ToString());
+                    file = Path.Combine(directory, nextFileName);
                 }
             }
             catch

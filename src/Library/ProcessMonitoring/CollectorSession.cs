@@ -274,9 +274,9 @@ namespace ProcessMonitoring
 			// overflows on a large counter reading and the result is never negative.
 			tick = (tick & 0xfffffffffffffff); // removing the higher bits
 
-			long val = System.Convert.ToInt64(tick);
-			lastRdtscTicks = val;
-			return val;
+			long timestamp = System.Convert.ToInt64(tick);
+			lastRdtscTicks = timestamp;
+			return timestamp;
 		}
 		#endregion
 
@@ -473,12 +473,12 @@ namespace ProcessMonitoring
 					ManagementObject mo = result as ManagementObject;
 					if (mo != null)
 					{
-						var o = new string[] { string.Empty };
+						var ownerArgs = new string[] { string.Empty };
 						// GetOwner returns 0 on success and fills the first element of the
 						// argument array with the user name; any other code skips that object.
-						var returnVal = Convert.ToInt32(mo.InvokeMethod("GetOwner", o));
+						var returnVal = Convert.ToInt32(mo.InvokeMethod("GetOwner", ownerArgs));
 						if (returnVal == 0)
-							return o[0];
+							return ownerArgs[0];
 					}
 				}
 				// Returns null when no matching process is found, the owner cannot be read, or WMI
