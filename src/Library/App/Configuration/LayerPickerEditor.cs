@@ -77,11 +77,11 @@ namespace App.Configuration {
             if (null != valueRequested) {
                 bool accepted = false;
                 // Only the value of the last handler in the list is returned.
-                object obj = valueRequested(string.Empty, ref accepted);
+                object pickedValue = valueRequested(string.Empty, ref accepted);
                 if (!accepted) {
                     return value;
                 }
-                return obj;
+                return pickedValue;
             }
             return null;
         }
