@@ -481,13 +481,13 @@ namespace Pelreza.Common.DataProvider
                     return null;
                 }
 
-                object obj = customerDataProvider.CreateInstance(interfaceName);
-                if (obj == null)
+                object createdObject = customerDataProvider.CreateInstance(interfaceName);
+                if (createdObject == null)
                 {
                     Trace.WriteLine("Cannot CreateInstance of type:" + interfaceName);
                 }
-                IDataProvider provider = obj as IDataProvider;
-                if (obj != null && provider == null)
+                IDataProvider provider = createdObject as IDataProvider;
+                if (createdObject != null && provider == null)
                 {
                     Trace.WriteLine("Type " + interfaceName + " is not an instance of IDataProvider");
                 }
