@@ -1897,8 +1897,8 @@ namespace App.Configuration
             }
             catch
             {
-                TraceFilter filter2 = FilterConverter.LoadOutput(path);
-                this.LoadTraceFilter(filter2, append);
+                TraceFilter traceFilter = FilterConverter.LoadOutput(path);
+                this.LoadTraceFilter(traceFilter, append);
             }
         }
 
@@ -2010,25 +2010,25 @@ namespace App.Configuration
         /// </summary>
         private string BuildPattern(string functionPattern, string isPublic, string modulePath)
         {
-            string str = functionPattern;
+            string builtPattern = functionPattern;
             // A module path that equals the wildcard suffix carries no information, so it is not
             // appended.
             if (!string.IsNullOrEmpty(modulePath) && (modulePath != StringTable.ReadString(385)))
             {
-                str = str.TrimEnd(new char[] { '*' });
-                str = str + StringTable.ReadString(1529) + modulePath;
+                builtPattern = builtPattern.TrimEnd(new char[] { '*' });
+                builtPattern = builtPattern + StringTable.ReadString(1529) + modulePath;
             }
             if (isPublic != StringTable.ReadString(1396))
             {
                 if (isPublic == true.ToString())
                 {
-                    str = str.TrimEnd(new char[] { '*' });
-                    str = str + StringTable.ReadString(1534);
+                    builtPattern = builtPattern.TrimEnd(new char[] { '*' });
+                    builtPattern = builtPattern + StringTable.ReadString(1534);
                 }
                 else if (isPublic == false.ToString())
                 {
-                    str = str.TrimEnd(new char[] { '*' });
-                    str = str + StringTable.ReadString(1557);
+                    builtPattern = builtPattern.TrimEnd(new char[] { '*' });
+                    builtPattern = builtPattern + StringTable.ReadString(1557);
                 }
             }
             // Every mode except Tall ends the pattern with exactly one wildcard suffix. Tall keeps
@@ -2036,9 +2036,9 @@ namespace App.Configuration
             // unchanged.
             if (this.Mode != NodeKind.Tall)
             {
-                str = str.TrimEnd(new char[] { '*' }) + StringTable.ReadString(385);
+                builtPattern = builtPattern.TrimEnd(new char[] { '*' }) + StringTable.ReadString(385);
             }
-            return str;
+            return builtPattern;
         }
 
         /// <summary>
