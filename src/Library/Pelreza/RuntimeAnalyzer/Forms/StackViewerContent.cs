@@ -187,9 +187,9 @@ namespace Pelreza.RuntimeAnalyzer.Forms
                 // gives "**".
                 var s = "*";
                 ToolStripTextBox toolStripTextBox = toolStripTextBoxFocus;
-                string str2 =
+                string focusText =
                     toolStripTextBox?.Text.TrimEnd('*').ToLower();
-                return s + str2 + "*";
+                return s + focusText + "*";
             }
         }
 
