@@ -36,8 +36,8 @@ namespace Pelreza.RuntimeAnalyzer
     {
       Log("#RTAM-NotificationThread started...");
       bool ok = ThreadPool.QueueUserWorkItem(new WaitCallback(RunListener), Process);
-      string o = PathUtils.GetOutputDirectory(false, ActivationTime);
-      this.CheckPermission(o);
+      string outputDirectory = PathUtils.GetOutputDirectory(false, ActivationTime);
+      this.CheckPermission(outputDirectory);
     }
 
     void Log(string s)
@@ -50,25 +50,25 @@ namespace Pelreza.RuntimeAnalyzer
       var process = this.Process;
       bool permissionSet = false;
       WindowsIdentity self = WindowsIdentity.GetCurrent();
-      WindowsIdentity a = AdminChecker.GetWindowsIdentity(process);
+      WindowsIdentity targetIdentity = AdminChecker.GetWindowsIdentity(process);
       try
       {
         // Writing while impersonating the target's account tests that account's rights, not the
         // analyser's.
-        WindowsImpersonationContext v = a.Impersonate();
+        WindowsImpersonationContext targetContext = targetIdentity.Impersonate();
         try
         {
           CheckWritable(newLoggingDirectory);
         }
         catch (UnauthorizedAccessException e)
         {
-          LogWarningAndSetPermissions("RTA: the user account " + a.Name + " running the target process has no write permission to folder:" + newLoggingDirectory + ", Details:" + e.Message, "RTA Error");
+          LogWarningAndSetPermissions("RTA: the user account " + targetIdentity.Name + " running the target process has no write permission to folder:" + newLoggingDirectory + ", Details:" + e.Message, "RTA Error");
           permissionSet = true;
           return false;
         }
         catch (SecurityException)
         {
-          LogWarningAndSetPermissions("RTA: the user account " + a.Name + " running the target process has no write permission to folder:" + newLoggingDirectory, "RTA Error");
+          LogWarningAndSetPermissions("RTA: the user account " + targetIdentity.Name + " running the target process has no write permission to folder:" + newLoggingDirectory, "RTA Error");
           permissionSet = true;
           return false;
         }
@@ -83,14 +83,14 @@ namespace Pelreza.RuntimeAnalyzer
         {
           if (self != null)
           {
-            WindowsImpersonationContext v1 = self.Impersonate();
+            WindowsImpersonationContext selfContext = self.Impersonate();
           }
           // The rule is added after switching back to the analyser's own identity, since the
           // target account lacked access to the folder.
           if (permissionSet)
           {
             DirectorySecurity ds = Directory.GetAccessControl(newLoggingDirectory);
-            ds.AddAccessRule(new FileSystemAccessRule(a.Name, FileSystemRights.FullControl, AccessControlType.Allow));
+            ds.AddAccessRule(new FileSystemAccessRule(targetIdentity.Name, FileSystemRights.FullControl, AccessControlType.Allow));
             Directory.SetAccessControl(newLoggingDirectory, ds);
           }
         }
