@@ -230,13 +230,13 @@ namespace Pelreza.RuntimeAnalyzer
 
         private void UpdateSecondaryLabelState(object sender, System.EventArgs e)
         {
-            NumericUpDown c1 = getRegistryDataLimitNumeric;
-            Label c2 = maxItemsLabel;          
+            NumericUpDown limitNumeric = getRegistryDataLimitNumeric;
+            Label itemsLabel = maxItemsLabel;          
 
             // The numeric field and the label are enabled only when both boxes are checked.
             bool bEnabled = alertOnLeakCheck.Checked && getRegistryIncludeDataCheckBox.Checked;
-            c2.Enabled=bEnabled;
-            c1.Enabled = bEnabled;
+            itemsLabel.Enabled=bEnabled;
+            limitNumeric.Enabled = bEnabled;
 
         }
 
