@@ -177,13 +177,13 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 
             save = toolStripButtonSaveProject.Enabled;
 
-            ArchiveNode s1 = myTree.SelectedItem as ArchiveNode;
-            ProjectNode s2 = myTree.SelectedItem as ProjectNode;
+            ArchiveNode selectedArchive = myTree.SelectedItem as ArchiveNode;
+            ProjectNode selectedProject = myTree.SelectedItem as ProjectNode;
 
-            if (s2 != null)
-                saveAs = !s2.IsDisabled;
-            if (s1 != null)
-                saveAs = !s1.IsDisabled;
+            if (selectedProject != null)
+                saveAs = !selectedProject.IsDisabled;
+            if (selectedArchive != null)
+                saveAs = !selectedArchive.IsDisabled;
         }
 
         internal void NewWorkspaceFromProject(string wspath, string fullProjectPath)
