@@ -249,10 +249,10 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         {
             foreach (object treeNode in myTree.SelectedItems)
             {
-                WorkspaceItem treeNode1 = treeNode as WorkspaceItem;
-                if (treeNode1 != null)
+                WorkspaceItem item = treeNode as WorkspaceItem;
+                if (item != null)
                 {
-                    treeNode1.IsExcluded = true;
+                    item.IsExcluded = true;
                 }
             }
             myTree.UpdateRows();
@@ -262,10 +262,10 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         {
             foreach (object treeNode in myTree.SelectedItems)
             {
-                WorkspaceItem treeNode1 = treeNode as WorkspaceItem;
-                if (treeNode1 != null)
+                WorkspaceItem item = treeNode as WorkspaceItem;
+                if (item != null)
                 {
-                    treeNode1.IsExcluded = false;
+                    item.IsExcluded = false;
                 }
             }
             myTree.UpdateRows();

@@ -505,8 +505,8 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 					// No existence check here; FileInfo returns a placeholder time for a missing
 					// file instead of throwing.
 					if (filePath == null) break;
-					FileInfo fi1 = new FileInfo(filePath);
-					e.CellData.Value = fi1.LastWriteTime;
+					FileInfo fileInfo = new FileInfo(filePath);
+					e.CellData.Value = fileInfo.LastWriteTime;
 					break;
 				case "ColumnPath":
 					if (e.Row.Level <= 1)
@@ -574,8 +574,8 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 				return property.BuildTraceProject();
 			}
 
-			TraceOutput traceOutput1 = OutputConverter.LoadOutput(archiveNode.FullPath);
-			return traceOutput1.Project;
+			TraceOutput traceOutput = OutputConverter.LoadOutput(archiveNode.FullPath);
+			return traceOutput.Project;
 		}
 
 		#endregion
