@@ -353,8 +353,8 @@ namespace App
 
 			foreach (var item in rows)
 			{
-				string val = item.Replace(StringResources.DecodeString(3855), string.Empty);
-				string[] elements = val.Split(new char[] { '=' }, 2);
+				string line = item.Replace(StringResources.DecodeString(3855), string.Empty);
+				string[] elements = line.Split(new char[] { '=' }, 2);
 
 				if (elements.Length < 2)
 				{
