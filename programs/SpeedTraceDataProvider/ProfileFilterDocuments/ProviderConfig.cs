@@ -31,12 +31,12 @@ namespace ProfileFilterDocuments
                 if (args[i].StartsWith("-"))
                 {
                     string param = args[i].Substring(1);
-                    string val = args[i + 1];
+                    string argValue = args[i + 1];
 
                     if (param.ToLower() == "pid")
-                        ProcessId = int.Parse(val);
+                        ProcessId = int.Parse(argValue);
                     else if (param.ToLower() == "port")
-                        Port = int.Parse(val);
+                        Port = int.Parse(argValue);
                 }
             }
         }
