@@ -369,9 +369,9 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
                     int pos = message.IndexOf(strg);
                     if (pos > 0) {
                         string guidStr;
-                        int pos2 = message.IndexOfAny(new char[] { ' ', ';', '.' }, pos + strg.Length);
-                        if (pos2 > 0) {
-                            int tlength = pos2 - pos - strg.Length;
+                        int guidEnd = message.IndexOfAny(new char[] { ' ', ';', '.' }, pos + strg.Length);
+                        if (guidEnd > 0) {
+                            int tlength = guidEnd - pos - strg.Length;
                             guidStr = message.Substring(pos + strg.Length, tlength);
                         } else
                             guidStr = message.Substring(pos + strg.Length);
@@ -816,10 +816,10 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
                 return;
             }
 
-            System.Windows.Forms.Timer t1 = new System.Windows.Forms.Timer();
-            t1.Interval = 250;
-            t1.Tick += new EventHandler(this.t1_Tick);
-            t1.Start();
+            System.Windows.Forms.Timer filterTimer = new System.Windows.Forms.Timer();
+            filterTimer.Interval = 250;
+            filterTimer.Tick += new EventHandler(this.t1_Tick);
+            filterTimer.Start();
         }
 
         private void t1_Tick(object sender, EventArgs e) {
@@ -828,9 +828,9 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
             if (this.Cursor == Cursors.Arrow) {
                 this.toolStripButtonApplyFilter_Click(null, null);
                 myLastUpdate = DateTime.Now;
-                System.Windows.Forms.Timer t = sender as System.Windows.Forms.Timer;
-                if (null != t)
-                    t.Stop();
+                System.Windows.Forms.Timer timer = sender as System.Windows.Forms.Timer;
+                if (null != timer)
+                    timer.Stop();
             }
         }
 
