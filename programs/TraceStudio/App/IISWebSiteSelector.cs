@@ -308,10 +308,10 @@ namespace Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector
             }
             else
             {
-                var t1 = new System.Windows.Forms.Timer();
-                t1.Interval = 100;
-                t1.Tick += new System.EventHandler(t1_Tick);
-                t1.Start();
+                var filterTimer = new System.Windows.Forms.Timer();
+                filterTimer.Interval = 100;
+                filterTimer.Tick += new System.EventHandler(t1_Tick);
+                filterTimer.Start();
             }
         }
 
@@ -322,8 +322,8 @@ namespace Pelreza.SpeedTrace.UserInterface.IISWebSiteSelector
             {
                 this.filterApply_Click(null, null);
                 myLastUpdate = System.DateTime.Now;
-                var t = sender as System.Windows.Forms.Timer;
-                if (t != null) t.Stop();
+                var timer = sender as System.Windows.Forms.Timer;
+                if (timer != null) timer.Stop();
             }
         }
 
