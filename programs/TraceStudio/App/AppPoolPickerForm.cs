@@ -260,9 +260,9 @@ namespace App
                 DoSearch(null, null);
                 _lastFilterChanged = DateTime.Now;
 
-                System.Windows.Forms.Timer t = sender as System.Windows.Forms.Timer;
-                if (t != null)
-                    t.Stop();
+                System.Windows.Forms.Timer timer = sender as System.Windows.Forms.Timer;
+                if (timer != null)
+                    timer.Stop();
             }
 
         }
