@@ -385,16 +385,16 @@ namespace Pelreza.SpeedTrace.Analysis.BasicTraceProcessing
                 data.CallerCalleeAllThreadsWithoutFocus = data.CallerCalleeAllThreads;
                 data.FunctionsAllThreads = data.CallerCalleeAllThreads.GetFunctionList();
             }
-            DataColumn column1 = new DataColumn("ID", Type.GetType("System.String"));
-            DataColumn column2 = new DataColumn("OS_ID", Type.GetType("System.String"));
+            DataColumn idColumn = new DataColumn("ID", Type.GetType("System.String"));
+            DataColumn osIdColumn = new DataColumn("OS_ID", Type.GetType("System.String"));
 
             data.Threads = new DataTable();
-            data.Threads.Columns.Add(column1);
-            data.Threads.Columns.Add(column2);
+            data.Threads.Columns.Add(idColumn);
+            data.Threads.Columns.Add(osIdColumn);
             // Create an array for DataColumn objects.
             DataColumn[] columns = new DataColumn[2];
-            columns[0] = column1;
-            columns[1] = column2;
+            columns[0] = idColumn;
+            columns[1] = osIdColumn;
             // The primary key spans both columns, so Rows.Add throws if two rows have the same ID
             // and OS_ID pair.
             data.Threads.PrimaryKey = columns;
