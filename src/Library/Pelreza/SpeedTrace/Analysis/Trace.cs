@@ -51,7 +51,7 @@ namespace Pelreza.SpeedTrace.Analysis
 			}
 
 			long threadId;
-			Thread thread2;
+			Thread unnamedThread;
 
 #pragma warning disable 168
 			foreach (DataRow row in data.Threads.Rows)
@@ -64,10 +64,10 @@ namespace Pelreza.SpeedTrace.Analysis
 				// new thread with an empty name.
 				if (!_threadID2Thread.ContainsKey(threadId))
 				{
-					thread2 = new Thread();
-					_threadID2Thread[threadId] = thread2;
-					thread2.ID = threadId;
-					thread2.Name = "";
+					unnamedThread = new Thread();
+					_threadID2Thread[threadId] = unnamedThread;
+					unnamedThread.ID = threadId;
+					unnamedThread.Name = "";
 				}
 			}
 #pragma warning restore 168
