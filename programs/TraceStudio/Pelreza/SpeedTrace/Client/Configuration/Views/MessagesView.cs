@@ -180,7 +180,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
 				if (e.Row.Level == 0)
 				{
 					this.UpdateMessageCounters();
-					var list = new ArrayList();
+					var shownMessages = new ArrayList();
 					lock (_messages)
 					foreach (var msg in _messages)
 					{
@@ -191,7 +191,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
 						if (action != null)
 						{
 							if (toolStripButtonInfos.Checked)
-								list.Add(msg);
+								shownMessages.Add(msg);
 						}
 						else if (ev != null)
 						{
@@ -199,15 +199,15 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
 							// category are never listed, though UpdateMessageCounters counts them
 							// as warnings.
 							if (ev.Category == "Main" && toolStripButtonInfos.Checked)
-								list.Add(msg);
+								shownMessages.Add(msg);
 							else if (ev.Category == "Error" && toolStripButtonErrors.Checked)
-								list.Add(msg);
+								shownMessages.Add(msg);
 							else if (ev.Category == "Warning" && toolStripButtonWarnings.Checked)
-								list.Add(msg);
+								shownMessages.Add(msg);
 						}
 					}
 
-					e.Children = list;
+					e.Children = shownMessages;
 				}
 			}
 			catch
@@ -674,11 +674,11 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
 								// Format.
 								virtualTree1_GetCellData(tree, new GetCellDataEventArgs(row, col, cellData));
 
-								var v = cellData.Value;
+								var cellValue = cellData.Value;
 
-								if (v != null)
+								if (cellValue != null)
 								{
-									sb.Append(string.Format(cellData.Format, v));
+									sb.Append(string.Format(cellData.Format, cellValue));
 								}
 
 								// No ";" follows the last column, so a row has one fewer separator
