@@ -18,17 +18,17 @@ namespace HeapAnalysis
 			distribution.ToList().ForEach(delegate(KeyValuePair<int, int> pair)
 			{
 				int key = pair.Key;
-				int value = pair.Value;
-				weightedSum += key * value;
-				weightSum += value;
+				int weight = pair.Value;
+				weightedSum += key * weight;
+				weightSum += weight;
 			});
 			double weightedMean = weightedSum / weightSum;
 			double weightedVarianceSum = 0.0;
 			distribution.ToList().ForEach(delegate(KeyValuePair<int, int> pair)
 			{
 				int key = pair.Key;
-				int value = pair.Value;
-				weightedVarianceSum += Math.Pow(key - weightedMean, 2.0) * value;
+				int weight = pair.Value;
+				weightedVarianceSum += Math.Pow(key - weightedMean, 2.0) * weight;
 			});
 			// Uniform when the coefficient of variation is under 5 percent, e.g. keys 100 and 102
 			// with equal weights give mean 101, deviation 1, about 0.99 percent.
