@@ -194,11 +194,11 @@ namespace App
 			}
 		}
 
-		private void SetChildrenEnabled( Control aControl, bool val )
+		private void SetChildrenEnabled( Control aControl, bool enable )
 		{
 			foreach( Control ctrl in aControl.Controls )
 			{
-				if( val == false )
+				if( enable == false )
 				{
 					// Saves the state before disabling so a later enable restores it. Disabling
 					// twice in a row overwrites the saved value with false.
@@ -407,10 +407,10 @@ namespace App
 			decimal size = maxDepthNumeric.Value * portNumeric.Value;
 			if (size < 1024)
 			{
-                string str = SpeedTrace.Resources.GetString("NOT_ENOUGH_SPACE");
+                string warning = SpeedTrace.Resources.GetString("NOT_ENOUGH_SPACE");
                 int maxTestsPossible = MegabyteInBytes * (int)size / 20;
-				str += string.Format( SPACE_NEEDED_FIRST+ "{0}" + SPACE_NEEDED_SECOND, size, maxTestsPossible.ToString( "#,##0.#" ) );
-				LogWarning(str);
+				warning += string.Format( SPACE_NEEDED_FIRST+ "{0}" + SPACE_NEEDED_SECOND, size, maxTestsPossible.ToString( "#,##0.#" ) );
+				LogWarning(warning);
 			}
 			RefreshOutputEstimate();
 		}
