@@ -251,7 +251,7 @@ namespace App.Configuration {
                 // The old group is dropped once it is empty, or when the renamed group had no
                 // parent.
                 if (0 == oldGroup.Children.Count || isRootLayer) {
-                    bool v = layerGroups.Remove(oldName);
+                    bool removed = layerGroups.Remove(oldName);
                 }
             }
             if (null == nodeLayer && !node.Children.Contains(layer)) {
