@@ -463,8 +463,8 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 
         private void myTree_GetRowDropEffect(object sender, GetRowDropEffectEventArgs e)
         {
-            object o = e.Data.GetData(StringResources.DecodeString(53013));
-            Row[] dragItems = o as Row[];
+            object dragData = e.Data.GetData(StringResources.DecodeString(53013));
+            Row[] dragItems = dragData as Row[];
             // Tree rows and shell file names are checked one after the other. If both formats are
             // present, the file-name result overrides the row result.
             if (dragItems != null)
@@ -472,8 +472,8 @@ namespace Pelreza.SpeedTrace.Client.Configuration
                 ProcessInfralutionDragItems(e, dragItems);
             }
 
-            o = e.Data.GetData(StringResources.DecodeString(53090));
-            System.String[] dragItemFileNames = o as System.String[];
+            dragData = e.Data.GetData(StringResources.DecodeString(53090));
+            System.String[] dragItemFileNames = dragData as System.String[];
             if (dragItemFileNames != null)
             {
                 ProcessShellDragItems(e, dragItemFileNames);
@@ -551,15 +551,15 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 
         private void myTree_RowDrop(object sender, RowDropEventArgs e)
         {
-            object o = e.Data.GetData(StringResources.DecodeString(53013));
-            Row[] dragItems = o as Row[];
+            object dragData = e.Data.GetData(StringResources.DecodeString(53013));
+            Row[] dragItems = dragData as Row[];
             if (dragItems != null)
             {
                 ProcessRowDropInfralution(e, dragItems);
             }
 
-            o = e.Data.GetData(StringResources.DecodeString(53090));
-            System.String[] dragItemFileNames = o as System.String[];
+            dragData = e.Data.GetData(StringResources.DecodeString(53090));
+            System.String[] dragItemFileNames = dragData as System.String[];
             if (dragItemFileNames != null)
             {
                 ProcessRowDropFileNames(e, dragItemFileNames);
