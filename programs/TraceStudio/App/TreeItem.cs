@@ -112,13 +112,13 @@ namespace App
         /// <returns>The matching child, or null if none was found</returns>
         private TreeItem FindByParentGuid(string parentGuid)
         {
-            foreach (var o in Children)
+            foreach (var child in Children)
             {
                 // Compares by string value, so a null argument matches the first child whose
                 // ParentGuid is null.
-                if (o.ParentGuid == parentGuid)
+                if (child.ParentGuid == parentGuid)
                 {
-                    return o;
+                    return child;
                 }
             }
             return null;
