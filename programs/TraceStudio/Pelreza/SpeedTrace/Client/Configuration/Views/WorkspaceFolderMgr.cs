@@ -99,11 +99,11 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
 
             ProjectList = new List<WorkspaceProject>();
 
-            foreach (object o in folder.Children)
+            foreach (object child in folder.Children)
             {
-                if (o is ProjectNode)
+                if (child is ProjectNode)
                 {
-                    ProjectNode projectNode = o as ProjectNode;
+                    ProjectNode projectNode = child as ProjectNode;
                     var project = new WorkspaceProject(projectNode, rootPath);
                     ProjectList.Add(project);
                 }
