@@ -1553,9 +1553,9 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
             // Unload is enabled only when at least one assembly row is selected.
             this.unloadModuleToolStripMenuItem.Enabled = false;
 
-            foreach (object o in this.virtualTree1.SelectedItems)
+            foreach (object selectedItem in this.virtualTree1.SelectedItems)
             {
-                if (o is ModuleNode)
+                if (selectedItem is ModuleNode)
                 {
                     unloadModuleToolStripMenuItem.Enabled = true;
                     break;
