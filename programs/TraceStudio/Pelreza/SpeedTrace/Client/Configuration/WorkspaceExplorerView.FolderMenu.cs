@@ -204,9 +204,9 @@ namespace  Pelreza.SpeedTrace.Client.Configuration
 		private void toolStripMenuItemCutFolder_Click(object sender, EventArgs e)
 		{
 			_cutFolders.Clear();
-			foreach (var o in myTree.SelectedItems)
+			foreach (var selectedItem in myTree.SelectedItems)
 			{
-				var item = o as WorkspaceItem;
+				var item = selectedItem as WorkspaceItem;
 				if (item != null)
 				{
 					// IsDragging marks the item as cut until it is pasted, and UpdateRowData

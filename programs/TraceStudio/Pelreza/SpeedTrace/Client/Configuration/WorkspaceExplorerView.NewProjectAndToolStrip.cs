@@ -308,9 +308,9 @@ namespace Pelreza.SpeedTrace.Client.Configuration
         /// </summary>
         private void toolStripMenuItemReloadItem_Click(object sender, EventArgs e)
         {
-            foreach (object o in myTree.SelectedItems)
+            foreach (object selectedItem in myTree.SelectedItems)
             {
-                var p = o as WorkspaceItem;
+                var p = selectedItem as WorkspaceItem;
                 var tmp = p == null ? null : p.FullPath;
                 if (!string.IsNullOrEmpty(tmp))
                 {
