@@ -671,11 +671,11 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 				s = selectedWorkspace;
 				i++;
 
-				foreach (var o in st)
+				foreach (var workspacePath in st)
 				{
-					if (o.ToLower() != selectedWorkspace.ToLower())
+					if (workspacePath.ToLower() != selectedWorkspace.ToLower())
 					{
-						s = s + ";" + o;
+						s = s + ";" + workspacePath;
 					}
 					i++;
 					if (i > 5)
@@ -729,27 +729,27 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 			// removed from the tree, and the workspace file is saved only if it was selected.
 			if (DialogResult.Yes == res) // Save changes and close
 			{
-				foreach (var o in dlg.SelectedProjects)
+				foreach (var project in dlg.SelectedProjects)
 				{
-					WorkspaceItem proj = TreeRoot.FindNode(o.FullPath, o.Guid);
+					WorkspaceItem proj = TreeRoot.FindNode(project.FullPath, project.Guid);
 					if (proj != null)
 					{
 						proj.ResetModified();
 					}
 				}
 
-				foreach (var o in dlg.SelectedOutputs)
+				foreach (var output in dlg.SelectedOutputs)
 				{
-					WorkspaceItem proj = TreeRoot.FindNode(o.FullPath, o.Guid);
+					WorkspaceItem proj = TreeRoot.FindNode(output.FullPath, output.Guid);
 					if (proj != null)
 					{
 						proj.ResetModified();
 					}
 				}
 
-				foreach (var o in dlg.UnselectedOutputs)
+				foreach (var output in dlg.UnselectedOutputs)
 				{
-					WorkspaceItem outputFolder = TreeRoot.FindNode(o.FullPath, o.Guid);
+					WorkspaceItem outputFolder = TreeRoot.FindNode(output.FullPath, output.Guid);
 					if (outputFolder != null)
 					{
 						outputFolder.Remove();
@@ -767,9 +767,9 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 				// tree before closing.
 				List<ArchiveNode> createdArchives = new List<ArchiveNode>();
 				RecGetAllCreatedOutputs(TreeRoot, ref createdArchives);
-				foreach (var o in createdArchives)
+				foreach (var archive in createdArchives)
 				{
-					o.Remove();
+					archive.Remove();
 				}
 			}
 			else if (DialogResult.Cancel == res)    // Cancel closing
