@@ -20,34 +20,34 @@ namespace Pelreza.SpeedTrace.Migration
       // Versions are compared as exact strings, so "1.10" would not match "1.1".
       if (versionInfo.SchemaVersion == "1.1")
       {
-        TraceFilterV1_1.TraceFilter o = null;
+        TraceFilterV1_1.TraceFilter filter = null;
         XmlSerializer serializer = new XmlSerializer(typeof(TraceFilterV1_1.TraceFilter));
         // Only the BaseStream of the StreamReader is used, so the serializer works out the
         // encoding from the XML itself.
         StreamReader reader = new StreamReader(fileName);
-        o = (TraceFilterV1_1.TraceFilter)serializer.Deserialize(reader.BaseStream);
+        filter = (TraceFilterV1_1.TraceFilter)serializer.Deserialize(reader.BaseStream);
         reader.Close();
 
-        return ConvertTraceFilterV1_1(o);
+        return ConvertTraceFilterV1_1(filter);
       }
       else if (versionInfo.SchemaVersion == "1.2")
       {
-        TraceFilterV1_2.TraceFilter o = null;
+        TraceFilterV1_2.TraceFilter filter = null;
         XmlSerializer serializer = new XmlSerializer(typeof(TraceFilterV1_2.TraceFilter));
         StreamReader reader = new StreamReader(fileName);
-        o = (TraceFilterV1_2.TraceFilter)serializer.Deserialize(reader.BaseStream);
+        filter = (TraceFilterV1_2.TraceFilter)serializer.Deserialize(reader.BaseStream);
         reader.Close();
 
-        return ConvertTraceFilterV1_2(o);
+        return ConvertTraceFilterV1_2(filter);
       }
       else if (versionInfo.SchemaVersion == VersionInfo.LatestVersionOfTraceFilter)
       {
-        TraceFilterV1_3.TraceFilter o = null;
+        TraceFilterV1_3.TraceFilter filter = null;
         XmlSerializer serializer = new XmlSerializer(typeof(TraceFilterV1_3.TraceFilter));
         StreamReader reader = new StreamReader(fileName);
-        o = (TraceFilterV1_3.TraceFilter)serializer.Deserialize(reader.BaseStream);
+        filter = (TraceFilterV1_3.TraceFilter)serializer.Deserialize(reader.BaseStream);
         reader.Close();
-        return o;
+        return filter;
       }
       else
       {
