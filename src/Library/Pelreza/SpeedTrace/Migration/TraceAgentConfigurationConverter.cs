@@ -19,19 +19,19 @@ namespace Pelreza.SpeedTrace.Migration
       //check if latest configuration file
       if (versionInfo.SchemaVersion == LatestVersion)
       {
-        TraceAgentConfiguration o = null;
+        TraceAgentConfiguration configuration = null;
         XmlSerializer serializer = new XmlSerializer(typeof(TraceAgentConfiguration));
         try
         {
           StreamReader reader = new StreamReader(fileName, System.Text.Encoding.Default);
-          o = (TraceAgentConfiguration)serializer.Deserialize(reader.BaseStream);
+          configuration = (TraceAgentConfiguration)serializer.Deserialize(reader.BaseStream);
           reader.Close();
         }
         catch (XmlException e)
         {
           MessageBox.Show(e.Message);
         }
-        return o;
+        return configuration;
       }
       else
       {
