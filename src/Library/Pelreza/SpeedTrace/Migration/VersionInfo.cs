@@ -93,9 +93,9 @@ namespace Pelreza.SpeedTrace.Migration
     /// </summary>
     private static int ConvertVersionStringToInt(string productVersion)
     {
-      string[] v = productVersion.Split(new char[] { '.' });
+      string[] versionParts = productVersion.Split(new char[] { '.' });
 
-      return (Convert.ToInt32(v[0]) * 100 + Convert.ToInt32(v[1])) * 100 + Convert.ToInt32(v[2]);
+      return (Convert.ToInt32(versionParts[0]) * 100 + Convert.ToInt32(versionParts[1])) * 100 + Convert.ToInt32(versionParts[2]);
     }
 
     public static string GetProductVersion()
