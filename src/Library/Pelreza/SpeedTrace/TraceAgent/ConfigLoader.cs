@@ -29,14 +29,14 @@ namespace Pelreza.SpeedTrace.TraceAgent
         /// </summary>
         public static string ListWebSites()
         {
-            var list = new StringBuilder(WebSiteEntity.GetHeaderInfo()).Append('\n');
+            var table = new StringBuilder(WebSiteEntity.GetHeaderInfo()).Append('\n');
             using (var serverManager = new ServerManager())
             {
                 foreach (Site site in serverManager.Sites)
                 {
                     Application root = site.Applications.FirstOrDefault(a => a.Path == "/") ?? site.Applications.FirstOrDefault();
                     Binding binding = site.Bindings.FirstOrDefault();
-                    list.Append(new WebSiteEntity
+                    table.Append(new WebSiteEntity
                     {
                         AppPool = root?.ApplicationPoolName,
                         Path = root?.PhysicalPath,
@@ -48,17 +48,17 @@ namespace Pelreza.SpeedTrace.TraceAgent
                     }).Append('\n');
                 }
             }
-            return list.ToString();
+            return table.ToString();
         }
 
         public static string ListAppPools()
         {
-            var list = new StringBuilder(AppPoolEntity.GetHeaderInfo()).Append('\n');
+            var table = new StringBuilder(AppPoolEntity.GetHeaderInfo()).Append('\n');
             using (var serverManager = new ServerManager())
             {
                 foreach (ApplicationPool pool in serverManager.ApplicationPools)
                 {
-                    list.Append(new AppPoolEntity
+                    table.Append(new AppPoolEntity
                     {
                         Name = pool.Name,
                         AutoStart = pool.AutoStart,
@@ -68,7 +68,7 @@ namespace Pelreza.SpeedTrace.TraceAgent
                     }).Append('\n');
                 }
             }
-            return list.ToString();
+            return table.ToString();
         }
     }
 }
