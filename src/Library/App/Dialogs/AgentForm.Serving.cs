@@ -108,7 +108,7 @@ namespace App.Dialogs
         /// </summary>
         private static string ListClr4Processes()
         {
-            var list = new StringBuilder(ClrProcessInfo.GetHeaderInfo()).Append('\n');
+            var table = new StringBuilder(ClrProcessInfo.GetHeaderInfo()).Append('\n');
             foreach (Process process in Process.GetProcesses())
             {
                 try
@@ -117,7 +117,7 @@ namespace App.Dialogs
                         string.Equals(m.ModuleName, "clr.dll", StringComparison.OrdinalIgnoreCase) || string.Equals(m.ModuleName, "mscorlib.dll", StringComparison.OrdinalIgnoreCase));
                     if (clr == null)
                         continue;
-                    list.Append(new ClrProcessInfo
+                    table.Append(new ClrProcessInfo
                     {
                         Machine = Environment.MachineName,
                         ProcessId = process.Id,
@@ -133,7 +133,7 @@ namespace App.Dialogs
                     // a process that ended, or one this user may not read
                 }
             }
-            return list.ToString();
+            return table.ToString();
         }
 
         /// <summary>
