@@ -117,8 +117,8 @@ namespace ProcessMonitoring
 
                     foreach (var key in this.Series.Keys)
                     {
-                        var list = this.Series[key];
-                        list[i] = list[j];
+                        var samples = this.Series[key];
+                        samples[i] = samples[j];
                     }
                 }
             }
@@ -129,7 +129,7 @@ namespace ProcessMonitoring
             foreach (var key in this.Series.Keys)
             {
                 temp++;
-                var list = this.Series[key];
+                var samples = this.Series[key];
                 double value = 0;
                 switch (temp)
                 {
@@ -154,12 +154,12 @@ namespace ProcessMonitoring
                 if (value != 0)
                     Initialized = true;
 
-                lock (list)
+                lock (samples)
                 {
                     // The bounds check skips the write instead of throwing when a list is shorter
                     // than the timestamp buffer.
-                    if (CurrentIndex < list.Count)
-                        list[CurrentIndex] = value;
+                    if (CurrentIndex < samples.Count)
+                        samples[CurrentIndex] = value;
                 }
             }
 
