@@ -91,20 +91,20 @@ namespace Pelreza.RuntimeAnalyzer.Forms
             {
                 // IPStack and Stack are read as parallel lists. Index j in one must describe the
                 // same frame as index j in the other.
-                List<LocatorInfo> list = item.IPStack;
+                List<LocatorInfo> ipStack = item.IPStack;
                 List<FunctionInfo> stack = item.Stack;
 
                 // Some functions are coming from modules that we don't know about (they are unloaded/deleted etc..)
                 // In those cases Speedtrace tells us which module they belonged to (e.g. unknown*<module>)
                 // so we need to fix this up here.
-                for (int j = 0; j < list.Count; j++)
+                for (int j = 0; j < ipStack.Count; j++)
                 {
-                    FunctionInfo i = list[j].FunctionInfo;
+                    FunctionInfo i = ipStack[j].FunctionInfo;
                     if (i != null && i.HideInStackViewer == false && i.IsUnknownModule)
                     {
                         // The entry is replaced, not edited. The new locator keeps the function id
                         // and IL offset but takes its FunctionInfo from the matching Stack entry.
-                        list[j] = new LocatorInfo(list[j].FunctionID, list[j].ILOffset.ToString())
+                        ipStack[j] = new LocatorInfo(ipStack[j].FunctionID, ipStack[j].ILOffset.ToString())
                         {
                             FunctionInfo = stack[j]
                         };
@@ -141,16 +141,16 @@ namespace Pelreza.RuntimeAnalyzer.Forms
             // so we need to fix this up here.
             foreach (IStackInfo k in itemList)
             {
-                List<LocatorInfo> list = k.IPStack;
+                List<LocatorInfo> ipStack = k.IPStack;
                 List<FunctionInfo> stack = k.Stack;
 
-                for (int j = 0; j < list.Count; j++)
+                for (int j = 0; j < ipStack.Count; j++)
                 {
                     // Here the existing locator's FunctionInfo is overwritten in place. Frames
                     // without a FunctionInfo are left as they are.
-                    if (list[j].FunctionInfo != null && list[j].FunctionInfo.IsUnknownModule)
+                    if (ipStack[j].FunctionInfo != null && ipStack[j].FunctionInfo.IsUnknownModule)
                     {
-                        list[j].FunctionInfo = stack[j];
+                        ipStack[j].FunctionInfo = stack[j];
                     }
                 }
             }
