@@ -340,13 +340,13 @@ namespace Pelreza.SpeedTrace.Analysis
 		}
 
 
-		private static TraceOutput CloneOutput(TraceOutput o)
+		private static TraceOutput CloneOutput(TraceOutput source)
 		{
 			// An XML round trip gives a deep copy, so the merged output does not change the loaded
 			// trace; it then gets a new GUID to keep it distinct.
-			XmlSerializer mySerializer = new XmlSerializer(o.GetType());
+			XmlSerializer mySerializer = new XmlSerializer(source.GetType());
 			MemoryStream ms = new MemoryStream();
-			mySerializer.Serialize(ms, o);
+			mySerializer.Serialize(ms, source);
 			var pos = ms.Seek(0, SeekOrigin.Begin);
 			var output = mySerializer.Deserialize(ms) as TraceOutput;
 			ms.Close();
@@ -370,9 +370,9 @@ namespace Pelreza.SpeedTrace.Analysis
 
 			if (data == null)
 				return;
-			var list = TraceProcessorX.GetTpi(rootPath, output);
+			var profileInfo = TraceProcessorX.GetTpi(rootPath, output);
 			output.TraceItems.TraceStartTimeSpecified = true;
-			output.TraceItems.TraceStartTime = list.AbsoluteStartTime;
+			output.TraceItems.TraceStartTime = profileInfo.AbsoluteStartTime;
 
 			// Existing threads are keyed by ID so creation times can be added to them and missing
 			// threads added without duplicates.
