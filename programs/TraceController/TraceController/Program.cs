@@ -422,10 +422,10 @@ namespace TraceController
 
                             System.Diagnostics.Trace.WriteLine(String.Format(@"Looking at {0}:{1}, {2}, {3}", machine, procId, processName, processExe));
 
-                            int id2;
-                            if (Int32.TryParse(procId, out id2))
+                            int parsedId;
+                            if (Int32.TryParse(procId, out parsedId))
                             {
-                                if (id2 == id)
+                                if (parsedId == id)
                                 {
                                     outputFilename = processExe + "_" + id.ToString();
                                     System.Diagnostics.Trace.WriteLine("Using location " + outputFilename);
