@@ -194,16 +194,16 @@ namespace App.Configuration {
             // Level 0 lists the non-empty groups that match the filter; level 1 lists a group's
             // entries that match.
             if (0 == e.Row.Level) {
-                List<LayerGroup> list = new List<LayerGroup>(layerGroups.Values);
-                ArrayList visibleGroups = new ArrayList(list.FindAll(IsGroupVisible).ToArray());
+                List<LayerGroup> groups = new List<LayerGroup>(layerGroups.Values);
+                ArrayList visibleGroups = new ArrayList(groups.FindAll(IsGroupVisible).ToArray());
                 visibleGroups.Sort(sorter);
                 e.Children = visibleGroups;
             } else if (1 == e.Row.Level) {
                 LayerGroup group = e.Row.Item as LayerGroup;
                 if (null != group) {
-                    List<FilterEntry2> list = new List<FilterEntry2>(group.Children);
-                    list.Sort(sorter);
-                    e.Children=list.FindAll(delegate(FilterEntry2 item) { return IsItemVisible(item); });
+                    List<FilterEntry2> entries = new List<FilterEntry2>(group.Children);
+                    entries.Sort(sorter);
+                    e.Children=entries.FindAll(delegate(FilterEntry2 item) { return IsItemVisible(item); });
                 }
             }
         }
@@ -268,16 +268,16 @@ namespace App.Configuration {
         /// </summary>
         public override ArrayList VisibleItems {
             get {
-                ArrayList list = new ArrayList();
+                ArrayList visibleItems = new ArrayList();
                 List<LayerGroup> groups = new List<LayerGroup>(layerGroups.Values);
                 ArrayList nonEmptyGroups = new ArrayList(groups.FindAll(delegate(LayerGroup item) {
                     return item.Children.Count > 0;
                 }).ToArray());
                 nonEmptyGroups.Sort(sorter);
                 foreach (LayerGroup group in nonEmptyGroups) {
-                    list.AddRange(group.Children);
+                    visibleItems.AddRange(group.Children);
                 }
-                return list;
+                return visibleItems;
             }
         }
 
