@@ -268,22 +268,22 @@ namespace App.Configuration
         {
             get
             {
-                ArrayList list = new ArrayList();
+                ArrayList visibleItems = new ArrayList();
                 foreach (FilterEntry2 entry in this.Entries)
                 {
                     if (!(entry is PlaceholderEntry))
                     {
                         if (!string.IsNullOrEmpty(entry.FunctionPattern) || !string.IsNullOrEmpty(entry.ModulePath))
                         {
-                            list.Add(entry);
+                            visibleItems.Add(entry);
                         }
                     }
                 }
                 if (this.mode == NodeKind.Default)
                 {
-                    list.Add(this.summaryEntry);
+                    visibleItems.Add(this.summaryEntry);
                 }
-                return list;
+                return visibleItems;
             }
         }
 
@@ -294,16 +294,16 @@ namespace App.Configuration
         public void SetDataSource(ArrayList items)
         {
             this.filterTree.DataSource = items;
-            List<FilterEntry2> list = new List<FilterEntry2>();
+            List<FilterEntry2> entries = new List<FilterEntry2>();
             foreach (object item in items)
             {
                 FilterEntry2 entry = item as FilterEntry2;
                 if (entry != null)
                 {
-                    list.Add(entry);
+                    entries.Add(entry);
                 }
             }
-            this.LoadEntries(list, 1);
+            this.LoadEntries(entries, 1);
             this.RefreshTree();
         }
 
@@ -865,13 +865,13 @@ namespace App.Configuration
                 }
                 // The selection path is the parent (if any) followed by the item, matching the
                 // shape FindRow expects for one- and two-level rows.
-                ArrayList list = new ArrayList();
+                ArrayList rowPath = new ArrayList();
                 if (item.Parent != null)
                 {
-                    list.Add(item.Parent);
+                    rowPath.Add(item.Parent);
                 }
-                list.Add(item);
-                this.filterTree.BeginInvoke(new PathHandler(this.RefreshAsync), new object[] { list });
+                rowPath.Add(item);
+                this.filterTree.BeginInvoke(new PathHandler(this.RefreshAsync), new object[] { rowPath });
             }
             catch (Exception)
             {
@@ -1522,17 +1522,17 @@ namespace App.Configuration
         {
             try
             {
-                List<FilterEntry2> list = new List<FilterEntry2>();
+                List<FilterEntry2> keptEntries = new List<FilterEntry2>();
                 for (int i = 0; i < this.Entries.Count; i++)
                 {
                     FilterEntry2 item = this.Entries[i];
                     if (item.FunctionPattern != StringTable.ReadString(670))
                     {
-                        list.Add(item);
+                        keptEntries.Add(item);
                     }
                 }
                 this.Entries.Clear();
-                this.Entries.AddRange(list);
+                this.Entries.AddRange(keptEntries);
                 this.OnEntriesChanged();
             }
             catch (Exception)
@@ -1909,7 +1909,7 @@ namespace App.Configuration
         /// </summary>
         private void LoadProfileFilter(ProfileFilter filter, bool append)
         {
-            List<FilterEntry2> list = new List<FilterEntry2>();
+            List<FilterEntry2> entries = new List<FilterEntry2>();
             for (int i = 0; i < filter.ProfileFilterEntry.Length; i++)
             {
                 ProfileFilterProfileFilterEntry entry = filter.ProfileFilterEntry[i];
@@ -1979,7 +1979,7 @@ namespace App.Configuration
                             }
                         }
                         item.Index = i + 1;
-                        list.Add(item);
+                        entries.Add(item);
                     }
                 }
             }
@@ -1989,10 +1989,10 @@ namespace App.Configuration
             {
                 foreach (FilterEntry2 existing in this.Entries)
                 {
-                    list.Add(existing);
+                    entries.Add(existing);
                 }
             }
-            this.LoadEntries(list, 1);
+            this.LoadEntries(entries, 1);
             this.Layers.Sort();
             this.RefreshTree();
         }
@@ -2047,7 +2047,7 @@ namespace App.Configuration
         /// </summary>
         private void LoadTraceFilter(TraceFilter filter, bool append)
         {
-            List<FilterEntry2> list = new List<FilterEntry2>();
+            List<FilterEntry2> entries = new List<FilterEntry2>();
             for (int i = 0; i < filter.TraceFilterEntry.Length; i++)
             {
                 TraceFilterTraceFilterEntry entry = filter.TraceFilterEntry[i];
@@ -2062,16 +2062,16 @@ namespace App.Configuration
                 {
                     item.Group = 0;
                 }
-                list.Add(item);
+                entries.Add(item);
             }
             if (append)
             {
                 foreach (FilterEntry2 existing in this.Entries)
                 {
-                    list.Add(existing);
+                    entries.Add(existing);
                 }
             }
-            this.LoadEntries(list, 1);
+            this.LoadEntries(entries, 1);
             this.RefreshTree();
         }
 
