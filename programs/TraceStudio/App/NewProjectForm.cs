@@ -312,13 +312,13 @@ namespace App {
             if ( category== null) {
                 category= (ProjectTemplate)categoryTree.RootItem;
             }
-            var list = new List<ProjectTemplate>();
+            var templates = new List<ProjectTemplate>();
             // Only the root row gets children, so the template list is always flat. Templates
             // nested at any depth under the category are brought up to this single level.
             if (  e.Row.Level == 0) {
-                CollectTemplates(  category,  ref list);
+                CollectTemplates(  category,  ref templates);
             }
-            e.Children = list;
+            e.Children = templates;
         }
 
         /// <summary>
