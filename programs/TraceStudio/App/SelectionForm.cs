@@ -256,34 +256,34 @@ namespace App {
                 return result;
             }
             
-            private void CollectProjects(WorkspaceItem node, System.Collections.Generic.List<ProjectNode> list) {
+            private void CollectProjects(WorkspaceItem node, System.Collections.Generic.List<ProjectNode> modifiedProjects) {
                 if (node is ProjectNode) {
                     ProjectNode project = (node as ProjectNode);
-                    if (list.Contains(project)) {
+                    if (modifiedProjects.Contains(project)) {
                         return;
                     }
                     if ((project.ProjectModified == true)) {
-                        list.Add(project);
+                        modifiedProjects.Add(project);
                     }
                 }
                 foreach (WorkspaceItem child in node.Children) {
-                    this.CollectProjects(child, list);
+                    this.CollectProjects(child, modifiedProjects);
                 }
                 return;
             }
             
-            private void CollectOutputs(WorkspaceItem node, System.Collections.Generic.List<ArchiveNode> list) {
+            private void CollectOutputs(WorkspaceItem node, System.Collections.Generic.List<ArchiveNode> outputs) {
                 if (node is ArchiveNode) {
                     ArchiveNode output = (node as ArchiveNode);
-                    if (list.Contains(output)) {
+                    if (outputs.Contains(output)) {
                         return;
                     }
                     if ((output.IsExcluded == false)) {
-                        list.Add(output);
+                        outputs.Add(output);
                     }
                 }
                 foreach (WorkspaceItem child in node.Children) {
-                    this.CollectOutputs(child, list);
+                    this.CollectOutputs(child, outputs);
                 }
                 return;
             }
