@@ -83,22 +83,22 @@ namespace Launcher
                 {
                     //message is opening workspace
                     string w = SpeedTraceConfiguration.WorkspaceFiles;
-                    string[] list = w.Split(';', '|');
+                    string[] recentWorkspaces = w.Split(';', '|');
                     w = arg;
                     int count=0;
-                    if (5 < list.Length)
+                    if (5 < recentWorkspaces.Length)
                     {
                         count = 5;
                     }
                     else
                     {
-                        count = list.Length;
+                        count = recentWorkspaces.Length;
                     }
                     for (int i = 0; i < count; i++)
                     {
-                        if (list[i].ToLower() != arg.ToLower())
+                        if (recentWorkspaces[i].ToLower() != arg.ToLower())
                         {
-                            w += ";" + list[i];
+                            w += ";" + recentWorkspaces[i];
                         }
                     }
                     if (File.Exists(arg))
