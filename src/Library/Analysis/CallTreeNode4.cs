@@ -44,8 +44,8 @@ namespace Analysis
                 {
                     // The same divisor is used in ToString, so ticks are shown in the same unit in
                     // both places.
-                    int num = 0x249f00;
-                    return string.Format("Thread {0} - {1}, Total: {2}, Own: {3}", new object[] { this.ThreadId, this.LocatorInfo.FunctionInfo?.ClassName + "." + this.LocatorInfo.FunctionInfo?.FunctionName, this.ClockTotalTime / num, this.ClockTime / num });
+                    int tickDivisor = 0x249f00;
+                    return string.Format("Thread {0} - {1}, Total: {2}, Own: {3}", new object[] { this.ThreadId, this.LocatorInfo.FunctionInfo?.ClassName + "." + this.LocatorInfo.FunctionInfo?.FunctionName, this.ClockTotalTime / tickDivisor, this.ClockTime / tickDivisor });
                 }
                 return string.Format("Thread {0} - no li - {1}", this.ThreadId, base.ToString());
             }
@@ -127,11 +127,11 @@ namespace Analysis
                 {
                     return this.childrenCache;
                 }
-                foreach (object obj2 in this.LocatorInfo2ChildNodes.Values)
+                foreach (object childValue in this.LocatorInfo2ChildNodes.Values)
                 {
                     // Values that are not CallTreeNode4 are added as null entries, so callers that
                     // walk Children can receive nulls.
-                    CallTreeNode4 item = obj2 as CallTreeNode4;
+                    CallTreeNode4 item = childValue as CallTreeNode4;
                     this.childrenCache.Add(item);
                 }
                 return this.childrenCache;
@@ -140,20 +140,20 @@ namespace Analysis
 
         internal long CountNodes()
         {
-            long num = 1L;
+            long nodeCount = 1L;
             if (this.Children == null)
             {
-                return num;
+                return nodeCount;
             }
             using (List<CallTreeNode4>.Enumerator enumerator = this.Children.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
                     CallTreeNode4 current = enumerator.Current;
-                    num += current.CountNodes();
+                    nodeCount += current.CountNodes();
                 }
             }
-            return num;
+            return nodeCount;
         }
 
         internal void CollectMatchingNodes(List<CallTreeNode4> e)
@@ -233,38 +233,38 @@ namespace Analysis
         private void CopyChildren(bool e, string m, CallTreeNode4 p, bool s, bool v = false, RtaProgressInfo x = null)
         {
             FunctionInfo functionInfo = ((this.LocatorInfo != null) ? this.LocatorInfo.FunctionInfo : null);
-            bool flag = true;
-            bool flag2 = false;
+            bool nodeUnmatched = true;
+            bool isFiltering = false;
             if (m != "*")
             {
                 if (!string.IsNullOrEmpty(m))
                 {
                     m = m.ToLower();
-                    flag2 = true;
-                    // When the node being copied matches the pattern, flag becomes false, and then
+                    isFiltering = true;
+                    // When the node being copied matches the pattern, nodeUnmatched becomes false, and then
                     // every child with a FunctionInfo is copied, even a child that does not match.
-                    flag = (functionInfo != null) && !Utility.IsMatch(m, (functionInfo.MethodNameWithoutArgs != null) ? functionInfo.MethodNameWithoutArgs.ToLower() : null);
+                    nodeUnmatched = (functionInfo != null) && !Utility.IsMatch(m, (functionInfo.MethodNameWithoutArgs != null) ? functionInfo.MethodNameWithoutArgs.ToLower() : null);
                 }
             }
             foreach (KeyValuePair<object, IParentTreeNode> pair in this.LocatorInfo2ChildNodes)
             {
                 KeyValuePair<object, IParentTreeNode> keyValuePair = pair;
-                bool flag3 = false;
+                bool childUnmatched = false;
                 CallTreeNode4 key = keyValuePair.Value as CallTreeNode4;
                 functionInfo = key?.LocatorInfo?.FunctionInfo;
-                if (flag2)
+                if (isFiltering)
                 {
-                    flag3 = functionInfo != null ? !Utility.IsMatch(m, (functionInfo.MethodNameWithoutArgs != null) ? functionInfo.MethodNameWithoutArgs.ToLower() : null) : false;
+                    childUnmatched = functionInfo != null ? !Utility.IsMatch(m, (functionInfo.MethodNameWithoutArgs != null) ? functionInfo.MethodNameWithoutArgs.ToLower() : null) : false;
                 }
                 // A child with Id 0 is always copied, even when it has no FunctionInfo.
-                if (((functionInfo != null) && (!flag3 || !flag)) || key.Id == 0)
+                if (((functionInfo != null) && (!childUnmatched || !nodeUnmatched)) || key.Id == 0)
                 {
                     CallTreeNode4 target = key.CopyNode(true, e, m, s, v, x);
                     p.MergeNode(target, true, false, true, s);
                 }
                 else
                 {
-                    if ((flag3 && flag2))
+                    if ((childUnmatched && isFiltering))
                     {
                         p.OwnClockTime += key.OwnClockTime;
                         p.OwnCpuTime += key.OwnCpuTime;
@@ -280,8 +280,8 @@ namespace Analysis
         {
             if (this.LocatorInfo != null)
             {
-                int num = 0x249f00;
-                return string.Format("Thread {0} - {1}, Total: {2}, Own: {3}", new object[] { this.ThreadId, this.LocatorInfo.FunctionInfo?.FunctionName, this.ClockTotalTime / num, this.ClockTime / num });
+                int tickDivisor = 0x249f00;
+                return string.Format("Thread {0} - {1}, Total: {2}, Own: {3}", new object[] { this.ThreadId, this.LocatorInfo.FunctionInfo?.FunctionName, this.ClockTotalTime / tickDivisor, this.ClockTime / tickDivisor });
             }
             return string.Format("Thread {0} - no li - {1}", this.ThreadId, base.ToString());
         }
@@ -372,12 +372,12 @@ namespace Analysis
         {
             get
             {
-                long num2 = (this.CpuTime >= 0L) ? this.CpuTime : 0L;
+                long time = (this.CpuTime >= 0L) ? this.CpuTime : 0L;
                 if (this.ReferenceNode == null)
                 {
-                    return num2;
+                    return time;
                 }
-                return (num2 - this.ReferenceNode.CpuTime);
+                return (time - this.ReferenceNode.CpuTime);
             }
         }
 
@@ -385,13 +385,13 @@ namespace Analysis
         {
             get
             {
-                double num2 = this.CpuTimeDifference;
+                double difference = this.CpuTimeDifference;
                 if (this.ReferenceNode == null)
                 {
                     return double.NaN;
                 }
                 // A reference time of 0 gives infinity or NaN, and no reference gives NaN.
-                return ((100.0 * num2) / ((double)this.ReferenceNode.CpuTime));
+                return ((100.0 * difference) / ((double)this.ReferenceNode.CpuTime));
             }
         }
 
@@ -411,12 +411,12 @@ namespace Analysis
         {
             get
             {
-                long num2 = (this.ClockTime >= 0L) ? this.ClockTime : 0L;
+                long time = (this.ClockTime >= 0L) ? this.ClockTime : 0L;
                 if (this.ReferenceNode == null)
                 {
-                    return num2;
+                    return time;
                 }
-                return (num2 - this.ReferenceNode.ClockTime);
+                return (time - this.ReferenceNode.ClockTime);
             }
         }
 
@@ -424,12 +424,12 @@ namespace Analysis
         {
             get
             {
-                double num2 = this.ClockTimeDifference;
+                double difference = this.ClockTimeDifference;
                 if (this.ReferenceNode == null)
                 {
                     return double.NaN;
                 }
-                return ((100.0 * num2) / ((double)this.ReferenceNode.ClockTime));
+                return ((100.0 * difference) / ((double)this.ReferenceNode.ClockTime));
             }
         }
 
@@ -449,12 +449,12 @@ namespace Analysis
         {
             get
             {
-                long num2 = (this.CpuTotalTime >= 0L) ? this.CpuTotalTime : 0L;
+                long time = (this.CpuTotalTime >= 0L) ? this.CpuTotalTime : 0L;
                 if (this.ReferenceNode == null)
                 {
-                    return num2;
+                    return time;
                 }
-                return (num2 - this.ReferenceNode.CpuTotalTime);
+                return (time - this.ReferenceNode.CpuTotalTime);
             }
         }
 
@@ -462,12 +462,12 @@ namespace Analysis
         {
             get
             {
-                double num2 = this.CpuTotalTimeDifference;
+                double difference = this.CpuTotalTimeDifference;
                 if (this.ReferenceNode == null)
                 {
                     return double.NaN;
                 }
-                return ((100.0 * num2) / ((double)this.ReferenceNode.CpuTotalTime));
+                return ((100.0 * difference) / ((double)this.ReferenceNode.CpuTotalTime));
             }
         }
 
@@ -484,8 +484,8 @@ namespace Analysis
                 {
                     return this.EffectiveCpuTotalTime;
                 }
-                bool flag = (this.LocatorInfo == null) || this.LocatorInfo.IsNativeCode;
-                if ((this.CpuTotalTime != 0L) || !((this is FunctionRowItem) || flag))
+                bool isNativeCode = (this.LocatorInfo == null) || this.LocatorInfo.IsNativeCode;
+                if ((this.CpuTotalTime != 0L) || !((this is FunctionRowItem) || isNativeCode))
                 {
                     return (this.CpuTotalTime - this.ReferenceNode.CpuTotalTime);
                 }
@@ -497,8 +497,8 @@ namespace Analysis
         {
             get
             {
-                bool flag = (this.LocatorInfo == null) || this.LocatorInfo.IsNativeCode;
-                if ((this.CpuTotalTime != 0L) || !((this is FunctionRowItem) || flag))
+                bool isNativeCode = (this.LocatorInfo == null) || this.LocatorInfo.IsNativeCode;
+                if ((this.CpuTotalTime != 0L) || !((this is FunctionRowItem) || isNativeCode))
                 {
                     return this.CpuTotalTime;
                 }
@@ -522,12 +522,12 @@ namespace Analysis
         {
             get
             {
-                long num2 = (this.ClockTotalTime >= 0L) ? this.ClockTotalTime : 0L;
+                long time = (this.ClockTotalTime >= 0L) ? this.ClockTotalTime : 0L;
                 if (this.ReferenceNode == null)
                 {
-                    return num2;
+                    return time;
                 }
-                return (num2 - this.ReferenceNode.ClockTotalTime);
+                return (time - this.ReferenceNode.ClockTotalTime);
             }
         }
 
@@ -535,12 +535,12 @@ namespace Analysis
         {
             get
             {
-                double num2 = this.ClockTotalTimeDifference;
+                double difference = this.ClockTotalTimeDifference;
                 if (this.ReferenceNode == null)
                 {
                     return double.NaN;
                 }
-                return ((100.0 * num2) / ((double)this.ReferenceNode.ClockTotalTime));
+                return ((100.0 * difference) / ((double)this.ReferenceNode.ClockTotalTime));
             }
         }
 
@@ -552,8 +552,8 @@ namespace Analysis
                 {
                     return this.EffectiveClockTotalTime;
                 }
-                bool flag = (this.LocatorInfo == null) || this.LocatorInfo.IsNativeCode;
-                if ((this.ClockTotalTime != 0L) || !((this is FunctionRowItem) || flag))
+                bool isNativeCode = (this.LocatorInfo == null) || this.LocatorInfo.IsNativeCode;
+                if ((this.ClockTotalTime != 0L) || !((this is FunctionRowItem) || isNativeCode))
                 {
                     return (this.ClockTotalTime - this.ReferenceNode.ClockTotalTime);
                 }
@@ -565,8 +565,8 @@ namespace Analysis
         {
             get
             {
-                bool flag = (this.LocatorInfo == null) || this.LocatorInfo.IsNativeCode;
-                if ((this.ClockTotalTime != 0L) || !((this is FunctionRowItem) || flag))
+                bool isNativeCode = (this.LocatorInfo == null) || this.LocatorInfo.IsNativeCode;
+                if ((this.ClockTotalTime != 0L) || !((this is FunctionRowItem) || isNativeCode))
                 {
                     return this.ClockTotalTime;
                 }
@@ -590,12 +590,12 @@ namespace Analysis
         {
             get
             {
-                long num2 = (this.OwnCpuTime >= 0L) ? this.OwnCpuTime : 0L;
+                long time = (this.OwnCpuTime >= 0L) ? this.OwnCpuTime : 0L;
                 if (this.ReferenceNode == null)
                 {
-                    return num2;
+                    return time;
                 }
-                return (num2 - this.ReferenceNode.OwnCpuTime);
+                return (time - this.ReferenceNode.OwnCpuTime);
             }
         }
 
@@ -603,12 +603,12 @@ namespace Analysis
         {
             get
             {
-                double num2 = this.OwnCpuTimeDifference;
+                double difference = this.OwnCpuTimeDifference;
                 if (this.ReferenceNode == null)
                 {
                     return double.NaN;
                 }
-                return ((100.0 * num2) / ((double)this.ReferenceNode.OwnCpuTime));
+                return ((100.0 * difference) / ((double)this.ReferenceNode.OwnCpuTime));
             }
         }
 
@@ -628,12 +628,12 @@ namespace Analysis
         {
             get
             {
-                long num2 = (this.OwnClockTime >= 0L) ? this.OwnClockTime : 0L;
+                long time = (this.OwnClockTime >= 0L) ? this.OwnClockTime : 0L;
                 if (this.ReferenceNode == null)
                 {
-                    return num2;
+                    return time;
                 }
-                return (num2 - this.ReferenceNode.OwnClockTime);
+                return (time - this.ReferenceNode.OwnClockTime);
             }
         }
 
@@ -641,12 +641,12 @@ namespace Analysis
         {
             get
             {
-                double num2 = this.OwnClockTimeDifference;
+                double difference = this.OwnClockTimeDifference;
                 if (this.ReferenceNode == null)
                 {
                     return double.NaN;
                 }
-                return ((100.0 * num2) / ((double)this.ReferenceNode.OwnClockTime));
+                return ((100.0 * difference) / ((double)this.ReferenceNode.OwnClockTime));
             }
         }
 
@@ -729,7 +729,7 @@ namespace Analysis
                 // This removes the node from the cached Children list only. The
                 // LocatorInfo2ChildNodes map keeps the entry, so the next rebuild of Children
                 // brings it back.
-                bool flag = this.Children.Remove(e);
+                bool removed = this.Children.Remove(e);
             });
         }
 
@@ -942,15 +942,15 @@ namespace Analysis
         /// </summary>
         private void MergeNodeCore(CallTreeNode4 e, bool m = false, bool p = false, bool s = true, bool v = true)
         {
-            object obj2;
+            object functionInfo;
             CallTreeNode4 local = e;
             IParentTreeNode db = null;
             object key = e.LocatorInfo;
             long threadId = e.ThreadId;
             if (!v)
             {
-                obj2 = e.LocatorInfo?.FunctionInfo;
-                key = new ThreadFunctionInfo(threadId, obj2 as FunctionInfo);
+                functionInfo = e.LocatorInfo?.FunctionInfo;
+                key = new ThreadFunctionInfo(threadId, functionInfo as FunctionInfo);
             }
             else
             {
@@ -996,19 +996,19 @@ namespace Analysis
         public void Accept(CallTreeReference reference)
         {
             CallTreeNode4 node = null;
-            bool flag = false;
+            bool found = false;
             foreach (KeyValuePair<object, IParentTreeNode> pair in this.LocatorInfo2ChildNodes)
             {
                 KeyValuePair<object, IParentTreeNode> keyValuePair = pair;
                 LocatorInfo key = keyValuePair.Key as LocatorInfo;
                 if ((reference.LocatorInfo != null) && ((key != null) && key.FunctionInfo.EqualsTo(reference.LocatorInfo.FunctionInfo)))
                 {
-                    flag = true;
+                    found = true;
                     node = keyValuePair.Value as ThreadSummaryNode;
                     break;
                 }
             }
-            if (!flag)
+            if (!found)
             {
                 node = new ThreadSummaryNode
                 {
@@ -1037,8 +1037,8 @@ namespace Analysis
                 {
                     ReferredNode = reference.ReferredNode
                 };
-                CallTreeNode4 local3 = item.ReferredNode;
-                local3.ReferenceNode = reference.ReferredNode?.ReferenceNode;
+                CallTreeNode4 referredNode = item.ReferredNode;
+                referredNode.ReferenceNode = reference.ReferredNode?.ReferenceNode;
                 node?.AddChild(item);
             }
             if (node != null)
