@@ -23,10 +23,10 @@ namespace Analysis
 				collectContext.Owner = this;
 				int key = 0;
 				List<IRootSiteStat> rootSiteStats;
-				object obj = allocationData.Names;
+				object namesLock = allocationData.Names;
 				// The names collection is the lock object, so the lookup cannot run while another
 				// thread that locks the same collection is changing it.
-				lock (obj)
+				lock (namesLock)
 				{
 					key = allocationData.Names.FirstOrDefault(MatchesTypeName).Key;
 				}
@@ -315,7 +315,7 @@ namespace Analysis
 			}
 			// The dictionary details tab only applies to a single selected dictionary object, and
 			// only once bucket distributions have been gathered.
-			bool flag = selectedTypeName.StartsWith("System.Collections.Generic.Dictionary<") && allocationData.DictionaryObjectAddress2BucketDistribution.Count > 0 && ThreadTree.SelectedItem != null && ThreadTree.SelectedItems.Count == 1;
+			bool showDictionaryDetails = selectedTypeName.StartsWith("System.Collections.Generic.Dictionary<") && allocationData.DictionaryObjectAddress2BucketDistribution.Count > 0 && ThreadTree.SelectedItem != null && ThreadTree.SelectedItems.Count == 1;
 			if (!string.IsNullOrEmpty(selectedTypeName))
 			{
 				collapsiblePanel.Text = "Details (" + selectedTypeName + ")";
@@ -324,7 +324,7 @@ namespace Analysis
 				// only its node changes.
 				if (!detailsTabs.Controls.Contains(detailsTab2))
 				{
-					if (flag && simpleNode != null)
+					if (showDictionaryDetails && simpleNode != null)
 					{
 						referenceDetails = new ReferenceDetailsControl(host, allocationData)
 						{
@@ -346,7 +346,7 @@ namespace Analysis
 			}
 			// In every other case the details tab and its host are removed, so old dictionary data
 			// is not left showing.
-			if (!flag)
+			if (!showDictionaryDetails)
 			{
 				ClearDetailsPanel();
 			}

@@ -185,9 +185,9 @@ namespace Analysis
 			{
 				List<ISimpleNode> list = new List<ISimpleNode>();
 				List<ISimpleNode> sitePath = Owner.analysisSession.GetRootSite(stat.SiteId).TypeRefPath;
-				for (int num = 0; num < pendingNodes.Count; num++)
+				for (int index = 0; index < pendingNodes.Count; index++)
 				{
-					ISimpleNode simpleNode = pendingNodes[num];
+					ISimpleNode simpleNode = pendingNodes[index];
 					if (!simpleNode.HasEqualPath(sitePath, int.MaxValue))
 					{
 						// Nodes that don't match still count as processed, so progress across all
@@ -250,85 +250,85 @@ namespace Analysis
 
 			internal int CompareByAllocationIndex(ISimpleNode e, ISimpleNode m)
 			{
-				AllocationSiteRef value;
-				Owner.allocationData.rootSummary.TryGetValue((long)e.ObjectAddress, out value);
-				AllocationSiteRef value2;
-				Owner.allocationData.rootSummary.TryGetValue((long)m.ObjectAddress, out value2);
-				int num = 0;
+				AllocationSiteRef first;
+				Owner.allocationData.rootSummary.TryGetValue((long)e.ObjectAddress, out first);
+				AllocationSiteRef second;
+				Owner.allocationData.rootSummary.TryGetValue((long)m.ObjectAddress, out second);
+				int firstIndex = 0;
 				// A node with no allocation record keeps index 0 here, but the null checks below
 				// decide its order first.
-				if (value != null)
+				if (first != null)
 				{
-					num = value.AllocationIndex;
+					firstIndex = first.AllocationIndex;
 				}
-				int num2 = 0;
-				if (value2 != null)
+				int secondIndex = 0;
+				if (second != null)
 				{
-					num2 = value2.AllocationIndex;
+					secondIndex = second.AllocationIndex;
 				}
-				if (value == null && value2 == null)
+				if (first == null && second == null)
 				{
 					return 0;
 				}
 				// A missing record always sorts after a present one. The result isn't multiplied
 				// by direction, so these nodes stay last in both sort orders.
-				if (value == null)
+				if (first == null)
 				{
 					return 1;
 				}
-				if (value2 == null)
+				if (second == null)
 				{
 					return -1;
 				}
-				if (num == num2)
+				if (firstIndex == secondIndex)
 				{
 					// Equal keys fall back to the larger size first, whatever the direction.
 					return Math.Sign((long)e.Size - (long)m.Size) * -1;
 				}
 				// Widening to long before subtracting keeps the difference from overflowing int.
-				return Math.Sign((long)num - (long)num2) * direction;
+				return Math.Sign((long)firstIndex - (long)secondIndex) * direction;
 			}
 
 			internal int CompareByBucketDistribution(ISimpleNode e, ISimpleNode m)
 			{
-				int num = 0;
-				int num2 = 0;
+				int firstWarning = 0;
+				int secondWarning = 0;
 				// Without distribution data, every pair ties and the size tie-break decides the
 				// order.
 				if (Owner.allocationData?.DictionaryObjectAddress2BucketDistribution != null)
 				{
-					num = Owner.GetDistributionWarning(e.ObjectAddress);
-					num2 = Owner.GetDistributionWarning(m.ObjectAddress);
+					firstWarning = Owner.GetDistributionWarning(e.ObjectAddress);
+					secondWarning = Owner.GetDistributionWarning(m.ObjectAddress);
 				}
-				if (num == num2)
+				if (firstWarning == secondWarning)
 				{
 					return Math.Sign((long)e.Size - (long)m.Size) * -1;
 				}
-				return Math.Sign((long)num - (long)num2) * direction;
+				return Math.Sign((long)firstWarning - (long)secondWarning) * direction;
 			}
 
 			internal int CompareByEventHandlerRooting(ISimpleNode e, ISimpleNode m)
 			{
-				int num = 0;
-				int num2 = 0;
+				int firstRooted = 0;
+				int secondRooted = 0;
 				// Rooted objects score 1 and others 0, so ascending order puts unrooted objects
 				// first.
 				if (Owner.allocationData?.EventHandlerRootedObjects != null)
 				{
 					if (Owner.allocationData.EventHandlerRootedObjects.Contains(e.ObjectAddress))
 					{
-						num = 1;
+						firstRooted = 1;
 					}
 					if (Owner.allocationData.EventHandlerRootedObjects.Contains(m.ObjectAddress))
 					{
-						num2 = 1;
+						secondRooted = 1;
 					}
 				}
-				if (num == num2)
+				if (firstRooted == secondRooted)
 				{
 					return Math.Sign((long)e.Size - (long)m.Size) * -1;
 				}
-				return Math.Sign(num - num2) * direction;
+				return Math.Sign(firstRooted - secondRooted) * direction;
 			}
 
 			internal int CompareByGeneration(ISimpleNode e, ISimpleNode m)
@@ -337,15 +337,15 @@ namespace Analysis
 				Owner.allocationData.rootSummary.TryGetValue((long)e.ObjectAddress, out first);
 				AllocationSiteRef second;
 				Owner.allocationData.rootSummary.TryGetValue((long)m.ObjectAddress, out second);
-				int num = 0;
+				int firstGeneration = 0;
 				if (first != null)
 				{
-					num = first.Generation;
+					firstGeneration = first.Generation;
 				}
-				int num2 = 0;
+				int secondGeneration = 0;
 				if (second != null)
 				{
-					num2 = second.Generation;
+					secondGeneration = second.Generation;
 				}
 				if (first == null && second == null)
 				{
@@ -359,11 +359,11 @@ namespace Analysis
 				{
 					return -1;
 				}
-				if (num == num2)
+				if (firstGeneration == secondGeneration)
 				{
 					return Math.Sign((long)e.Size - (long)m.Size) * -1;
 				}
-				return Math.Sign((long)num - (long)num2) * direction;
+				return Math.Sign((long)firstGeneration - (long)secondGeneration) * direction;
 			}
 
 			/// <summary>
@@ -375,15 +375,15 @@ namespace Analysis
 				Owner.allocationData.rootSummary.TryGetValue((long)e.ObjectAddress, out first);
 				AllocationSiteRef second;
 				Owner.allocationData.rootSummary.TryGetValue((long)m.ObjectAddress, out second);
-				int num = 0;
+				int firstTime = 0;
 				if (first != null)
 				{
-					num = Owner.host.UserEventMarksProvider.GetRelativeTimeToLastSnapshot(first.TickCount);
+					firstTime = Owner.host.UserEventMarksProvider.GetRelativeTimeToLastSnapshot(first.TickCount);
 				}
-				int num2 = 0;
+				int secondTime = 0;
 				if (second != null)
 				{
-					num2 = Owner.host.UserEventMarksProvider.GetRelativeTimeToLastSnapshot(second.TickCount);
+					secondTime = Owner.host.UserEventMarksProvider.GetRelativeTimeToLastSnapshot(second.TickCount);
 				}
 				if (first == null && second == null)
 				{
@@ -397,7 +397,7 @@ namespace Analysis
 				{
 					return -1;
 				}
-				return Math.Sign((long)num - (long)num2) * direction;
+				return Math.Sign((long)firstTime - (long)secondTime) * direction;
 			}
 
 			internal int CompareByObjectAddress(ISimpleNode e, ISimpleNode m)

@@ -156,20 +156,20 @@ namespace Analysis
     /// </summary>
     private void MergeBaselineTypes(List<TypeStatistics> baseline)
     {
-      Dictionary<string, TypeStatistics> dictionary =
+      Dictionary<string, TypeStatistics> statsByTypeName =
         new Dictionary<string, TypeStatistics>();
       foreach (TypeStatistics stats in this.filteredTypes)
       {
         // A later entry with the same type name overwrites an earlier one, so only the last
         // duplicate receives the baseline.
-        dictionary[stats.TypeName] = stats;
+        statsByTypeName[stats.TypeName] = stats;
       }
 
       List<TypeStatistics> list = new List<TypeStatistics>();
       foreach (TypeStatistics baselineStats in baseline)
       {
         TypeStatistics existing;
-        if (dictionary.TryGetValue(baselineStats.TypeName, out existing))
+        if (statsByTypeName.TryGetValue(baselineStats.TypeName, out existing))
         {
           existing.Baseline = baselineStats;
           // Matched rows are updated in place and not appended again, so the list gains only
@@ -256,13 +256,13 @@ namespace Analysis
     {
       // Packs the two capture flags into a bit value (roots 2, stacks 4); e.g. both on gives 6,
       // and an unchanged value skips the relayout.
-      int num = (options.CaptureGcRoots ? 2 : 0) + (options.CaptureManagedAllocationStacks ? 4 : 0);
-      if (num == this.layoutFlags)
+      int newLayoutFlags = (options.CaptureGcRoots ? 2 : 0) + (options.CaptureManagedAllocationStacks ? 4 : 0);
+      if (newLayoutFlags == this.layoutFlags)
       {
         return;
       }
 
-      this.layoutFlags = num;
+      this.layoutFlags = newLayoutFlags;
       ToolStripContentPanel contentPanel = this.mainContainer.ContentPanel;
       ControlUtilities.Suspend(contentPanel);
       // The collapsed height is taken once, from the first layout, as half the panel height; later
@@ -329,10 +329,10 @@ namespace Analysis
     internal void ResetState()
     {
       // The cache may not exist yet, so it is cleared only when present.
-      Dictionary<long, long> dictionary = this.loadedCache;
-      if (dictionary != null)
+      Dictionary<long, long> loadedCache = this.loadedCache;
+      if (loadedCache != null)
       {
-        dictionary.Clear();
+        loadedCache.Clear();
       }
 
       this.ReleaseCacheFile();
