@@ -642,36 +642,36 @@ private void virtualTreeExPerformanceContributors_GetCellData(object sender, Get
                         break;
 
                     case "columnDeltaClockTimePercentage":
-                        double value1 = item.OwnTimeDeltaPercent;
+                        double deltaPercent = item.OwnTimeDeltaPercent;
 
-                        e.CellData.Value = value1;
+                        e.CellData.Value = deltaPercent;
                         e.CellData.Format = "{0:N2}";
 
-                        ApplyValueStyle(e.CellData, value1);
+                        ApplyValueStyle(e.CellData, deltaPercent);
 
                         break;
 
                     case "columnNumberOfCalls":
-                        long value2 = item.numberOfCalls;
-                        e.CellData.Value = value2;
+                        long callCount = item.numberOfCalls;
+                        e.CellData.Value = callCount;
                         e.CellData.Format = "{0:N0}";
                         break;
 
                     case "columnDeltaNumberOfCalls":
-                        long value3 = item.NumberOfCallsDelta;
-                        e.CellData.Value = value3;
+                        long callCountDelta = item.NumberOfCallsDelta;
+                        e.CellData.Value = callCountDelta;
                         e.CellData.Format = "{0:N0}";
 
-                        ApplyValueStyle(e.CellData, value3);
+                        ApplyValueStyle(e.CellData, callCountDelta);
 
                         break;
 
                     case "columnDeltaNumberOfCallsPercentage":
-                        double value4 = item.NumberOfCallsDeltaPercent;
-                        e.CellData.Value = value4;
+                        double callCountDeltaPercent = item.NumberOfCallsDeltaPercent;
+                        e.CellData.Value = callCountDeltaPercent;
                         e.CellData.Format = "{0:N0}";
 
-                        ApplyValueStyle(e.CellData, value4);
+                        ApplyValueStyle(e.CellData, callCountDeltaPercent);
 
                         break;
 
@@ -679,26 +679,26 @@ private void virtualTreeExPerformanceContributors_GetCellData(object sender, Get
                         // If parentClockTimeTotal is 0, the double division gives Infinity or NaN,
                         // and casting that to int gives an undefined value. ShowText is false
                         // because the progress-bar renderer draws this value.
-                        double value5 = Math.Round((double)100 * item.ownTime / parentClockTimeTotal, 0);
-                        e.CellData.Value = (int)value5;
+                        double runtimeShare = Math.Round((double)100 * item.ownTime / parentClockTimeTotal, 0);
+                        e.CellData.Value = (int)runtimeShare;
                         e.CellData.ShowText = false;
                         break;
 
                     case "columnNumberOfCalls2TotalCalls":
-                        double value10 = Math.Round((double)100 * item.numberOfCalls / parentNumberOfCalls, 0);
-                        e.CellData.Value = (int)value10;
+                        double callsShare = Math.Round((double)100 * item.numberOfCalls / parentNumberOfCalls, 0);
+                        e.CellData.Value = (int)callsShare;
                         e.CellData.ShowText = false;
                         break;
 
                     case "columnDeltaClockTime2DeltaRuntime":
-                        double value6 = Math.Round((double)100 * item.OwnTimeDelta / parentDeltaClockTime, 0);
-                        e.CellData.Value = (int)value6;
+                        double deltaRuntimeShare = Math.Round((double)100 * item.OwnTimeDelta / parentDeltaClockTime, 0);
+                        e.CellData.Value = (int)deltaRuntimeShare;
                         e.CellData.ShowText = false;
                         break;
 
                     case "columnDeltaNumberOfCalls2TotalCalls":
-                        double value7 = Math.Round((double)100 * item.NumberOfCallsDelta / parentDeltaNumberOfCalls, 0);
-                        e.CellData.Value = (int)value7;
+                        double deltaCallsShare = Math.Round((double)100 * item.NumberOfCallsDelta / parentDeltaNumberOfCalls, 0);
+                        e.CellData.Value = (int)deltaCallsShare;
                         e.CellData.ShowText = false;
                         break;
 
