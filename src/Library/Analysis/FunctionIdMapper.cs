@@ -41,47 +41,47 @@ internal sealed class FunctionIdMapper
 
 	private Dictionary<long, long> BuildIdMap()
 	{
-		Dictionary<long, long> dictionary = new Dictionary<long, long>();
+		Dictionary<long, long> sourceToTargetIds = new Dictionary<long, long>();
 		HashSet<long> targetParentIds = new HashSet<long>();
 		CollectParentIds(targetRoot, ref targetParentIds);
 		HashSet<long> sourceParentIds = new HashSet<long>();
 		CollectParentIds(sourceRoot, ref sourceParentIds);
-		Dictionary<string, long> dictionary2 = new Dictionary<string, long>();
-		foreach (long item in targetParentIds.ToList())
+		Dictionary<string, long> targetIdsByName = new Dictionary<string, long>();
+		foreach (long targetId in targetParentIds.ToList())
 		{
-			if (targetContext.FunctionInfoMap.TryGetValue(item, out var value))
+			if (targetContext.FunctionInfoMap.TryGetValue(targetId, out var targetFunctionInfo))
 			{
-				string fullQualifiedMethodName = value.FullQualifiedMethodName;
+				string fullQualifiedMethodName = targetFunctionInfo.FullQualifiedMethodName;
 				// When several target ids share one method name, the first one enumerated wins.
-				if (!dictionary2.TryGetValue(fullQualifiedMethodName, out var _))
+				if (!targetIdsByName.TryGetValue(fullQualifiedMethodName, out var _))
 				{
-					dictionary2[fullQualifiedMethodName] = item;
+					targetIdsByName[fullQualifiedMethodName] = targetId;
 				}
 			}
 		}
-		foreach (long item2 in sourceParentIds.ToList())
+		foreach (long sourceId in sourceParentIds.ToList())
 		{
-			if (!sourceContext.FunctionInfoMap.TryGetValue(item2, out var value2))
+			if (!sourceContext.FunctionInfoMap.TryGetValue(sourceId, out var sourceFunctionInfo))
 			{
 				continue;
 			}
-			if (!dictionary2.TryGetValue(value2.FullQualifiedMethodName, out var value3))
+			if (!targetIdsByName.TryGetValue(sourceFunctionInfo.FullQualifiedMethodName, out var matchedTargetId))
 			{
 				// Unmatched ids get bit 31 and every higher bit set (the constant sign-extends),
 				// so the result is negative and cannot collide with an ordinary positive id; e.g.
 				// 5 becomes -2147483643.
-				long num = item2 | -2147483648L;
-				dictionary[item2] = num;
+				long unmatchedId = sourceId | -2147483648L;
+				sourceToTargetIds[sourceId] = unmatchedId;
 				// Registers the source function info under the new id so later lookups in the
 				// target context resolve it.
-				targetContext.FunctionInfoMap[num] = value2;
+				targetContext.FunctionInfoMap[unmatchedId] = sourceFunctionInfo;
 			}
 			else
 			{
-				dictionary[item2] = value3;
+				sourceToTargetIds[sourceId] = matchedTargetId;
 			}
 		}
-		return dictionary;
+		return sourceToTargetIds;
 	}
 
 	/// <summary>
