@@ -594,7 +594,7 @@ namespace Analysis
         private ThreadInfo InitThread(string[] words)
         {
             // compatibility with the old format
-            string[] array = words;
+            string[] threadFields = words;
             ThreadInfo result = new ThreadInfo();
 
             // check the header signature of the thread entries
@@ -657,53 +657,53 @@ namespace Analysis
                     }
                 }
 
-                // The rest of the line is rejoined and split again so that array[0] is always the
+                // The rest of the line is rejoined and split again so that threadFields[0] is always the
                 // thread id, whatever the header layout. Lines without the '~' signature keep the
                 // original words unchanged.
-                array = string.Join("\t", words, 23 + exOffset, words.Length - (23 + exOffset)).Split('\t');
+                threadFields = string.Join("\t", words, 23 + exOffset, words.Length - (23 + exOffset)).Split('\t');
 
             }
             // A row with fewer than 5 thread fields is still returned, keeping only its header
             // values, so its ThreadId stays at the default.
-            if (array.Length < 5)
+            if (threadFields.Length < 5)
             {
                 return result;
             }
-            long v1 = CommonTools.HexstringToInt64(array[0]);
-            string v2 = array[1];
-            long num = CommonTools.HexstringToInt64(array[2]);
+            long threadId = CommonTools.HexstringToInt64(threadFields[0]);
+            string threadName = threadFields[1];
+            long startTime = CommonTools.HexstringToInt64(threadFields[2]);
             // The first start time read while LoadTimeOffset is zero becomes the baseline, and all
             // later times are relative to it. With an offset of 1000, a start of 1500 becomes 500,
             // and the first thread starts at 0.
             if (host.LoadTimeOffset == 0L)
             {
-                host.LoadTimeOffset = num;
+                host.LoadTimeOffset = startTime;
             }
             // A zero start time stays zero instead of going negative.
-            if (num != 0L)
+            if (startTime != 0L)
             {
-                num -= host.LoadTimeOffset;
+                startTime -= host.LoadTimeOffset;
             }
-            long v3 = CommonTools.HexstringToInt64(array[3]);
+            long stopTime = CommonTools.HexstringToInt64(threadFields[3]);
             // A stop time is shifted only when positive, so 0 keeps meaning "not stopped". The
             // active-thread filter in virtualTreeThreads_GetChildren relies on that.
-            if (v3 > 0L)
+            if (stopTime > 0L)
             {
-                v3 -= host.LoadTimeOffset;
+                stopTime -= host.LoadTimeOffset;
             }
-            long num2 = CommonTools.HexstringToInt64(array[4]);
-            result.ThreadId = v1;
-            result.ThreadName = v2;
-            result.RelativeStartTime = num;
-            result.RelativeStopTime = v3;
-            result.CpuTime = num2;
+            long cpuTime = CommonTools.HexstringToInt64(threadFields[4]);
+            result.ThreadId = threadId;
+            result.ThreadName = threadName;
+            result.RelativeStartTime = startTime;
+            result.RelativeStopTime = stopTime;
+            result.CpuTime = cpuTime;
             // Stack frames exist only when a sixth field (the frame count) is present. A failed
             // stack parse still leaves the thread itself usable.
-            if (array.Length >= 6)
+            if (threadFields.Length >= 6)
             {
                 try
                 {
-                    InitThreadStack(array, 0, result);
+                    InitThreadStack(threadFields, 0, result);
                 }
                 catch { }
             }
@@ -715,8 +715,8 @@ namespace Analysis
             // words[5] is the frame count. Each frame is a pair: the address at words[6 + 2k] and
             // the file offset at words[7 + 2k]. The version argument is the number of leading
             // frames to skip, and 0 skips none.
-            int num = (int)CommonTools.HexstringToInt64(words[5]);
-            for (int i = 2 * version; i < 2 * num; i += 2)
+            int frameCount = (int)CommonTools.HexstringToInt64(words[5]);
+            for (int i = 2 * version; i < 2 * frameCount; i += 2)
             {
                 try
                 {
@@ -740,7 +740,7 @@ namespace Analysis
                         // A frame recognized by ValidateFrameDoNotAdd also skips the following
                         // pair. Near the end of the list (the last two pairs) only the frame
                         // itself is skipped.
-                        if (i < 2 * num - 4) i += 2;
+                        if (i < 2 * frameCount - 4) i += 2;
                         continue;
                     }
                     if (!addFrame)
