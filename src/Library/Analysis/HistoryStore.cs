@@ -80,45 +80,45 @@ namespace Analysis
 			{
 				return;
 			}
-			string[] array = trimmed.Split('\t');
+			string[] fields = trimmed.Split('\t');
 			HistoryItem historyItem = new HistoryItem
 			{
-				LastUsed = DateTime.Parse(array[0]),
-				FilePath = array[1]
+				LastUsed = DateTime.Parse(fields[0]),
+				FilePath = fields[1]
 			};
 			// Fields after the path are optional so shorter lines load with defaults for what is
 			// absent.
-			if (array.Length >= 3)
+			if (fields.Length >= 3)
 			{
-				historyItem.Args = array[2];
+				historyItem.Args = fields[2];
 			}
-			if (array.Length >= 4)
+			if (fields.Length >= 4)
 			{
-				historyItem.TargetProcessName = array[3];
+				historyItem.TargetProcessName = fields[3];
 			}
-			if (array.Length >= 5)
+			if (fields.Length >= 5)
 			{
-				historyItem.TargetProcessArgs = array[4];
+				historyItem.TargetProcessArgs = fields[4];
 			}
-			if (array.Length >= 6)
+			if (fields.Length >= 6)
 			{
-				historyItem.WorkingDirectory = array[5];
+				historyItem.WorkingDirectory = fields[5];
 			}
-			if (array.Length >= 7)
+			if (fields.Length >= 7)
 			{
 				try
 				{
-					historyItem.NumberOfProcesses = int.Parse(array[6]);
+					historyItem.NumberOfProcesses = int.Parse(fields[6]);
 				}
 				catch (Exception)
 				{
 				}
 			}
-			if (array.Length >= 8)
+			if (fields.Length >= 8)
 			{
 				try
 				{
-					historyItem.Is32BitTargetProcess = bool.Parse(array[7]);
+					historyItem.Is32BitTargetProcess = bool.Parse(fields[7]);
 				}
 				catch (Exception)
 				{
