@@ -251,11 +251,11 @@ namespace Analysis
         /// Flat mode lists only the events that pass the filter, and only under the root row.
         /// Events have no children of their own.
         /// </summary>
-        private void virtualTreeExGC_GetChildren(object obj, GetChildrenEventArgs e)
+        private void virtualTreeExGC_GetChildren(object sender, GetChildrenEventArgs e)
         {
             if (this.toolStripButtonGCGroupByStack.Checked == true)
             {
-                virtualTreeExGCPerGroup_GetChildren(obj, e);
+                virtualTreeExGCPerGroup_GetChildren(sender, e);
                 return;
             }
 
@@ -347,7 +347,7 @@ namespace Analysis
         /// is expanded automatically so the first call level appears at once. Deeper levels list a
         /// node's children, sorted by the current sort column.
         /// </summary>
-        private void virtualTreeExGCPerGroup_GetChildren(object obj, GetChildrenEventArgs e)
+        private void virtualTreeExGCPerGroup_GetChildren(object sender, GetChildrenEventArgs e)
         {
             virtualTreeExGC.UseHierachicSelection = true;
             List<LocatorNode2> children;
@@ -376,11 +376,11 @@ namespace Analysis
         }
 
 
-        private void treeVirtualTreeGC_CellData(object obj, GetCellDataEventArgs e)
+        private void treeVirtualTreeGC_CellData(object sender, GetCellDataEventArgs e)
         {
             if (toolStripButtonGCGroupByStack.Checked == true)
             {
-                treeVirtualTreeGC_CellDataPerGroupStack(obj, e);
+                treeVirtualTreeGC_CellDataPerGroupStack(sender, e);
                 return;
             }
             try
@@ -455,7 +455,7 @@ namespace Analysis
         /// <summary>
         /// Grouped mode cells read the node's summed fields, not per-event values.
         /// </summary>
-        private void treeVirtualTreeGC_CellDataPerGroupStack(object obj, GetCellDataEventArgs e)
+        private void treeVirtualTreeGC_CellDataPerGroupStack(object sender, GetCellDataEventArgs e)
         {
             try
             {
