@@ -211,15 +211,15 @@ namespace Analysis
 			int performanceThresholdCycles = (int)(host.Options.PerformanceThresholdCycles4AvgExecTime * clockSpeed);
 			string filterText = host.CommonTools.ConvertLiteralNewLineChars(PerformanceEventsFilter);
 			List<CallTreeNode> list = new List<CallTreeNode>();
-			List<CallTreeNode> list2 = new List<CallTreeNode>();
+			List<CallTreeNode> slowEntries = new List<CallTreeNode>();
 			if (!showByThread)
 			{
 				// Entries with zero calls are dropped before the division in the next filter, so
 				// the average never divides by zero.
-				list2 = CachedPerformanceEvents.ChildNodes.Where((CallTreeNode pd) => pd.NumberOfCalls != 0)
+				slowEntries = CachedPerformanceEvents.ChildNodes.Where((CallTreeNode pd) => pd.NumberOfCalls != 0)
 					.Where((CallTreeNode pd) => pd.ClockTimeOwn / pd.NumberOfCalls >= performanceThresholdCycles)
 					.ToList();
-				list.AddRange(list2);
+				list.AddRange(slowEntries);
 				CallTreeNode totalEvent = new CallTreeNode();
 				list.ForEach(delegate(CallTreeNode p)
 				{
@@ -242,7 +242,7 @@ namespace Analysis
 				}
 				// Only the first level of each thread's children is filtered, and the average is
 				// integer division, so 11999 cycles over 1 call is below a 12000 threshold.
-				list2 = threadEvent.ChildNodes.Where((CallTreeNode pew) => pew.NumberOfCalls != 0 && pew.ClockTimeOwn / pew.NumberOfCalls >= performanceThresholdCycles)
+				slowEntries = threadEvent.ChildNodes.Where((CallTreeNode pew) => pew.NumberOfCalls != 0 && pew.ClockTimeOwn / pew.NumberOfCalls >= performanceThresholdCycles)
 					.ToList();
 				// The clone takes the thread's identity; its totals and children are reset so they
 				// end up holding only the entries that pass the threshold.
@@ -253,11 +253,11 @@ namespace Analysis
 				accumulatedEvents.NumberOfCalls = 0L;
 				accumulatedEvents.RecursiveCalls = 0L;
 				// A thread with no entry above the threshold adds no node to the tree.
-				if (list2.Count <= 0)
+				if (slowEntries.Count <= 0)
 				{
 					continue;
 				}
-				list2.ForEach(delegate(CallTreeNode child)
+				slowEntries.ForEach(delegate(CallTreeNode child)
 				{
 					accumulatedEvents.NumberOfCalls += child.NumberOfCalls;
 					accumulatedEvents.RecursiveCalls += child.RecursiveCalls;
