@@ -32,7 +32,7 @@ internal static class BinaryReaderExtensions
     public static IList<byte> ReadLineBytes(this BinaryReader reader)
     {
         List<byte> list = new List<byte>();
-        int num = 0;
+        int pendingCarriageReturn = 0;
         IList<byte> result;
         while (true)
         {
@@ -44,11 +44,11 @@ internal static class BinaryReaderExtensions
                 // Count - 1 bytes.
                 if (b == 13)
                 {
-                    num = 1;
+                    pendingCarriageReturn = 1;
                 }
-                else if (num == 1 && b == 10)
+                else if (pendingCarriageReturn == 1 && b == 10)
                 {
-                    num = 0;
+                    pendingCarriageReturn = 0;
                     if (list.Count == 0)
                     {
                         continue;
@@ -58,7 +58,7 @@ internal static class BinaryReaderExtensions
                 }
                 else
                 {
-                    num = 0;
+                    pendingCarriageReturn = 0;
                 }
                 list.Add(b);
             }
