@@ -706,8 +706,8 @@ namespace Analysis
                         }
 
                     case "columnClockTime":
-                        double value3 = rowItem.OwnClockTime / (double)this.CpuFrequency * 1000.0;
-                        e.CellData.Value = value3;
+                        double clockTimeMs = rowItem.OwnClockTime / (double)this.CpuFrequency * 1000.0;
+                        e.CellData.Value = clockTimeMs;
                         e.CellData.Format = "{0:N2}";
                         break;
                     case "columnDeltaClockTime":
