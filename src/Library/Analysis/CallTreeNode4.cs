@@ -105,8 +105,8 @@ namespace Analysis
         {
             string text = pattern;
             string methodNameWithoutArgs = function.MethodNameWithoutArgs;
-            string p = (methodNameWithoutArgs == null) ? null : methodNameWithoutArgs.ToLower();
-            return !Utility.IsMatch(text, p);
+            string methodName = (methodNameWithoutArgs == null) ? null : methodNameWithoutArgs.ToLower();
+            return !Utility.IsMatch(text, methodName);
         }
 
         public List<CallTreeNode4> Children
@@ -294,13 +294,13 @@ namespace Analysis
         {
             get
             {
-                string str = string.Empty;
-                str = str + this.LocatorInfo.FunctionInfo?.FunctionName;
+                string stackText = string.Empty;
+                stackText = stackText + this.LocatorInfo.FunctionInfo?.FunctionName;
                 if ((this.Children != null) && (this.Children.Count == 1))
                 {
-                    str = str + Environment.NewLine + this.Children[0].StackText;
+                    stackText = stackText + Environment.NewLine + this.Children[0].StackText;
                 }
-                return str;
+                return stackText;
             }
         }
 
