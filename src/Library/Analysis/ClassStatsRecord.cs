@@ -11,16 +11,16 @@ namespace Analysis
 		/// Parses the tab separated row.
 		/// </summary>
 		/// <exception cref="IO.EndOfStreamException"></exception>
-		public ClassStatsRecord(string str)
+		public ClassStatsRecord(string line)
 		{
 			// Only a null or empty row is reported as end of stream; a row with too few fields
 			// fails later on indexing.
-			if (string.IsNullOrEmpty(str))
+			if (string.IsNullOrEmpty(line))
 				throw new System.IO.EndOfStreamException();
 
 			// Split never returns an empty array, so the length check below does not catch short
 			// rows; at least 17 fields are needed.
-			string[] row = str.Split('\t');
+			string[] row = line.Split('\t');
 			if (0 == row.Length)
 				throw new System.IO.EndOfStreamException();
 			// Fields 0 to 15 are parsed as hex numbers in fixed column order; moving a column
