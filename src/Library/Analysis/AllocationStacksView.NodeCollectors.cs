@@ -248,12 +248,12 @@ namespace Analysis
 
 			public int direction;
 
-			internal int CompareByAllocationIndex(ISimpleNode e, ISimpleNode m)
+			internal int CompareByAllocationIndex(ISimpleNode firstNode, ISimpleNode secondNode)
 			{
 				AllocationSiteRef first;
-				Owner.allocationData.rootSummary.TryGetValue((long)e.ObjectAddress, out first);
+				Owner.allocationData.rootSummary.TryGetValue((long)firstNode.ObjectAddress, out first);
 				AllocationSiteRef second;
-				Owner.allocationData.rootSummary.TryGetValue((long)m.ObjectAddress, out second);
+				Owner.allocationData.rootSummary.TryGetValue((long)secondNode.ObjectAddress, out second);
 				int firstIndex = 0;
 				// A node with no allocation record keeps index 0 here, but the null checks below
 				// decide its order first.
@@ -283,13 +283,13 @@ namespace Analysis
 				if (firstIndex == secondIndex)
 				{
 					// Equal keys fall back to the larger size first, whatever the direction.
-					return Math.Sign((long)e.Size - (long)m.Size) * -1;
+					return Math.Sign((long)firstNode.Size - (long)secondNode.Size) * -1;
 				}
 				// Widening to long before subtracting keeps the difference from overflowing int.
 				return Math.Sign((long)firstIndex - (long)secondIndex) * direction;
 			}
 
-			internal int CompareByBucketDistribution(ISimpleNode e, ISimpleNode m)
+			internal int CompareByBucketDistribution(ISimpleNode firstNode, ISimpleNode secondNode)
 			{
 				int firstWarning = 0;
 				int secondWarning = 0;
@@ -297,17 +297,17 @@ namespace Analysis
 				// order.
 				if (Owner.allocationData?.DictionaryObjectAddress2BucketDistribution != null)
 				{
-					firstWarning = Owner.GetDistributionWarning(e.ObjectAddress);
-					secondWarning = Owner.GetDistributionWarning(m.ObjectAddress);
+					firstWarning = Owner.GetDistributionWarning(firstNode.ObjectAddress);
+					secondWarning = Owner.GetDistributionWarning(secondNode.ObjectAddress);
 				}
 				if (firstWarning == secondWarning)
 				{
-					return Math.Sign((long)e.Size - (long)m.Size) * -1;
+					return Math.Sign((long)firstNode.Size - (long)secondNode.Size) * -1;
 				}
 				return Math.Sign((long)firstWarning - (long)secondWarning) * direction;
 			}
 
-			internal int CompareByEventHandlerRooting(ISimpleNode e, ISimpleNode m)
+			internal int CompareByEventHandlerRooting(ISimpleNode firstNode, ISimpleNode secondNode)
 			{
 				int firstRooted = 0;
 				int secondRooted = 0;
@@ -315,28 +315,28 @@ namespace Analysis
 				// first.
 				if (Owner.allocationData?.EventHandlerRootedObjects != null)
 				{
-					if (Owner.allocationData.EventHandlerRootedObjects.Contains(e.ObjectAddress))
+					if (Owner.allocationData.EventHandlerRootedObjects.Contains(firstNode.ObjectAddress))
 					{
 						firstRooted = 1;
 					}
-					if (Owner.allocationData.EventHandlerRootedObjects.Contains(m.ObjectAddress))
+					if (Owner.allocationData.EventHandlerRootedObjects.Contains(secondNode.ObjectAddress))
 					{
 						secondRooted = 1;
 					}
 				}
 				if (firstRooted == secondRooted)
 				{
-					return Math.Sign((long)e.Size - (long)m.Size) * -1;
+					return Math.Sign((long)firstNode.Size - (long)secondNode.Size) * -1;
 				}
 				return Math.Sign(firstRooted - secondRooted) * direction;
 			}
 
-			internal int CompareByGeneration(ISimpleNode e, ISimpleNode m)
+			internal int CompareByGeneration(ISimpleNode firstNode, ISimpleNode secondNode)
 			{
 				AllocationSiteRef first;
-				Owner.allocationData.rootSummary.TryGetValue((long)e.ObjectAddress, out first);
+				Owner.allocationData.rootSummary.TryGetValue((long)firstNode.ObjectAddress, out first);
 				AllocationSiteRef second;
-				Owner.allocationData.rootSummary.TryGetValue((long)m.ObjectAddress, out second);
+				Owner.allocationData.rootSummary.TryGetValue((long)secondNode.ObjectAddress, out second);
 				int firstGeneration = 0;
 				if (first != null)
 				{
@@ -361,7 +361,7 @@ namespace Analysis
 				}
 				if (firstGeneration == secondGeneration)
 				{
-					return Math.Sign((long)e.Size - (long)m.Size) * -1;
+					return Math.Sign((long)firstNode.Size - (long)secondNode.Size) * -1;
 				}
 				return Math.Sign((long)firstGeneration - (long)secondGeneration) * direction;
 			}
@@ -369,12 +369,12 @@ namespace Analysis
 			/// <summary>
 			/// Unlike the other key comparers, equal times have no size tie-break and compare as 0.
 			/// </summary>
-			internal int CompareByRelativeTime(ISimpleNode e, ISimpleNode m)
+			internal int CompareByRelativeTime(ISimpleNode firstNode, ISimpleNode secondNode)
 			{
 				AllocationSiteRef first;
-				Owner.allocationData.rootSummary.TryGetValue((long)e.ObjectAddress, out first);
+				Owner.allocationData.rootSummary.TryGetValue((long)firstNode.ObjectAddress, out first);
 				AllocationSiteRef second;
-				Owner.allocationData.rootSummary.TryGetValue((long)m.ObjectAddress, out second);
+				Owner.allocationData.rootSummary.TryGetValue((long)secondNode.ObjectAddress, out second);
 				int firstTime = 0;
 				if (first != null)
 				{
@@ -400,17 +400,17 @@ namespace Analysis
 				return Math.Sign((long)firstTime - (long)secondTime) * direction;
 			}
 
-			internal int CompareByObjectAddress(ISimpleNode e, ISimpleNode m)
+			internal int CompareByObjectAddress(ISimpleNode firstNode, ISimpleNode secondNode)
 			{
-				return Math.Sign((long)(e.ObjectAddress - m.ObjectAddress)) * direction;
+				return Math.Sign((long)(firstNode.ObjectAddress - secondNode.ObjectAddress)) * direction;
 			}
 
 			/// <summary>
 			/// Sizes are widened to long before subtracting, so the sign reflects their true order.
 			/// </summary>
-			internal int CompareBySize(ISimpleNode e, ISimpleNode m)
+			internal int CompareBySize(ISimpleNode firstNode, ISimpleNode secondNode)
 			{
-				return Math.Sign((long)e.Size - (long)m.Size) * direction;
+				return Math.Sign((long)firstNode.Size - (long)secondNode.Size) * direction;
 			}
 		}
 	}

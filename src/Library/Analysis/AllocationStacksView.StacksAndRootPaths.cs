@@ -676,6 +676,6 @@ namespace Analysis
         /// </summary>
         /// <param name="sender">Source object.</param>
         /// <param name="m">Event arguments.</param>
-        private void OnRefreshRequested(object sender, EventArgs m) => this.SummaryTree.UpdateRows();
+        private void OnRefreshRequested(object sender, EventArgs e) => this.SummaryTree.UpdateRows();
     }
 }

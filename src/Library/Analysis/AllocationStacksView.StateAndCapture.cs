@@ -461,21 +461,21 @@ namespace Analysis
       return closure.RootsCaptured;
     }
 
-    private bool RunHeapDetailsCommand(Process e, int m, string p, string s)
+    private bool RunHeapDetailsCommand(Process process, int totalSteps, string rootsLimit, string outputPath)
     {
       // The path is converted to its short form so spaces do not split it into separate command
       // arguments.
       return host.SendCommand(string.Format(
         "clrheapdetails {0} {1} {2} {3}",
-        new object[] { e.Id, CommonTools.GetShortPathName(s), m, p }), e);
+        new object[] { process.Id, CommonTools.GetShortPathName(outputPath), totalSteps, rootsLimit }), process);
     }
 
-    private void StartManagedObjectsWorker(string e, int[] m)
+    private void StartManagedObjectsWorker(string basePath, int[] activeWorkers)
     {
       ManagedObjectsWorker worker = new ManagedObjectsWorker();
-      worker.BasePath = e;
+      worker.BasePath = basePath;
       worker.Owner = this;
-      worker.ActiveWorkers = m;
+      worker.ActiveWorkers = activeWorkers;
       // An empty base path leaves the worker unqueued, so no processing starts.
       if (string.IsNullOrEmpty(worker.BasePath))
       {
