@@ -16,25 +16,25 @@ internal sealed class FunctionIdMapper
 
 	private Dictionary<long, long> idMap;
 
-	public FunctionIdMapper(IAnalysisContext e, IAnalysisContext m, CallTreeNode3 p, CallTreeNode3 s)
+	public FunctionIdMapper(IAnalysisContext target, IAnalysisContext source, CallTreeNode3 targetTreeRoot, CallTreeNode3 sourceTreeRoot)
 	{
-		targetContext = e;
-		sourceContext = m;
-		targetRoot = p;
-		sourceRoot = s;
+		targetContext = target;
+		sourceContext = source;
+		targetRoot = targetTreeRoot;
+		sourceRoot = sourceTreeRoot;
 		idMap = BuildIdMap();
 	}
 
-	public long MapId(long e)
+	public long MapId(long id)
 	{
 		// Zero always maps to itself, and ids absent from the map pass through unchanged.
-		if (e == 0L)
+		if (id == 0L)
 		{
 			return 0L;
 		}
-		if (!idMap.TryGetValue(e, out var value))
+		if (!idMap.TryGetValue(id, out var value))
 		{
-			value = e;
+			value = id;
 		}
 		return value;
 	}
@@ -87,19 +87,19 @@ internal sealed class FunctionIdMapper
 	/// <summary>
 	/// Recurses through every ParentTriggers subtree, gathering each key once.
 	/// </summary>
-	private void CollectParentIds(CallTreeNode3 e, ref HashSet<long> m)
+	private void CollectParentIds(CallTreeNode3 node, ref HashSet<long> ids)
 	{
-		if (e == null)
+		if (node == null)
 		{
 			return;
 		}
-		foreach (KeyValuePair<long, CallTreeNode3> item in e.ParentTriggers)
+		foreach (KeyValuePair<long, CallTreeNode3> item in node.ParentTriggers)
 		{
-			if (!m.Contains(item.Key))
+			if (!ids.Contains(item.Key))
 			{
-				m.Add(item.Key);
+				ids.Add(item.Key);
 			}
-			CollectParentIds(item.Value, ref m);
+			CollectParentIds(item.Value, ref ids);
 		}
 	}
 }
