@@ -504,7 +504,7 @@ namespace Analysis {
         internal void OnTraceJobAdded(Pelreza.RuntimeAnalyzer.Forms.TraceJob job) {
         }
 
-        public void OnAfterAttach(System.Diagnostics.Process p, bool isExternActivation) {
+        public void OnAfterAttach(System.Diagnostics.Process process, bool isExternActivation) {
             DeleteTempFiles();
             IsHeapDetailsReady = false;
             activeFilter = null;
@@ -513,9 +513,9 @@ namespace Analysis {
             hoverRow = 0;
             onlineInfos = null;
             lastJobTime = System.DateTime.MinValue;
-            Process = p;
+            Process = process;
             if (TimelineControl != null) {
-                TimelineControl.AttachedProcess = p;
+                TimelineControl.AttachedProcess = process;
             }
             LoadTimeOffset = 0L;
             SynchroTimePair = new SyncTimePair(true);

@@ -182,7 +182,7 @@ namespace Pelreza.RuntimeAnalyzer
     public interface IRtaConnectorClientBase
     {
         void EnableAllAttachOperations();
-        void OnAfterAttach(System.Diagnostics.Process p, bool isExternActivation);
+        void OnAfterAttach(System.Diagnostics.Process process, bool isExternActivation);
         void EnableLiveButtons(bool isEnabled);
     }
 
