@@ -636,15 +636,15 @@ namespace Analysis
         /// <summary>
         /// AddToChart.
         /// </summary>
-        private void AddToChart(XYChart c, ArrayMath m, Layer layer, int from, int to, string layerName)
+        private void AddToChart(XYChart c, ArrayMath aggregator, Layer layer, int from, int to, string layerName)
         {
             // set line color
             var orgLayerColor = Series2Values[layerName].ToArray();
             orgLayerColor = (double[])Chart.arraySlice(orgLayerColor, from, to);
 
-            if (m != null)
+            if (aggregator != null)
             {
-                orgLayerColor = m.aggregate(orgLayerColor, 1);
+                orgLayerColor = aggregator.aggregate(orgLayerColor, 1);
             }
 
             // Only line layers turn zeros into gaps. Bar and area layers, the only kinds created
