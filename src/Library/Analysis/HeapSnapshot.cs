@@ -103,11 +103,11 @@ namespace Analysis
 		/// <summary>
 		/// Loads the binary file of object bucket distributions
 		/// </summary>
-		public void LoadBucketDistribution(string v)
+		public void LoadBucketDistribution(string filePath)
 		{
 			// A missing file leaves any earlier distributions in place; only an opened file clears
 			// them.
-			if (!File.Exists(v))
+			if (!File.Exists(filePath))
 				return;
 			// Cleared before reading, so a file that fails part way leaves only the entries read
 			// before the failure.
@@ -115,7 +115,7 @@ namespace Analysis
 			try
 			{
 				// A 10 MB buffer cuts the number of disk reads for large files.
-				using (FileStream fs = new FileStream(v, FileMode.Open, FileAccess.Read, FileShare.Read, 10 * 1024 * 1024))
+				using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read, 10 * 1024 * 1024))
 				using (BinaryReader s = new BinaryReader(fs))
 				{
 					// The header is a version and an object count, each Int32; the version is read
