@@ -156,11 +156,11 @@ namespace Analysis
             return nodeCount;
         }
 
-        internal void CollectMatchingNodes(List<CallTreeNode4> e)
+        internal void CollectMatchingNodes(List<CallTreeNode4> nodes)
         {
             if (this.IsRecursive)
             {
-                e.Add(this);
+                nodes.Add(this);
             }
             if (this.Children != null)
             {
@@ -168,7 +168,7 @@ namespace Analysis
                 {
                     while (enumerator.MoveNext())
                     {
-                        enumerator.Current.CollectMatchingNodes(e);
+                        enumerator.Current.CollectMatchingNodes(nodes);
                     }
                 }
             }
@@ -898,9 +898,9 @@ namespace Analysis
         /// Zeroes this subtree's times and links each child to the reference child that has the
         /// same FunctionID. It finds the first such child, or null when there is none.
         /// </summary>
-        private void ApplyReference(CallTreeNode4 e)
+        private void ApplyReference(CallTreeNode4 reference)
         {
-            this.ReferenceNode = e;
+            this.ReferenceNode = reference;
             this.OwnClockTime = 0L;
             this.OwnCpuTime = 0L;
             this.ClockTotalTime = 0L;
@@ -912,7 +912,7 @@ namespace Analysis
                 while (enumerator.MoveNext())
                 {
                     CallTreeNode4 child = (CallTreeNode4)enumerator.Current;
-                    CallTreeNode4 node = (e == null) ? null : e.Children?.Find(c => c.LocatorInfo?.FunctionID == child.LocatorInfo?.FunctionID);
+                    CallTreeNode4 node = (reference == null) ? null : reference.Children?.Find(c => c.LocatorInfo?.FunctionID == child.LocatorInfo?.FunctionID);
                     child.ApplyReference(node);
                 }
             }
@@ -1124,34 +1124,34 @@ namespace Analysis
             this.LocatorInfo2ChildNodes.Clear();
         }
 
-        public void AddToSummary(ref SummaryNode e)
+        public void AddToSummary(ref SummaryNode summary)
         {
-            AddToSummaryCore(this, true, ref e);
+            AddToSummaryCore(this, true, ref summary);
         }
 
         /// <summary>
         /// A FunctionRowItem is not added itself; only its direct children, and their descendants'
         /// FunctionRowItem chains, are added to the summary.
         /// </summary>
-        private static void AddToSummaryCore(CallTreeNode4 e, bool m, ref SummaryNode p)
+        private static void AddToSummaryCore(CallTreeNode4 node, bool addChildren, ref SummaryNode summary)
         {
-            if (!(e is FunctionRowItem))
+            if (!(node is FunctionRowItem))
             {
-                p.AccumulateFrom(e, false);
+                summary.AccumulateFrom(node, false);
             }
             else
             {
-                if (!m)
+                if (!addChildren)
                 {
                     return;
                 }
-                if (e.Children != null)
+                if (node.Children != null)
                 {
-                    using (List<CallTreeNode4>.Enumerator enumerator = e.Children.GetEnumerator())
+                    using (List<CallTreeNode4>.Enumerator enumerator = node.Children.GetEnumerator())
                     {
                         while (enumerator.MoveNext())
                         {
-                            AddToSummaryCore(enumerator.Current, true, ref p);
+                            AddToSummaryCore(enumerator.Current, true, ref summary);
                         }
                     }
                 }
@@ -1159,20 +1159,20 @@ namespace Analysis
         }
 
         /// <summary>
-        /// Adds the other node's exclusive and own times to this node. Totals are added only when m
+        /// Adds the other node's exclusive and own times to this node. Totals are added only when includeTotals
         /// is set, because summed totals would double-count time that already sits in the callers.
         /// The thread id drops to 0 once two different threads meet. For example, merging a node on
         /// thread 5 into a node on thread 7 gives thread 0.
         /// </summary>
-        internal void AccumulateFrom(CallTreeNode4 e, bool m = false)
+        internal void AccumulateFrom(CallTreeNode4 source, bool includeTotals = false)
         {
-            this.CpuTime += e.CpuTime;
-            this.ClockTime += e.ClockTime;
-            this.OwnCpuTime += e.OwnCpuTime;
-            this.OwnClockTime += e.OwnClockTime;
+            this.CpuTime += source.CpuTime;
+            this.ClockTime += source.ClockTime;
+            this.OwnCpuTime += source.OwnCpuTime;
+            this.OwnClockTime += source.OwnClockTime;
             if (this.ThreadId != 0L)
             {
-                if (e.ThreadId != this.ThreadId)
+                if (source.ThreadId != this.ThreadId)
                 {
                     this.ThreadId = 0L;
                 }
@@ -1180,31 +1180,31 @@ namespace Analysis
             // A SummaryNode does not add up sample counts here.
             if (!(this is SummaryNode))
             {
-                this.SampleCount += e.SampleCount;
+                this.SampleCount += source.SampleCount;
             }
-            if (m)
+            if (includeTotals)
             {
-                this.CpuTotalTime += e.CpuTotalTime;
-                this.ClockTotalTime += e.ClockTotalTime;
+                this.CpuTotalTime += source.CpuTotalTime;
+                this.ClockTotalTime += source.ClockTotalTime;
             }
             // When the source has reference data, this node's reference is created lazily from the
             // source's node type and accumulated the same way.
-            if (e.ReferenceNode != null)
+            if (source.ReferenceNode != null)
             {
                 if (this.ReferenceNode == null)
                 {
-                    this.ReferenceNode = e.CreateNode();
+                    this.ReferenceNode = source.CreateNode();
                 }
-                this.ReferenceNode.AccumulateFrom(e.ReferenceNode, m);
+                this.ReferenceNode.AccumulateFrom(source.ReferenceNode, includeTotals);
             }
         }
 
         /// <summary>
         /// Builds the path from this node upward and inserts each parent at the front, so the
-        /// result runs root-first and ends with this node. The walk stops at e, which is not
+        /// result runs root-first and ends with this node. The walk stops at stopAt, which is not
         /// included, or at the first ancestor with no LocatorInfo, which is included.
         /// </summary>
-        private ArrayList CollectPath(object e)
+        private ArrayList CollectPath(object stopAt)
         {
             IParentTreeNode item;
             ArrayList list = new ArrayList
@@ -1213,7 +1213,7 @@ namespace Analysis
             };
             for (item = this.Parent; item != null; item = item.Parent)
             {
-                if ((object)item == e)
+                if ((object)item == stopAt)
                 {
                     return list;
                 }
@@ -1223,7 +1223,7 @@ namespace Analysis
                     return list;
                 }
             }
-            // This is reached only when the chain ends on a null parent without meeting e or a
+            // This is reached only when the chain ends on a null parent without meeting stopAt or a
             // node that has no LocatorInfo.
             return null;
         }
@@ -1237,9 +1237,9 @@ namespace Analysis
             this.parent = parent;
         }
 
-        public CallTreeNode4 Identity(CallTreeNode4 e)
+        public CallTreeNode4 Identity(CallTreeNode4 node)
         {
-            return e;
+            return node;
         }
     }
 }
