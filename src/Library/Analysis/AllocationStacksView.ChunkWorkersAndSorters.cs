@@ -11,26 +11,26 @@ namespace Analysis {
     {
         private sealed partial class ChunkNodeProcessor
         {
-            internal void ProcessChunk(int e)
+            internal void ProcessChunk(int chunkIndex)
             {
-                List<ISimpleNode> m;
+                List<ISimpleNode> chunk;
                 // The last chunk takes its own share plus the remainder of the integer division.
                 // With 10 nodes and 4 processors, ChunkSize is 2, so chunks 0 to 2 take 2 nodes
                 // each and chunk 3 takes 4. With fewer nodes than processors, ChunkSize is 0, so
                 // every earlier chunk is empty and the last chunk takes all nodes.
-                if (e == ProcessorCount - 1)
+                if (chunkIndex == ProcessorCount - 1)
                 {
-                    m = Context.OwnerState.Nodes.GetRange(
-                        ChunkSize * e,
-                        Context.OwnerState.Nodes.Count - ChunkSize * e);
+                    chunk = Context.OwnerState.Nodes.GetRange(
+                        ChunkSize * chunkIndex,
+                        Context.OwnerState.Nodes.Count - ChunkSize * chunkIndex);
                 }
                 else
                 {
-                    m = Context.OwnerState.Nodes.GetRange(
-                        ChunkSize * e,
+                    chunk = Context.OwnerState.Nodes.GetRange(
+                        ChunkSize * chunkIndex,
                         ChunkSize);
                 }
-                foreach (var simpleNode in m)
+                foreach (var simpleNode in chunk)
                 {
                     AllocationSiteRef disposeInfo = null;
                     // The null-conditional leaves disposeInfo null when there is no map, so the
@@ -136,21 +136,21 @@ namespace Analysis {
             public int ChunkSize;
             public RootSiteChunkRunner Parent;
 
-            internal void ProcessChunk(int e)
+            internal void ProcessChunk(int chunkIndex)
             {
-                List<IRootSiteStat> m;
+                List<IRootSiteStat> chunk;
                 // The last worker takes the remainder left by Stats.Count / WorkerCount. When
                 // there are fewer stats than workers, ChunkSize is 0 and this worker handles the
                 // whole list alone.
-                if (e == WorkerCount - 1)
+                if (chunkIndex == WorkerCount - 1)
                 {
-                    m = Parent.Stats.GetRange(ChunkSize * e, Parent.Stats.Count - ChunkSize * e);
+                    chunk = Parent.Stats.GetRange(ChunkSize * chunkIndex, Parent.Stats.Count - ChunkSize * chunkIndex);
                 }
                 else
                 {
-                    m = Parent.Stats.GetRange(ChunkSize * e, ChunkSize);
+                    chunk = Parent.Stats.GetRange(ChunkSize * chunkIndex, ChunkSize);
                 }
-                foreach (var stat in m)
+                foreach (var stat in chunk)
                 {
                     var path = Parent.Host.Owner.analysisSession.GetRootSite(stat.SiteId);
                     if (!Parent.Host.Owner.MatchesStackFilter(path, Parent.Host.FilterPattern))
@@ -304,24 +304,24 @@ namespace Analysis {
             public int ChunkSize;
             public SiteStatCollectionWorker Worker;
 
-            internal void ProcessChunk(int e)
+            internal void ProcessChunk(int chunkIndex)
             {
                 try
                 {
-                    List<ObjectDetailsNode> m;
+                    List<ObjectDetailsNode> chunk;
                     // The last chunk absorbs the remainder of Entries.Count / WorkerCount, so the
                     // chunks together cover every entry exactly once.
-                    if (e == WorkerCount - 1)
+                    if (chunkIndex == WorkerCount - 1)
                     {
-                        m = Worker.Collector.Entries.GetRange(ChunkSize * e, Worker.Collector.Entries.Count - ChunkSize * e);
+                        chunk = Worker.Collector.Entries.GetRange(ChunkSize * chunkIndex, Worker.Collector.Entries.Count - ChunkSize * chunkIndex);
                     }
                     else
                     {
-                        m = Worker.Collector.Entries.GetRange(ChunkSize * e, ChunkSize);
+                        chunk = Worker.Collector.Entries.GetRange(ChunkSize * chunkIndex, ChunkSize);
                     }
                     // The delegate is cached on the worker so that every item of this chunk reuses
                     // one instance.
-                    m.ForEach(Worker.ItemAction ?? (Worker.ItemAction = Worker.CollectItem));
+                    chunk.ForEach(Worker.ItemAction ?? (Worker.ItemAction = Worker.CollectItem));
                 }
                 catch (Exception)
                 {

@@ -18,9 +18,9 @@ namespace Analysis
 
 			public RtaProgressInfo progress;
 
-			internal void AddNodesFromBucket(KeyValuePair<int, List<ISimpleNode>> e)
+			internal void AddNodesFromBucket(KeyValuePair<int, List<ISimpleNode>> bucket)
 			{
-				nodes.AddRange(e.Value);
+				nodes.AddRange(bucket.Value);
 			}
 		}
 
@@ -34,10 +34,10 @@ namespace Analysis
 
 			public NodeMergeContext context;
 
-			internal void FilterSnapshotEntry(KeyValuePair<long, AllocationSiteRef> e)
+			internal void FilterSnapshotEntry(KeyValuePair<long, AllocationSiteRef> entry)
 			{
-				long key = e.Key;
-				AllocationSiteRef site = e.Value;
+				long key = entry.Key;
+				AllocationSiteRef site = entry.Value;
 				// The count is taken before any early return, so excluded entries still advance
 				// progress toward total.
 				int current = Interlocked.Increment(ref processed);
@@ -140,7 +140,7 @@ namespace Analysis
 			/// <summary>
 			/// Runs as a task callback; the argument is not used.
 			/// </summary>
-			internal void RunCollectTask(object e)
+			internal void RunCollectTask(object state)
 			{
 				try
 				{

@@ -408,11 +408,11 @@ namespace Analysis
     /// Blocks the caller until the background capture completes, the connector shuts down or the
     /// host is disposed; returns whether roots were captured.
     /// </summary>
-    internal bool CaptureRoots(string e)
+    internal bool CaptureRoots(string outputPath)
     {
       CaptureClosure closure = new CaptureClosure();
       closure.Owner = this;
-      closure.OutputPath = e;
+      closure.OutputPath = outputPath;
       closure.CaptureProcess = this.host.Process;
       closure.BasePath =
         Path.ChangeExtension(closure.OutputPath, ".drtmo");
