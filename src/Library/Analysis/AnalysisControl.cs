@@ -160,13 +160,13 @@ namespace Analysis {
         private OnlineInfos onlineInfos;
 
 
-        public AnalysisControl(Options e = null)
+        public AnalysisControl(Options options = null)
         {
             if (Environment.CommandLine.Contains("/nodel"))
             {
                 isNoDelMode = true;
             }
-            this.Options = e;
+            this.Options = options;
             // The directory is cached in a static field and worked out only once, from the
             // assembly that contains Program.
             if (executableDirectory == null)
