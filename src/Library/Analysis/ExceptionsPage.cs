@@ -1346,9 +1346,9 @@ namespace Analysis
         /// The time range applies in every mode. Outside it, a row is rejected even when instant
         /// filtering is on.
         /// </summary>
-        private bool CouldLocatorInfo(EventBase e, string textFilter)
+        private bool CouldLocatorInfo(EventBase record, string textFilter)
         {
-            if (timeRange != null && (e.AbsoluteTime < timeRange.StartTime || e.AbsoluteTime > timeRange.EndTime))
+            if (timeRange != null && (record.AbsoluteTime < timeRange.StartTime || record.AbsoluteTime > timeRange.EndTime))
             {
                 return false;
             }
@@ -1369,17 +1369,17 @@ namespace Analysis
 
             // Type is tested first, then message, then the stack text. The first hit decides, so
             // the stack is only rendered when the other two did not match.
-            if (e.ExceptionType != null && Utility.IsMatch(textFilter, e.ExceptionType.ToLower()))
+            if (record.ExceptionType != null && Utility.IsMatch(textFilter, record.ExceptionType.ToLower()))
             {
                 matches = true;
             }
-            else if (e.ExceptionDescription != null && Utility.IsMatch(textFilter, e.ExceptionDescription.ToLower()))
+            else if (record.ExceptionDescription != null && Utility.IsMatch(textFilter, record.ExceptionDescription.ToLower()))
             {
                 matches = true;
             }
             else
             {
-                string completeSiteInfo = host.CommonTools.GetStackText(e.StackSite, 40, null);
+                string completeSiteInfo = host.CommonTools.GetStackText(record.StackSite, 40, null);
                 matches = Utility.IsMatch(textFilter, completeSiteInfo?.ToLower());
             }
 

@@ -36,8 +36,8 @@ namespace Analysis
 
 		readonly HashSet<string> enabledTooltips = new HashSet<string>();
 
-		internal FileIoEventsPage(IAnalysisContext e)
-			: base(e)
+		internal FileIoEventsPage(IAnalysisContext context)
+			: base(context)
 		{
 			InitializeControls();
 
@@ -1395,11 +1395,11 @@ namespace Analysis
 		#endregion
 
 		#region Private Functions
-		private bool FilterOut(FileEventRecord e, string filter)
+		private bool FilterOut(FileEventRecord record, string filter)
 		{
 			// Events outside the selected time range are always hidden, whatever the text filter
 			// says.
-			if (this.timeRange != null) if (e.AbsoluteTime < this.timeRange.StartTime || e.AbsoluteTime > this.timeRange.EndTime) return false;
+			if (this.timeRange != null) if (record.AbsoluteTime < this.timeRange.StartTime || record.AbsoluteTime > this.timeRange.EndTime) return false;
 			// With instant search on, every event in range is kept and the typed text only
 			// highlights matches.
 			if (this.toolStripButtonIOInstantFilter.Checked) return true; //Filter applied via ToolstripText
@@ -1411,15 +1411,15 @@ namespace Analysis
 			bool shouldSearchData = searchDataToolStripButton.Checked;
 			bool shouldSearchCallStack = toolStripButtonSearchCallstacks.Checked;
 			bool show = false;
-			if ((e.OperationName != null) && (Utility.IsMatch(actualFilter, e.OperationName.ToLower())))
+			if ((record.OperationName != null) && (Utility.IsMatch(actualFilter, record.OperationName.ToLower())))
 			{
 				show = true;
 			}
-			else if ((e.FileName != null) && (Utility.IsMatch(actualFilter, e.FileName.ToLower())))
+			else if ((record.FileName != null) && (Utility.IsMatch(actualFilter, record.FileName.ToLower())))
 			{
 				show = true;
 			}
-			else if (shouldSearchData && (e.Data != null) && (Utility.IsMatch(actualFilter, e.DataString.ToLower())))
+			else if (shouldSearchData && (record.Data != null) && (Utility.IsMatch(actualFilter, record.DataString.ToLower())))
 			{
 				show = true;
 			}
@@ -1427,7 +1427,7 @@ namespace Analysis
 			{
 				// The call stack is matched against the raw filter text, not the lowered wildcard
 				// form used above.
-				string stackString = this.host.CommonTools.GetStackText(e.StackSite, 40, null);
+				string stackString = this.host.CommonTools.GetStackText(record.StackSite, 40, null);
 				if (Utility.IsMatch(filter, stackString))
 					show = true;
 				else
