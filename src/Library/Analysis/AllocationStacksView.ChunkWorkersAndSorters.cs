@@ -39,7 +39,7 @@ namespace Analysis {
                         ?.TryGetValue(
                             (long)simpleNode.ObjectAddress,
                             out disposeInfo);
-                    IRootSiteStat x = new RootSiteStat
+                    IRootSiteStat siteStat = new RootSiteStat
                     {
                         Count = 1,
                         Size = simpleNode.Size
@@ -48,10 +48,10 @@ namespace Analysis {
                     {
                         // This counts objects rather than calls. An object disposed at least once
                         // adds 1, however many times DisposeCount says it was disposed.
-                        x.DisposedObjectsCount = disposeInfo.DisposeCount > 0
+                        siteStat.DisposedObjectsCount = disposeInfo.DisposeCount > 0
                                             ? 1
                                             : 0;
-                        x.DisposeCount = disposeInfo.DisposeCount;
+                        siteStat.DisposeCount = disposeInfo.DisposeCount;
                     }
                     // int.MaxValue as the depth argument puts no practical limit on how long the
                     // root path can be.
@@ -69,7 +69,7 @@ namespace Analysis {
                     }
                     if (!Context.OwnerState.Owner.AddRootPath(
                             rootSite,
-                            x))
+                            siteStat))
                     {
                         Interlocked.Increment(ref Context.PartitionStart);
                         continue;

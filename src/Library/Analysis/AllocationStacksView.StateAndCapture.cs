@@ -493,13 +493,13 @@ namespace Analysis
       // CallTreeNode3; otherwise null.
       if (this.stacksTree.Focused)
       {
-        CallTreeNode3 c = this.stacksTree.SelectedItem as CallTreeNode3;
-        if (c == null)
+        CallTreeNode3 stackNode = this.stacksTree.SelectedItem as CallTreeNode3;
+        if (stackNode == null)
         {
           return null;
         }
 
-        result = c.BuildStack(this.host.FunctionInfoMap);
+        result = stackNode.BuildStack(this.host.FunctionInfoMap);
       }
 
       return result;

@@ -98,11 +98,11 @@ namespace Analysis
 			}
 			RebuildAllocationStacks();
 			parentView.RebuildAllocationStacks();
-			CallTreeNode3 p = lastStackNodes;
-			CallTreeNode3 q = parentView.lastStackNodes;
+			CallTreeNode3 targetStackRoot = lastStackNodes;
+			CallTreeNode3 sourceStackRoot = parentView.lastStackNodes;
 			// The mapper is given both hosts and both stack roots so function ids from the parent
 			// snapshot can be matched against this view's ids during the merge.
-			FunctionIdMapper mapper = new FunctionIdMapper(host, parentView.host, p, q);
+			FunctionIdMapper mapper = new FunctionIdMapper(host, parentView.host, targetStackRoot, sourceStackRoot);
 			lastStackNodes.MergeFrom(parentView.lastStackNodes, mapper, true);
 		}
 		protected override void Dispose(bool disposing)
