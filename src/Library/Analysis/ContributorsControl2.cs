@@ -456,12 +456,12 @@ namespace Analysis
             }
             CallTreeNode4.IsDirty = true;
             string filter = this.TraceSession.CommonTools.GetTrimmedNonNull(this.toolStripTextBoxFilterPerformanceContributors);
-            List<IParentTreeNode> s = new List<IParentTreeNode>();
-            Stack<IParentTreeNode> q = new Stack<IParentTreeNode>();
-            CountTriggerOfTriggers(contribParent, s, q);
+            List<IParentTreeNode> contributors = new List<IParentTreeNode>();
+            Stack<IParentTreeNode> parents = new Stack<IParentTreeNode>();
+            CountTriggerOfTriggers(contribParent, contributors, parents);
             // shouldSkipUpdates is checked again after the walk, so a superseded pass does not
             // overwrite the cache with stale results.
-            var filtered = s.OfType<CallTreeNode4>().Where(e1=>this.ContributorRowFilter(e1, filter)).ToList();
+            var filtered = contributors.OfType<CallTreeNode4>().Where(contributor=>this.ContributorRowFilter(contributor, filter)).ToList();
             if (shouldSkipUpdates)
             {
                 return;
