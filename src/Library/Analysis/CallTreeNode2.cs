@@ -651,7 +651,7 @@ namespace Analysis
 
          if (progress != null)
          {
-            progress.Advance(1L);
+            progress.AddProgress(1L);
          }
 
          var sourceChildren = source.ChildList;
@@ -929,7 +929,7 @@ namespace Analysis
             clone.ReferenceNode = ReferenceNode.CloneTree(deep, wrap, null, values);
          }
 
-         progress?.Advance(1L);
+         progress?.AddProgress(1L);
 
          if (values != null && LocatorInfo != null)
          {
@@ -994,7 +994,7 @@ namespace Analysis
 
       private CallTreeNode2 FilterFocusedNode(CallTreeNode2 target, Stack<CallTreeNode2> stack, RtaProgressInfo progress)
       {
-         progress?.Advance(1L);
+         progress?.AddProgress(1L);
 
          if (target == null)
          {

@@ -208,7 +208,7 @@ namespace Analysis
             }
             if (x != null)
             {
-                x.Advance(1L);
+                x.AddProgress(1L);
             }
             if (e)
             {

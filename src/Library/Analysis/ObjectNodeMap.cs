@@ -53,7 +53,7 @@ namespace Analysis
                     };
                     // Fraction read so far, for example position 500 of length 1000 gives 0.5.
                     double percent = (double)binaryReader.BaseStream.Position / (double)length;
-                    progress?.SetFraction(percent);
+                    progress?.Set(percent);
                 }
             }
             catch (Exception)

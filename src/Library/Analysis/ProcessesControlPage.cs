@@ -132,7 +132,7 @@ namespace Analysis
         public override void SetZoom(double zoom)
         {
             var controls = InnerTreeControls.Where(tree => tree != null).ToList();
-            this.host?.CommonTools?.ZoomTrees(controls, zoom);
+            this.host?.CommonTools?.SetZoom(controls, zoom);
         }
 
         protected override void CopyFunctionName(VirtualTreeEx tree)
@@ -153,7 +153,7 @@ namespace Analysis
 
         protected override void CopySingleRow(VirtualTreeEx tree, List<Column> columns, GetCellDataHandler cellDataHandler)
         {
-            CommonTools.CopyRowToClipboard<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>(tree.SelectedRow, columns, cellDataHandler);
+            CommonTools.CopySingleRow<Pelreza.RuntimeAnalyzer.Forms.ProcessInfo>(tree.SelectedRow, columns, cellDataHandler);
         }
 
         protected override void OnLoad(EventArgs e)
@@ -348,7 +348,7 @@ namespace Analysis
                         e.CellData.Value = this.GetFirstLine(stackText);
                         if (processInfo.Stack.Count > 0)
                         {
-                            this.host.CommonTools.SetTooltipAndSource(e, processInfo.Stack[0]);
+                            this.host.CommonTools.AddTooltipAndSource(e, processInfo.Stack[0]);
                         }
                         e.CellData.ToolTip = stackText;
                         break;
@@ -535,32 +535,32 @@ namespace Analysis
             }
             var processInfo = new Pelreza.RuntimeAnalyzer.Forms.ProcessInfo
             {
-                InternalVersion = (int)CommonTools.ParseHexField(recordFields[0]),
-                Operation = (int)CommonTools.ParseHexField(recordFields[1]),
-                StartTime = CommonTools.ParseHexField(recordFields[2]),
-                ThreadId = CommonTools.ParseHexField(recordFields[3]),
-                Duration = CommonTools.ParseHexField(recordFields[4]),
-                StackSiteId = CommonTools.ParseHexField(recordFields[5]),
-                Result = CommonTools.ParseHexField(recordFields[6]),
+                InternalVersion = (int)CommonTools.HexstringToInt64(recordFields[0]),
+                Operation = (int)CommonTools.HexstringToInt64(recordFields[1]),
+                StartTime = CommonTools.HexstringToInt64(recordFields[2]),
+                ThreadId = CommonTools.HexstringToInt64(recordFields[3]),
+                Duration = CommonTools.HexstringToInt64(recordFields[4]),
+                StackSiteId = CommonTools.HexstringToInt64(recordFields[5]),
+                Result = CommonTools.HexstringToInt64(recordFields[6]),
                 Username = recordFields[7],
                 Domain = recordFields[8],
                 Password = recordFields[9],
-                LogonFlags = (int)CommonTools.ParseHexField(recordFields[10]),
+                LogonFlags = (int)CommonTools.HexstringToInt64(recordFields[10]),
                 ApplicationName = recordFields[11],
                 CommandLine = recordFields[12],
-                InheritHandles = Convert.ToBoolean(CommonTools.ParseHexField(recordFields[13])),
-                CreationFlags = (int)CommonTools.ParseHexField(recordFields[14]),
+                InheritHandles = Convert.ToBoolean(CommonTools.HexstringToInt64(recordFields[13])),
+                CreationFlags = (int)CommonTools.HexstringToInt64(recordFields[14]),
                 Environment = recordFields[15],
                 CurrentDirectory = recordFields[16],
                 Desktop = recordFields[17],
                 Title = recordFields[18],
-                WindowX = (int)CommonTools.ParseHexField(recordFields[19]),
-                WindowY = (int)CommonTools.HexFieldToLong(recordFields[20]),
-                WindowWidth = (int)CommonTools.HexFieldToLong(recordFields[21]),
-                WindowHeight = (int)CommonTools.HexFieldToLong(recordFields[22]),
-                PID = CommonTools.HexFieldToLong(recordFields[23]),
-                Handle = CommonTools.HexFieldToLong(recordFields[24]),
-                TargetProcessThreadId = CommonTools.HexFieldToLong(recordFields[25])
+                WindowX = (int)CommonTools.HexstringToInt64(recordFields[19]),
+                WindowY = (int)CommonTools.HexstringToInt64(recordFields[20]),
+                WindowWidth = (int)CommonTools.HexstringToInt64(recordFields[21]),
+                WindowHeight = (int)CommonTools.HexstringToInt64(recordFields[22]),
+                PID = CommonTools.HexstringToInt64(recordFields[23]),
+                Handle = CommonTools.HexstringToInt64(recordFields[24]),
+                TargetProcessThreadId = CommonTools.HexstringToInt64(recordFields[25])
             };
             // The stack site id is narrowed to uint because the site map is keyed by uint.
             var stackSiteId = (uint)processInfo.StackSiteId;
@@ -586,14 +586,14 @@ namespace Analysis
         {
             // Field 26, right after the 26 header fields, is read as the frame count; the loop
             // steps by two, so frame k sits at the pair of indices 27 + 2k and 28 + 2k.
-            var frameCount = (int)CommonTools.ParseHexField(fields[26]);
+            var frameCount = (int)CommonTools.HexstringToInt64(fields[26]);
             // With firstFrame 0 and a count of 3, i takes the values 0, 2 and 4.
             for (var i = 2 * firstFrame; i < 2 * frameCount; i += 2)
             {
                 try
                 {
                     var isVisible = false;
-                    var frameId = CommonTools.ParseHexField(fields[27 + i]);
+                    var frameId = CommonTools.HexstringToInt64(fields[27 + i]);
                     var functionInfo = this.host.FunctionInfoMap.ContainsKey(frameId) ? this.host.FunctionInfoMap[frameId] : null;
                     var locatorInfo = this.host.LocatorInfoMap.ContainsKey(frameId) ? this.host.LocatorInfoMap[frameId] : null;
                     if (IsVisibleFrame(functionInfo, locatorInfo))
@@ -623,7 +623,7 @@ namespace Analysis
                     var locatorField = fields[28 + i];
                     if (!string.IsNullOrEmpty(locatorField))
                     {
-                        var locatorId = CommonTools.ParseHexField(locatorField);
+                        var locatorId = CommonTools.HexstringToInt64(locatorField);
                         // Locators already in the shared host map are reused so every row points
                         // at the same LocatorInfo object.
                         if (this.host.LocatorInfoMap.ContainsKey(locatorId))

@@ -149,7 +149,7 @@ namespace Analysis
         private string MeasureOverhead(bool x64)
         {
             string fileName = Path.GetTempFileName();
-            string formattedPath = CommonTools.GetTrueName(fileName);
+            string formattedPath = CommonTools.TrueName(fileName);
             RtaConnector.RunInstrumentTool("getoverhead " + formattedPath, x64, null, null, null);
             string result = File.ReadAllText(fileName);
             File.Delete(fileName);

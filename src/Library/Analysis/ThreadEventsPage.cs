@@ -125,7 +125,7 @@ namespace Analysis
         public override void SetZoom(double zoom)
         {
             var trees = InnerTreeControls.Where(tree => tree != null).ToList();
-            host.CommonTools.ZoomTrees(trees, zoom);
+            host.CommonTools.SetZoom(trees, zoom);
         }
 
         protected override void CopyFunctionName(VirtualTreeEx tree)
@@ -147,7 +147,7 @@ namespace Analysis
 
         protected override void CopySingleRow(VirtualTreeEx tree, List<Column> columns, GetCellDataHandler handler)
         {
-            CommonTools.CopyRowToClipboard<ThreadEvent>(tree.SelectedRow, columns, handler);
+            CommonTools.CopySingleRow<ThreadEvent>(tree.SelectedRow, columns, handler);
         }
 
         void ITimelineView.SetSiteFilter(string fileName, int[] pendingCount)
@@ -191,7 +191,7 @@ namespace Analysis
             threadEventsTree.ContextMenuStrip = this.ResultActivityControlContextMenuStrip;
             threadEventsTree.CellDoubleClick += this.OnCellDoubleClick;
             toolStripContainer.ContentPanel.Controls.Add(threadEventsTree);
-            threadEventsTree.GetBinding += host.CommonTools.ProvideRowBinding;
+            threadEventsTree.GetBinding += host.CommonTools.OnGetBinding;
             this.SetZoom(1);
             threadEventsTree.HighlightColumns.Clear();
             threadEventsTree.HighlightColumns.Add(columnOperation.Name);
@@ -261,7 +261,7 @@ namespace Analysis
                     index++;
                     // Progress goes from 1/n to 1. An empty list never enters the loop, so no
                     // division by zero happens.
-                    task.SetFraction(index / noOfLines);
+                    task.Set(index / noOfLines);
                     if (item.Operation == 127 && !showPInvoke)
                     {
                         continue;
@@ -273,7 +273,7 @@ namespace Analysis
                     }
                 }
 
-                task.MarkDone();
+                task.End();
                 e.Children = children;
             }
         }
@@ -412,7 +412,7 @@ namespace Analysis
             foreach (var item in data)
             {
                 index++;
-                task.SetFraction(index / noOfLines);
+                task.Set(index / noOfLines);
                 if (item.Operation == 127 && !showPInvoke)
                 {
                     continue;
@@ -438,12 +438,12 @@ namespace Analysis
                     var vtChild = cache;
                     foreach (var locatorInfo in site.IPStack)
                     {
-                        if (CommonTools.IsExcludedFunction(locatorInfo.FunctionInfo?.FunctionName))
+                        if (CommonTools.IsExcludedMethod(locatorInfo.FunctionInfo?.FunctionName))
                         {
                             continue;
                         }
 
-                        if (!CommonTools.IsLocatorAllowed(null, locatorInfo))
+                        if (!CommonTools.IsLocatorInfoAllowed(null, locatorInfo))
                         {
                             continue;
                         }
@@ -473,7 +473,7 @@ namespace Analysis
                     }
                 }
             }
-            task.MarkDone();
+            task.End();
             if (this.notCapturedNode.Count > 0L)
             {
                 // The not-captured node is only added when at least one event lacks a stack.
@@ -937,10 +937,10 @@ namespace Analysis
                                 break;
                             }
 
-                            e.CellData.Value = CommonTools.GetFirstStackLine(value);
+                            e.CellData.Value = CommonTools.FormatStackText(value);
                             if (row.StackSite.Stack.Count > 0)
                             {
-                                host.CommonTools.SetTooltipAndSource(e, row.StackSite.Stack[0]);
+                                host.CommonTools.AddTooltipAndSource(e, row.StackSite.Stack[0]);
                             }
                             e.CellData.ToolTip = value;
                             break;
@@ -962,14 +962,14 @@ namespace Analysis
 
         private IStackInfo GetSelectedGroupedStack()
         {
-            return CommonTools.GetSelectedSite<ThreadEventNode>(threadEventsTree, false, true);
+            return CommonTools.GetStackInfo<ThreadEventNode>(threadEventsTree, false, true);
         }
 
         private void OnGetGroupedCellData(object sender, GetCellDataEventArgs e)
         {
             try
             {
-                host.CommonTools.ApplyDefaultCellStyle(e);
+                host.CommonTools.SetDefaultCellStyle(e);
                 e.CellData.OddStyle.CompatibleTextRendering = false;
                 e.CellData.EvenStyle.CompatibleTextRendering = false;
                 var row = e.Row.Item as ThreadEventNode;
@@ -1040,12 +1040,12 @@ namespace Analysis
                                     }
                                     else
                                     {
-                                        var value = CommonTools.FormatLocator(ref is64Bit, null, row.LocatorInfo, true);
+                                        var value = CommonTools.GetLocatorText(ref is64Bit, null, row.LocatorInfo, true);
                                         e.CellData.Value = value;
 
                                         if (row.LocatorInfo.FunctionInfo != null)
                                         {
-                                            host.CommonTools.SetTooltipAndSource(e, row.LocatorInfo.FunctionInfo);
+                                            host.CommonTools.AddTooltipAndSource(e, row.LocatorInfo.FunctionInfo);
                                         }
                                     }
                                 }
@@ -1064,7 +1064,7 @@ namespace Analysis
 
         internal static void ApplyPrefixCell(GetCellDataEventArgs e)
         {
-            CommonTools.SetPrefixCell(e, false);
+            CommonTools.SetPrefixCellData(e, false);
         }
 
         /// <summary>
@@ -1106,8 +1106,8 @@ namespace Analysis
                         rows.Sort((a, b) =>
                         {
                             var is64Bit = false;
-                            var locatorA = CommonTools.FormatLocator(ref is64Bit, null, a.LocatorInfo, true);
-                            var locatorB = CommonTools.FormatLocator(ref is64Bit, null, b.LocatorInfo, true);
+                            var locatorA = CommonTools.GetLocatorText(ref is64Bit, null, a.LocatorInfo, true);
+                            var locatorB = CommonTools.GetLocatorText(ref is64Bit, null, b.LocatorInfo, true);
 
                             return String.Compare(locatorA, locatorB) * multi;
                         });
@@ -1833,7 +1833,7 @@ namespace Analysis
                         .Where(site => site != null)
                         .Select(site => site.SiteId)
                         .ToList();
-                    var filterText = host.CommonTools.ReadFilterText(filterTextBox);
+                    var filterText = host.CommonTools.GetFilterText(filterTextBox);
                     highlightTimes = events
                         .Where(item => MatchesFilter(item, filterText))
                         .Where(item => item.StackSite != null && siteIds.Contains(item.StackSite.SiteId))

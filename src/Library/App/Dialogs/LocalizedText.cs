@@ -11,10 +11,5 @@ namespace App.Dialogs
         {
             return string.Empty;
         }
-
-        internal static string GetString(int id)
-        {
-            return Get(id);
-        }
     }
 }

@@ -12,14 +12,14 @@ namespace App.Dialogs
 		public static void ShowMessage(string message)
 		{
 			// The caption always comes from localized text.
-			MessageBox.Show(message, LocalizedText.GetString(1));
+			MessageBox.Show(message, LocalizedText.Get(1));
 		}
 
 		public static DialogResult ShowMessage(string message, string title, MessageBoxButtons buttons, MessageBoxIcon icon)
 		{
 			// The localized prefix is joined straight onto the title, with no separator added
 			// here.
-			return MessageBox.Show(message, LocalizedText.GetString(44) + title, buttons, icon);
+			return MessageBox.Show(message, LocalizedText.Get(44) + title, buttons, icon);
 		}
 	}
 

@@ -66,11 +66,9 @@ namespace Pelreza.RuntimeAnalyzer
         public void UpdateProgress(double fraction) => Set(fraction);
         public void ReportProgress(double fraction) => Set(fraction);
         public void UpdateState(double fraction) => Set(fraction);
-        public void SetFraction(double fraction) => Set(fraction);
         public void Increment(long count) => AddProgress(count);
         public void Count(long count) => AddProgress(count);
         public void Report(long count) => AddProgress(count);
-        public void Advance(long count) => AddProgress(count);
         public void IncreaseBarPosition() => AddProgress(1);
         public void Complete() => End();
         public void Finish() => End();
@@ -87,7 +85,6 @@ namespace Pelreza.RuntimeAnalyzer
         public void ProcessCompleted() => End();
         public void Remove() => End();
         public void ReportComplete() => End();
-        public void MarkDone() => End();
         public void DrawProgress(double fraction) => Set(fraction);
         public void SetRatioComplete(double fraction) => Set(fraction);
     }

@@ -86,8 +86,6 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static long StringToLint(string text) => HexstringToInt64(text);
         public static long StringToLong(string text) => HexstringToInt64(text);
         public static long ParseThreadId(string text) => HexstringToInt64(text);
-        public static long HexFieldToLong(string text) => HexstringToInt64(text);
-        public static long ParseHexField(string text) => HexstringToInt64(text);
 
         public static string ConvertToUtf8(byte[] bytes) => bytes == null ? null : Encoding.UTF8.GetString(bytes);
         public static string ConvertToUnicode(byte[] bytes) => bytes == null ? null : Encoding.Unicode.GetString(bytes);
@@ -224,7 +222,6 @@ namespace Pelreza.RuntimeAnalyzer.Controls
             }
         }
 
-        public static string GetTrueName(string path) => TrueName(path);
 
         [DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
         private static extern int GetShortPathNameW(string longPath, StringBuilder shortPath, int bufferLength);
@@ -305,7 +302,6 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public string MakeAggregatedRootEventRuleText(ToolStripTextBox box) => GetFilterText(box);
         public string TrimChars(ToolStripTextBox box) => GetFilterText(box);
         public string GetTrimmedNonNull(ToolStripTextBox box) => GetFilterText(box);
-        public string ReadFilterText(ToolStripTextBox box) => GetFilterText(box);
         public string getFilterText(ToolStripTextBox box) => GetFilterText(box);
 
         /// <summary>No filter: empty, blank or only wildcards, so every row passes.</summary>
@@ -365,7 +361,6 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static bool ContainsExcludedMethodName(string functionName) => IsExcludedMethod(functionName);
         public static bool IsIgnoredFunction(string functionName) => IsExcludedMethod(functionName);
         public static bool IsModuleStoppedFunction(string functionName) => IsExcludedMethod(functionName);
-        public static bool IsExcludedFunction(string functionName) => IsExcludedMethod(functionName);
 
         /// <summary>A marshalling stub between managed and native code.</summary>
         public static bool IsInterops(string functionName)
@@ -404,7 +399,6 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static bool LocationInfoFilter(object filter, LocatorInfo locator) => IsLocatorInfoAllowed(filter, locator);
         public static bool ShouldFilter(object filter, LocatorInfo locator) => IsLocatorInfoAllowed(filter, locator);
         public static bool TryGetLocatorInfo(object filter, LocatorInfo locator) => IsLocatorInfoAllowed(filter, locator);
-        public static bool IsLocatorAllowed(object filter, LocatorInfo locator) => IsLocatorInfoAllowed(filter, locator);
 
         /// <summary>
         /// The frame's text: its function with arguments, and with source line or module where wanted;
@@ -442,7 +436,6 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static string GetLocatorInfoText(ref bool isNative, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref isNative, filter, locator, withLocation);
         public static string GetSiteAsColoredStringHierachic(ref bool isNative, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref isNative, filter, locator, withLocation);
         public static string GetSourceLocation(ref bool isNative, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref isNative, filter, locator, withLocation);
-        public static string FormatLocator(ref bool isNative, object filter, LocatorInfo locator, bool withLocation) => GetLocatorText(ref isNative, filter, locator, withLocation);
 
         /// <summary>
         /// The frames of a stack as text, innermost first, one a line, up to depth frames after skip;
@@ -509,7 +502,6 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static string GetLastDotNetPart(string stackText) => FormatStackText(stackText);
         public static string ShortenMethodName(string stackText) => FormatStackText(stackText);
         public static string SupportVisualAssemblyMarker(string stackText) => FormatStackText(stackText);
-        public static string GetFirstStackLine(string stackText) => FormatStackText(stackText);
 
         #endregion
 
@@ -586,7 +578,6 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static SiteInfo GetSelectedRow<T>(object tree, bool includeGroupRows, bool skipTopRow) => GetStackInfo<T>(tree, includeGroupRows, skipTopRow);
         public static SiteInfo GetSelectedStackInfo<T>(object tree, bool includeGroupRows, bool skipTopRow) => GetStackInfo<T>(tree, includeGroupRows, skipTopRow);
         public static SiteInfo GetSiteInfoFromVirtualTreeMain<T>(object tree, bool includeGroupRows, bool skipTopRow) => GetStackInfo<T>(tree, includeGroupRows, skipTopRow);
-        public static SiteInfo GetSelectedSite<T>(object tree, bool includeGroupRows, bool skipTopRow) => GetStackInfo<T>(tree, includeGroupRows, skipTopRow);
         public static SiteInfo GetSelectedStackCommon<T>(object tree, bool includeGroupRows, bool skipTopRow, Dictionary<long, FunctionInfo> functions) => GetStackInfo<T>(tree, includeGroupRows, skipTopRow, functions);
         public static SiteInfo getStackInfoFromVirtualTreSelection<T>(object tree, bool includeGroupRows, bool skipTopRow, Dictionary<long, FunctionInfo> functions) => GetStackInfo<T>(tree, includeGroupRows, skipTopRow, functions);
         public static SiteInfo Obtain_PerformanceNode_StackInfo<T>(object tree, bool a, Dictionary<long, FunctionInfo> functions) => GetStackInfo<T>(tree, a, false, functions);
@@ -651,7 +642,6 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static void ExportSelectedInfoToAscii<T>(Row row, List<Column> c, GetCellDataHandler h) => CopySingleRow<T>(row, c, h);
         public static void ExportSelectedRow<T>(Row row, List<Column> c, GetCellDataHandler h) => CopySingleRow<T>(row, c, h);
         public static void ExportSelectedRowInfoToAscii<T>(Row row, List<Column> c, GetCellDataHandler h) => CopySingleRow<T>(row, c, h);
-        public static void CopyRowToClipboard<T>(Row row, List<Column> c, GetCellDataHandler h) => CopySingleRow<T>(row, c, h);
 
         /// <summary>Copies the row and the rows above it up to the top (the path of a stack), one a line.</summary>
         public static void CopyTreeToAscii<T>(Row row, List<Column> columns, GetCellDataHandler getCellData)
@@ -776,7 +766,6 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public void UpdateLinkColor(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
         public void SetTreeCellDataInfo(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
         public void Update_MultipleCaptionInfo_CellDataEventArgs(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
-        public void SetTooltipAndSource(GetCellDataEventArgs e, FunctionInfo f) => AddTooltipAndSource(e, f);
 
         /// <summary>The parameters part of a function's cell in the options' colour for parameters.</summary>
         public static void SetParameterCellColor(GetCellDataEventArgs e, FunctionInfo function, Options options)
@@ -833,7 +822,6 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public void ApplyGroupStyle(GetCellDataEventArgs e) => setBoldToolTipFont(e);
         public void Update_CompleteInfo_CellDataEventArgs(GetCellDataEventArgs e) => SetDefaultCellStyle(e);
         public void VirtualTreeCellDataHandlerPrepare(GetCellDataEventArgs e) => SetDefaultCellStyle(e);
-        public void ApplyDefaultCellStyle(GetCellDataEventArgs e) => SetDefaultCellStyle(e);
 
         public void setBoldToolTipFont(GetCellDataEventArgs e)
         {
@@ -865,7 +853,6 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public static void DisplayPrefixColumn(GetCellDataEventArgs e, bool mark) => SetPrefixCellData(e, mark);
         public static void DrawColorBarAtCell(GetCellDataEventArgs e, bool mark) => SetPrefixCellData(e, mark);
         public static void SetPrefixColumnData(GetCellDataEventArgs e, bool mark) => SetPrefixCellData(e, mark);
-        public static void SetPrefixCell(GetCellDataEventArgs e, bool mark) => SetPrefixCellData(e, mark);
         public static void setPrefixCellData(GetCellDataEventArgs e, bool mark) => SetPrefixCellData(e, mark);
         public static void AssignPerformancePrefixColorToCellData(GetCellDataEventArgs e) => SetPrefixCellData(e);
         public static void ExportCellToAscii(GetCellDataEventArgs e) => SetPrefixCellData(e);
@@ -892,7 +879,6 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public void GetRowBinding(object sender, GetBindingEventArgs e) => OnGetBinding(sender, e);
         public void GetVirtualTreeBinding(object sender, GetBindingEventArgs e) => OnGetBinding(sender, e);
         public void VirtualTree_GetBinding(object sender, GetBindingEventArgs e) => OnGetBinding(sender, e);
-        public void ProvideRowBinding(object sender, GetBindingEventArgs e) => OnGetBinding(sender, e);
         public void virtualTreeExStacks_GetBinding(object sender, GetBindingEventArgs e) => OnGetBinding(sender, e);
 
         public void ApplyZoom(IEnumerable<VirtualTreeEx> trees, double zoom) => SetZoom(trees, zoom);
@@ -923,7 +909,6 @@ namespace Pelreza.RuntimeAnalyzer.Controls
         public void InitSort(IEnumerable<VirtualTreeEx> trees, double zoom) => SetZoom(trees, zoom);
         public void UpdateSearchDepth(IEnumerable<VirtualTreeEx> trees, double zoom) => SetZoom(trees, zoom);
         public void VisualDebuggingComboBox_SelectedIndexChanged(IEnumerable<VirtualTreeEx> trees, double zoom) => SetZoom(trees, zoom);
-        public void ZoomTrees(IEnumerable<VirtualTreeEx> trees, double zoom) => SetZoom(trees, zoom);
 
         /// <summary>New trees start at the session's zoom.</summary>
         public void ApplyColumnSettings(IEnumerable<VirtualTreeEx> trees)
