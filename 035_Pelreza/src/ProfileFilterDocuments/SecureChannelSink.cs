@@ -278,11 +278,11 @@ namespace ProfileFilterDocuments {
 						if (RequireAuthentication) {
 							Authenticate(entry, sessionId, userId, userName);
 						}
-						processing = ProcessSecuredRequest(connectionId, sinkStack, requestMsg, requestHeaders, requestStream,
-							out responseMsg, out responseHeaders, out responseStream);
 						if (clientAddress != null && entry != null) {
 							CheckManagementAllowed(entry, clientAddress.ToString(), userId);
 						}
+						processing = ProcessSecuredRequest(connectionId, sinkStack, requestMsg, requestHeaders, requestStream,
+							out responseMsg, out responseHeaders, out responseStream);
 					} else {
 						processing = SendEmptyToClient(LegacySessionConnectState.Idle, out responseMsg, out responseHeaders, out responseStream);
 					}
