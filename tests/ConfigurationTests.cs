@@ -25,5 +25,16 @@ namespace SpeedTrace.Tests
             Assert.Equal(config.ToXml(false), loaded.ToXml(false));
             Assert.Equal("/opt/app/app.exe", loaded.Project.TargetComputer[0].TargetProcess[0].StartCommand.Location);
         }
+
+        [Fact]
+        public void ACloneKeepsTheCpuFrequencyAndDelayTicks()
+        {
+            var process = new ConfigProcess { TriggerStartStartDelay = 2, CPUFrequency = 1000 };
+
+            ConfigProcess clone = process.Clone();
+
+            Assert.Equal(1000, clone.CPUFrequency);
+            Assert.Equal(2000, clone.TriggerStartStartDelayTicks);
+        }
     }
 }

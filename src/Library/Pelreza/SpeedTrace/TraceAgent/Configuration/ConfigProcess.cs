@@ -661,14 +661,14 @@ namespace Pelreza.SpeedTrace.TraceAgent.Configuration
                     string j1 = (string)infos1[i].GetValue(this);
                     infos0[i].SetValue(clone, j1);
                 }
-                // long fields are not in this list, so the tick values and m_CPUFrequency are not
-                // copied and remain 0 in the clone. Setting CPUFrequency on the clone rebuilds the
-                // ticks from the copied delays and units.
+                // long fields are in this list, so the tick values and m_CPUFrequency are copied
+                // as they are.
                 if ((infos0[i].FieldType == typeof(int)) ||
                     (infos0[i].FieldType == typeof(uint)) ||
                     (infos0[i].FieldType == typeof(bool)) ||
                     (infos0[i].FieldType == typeof(double)) ||
                     (infos0[i].FieldType == typeof(bool)) ||
+                    (infos0[i].FieldType == typeof(long)) ||
                     (infos0[i].FieldType == typeof(EnumTimeUnits)))
                 {
                     object j1 = infos1[i].GetValue(this);
