@@ -138,5 +138,20 @@ namespace SpeedTrace.Tests
             Assert.Equal("Calc.*", saved.TargetComputer[0].TargetProcess[0].Filter.List.ListEntry.Single().Value);
             Assert.Equal(settings.GUID, node.TraceProject.GUID);
         }
+
+        [Fact]
+        public void TheAssemblyBrowserLoadsASecondFileItIsGiven()
+        {
+            string first = Path.Combine(Programs.OutDir, "CallUrl2.exe"), second = Path.Combine(Programs.OutDir, "MetaDataTokenTest.exe");
+            using (var browser = new Pelreza.SpeedTrace.TraceAgent.UserInterfacePro.ReflectionTreeForm())
+            {
+                Func<string, object> field = name => browser.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(browser);
+                ((System.Windows.Forms.CheckBox)field("checkBoxMatchCase")).Checked = true;
+                browser.AssemblyString = first;
+                browser.AssemblyString = second;
+
+                Assert.Equal(new object[] { second }, ((System.Collections.IDictionary)field("myRoot")).Keys.Cast<object>());
+            }
+        }
     }
 }

@@ -232,10 +232,9 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
 
             foreach (var current in myAssemblyResolver)
             {
-                // This compares against the previous path in m_AssemblyString, not against
-                // fileName, because the AssemblyString setter updates the field only after this
-                // method returns.
-                if (current.Location == this.m_AssemblyString)
+                // This compares against fileName, not against m_AssemblyString, because the
+                // AssemblyString setter updates the field only after this method returns.
+                if (current.Location == fileName)
                 {
                     exists = true;
                     break;
