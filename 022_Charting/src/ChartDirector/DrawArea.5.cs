@@ -92,11 +92,11 @@ namespace ChartDirector
         {
             startAngle = MathUtil.Mod(startAngle, 360.0);
             endAngle = MathUtil.Mod(endAngle, 360.0);
+            fillColor = getARGBColor(fillColor);
             startEdgeColor = ((edgeWidth < 1) ? fillColor : getARGBColor(startEdgeColor));
             endEdgeColor = ((edgeWidth < 1) ? fillColor : getARGBColor(endEdgeColor));
             outerEdgeColor = ((edgeWidth < 1) ? fillColor : getARGBColor(outerEdgeColor));
             innerEdgeColor = ((edgeWidth < 1) ? fillColor : getARGBColor(innerEdgeColor));
-            fillColor = getARGBColor(fillColor);
             // Each axis is swapped on its own, so outer is at least inner per axis.
             if (outerRx < innerRx)
                 MathUtil.Swap(ref outerRx, ref innerRx);
