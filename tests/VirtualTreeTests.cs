@@ -197,6 +197,21 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void HorizontalOffsetOfContentNarrowerThanTheViewStaysAtZero()
+        {
+            using (var view = new View(Sample()))
+            {
+                view.Tree.HorzScrollBar.Maximum = 5;
+                view.Tree.HorzScrollBar.LargeChange = 20;
+
+                view.Tree.HorzScrollOffset = 0;
+
+                Assert.Equal(0, view.Tree.HorzScrollOffset);
+                Assert.Equal(0, view.Tree.HorzScrollBar.Value);
+            }
+        }
+
+        [Fact]
         public void ColumnLayoutWrittenAsXmlIsReadBack()
         {
             string xml;

@@ -38,9 +38,9 @@ namespace Infralution.Controls.VirtualTree {
                 // The offset is kept within 0 to Maximum minus LargeChange, the last position at
                 // which a full page of columns is still shown. For example, Maximum 500 and
                 // LargeChange 200 give a limit of 300, so a request for 350 is stored as 300 and a
-                // request for -20 is stored as 0. The lower bound is checked first, so the upper
-                // bound wins when the two conflict.
-                int maxOffset = HorzScrollBar.Maximum - HorzScrollBar.LargeChange;
+                // request for -20 is stored as 0. Content narrower than the page gives a limit of
+                // 0, not a negative one, which the scroll bar's Value would reject.
+                int maxOffset = System.Math.Max(0, HorzScrollBar.Maximum - HorzScrollBar.LargeChange);
                 if (value < 0)
                 {
                     value = 0;
