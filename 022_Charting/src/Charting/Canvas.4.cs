@@ -452,8 +452,8 @@ namespace Charting {
 							int srcBlue = pixelColor & 255;
 
 							alpha = alpha * (128 - coverage) + srcAlpha * coverage >> 7;
-							// An opaque source blends only alpha and keeps the existing colour
-							// channels.
+							// A fully transparent source (top byte 255) blends only alpha and
+							// keeps the existing colour channels, as it brings no colour.
 							if (srcAlpha != 255) {
 								red = red * (128 - coverage) + srcRed * coverage >> 7;
 								green = green * (128 - coverage) + srcGreen * coverage >> 7;
