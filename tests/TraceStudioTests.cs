@@ -146,7 +146,6 @@ namespace SpeedTrace.Tests
             using (var browser = new Pelreza.SpeedTrace.TraceAgent.UserInterfacePro.ReflectionTreeForm())
             {
                 Func<string, object> field = name => browser.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(browser);
-                ((System.Windows.Forms.CheckBox)field("checkBoxMatchCase")).Checked = true;
                 browser.AssemblyString = first;
                 browser.AssemblyString = second;
 

@@ -10,6 +10,7 @@ namespace Pelreza.SpeedTrace.Engine
         public MemberFunctionNode(MemberFunctionInfo info)
         {
             _info = info;
+            FilterText = info.AsShortDisplayText;
         }
 
         public ITypeNode Parent { get; set; }

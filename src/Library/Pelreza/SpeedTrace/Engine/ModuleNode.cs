@@ -12,7 +12,7 @@ namespace Pelreza.SpeedTrace.Engine
 
         public ModuleNode(string location)
         {
-            DisplayText = location;
+            DisplayText = FilterText = location;
         }
 
         public void AddInfo(MemberFunctionInfo info)

@@ -9,7 +9,7 @@ namespace Pelreza.SpeedTrace.Engine
 
         public NamespaceNode(string name)
         {
-            DisplayText = name;
+            DisplayText = FilterText = name;
         }
 
         public void AddInfo(MemberFunctionInfo info)
@@ -18,7 +18,7 @@ namespace Pelreza.SpeedTrace.Engine
             if (!_classes.TryGetValue(info.ClassName, out node))
             {
                 string triggerText = MemberFunctionInfo.TokenSeparator + info.Namespace + MemberFunctionInfo.TokenSeparator + info.ClassName;
-                _classes[info.ClassName] = node = new ClassNode(info.ClassName, triggerText) { Parent = this };
+                _classes[info.ClassName] = node = new ClassNode(info.ClassName, triggerText) { Parent = this, FilterText = info.ClassName };
                 Children.Add(node);
             }
             node.AddInfo(info);
