@@ -53,7 +53,7 @@ namespace Metadata
 
         int LookupTypeRef(int scope, [MarshalAs(UnmanagedType.LPWStr)] string name, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)] byte[] data, int dataLength, out int resultRef);
 
-        int DefineCustomAttributeBlob([MarshalAs(UnmanagedType.Interface)] INativeTextReader reader, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)] byte[] buffer, int bufferLength, [MarshalAs(UnmanagedType.Interface)] ISymbolBinder binder, int blobKind, [MarshalAs(UnmanagedType.Interface)] IRecordStore store, int blobFlags, out int resultRef);
+        int DefineCustomAttributeBlob([MarshalAs(UnmanagedType.Interface)] INativeTextReader reader, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 2)] byte[] buffer, int bufferLength, [MarshalAs(UnmanagedType.Interface)] ISymbolBinder binder, int blobKind, [MarshalAs(UnmanagedType.Interface)] IRecordStore store, int blobFlags, out int resultRef);
 
         int DefineEventRecord(int parent, [MarshalAs(UnmanagedType.LPWStr)] string eventName, int memberFlags, int memberType, int firstAccessor, int secondAccessor, int thirdAccessor, [MarshalAs(UnmanagedType.LPArray)] int[] extraTokens, out int eventToken);
 
