@@ -163,11 +163,11 @@ namespace Metadata {
                 // The clock cost, half the exclusive time, any overlap and the per-overhead
                 // blackbox cost are then taken off it.
                 long addedTime = (aResult.RawData_CPUTime - lastItem.LastCPUChildEndTime);
-                lastItem.LastCPUChildEndTime = aResult.RawData_CPUTime;
                 addedTime -= this.Summary.TheCPUClockOverhead;
                 addedTime -= this.Summary.HalfExclusiveTime;
 
                 long adjustOverheadForCPUInside = TraceEntry.Reader.SumOverlap2(lastItem.LastCPUChildEndTime, aResult.RawData_CPUTime);
+                lastItem.LastCPUChildEndTime = aResult.RawData_CPUTime;
                 if (adjustOverheadForCPUInside > 0) {
                   addedTime -= adjustOverheadForCPUInside;
                 }
