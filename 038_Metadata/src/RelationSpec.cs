@@ -45,12 +45,12 @@ namespace Metadata
             public static readonly VersionComparer Instance = new VersionComparer();
 
             /// <summary>
-            /// Orders by Minor, then Patch. Major and IsPrerelease never affect the result, so
-            /// 2.1.0 and 1.1.0 compare equal. Both arguments must be non-null.
+            /// Orders by Major, then Minor, then Patch. IsPrerelease never affects the result, so
+            /// 1.1.0 and its prerelease compare equal. Both arguments must be non-null.
             /// </summary>
             public int Compare(RelationSpec l1, RelationSpec l2)
             {
-                int result = l1.Minor == l2.Minor ? l1.Patch.CompareTo(l2.Patch) : l1.Minor.CompareTo(l2.Minor);
+                int result = l1.Major != l2.Major ? l1.Major.CompareTo(l2.Major) : l1.Minor == l2.Minor ? l1.Patch.CompareTo(l2.Patch) : l1.Minor.CompareTo(l2.Minor);
 
                 return result;
             }
