@@ -37,14 +37,14 @@ namespace Metadata {
 		}
 
 		internal void MergeFrom(CallTree2 other) {
-			this.MergeFrom(other, 0u, 0u);
+			this.MergeFrom(other, 0u, this.thread.Record.MethodId);
 		}
 
 		/// <summary>
 		/// Keys in other.methods that are missing here take the other tree's record object itself
 		/// rather than a copy, so later Adds on this tree also change that tree's record.
 		/// </summary>
-		internal void MergeFrom(CallTree2 other, uint overrideThreadId, uint overrideAppDomainId) {
+		internal void MergeFrom(CallTree2 other, uint overrideThreadId, uint overrideMethodId) {
 			if (other.MergedRoot != null) {
 				if (this.MergedRoot == null) {
 					this.MergedRoot = new FunctionInfo();
@@ -54,13 +54,13 @@ namespace Metadata {
 				}
 			}
 			// The override ids are written to both roots before and after the Add, so the two
-			// roots agree on ids after the merge. With the parameterless overload, both ids become
-			// 0.
-			this.thread.Record.MethodId = overrideAppDomainId;
+			// roots agree on ids after the merge. With the parameterless overload, the thread id
+			// becomes 0 and the method id stays this root's.
+			this.thread.Record.MethodId = overrideMethodId;
 			this.thread.Record.ThreadId = overrideThreadId;
 			this.thread.Record.Add(other.thread.Record);
 			this.thread.StartIndex = other.thread.StartIndex;
-			other.thread.Record.MethodId = overrideAppDomainId;
+			other.thread.Record.MethodId = overrideMethodId;
 			other.thread.Record.ThreadId = overrideThreadId;
 			foreach (CallerKey callerKey in other.methods.Keys) {
 				// The indexer is expected to return null for a missing key, because that null
