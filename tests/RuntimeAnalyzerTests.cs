@@ -213,5 +213,13 @@ namespace SpeedTrace.Tests
             Assert.Equal(1, calls["App.Program.Main"]);
             Assert.Equal(3, calls["App.Cache.Fill"]);
         }
+
+        /// <summary>The GC events page lists each generation a collection's mask names, from its own bit (Gen0 1, Gen1 2, Gen2 4).</summary>
+        [Fact]
+        public void AGcEventListsTheGenerationsOfItsMask()
+        {
+            Assert.Equal("Gen0, Gen1", new GcEvent { Generations = 3 }.GenerationsText);
+            Assert.Equal("Gen0, Gen1, Gen2", new GcEvent { Generations = 7 }.GenerationsText);
+        }
     }
 }

@@ -86,9 +86,9 @@ namespace Analysis {
 					result += "Gen0";
 				if ((Generations & 0x2) == 2)
 					result += ", Gen1";
-				if ((Generations & 0x3) == 3)
-					result += ", Gen2";
 				if ((Generations & 0x4) == 4)
+					result += ", Gen2";
+				if ((Generations & 0x8) == 8)
 					result += ", Gen3";
 				return result;
 			}
