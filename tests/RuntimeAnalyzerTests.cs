@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using Analysis;
@@ -85,12 +87,12 @@ namespace SpeedTrace.Tests
             }
         }
 
-        /// <summary>The session the trace job panel joins: only its options are asked for here.</summary>
+        /// <summary>The session the trace job panel joins (or a view's analysis context): only its options are asked for here.</summary>
         private sealed class Session : RealProxy
         {
             private readonly Pelreza.RuntimeAnalyzer.Options options;
 
-            public Session(Pelreza.RuntimeAnalyzer.Options options) : base(typeof(IMainWindow))
+            public Session(Pelreza.RuntimeAnalyzer.Options options, System.Type type = null) : base(type ?? typeof(IMainWindow))
             {
                 this.options = options;
             }
@@ -220,6 +222,26 @@ namespace SpeedTrace.Tests
         {
             Assert.Equal("Gen0, Gen1", new GcEvent { Generations = 3 }.GenerationsText);
             Assert.Equal("Gen0, Gen1, Gen2", new GcEvent { Generations = 7 }.GenerationsText);
+        }
+
+        /// <summary>
+        /// A heap capture run without GC roots takes no display depth, so it leaves none behind (the roots loading
+        /// ends its wait only at zero). The view is made without its constructor: its trees can't be made here (README).
+        /// </summary>
+        [Fact]
+        public void ACaptureWithoutRootsLeavesTheDisplayDepthAtZero()
+        {
+            var options = new Pelreza.RuntimeAnalyzer.Options(new Dictionary<string, string> { { "GetGCRoots", "False" } });
+            var view = (AllocationStacksView)FormatterServices.GetUninitializedObject(typeof(AllocationStacksView));
+            System.GC.SuppressFinalize(view);
+            typeof(ResultControlBase).GetField("host", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, new Session(options, typeof(IAnalysisContext)).GetTransparentProxy());
+            var type = typeof(AllocationStacksView).GetNestedType("CaptureClosure", BindingFlags.NonPublic);
+            object capture = System.Activator.CreateInstance(type);
+            type.GetField("Owner").SetValue(capture, view);
+            type.GetField("Options").SetValue(capture, options);
+            type.GetField("CaptureProcess").SetValue(capture, System.Diagnostics.Process.GetCurrentProcess());
+            type.GetMethod("RunCapture", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(capture, new object[] { null });
+            Assert.Equal(0, view.DisplayDepth);
         }
     }
 }

@@ -51,7 +51,10 @@ namespace Analysis
                         }
                         RootsCaptured = Owner.RunHeapDetailsCommand(CaptureProcess, totalSteps, Options.CaptureGcRootsLimit, OutputPath);
                         Completed = true;
-                        Interlocked.Decrement(ref Owner.displayDepth);
+                        if (Options.CaptureGcRoots)
+                        {
+                            Interlocked.Decrement(ref Owner.displayDepth);
+                        }
                     }
                     catch
                     {
