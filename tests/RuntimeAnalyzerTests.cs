@@ -243,5 +243,20 @@ namespace SpeedTrace.Tests
             type.GetMethod("RunCapture", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(capture, new object[] { null });
             Assert.Equal(0, view.DisplayDepth);
         }
+
+        /// <summary>
+        /// Opening the focus view's details by thread with no call tree row selected shows no details and throws nothing.
+        /// The view is made without its constructor: its trees can't be made here (README).
+        /// </summary>
+        [Fact]
+        public void TheFocusDetailsOpenByThreadWithNoRowSelected()
+        {
+            var view = (FocusedTraceControl)FormatterServices.GetUninitializedObject(typeof(FocusedTraceControl));
+            System.GC.SuppressFinalize(view);
+            view.SetShowByThread(true);
+            var cache = new RootThreadNode { ChildList = new List<CallTreeNode2> { new CallTreeNode2(1) } };
+            typeof(FocusedTraceControl).GetField("byThreadRootCache", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, cache);
+            typeof(FocusedTraceControl).GetMethod("RefreshDetails", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { null });
+        }
     }
 }

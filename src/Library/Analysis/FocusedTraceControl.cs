@@ -41,9 +41,9 @@ namespace Analysis
             }
             cancellationSource = new CancellationTokenSource();
 
-            // With a null node the grids keep their old contents, and FindThreadRoot below reads
-            // node.ThreadId or the all-threads cache, so a null node is only reached when it is
-            // not dereferenced there.
+            // With a null node the grids keep their old contents. FindThreadRoot below then finds
+            // no thread root in by-thread mode, so the method returns early, and otherwise uses
+            // the all-threads cache.
             if (node != null)
             {
                 Dictionary<long, FunctionInfo> asFunction = AnalyzerSession.FunctionInfoMap;
@@ -220,7 +220,7 @@ namespace Analysis
             CallTreeNode2 rootTree = null;
             if (showByThread)
             {
-                rootTree = ByThreadRootCache.ChildList.Find(rr => rr.ThreadId == node.ThreadId);
+                rootTree = ByThreadRootCache.ChildList.Find(rr => rr.ThreadId == node?.ThreadId);
             }
             else
             {
