@@ -36,7 +36,8 @@ namespace Analysis
                 Interval = fastRefreshButton.Checked ? 100 : 250
             };
 
-            refreshTimer.Elapsed += OnRefreshTimerElapsed;
+            // The cast picks this file's handler, not the module tree's ElapsedEventArgs overload.
+            refreshTimer.Elapsed += (timer, args) => OnRefreshTimerElapsed(timer, (EventArgs)args);
 
             refreshTimer.Start();
         }
@@ -50,8 +51,8 @@ namespace Analysis
             // refresh.
             refreshTimer.Stop();
             // A null sender marks this as a timer-driven refresh, which RefreshRows uses to choose
-            // the lighter update.
-            RefreshRows(null, null);
+            // the lighter update. The rows are refreshed on the thread that owns the view.
+            UiHelper.InvokeSynchronously(this, new System.Action(() => RefreshRows(null, null)));
         }
 
         private void RefreshRows(object sender, EventArgs e)

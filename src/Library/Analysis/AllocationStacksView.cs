@@ -382,8 +382,9 @@ namespace Analysis
 		}
 
 		/// <summary>
-		/// Runs on a System.Timers thread pool thread, not the UI thread. Dropping the cached root
-		/// makes the next child request rebuild it with the new filter text.
+		/// Runs on a System.Timers thread pool thread, not the UI thread, so the filter refresh is
+		/// marshalled onto the view's thread. Dropping the cached root makes the next child request
+		/// rebuild it with the new filter text.
 		/// </summary>
 		private void HandleHighlightTimerElapsed(object sender, EventArgs e)
 		{
@@ -391,7 +392,7 @@ namespace Analysis
 			// Stops the timer so the refresh happens once per edit instead of repeating every
 			// interval.
 			highlightTimer.Stop();
-			OnRefreshFilter(null, null);
+			UiHelper.InvokeSynchronously(this, new System.Action(() => OnRefreshFilter(null, null)));
 		}
 
 		#endregion CrossRuntimeAllocation
