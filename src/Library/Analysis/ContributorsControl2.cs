@@ -1384,7 +1384,12 @@ namespace Analysis
             bool invokeRequired = this.InvokeRequired;
             if (updateContribCounter > 0)
             {
-                shouldSkipUpdates = true;
+                // Set under the lock only while an update is still counted, so the running
+                // update's final step, which takes the same lock, is sure to clear it.
+                lock (this)
+                {
+                    shouldSkipUpdates = updateContribCounter > 0;
+                }
                 // The loop exits only when no update is counted and shouldSkipUpdates has been
                 // cleared again. The running update clears it in its final step.
                 // Application.DoEvents is pumped only when already on the UI thread, so that a
@@ -1405,8 +1410,14 @@ namespace Analysis
             }
 
             // The counter is raised before any work, so a request arriving from here on sees it
-            // and waits instead of rebuilding in parallel.
-            Interlocked.Increment(ref this.updateContribCounter);
+            // and waits instead of rebuilding in parallel. It is raised under the lock and only
+            // from zero: a request that finds it already raised leaves the rebuild to the update
+            // that raised it, which started after this request.
+            lock (this)
+            {
+                if (updateContribCounter > 0) { return; }
+                Interlocked.Increment(ref this.updateContribCounter);
+            }
 
             try
             {
@@ -1435,11 +1446,14 @@ namespace Analysis
                 // ignored
             }
 
-            // Clearing the flag and lowering the counter releases any request waiting in the loop
-            // above. Both happen even when the work threw, because every exception is swallowed
-            // first.
-            shouldSkipUpdates = false;
-            var rc = Interlocked.Decrement(ref this.updateContribCounter);
+            // Clearing the flag and lowering the counter, together under the lock, releases any
+            // request waiting in the loop above. Both happen even when the work threw, because
+            // every exception is swallowed first.
+            lock (this)
+            {
+                shouldSkipUpdates = false;
+                var rc = Interlocked.Decrement(ref this.updateContribCounter);
+            }
         }
     }
 }
