@@ -250,21 +250,22 @@ namespace Analysis
         }
 
         /// <summary>
-        /// The timeline handler is detached and the field cleared before the core control handles
-        /// closing. After this, Dispose finds no timeline to unhook.
+        /// The timeline handler is detached and the field cleared once the core control and the
+        /// Closing listeners have let the close go on. After this, Dispose finds no timeline to
+        /// unhook; a cancelled close keeps the timeline hooked.
         /// </summary>
         protected override void OnClosing(CancelEventArgs e)
         {
-            if (_timeline != null)
-            {
-                _timeline.TimeRangeChanged -= OnTimeRangeSelected;
-                _timeline = null;
-            }
-
             // The core control receives the same CancelEventArgs, so it can cancel the close.
             CoreControl.HandleClosing(e);
 
             base.OnClosing(e);
+
+            if (_timeline != null && !e.Cancel)
+            {
+                _timeline.TimeRangeChanged -= OnTimeRangeSelected;
+                _timeline = null;
+            }
         }
 
         public void StartAnalysis(string application, string arguments, string workingDirectory, string sessionName, string outputPath, bool waitForStartup, int timeout)
