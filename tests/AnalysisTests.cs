@@ -263,6 +263,23 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void TheSimplifyFilterSetBeforeTheTracesProfileInfoIsBuiltStays()
+        {
+            // LoadOutputData sets the filter from the filter file, then builds the profile info.
+            string path = TraceMaker.Sample().Write(_dir, "simplify.speedtrace");
+            Pelreza.SpeedTrace.Engine.MemberFunctionInfo.SimplifyFilter = "App.Program::Work*=2;";
+            try
+            {
+                TraceProcessorX.GetTpi(path, OutputConverter.LoadOutput(path));
+                Assert.Equal("App.Program::Work*=2;", Pelreza.SpeedTrace.Engine.MemberFunctionInfo.SimplifyFilter);
+            }
+            finally
+            {
+                Pelreza.SpeedTrace.Engine.MemberFunctionInfo.SimplifyFilter = null;
+            }
+        }
+
+        [Fact]
         public void AUserTraceMessageEndMethodIsAnEndMethodNotAStart()
         {
             var table = new Pelreza.SpeedTrace.TraceProcessing.MethodInfo();

@@ -238,9 +238,6 @@ namespace Shared
                 HasNewBlackBoxFormat = string.CompareOrdinal(traceOutput.ProductVersion, ResourceStrings.ReadString(1475)) >= 0,
                 Methods = new MethodRegistry()
             };
-            // Clears the static filter set by LoadTrace, so the profile is built with no filter
-            // pattern. Because the field is static, later registrations are also unfiltered.
-            MethodInfo.FilterPattern = null;
             if (traceOutput.Methods != null)
             {
                 for (int num = 0; num < traceOutput.Methods.Length; num++)

@@ -251,10 +251,6 @@ namespace Pelreza.SpeedTrace.Analysis.BasicTraceProcessing
                 HasNewBlackBoxFormat = string.CompareOrdinal(traceOutput.ProductVersion, "4.0.32") >= 0,
                 MethodTable = new MethodInfo()
             };
-            // Clears the global simplify filter whenever a TraceProfileInfo is built here.
-            // LoadOutputData sets it again only for the main trace.
-            MemberFunctionInfo.SimplifyFilter = null;
-
             if (traceOutput.Methods != null)
                 for (int i = 0; i < traceOutput.Methods.Length; i++)
                 {
