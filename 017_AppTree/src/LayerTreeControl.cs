@@ -72,9 +72,9 @@ namespace App.Tree
 
 		public LayerTreeControl()
 		{
-			// Here Mode is set before InitializeTree runs, so the setter works on columns that do
-			// not yet exist; the Unspecified branch touches tree.Columns first.
-			Mode = ItemKind.Unspecified;
+			// Only the field is set: the tree does not exist yet, and without the setter's removals
+			// the control keeps all of its columns.
+			viewMode = ItemKind.Unspecified;
 			InitializeTree();
 		}
 
