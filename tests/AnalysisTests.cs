@@ -280,6 +280,15 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void AProfileOfATimeWindowLeavesLaterOpensOfTheWholeTrace()
+        {
+            // The load fails here (no such trace) after its retries; the window must not outlast the call.
+            Assert.ThrowsAny<Exception>(() => Pelreza.SpeedTrace.Analysis.TraceResult.OpenProfile(Path.Combine(_dir, "none.speedtrace"), 10, 20));
+            Assert.Equal(-1, MainClass.From);
+            Assert.Equal(-1, MainClass.Till);
+        }
+
+        [Fact]
         public void AUserTraceMessageEndMethodIsAnEndMethodNotAStart()
         {
             var table = new Pelreza.SpeedTrace.TraceProcessing.MethodInfo();

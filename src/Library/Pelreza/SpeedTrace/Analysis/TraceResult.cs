@@ -237,16 +237,26 @@ namespace Pelreza.SpeedTrace.Analysis
 		/// <returns></returns>
 		public static Profile OpenProfile(string traceFileName, long start, long end)
 		{
-			MainClass.GetTrace = false;
-			MainClass.GetCache = false;
-			MainClass.From = start;
-			MainClass.Till = end;
+			// As in OpenTrace with a time window, the window is reset in finally so a later open,
+			// even after a failed load, is not limited to this range.
+			try
+			{
+				MainClass.GetTrace = false;
+				MainClass.GetCache = false;
+				MainClass.From = start;
+				MainClass.Till = end;
 
-			var data = OpenTraceCore(traceFileName);
-			var profile = data.GetProfile();
-			profile.TheTraceProcessor = data.TheTraceProcessor;
-			profile.TraceFileName = data.TraceFileName;
-			return profile;
+				var data = OpenTraceCore(traceFileName);
+				var profile = data.GetProfile();
+				profile.TheTraceProcessor = data.TheTraceProcessor;
+				profile.TraceFileName = data.TraceFileName;
+				return profile;
+			}
+			finally
+			{
+				MainClass.From = -1;
+				MainClass.Till = -1;
+			}
 		}
 
 		private static Trace OpenTraceCore(string traceFileName)
