@@ -25,7 +25,7 @@ namespace Analysis
                             return;
                         }
                         // Taken only when roots are captured. The decrement follows a successful
-                        // RunMigrationsOnBailout, and FinishObjectRootsWork ends the wait
+                        // RunHeapDetailsCommand, and FinishObjectRootsWork ends the wait
                         // indicator only once this count is back to zero.
                         Interlocked.Increment(ref Owner.displayDepth);
                     }
@@ -33,7 +33,7 @@ namespace Analysis
                     try
                     {
                         // Roots count 4 steps, managed objects 2 and heap details 1, so with all
-                        // three options set RunMigrationsOnBailout gets 7.
+                        // three options set RunHeapDetailsCommand gets 7.
                         int totalSteps = 0;
                         if (Options.CaptureGcRoots)
                         {
@@ -59,8 +59,10 @@ namespace Analysis
                     catch
                     {
                         // Any migration exception is reported as RootsCaptured false and not
-                        // rethrown, so the file loading below still runs.
+                        // rethrown, so the file loading below still runs; the capture is marked
+                        // complete so that CaptureRoots stops waiting for it.
                         RootsCaptured = false;
+                        Completed = true;
                     }
                     finally
                     {
