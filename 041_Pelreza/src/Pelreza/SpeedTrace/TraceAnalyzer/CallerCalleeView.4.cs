@@ -222,7 +222,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         /// <summary>
         /// Loads a list of entries, such as the ones belonging to a group mark. This forces caller
         /// mode with the callee toggle disabled and sorts both trees in descending order. The early
-        /// returns leave nodeList and currentNodeId unchanged.
+        /// returns for a missing call tree leave nodeList and currentNodeId unchanged.
         /// </summary>
         internal void LoadNodes(
             List<CallNode2> plSummaryItems, uint threadIdOrProcessId, uint callTreeRootIndex)
@@ -259,6 +259,10 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 
             bool warningTagMissing = false;
             CallTreeModel2 fullTree = BuildTree(plSummaryItems, ref warningTagMissing);
+            if (fullTree == null)
+            {
+                return;
+            }
             // Node updates are suspended while the result tree is filled and re-enabled only after
             // totals and selection have been applied. An exception thrown in between leaves them
             // disabled.
