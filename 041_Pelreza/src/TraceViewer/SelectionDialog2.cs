@@ -94,9 +94,9 @@ namespace TraceViewer {
             List<TraceHeader> items = new List<TraceHeader>();
 
             TraceHeader item = e.Row.Item as TraceHeader;
+            items.Add( item );
             //because of multiselection there are some additional rows in the SelectedItems that should need a change
             if ( e.Row.Selected ) {
-                items.Add( item );
                 foreach ( TraceHeader selected in virtualTree.SelectedItems ) {
                     items.Add( selected );
                 }
