@@ -487,6 +487,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         void BinTextRecords(List<TraceSample> samples)
         {
             lockSeries = samples;
+            // Unlike the other Bin* methods, the bin size is refreshed here rather than in the
+            // Set* caller, before the tick check, so the first text data computes the ticks.
+            UpdateBinSize();
             if (tickPositions == null)
             {
                 return;
@@ -495,9 +498,6 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             double range = chartViewer.ViewPortWidth * dataScale;
             double start = chartViewer.ViewPortLeft * dataScale + DataOffset;
             int unit = unitComboBox.SelectedIndex;
-            // Unlike the other Bin* methods, the bin size is refreshed here rather than in the
-            // Set* caller, after start and range have already been read.
-            UpdateBinSize();
             double[] bins = new double[tickPositions.Length];
             double ticksPerMs = CpuClockHz / 1000d;
 
