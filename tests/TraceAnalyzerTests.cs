@@ -176,6 +176,31 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void DebugOutputMessagesThatComeFirstAfterACleanUpAreCountedInTheSystemEventsChart()
+        {
+            // A trace of 1 s (a clock of 10^6 Hz) shown in the view, which is then cleaned up; the debug output
+            // messages (one at 500 ms) come before any other series.
+            var output = new TraceOutput { TraceItems = new TraceOutputTraceItems { ClockSpeed = 1000000 } };
+            var info = new TraceProfileInfo("run.speedtrace") { ourClockSpeedLong = 1000000, RelativeTraceEndTime = 1000000, SynchroTimePair = new TimePair() };
+            MainClass.RegisterOutput("run.speedtrace", output, info);
+            try
+            {
+                using (var view = new SystemEventsView())
+                {
+                    view.SetOutputData(null, true);
+                    view.CleanUp(false);
+                    view.UpdateMessageEvents(new List<Localization.TraceEvent> { new Localization.TraceEvent { RelativeTime = 500000, Message = "hello" } });
+                    Assert.Single(Field<Dictionary<string, double[]>>(view, "seriesData"));
+                }
+            }
+            finally
+            {
+                MainClass.TraceOutput2TracePath.Remove(output);
+                MainClass.TraceOutput2TPI.Remove(output);
+            }
+        }
+
+        [Fact]
         public void AnSslRecordWhosePayloadIsCutOffIsNotRead()
         {
             // The 52-byte header of an SSL buffer record announcing 10 payload bytes, of which only 4 were written.

@@ -698,14 +698,14 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
         /// </summary>
         private void FillMessageSeries(List<TraceEvent> events) {
             messageEvents = events;
+            // UpdateMessageEvents does not call EnsureResolution, so the buckets are rebuilt here
+            // before they are checked, and the first series to come can make them.
+            EnsureResolution();
             if (bucketTimes == null)
                 return;
             double width = chartViewer.ViewPortWidth * totalDuration;
             double start = chartViewer.ViewPortLeft * totalDuration + TraceStartOffset;
             int valueType = valueComboBox.SelectedIndex;
-            // UpdateMessageEvents does not call EnsureResolution, so the buckets are rebuilt here
-            // before values is sized.
-            EnsureResolution();
             double[] values = new double[bucketTimes.Length];
             double ticksPerMs = ClockSpeed / 1000d;
             foreach (TraceEvent ev in events) {
