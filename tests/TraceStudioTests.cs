@@ -152,5 +152,19 @@ namespace SpeedTrace.Tests
                 Assert.Equal(new object[] { second }, ((System.Collections.IDictionary)field("myRoot")).Keys.Cast<object>());
             }
         }
+
+        [Fact]
+        public void TheAssemblyBrowserLoadsTheReferencesOfAReferencedAssembly()
+        {
+            string nested = Path.Combine(Programs.OutDir, "Microsoft.VisualStudio.Imaging.Interop.14.0.DesignTime.dll");
+            using (var browser = new Pelreza.SpeedTrace.TraceAgent.UserInterfacePro.ReflectionTreeForm())
+            {
+                Func<string, object> field = name => browser.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(browser);
+                browser.AssemblyString = Path.Combine(Programs.OutDir, "envdte.dll");
+                ((System.Windows.Forms.MenuItem)field("menuItemLoadReferencedAssemblies")).PerformClick();
+
+                Assert.Contains(nested, ((System.Collections.ArrayList)field("m_Modules")).Cast<string>());
+            }
+        }
     }
 }

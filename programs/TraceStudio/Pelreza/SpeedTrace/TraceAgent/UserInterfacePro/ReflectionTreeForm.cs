@@ -1196,9 +1196,9 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
 
                 try
                 {
-                    // LoadFrom is given a display name rather than a path. The failure is logged
+                    // Resolved by full name, as the direct references are. The failure is logged
                     // and the reference skipped, so one bad reference doesn't end the walk.
-                    z = Assembly.LoadFrom(assemblyName.FullName);
+                    z = Assembly.Load(assemblyName.FullName);
                 }
                 catch (BadImageFormatException exp)
                 {
