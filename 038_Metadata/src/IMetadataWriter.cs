@@ -142,7 +142,7 @@ namespace Metadata
         /// </summary>
         int SetDocumentUrl(int documentToken, [MarshalAs(UnmanagedType.LPWStr)] string name, int encoding, int blobType, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 5)] byte[] blob, int blobLength);
 
-        int GetDocuments(int handleId, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)] SourceLocation[] locations, int capacity, out int count);
+        int GetDocuments(int handleId, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 2)] SourceLocation[] locations, int capacity, out int count);
 
         int SetOwner([MarshalAs(UnmanagedType.IUnknown)] object binder);
 
