@@ -435,11 +435,17 @@ namespace Charting
             // A top byte of 255 is fully transparent, so nothing is drawn.
             if (source == null || alpha >= 255)
                 return;
-            // Equal sizes are copied directly, while other sizes are resampled.
+            // Equal sizes are copied directly, while other sizes are resampled into a clear
+            // canvas first, so both are blended with alpha.
             if (source.Width == width && source.Height == height)
                 BlitPixels(source.Pixels, source.Width, x, y, alpha);
             else
-                source.ApplyKernel(this, x, y, width, height, 1, 1d);
+            {
+                Canvas scaled = new Canvas(pixelConverter, null);
+                scaled.SetSize(width, height, -16777216);
+                source.ApplyKernel(scaled, 0, 0, width, height, 1, 1d);
+                BlitPixels(scaled.Pixels, scaled.Width, x, y, alpha);
+            }
         }
 
         internal void DrawPixels(int[] pixels, int width, int x, int y)
