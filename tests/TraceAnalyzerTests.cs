@@ -201,6 +201,24 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void CopiedRowsGiveTheOffsetsOfTheirHtmlAndOfTheirRowsInTheHeader()
+        {
+            // One row as the views' copy commands write it; a program reading the HTML format takes the rows at
+            // the header's offsets.
+            var writer = new HtmlExportWriter("run1.speedtrace");
+            writer.BeginNewRow();
+            writer.NewCell("Main");
+            writer.EndNewRow();
+            string text = (string)typeof(HtmlExportWriter).GetMethod("GetClip32Text", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(writer, null);
+            Func<string, int> offset = name => int.Parse(System.Text.RegularExpressions.Regex.Match(text, name + ":(\\d+)").Groups[1].Value);
+            Assert.StartsWith("<!DOCTYPE", text.Substring(offset("StartHTML")));
+            Assert.Equal(text.Length, offset("EndHTML"));
+            string rows = text.Substring(offset("StartFragment"), offset("EndFragment") - offset("StartFragment")).Trim();
+            Assert.StartsWith("<tr", rows);
+            Assert.EndsWith("</tr>", rows);
+        }
+
+        [Fact]
         public void AnSslRecordWhosePayloadIsCutOffIsNotRead()
         {
             // The 52-byte header of an SSL buffer record announcing 10 payload bytes, of which only 4 were written.

@@ -8,17 +8,17 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
     public class HtmlExportWriter
     {
         /// <summary>
-        /// The header offsets are all written as zero, and each line break inside this verbatim
-        /// string becomes part of the clipboard text.
+        /// The header offsets {2} to {5} are byte offsets into the UTF-8 text, written with ten digits
+        /// so that filling them in keeps every offset; each line break inside this verbatim string
+        /// becomes part of the clipboard text.
         /// </summary>
-        private const string s_clip32HeaderFormat = @"
-Version:1.0
-StartHTML:0
-EndHTML:0
-StartFragment:0
-EndFragment:0
-StartSelection:0
-EndSelection:0
+        private const string s_clip32HeaderFormat = @"Version:1.0
+StartHTML:{2:D10}
+EndHTML:{3:D10}
+StartFragment:{4:D10}
+EndFragment:{5:D10}
+StartSelection:{4:D10}
+EndSelection:{5:D10}
 SourceURL:File://{0}
 <!DOCTYPE HTML PUBLIC '-//W3C//DTD HTML 4.0 Transitional//EN'>
 <html>
@@ -26,7 +26,7 @@ SourceURL:File://{0}
 		<title></title>
 	</head>
 	<body>
-	    <table>{1}</table>
+	    <table><!--StartFragment-->{1}<!--EndFragment--></table>
 	</body>
 </html>";
 
@@ -112,7 +112,14 @@ SourceURL:File://{0}
         {
             // The builder is formatted through its ToString result, so the rows end up inside the
             // table element.
-            return string.Format(s_clip32HeaderFormat, m_attachmentFilename, m_builder);
+            string text = string.Format(s_clip32HeaderFormat, m_attachmentFilename, m_builder, 0, 0, 0, 0);
+            return string.Format(s_clip32HeaderFormat, m_attachmentFilename, m_builder, ByteOffset(text, text.IndexOf("<!DOCTYPE")),
+                ByteOffset(text, text.Length), ByteOffset(text, text.IndexOf("<!--StartFragment-->") + "<!--StartFragment-->".Length), ByteOffset(text, text.LastIndexOf("<!--EndFragment-->")));
+        }
+
+        private static int ByteOffset(string text, int index)
+        {
+            return Encoding.UTF8.GetByteCount(text.Substring(0, index));
         }
     }
 }
