@@ -219,6 +219,20 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void TheCheckboxOfAThreadRowThatIsNotSelectedStoresItsNewState()
+        {
+            using (var form = new ThreadFilterForm())
+            {
+                TraceProfilersInfo.InfoMain = new TraceProfileInfo(Path.Combine(_dir, "run1")) { ourClockSpeedLong = 1000000 };
+                form.LoadProfile(TraceProfilersInfo.InfoMain, new Dictionary<uint, double> { { 7, 0 } });
+                var tree = Field<VirtualTree>(form, "threadTree");
+                var click = new SetCellValueEventArgs(tree.RootRow.ChildRowByIndex(0), Field<Column>(form, "checkedColumn"), true, false);
+                typeof(VirtualTree).GetMethod("OnSetCellValue", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree, new object[] { click });
+                Assert.False(Field<Dictionary<long, bool>>(form, "m_threadId2Usage")[7]);
+            }
+        }
+
+        [Fact]
         public void AnSslRecordWhosePayloadIsCutOffIsNotRead()
         {
             // The 52-byte header of an SSL buffer record announcing 10 payload bytes, of which only 4 were written.

@@ -344,9 +344,9 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
             List< TAControlLibrary.TimeLineControls.CPU.ThreadStatInfo > reference_threads = new List< TAControlLibrary.TimeLineControls.CPU.ThreadStatInfo >();
             TAControlLibrary.TimeLineControls.CPU.ThreadStatInfo tsi = e.Row.Item as TAControlLibrary.TimeLineControls.CPU.ThreadStatInfo;
 
+            reference_threads.Add(tsi);
             if(e.Row.Selected)
             {
-                reference_threads.Add(tsi);
                 // The edited row is added first and may come again from SelectedItems. Writing the
                 // same value twice is harmless.
                 foreach(TAControlLibrary.TimeLineControls.CPU.ThreadStatInfo current_tsi in threadTree.SelectedItems)
