@@ -219,6 +219,14 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void ACopiedCellShowsTheMarkupCharactersOfItsTextAsText()
+        {
+            var writer = new HtmlExportWriter("run1.speedtrace");
+            writer.NewCell("<Main>b__0");
+            Assert.Contains("<td>&lt;Main&gt;b__0</td>", Field<System.Text.StringBuilder>(writer, "m_builder").ToString());
+        }
+
+        [Fact]
         public void TheCheckboxOfAThreadRowThatIsNotSelectedStoresItsNewState()
         {
             using (var form = new ThreadFilterForm())

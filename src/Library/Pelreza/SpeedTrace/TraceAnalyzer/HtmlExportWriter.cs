@@ -58,9 +58,8 @@ SourceURL:File://{0}
         /// <param name="text"></param>
         public void NewCell(string text)
         {
-           // Text is inserted without HTML escaping, so markup characters in it are emitted as
-           // they are.
-           m_builder.Append(string.Format(Environment.NewLine + "<td>{0}</td>" + Environment.NewLine, text));
+           // Markup characters in the text (as in "<Main>b__0") are escaped, so they show as text.
+           m_builder.Append(string.Format(Environment.NewLine + "<td>{0}</td>" + Environment.NewLine, System.Net.WebUtility.HtmlEncode(text)));
         }
 
         /// <summary>
@@ -71,7 +70,7 @@ SourceURL:File://{0}
         public void AppendColoredCell(string text, Color color)
         {
             string colorCode = ColorTranslator.ToHtml(color);
-            m_builder.Append(string.Format(Environment.NewLine + "<td valign=\"top\" bgcolor=\"{0}\">{1}</td>" + Environment.NewLine, colorCode, text));
+            m_builder.Append(string.Format(Environment.NewLine + "<td valign=\"top\" bgcolor=\"{0}\">{1}</td>" + Environment.NewLine, colorCode, System.Net.WebUtility.HtmlEncode(text)));
         }
 
         /// <summary>
@@ -88,7 +87,7 @@ SourceURL:File://{0}
 
             // Here the font element wraps the cell and is placed inside the row rather than inside
             // the cell.
-            m_builder.Append(string.Format(Environment.NewLine + "<font color=\"{0}\"><td bgcolor=\"{1}\">{2}</td></font>" + Environment.NewLine, FontColorCode, BackgroundColorCode, text));
+            m_builder.Append(string.Format(Environment.NewLine + "<font color=\"{0}\"><td bgcolor=\"{1}\">{2}</td></font>" + Environment.NewLine, FontColorCode, BackgroundColorCode, System.Net.WebUtility.HtmlEncode(text)));
         }
        
         /// <summary>
