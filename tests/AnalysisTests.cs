@@ -315,6 +315,33 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void SuspendTimeSinceTheLastChildIsNotChargedToTheEnclosingCall()
+        {
+            // Thread 1 was suspended from CPU time 150 to 250 (".dbg" entry: thread, wall start and
+            // end, CPU start and end); the caller's last child ended at 100, the next call opens at 300.
+            Directory.CreateDirectory(_dir);
+            string suspends = Path.Combine(_dir, "run.dbg");
+            using (var writer = new BinaryWriter(File.Create(suspends)))
+            {
+                writer.Write(1u); writer.Write(0L); writer.Write(0L); writer.Write(150L); writer.Write(250L);
+            }
+            var saved = TraceItem.SavePointManagerEx;
+            TraceItem.SavePointManagerEx = new Pelreza.SpeedTrace.TraceProcessing.Tracing.SavePointManagerEx(suspends);
+            try
+            {
+                var info = new TraceProfileInfo(suspends) { CpuTraceType = TraceProfileInfo.CPUInfoType.Tracing, ProfilerOverheadTimes = new ProfilerOverhead(0, 0) };
+                var caller = new CallTreeCPUNode { TraceProfilerInfo = info, LastCPUTime = 50, LastCPUChildEndTime = 100 };
+                var callee = new CallTreeCPUNode { TraceProfilerInfo = info, Parent = caller };
+                callee.OpenCall(new TraceItem { threadId = 1, CPUTime = 300 }, null, null);
+                Assert.Equal(300 - 100 - 100, caller.OwnCPUTime);
+            }
+            finally
+            {
+                TraceItem.SavePointManagerEx = saved;
+            }
+        }
+
+        [Fact]
         public void TheLoaderRefusesWithoutALicence()
         {
             string path = TraceMaker.Sample().Write(_dir, "licence.speedtrace");

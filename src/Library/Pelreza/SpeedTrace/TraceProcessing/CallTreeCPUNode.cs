@@ -209,12 +209,11 @@ namespace Pelreza.SpeedTrace.TraceProcessing
                                 // suspend time and the black-boxed children. For example, a gap of
                                 // 1000 with an overhead of 20 and a half of 10 gives 970.
                                 long dd = (traceItem.CPUTime - lastNodeWithCPUTime.LastCPUChildEndTime);
-                                // This is updated before getCPUSuspendTimeEx is called, so that
-                                // call receives equal start and end values.
-                                lastNodeWithCPUTime.LastCPUChildEndTime = traceItem.CPUTime;
                                 dd -= base.TraceProfilerInfo.GetCpuTimeOverhead;
                                 dd -= base.TraceProfilerInfo.HalfOverhead;
                                 long suspentTime = TraceItem.SavePointManagerEx.getCPUSuspendTimeEx(lastNodeWithCPUTime.LastCPUChildEndTime, traceItem.CPUTime);
+                                // Updated only after the suspend lookup, which spans from the last child's end.
+                                lastNodeWithCPUTime.LastCPUChildEndTime = traceItem.CPUTime;
                                 if (suspentTime > 0)
                                     dd = dd - suspentTime;
                                 if (traceItem.NumberOfBlackBoxedCalls > 0)
