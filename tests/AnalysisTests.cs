@@ -342,6 +342,18 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void AnUnreadableEntryInTheTraceIsReportedNotLeftAsNoResult()
+        {
+            string path = TraceMaker.Sample().Write(_dir, "unreadable.speedtrace");
+            // After the calls, an entry of no known type (first byte 0xFF).
+            using (var raw = new FileStream(path + ".rawdata", FileMode.Append))
+                raw.Write(BitConverter.GetBytes(0xFFu), 0, 4);
+
+            var error = Assert.Throws<TargetInvocationException>(() => Analyze(path));
+            Assert.IsType<ArgumentException>(error.InnerException);
+        }
+
+        [Fact]
         public void TheLoaderRefusesWithoutALicence()
         {
             string path = TraceMaker.Sample().Write(_dir, "licence.speedtrace");

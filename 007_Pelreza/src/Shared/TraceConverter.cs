@@ -638,11 +638,12 @@ namespace Shared
                 {
                     // Only an ArgumentException carrying the parameter name in resource 2791's
                     // neighbour 2687 is turned into a new exception. Any other ArgumentException
-                    // is swallowed, and analysisData stays null.
+                    // is passed on as it is.
                     if (ex.ParamName == ResourceStrings.ReadString(2687))
                     {
                         throw new Exception(ResourceStrings.ReadString(2710));
                     }
+                    throw;
                 }
                 finally
                 {

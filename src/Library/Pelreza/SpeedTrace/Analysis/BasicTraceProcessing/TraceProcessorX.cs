@@ -677,9 +677,10 @@ namespace Pelreza.SpeedTrace.Analysis.BasicTraceProcessing
                 catch (ArgumentException exc)
                 {
                     // An empty trace is reported as its own error. Any other ArgumentException is
-                    // swallowed, and data stays null.
+                    // passed on as it is.
                     if (exc.ParamName == "EMPTY_TRACE")
                         throw new Exception("Trace is empty");
+                    throw;
                 }
                 finally
                 {
