@@ -354,6 +354,17 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void TheBlackBoxFormatFollowsTheVersionNumbersNotTheirText()
+        {
+            string path = TraceMaker.Sample().Write(_dir, "version.speedtrace");
+            TraceOutput output = OutputConverter.LoadOutput(path);
+            output.ProductVersion = "4.0.4";
+            Assert.False(TraceProcessorX.GetTpi(path, output).HasNewBlackBoxFormat);
+            output.ProductVersion = "10.0.0";
+            Assert.True(TraceProcessorX.GetTpi(path, output).HasNewBlackBoxFormat);
+        }
+
+        [Fact]
         public void TheLoaderRefusesWithoutALicence()
         {
             string path = TraceMaker.Sample().Write(_dir, "licence.speedtrace");

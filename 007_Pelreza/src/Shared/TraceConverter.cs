@@ -235,7 +235,7 @@ namespace Shared
                     GetCPUTimeOverhead = traceOutput.ProfilerOverhead.GetCPUTime
                 },
                 ClockSpeed = traceOutput.TraceItems.ClockSpeed,
-                HasNewBlackBoxFormat = string.CompareOrdinal(traceOutput.ProductVersion, ResourceStrings.ReadString(1475)) >= 0,
+                HasNewBlackBoxFormat = new Version(traceOutput.ProductVersion.Split(' ')[0]) >= new Version(ResourceStrings.ReadString(1475)),
                 Methods = new MethodRegistry()
             };
             if (traceOutput.Methods != null)

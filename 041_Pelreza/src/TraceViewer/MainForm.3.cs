@@ -30,9 +30,7 @@ namespace TraceViewer
 																			};
 
 			mainForm.ClockResolution = traceOutput.TraceItems.ClockSpeed;
-			// Ordinal comparison of version strings is lexical, so it orders versions correctly
-			// only while the compared parts have the same number of digits.
-			mainForm.HasNewBlackBoxFormat = (String.CompareOrdinal(traceOutput.ProductVersion, StringTable.ReadString(100844)) >= 0);
+			mainForm.HasNewBlackBoxFormat = (new Version(traceOutput.ProductVersion.Split(' ')[0]) >= new Version(StringTable.ReadString(100844)));
 
 			mainForm.SpeedTraceMirror = new TraceMessageSettings();
 

@@ -248,7 +248,7 @@ namespace Pelreza.SpeedTrace.Analysis.BasicTraceProcessing
                 traceOutput.ProfilerOverhead.TimeWithoutChildren)
                 { GetCPUTimeOverhead = traceOutput.ProfilerOverhead.GetCPUTime },
                 ourClockSpeedLong = traceOutput.TraceItems.ClockSpeed,
-                HasNewBlackBoxFormat = string.CompareOrdinal(traceOutput.ProductVersion, "4.0.32") >= 0,
+                HasNewBlackBoxFormat = new Version(traceOutput.ProductVersion.Split(' ')[0]) >= new Version(4, 0, 32),
                 MethodTable = new MethodInfo()
             };
             if (traceOutput.Methods != null)
