@@ -232,6 +232,21 @@ namespace SpeedTrace.Tests
         public void ACaptureWithoutRootsLeavesTheDisplayDepthAtZero()
         {
             var options = new Pelreza.RuntimeAnalyzer.Options(new Dictionary<string, string> { { "GetGCRoots", "False" } });
+            Assert.Equal(0, RunCapture(options, System.Diagnostics.Process.GetCurrentProcess()).DisplayDepth);
+        }
+
+        /// <summary>A roots capture whose heap-details command throws (its process object names no process) gives its display depth back.</summary>
+        [Fact]
+        public void ARootsCaptureWhoseCommandThrowsLeavesTheDisplayDepthAtZero()
+        {
+            Pelreza.RuntimeAnalyzer.Options.HasMemory = true;
+            var options = new Pelreza.RuntimeAnalyzer.Options(new Dictionary<string, string> { { "CaptureMask", "2" }, { "GetGCRoots", "True" } });
+            Assert.Equal(0, RunCapture(options, new System.Diagnostics.Process()).DisplayDepth);
+        }
+
+        /// <summary>Runs a heap capture of the allocation stacks view for the process, as CaptureRoots queues it.</summary>
+        private static AllocationStacksView RunCapture(Pelreza.RuntimeAnalyzer.Options options, System.Diagnostics.Process process)
+        {
             var view = (AllocationStacksView)FormatterServices.GetUninitializedObject(typeof(AllocationStacksView));
             System.GC.SuppressFinalize(view);
             typeof(ResultControlBase).GetField("host", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, new Session(options, typeof(IAnalysisContext)).GetTransparentProxy());
@@ -239,9 +254,9 @@ namespace SpeedTrace.Tests
             object capture = System.Activator.CreateInstance(type);
             type.GetField("Owner").SetValue(capture, view);
             type.GetField("Options").SetValue(capture, options);
-            type.GetField("CaptureProcess").SetValue(capture, System.Diagnostics.Process.GetCurrentProcess());
+            type.GetField("CaptureProcess").SetValue(capture, process);
             type.GetMethod("RunCapture", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(capture, new object[] { null });
-            Assert.Equal(0, view.DisplayDepth);
+            return view;
         }
 
         /// <summary>

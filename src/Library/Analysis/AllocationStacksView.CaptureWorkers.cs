@@ -24,9 +24,9 @@ namespace Analysis
                         {
                             return;
                         }
-                        // Taken only when roots are captured. The decrement follows a successful
-                        // RunHeapDetailsCommand, and FinishObjectRootsWork ends the wait
-                        // indicator only once this count is back to zero.
+                        // Taken only when roots are captured. The decrement follows
+                        // RunHeapDetailsCommand, also when it throws, and FinishObjectRootsWork
+                        // ends the wait indicator only once this count is back to zero.
                         Interlocked.Increment(ref Owner.displayDepth);
                     }
 
@@ -60,9 +60,14 @@ namespace Analysis
                     {
                         // Any migration exception is reported as RootsCaptured false and not
                         // rethrown, so the file loading below still runs; the capture is marked
-                        // complete so that CaptureRoots stops waiting for it.
+                        // complete so that CaptureRoots stops waiting for it, and the display
+                        // depth taken for roots is given back.
                         RootsCaptured = false;
                         Completed = true;
+                        if (Options.CaptureGcRoots)
+                        {
+                            Interlocked.Decrement(ref Owner.displayDepth);
+                        }
                     }
                     finally
                     {
