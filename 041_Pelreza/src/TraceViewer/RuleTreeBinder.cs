@@ -212,16 +212,16 @@ namespace TraceViewer
         {
           string part = pathParts[idx];
           bool isLast = idx == pathParts.Length - 1;
-          current = GetPathGroup(current, child, part, isLast, groupByDllName);
+          current = GetPathGroup(current, child, string.Join("\\", pathParts, 0, idx + 1), part, isLast, groupByDllName);
         }
       }
     }
 
-    private GroupNode2 GetPathGroup(GroupNode2 parent, EntryGroup child, string part, bool isLast, bool groupByDllName)
+    private GroupNode2 GetPathGroup(GroupNode2 parent, EntryGroup child, string path, string part, bool isLast, bool groupByDllName)
     {
-      // Groups are looked up by their part text alone. The same part at a different depth reuses
-      // the existing group, and it stays attached to its first parent.
-      GroupNode2 group = m_pathGroups[part];
+      // Groups are looked up by the path up to and including this part, so the same part under
+      // another parent or at another depth gets its own group.
+      GroupNode2 group = m_pathGroups[path];
 
       if (group == null)
       {
@@ -237,7 +237,7 @@ namespace TraceViewer
 
         group.Entry.NameId = nameId;
         group.Details.IsGroupNode = true;
-        m_pathGroups[part] = group;
+        m_pathGroups[path] = group;
         parent.Add(group);
       }
 
