@@ -501,9 +501,9 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.SystemE
                 return null;
             }
 
-            // For an unchanged range, the result is only re-filtered. The tree data and view state
-            // are left alone.
-            if (_rangeStart == start && _rangeEnd == end)
+            // For an unchanged range and trace, the result is only re-filtered. The tree data and
+            // view state are left alone.
+            if (_rangeStart == start && _rangeEnd == end && SelectedTracePath == tracePath)
             {
                 return FilterByRange(_eventDataItems, start, end);
             }
