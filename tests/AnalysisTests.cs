@@ -365,6 +365,17 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void ACallHistoryManagerMadeFromATraceOutputGetsTheTracesProfileInfo()
+        {
+            string path = TraceMaker.Sample().Write(_dir, "history.speedtrace");
+            File.WriteAllBytes(path + ".methods.positions", new byte[0]);
+            TraceOutput output = OutputConverter.LoadOutput(path);
+            output.ProductVersion = VersionInfo.VersionWithoutBuild + ".0"; // a trace of this version
+            var manager = new Pelreza.SpeedTrace.TraceProcessing.Tracing.CallHistoryBlockManager(path, output);
+            Assert.Equal(path, manager.TraceProfilerInfo.TraceFileFullPath);
+        }
+
+        [Fact]
         public void TheLoaderRefusesWithoutALicence()
         {
             string path = TraceMaker.Sample().Write(_dir, "licence.speedtrace");

@@ -59,6 +59,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing.Tracing
 
 			LoadFileNames(fileName);
 			m_traceOutput = traceOutput;
+			TraceProfilerInfo = Pelreza.SpeedTrace.Analysis.BasicTraceProcessing.TraceProcessorX.GetTpi(fileName, traceOutput);
 			LoadIndex();
 		}
 
