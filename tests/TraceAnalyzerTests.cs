@@ -241,6 +241,29 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void ACallerSearchFindsAMethodTypedByItsShortName()
+        {
+            // Names shown with their namespace; the user types the method as Class.Method.
+            var table = new Pelreza.SpeedTrace.TraceProcessing.MethodInfo();
+            uint id = table.Create(new Pelreza.SpeedTrace.Engine.MemberFunctionInfo { MetadataToken = 1, Namespace = "Ns", ClassName = "Cls", FunctionName = "Run" });
+            TraceProfilersInfo.InfoMain = new TraceProfileInfo(Path.Combine(_dir, "run1")) { MethodTable = table };
+            var attributes = Pelreza.SpeedTrace.Engine.MemberFunctionInfo.DisplayAttributes;
+            bool showNamespace = attributes.ShowNamespace, showSignature = attributes.ShowSignature;
+            attributes.ShowNamespace = true;
+            attributes.ShowSignature = false;
+            try
+            {
+                object view = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(CallerCalleeView));
+                Assert.Equal(id, typeof(CallerCalleeView).GetMethod("GetMethodIdByName", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { "Cls.Run" }));
+            }
+            finally
+            {
+                attributes.ShowNamespace = showNamespace;
+                attributes.ShowSignature = showSignature;
+            }
+        }
+
+        [Fact]
         public void AnSslRecordWhosePayloadIsCutOffIsNotRead()
         {
             // The 52-byte header of an SSL buffer record announcing 10 payload bytes, of which only 4 were written.

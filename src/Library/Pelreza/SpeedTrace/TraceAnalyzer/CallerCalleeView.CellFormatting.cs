@@ -607,7 +607,7 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 				return idByLongName;
 			}
 
-			uint idByShortName = TraceProfilersInfo.InfoMain.MethodTable.GetIDByName(functionInfo);
+			uint idByShortName = TraceProfilersInfo.InfoMain.MethodTable.GetIDByName(functionInfo, false, false);
 			if (idByShortName != 0)
 			{
 				return idByShortName;
