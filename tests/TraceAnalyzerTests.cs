@@ -264,6 +264,19 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void TheThreadFilterShowsTimesInTheUnitItIsGiven()
+        {
+            // Seconds: a thread of 2 s CPU time (2,000,000 ticks at 10^6 Hz).
+            using (var form = new ThreadFilterForm(1.0))
+            {
+                TraceProfilersInfo.InfoMain = new TraceProfileInfo(Path.Combine(_dir, "run1")) { ourClockSpeedLong = 1000000 };
+                form.LoadProfile(TraceProfilersInfo.InfoMain, new Dictionary<uint, double> { { 7, 2000000 } });
+                var tree = Field<VirtualTree>(form, "threadTree");
+                Assert.Equal(2.0.ToString("N3"), tree.GetCellDataForCell(tree.RootRow.ChildRowByIndex(0), Field<Column>(form, "state")).Value);
+            }
+        }
+
+        [Fact]
         public void AnSslRecordWhosePayloadIsCutOffIsNotRead()
         {
             // The 52-byte header of an SSL buffer record announcing 10 payload bytes, of which only 4 were written.

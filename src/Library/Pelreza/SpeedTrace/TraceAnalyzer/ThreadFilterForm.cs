@@ -69,7 +69,6 @@ namespace Pelreza.SpeedTrace.TraceAnalyzer
 		{
 
             m_viewUnit = viewUnit;
-            m_viewUnit = 0.001;
 
             InitializeComponent();
             InitializeThreadTree();
