@@ -277,6 +277,20 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void TheAsyncTasksFilterShowsTheTaskItNamesAndTakesBracketsAsTyped()
+        {
+            // The view is made without its window (its tree, a VirtualTreeEx, can't be made here: see the README),
+            // with the show-everything toggle off.
+            var entry = new AsyncTaskEntry { TraceNode = new TraceNode { IDStart = 42 } };
+            Type type = typeof(Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews.AsyncTasksView);
+            object view = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
+            type.GetField("m_ShowEverything", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, new ToolStripButton());
+            Func<string, object> shown = filter => type.GetMethod("ShouldElementBeDisplayed", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { entry, filter });
+            Assert.Equal(true, shown("42"));
+            Assert.Equal(false, shown("(42"));
+        }
+
+        [Fact]
         public void AnSslRecordWhosePayloadIsCutOffIsNotRead()
         {
             // The 52-byte header of an SSL buffer record announcing 10 payload bytes, of which only 4 were written.

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Infralution.Controls.VirtualTree;
@@ -185,13 +186,14 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Contents.Views.DetailViews
 
                 // The filter must sit on word boundaries or the ends of the text on both sides.
                 // Filter "run" matches "run task" but not "rerun", and "42" matches task id 42 but
-                // not 421. Function names are compared in lower case.
-                string localFilter = @"(\A|\z|\b)" + filter.ToLower() + @"(\A|\z|\b)";
-                if( Utility.IsMatch( localFilter, item.FunctionName.ToLower() ) )
+                // not 421. Function names are compared in lower case; the filter text is taken
+                // literally, so "run(" or "[x]" are matched as typed.
+                string localFilter = @"(\A|\z|\b)" + Regex.Escape( filter.ToLower() ) + @"(\A|\z|\b)";
+                if( Regex.IsMatch( item.FunctionName.ToLower(), localFilter ) )
                 {
                     shouldBeDisplayed = true;
                 }
-                else if( Utility.IsMatch( localFilter, item.TaskId.ToString() ) )
+                else if( Regex.IsMatch( item.TaskId.ToString(), localFilter ) )
                 {
                     shouldBeDisplayed = true;
                 }
