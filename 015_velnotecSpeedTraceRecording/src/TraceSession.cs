@@ -476,8 +476,6 @@ namespace velnotec.SpeedTrace.Recording
                         attachedProcesses[state.ProcessID] = state;
                     }
 
-                    // Every process state message replaces SessionID with a new ID from the agent.
-                    _sessionID = c.GetNewUniqueSessionID();
                     AttachEvent.Set();
                 }
                 switch (state.RemoteServerState)
