@@ -183,15 +183,15 @@ public class TraceOutputMigrator
 
 
     /// <summary>
-    /// Every occurrence of "0.1" in the whole text is replaced, not just the version attribute. For
-    /// example "10.15" becomes "11.35". The text is read with the system ANSI code page unless a
-    /// byte order mark says otherwise, and written back in that code page.
+    /// The encoding declaration utf-8 is changed to ansi, as 035's OutputConverter does; the data
+    /// is left as it is. The text is read with the system ANSI code page unless a byte order mark
+    /// says otherwise, and written back in that code page.
     /// </summary>
     private static string CreatePatchedCopy(string fileName)
     {
         StreamReader reader = new StreamReader(fileName, Encoding.Default);
         string content = reader.ReadToEnd();
-        content = content.Replace("0.1", "1.3");
+        content = content.Replace(@"encoding=""utf-8""", @"encoding=""ansi""");
         reader.Close();
 
         // The suffix is appended to the full name, so "run.xml" becomes "run.xml." + suffix. An
