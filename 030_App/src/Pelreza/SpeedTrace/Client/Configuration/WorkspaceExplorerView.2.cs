@@ -330,11 +330,12 @@ namespace Pelreza.SpeedTrace.Client.Configuration
 
                     errMsg = "The project file \"" + fullPath + "\" seems to be corrupt,\nso a recovery may be attempted. This will possibly\nresult in loss of the current project.\nTry recovery?";
 
-                    // Recovery runs whatever the dialog returns. The backup gets a
+                    // Recovery runs only when the user answers Yes. The backup gets a
                     // "-yyyy-MM-dd-hh-mm" suffix, for example "x.workspace-2020-01-31-03-15"; hh
                     // is a 12-hour clock, and a copy within the same minute is overwritten.
                     res = MessageBoxHelper.Show(errMsg, "Pelreza SpeedTrace");
 
+                    if (res == DialogResult.Yes)
                     try
                     {
                         //// creating a backup
