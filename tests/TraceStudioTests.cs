@@ -139,6 +139,33 @@ namespace SpeedTrace.Tests
             Assert.Equal(settings.GUID, node.TraceProject.GUID);
         }
 
+        /// <summary>A messages view and its tree; its translator's folder comes from the machine key, as no entry assembly gives it here.</summary>
+        private (MessagesView, Infralution.Controls.VirtualTree.VirtualTree) NewMessagesView()
+        {
+            string key = SpeedTrace.Migration.Configuration.Constants.RegistryStart + VersionInfo.ProductNameAndVersion;
+            File.WriteAllText(Path.Combine(_dir, "SpeedTrace.Migration.Configuration.exe"), "");
+            using (var machine = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(key))
+                machine.SetValue("InstallationPath", _dir);
+            var view = new MessagesView();
+            using (var machine = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(key, true))
+                machine.DeleteValue("InstallationPath");
+            Assert.NotEqual(IntPtr.Zero, view.Handle);
+            return (view, (Infralution.Controls.VirtualTree.VirtualTree)typeof(MessagesView).GetField("virtualTree1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view));
+        }
+
+        [Fact]
+        public void AMessageGivenToTheMessagesViewIsShownAsARow()
+        {
+            var (view, tree) = NewMessagesView();
+            using (view)
+            {
+                view.WarningMessaging("Session initialization", "Removing TraceSession");
+                tree.UpdateRows();
+
+                Assert.Equal(new[] { "Removing TraceSession" }, tree.RootRow.ChildItems.Cast<TraceInfo>().Select(message => message.Description));
+            }
+        }
+
         [Fact]
         public void TheAssemblyBrowserLoadsASecondFileItIsGiven()
         {

@@ -20,8 +20,8 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
 	public class MessagesView : WeifenLuo.WinFormsUI.Docking.DockContent, IShutdownPolicy
 	{
 		/// <summary>
-		/// Hidden root and data source of the tree. Public Messaging entries are added beneath it,
-		/// while the rows shown at level 0 come from _messages.
+		/// Hidden root and data source of the tree. The rows shown at level 0, Messaging entries
+		/// included, come from _messages.
 		/// </summary>
 		private TreeItem myRoot;
 		private Translator myTranslator;
@@ -75,7 +75,6 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
 			this.myInfoIcon = ImageResources.Icon_Infosmall;
 			this.myWarningIcon = ImageResources.warningsmall;
 
-			// Read later by AddByPath: only Descending changes the insertion order of tree items.
 			Time.SortDirection = System.ComponentModel.ListSortDirection.Ascending;
 
 			this.virtualTree1.ShowRowHeaders = true;
@@ -419,16 +418,19 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
 		/// <summary>
 		/// Are inserted into the Messages message queue, finally for displaying in an event view
 		/// </summary>
-		private TreeItem AddMessage(string destinationKey, string info, string category)
+		private TraceInfo AddMessage(string destinationKey, string info, string category)
 		{
 			if (string.IsNullOrEmpty(info))
 				return null;
 
-			var myData = new TreeItem(DateTime.Now, info, category);
+			var myData = new EventTraceInfo { Event = EventType.E_Trace_Info, Category = category, Description = info };
 
-			// destinationKey is the path under myRoot. The entry does not go into _messages, so it
-			// is not counted by the buttons.
-			myRoot.AddByPath(destinationKey, myData, this.Time.SortDirection == ListSortDirection.Descending);
+			// The entry goes into _messages, whose entries are the rows shown and counted by the
+			// buttons; the list is flat, so destinationKey places it nowhere.
+			lock (_messages)
+			{
+				_messages.Add(myData);
+			}
 
 			return myData;
 		}
@@ -613,9 +615,8 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
 
 		private void selectAllToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			// Selection is attempted only when myRoot holds items. Entries kept only in _messages
-			// do not count here.
-			if (myRoot.Children.Count > 0)
+			// Selection is attempted only when _messages holds entries.
+			if (_messages.Count > 0)
 			{
 				try
 				{
