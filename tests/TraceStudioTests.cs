@@ -167,6 +167,19 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void AMessageIsShownWithoutAnotherRefreshOfTheMessagesView()
+        {
+            var (view, tree) = NewMessagesView();
+            using (view)
+            {
+                Assert.Equal(0, tree.RootRow.NumChildren);
+                view.ErrorMessaging("Session initialization", "Removing TraceSession");
+
+                Assert.Equal(1, tree.RootRow.NumChildren);
+            }
+        }
+
+        [Fact]
         public void TheAssemblyBrowserLoadsASecondFileItIsGiven()
         {
             string first = Path.Combine(Programs.OutDir, "CallUrl2.exe"), second = Path.Combine(Programs.OutDir, "MetaDataTokenTest.exe");

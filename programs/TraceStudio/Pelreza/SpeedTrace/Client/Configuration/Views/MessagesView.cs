@@ -151,7 +151,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
 
 				// BeginInvoke posts to the UI thread without waiting, so callers on other threads
 				// are not blocked.
-				virtualTree1.BeginInvoke(new EventHandler(DoMessaging), new object[] { newMsg });
+				virtualTree1.BeginInvoke(new EventHandler(DoMessaging), new object[] { newMsg, EventArgs.Empty });
 			}
 			catch
 			{
@@ -406,7 +406,7 @@ namespace Pelreza.SpeedTrace.Client.Configuration.Views
 
 				if (msg != null)
 				{
-					this.virtualTree1.Invoke(new EventHandler(DoMessaging), new object[] { msg });
+					this.virtualTree1.Invoke(new EventHandler(DoMessaging), new object[] { msg, EventArgs.Empty });
 				}
 			}
 			catch (Exception ex)
