@@ -180,6 +180,19 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void TraceDocumentReportsAProjectItCannotShow()
+        {
+            var settings = new ConfigurationXPT().Project;
+            settings.TargetComputer[0].TargetProcess[0].TraceBuffer.AutoSaveMaxSize = 104857600L;
+            settings.TargetComputer[0].TargetProcess[0].Count = "many";
+            string log = MainForm.AppTracer.Root;
+            MainForm.AppTracer.Root = _dir;
+            try { new TraceConfigurationForm(settings).Dispose(); }
+            finally { MainForm.AppTracer.Root = log; }
+            Assert.Contains("FormatException", string.Concat(Directory.GetFiles(_dir, "*.log").Select(File.ReadAllText)));
+        }
+
+        [Fact]
         public void TheAssemblyBrowserLoadsASecondFileItIsGiven()
         {
             string first = Path.Combine(Programs.OutDir, "CallUrl2.exe"), second = Path.Combine(Programs.OutDir, "MetaDataTokenTest.exe");

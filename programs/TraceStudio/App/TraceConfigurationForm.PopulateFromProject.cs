@@ -12,8 +12,8 @@ namespace App
     {
         /// <summary>
         /// Fills every control from the first target computer and its first target process only.
-        /// The body is wrapped in a catch-all, so the first exception of any kind ends the fill and
-        /// the controls set after that point keep their previous values.
+        /// The first exception of any kind ends the fill and is reported, and the controls set after
+        /// that point keep their previous values.
         /// </summary>
         private void PopulateFromProject(Project project)
         {
@@ -638,8 +638,9 @@ namespace App
                     showTooltipsCheckBox.Checked = process.Advanced.UserTrace.Enabled;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MainForm.ReportError(ex);
             }
         }
     }
