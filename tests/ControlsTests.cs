@@ -127,6 +127,19 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void MemoryRangeFilterGivesItsSubscribersTheNewBytePositions()
+        {
+            using (var range = new TAControlLibrary.MemoryFilter.MemoryRangeFilterControl(4000))
+            {
+                var seen = new System.Collections.Generic.List<string>();
+                range.ValueChanged += (sender, e) => seen.Add(range.PositionStart + "-" + range.PositionEnd);
+                range.PositionStartPercentage = 50;
+                range.PositionEndPercentage = 75;
+                Assert.Equal(new[] { "500-1000", "500-750" }, System.Linq.Enumerable.Distinct(seen));
+            }
+        }
+
+        [Fact]
         public void PercentageEditorOnAnEmptyValueGivesTheRangeChosen()
         {
             var editor = new PercentageRangeTypeEditor(new FilterEntry.RangeOwnDivTotal { Minimum = 0, Maximum = 100 });

@@ -145,10 +145,10 @@ namespace TAControlLibrary.MemoryFilter
 				// FilterChanged.
 				if (numUDStartPositionInPercent.Value>numUDEndPositionInPercent.Value) numUDEndPositionInPercent.Value=numUDStartPositionInPercent.Value;
 				doubleTrackBar.MinValue=Convert.ToInt32(numUDStartPositionInPercent.Value);
-				if (ValueChanged != null) ValueChanged(sender,e);
 				// Percent to position: 25% of 1000 gives 250. A result above the byte box maximum
 				// throws and is swallowed.
 				numUValidBytesFrom.Value=Convert.ToDecimal(Convert.ToDouble(numUDStartPositionInPercent.Value)/100.0*TraceFileSize);
+				if (ValueChanged != null) ValueChanged(sender,e);
 			}
 			catch (Exception ex)
 			{
@@ -162,8 +162,8 @@ namespace TAControlLibrary.MemoryFilter
 				// This keeps end no smaller than start by pulling start down.
 				if (numUDEndPositionInPercent.Value<numUDStartPositionInPercent.Value) numUDStartPositionInPercent.Value=numUDEndPositionInPercent.Value;
 				doubleTrackBar.MaxValue=Convert.ToInt32(numUDEndPositionInPercent.Value);
-				if (ValueChanged != null) ValueChanged(sender,e);
 				numUValidBytesTo.Value=Convert.ToDecimal(Convert.ToDouble(numUDEndPositionInPercent.Value)/100.0*TraceFileSize);
+				if (ValueChanged != null) ValueChanged(sender,e);
 			}
 			catch (Exception ex)
 			{
