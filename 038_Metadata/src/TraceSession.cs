@@ -882,7 +882,7 @@ namespace Metadata
             }
             catch
             {
-                return null;
+                throw;
             }
 
             return arrayList;
