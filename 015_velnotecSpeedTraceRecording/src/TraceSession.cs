@@ -259,14 +259,25 @@ namespace velnotec.SpeedTrace.Recording
             get
             {
                 // Processes are looked up on machineName to refresh them, but the
-                // SingleTraceSession objects go back unchanged; a process that has exited makes
-                // GetProcessById throw.
+                // SingleTraceSession objects go back unchanged; a process that has exited is
+                // still listed until the agent reports it detached. The sessions are copied under
+                // lock(this), as the callback changes them under that lock.
                 List<SingleTraceSession> sessions = new List<SingleTraceSession>();
-                foreach (long objectCode in this.sessions.Keys)
+                List<SingleTraceSession> current;
+                lock (this)
                 {
-                    SingleTraceSession s = this.sessions[objectCode];
-                    Process process = Process.GetProcessById((int)s.ProcessID,this.machineName);
-                    process.Refresh();
+                    current = new List<SingleTraceSession>(this.sessions.Values);
+                }
+                foreach (SingleTraceSession s in current)
+                {
+                    try
+                    {
+                        Process process = Process.GetProcessById((int)s.ProcessID,this.machineName);
+                        process.Refresh();
+                    }
+                    catch (ArgumentException)
+                    {
+                    }
                     sessions.Add(s);
                 }
                 return sessions;
