@@ -273,5 +273,26 @@ namespace SpeedTrace.Tests
             typeof(FocusedTraceControl).GetField("byThreadRootCache", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, cache);
             typeof(FocusedTraceControl).GetMethod("RefreshDetails", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { null });
         }
+
+        /// <summary>
+        /// With call stack search on, the file I/O page keeps an event whose stack holds the typed text anywhere, in any
+        /// case. The page is made without its constructor: its trees can't be made here (README).
+        /// </summary>
+        [Fact]
+        public void TheFileIoCallStackSearchFindsPartOfAStackInAnyCase()
+        {
+            var context = (AnalysisControl)FormatterServices.GetUninitializedObject(typeof(AnalysisControl));
+            var page = (FileIoEventsPage)FormatterServices.GetUninitializedObject(typeof(FileIoEventsPage));
+            System.GC.SuppressFinalize(context);
+            System.GC.SuppressFinalize(page);
+            typeof(AnalysisControl).GetField("commonTools", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(context, new Pelreza.RuntimeAnalyzer.Controls.CommonTools(context));
+            typeof(ResultControlBase).GetField("host", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, context);
+            foreach (var name in new[] { "toolStripButtonIOInstantFilter", "searchDataToolStripButton", "toolStripButtonSearchCallstacks" })
+                typeof(FileIoEventsPage).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, new System.Windows.Forms.ToolStripButton { Checked = name == "toolStripButtonSearchCallstacks" });
+            var frame = new Pelreza.RuntimeAnalyzer.LocatorInfo(1, "0") { FunctionInfo = new Pelreza.RuntimeAnalyzer.FunctionInfo("App.Storage.SaveReport") };
+            var record = new FileEventRecord { StackSite = new Pelreza.RuntimeAnalyzer.Forms.SiteInfo { IPStack = new List<Pelreza.RuntimeAnalyzer.LocatorInfo> { frame } } };
+
+            Assert.Equal(true, typeof(FileIoEventsPage).GetMethod("FilterOut", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { record, "savereport" }));
+        }
     }
 }

@@ -1425,10 +1425,9 @@ namespace Analysis
 			}
 			else if (shouldSearchCallStack)
 			{
-				// The call stack is matched against the raw filter text, not the lowered wildcard
-				// form used above.
+				// The call stack is matched like the fields above: lowered, with the wildcard form.
 				string stackString = this.host.CommonTools.GetStackText(record.StackSite, 40, null);
-				if (Utility.IsMatch(filter, stackString))
+				if (Utility.IsMatch(actualFilter, stackString.ToLower()))
 					show = true;
 				else
 					show = false;
