@@ -100,6 +100,31 @@ namespace SpeedTrace.Tests
             }
         }
 
+        /// <summary>A theme built on one of the library's themes.</summary>
+        private sealed class IceVariant : ColorIce { }
+
+        [Fact]
+        public void AProgressBarIsDrawnByAThemeBuiltOnALibraryTheme()
+        {
+            ToolStripRenderer before = ToolStripManager.Renderer;
+            try
+            {
+                ToolStripManager.Renderer = new IceVariant();
+                using (var bar = new ThemedProgressBar { Size = new Size(100, 20) })
+                using (var image = new Bitmap(100, 20))
+                {
+                    using (Graphics g = Graphics.FromImage(image))
+                        bar.OnDrawProgressBar(bar, g, new Rectangle(0, 0, 100, 20));
+                    // The theme's white base under the fill.
+                    Assert.Equal(Color.White.ToArgb(), image.GetPixel(1, 1).ToArgb());
+                }
+            }
+            finally
+            {
+                ToolStripManager.Renderer = before;
+            }
+        }
+
         [Fact]
         public void RangeBrowsersTurnBoundsAtTheLimitsOffAndReadThemAsMinusOne()
         {

@@ -97,7 +97,7 @@ namespace FilterEditor
 		{
 			if (this.isActive)
 			{
-				if (ToolStripManager.Renderer.GetType().BaseType == typeof(GradientToolStripRenderer))
+				if (ToolStripManager.Renderer is GradientToolStripRenderer)
 				{
 					((GradientToolStripRenderer)ToolStripManager.Renderer).DrawSlider(this, graphics, bounds);
 				}

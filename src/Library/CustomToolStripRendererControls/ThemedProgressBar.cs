@@ -7,7 +7,7 @@ namespace CustomToolStripRendererControls
 {
     /// <summary>
     /// Draws its own bar on top of the native one whenever the active toolbar renderer derives
-    /// directly from BaseRenderer; other renderers get the stock look.
+    /// from BaseRenderer; the system and professional renderers keep the stock look.
     /// </summary>
     public class ThemedProgressBar : ProgressBar, IRenderable
     {
@@ -109,9 +109,8 @@ namespace CustomToolStripRendererControls
         {
             if (m_IsRendered)
             {
-                // Only renderers whose direct base type is BaseRenderer qualify; a class two
-                // levels below BaseRenderer draws nothing.
-                if (ToolStripManager.Renderer.GetType().BaseType == typeof(BaseRenderer))
+                // Any renderer derived from BaseRenderer, directly or not, draws the bar.
+                if (ToolStripManager.Renderer is BaseRenderer)
                 {
                     BaseRenderer renderer = (BaseRenderer)ToolStripManager.Renderer;
                     renderer.StealDrawProgressBar(this, g, drawRect);
