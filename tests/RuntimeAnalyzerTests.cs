@@ -87,10 +87,11 @@ namespace SpeedTrace.Tests
             }
         }
 
-        /// <summary>The session the trace job panel joins (or a view's analysis context): only its options are asked for here.</summary>
+        /// <summary>The session the trace job panel joins (or a view's analysis context): only its options are asked for here, and the progress it starts is kept.</summary>
         private sealed class Session : RealProxy
         {
             private readonly Pelreza.RuntimeAnalyzer.Options options;
+            public readonly List<Pelreza.RuntimeAnalyzer.RtaProgressInfo> Progress = new List<Pelreza.RuntimeAnalyzer.RtaProgressInfo>();
 
             public Session(Pelreza.RuntimeAnalyzer.Options options, System.Type type = null) : base(type ?? typeof(IMainWindow))
             {
@@ -102,6 +103,10 @@ namespace SpeedTrace.Tests
                 var call = (IMethodCallMessage)message;
                 var type = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType;
                 object result = call.MethodName == "get_Options" ? options : type.IsValueType && type != typeof(void) ? System.Activator.CreateInstance(type) : null;
+                if (call.MethodName == "UpdateProgressStart")
+                {
+                    Progress.Add((Pelreza.RuntimeAnalyzer.RtaProgressInfo)(result = new Pelreza.RuntimeAnalyzer.RtaProgressInfo(null, (string)call.InArgs[0])));
+                }
                 return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
         }
@@ -244,12 +249,23 @@ namespace SpeedTrace.Tests
             Assert.Equal(0, RunCapture(options, new System.Diagnostics.Process()).DisplayDepth);
         }
 
+        /// <summary>A capture whose file loading throws (here its output paths are not set) ends the progress it started.</summary>
+        [Fact]
+        public void ACaptureWhoseLoadingThrowsEndsItsProgress()
+        {
+            var options = new Pelreza.RuntimeAnalyzer.Options(new Dictionary<string, string> { { "GetGCRoots", "False" } });
+            var session = new Session(options, typeof(IAnalysisContext));
+            RunCapture(options, System.Diagnostics.Process.GetCurrentProcess(), session);
+            Assert.NotEmpty(session.Progress);
+            Assert.All(session.Progress, progress => Assert.True(progress.IsEnded, progress.Text));
+        }
+
         /// <summary>Runs a heap capture of the allocation stacks view for the process, as CaptureRoots queues it.</summary>
-        private static AllocationStacksView RunCapture(Pelreza.RuntimeAnalyzer.Options options, System.Diagnostics.Process process)
+        private static AllocationStacksView RunCapture(Pelreza.RuntimeAnalyzer.Options options, System.Diagnostics.Process process, Session session = null)
         {
             var view = (AllocationStacksView)FormatterServices.GetUninitializedObject(typeof(AllocationStacksView));
             System.GC.SuppressFinalize(view);
-            typeof(ResultControlBase).GetField("host", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, new Session(options, typeof(IAnalysisContext)).GetTransparentProxy());
+            typeof(ResultControlBase).GetField("host", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, (session ?? new Session(options, typeof(IAnalysisContext))).GetTransparentProxy());
             var type = typeof(AllocationStacksView).GetNestedType("CaptureClosure", BindingFlags.NonPublic);
             object capture = System.Activator.CreateInstance(type);
             type.GetField("Owner").SetValue(capture, view);

@@ -171,8 +171,13 @@ namespace Analysis
                     ProgressInfo?.End();
                     Owner.Context.RefreshViews();
                 }
-                catch
+                catch (Exception ex)
                 {
+                    // A failed load is traced, and the wait indicator and progress it left open
+                    // are ended as the successful path ends them.
+                    System.Diagnostics.Trace.WriteLine(ex);
+                    Owner.Context?.ProgressIndicator?.EndWait(Owner.detailSplitContainer.Panel1);
+                    ProgressInfo?.End();
                 }
             }
         }
