@@ -276,6 +276,26 @@ namespace SpeedTrace.Tests
         }
 
         /// <summary>
+        /// The contributors' time share of a row is 0, not a large negative number, while the selected method has no
+        /// callee time to share (its own time is all its time). The view is made without its constructor (README).
+        /// </summary>
+        [Fact]
+        public void AContributorsTimeShareIsZeroWhenTheSelectionHasNoCalleeTime()
+        {
+            var view = (ContributorsControl2)FormatterServices.GetUninitializedObject(typeof(ContributorsControl2));
+            System.GC.SuppressFinalize(view);
+            var selected = new CallTreeNode4 { ClockTime = 1000, ClockTotalTime = 1000 };
+            typeof(ContributorsControl2).GetField("selectedItem", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, selected);
+            typeof(ContributorsControl2).GetField("contributorInfoParentWhenLastUpdatedSearchFilter", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, selected);
+            var column = new Infralution.Controls.VirtualTree.Column { Name = "columnClockTime2Runtime" };
+            var cell = new Infralution.Controls.VirtualTree.CellData(column);
+            var row = new Infralution.Controls.VirtualTree.Row(null, new CallTreeNode4 { OwnClockTime = 250 }, null, 0, 0);
+            typeof(ContributorsControl2).GetMethod("GetPerformanceContributorRowData", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(view, new object[] { null, new Infralution.Controls.VirtualTree.GetCellDataEventArgs(row, column, cell) });
+            Assert.Equal(0, cell.Value);
+        }
+
+        /// <summary>
         /// Opening the focus view's details by thread with no call tree row selected shows no details and throws nothing.
         /// The view is made without its constructor: its trees can't be made here (README).
         /// </summary>

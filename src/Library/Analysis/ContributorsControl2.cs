@@ -660,8 +660,7 @@ namespace Analysis
                 }
 
                 // These totals stay 0 until a filtered list has been built. With a zero
-                // denominator, the percentage divisions below produce NaN or infinity in double
-                // arithmetic before the int cast.
+                // denominator, the percentage columns below show 0.
                 long selectedCPUTotalMinusExclusive = 0;
                 long selectedClockTotalMinusExclusive = 0;
                 long syncCSwitchToCPUTotalMinusExclusive = 0;
@@ -772,22 +771,22 @@ namespace Analysis
                     case "columnClockTime2Runtime":
                         // Rounded to whole percent. For example, own time 250 against a callee
                         // total of 1000 gives 25.
-                        int percentOwnClock = (int)Math.Round((100.0 * rowItem.OwnClockTime / selectedClockTotalMinusExclusive), 0);
+                        int percentOwnClock = selectedClockTotalMinusExclusive == 0 ? 0 : (int)Math.Round((100.0 * rowItem.OwnClockTime / selectedClockTotalMinusExclusive), 0);
                         e.CellData.Value = percentOwnClock;
                         e.CellData.ShowText = false;
                         break;
                     case "columnCPUTime2Runtime":
-                        int percentOwnCpu = (int)Math.Round((100.0 * rowItem.OwnCpuTime / selectedCPUTotalMinusExclusive), 0);
+                        int percentOwnCpu = selectedCPUTotalMinusExclusive == 0 ? 0 : (int)Math.Round((100.0 * rowItem.OwnCpuTime / selectedCPUTotalMinusExclusive), 0);
                         e.CellData.Value = percentOwnCpu;
                         e.CellData.ShowText = false;
                         break;
                     case "columnDeltaClockTime2Runtime":
-                        int syncPercentOwnClock = (int)Math.Round((100.0 * rowItem.NextThreadTransitionClockTimeSum / syncCSwitchToClockTotalMinusExclusive), 0);
+                        int syncPercentOwnClock = syncCSwitchToClockTotalMinusExclusive == 0 ? 0 : (int)Math.Round((100.0 * rowItem.NextThreadTransitionClockTimeSum / syncCSwitchToClockTotalMinusExclusive), 0);
                         e.CellData.Value = syncPercentOwnClock;
                         e.CellData.ShowText = false;
                         break;
                     case "columnDeltaCPUTime2Runtime":
-                        int syncPercentOwnCpu = (int)Math.Round((100.0 * rowItem.NextThreadTransitionCPUTimeSum / syncCSwitchToCPUTotalMinusExclusive), 0);
+                        int syncPercentOwnCpu = syncCSwitchToCPUTotalMinusExclusive == 0 ? 0 : (int)Math.Round((100.0 * rowItem.NextThreadTransitionCPUTimeSum / syncCSwitchToCPUTotalMinusExclusive), 0);
                         e.CellData.Value = syncPercentOwnCpu;
                         e.CellData.ShowText = false;
                         break;
