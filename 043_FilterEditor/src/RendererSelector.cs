@@ -98,9 +98,9 @@ namespace FilterEditor
 						break;
 				}
 
-				// Only renderers whose direct base is GradientToolStripRenderer get the opacity.
+				// Only renderers derived from GradientToolStripRenderer get the opacity.
 				// The professional and system renderers ignore Alpha.
-				if (ToolStripManager.Renderer.GetType().BaseType == typeof(GradientToolStripRenderer))
+				if (ToolStripManager.Renderer is GradientToolStripRenderer)
 				{
 					((GradientToolStripRenderer)ToolStripManager.Renderer).MenuOpacity = alpha;
 				}
@@ -121,7 +121,7 @@ namespace FilterEditor
 			get { return alpha; }
 			set {
 				alpha = value;
-				if (ToolStripManager.Renderer.GetType().BaseType == typeof(GradientToolStripRenderer))
+				if (ToolStripManager.Renderer is GradientToolStripRenderer)
 				{
 					((GradientToolStripRenderer)ToolStripManager.Renderer).MenuOpacity = alpha;
 				}

@@ -20,7 +20,7 @@ namespace FilterEditor
 		private void OnRendererChanged(object sender, EventArgs e)
 		{
 			// Gradient renderers give their enabled text colour. Every other renderer gives black.
-			if (ToolStripManager.Renderer.GetType().BaseType == typeof(GradientToolStripRenderer))
+			if (ToolStripManager.Renderer is GradientToolStripRenderer)
 			{
 				GradientToolStripRenderer renderer = (GradientToolStripRenderer)ToolStripManager.Renderer;
 				ForeColor = renderer.TextColorEnabled;

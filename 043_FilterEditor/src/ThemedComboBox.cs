@@ -231,9 +231,9 @@ namespace FilterEditor
 		{
 			if (this.isActive)
 			{
-				// Only renderers deriving directly from GradientToolStripRenderer are cast; any
+				// Only renderers deriving from GradientToolStripRenderer are cast; any
 				// other renderer draws nothing here.
-				if (ToolStripManager.Renderer.GetType().BaseType == typeof(GradientToolStripRenderer))
+				if (ToolStripManager.Renderer is GradientToolStripRenderer)
 				{
 					((GradientToolStripRenderer)ToolStripManager.Renderer).DrawTabBorder(this, graphics, bounds);
 				}
@@ -244,7 +244,7 @@ namespace FilterEditor
 		{
 			if (this.isActive)
 			{
-				if (ToolStripManager.Renderer.GetType().BaseType == typeof(GradientToolStripRenderer))
+				if (ToolStripManager.Renderer is GradientToolStripRenderer)
 				{
 					((GradientToolStripRenderer)ToolStripManager.Renderer).DrawTabButton(this, graphics, bounds);
 				}

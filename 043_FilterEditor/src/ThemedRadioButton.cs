@@ -34,7 +34,7 @@ namespace FilterEditor
 		private void HandleRendererChanged(object sender, System.EventArgs e)
 		{
 			// Gradient renderers supply the enabled text colour; every other renderer gets black.
-			if (ToolStripManager.Renderer.GetType().BaseType == typeof(GradientToolStripRenderer))
+			if (ToolStripManager.Renderer is GradientToolStripRenderer)
 			{
 				GradientToolStripRenderer renderer = (GradientToolStripRenderer)ToolStripManager.Renderer;
 				this.ForeColor = renderer.TextColorEnabled;

@@ -74,7 +74,7 @@ namespace FilterEditor
 
 						TabPage page = this.TabPages[index];
 
-						if (ToolStripManager.Renderer.GetType().BaseType == typeof(GradientToolStripRenderer))
+						if (ToolStripManager.Renderer is GradientToolStripRenderer)
 						{
 							GradientToolStripRenderer renderer = (GradientToolStripRenderer)ToolStripManager.Renderer;
 

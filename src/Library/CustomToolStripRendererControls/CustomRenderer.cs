@@ -106,10 +106,9 @@ namespace CustomToolStripRendererControls
               ToolStripManager.Renderer = new RedRenderer();
               break;
           }
-          // Only direct subclasses of BaseRenderer match; a renderer deriving from BaseRenderer
-          // through another class is skipped, and the Professional and System renderers are never
-          // touched.
-          if (ToolStripManager.Renderer.GetType().BaseType == typeof(BaseRenderer))
+          // Any renderer derived from BaseRenderer matches; the Professional and System renderers
+          // are never touched.
+          if (ToolStripManager.Renderer is BaseRenderer)
           {
             ((BaseRenderer)ToolStripManager.Renderer).Menu_Transparency = m_Menu_Transparency;
           }
@@ -134,7 +133,7 @@ namespace CustomToolStripRendererControls
           m_Menu_Transparency = value;
           // Updates the live renderer immediately; for other renderers the value is kept and
           // applied on the next theme change.
-          if (ToolStripManager.Renderer.GetType().BaseType == typeof(BaseRenderer))
+          if (ToolStripManager.Renderer is BaseRenderer)
           {
             ((BaseRenderer)ToolStripManager.Renderer).Menu_Transparency = m_Menu_Transparency;
           }

@@ -23,7 +23,7 @@ namespace CustomToolStripRendererControls
 
         void ToolStripManager_RendererChanged(object sender, EventArgs e)
         {
-            if (ToolStripManager.Renderer.GetType().BaseType == typeof(BaseRenderer))
+            if (ToolStripManager.Renderer is BaseRenderer)
             {
                 BaseRenderer renderer = (BaseRenderer)ToolStripManager.Renderer;
 

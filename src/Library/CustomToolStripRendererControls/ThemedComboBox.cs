@@ -270,9 +270,9 @@ namespace CustomToolStripRendererControls
         {
             if (_isRendered)
             {
-                // Only direct BaseRenderer subclasses draw here; any other renderer leaves the
+                // Only BaseRenderer subclasses draw here; any other renderer leaves the
                 // native look.
-                if (System.Windows.Forms.ToolStripManager.Renderer.GetType().BaseType == typeof(BaseRenderer))
+                if (System.Windows.Forms.ToolStripManager.Renderer is BaseRenderer)
                 {
                     ((BaseRenderer)ToolStripManager.Renderer).StealDrawComboBorder(this, g, drawRect);
                 }
@@ -283,7 +283,7 @@ namespace CustomToolStripRendererControls
         {
             if (_isRendered)
             {
-                if (ToolStripManager.Renderer.GetType().BaseType == typeof(BaseRenderer))
+                if (ToolStripManager.Renderer is BaseRenderer)
                 {
                     ((BaseRenderer)ToolStripManager.Renderer).StealDrawComboBoxButton(this, g, drawRect);
 

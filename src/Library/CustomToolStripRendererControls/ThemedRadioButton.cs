@@ -41,9 +41,9 @@ namespace CustomToolStripRendererControls
         /// </summary>
         private void ToolStripRendererEnhancedContextMenu_RendererChanged(object sender, EventArgs e)
         {
-            // Only a direct BaseRenderer subclass supplies the colour; any other renderer falls
+            // Only a BaseRenderer subclass supplies the colour; any other renderer falls
             // back to black.
-            if (ToolStripManager.Renderer.GetType().BaseType == typeof(BaseRenderer))
+            if (ToolStripManager.Renderer is BaseRenderer)
             {
                 //Recolor the color
                 BaseRenderer renderer = (BaseRenderer)ToolStripManager.Renderer;

@@ -75,7 +75,7 @@ namespace CustomToolStripRendererControls
 
                         TabPage tabpage = TabPages[i];
 
-                        if (ToolStripManager.Renderer.GetType().BaseType == typeof(BaseRenderer))
+                        if (ToolStripManager.Renderer is BaseRenderer)
                         {
                             //Recolor the color
                             BaseRenderer renderer = (BaseRenderer)ToolStripManager.Renderer;
