@@ -71,7 +71,7 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
 		public long TraceLength
 		{
 			get
-			{ return TraceSession2.Clock.StartTime;}
+			{ return TraceSession2.Clock.ClockSpeed;}
 		}
 
 		#endregion Properties
@@ -172,8 +172,8 @@ namespace Pelreza.SpeedTracePro.TraceAnalyzer.Common
 				{
 					bool isInvalid = false;
 					long deltaTime = view.GetDurationTime(ref isInvalid);
-					// The duration is formatted against TraceLength with the current unit
-					// multiplier; with the default 0.001 a delta of 5000 stamps is scaled to 5.
+					// The duration is formatted against TraceLength (the clock's ticks per second) with
+					// the current unit multiplier; with the default 0.001 it is shown in milliseconds.
 					string val = MainForm.FormatTimeRatio(deltaTime, TraceLength, stampMultiplicator);
 					e.CellData.Value = val;
 					// Only durations reported as valid get the row binding's highlight style;
