@@ -30,7 +30,7 @@ namespace Pelreza.SpeedTrace.TraceProcessing
         /// A null path keeps the events as pending until UpdateLastItem stores them under a file
         /// name.
         /// </summary>
-        void AddItem(string fullPath, List<BlockInfoClockInfoEntry> evts)
+        public void AddItem(string fullPath, List<BlockInfoClockInfoEntry> evts)
         {
             if (fullPath != null)
             {
