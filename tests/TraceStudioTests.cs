@@ -219,5 +219,41 @@ namespace SpeedTrace.Tests
                 Assert.Contains(nested, ((System.Collections.ArrayList)field("m_Modules")).Cast<string>());
             }
         }
+
+        [Fact]
+        public void TheAssemblyBrowserClosesItsProgressAndReportsAChosenReferenceItCannotLoad()
+        {
+            // An assembly whose reference (Gone) is no longer there.
+            var compiler = new Microsoft.CSharp.CSharpCodeProvider();
+            string gone = Path.Combine(_dir, "Gone.dll"), user = Path.Combine(_dir, "User.dll");
+            Assert.False(compiler.CompileAssemblyFromSource(new System.CodeDom.Compiler.CompilerParameters(new string[0], gone), "public class Gone { }").Errors.HasErrors);
+            Assert.False(compiler.CompileAssemblyFromSource(new System.CodeDom.Compiler.CompilerParameters(new[] { gone }, user), "public class User { public static object Make() { return new Gone(); } }").Errors.HasErrors);
+            File.Delete(gone);
+            using (var browser = new Pelreza.SpeedTrace.TraceAgent.UserInterfacePro.ReflectionTreeForm())
+            using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                Func<string, object> field = name => browser.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static).GetValue(browser);
+                browser.AssemblyString = user;
+                var tree = (Infralution.Controls.VirtualTree.VirtualTree)field("virtualTree1");
+                tree.SelectedItem = ((System.Collections.IDictionary)field("myRoot"))[user];
+                // Loads the reference Gone, as chosen in the dialog.
+                timer.Tick += (sender, e) =>
+                {
+                    var dialog = System.Windows.Forms.Application.OpenForms.OfType<Pelreza.SpeedTrace.TraceAgent.UserInterfacePro.AssemblyDependencyDialog>().FirstOrDefault();
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    dialog.DialogResult = System.Windows.Forms.DialogResult.OK;
+                };
+                timer.Start();
+                string log = MainForm.AppTracer.Root;
+                MainForm.AppTracer.Root = _dir;
+                try { ((System.Windows.Forms.MenuItem)field("menuItemLoadSelectedAssemblies")).PerformClick(); }
+                finally { MainForm.AppTracer.Root = log; }
+
+                Assert.False(((System.Windows.Forms.Form)field("progressPanel")).Visible, "the progress window stayed open");
+                Assert.Contains("FileNotFoundException", string.Concat(Directory.GetFiles(_dir, "*.log").Select(File.ReadAllText)));
+            }
+        }
     }
 }

@@ -1332,8 +1332,8 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
                 {
                     AssemblyName assemblyName = null;
                     // The chosen names came from this same reference list, so each should be
-                    // found. If one isn't, the exception stops the loop and the progress window
-                    // stays open, because the outer catch does not close it.
+                    // found. If one isn't, the exception stops the loop and the outer catch
+                    // closes the progress window and reports it.
                     foreach (AssemblyName curAssemblyName in av.GetReferencedAssemblies())
                     {
                         if (curAssemblyName.Name == selectedAssemblyName.ToString())
@@ -1394,8 +1394,11 @@ namespace Pelreza.SpeedTrace.TraceAgent.UserInterfacePro
                 progressPanel.Close();
                 this.Cursor = Cursors.Arrow;
             }
-            catch (Exception)
+            catch (Exception exp)
             {
+                if (progressPanel != null && !progressPanel.IsDisposed && !progressPanel.Disposing)
+                    progressPanel.Close();
+                MainForm.ReportError(exp);
             }
             this.Cursor = Cursors.Arrow;
         }
