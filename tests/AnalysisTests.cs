@@ -380,8 +380,7 @@ namespace SpeedTrace.Tests
         {
             var set = new ClockTimeEventSet();
             var events = new List<Pelreza.SpeedTrace.TraceProcessing.Profiling.BlockInfoClockInfoEntry>();
-            // As a caller outside the set hands over its events: through its public AddItem.
-            typeof(ClockTimeEventSet).GetMethod("AddItem").Invoke(set, new object[] { null, events });
+            set.AddItem(null, events);
             set.UpdateLastItem(Path.Combine(_dir, "clock.speedtrace"));
             Assert.Same(events, set.GetItem("clock.speedtrace"));
         }
