@@ -296,6 +296,23 @@ namespace SpeedTrace.Tests
         }
 
         /// <summary>
+        /// The focus view's contributors show a share of 0 when the focus node spent no time in its callees.
+        /// </summary>
+        [Fact]
+        public void AFocusContributorsTimeShareIsZeroWhenTheFocusHasNoCalleeTime()
+        {
+            var view = (ContributorsControl)FormatterServices.GetUninitializedObject(typeof(ContributorsControl));
+            System.GC.SuppressFinalize(view);
+            view.FocusNode = new CallTreeNode2(1) { totalTime = 1000, ownTime = 1000 };
+            var column = new Infralution.Controls.VirtualTree.Column { Name = "columnClockTime2Runtime" };
+            var cell = new Infralution.Controls.VirtualTree.CellData(column);
+            var row = new Infralution.Controls.VirtualTree.Row(null, new CallTreeNode2(2) { ownTime = 250 }, null, 0, 0);
+            typeof(ContributorsControl).GetMethod("virtualTreeExPerformanceContributors_GetCellData", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(view, new object[] { null, new Infralution.Controls.VirtualTree.GetCellDataEventArgs(row, column, cell) });
+            Assert.Equal(0, cell.Value);
+        }
+
+        /// <summary>
         /// Opening the focus view's details by thread with no call tree row selected shows no details and throws nothing.
         /// The view is made without its constructor: its trees can't be made here (README).
         /// </summary>

@@ -676,28 +676,27 @@ private void virtualTreeExPerformanceContributors_GetCellData(object sender, Get
                         break;
 
                     case "columnClockTime2Runtime":
-                        // If parentClockTimeTotal is 0, the double division gives Infinity or NaN,
-                        // and casting that to int gives an undefined value. ShowText is false
+                        // A zero parent total gives a share of 0. ShowText is false
                         // because the progress-bar renderer draws this value.
-                        double runtimeShare = Math.Round((double)100 * item.ownTime / parentClockTimeTotal, 0);
+                        double runtimeShare = parentClockTimeTotal == 0 ? 0 : Math.Round((double)100 * item.ownTime / parentClockTimeTotal, 0);
                         e.CellData.Value = (int)runtimeShare;
                         e.CellData.ShowText = false;
                         break;
 
                     case "columnNumberOfCalls2TotalCalls":
-                        double callsShare = Math.Round((double)100 * item.numberOfCalls / parentNumberOfCalls, 0);
+                        double callsShare = parentNumberOfCalls == 0 ? 0 : Math.Round((double)100 * item.numberOfCalls / parentNumberOfCalls, 0);
                         e.CellData.Value = (int)callsShare;
                         e.CellData.ShowText = false;
                         break;
 
                     case "columnDeltaClockTime2DeltaRuntime":
-                        double deltaRuntimeShare = Math.Round((double)100 * item.OwnTimeDelta / parentDeltaClockTime, 0);
+                        double deltaRuntimeShare = parentDeltaClockTime == 0 ? 0 : Math.Round((double)100 * item.OwnTimeDelta / parentDeltaClockTime, 0);
                         e.CellData.Value = (int)deltaRuntimeShare;
                         e.CellData.ShowText = false;
                         break;
 
                     case "columnDeltaNumberOfCalls2TotalCalls":
-                        double deltaCallsShare = Math.Round((double)100 * item.NumberOfCallsDelta / parentDeltaNumberOfCalls, 0);
+                        double deltaCallsShare = parentDeltaNumberOfCalls == 0 ? 0 : Math.Round((double)100 * item.NumberOfCallsDelta / parentDeltaNumberOfCalls, 0);
                         e.CellData.Value = (int)deltaCallsShare;
                         e.CellData.ShowText = false;
                         break;
