@@ -211,6 +211,20 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void AFailureWhileTheReferenceIsAnalysedIsPassedOn()
+        {
+            string reference = new TraceMaker().Method(1, "App.Program::Main()").Call(1, 10, 1).Return(1, 100).Write(_dir, "reference.speedtrace");
+            AnalyzedData data = Analyze(TraceMaker.Sample().Write(_dir, "main.speedtrace"));
+            var loader = new TraceProcessorX();
+            // The progress window fails once the reference's analysis reports it is complete.
+            loader.LoadProgress += (sender, progress) => { if (progress == ProgressInfo.Complete) throw new InvalidOperationException("window closed"); };
+
+            var error = Assert.Throws<TargetInvocationException>(() => typeof(TraceProcessorX)
+                .GetMethod("CompareToReference", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(loader, new object[] { data, reference }));
+            Assert.IsType<InvalidOperationException>(error.InnerException);
+        }
+
+        [Fact]
         public void AProfileSavedBesideTheTraceLoadsBackWithTheSameFunctions()
         {
             string path = TraceMaker.Sample().Write(_dir, "cached.speedtrace");

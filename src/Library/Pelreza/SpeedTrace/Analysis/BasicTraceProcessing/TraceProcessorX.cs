@@ -538,9 +538,6 @@ namespace Pelreza.SpeedTrace.Analysis.BasicTraceProcessing
             {
                 throw;
             }
-            catch
-            {
-            }
             return data;
         }
 
