@@ -211,6 +211,35 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void AReferenceRecordedByAnOlderVersionIsReadInItsOwnFormat()
+        {
+            // Version 3.4.5 wrote each entry's thread as a step from the one before: Main runs on
+            // thread 1, Work on thread 2 (step 1), and Main returns on thread 1 (step 2^32 - 1).
+            string reference = new TraceMaker()
+                .Method(1, "App.Program::Main()")
+                .Method(2, "App.Program::Work(int)")
+                .Call(0, 10, 1)
+                .Call(1, 20, 2).Return(0, 40)
+                .Return(uint.MaxValue, 100)
+                .Write(_dir, "reference.speedtrace");
+            File.WriteAllText(reference, File.ReadAllText(reference).Replace("4.0.32", "3.4.5"));
+            AnalyzedData data = Analyze(TraceMaker.Sample().Write(_dir, "main.speedtrace"));
+
+            try
+            {
+                typeof(TraceProcessorX).GetMethod("CompareToReference", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(new TraceProcessorX(), new object[] { data, reference });
+            }
+            finally
+            {
+                MainClass.CompareToReference = null;
+            }
+
+            Assert.Equal(90, Function(data, 1, 1).RawData.RawDataReference.MethodTime);
+            Assert.Null(Function(data, 1, 2).RawData.RawDataReference);
+        }
+
+        [Fact]
         public void AFailureWhileTheReferenceIsAnalysedIsPassedOn()
         {
             string reference = new TraceMaker().Method(1, "App.Program::Main()").Call(1, 10, 1).Return(1, 100).Write(_dir, "reference.speedtrace");

@@ -514,7 +514,7 @@ namespace Pelreza.SpeedTrace.Analysis.BasicTraceProcessing
             VirtualTraceEntryList vtel = new VirtualTraceEntryList(rawDataFileName, MainClass.GetArgs,
                 traceOutput.TraceItems.StartHighTime,
                 traceOutput.TraceItems.StartThreadID, maxTraceStringLength);
-            SetTraceFormat(TraceProfilersInfo.InfoReference, vtel);
+            SetTraceFormat(TraceProfilersInfo.InfoReference, vtel, traceOutput);
 
             AnalyzedData data = null;
 
@@ -590,7 +590,7 @@ namespace Pelreza.SpeedTrace.Analysis.BasicTraceProcessing
                 VirtualTraceEntryList vtel = new VirtualTraceEntryList(
                     rawDataFileName, MainClass.GetArgs,
                     startHighTime, startThreadId, maxTraceStringLength);
-                int loadedVersion = SetTraceFormat(TraceProfilersInfo.InfoMain, vtel);
+                int loadedVersion = SetTraceFormat(TraceProfilersInfo.InfoMain, vtel, MainClass.TraceOutput);
 
                 long dummyLong1 = 0;
                 long dummyLong2 = 0;
@@ -766,12 +766,12 @@ ref long expectedNumberOfSuspendEntries, ref long realEntries)
             }
         }
         /// <summary>
-        /// Also records the version in the profile info, because CheckConsistence needs the
-        /// returned value.
+        /// Sets the format the given trace output was recorded in. Also records the version in the
+        /// profile info, because CheckConsistence needs the returned value.
         /// </summary>
-        int SetTraceFormat(TraceProfileInfo traceProfileInfo, VirtualTraceEntryList vtel)
+        int SetTraceFormat(TraceProfileInfo traceProfileInfo, VirtualTraceEntryList vtel, TraceOutput traceOutput)
         {
-            vtel.FormatOfTrace = GetTraceFormat(out int loadedVersion);
+            vtel.FormatOfTrace = TraceProcessor.GetTraceFormat(traceOutput, out int loadedVersion);
             traceProfileInfo.StaticProfileInfo.LoadedTraceProcessorVersion = loadedVersion;
 
             return loadedVersion;
