@@ -332,6 +332,16 @@ namespace SpeedTrace.Tests
         }
 
         [Fact]
+        public void AProfileOpenedAfterAComparisonIsNotComparedWithItsReference()
+        {
+            // Both loads fail here (no such traces) after their retries; the reference must not outlast the comparison.
+            string missing = Path.Combine(_dir, "none.speedtrace");
+            Assert.ThrowsAny<Exception>(() => Pelreza.SpeedTrace.Analysis.TraceResult.CompareProfiles(missing, Path.Combine(_dir, "reference.speedtrace")));
+            Assert.ThrowsAny<Exception>(() => Pelreza.SpeedTrace.Analysis.TraceResult.OpenProfile(missing));
+            Assert.Null(MainClass.CompareToReference);
+        }
+
+        [Fact]
         public void AUserTraceMessageEndMethodIsAnEndMethodNotAStart()
         {
             var table = new Pelreza.SpeedTrace.TraceProcessing.MethodInfo();

@@ -28,6 +28,7 @@ namespace Pelreza.SpeedTrace.Analysis
 			// before every load; concurrent opens can interfere.
 			MainClass.GetTrace = true;
 			MainClass.GetCache = false;
+			MainClass.CompareToReference = null;
 			return OpenTraceCore(traceFileName);
 		}
 
@@ -78,6 +79,7 @@ namespace Pelreza.SpeedTrace.Analysis
 			// loaded, because each load reads these flags.
 			MainClass.GetTrace = false;
 			MainClass.GetCache = true;
+			MainClass.CompareToReference = null;
 
 			Profile mainP = null;
 			AnalyzedData mainData = null;
@@ -182,6 +184,7 @@ namespace Pelreza.SpeedTrace.Analysis
 		{
 			MainClass.GetTrace = false;
 			MainClass.GetCache = true;
+			MainClass.CompareToReference = null;
 			return OpenTraceCore(traceFileName).GetProfile();
 		}
 
@@ -223,7 +226,8 @@ namespace Pelreza.SpeedTrace.Analysis
 		{
 			MainClass.GetTrace = false;
 			MainClass.GetCache = true;
-			// ExportTemplate stays set after this call and is seen by later loads.
+			// The reference stays set after this call, as the returned profile's CSV export reads
+			// it; the plain opens clear it so that later loads are not compared.
 			MainClass.CompareToReference = referenceFileName;
 			return OpenTraceCore(traceFileName).GetProfile();
 		}
@@ -243,6 +247,7 @@ namespace Pelreza.SpeedTrace.Analysis
 			{
 				MainClass.GetTrace = false;
 				MainClass.GetCache = false;
+				MainClass.CompareToReference = null;
 				MainClass.From = start;
 				MainClass.Till = end;
 
