@@ -538,6 +538,10 @@ namespace Pelreza.SpeedTrace.Analysis.BasicTraceProcessing
             {
                 throw;
             }
+            catch
+            {
+                throw;
+            }
             return data;
         }
 
